@@ -1,0 +1,29 @@
+using UnityEngine;
+using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers;
+
+namespace selneRo.AIObject.AICharactorController.ConcreteController.MoveController.MoveState
+{ 
+    /// <summary>
+    /// Flags for moving to a destination; the pool front below passes null when no mode is given.
+    /// </summary>
+    internal class CMoveMode
+    {
+        public bool m_bImm = false;//是否中断运动
+        public bool m_bColDead = false;//杏彻到目标后不会死亡
+        public bool m_destory = true; //自己销毁，否则自动销毁
+    }
+    internal class MoveDestPostionStatePool : xGameUtility.TPoolClass<MoveDestPostionState>
+    {
+        public MoveDestPostionStatePool()
+            :
+            base()
+        { }
+
+        public static MoveDestPostionState AutoCreate(Vector3 postion, SummonInstAIAddToSceneParam AIParam,CMoveMode mode = null)
+        {
+            var tmpState = xGameUtility.TPoolClass<MoveDestPostionState>.AutoCreate() as MoveDestPostionState;
+            tmpState.Init(postion, AIParam,mode);
+            return tmpState;
+        }
+    }
+}

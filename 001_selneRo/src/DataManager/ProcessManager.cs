@@ -1,0 +1,55 @@
+using UnityEngine;
+using xGame.SharedAssets;
+using xGame.UI;
+using xGame.StateMachine;
+using selneRo.GameLogic.UILogic;
+using xGame.SendProtocol;
+using selneRo.RemoteScript;
+using xGame.Remote;
+using xGame.UI.UILogic;
+using selneRo.GameLogic.Others.MonthCardSystem;
+using selneRo.GameLogic.Store;
+using selneRo.GameLogic.Others;
+using selneRo.GameLogic.Others.PowerSystem;
+using xGame.Timer;
+using selneRo.GameLogic.Store.StoreTaskMgr;
+using selneRo.GameLogic.GameHallLogic.RoomSystem;
+using xGame.Player.Actions;
+using selneRo.GameLogic.GameHallLogic.NpcSystem;
+using selneRo.GameLogic.ConcreteController;
+using selneRo.GameLogic.Others.HonorSystem;
+using xGame.Network.PvpResult;
+using selneRo.GameLogic.UILogic.GameHallLogic;
+#if TOOL_BUILD
+namespace selneRo.DataManager
+{
+    public enum LoginProcess
+    {
+        None = 0,
+        StartLogo,
+        AlveNix_Login,
+        GetServerList,
+        SelectServer,
+        Update,
+        DynamicUpdate,
+        GameActive,
+        CreateMaster,
+        NewPlayerCourse,
+        LoginNotice,
+        DailyReward,            //日常礼包活动
+        Finished,
+    }
+    public enum LoginProcessResult
+    {
+        WaitServerNotify = 0,   //等待服务器通知
+        Require,                //需要做主动请求（请求成功/失败都应该点击进展下一步骤）
+        DontRequire,            //不需要请求
+    }
+
+    public struct ServerNotifyResult
+    {
+        public bool hasNotified;
+        public bool result;
+    }
+}
+#endif

@@ -1,0 +1,34 @@
+using selneRo.RemoteScript;
+using xGame.UI.UILogic;
+using xGame.Remote;
+using xGame.Timer;
+using selneRo.GameLogic.Others.PowerSystem;
+using selneRo.GameLogic.UILogic;
+using Data;
+using xGame.SendProtocol;
+using selneRo.GameLogic.Store;
+using selneRo.GameLogic.BattleLogic.BattleShop;
+
+#if TOOL_BUILD
+namespace selneRo.GameLogic.Others.TreasureSystem
+{
+    public enum CostType
+    {
+        Coin        = 1,//金币
+        Diamond     = 2,//钻石
+    }
+    /// <summary>
+    /// 抽奖类型
+    /// </summary>
+    public enum RaffleType
+    {
+        UnitSell    = 0,//单抽
+        Wholesell   = 1,//十连抽    
+    }
+    public struct FreeTime
+    {
+        public int CoinTime;
+        public int DiamondTime;
+    }
+}
+#endif

@@ -1,0 +1,71 @@
+using System;
+using System.Collections.Generic;
+using selneRo.GameLogic.UILogic;
+using selneRo.Project.Assets.Scripts.DataManager.Error;
+using selneRo.Project.Assets.Scripts.Prop.GameProp;
+using selneRo.Project.Assets.Scripts.RemoteScript;
+using xGameUtility;
+namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataRev
+{
+	internal class OpenBoxRev : AutoIReceriver<OpenBoxRev>, IReceriver
+	{
+		public bool Read(BaseStructRev mRev)
+		{
+			bool result;
+			try
+			{
+				this.result = (int)mRev.ReadInt();
+				// Items follow only when the result is zero, so on failure itemList stays null.
+				if (this.result == 0)
+				{
+					this.itemList = new List<BoxItemParam>();
+					// The item count is one byte, so a box holds at most 255 entries.
+					int num = (int)mRev.ReadByte();
+					for (int i = 0; i < num; i++)
+					{
+						BoxItemParam item = new BoxItemParam();
+						item.ItemTemplateID = (int)mRev.ReadInt();
+						item.ItemCount = (int)mRev.ReadInt();
+						this.itemList.Add(item);
+					}
+				}
+			}
+			catch (Exception ex)
+			{
+				ConnectProtocoolHelper.ReadError(this, ex);
+				result = false;
+				return result;
+			}
+			result = true;
+			return result;
+		}
+
+		public void Invoke()
+		{
+			// Unknown error codes are dropped without any message.
+			if (this.result != 0)
+			{
+				ErrorData errorData;
+				if (TSingleton<ErrorManager>.GetInstance().GetData(this.result, out errorData))
+				{
+					TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.UILogicEvent_NotifyServerMessage, errorData);
+				}
+			}
+			else if (this.itemList != null)
+			{
+				TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.UILogicEvent_NotifyOpenBoxContents, this.itemList);
+			}
+			// Cleared after each call so a later failed message cannot show old contents.
+			this.itemList = null;
+		}
+
+		public bool ShouldInvoke()
+		{
+			return true;
+		}
+
+		private int result;
+
+		private List<BoxItemParam> itemList;
+	}
+}

@@ -1,0 +1,32 @@
+using selneRo.Project.Assets.Scripts.RemoteScript;
+
+namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataSend
+{
+    /// <summary>
+    /// Requests the suggestion config. The request has no body.
+    /// </summary>
+    class ReqSuggestConfigSend : ISender
+    {
+ 
+        public ReqSuggestConfigSend()
+        {
+        }
+
+    
+        public bool Write(BaseStructSend send)
+        {          
+            return true;
+        }
+
+        public bool Init(object[] datas)
+        {
+            return true;
+        }
+
+        public bool ShouldSend(object[] datas)
+        {
+            return true;
+        }
+ 
+    }
+}

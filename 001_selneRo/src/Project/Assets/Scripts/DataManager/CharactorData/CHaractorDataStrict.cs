@@ -1,0 +1,37 @@
+using System;
+using UnityEngine;
+using selneRoUtility.Helper;
+using selneRo.Generic.Assets.Scripts.Utility;
+using System.Xml;
+using selneRo.DataManager.BattleNotice;
+
+namespace selneRo.Project.Assets.Scripts.DataManager.CharactorData
+{
+    /// <summary>
+    /// Min and max bounds for one data type; missing attributes give 0.
+    /// </summary>
+    public class CHaractorDataStrict
+    {
+        public CHaractorDataStrict()
+        { }
+
+        public int DataType
+        { get; private set; }
+        public int MinValue
+        { get; private set; }
+        public int MaxValue
+        { get; private set; }
+
+        public bool LoadFromXML(XmlNode node)
+        {
+            if (node == null)
+            {
+                return false;
+            }
+            this.DataType = (int)XMLDataHelper.Parse(node, "Type", 0);
+            this.MinValue = (int)XMLDataHelper.Parse(node, "min", 0);
+            this.MaxValue = (int)XMLDataHelper.Parse(node, "max", 0);
+            return true;
+        }
+    }
+}

@@ -1,0 +1,61 @@
+using System;
+
+using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
+using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
+using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect;
+using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
+using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
+using selneRo.Project.Assets.Scripts.GameLogic.Skill;
+using selneRo.Project.Assets.Scripts.DataManager.Combat;
+using selneRo.Project.Assets.Scripts.Data;
+using UnityEngine;
+using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.AI;
+using xGameUtility;
+using selneRo.Project.Assets.Scripts.GameLogic.Behac;
+using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.StateMachine;
+using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.Move;
+using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactorAction.State;
+using selneRo.Project.Assets.Scripts.GameLogic.Helper;
+using xGameEngine.Core.Common;
+
+namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
+{
+    //驱散BUFF
+    public class BuffBaseAction25 : DynamicActorBuff
+    {
+
+        public override bool Start(BaseBuffParam param)
+        {
+            if (!base.Start(param))
+                return false;
+
+            // Succeeds whenever the base start does, since no parameters are read here.
+            return true;
+        }
+
+        public override void Stop()
+        {
+
+            base.Stop();
+        }
+
+        public override void Update(float fElpaseTime)
+        {
+
+            base.Update(fElpaseTime);
+        }
+
+        public override DynamicActorBuff Clone()
+        {
+            return new BuffBaseAction25();
+        }
+
+        protected override void _Restart()
+        {
+
+
+            base._Restart();
+        }
+    }
+}

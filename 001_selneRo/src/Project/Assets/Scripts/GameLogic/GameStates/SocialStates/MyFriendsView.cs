@@ -1,0 +1,29 @@
+using selneRoUtility;
+using selneRo.GameLogic.UILogic;
+
+namespace selneRo.Project.Assets.Scripts.GameLogic.GameStates.SocialStates
+{
+    /// <summary>
+    /// My-friends tab of the friends panel; it only raises enter and exit events tagged MyFriends.
+    /// </summary>
+    class MyFriendsView : SocialBaseState
+    {
+        /// <summary>
+        /// Raised after the previous tab's exit by SocialStateManager.SetState.
+        /// </summary>
+        public override void Enter()
+        {
+            TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.UILogicEvent_SocialStateEnter, SocialStateType.MyFriends);
+        }
+
+        public override void Exit()
+        {
+            TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.UILogicEvent_SocialStateExit, SocialStateType.MyFriends);
+        }
+
+        public override SocialStateType GetStateType()
+        {
+            return SocialStateType.MyFriends;
+        }
+    }
+}

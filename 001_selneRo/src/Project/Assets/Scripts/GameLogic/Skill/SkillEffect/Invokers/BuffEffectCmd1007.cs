@@ -1,0 +1,81 @@
+using System;
+
+namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
+{
+    using selneRo.Project.Assets.Scripts.DataManager.SkillEffect;
+    using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
+    using selneRo.Project.Assets.Scripts.GameLogic.Skill;
+    using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
+    using selneRo.Project.Assets.Scripts.GameLogic.Skill.Hurter;
+    using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
+    using selneRo.Project.Assets.Scripts.GameLogic.Helper;
+    using xGameUtility;
+    using xGameData.SkillEffect;
+    using selneRo.Project.Assets.Scripts.DataManager;
+    using xGameUtility.Helper;
+    using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.AbnormalAction;
+    using selneRo.Project.Assets.Scripts.DataManager.AbnormalAction;
+    using selneRo.Project.Assets.Scripts.GameLogic.Buff.CharactorBuff;
+    using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
+
+    /// <summary>
+    /// The base generic argument is BuffInvokeCmd, not this class.
+    /// </summary>
+    internal class BuffEffectCmd1007 : AutoSkillEffectInvokerCmd<BuffInvokeCmd>
+    {
+        /// <summary>
+        /// Only checks that the effect data and both actors exist; info.iDamage is left unchanged.
+        /// </summary>
+        public static bool Process(DamageInfo info)
+        {
+            SkillEffectData skillEffect;
+            if (!SkillEffectDataManager.GetInstance().GetData(info.iSourceID, out skillEffect))
+            {
+                DevDebug.LogError(string.Format("Process AD inst skill damage failed {0}, fail to find data", info.iSourceID));
+                return false;
+            }
+            DynamicCharactor atker = DynamicCharactorMgr.GetInstance().FindCharactor(info.iAttackID);
+            if (null == atker)
+            {
+                DevDebug.LogError(("Fail to find attacker " + info.iAttackID));
+                return false;
+            }
+
+            DynamicCharactor defer = DynamicCharactorMgr.GetInstance().FindCharactor(info.iDefencerID);
+            if (null == defer)
+            {
+                DevDebug.LogError(("Fail to find defencer " + info.iDefencerID));
+                return false;
+            }
+
+            return true;
+        }
+        
+        protected override bool _CmplEffect(SkillEffectData data, SkillParam param)
+        {
+            if (null == param.raiser)
+            {
+                throw new ArgumentNullException("Need raise DynamicActor got null");
+            }
+
+            // An empty list returns false without running the base invoker.
+            if (param.listTarget.Count <= 0)
+            {
+                return false;
+            }
+            // Buffs the first MaxCounter targets in list order; a MaxCounter of zero or less buffs
+            // none.
+            int length = Math.Min(param.listTarget.Count, data.MaxCounter);
+            for (int kCounter = 0
+                ; kCounter < length
+                ; ++kCounter)
+            {
+                BaseBuffParam buffParam = new BaseBuffParam(data, param.EffectIntanceID, param.raiser.InstanceID, param.listTarget[kCounter].InstanceID, param.SkillSourceType, param.SkillIntanceID);
+                CharactorBuffActionMgr.GetInstance().AddBuff(data.ID, param.raiser.staticData.RoleType, param.raiser.TeamID, buffParam);
+            }
+
+            return base._CmplEffect(data, param);
+        }
+
+    }
+} 

@@ -1,0 +1,50 @@
+using System;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
+using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.DataManager.SkillEffect;
+using selneRo.Project.Assets.Scripts.DataManager.Skill;
+using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
+
+using selneRoData.Skill;
+using selneRo.Server.SharedCode;
+using selneRoData.NetData;
+using selneRoData.SkillEffect;
+using selneRoData.Location;
+using selneRoData.Buff;
+using selneRoData.Spell;
+using selneRoData.Charactor;
+using selneRoData.AI;
+using selneRoData.Battle;
+using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
+
+
+namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
+{
+    class BuffMissEffectCmd : AutoSkillEffectInvokerCmd<BuffMissEffectCmd>
+    {
+        public BuffMissEffectCmd()
+        {
+        }
+        protected override bool _CmplEffect(selneRoData.SkillEffect.SkillEffectData data, selneRo.Project.Assets.Scripts.DataManager.SkillParam param)
+        {
+            if (param.raiser == null)
+            {
+                throw new System.ArgumentNullException("Need raise DynamicActor got null");
+            }
+
+            // There is no empty-list check. An empty target list adds no buffs, and the base
+            // result is still returned.
+            var maxTargetNum = Math.Min(param.listTarget.Count, (int)data.MaxCounter);
+
+            for (int i = 0; i < maxTargetNum; ++i)
+            {
+                BaseBuffParam buffParam = new BaseBuffParam(data, param.EffectIntanceID, param.raiser.InstanceID, param.listTarget[i].InstanceID, param.SkillSourceType, param.SkillIntanceID);
+                // Each buff is keyed by the effect ID and carries the raiser's role type and team,
+                // so it is attributed to the raiser and not to the target.
+                CharactorBuffActionMgr.GetInstance().AddBuff(data.ID, param.raiser.staticData.RoleType, param.raiser.TeamID, buffParam);
+            }
+
+            return base._CmplEffect(data, param);
+        }
+    }
+}

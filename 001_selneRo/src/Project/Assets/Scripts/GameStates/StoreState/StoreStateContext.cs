@@ -1,0 +1,105 @@
+using System;
+using UnityEngine;
+
+using selneRo.GameLogic.GameLogic;
+using selneRo.GameLogic.UILogic;
+using selneRo.GameAccounts;
+using selneRo.GameLogic.GameState;
+using selneRo.GameLogic.GameStrategy;
+using selneRo.GameLogic.GameHallLogic;
+using selneRo.GameLogic.CommonOperate;
+using selneRo.GameLogic.PlayerProperty;
+
+using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.LevelScript;
+using selneRo.Project.Assets.Scripts.ClientProtocol;
+using selneRo.Project.Assets.Scripts.Resource;
+using selneRo.Project.Source.GameItem;
+
+namespace selneRo.Project.Assets.Scripts.GameStates.StoreState
+{
+    /// <summary>
+    /// Context shared with store views through SetContext; it holds no data.
+    /// </summary>
+    public class StoreStateContext
+    {
+         
+    }
+
+    /// <summary>
+    /// Base for store tab views in the generic state machine. Every hook defaults to allowing the
+    /// change, so a subclass only overrides what it must veto.
+    /// </summary>
+    public abstract class StoreBaseStateView : selneRoUtility.IClear, selneRoUtility.IDisposable2, selneRoUtility.TFSM.TState<StoreStateContext>
+    {
+        private StoreStateContext m_context;
+
+        public StoreStateContext Contex
+        {
+           get { return m_context; }
+        }
+
+        public abstract void FixedUpdate(float fElapseTime);
+
+        /// <summary>
+        /// Returning true means any transition to iTargetIndex is allowed.
+        /// </summary>
+        public virtual bool CanInterrupt(int iTargetIndex)
+        {
+            return true;
+        }
+
+        public virtual bool CanForceInterrupt(int iTargetIndex)
+        {
+            return true;
+        }
+
+        /// <summary>
+        /// Returning false vetoes entering this view; subclasses call this first and stop on false.
+        /// </summary>
+        public virtual bool OnEnter()
+        {
+            return true;
+        }
+
+        public virtual bool OnExit()
+        {
+            return true;
+        }
+
+        public virtual void Reset()
+        {
+            
+        }
+
+        public virtual void Dispose(bool bShouldRecycle)
+        {
+            
+        }
+
+        public void Clear()
+        {
+            
+        }
+
+        /// <summary>
+        /// The context is null until this is called.
+        /// </summary>
+        public void SetContext(StoreStateContext context)
+        {
+            m_context = context;
+        }
+
+        public virtual bool TryChange()
+        {
+            return true;
+        }
+
+        /// <summary>
+        /// Identifies the view within the store state machine.
+        /// </summary>
+        public abstract int Index { get; set; }
+
+        public abstract int Update(float fElapseTime);
+    }
+}

@@ -1,0 +1,19 @@
+namespace selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM
+{
+    /// <summary>
+    /// Values 6 to 30 form the skill range from AS_SKLLL_BEGIN to AS_SKILL_END; AS_MAX is one past
+    /// AS_DEAD.
+    /// </summary>
+    public enum ActorActionStatus
+    {
+        AS_IDLE = 0,
+        AS_WALK = 1,
+        AS_ATTACK = 5,
+        AS_SKLLL_BEGIN = 6,
+        AS_SKILL_END = 30,
+        AS_ABNORMAL = 31,
+        AS_EXTRA_PERFORM = 32,
+        AS_DEAD = 33,
+        AS_MAX = 34,
+    }
+}

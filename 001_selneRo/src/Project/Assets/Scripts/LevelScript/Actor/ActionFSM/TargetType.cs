@@ -1,0 +1,20 @@
+#region
+
+
+#endregion
+
+namespace selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM
+{
+    /// <summary>
+    /// TT_NONE is 0 and is the default; a separate TargetType exists in the Condition namespace.
+    /// </summary>
+    public enum TargetType
+    {
+        TT_NONE,
+        TT_DEFAULT,
+        TT_HERO,
+        TT_BUILDING,
+        TT_SODILER,
+        TT_AUTO,
+    }
+}

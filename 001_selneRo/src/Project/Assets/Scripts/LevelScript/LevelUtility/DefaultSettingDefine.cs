@@ -1,0 +1,96 @@
+using selneRo.GameLogic.Others;
+using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
+using xGameUtility;
+namespace selneRo.Project.Assets.Scripts.LevelScript.LevelUtility
+{
+	/// <summary>
+	/// Global control settings read by combat code; SystemDefaultSetting overwrites these defaults
+	/// from the stored system settings.
+	/// </summary>
+	public static class DefaultSettingDefine
+	{
+		public static bool DefaultSetting_IsMoveAttack = true;
+
+		public static int DefaultSetting_IsMoveAttackAngle = 360;
+
+		public static bool IsAutoLockHero = true;
+
+		public static bool IsAutoLearnSkill;
+
+		public static bool IsAutoBuyEquip;
+
+		public static bool IsSkillCancelEx;
+
+		public static float SkillCancelArea;
+
+		public static int SkillOpType;
+
+		public static bool IsDirectionTouch;
+
+		public static int AttackStateType;
+
+		public static ExactJoyStickFunc ExactJoyStickFuncs;
+
+		public static float ViewSensValue = 0.5f;
+
+		public static bool AlwaysHP;
+
+		public static bool LessHpSelectMode = true;
+
+		/// <summary>
+		/// The setting value is truncated to int before being handed to the subscriber; nothing
+		/// happens when no handler is registered.
+		/// </summary>
+		public static void SettingExactJoyStick()
+		{
+			float settingValue = TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(selneRo.GameLogic.Others.SettingDefine.ExactJoystick);
+			if (DefaultSettingDefine.ExactJoyStickFuncs != null)
+			{
+				DefaultSettingDefine.ExactJoyStickFuncs((int)settingValue);
+			}
+		}
+
+		/// <summary>
+		/// Every stored setting is treated as on when strictly greater than zero, so 0 and negative
+		/// values both mean off.
+		/// </summary>
+		public static void SystemDefaultSetting()
+		{
+			float settingValue = TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(selneRo.GameLogic.Others.SettingDefine.HitAndRunSwitch);
+			// This switch is inverted: a positive HitAndRunSwitch turns move-attack off.
+			DefaultSettingDefine.DefaultSetting_IsMoveAttack = ((settingValue > 0f) ? false : true);
+			// The out parameter writes the angle directly; if the lookup fails the angle falls
+			// back to 90.
+			bool flag = !TSingleton<LevelInfoManager>.GetInstance().GetCombatGloableParam(GlobalDefine.LUA_PARAM_MOVE_ATTACK_ANGLE, out DefaultSettingDefine.DefaultSetting_IsMoveAttackAngle);
+			if (flag)
+			{
+				DefaultSettingDefine.DefaultSetting_IsMoveAttackAngle = 90;
+			}
+			// Whatever the lookup or fallback produced, the angle ends up as 360.
+			DefaultSettingDefine.DefaultSetting_IsMoveAttackAngle = 360;
+			float settingValue2 = TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(selneRo.GameLogic.Others.SettingDefine.AutoLearnSkill);
+			DefaultSettingDefine.IsAutoLearnSkill = ((settingValue2 > 0f) ? true : false);
+			float settingValue3 = TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(selneRo.GameLogic.Others.SettingDefine.AutoBuyEquip);
+			DefaultSettingDefine.IsAutoBuyEquip = ((settingValue3 > 0f) ? true : false);
+			DefaultSettingDefine.IsSkillCancelEx = false;
+			DefaultSettingDefine.SkillCancelArea = TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(selneRo.GameLogic.Others.SettingDefine.SkillCancelArea);
+			float settingValue4 = TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(selneRo.GameLogic.Others.SettingDefine.DirectionTouch);
+			DefaultSettingDefine.IsDirectionTouch = ((settingValue4 > 0f) ? true : false);
+			float settingValue5 = TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(selneRo.GameLogic.Others.SettingDefine.AutoLockHero);
+			DefaultSettingDefine.IsAutoLockHero = ((settingValue5 > 0f) ? true : false);
+			float settingValue6 = TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(selneRo.GameLogic.Others.SettingDefine.IntelligentUseSkill);
+			GlobalDefine.IntelligentUseSkill = ((settingValue6 > 0f) ? true : false);
+			float settingValue7 = TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(selneRo.GameLogic.Others.SettingDefine.IntelligentUseSkillPriorHero);
+			GlobalDefine.IntelligentUseSkillPriorHero = ((settingValue7 > 0f) ? true : false);
+			float settingValue8 = TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(selneRo.GameLogic.Others.SettingDefine.LessHpSelectMode);
+			DefaultSettingDefine.LessHpSelectMode = ((settingValue8 > 0f) ? true : false);
+			// Runs the joystick handler so it receives the current ExactJoystick value together
+			// with the other settings.
+			DefaultSettingDefine.SettingExactJoyStick();
+			DefaultSettingDefine.ViewSensValue = TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(selneRo.GameLogic.Others.SettingDefine.ViewSensValue);
+			float settingValue9 = TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(selneRo.GameLogic.Others.SettingDefine.AlwaysHP);
+			DefaultSettingDefine.AlwaysHP = ((settingValue9 > 0f) ? true : false);
+		}
+	}
+}

@@ -1,0 +1,21 @@
+#region
+
+using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.DataTable;
+
+#endregion
+
+namespace selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp
+{
+    /// <summary>
+    /// Max is the count of real subclasses (4).
+    /// </summary>
+    public enum ComsumeSubClass
+    {
+        Recover,
+        Enhance,
+        Chest,
+        Other,
+        Max,
+    }
+}

@@ -1,0 +1,21 @@
+namespace selneRo.Project.Assets.Scripts.RemoteScript
+{
+    /// <summary>
+    /// 网络类型
+    /// </summary>
+public enum SocketManagerType
+    {
+        /// <summary>
+        /// 公共服务连接
+        /// </summary>
+        PUBLISH_SOCKET,
+        /// <summary>
+        /// 游戏服连接
+        /// </summary>
+        GAME_SOCKET,
+        /// <summary>
+        /// 匹配服连接
+        /// </summary>
+        COMBAT_SOCKET
+    }
+}

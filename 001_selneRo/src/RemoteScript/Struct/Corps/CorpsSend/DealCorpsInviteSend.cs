@@ -1,0 +1,44 @@
+using System;
+using selneRo.Project.Assets.Scripts.RemoteScript;
+using xGameUtility;
+using selneRo.GameLogic.GameHallLogic.RoomSystem;
+using selneRo.Project.Assets.Scripts.DataManager.Combat;
+using selneRo.Project.Assets.Scripts.DataManager;
+namespace selneRo.RemoteScript.Struct.Corps.CorpsSend
+{
+    class DealCorpsInviteSend : ISender
+    {
+        int corpsId;
+        byte type;
+
+        public bool Write(BaseStructSend send)
+        {
+            try
+            {
+                send.WriteInt(this.corpsId);
+                send.WriteByte(this.type);
+
+            }
+            catch (Exception exx)
+            {
+                ConnectProtocoolHelper.WriteError(this, exx);
+                return false;
+            }
+            return true;
+        }
+
+        public bool ShouldSend(object[] datas)
+        {
+            return true;
+        }
+
+        public bool Init(object[] datas)
+        {
+            if (datas == null || datas.Length < 2)
+                return false;
+            this.corpsId = (int)datas[0];
+            this.type = (byte)datas[1];
+            return true;
+        }
+    }
+}

@@ -1,0 +1,43 @@
+using System;
+using selneRo.Project.Assets.Scripts.RemoteScript;
+using xGameUtility;
+using selneRo.GameLogic.GameHallLogic.RoomSystem;
+using selneRo.Project.Assets.Scripts.DataManager.Combat;
+using selneRo.Project.Assets.Scripts.DataManager;
+namespace selneRo.RemoteScript.Struct.Corps.CorpsSend
+{
+    class LeagueDealInviteMatchSend : ISender
+    {
+        int matchId;
+        byte select;
+
+        public bool Write(BaseStructSend send)
+        {
+            try
+            {
+                send.WriteInt(this.matchId);
+                send.WriteByte(this.select);
+            }
+            catch (Exception exx)
+            {
+                ConnectProtocoolHelper.WriteError(this, exx);
+                return false;
+            }
+            return true;
+        }
+
+        public bool ShouldSend(object[] datas)
+        {
+            return true;
+        }
+
+        public bool Init(object[] datas)
+        {
+            if (datas == null || datas.Length < 2)
+                return false;
+            this.matchId = (int)datas[0];
+            this.select = (byte)datas[1];
+            return true;
+        }
+    }
+}

@@ -1,0 +1,43 @@
+using System;
+using selneRo.GameLogic.UILogic;
+using selneRo.Project.Assets.Scripts.RemoteScript;
+using xGameUtility;
+namespace selneRo.RemoteScript.Struct.UserDataRev
+{
+	internal class NotifyOverlapPropExchangeRev : IReceriver
+	{
+		public bool Read(BaseStructRev mRev)
+		{
+			bool result;
+			try
+			{
+				// Reset so no field from an earlier message survives if reading stops partway.
+				this.data = default(OverlapPropExchangeParam);
+				this.data.oldItemID = (int)mRev.ReadInt();
+				this.data.oldItemCount = (int)mRev.ReadInt();
+				this.data.newItemID = (int)mRev.ReadInt();
+				this.data.newItemCount = (int)mRev.ReadInt();
+			}
+			catch (Exception ex)
+			{
+				ConnectProtocoolHelper.ReadError(this, ex);
+				result = false;
+				return result;
+			}
+			result = true;
+			return result;
+		}
+
+		public void Invoke()
+		{
+			TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.UILogicEvent_NotifyOverlapPropExchange, this.data);
+		}
+
+		public bool ShouldInvoke()
+		{
+			return true;
+		}
+
+		private OverlapPropExchangeParam data;
+	}
+}

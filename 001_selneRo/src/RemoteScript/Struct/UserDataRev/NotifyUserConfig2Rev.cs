@@ -1,0 +1,38 @@
+using System;
+using selneRo.GameLogic.Others.Config;
+using selneRo.Project.Assets.Scripts.RemoteScript;
+using xGameUtility;
+namespace selneRo.RemoteScript.Struct.UserDataRev
+{
+	internal class NotifyUserConfig2Rev : IReceriver
+	{
+		public bool Read(BaseStructRev mRev)
+		{
+			bool result;
+			try
+			{
+				this.config = mRev.ReadBString();
+			}
+			catch (Exception ex)
+			{
+				ConnectProtocoolHelper.ReadError(this, ex);
+				result = false;
+				return result;
+			}
+			result = true;
+			return result;
+		}
+
+		public void Invoke()
+		{
+			TSingleton<ServerConfigManager>.GetInstance().OnServerNotifyConfig(this.config);
+		}
+
+		public bool ShouldInvoke()
+		{
+			return true;
+		}
+
+		private string config;
+	}
+}

@@ -1,0 +1,37 @@
+using UnityEngine;
+using selneRo.Project.Assets.Scripts.RemoteScript;
+using selneRo.DataManager.WeaponData;
+using selneRo.Project.Assets.Scripts.DataManager.Stroe;
+using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.Utility;
+using selneRo.DataManager.StroeData;
+using xGameData.WaterFall;
+using selneRo.Project.Assets.Scripts.GameLogic.PlayerDepot;
+using xGameData.Aircraft;
+using xGameUtility;
+using selneRo.Project.Assets.Scripts.GameLogic.VehicleData;
+using xGameData.Prop;
+
+namespace selneRo.RemoteScript.Struct.UserDataSend
+{
+    /// <summary>
+    /// A request with no body; only the message id is sent.
+    /// </summary>
+    class CharCommonBattleInfoReqSend : AutoISender<CharCommonBattleInfoReqSend>, ISender
+    {
+        public bool Write(BaseStructSend send)
+        {
+            return true;
+        }
+
+        public bool Init(object[] datas)
+        {
+            return true;
+        }
+
+        public bool ShouldSend(object[] datas)
+        {
+            return true;
+        }
+    }
+}

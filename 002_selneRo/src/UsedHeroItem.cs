@@ -1,0 +1,88 @@
+using UnityEngine;
+using selneRo.GameLogic.Others;
+using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
+using selneRo.Project.Assets.Scripts.UIDataManager;
+using selneRoData.Charactor.ConcreteCharactor.DynamicCharactor;
+using selneRoUtility;
+
+// Token: 0x02000B19 RID: 2841
+public class UsedHeroItem : MonoBehaviour
+{
+    // Token: 0x0601B594 RID: 111956 RVA: 0x00824020 File Offset: 0x00822220
+    private void UpdateUsualHeroItem(CharactorInfoSystem.UsedHeroData data)
+    {
+        if (data == null)
+        {
+            return;
+        }
+        // The head and name stay unchanged when the hero id has no entry, while the counts are
+        // still shown.
+        DynamicCharactorData data2 = TSingleton<DynamicCharactorDataMgr>.GetInstance().GetData(data.HeroID);
+        if (data2 != null)
+        {
+            // The texture may arrive after this item is gone, so the callback checks the target
+            // before writing.
+            HeroPictureManager.Instance.GetHeroHeadTexture2(data2.RoleID, delegate(Texture2D tex)
+            {
+                if (this.HeroHead != null)
+                {
+                    this.HeroHead.mainTexture = tex;
+                }
+            });
+        }
+        if (this.HeroName != null && data2 != null)
+        {
+            this.HeroName.text = string.Format("{0}", data2.Name);
+        }
+        int heroUseTime = data.HeroUseTime;
+        int heroWinTimes = data.HeroWinTimes;
+        if (this.UsedTimes != null)
+        {
+            this.UsedTimes.text = string.Format("{0}", heroUseTime);
+        }
+        if (this.WinRate != null)
+        {
+            if (heroUseTime > 0)
+            {
+                // Cast to float so the division is not integer; 3 wins of 8 uses gives 37.5%.
+                this.WinRate.text = string.Format("{0}%", ((float)heroWinTimes * 1f / (float)heroUseTime * 100f).ToString("0.0"));
+            }
+            else
+            {
+                // Zero uses would divide by zero, so the rate is shown as "0.0%".
+                this.WinRate.text = string.Format("{0}.0%", 0);
+            }
+        }
+    }
+
+    // Token: 0x0601B595 RID: 111957 RVA: 0x00824100 File Offset: 0x00822300
+    private void Awake()
+    {
+        // Serialized references live on the XData component and are copied over before use.
+        XDataUsedHeroItem component = base.GetComponent<XDataUsedHeroItem>();
+        if (component != null)
+        {
+            base.enabled = component.enabled;
+            this.HeroHead = component.HeroHead;
+            this.HeroName = component.HeroName;
+            this.UsedTimes = component.UsedTimes;
+            this.WinRate = component.WinRate;
+            this.Bg1 = component.Bg1;
+        }
+    }
+
+    // Token: 0x04013C72 RID: 80050
+    public UITexture HeroHead;
+
+    // Token: 0x04013C73 RID: 80051
+    public UILabel HeroName;
+
+    // Token: 0x04013C74 RID: 80052
+    public UILabel UsedTimes;
+
+    // Token: 0x04013C75 RID: 80053
+    public UILabel WinRate;
+
+    // Token: 0x04013C76 RID: 80054
+    public GameObject Bg1;
+}

@@ -1,0 +1,33 @@
+using selneRo.Unity;
+using selneRo.Project.Assets.Scripts.GameStates;
+using selneRo.Project.Assets.Scripts.DataManager.RunTime;
+using PlayerUIManager;
+using selneRo.Project.UIScript;
+
+namespace selneRo.Project.UIScript
+{
+    public class CharInfoView : GameBaseState
+    {
+        public override GameState StateType
+        {
+            get { return GameState.CHAR_INFO; }
+        }
+
+        public override void OnEnter(GameState lastState)
+        {
+            UIManager.Instance.GetPanel<CharInfoMainPanel>(UIDefine.CharInfoMainPrefab).Show(); 
+        }
+        public override void OnExit(GameState nextState)
+        {
+            // Any open chat panel is closed when leaving, before the main panel is hidden.
+            var panel = UIManager.Instance.GetPanelWithType<ChatPanel>();   // Bug 2536 关闭聊天
+            if (panel)
+            {
+                panel.Hide();
+            }
+
+            UIManager.Instance.GetPanel<CharInfoMainPanel>(UIDefine.CharInfoMainPrefab).Hide();
+        }
+
+    }
+}
