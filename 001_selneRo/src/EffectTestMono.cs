@@ -2,9 +2,7 @@ using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
-using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.GameStrategyHelper;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect;
-using selneRo.Project.Assets.Scripts.ObjManager.CharacterMgr;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using xGameUtility;
 

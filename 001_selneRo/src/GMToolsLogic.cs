@@ -4,7 +4,6 @@ using xGameUtility;
 using selneRo.Project.Assets.Scripts.DataManager;
 using System.IO;
 using System.Text;
-using xGame.StructData;
 
 public class GMToolsLogic : TSingleton<GMToolsLogic>, IDisposable
 {

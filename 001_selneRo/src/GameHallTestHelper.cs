@@ -1,14 +1,10 @@
 using UnityEngine;
-using selneRo.Project.Assets.Scripts.Effect.EffectEntity;
-using selneRo.Project.Assets.Scripts.Effect.EffectEntityParser;
-using selneRo.Project.Assets.Scripts.ObjManager.CharacterMgr;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using xGameUtility;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect;
 using selneRo.Project.Assets.Scripts.DataManager.Char;
-using selneRo.Project.Assets.Scripts.GameLogic.GameInfo.GameLogicAction;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 
 /// <summary>

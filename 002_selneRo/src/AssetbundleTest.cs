@@ -1,5 +1,4 @@
 using UnityEngine;
-using xGameUtility.ResourcePackage;
 using LitJson;
 using System.Xml.Serialization;
 

@@ -10,7 +10,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using xGameUtility;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using EACTORROLETYPE = xGameData.Charactor.CharactorDataDefine.EACTORROLETYPE;
 
 /// <summary>

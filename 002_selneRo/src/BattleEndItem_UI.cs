@@ -1,8 +1,6 @@
 using UnityEngine;
 using PlayerUIManager;
 using System;
-using PlayerData;
-using selneRo.Project.Assets.Scripts.OutSideLogic;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
@@ -11,16 +9,15 @@ using selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.FriendSystem;
 using selneRo.GameLogic.UILogic;
-using selneRo.Project.Assets.Scripts.GameLogic.UILogic.HomeLogic;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
 using UnityEngine.Events;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.UIScript;
 using selneRo.Project.Assets.Scripts.DataManager.CombatReporter;
 using selneRo.RemoteScript;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using xGameUtility;
-using xGame;
+using selneRo;
 
 /// <summary>
 /// One row of the end-of-battle results. It shows the player and hero for one PlayerTag, their

@@ -2,7 +2,6 @@ using UnityEngine;
 using selneRo.Project.UIScript;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using selneRo.Project.Assets.Scripts.Actor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.GameLogic.UILogic;
 using xGameEngine.Audio;

@@ -5,19 +5,8 @@ using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using UnityEngine;
 using selneRo.Project.UIScript;
-using xGame.VoiceSystem;
-using selneRo.Project.Assets.Scripts.GameLogic.CharactorAccesories;
-using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.ActorControllerSystem;
-using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.Interface;
 using xGameData.Charactor;
 using xGameEngine.Charactor;
-using xGameData.Vector;
-using selneRo.Project.Assets.Scripts.UI;
-using selneRo.Project.Assets.Scripts.GameLogic.Effect;
-using selneRo.Project.Assets.Scripts.Resource;
-using xGameData.Define.BattleEvent;
-using selneRo.Project.Assets.Scripts.GameLogic.TheBird.LogicBase;
-using selneRo.Project.Assets.Scripts.GameLogic.TheBird.Scripts.Project.GameLogic.Definition;
 using xGameUtility;
 
 /// <summary>

@@ -7,7 +7,6 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag;
 using xGameData.Charactor;
-using selneRo.Project.Assets.Scripts.GameLogic.Item.Data;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using xGameEngine.Charactor;
 

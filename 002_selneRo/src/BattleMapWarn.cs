@@ -2,7 +2,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using xGameUtility;
-using selneRo.Project.DataManager;
 using selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Helper;

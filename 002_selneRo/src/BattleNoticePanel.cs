@@ -9,16 +9,11 @@ using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.GameLogic.Others.BattleNoticeSystem;
 using selneRo.Project.UIScript;
-using selneRo.Utility.UIModule;
-using xGame.Core.MessageCenter;
-using xGameUtility.UISystem;
 using System.Collections.Generic;
 using selneRo.Project.BattleView;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.DataManager;
 using xGameUtility;
-using xGameData.Style;
-using selneRo.Project.Assets.Scripts.DataManager.PlayerInfoData;
 
 public class BattleNoticePanel :	NGUIBasePanel
 {

@@ -1,10 +1,8 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using selneRo.Project.Assets.Scripts.Res;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using selneRo.Project.Assets.Scripts.DataManager.Task;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
@@ -12,8 +10,6 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelModule;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.Data;
 using xGameData.Charactor;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor;
-using selneRo.Project.Assets.Scripts.AI.FiniteStateMachine;
-using xGame.Unity;
 
 /// <summary>
 /// Shows rate-limited combat tips through hudText. The static Instance points at the most recently

@@ -3,7 +3,7 @@ using System.Collections;
 using PlayerUIManager;
 using selneRoUtility;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.GameLogic.Others;
 
 /// <summary>

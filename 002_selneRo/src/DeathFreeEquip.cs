@@ -6,7 +6,6 @@ using selneRo.GameLogic.UILogic;
 using selneRo.Project;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using selneRo.Project.Assets.Scripts.LevelScript.LogicData;
 using selneRo.Project.Helper;
 using xGameEngine.Audio;
 using xGameUtility;

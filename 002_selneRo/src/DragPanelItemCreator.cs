@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using selneRo.Unity;
 
 /// <summary>
 /// Process-wide cache of loaded item prefabs, keyed by item type.

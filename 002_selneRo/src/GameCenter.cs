@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
-using xGame;
+using selneRo;
 using xGameUtility;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Char;
@@ -10,7 +10,6 @@ using selneRo.Project.Assets.Scripts.Prop;
 using selneRo.GameLogic.Others.CharactorInfoSystem;
 using selneRo.GameLogic.Others.TalentSystem;
 using selneRo.GameLogic.Store;
-using xGameData.Time;
 
 
 /// <summary>

@@ -1,5 +1,3 @@
-using Kernel;
-using Kernel.Trace;
 using PlayerUIManager;
 using System;
 using System.Collections;
@@ -8,7 +6,7 @@ using System.Net;
 using System.IO;
 using UnityEngine;
 using UnityEngine.Events;
-using xGame;
+using selneRo;
 using selneRo.GameLogic.GameStrategy;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;

@@ -3,7 +3,6 @@ using selneRo.GameLogic;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.AttributeShow;
 using selneRoEngine.DataComponet;
-using selneRo.Project.Assets.Scripts.Prop.GameProp.PropertyEnum;
 using selneRo.GameLogic.Others.InscriptionSystem;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.AttributeModifier;
 

@@ -2,14 +2,13 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using xGameUtility;
-using selneRo.Project.Assets.Scripts.Sys.Gem;
 using selneRo.GameLogic.Others.InscriptionSystem;
 using selneRo.Project.UIScript;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
-using xGame;
+using selneRo;
 
 /// <summary>
 /// Lists owned gems by colour, one GemTypeController per colour, filtered by the level popup, and

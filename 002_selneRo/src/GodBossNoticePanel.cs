@@ -2,7 +2,6 @@ using System.Collections;
 using UnityEngine;
 using selneRo.GameLogic.Others;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UI;
 using selneRo.Project.Helper;
 using xGameEngine.Audio;
 using xGameUtility;

@@ -1,15 +1,12 @@
 using UnityEngine;
 using selneRoData;
-using selneRo.Project.Assets.Scripts.DataManager.Charactor;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic;
 using selneRo.Project.Assets.Scripts;
-using selneRo.Project.Assets.Scripts.GameLogic.Manager;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.LevelScript;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using selneRo.Project.Assets.Scripts.GameLogic.Utility;
 using selneRo.Project.UIScript;
 using selneRoUtility;
 

@@ -4,7 +4,6 @@ using UnityEngine;
 using xGameEngine.Audio;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using xGameData.Charactor;
-using selneRo.Project.Assets.Scripts.GameLogic.ItemMaterialScript;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using xGameUtility;

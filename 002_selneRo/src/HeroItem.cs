@@ -4,15 +4,8 @@ using PlayerUIManager;
 using xGameUtility;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Char;
-using selneRo.Project.Assets.Scripts.DataManager.ItemData;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
-using selneRo.Project.Assets.Scripts.Encoder;
-using selneRo.Project.Assets.Scripts.OpenApi;
-using selneRo.Project.Assets.Scripts.Platform;
-using selneRo.Project.Assets.Scripts.Prefabs.UI.Common;
 using selneRo.Project.Assets.Scripts.UIDataManager;
-using selneRo.Project.Assets.Scripts.UIUtils;
-using selneRo.Project.Assets.Scripts.YoukeAccount;
 
 using UnityEngine.Events;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using selneRo.GameLogic.Others.WeekFree;
 using selneRo.Project.Assets.Scripts.DataManager.Char;
-using selneRo.Client;
 using selneRoUtility;
 using selneRoEngine.Audio;
 using selneRo.Project.UIScript;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UIScript;
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using xGameUtility;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using selneRo.DataManager.HonorData;
 using selneRo.Project.Assets.Scripts.UIDataManager;
-using UIScript;
 using System.Collections.Generic;
 
 /// <summary>

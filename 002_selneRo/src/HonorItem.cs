@@ -2,13 +2,10 @@ using UnityEngine;
 using PlayerUIManager;
 using selneRo.DataManager.HonorData;
 using selneRo.GameLogic.Others.HonorSystem;
-using selneRo.GameLogic.StatisticsData;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.FriendSystem;
-using selneRo.Project.Assets.Scripts.MessageData;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.Project.UIScript;
-using xGame.ProtoCommon.Package;
 using selneRo.RemoteScript;
 using xGameUtility;
 

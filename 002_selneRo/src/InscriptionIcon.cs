@@ -4,18 +4,13 @@
 /// </summary>
 
 using UnityEngine;
-using selneRo.Project.Assets.Scripts.PacketCode;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
-using selneRo.Project.Assets.Scripts.Net;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
-using selneRo.Project.Assets.Scripts.UILogic;
-using selneRo.GameLogic.PacketCode.Process;
 using selneRo.GameLogic.Others.InscriptionSystem;
 using selneRo.Project.UIScript;
 using PlayerUIManager;
 
 using selneRo.GameLogic.UILogic;
-using selneRo.UIPacketCode;
 using selneRoUtility;
 
 /// <summary>

@@ -1,18 +1,12 @@
 using UnityEngine;
 using System.Collections.Generic;
 using selneRo.GameLogic.Others.InscriptionSystem;
-using selneRo.Project.Assets.Scripts.PacketCode.ReqPacket;
-using selneRo.Project.Assets.Scripts.Net;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
-using selneRo.Project.Assets.Scripts.UILogic;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
-using selneRo.Project.Assets.Scripts.PacketCode;
-using selneRo.GameLogic.PacketCode.Process;
 using selneRo.Project.UIScript;
 using PlayerUIManager;
 
 using selneRo.GameLogic.UILogic;
-using selneRo.UIPacketCode;
 using selneRoUtility;
 
 /// <summary>

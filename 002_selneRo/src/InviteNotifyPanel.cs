@@ -1,6 +1,4 @@
 using UnityEngine;
-using GUIFramework;
-using GUIBackend;
 
 /// <summary>
 /// The notify button and list fields are not assigned in this class. While NotifyButton is null,

@@ -8,9 +8,7 @@ using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using PlayerUIManager;
-using selneRo.Project.Assets.Scripts.Net;
 using selneRo.Project.Assets.Scripts.GameStates;
-using xGame.Data.ObjectAttr;
 
 /// <summary>
 /// Lobby panel for local wireless play: lists scanned hotspots as rooms, two per row, and switches

@@ -3,8 +3,7 @@ using selneRo.RemoteScript;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using xGameUtility;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Project.Assets.Scripts.NetSocket;
-using xGame;
+using selneRo;
 using UnityEngine.Events;
 using PlayerUIManager;
 

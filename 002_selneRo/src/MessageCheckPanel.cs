@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using selneRoUtility;
 using selneRo.DataManager.UIString;
-using selneRo.Client;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.UIScript;
 using selneRo.GameLogic.Others.WeekFree;

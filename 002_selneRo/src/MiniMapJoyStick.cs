@@ -1,6 +1,5 @@
 #if !LOGIC_SERVER
 using UnityEngine;
-using selneRo.Project.DataManager;
 using selneRo.Project.UIScript;
 using xGameUtility;
 public class MiniMapJoyStick : MonoBehaviour

@@ -1,7 +1,6 @@
 #if !LOGIC_SERVER
 using UnityEngine;
 using xGameUtility;
-using selneRo.Project.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 public class MiniMapManager : MonoBehaviour 
 {

@@ -9,7 +9,6 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.UIScript;
 using selneRo.Project.Helper;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
-using selneRo.Project.Assets.Scripts.UIScript;
 using AbMgr;
 
 

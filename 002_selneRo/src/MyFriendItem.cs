@@ -1,10 +1,8 @@
 using UnityEngine;
 using selneRo.Project.UIScript;
-using GUIBackend;
 using selneRo.Project.Helper;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
 using selneRo.Project.Assets.Scripts.UIDataManager;
-using CSProtocol;
 using selneRo.RemoteScript;
 using selneRo.GameLogic.UILogic;
 using FriendSystem = selneRo.Project.Assets.Scripts.GameLogic.FriendSystem.FriendSystem;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UIScript;
 using xGameUtility;
 using selneRo.GameLogic.UILogic;
 using selneRo.DataManager.HonorData;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using selneRo.GameLogic.UILogic;
-using selneRo.MapHelper;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.RemoteScript;
 using selneRo.Project.UIScript;

@@ -6,7 +6,6 @@ using selneRo.Project.Helper;
 using selneRo.DataManager.HonorData;
 using selneRo.RemoteScript;
 using selneRo.Project.UIScript;
-using selneRo.Project.Assets.Scripts.UIScript;
 using selneRo.Project.Assets.Scripts.DataManager;
 
 /// <summary>

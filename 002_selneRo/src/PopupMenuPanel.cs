@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.Events;
-using UnityEngine.UI;
 
 /// <summary>
 /// Drop-down choice menu: a switch button toggles a list of item rows built from contents, with

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using ProtoBuf;
 using selneRo;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.GameLogic.Store;
@@ -10,10 +9,8 @@ using selneRo.Project.Assets.Scripts.Prop.GameProp.AttributeShow;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.AttributeModifier;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.Project.Assets.Scripts.GameLogic;
-using selneRo.Project.Assets.Scripts.GameManager;
 using selneRoEngine.DataComponet;
 
-using selneRo.Project.Protocol.Data;
 
 /// <summary>
 /// Shop entry for an inscription item: icon, level frame, background, name, a description split

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using PlayerUIManager;
-using AssetPipeline;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.DataManager;
@@ -11,14 +10,10 @@ using selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic;
 using xGameEngine.Charactor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using xGameData.WorldMap;
-using xGameData.CustomRes;
 using selneRo.Project.UIScript;
 using xGameUtility.Helper;
-using xGameData.AssetPath;
-using xGameData.AssetPath.Util;
 using xGameUtility;
-using xGame;
+using selneRo;
 
 
 /// <summary>

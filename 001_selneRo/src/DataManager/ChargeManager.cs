@@ -1,5 +1,5 @@
 using UnityEngine;
-using xGame;
+using selneRo;
 
 #if TOOL_BUILD
 namespace selneRo.DataManager

@@ -1,17 +1,12 @@
 using UnityEngine;
-using DataTable;
-using xGame;
+using selneRo;
 using selneRo.Project.UIScript;
 using selneRo.GameLogic.UILogic;
 using selneRo.GameLogic.Others;
-using selneRo.GameLogic.UILogic.EquipForge;
-using selneRo.GameLogic.UILogic.Shop;
 using selneRo.Generic.Assets.Scripts.Utility;
-using selneRo.Project.Assets.Scripts.BattleMatch;
 using selneRo.Project.Assets.Scripts.DataManager.MissionData;
 using selneRo.Project.Assets.Scripts.DataManager.RewardDataDefine;
 using selneRo.Project.Assets.Scripts.DataManager.Item;
-using CrazyUI;
 using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.DataManager

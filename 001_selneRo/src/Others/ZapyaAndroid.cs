@@ -5,13 +5,11 @@ namespace selneRo.Others
     using System.Runtime.InteropServices;
     using System.Collections.Generic;
     using UnityEngine;
-    using xGame;
+    using selneRo;
     using selneRo.Project.Assets.Scripts.DataManager;
     using selneRo.Project.Assets.Scripts.DataManager.Combat;
-    using selneRo.Project.Assets.Scripts.DataManager.ProtocalData;
     using selneRo.Project.Assets.Scripts.RemoteScript;
     using selneRo.RemoteScript.DataMgr;
-    using xGameEngine.Scene;
     using xGameUtility;
 
     public class ZapyaAndroid : SummonerManager

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using React;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.StaticDataMgr;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 
 namespace selneRo.ReactNode

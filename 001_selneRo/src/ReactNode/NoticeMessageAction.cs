@@ -2,9 +2,7 @@ using UnityEngine;
 using System.Collections;
 using React;
 using System.Collections.Generic;
-using xGame.Unity;
 using xGameUtility;
-using XmlCfg;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 

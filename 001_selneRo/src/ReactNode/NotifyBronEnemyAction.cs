@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using React;
 using System.Collections.Generic;
-using xGame.Unity;
 using xGameEngine.Audio;
 using xGameUtility;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;

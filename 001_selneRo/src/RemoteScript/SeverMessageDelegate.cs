@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using xGameUtility;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.GameLogic.Others;
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.RemoteScript;

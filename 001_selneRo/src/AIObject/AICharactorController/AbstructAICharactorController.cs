@@ -3,7 +3,6 @@ using System;
 
 using UnityEngine;
 
-using xGameEngine.Entity;
 
 using xGameUtility.Helper;
 
@@ -13,9 +12,7 @@ using xGameEngine.FX;
 
 using Delegate = System.Delegate;
 
-using ssr_ObjectPool;
 
-using xGameNet;
 
 using xGameUtility;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Xml;
 using selneRoUtility;
 using selneRoUtility.Helper;
-using selneRoData.Charactor.ConcreteCharactor.Player;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.Generic.Assets.Scripts.Utility;
 

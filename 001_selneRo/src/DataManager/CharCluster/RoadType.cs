@@ -1,6 +1,5 @@
 using UnityEngine;
-using DataManager;
-using xGame;
+using selneRo;
 
 #if TOOL_BUILD
 

@@ -6,12 +6,8 @@ using System.Collections.Generic;
 using System.Xml;
 
 using selneRo.Generic.Assets.Scripts.Utility;
-using xGame.Lib.Framework.Assets.Scripts.Lib;
-using selneRo.Project.Assets.Scripts.Config;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Project.Assets.Scripts.DataManager.PlayerDynamicInfo;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
-using selneRo.Project.Assets.Scripts.LogManager;
 using xGameUtility;
 using xGameUtility.Helper;
 

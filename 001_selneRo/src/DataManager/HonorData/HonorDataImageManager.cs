@@ -4,7 +4,6 @@ using xGameUtility;
 using xGameUtility.Helper;
 using System.Collections.Generic;
 using System.Xml;
-using xGame.Lib.Framework.Assets.Scripts.Lib;
 using selneRo.Generic.Assets.Scripts.Utility;
 
 #endregion

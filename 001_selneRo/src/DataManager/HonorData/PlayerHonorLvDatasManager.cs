@@ -4,8 +4,6 @@ using xGameUtility;
 using xGameUtility.Helper;
 using System.Collections.Generic;
 using System.Xml;
-using xGame.Lib.Framework.Assets.Scripts.Lib;
-using selneRo.Project.Assets.Scripts.LogManager;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Generic.Assets.Scripts.Utility;
 #endregion

@@ -1,6 +1,5 @@
 #region using
 
-using selneRo.Project.Assets.Scripts.LogManager;
 
 #endregion
 

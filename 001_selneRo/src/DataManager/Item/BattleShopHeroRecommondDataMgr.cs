@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using selneRo.Generic.Assets.Scripts.Utility;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
-using selneRo.Project.Assets.Scripts.LogManager;
 using selneRo.Project.Assets.Scripts.DataManager.Item;
 using xGameUtility;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Xml;
 using selneRo.Project.Assets.Scripts.DataManager.Item;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
-using selneRo.Project.Assets.Scripts.LogManager;
 using xGameUtility;
 using xGameUtility.Helper;
 

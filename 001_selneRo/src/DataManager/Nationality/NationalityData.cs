@@ -3,7 +3,6 @@ using selneRo.DataManager.Others;
 using selneRo.GameLogic.Others;
 using selneRo.Generic.Assets.Scripts.Utility;
 using xGameUtility;
-using DataTable;
 using selneRo.Project.Assets.Scripts.DataManager.Item;
 
 namespace selneRo.DataManager.Nationality

@@ -1,26 +1,11 @@
 using System.Collections.Generic;
 using selneRo.RemoteScript;
-using xGame.UI.UILogic;
-using xGame.Remote;
 using UnityEngine;
-using xGame.Timer;
-using xGame.Network.PvpResult;
-using xGame;
-using xGame.SharedAssets;
-using Vectrosity;
-using DG.Tweening;
-using xGame.StateMachine;
-using xGame.GameSM;
-using selneRo.GameLogic.Entity;
+using selneRo;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.GameHallLogic.PropBagSystem;
 using System.IO.Compression;
-using xGame.NewWorldImcome;
 using selneRo.GameLogic.GM;
-using xGame.Network.LoginRegisterGameServer;
-using selneRo.GameLogic.GameHallLogic.NpcSystem;
 using selneRo.GameLogic.ConcreteCharactor;
-using selneRo.GameLogic.GameHallLogic.FriendSystem;
 
 #if TOOL_BUILD
 namespace selneRo.DataManager.Others

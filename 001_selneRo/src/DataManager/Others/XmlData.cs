@@ -3,9 +3,6 @@ using selneRo.Generic.Assets.Scripts.Utility;
 using xGameUtility.Helper;
 using UnityEngine;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.Social;
-using selneRo.GameLogic.UILogic.Recharge;
-using selneRo.GameLogic.UILogic.AngelExchange;
 using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.DataManager.Others

@@ -5,7 +5,6 @@ using selneRo.DataManager.Others.Package;
 using selneRo.DataManager.League;
 using selneRo.DataManager.Nationality;
 using selneRo.DataManager.Afreeca;
-using selneRo.DataManager.New;
 using selneRo.DataManager.Gem;
 using selneRo.DataManager.UI;
 

@@ -5,19 +5,12 @@ using System.Xml;
 using UnityEngine;
 using xGameUtility;
 using xGameUtility.Helper;
-using xGame.Enums;
 using selneRo.Generic;
 using selneRo.Generic.Assets.Scripts.Utility;
 using selneRo.GameLogic.ConfigFile;
 using selneRo.GameLogic.Others.CorpsSystem;
-using selneRo.GameLogic.UILogic.Login;
-using selneRo.GameLogic.UILogic.RecruitCenter;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.GameLogic.UILogic.MessageCenter;
-using selneRo.GameLogic.UILogic.SuperRecruit;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.VIP;
-using selneRo.GameLogic.UILogic.NewFirstRecharge.DataHandle;
 
 namespace selneRo.DataManager.Others
 {

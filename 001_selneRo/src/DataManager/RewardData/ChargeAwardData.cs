@@ -2,13 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 using selneRoUtility.Helper;
-using selneRo.Project.Assets.Scripts.GameLogic.Battle.DataManager;
 using selneRoUtility;
-using SelneRo.Dev.Assets.Scripts.AssetManager;
-using SelneRo.Dev.Assets.Scripts.AssetStrategy;
-using SelneRo.Dev.Assets.Scripts.AssetStrategy.AssetPathOption;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.UI.Assets.Scripts.UIControls.Form;
 using selneRo.Generic.Assets.Scripts.Utility;
 namespace selneRo.DataManager.RewardData
 {

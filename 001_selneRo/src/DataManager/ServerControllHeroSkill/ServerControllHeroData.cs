@@ -1,11 +1,8 @@
-using GameLogic;
 using System;
 using System.Collections.Generic;
 using System.Xml;
 using selneRo.Generic.Assets.Scripts.Utility;
 using selneRo.Project.UIScript;
-using selneRoEngine.Engine.Expression;
-using selneRoEngine.Engine.RefTable;
 using selneRoUtility;
 using selneRoUtility.Helper;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Xml;
 using UnityEngine;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.Generic.Assets.Scripts.RemoteScript.Struct.ActivityRev;
 using selneRo.Generic.Assets.Scripts.Utility;
 using selneRo.Project.Assets.Scripts.DataManager;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using selneRo.GameLogic.CharactorEventTrigger;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using xGameData.TriggerEvent;
-using xGameEngine.TriggerEvent;
 using xGameEngine.TriggerEvent.EventTriggerLogicDefine;
 using xGameUtility;
 

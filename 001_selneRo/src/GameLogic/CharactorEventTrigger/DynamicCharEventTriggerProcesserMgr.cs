@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.Ability;
 using selneRo.GameLogic.CharactorEventTrigger.ConcreteActionProcesser;
 using selneRo.GameLogic.CharactorEventTrigger.ConcreteConditionProcesser;
-using xGameData.TriggerEvent.TriggerDefine;
-using xGameEngine.TriggerEvent;
 using xGameUtility;
 
 namespace selneRo.GameLogic.CharactorEventTrigger

@@ -5,8 +5,6 @@ using Events = UnityEngine.Events;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using xGameData.TriggerEvent;
-using xGameData.TriggerEvent.TriggerDefine;
-using xGameEngine.TriggerEvent;
 using xGameEngine.TriggerEvent.EventTriggerLogicDefine;
 using xGameUtility;
 

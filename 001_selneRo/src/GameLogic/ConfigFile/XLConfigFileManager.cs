@@ -7,7 +7,7 @@ using System;
 using selneRo.GameLogic.GameStrategy;
 using selneRo.GameLogic.Others.PackageSystem;
 using xGameUtility;
-using xGame;
+using selneRo;
 using selneRo.GameLogic.GameHallLogic.Chip;
 using selneRo.GameLogic.GameHallLogic.ChatSystem;
 using selneRo.GameLogic.Employer;

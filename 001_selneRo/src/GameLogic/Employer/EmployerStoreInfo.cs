@@ -6,7 +6,6 @@ using selneRo.GameLogic.GameHallLogic;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.DataManager;
 using System;
-using selneRo.Project.Assets.Scripts.DataManager.Wealth;
 
 namespace selneRo.GameLogic.Employer
 {

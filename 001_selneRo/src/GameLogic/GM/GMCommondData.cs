@@ -1,4 +1,3 @@
-using DataManager;
 
 #if TOOL_BUILD
 

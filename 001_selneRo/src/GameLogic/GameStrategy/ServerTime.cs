@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using xGameUtility;
 
 namespace selneRo.GameLogic.GameStrategy

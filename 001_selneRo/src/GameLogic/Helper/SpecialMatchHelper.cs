@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using xGameUtility;
 using selneRo.GameLogic.Others;
 using selneRo.GameLogic.Others.GemSystem;
-using selneRo.GameLogic.Others.SpcialInscriptionData;
+using static selneRo.GameLogic.Others.SpcialInscriptionData;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 
 namespace selneRo.GameLogic.Helper

@@ -6,9 +6,6 @@ namespace selneRo.GameLogic.ItemUnit
     using UnityEngine;
     using UnityEngine.Events;
     using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
-    using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat.Event;
-    using selneRo.Project.Assets.Scripts.GameLogic.Manager;
-    using selneRo.Project.Assets.Scripts.GameLogic.Object.Skill;
     using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
     using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
     using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;

@@ -2,10 +2,7 @@ namespace selneRo.GameLogic.ItemUnit
 {
     using System.Collections.Generic;
     using UnityEngine;
-    using selneRo.Misc.DynamicScene;
     using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-    using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat.Event;
-    using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Camp;
     using selneRoUtility;
 
 

@@ -7,7 +7,6 @@ using xGameUtility;
 using selneRo.RemoteScript;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.Assets.Scripts.OB;
-using xGame.UILogic;
 
 namespace selneRo.GameLogic.OB
 {

@@ -1,8 +1,6 @@
 using UnityEngine;
 using selneRo.RemoteScript;
-using xGame.SendProtocol;
 using selneRo.GameLogic.UILogic;
-using xGame.GameSM.States;
 
 #if TOOL_BUILD
 

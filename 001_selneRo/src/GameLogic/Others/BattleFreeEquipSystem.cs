@@ -2,11 +2,8 @@ using System;
 using UnityEngine;
 using xGameUtility;
 using selneRo.GameLogic.UILogic;
-using selneRo.Project.Assets.Scripts.Character;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Project.Assets.Scripts.Item;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using xGame.UILogic;
 
 namespace selneRo.GameLogic.Others
 {

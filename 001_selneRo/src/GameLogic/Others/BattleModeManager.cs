@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GameLogicProject;
 using xGameUtility;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using selneRo.GameLogic.Others.Task;
 
 namespace selneRo.GameLogic.Others
 {

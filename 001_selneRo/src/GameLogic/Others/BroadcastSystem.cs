@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using UnityEngine;
-using selneRo.GameLogic.Logic.Projectile;
 
 namespace selneRo.GameLogic.Others
 {

@@ -1,14 +1,10 @@
 using System;
 
-using xGame.RemoteModel;
 using UnityEngine;
-using selneRo.Project.Assets.Scripts.LevelScript.LevelLogic;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Project.Assets.Scripts.TimeServer;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRo.Project.Assets.Scripts.CombatPlayer;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 
 namespace selneRo.GameLogic.Others
 {

@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
-using selneRo.GameLogic.Arena;
-using selneRo.GameLogic.Main;
-using selneRo.GameLogic.VirtualActors;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using xGameUtility;
 

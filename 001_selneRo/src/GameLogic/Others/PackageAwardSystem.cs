@@ -5,7 +5,7 @@ using selneRo.DataManager.Others;
 using selneRo.GameLogic.UILogic;
 using System;
 using System.Collections.Generic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 
 namespace selneRo.GameLogic.Others
 {

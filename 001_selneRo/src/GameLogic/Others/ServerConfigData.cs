@@ -1,6 +1,5 @@
 using selneRo.GameLogic.Others.Config;
 using System.Collections.Generic;
-using selneRo.GameLogic.Others.Config.Pragma;
 using System;
 using xGameUtility;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Data;
 #if TOOL_BUILD
 
 namespace selneRo.GameLogic.SelectTarget

@@ -1,9 +1,4 @@
 using UnityEngine;
-using xGame.Graphic;
-using xGame.Manager;
-using xGame.Paths;
-using xGame.paths;
-using xGameEngine.Xml;
 
 namespace selneRo.GameLogic.Setter
 { 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine.Events;
 
 using xGameUtility;
-using selneRo.DataManager.SkinsData;
 using xGameData.Charactor.ConcreteCharactor.DynamicCharactor;
 using selneRo.GameLogic.Helper;
 using selneRo.GameLogic.GameStrategy;

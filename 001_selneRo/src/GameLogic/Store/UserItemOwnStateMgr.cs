@@ -5,7 +5,6 @@ using xGameUtility;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.DataManager.Char;
-using GameProject3D;
 using UnityEngine;
 using selneRo.DataManager;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;

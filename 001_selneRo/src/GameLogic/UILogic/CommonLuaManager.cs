@@ -1,27 +1,12 @@
 using System;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Project.Assets.Scripts.UIComponent;
 using UnityEngine;
 using xGameData;
-using ASGame;
-using selneRo.Project.Assets.Scripts.DataManager.ConfigDataManager;
-using Vectrosity;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
-using xGameHeroDefendData;
-using selneRo.Project.Assets.Scripts.LevelScript.PlayerController;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using selneRo.Project.Assets.Scripts.LevelScript.Object;
-using selneRo.Project.Assets.Scripts.LevelScript.ObjectComponent;
-using selneRo.Project.Assets.Scripts.LevelScript.SceneCharactor;
-using selneRo.Project.Assets.Scripts.LevelScript.Skill;
-using selneRo.Project.Assets.Scripts.LevelScript.Skill.SkillActionData;
-using selneRo.Project.Assets.Scripts.Network;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using selneRo.Project.Assets.Scripts.LevelScript.Logic;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.NewbieTeach;
-using selneRo.GameLogic.UILogic.GameHallLogic.Friend;
 using xGameUtility.UniluaManager;
 using xGameUtility.Unilua;
 

@@ -7,7 +7,7 @@ using selneRo.RemoteScript.DataMgr;
 using selneRo.RemoteScript;
 using UnityEngine.Events;
 using UnityEngine;
-using xGame;
+using selneRo;
 
 namespace selneRo.GameLogic.UILogic
 {

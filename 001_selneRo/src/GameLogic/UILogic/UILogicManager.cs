@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRo.Project.Assets.Scripts.UI.Interface;
 using xGameUtility;
 using selneRo.Project.Assets.Scripts.DataManager.Error;
-using selneRo.Project.Assets.Scripts.EventSystem;
 
 namespace selneRo.GameLogic.UILogic
 {

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using selneRo.Project.Assets.Scripts.UITool;
 using xGameUtility;
 using selneRo.Generic.Assets.Scripts.Utility;
 using xGameUtility.Unilua;

@@ -2,7 +2,6 @@ using System;
 using xGameUtility;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Generic.Assets.Scripts.Utility;
-using xGameEngine.FrameworkComponet;
 
 namespace selneRo.GameLogic.UserSetting
 {

@@ -1,12 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using selneRo.Project.Assets.Scripts.UI;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.PackageAward;
-using selneRo.Project.Assets.Scripts.ToolUtility;
-using selneRo.Project.Assets.Scripts.DataManager.Sign;
 using selneRo.GameLogic.Others.PackageSystem;
 using selneRo.DataManager.Others;
 using xGameUtility;

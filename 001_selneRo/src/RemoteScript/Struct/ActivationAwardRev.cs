@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using selneRo.Project.Assets.Scripts.UI;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRo.Project.Assets.Scripts.ToolUtility.Tips;
 using selneRo.GameLogic.UILogic;
 using selneRo.DataManager.Others;
 using selneRo.GameLogic.Others;

@@ -1,5 +1,4 @@
 using System;
-using selneRo.Project.Assets.Scripts.UI;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.GameLogic.UILogic;
 using selneRo.GameLogic.Others;

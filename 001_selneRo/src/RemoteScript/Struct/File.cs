@@ -1,8 +1,7 @@
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.GameLogic.Others.UserSuggestSystem;
 using System.Collections.Generic;
-using selneRo.UI;
 using System;
 
 

@@ -1,4 +1,3 @@
-using log4net;
 using System;
 using selneRo.DataManager.Others;
 using selneRo.GameLogic.GameHallLogic.Chip;
@@ -7,7 +6,7 @@ using selneRo.GameLogic.Others.PackageSystem;
 using selneRo.GameLogic.Others.RecruitTaskSystem;
 using selneRo.GameLogic.Others.WeekFree;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using xGameUtility;

@@ -4,7 +4,7 @@ using UnityEngine;
 using xGameUtility;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.GameLogic.GameHallLogic.RoomSystem;
-using selneRo.GameLogic.GameHallLogic.RoomSystem.RoomDataDefine;
+using static selneRo.GameLogic.GameHallLogic.RoomSystem.RoomDataDefine;
 
 namespace selneRo.RemoteScript.Struct
 {

@@ -1,6 +1,4 @@
-using log4net;
 using System;
-using selneRo.Project.Assets.Scripts.GameLogic.BaseDefine;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.GameLogic.Others.WeekFree;
 using xGameUtility;

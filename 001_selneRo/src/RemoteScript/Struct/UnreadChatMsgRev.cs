@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using xGameUtility;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRo.GameLogic.GameHallLogic.Chat;
 using selneRo.GameLogic.GameHallLogic.ChatSystem;
 
 namespace selneRo.RemoteScript.Struct

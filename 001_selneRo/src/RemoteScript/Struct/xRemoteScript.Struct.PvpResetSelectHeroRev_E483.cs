@@ -1,12 +1,9 @@
 using System;
 using xGameUtility;
-using selneRo.RemoteScript.Script;
 using UnityEngine;
 using System.Collections.Generic;
 using selneRo.GameLogic.GameHallLogic.SelectHero;
-using selneRo.GameLogic.GameHallLogic.Room;
 using selneRo.RemoteScript.Struct;
-using xGame.Protocol;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 
 namespace selneRo.RemoteScript.Struct

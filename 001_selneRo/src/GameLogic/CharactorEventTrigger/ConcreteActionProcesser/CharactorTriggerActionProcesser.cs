@@ -1,7 +1,5 @@
 using UnityEngine;
 using xGameData.TriggerEvent;
-using xGameEngine.TriggerEvent;
-using xGameData.TriggerEvent.TriggerDefine;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 

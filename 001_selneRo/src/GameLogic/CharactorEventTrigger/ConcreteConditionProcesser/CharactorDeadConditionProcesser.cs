@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using xGame;
+using selneRo;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using xGameData.TriggerEvent;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;

@@ -1,7 +1,5 @@
 using System;
-using xGameEngine.TriggerEvent;
 using xGameData.TriggerEvent;
-using xGameData.TriggerEvent.TriggerDefine;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.GameLogic.CharactorTriggerTag;

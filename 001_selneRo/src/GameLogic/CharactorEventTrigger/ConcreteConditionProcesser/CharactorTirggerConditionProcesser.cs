@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using xGameEngine.TriggerEvent;
 using xGameData.TriggerEvent;
-using xGameData.TriggerEvent.TriggerDefine;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using xGameUtility;

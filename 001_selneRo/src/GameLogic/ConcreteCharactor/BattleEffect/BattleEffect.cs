@@ -1,7 +1,4 @@
 using UnityEngine;
-using Data;
-using xGame.Effect.TweenEffect;
-using selneRo.GameLogic.Entity;
 
 #if TOOL_BUILD
 

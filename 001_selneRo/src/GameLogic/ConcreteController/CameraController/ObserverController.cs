@@ -1,7 +1,6 @@
 using System.Collections.Generic;
-using xGame;
+using selneRo;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Military;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.Utility;
 using xGameData;

@@ -1,10 +1,7 @@
 using UnityEngine;
-using xGame.Data;
 using xGameUtility;
 using xGameUtility.Helper;
 using selneRo.GameLogic.ConcreteController;
-using xGameData.Misc;
-using xGameEngine.MemCache.GlobalCommon;
 using xGameEngine.MemCache.GameObjectCachePool;
 using xGameData.Charactor;
 using selneRo.Project.Assets.Scripts.GameLogic;

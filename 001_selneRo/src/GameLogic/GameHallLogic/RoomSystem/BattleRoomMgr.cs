@@ -1,12 +1,7 @@
 using UnityEngine;
 using selneRo.GameLogic.UILogic;
-using xGame.SendProtocol;
-using xGame.UI.UILogic;
-using selneRo.GameLogic.GameHallLogic.FriendSystem;
-using xGame.Remote;
 using selneRo.RemoteScript;
 using selneRo.GameLogic.ConcreteCharactor;
-using Common.ExceptionCollect;
 using selneRo.DataManager;
 #if TOOL_BUILD
 namespace selneRo.GameLogic.GameHallLogic.RoomSystem

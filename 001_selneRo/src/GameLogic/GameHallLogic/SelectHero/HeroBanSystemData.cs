@@ -1,6 +1,4 @@
-using xGame.Remote;
 using selneRo.GameLogic;
-using Data;
 #if TOOL_BUILD
 namespace selneRo.GameLogic.GameHallLogic.SelectHero
 {

@@ -1,13 +1,11 @@
 using System.Collections;
 using UnityEngine;
-using UnityEngine.UI;
 using selneRoEngine.Audio;
 using selneRo.DataManager.HeroSkins;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameStates;
-using selneRo.Project.Assets.Scripts.GameUtils;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRoUtility;
 

@@ -7,10 +7,8 @@ using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.RemoteScript.Struct;
-using selneRo.Runtime;
 using selneRo.Utility;
 using selneRoUtility;
-using selneRo.Project.Assets.Scripts.DataManager.CombatData;
 
 namespace selneRo.GameLogic.GameHallLogic.SelectHero
 {

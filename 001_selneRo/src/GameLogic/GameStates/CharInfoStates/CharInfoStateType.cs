@@ -1,18 +1,6 @@
 using UnityEngine;
-using xGame.Timer;
-using xGame.UI;
-using xGame.UI.UILogic;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.BattleContent;
-using xGame.GameSM;
-using xGame.UI.UILogic.ChatMessageLogic;
-using Data;
 using selneRo.RemoteScript;
-using xGame.SendProtocol;
-using selneRo.GameLogic.GameHallLogic.NpcSystem;
-using xGame.UI.UILogic.Others;
-using Common.ExceptionCollect;
-using xGame.GameSM.States;
 #if TOOL_BUILD
 namespace selneRo.GameLogic.GameStates.CharInfoStates
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using xGameUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using selneRo.Project.Assets.Scripts.ServerCommonData;
 
 namespace selneRo.GameLogic.Others.BattleNoticeSystem
 {

@@ -1,4 +1,3 @@
-using GameLogicProject;
 using System;
 using System.Collections.Generic;
 using xGameUtility;

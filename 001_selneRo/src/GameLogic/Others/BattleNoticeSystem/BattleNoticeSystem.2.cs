@@ -1,6 +1,5 @@
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.Utility;
-using CSUtility.Resource;
     namespace selneRo.GameLogic.Others.BattleNoticeSystem
     {
       public enum KillType

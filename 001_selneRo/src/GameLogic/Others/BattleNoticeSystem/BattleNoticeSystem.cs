@@ -5,7 +5,6 @@ using xGameUtility;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using selneRo.Project.Assets.Scripts.GameLogic.Fight.StatData;
 using xGameData.Charactor;
 using selneRo.GameLogic.UILogic.BattleLogic;
 using System;

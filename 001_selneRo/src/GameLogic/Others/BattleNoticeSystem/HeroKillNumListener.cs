@@ -2,8 +2,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
-using selneRo.GameLogic.Logic.Projectile;
-using selneRo.Project.Assets.Scripts.GameElement.UI.Game;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 
 namespace selneRo.GameLogic.Others.BattleNoticeSystem

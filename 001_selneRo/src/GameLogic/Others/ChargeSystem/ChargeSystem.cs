@@ -12,7 +12,6 @@ using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.Others.VIPSystem;
 
 namespace selneRo.GameLogic.Others.ChargeSystem
 {

@@ -1,23 +1,11 @@
-using Common.ServerConfig;
 using System;
 using System.Collections.Generic;
-using selneRo.Client;
-using selneRo.Framework;
-using selneRo.GameLogic.GameEvents;
 using selneRo.GameLogic.GameStrategy;
-using selneRo.GameLogic.GameStrategy.xSystemManager;
 using selneRo.GameLogic.Store;
-using selneRo.Project.Assets.Scripts.Data;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
-using selneRo.Project.Assets.Scripts.Framework;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
-using selneRo.Project.Assets.Scripts.Prop.GameProp.ConstProp;
-using selneRo.Project.Assets.Scripts.UI.Windows;
 using selneRoUtility;
-using HeroModel;
-using selneRo.xLog;
-using selneRoMessageAgency;
 
 namespace selneRo.GameLogic.Others.CloudSystem
 {

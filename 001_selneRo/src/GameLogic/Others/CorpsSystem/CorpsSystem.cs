@@ -8,8 +8,6 @@ using selneRo.GameLogic.UILogic;
 using xGameUtility;
 using UnityEngine.Events;
 using selneRo.GameLogic.GameHallLogic.ChatSystem;
-using selneRo.Project.Assets.Scripts.DataManager.ZhouBian;
-using selneRo.Project.Assets.Scripts.DataManager.ShareManager;
 using xGameUtility.Unilua;
 using xGameUtility.UniluaManager;
 namespace selneRo.GameLogic.Others.CorpsSystem

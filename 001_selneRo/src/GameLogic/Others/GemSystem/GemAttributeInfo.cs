@@ -1,4 +1,3 @@
-using selneRo.DataManager.Hero;
 using xGameEngine.DataComponet;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.AttributeModifier;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.AttributeShow;

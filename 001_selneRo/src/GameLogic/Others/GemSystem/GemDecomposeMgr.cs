@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine.Events;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using xGameUtility;
-using xGame.ClientData;
 
 namespace selneRo.GameLogic.Others.GemSystem
 {

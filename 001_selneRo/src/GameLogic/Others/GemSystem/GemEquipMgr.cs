@@ -2,7 +2,6 @@ using System;
 using UnityEngine.Events;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using xGameUtility;
-using xGame.ClientData;
 
 namespace selneRo.GameLogic.Others.GemSystem
 {

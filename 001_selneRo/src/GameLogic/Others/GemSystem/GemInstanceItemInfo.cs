@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.AttributeModifier;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.AttributeShow;
-using selneRo.Project.Assets.Scripts.Item;
 using selneRo.DataManager.Gem;
 using xGameUtility;
 

@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
-using selneRo.DataManager.Quality;
 using UnityEngine.Events;
 using selneRo.DataManager.Gem;
 using xGameUtility;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using xGame.ClientData;
 
 namespace selneRo.GameLogic.Others.GemSystem
 {

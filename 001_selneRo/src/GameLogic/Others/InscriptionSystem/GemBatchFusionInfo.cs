@@ -3,7 +3,7 @@ using System.Security.Cryptography;
 using System.Collections.Generic;
 using selneRoUtility;
 using selneRo.GameLogic.Others.Config;
-using selneRo.GameLogic.Others.Config.ConfigDefine;
+using static selneRo.GameLogic.Others.Config.ConfigDefine;
 
 namespace selneRo.GameLogic.Others.InscriptionSystem
 {

@@ -5,7 +5,7 @@ using selneRoUtility;
 using selneRo.GameLogic.Helper;
 using selneRo.GameLogic.UILogic;
 using selneRo.GameLogic.Others.Config;
-using selneRo.GameLogic.Others.Config.ConfigDefine;
+using static selneRo.GameLogic.Others.Config.ConfigDefine;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 
 namespace selneRo.GameLogic.Others.InscriptionSystem

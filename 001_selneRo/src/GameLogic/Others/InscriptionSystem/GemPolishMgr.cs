@@ -6,7 +6,7 @@ using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.GameLogic.Helper;
 using selneRo.GameLogic.UILogic;
 using selneRo.GameLogic.Others.Config;
-using selneRo.GameLogic.Others.Config.ConfigDefine;
+using static selneRo.GameLogic.Others.Config.ConfigDefine;
 
 namespace selneRo.GameLogic.Others.InscriptionSystem
 {

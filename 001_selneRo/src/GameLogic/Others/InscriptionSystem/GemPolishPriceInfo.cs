@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using selneRo.GameLogic.GameStrategy;
 using selneRo.GameLogic.Helper;
-using selneRo.GameLogic.Others.Config.ConfigDefine;
+using static selneRo.GameLogic.Others.Config.ConfigDefine;
 using xGameUtility;
 
 namespace selneRo.GameLogic.Others.InscriptionSystem

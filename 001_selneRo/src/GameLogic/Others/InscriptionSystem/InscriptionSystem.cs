@@ -4,15 +4,10 @@ using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRoUtility;
 using UnityEngine.Events;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRo.UILogic.Component;
-using selneRo.UI;
 using UnityEngine;
 using selneRo.GameLogic.UILogic;
 using selneRoUtility.UniluaManager;
 using selneRoUtility.Unilua;
-using selneRo.GameLogic.SkillEffectSystem;
-using Data;
-using selneRo.GameLogic.Others.RewardCenter;
 using selneRo.GameLogic.Others.InscriptionSystem;
 
 //遗物

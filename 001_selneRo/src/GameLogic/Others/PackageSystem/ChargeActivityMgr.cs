@@ -5,7 +5,7 @@ using selneRo.Project.Assets.Scripts.RemoteScript;
 using xGameUtility;
 using System;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.GameLogic.Others.ChargeSystem;
 
 

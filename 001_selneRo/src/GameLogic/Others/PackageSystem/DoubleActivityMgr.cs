@@ -4,7 +4,7 @@ using UnityEngine.Events;
 using selneRo.DataManager.Others;
 using selneRo.DataManager.Others.Package;
 using selneRo.GameLogic.Others.Config;
-using selneRo.GameLogic.Others.Config.ConfigDefine;
+using static selneRo.GameLogic.Others.Config.ConfigDefine;
 using selneRo.GameLogic.GameStrategy;
 using selneRoUtility;
 

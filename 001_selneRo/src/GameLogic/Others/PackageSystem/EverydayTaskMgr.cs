@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
-using UnityEngine.Assertions;
 using UnityEngine.Events;
-using selneRo.ClientTable;
 using selneRo.DataManager.Others;
 using selneRo.GameLogic.ConfigFile;
 using selneRo.GameLogic.Others.Config;
-using selneRo.GameLogic.Others.Config.ConfigDefine;
+using static selneRo.GameLogic.Others.Config.ConfigDefine;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRoUtility;

@@ -7,7 +7,6 @@ using xGameUtility;
 using selneRo.GameLogic.ConfigFile;
 using selneRo.GameLogic.GameStrategy;
 using selneRo.GameLogic.Helper;
-using selneRo.GameLogic.Network;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.RemoteScript;

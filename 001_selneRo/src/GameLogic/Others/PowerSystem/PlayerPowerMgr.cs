@@ -1,10 +1,6 @@
-using xGame.UI.UILogic;
 using selneRo.RemoteScript;
-using xGame.Remote;
-using xGame.SendProtocol;
 using UnityEngine;
 using selneRo.GameLogic.UILogic;
-using Common.ExceptionCollect;
 namespace selneRo.GameLogic.Others.PowerSystem
 {
     /// <summary>

@@ -1,4 +1,3 @@
-using selneRoEngine.Core;
 using UnityEngine.Events;
 using UnityEngine;
 using selneRo.DataManager.Others;
@@ -7,7 +6,6 @@ using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.GameLogic.UILogic;
 using selneRo.GameLogic.Others.PackageSystem;
 using selneRoUtility;
-using selneRo.UnityWrap;
 
 namespace selneRo.GameLogic.Others.RecruitTaskSystem
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using selneRoEngine.Core;
 using UnityEngine.Events;
 using UnityEngine;
 using selneRo.DataManager.Others;
@@ -8,7 +7,6 @@ using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.GameLogic.UILogic;
 using selneRo.GameLogic.Others.PackageSystem;
 using selneRoUtility;
-using selneRo.UnityWrap;
 
 namespace selneRo.GameLogic.Others.RecruitTaskSystem
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using selneRo.Project.Assets.Scripts.Map.Const;
 using System;
 namespace selneRo.GameLogic.Others.SceneMgr
 {

@@ -1,6 +1,5 @@
 using System;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Project.Assets.Scripts.Data;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.DataManager;
 using selneRoUtility;

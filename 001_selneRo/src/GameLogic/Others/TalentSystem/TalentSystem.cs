@@ -4,7 +4,7 @@ namespace selneRo.GameLogic.Others.TalentSystem
 	using System.Collections.Generic;
 	using UnityEngine;
 	using UnityEngine.Events;
-	using xGame;
+	using selneRo;
     using selneRo.DataManager.Talent;
     using selneRo.GameLogic.GameHallLogic.Chip;
     using selneRo.GameLogic.UILogic;

@@ -1,13 +1,7 @@
 using selneRo.RemoteScript;
-using xGame.UI.UILogic;
-using xGame.Remote;
-using xGame.Timer;
 using selneRo.GameLogic.Others.PowerSystem;
 using selneRo.GameLogic.UILogic;
-using Data;
-using xGame.SendProtocol;
 using selneRo.GameLogic.Store;
-using selneRo.GameLogic.BattleLogic.BattleShop;
 
 #if TOOL_BUILD
 namespace selneRo.GameLogic.Others.TreasureSystem

@@ -2,10 +2,9 @@ namespace selneRo.GameLogic.Others.TreasureSystem
 {
 	using System;
 	using System.Collections.Generic;
-	using xGame;
+	using selneRo;
 	using selneRo.GameLogic.UILogic;
 	using selneRo.Project.Assets.Scripts.RemoteScript;
-	using selneRo.Project.Assets.Scripts.ServerActivity;
 	using xGameUtility;
 
 	public class TreasureResultItemData

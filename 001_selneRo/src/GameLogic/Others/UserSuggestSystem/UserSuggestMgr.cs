@@ -1,7 +1,4 @@
-using Common.ExceptionCollect;
-using xGame.Remote;
 using selneRo.RemoteScript;
-using xGame.SendProtocol;
 
 #if TOOL_BUILD
 namespace selneRo.GameLogic.Others.UserSuggestSystem

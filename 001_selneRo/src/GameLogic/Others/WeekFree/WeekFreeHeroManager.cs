@@ -8,20 +8,17 @@ namespace selneRo.GameLogic.Others.WeekFree
 {
     using System;
 
-    using ClientProtobuf;
 
     using selneRo.GameLogic.GameStrategy;
     using selneRo.GameLogic.Helper;
     using selneRo.GameLogic.Skill;
     using selneRo.GameLogic.Store;
     using selneRo.GameLogic.UILogic;
-    using selneRo.GameLogic.UILogic.UILogicEventDefine;
-    using selneRo.Project.Assets.Scripts.Client.HttpRequset;
+    using static selneRo.GameLogic.UILogic.UILogicEventDefine;
     using selneRo.Project.Assets.Scripts.DataManager;
     using selneRo.Project.Assets.Scripts.DataManager.Char;
     using selneRo.Project.Assets.Scripts.DataManager.Stroe;
     using selneRo.Project.Assets.Scripts.RemoteScript;
-    using selneRo.Project.Assets.Scripts.RemoteScript.SelectCharServer;
 
     using UnityEngine;
 

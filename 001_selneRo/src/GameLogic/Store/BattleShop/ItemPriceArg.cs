@@ -1,14 +1,6 @@
-using Data;
 using selneRo.GameLogic.UILogic;
-using xGame.SendProtocol;
-using xGame.UI.UILogic;
-using selneRo.GameLogic.Store.StoreItem;
-using selneRo.GameLogic.Others.BuffSystem;
 using selneRo.DataManager;
-using selneRo.GameLogic.Store.StoreTaskMgr;
 using selneRo.GameLogic.Others.PowerSystem;
-using selneRo.GameLogic.BattleContent;
-using selneRo.GameLogic.GameHallLogic.FriendSystem;
 
 #if TOOL_BUILD
 

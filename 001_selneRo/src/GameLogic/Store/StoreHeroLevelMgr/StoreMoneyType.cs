@@ -1,12 +1,4 @@
-using Data;
-using xGame.UI.UILogic;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.BattleContent;
-using selneRo.GameLogic.UILogic.GameSceneLogic;
-using xGame.SendProtocol;
-using xGame.Timer;
-using xGame.UI;
-using Common.ExceptionCollect;
 
 #if TOOL_BUILD
 

@@ -1,13 +1,9 @@
 using System;
 using System.Collections.Generic;
-using ASGame;
 using UnityEngine;
-using selneRo.GameLogic.UILogic.Battle.Widget;
-using selneRo.GameLogic.UILogic.GameHallLogic.SystemPrompt;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRo.Project.Assets.Scripts.UI;
 using xGameUtility;
 using xGameData;
 

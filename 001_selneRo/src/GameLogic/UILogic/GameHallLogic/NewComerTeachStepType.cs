@@ -1,6 +1,4 @@
 using selneRo.Utility;
-using xGame.GameSM;
-using xGame.GameSM.States;
 using selneRo.GameLogic.SelectTarget;
 
 #if TOOL_BUILD

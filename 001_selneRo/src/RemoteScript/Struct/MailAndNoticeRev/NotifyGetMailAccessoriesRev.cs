@@ -4,7 +4,7 @@ using selneRo.GameLogic.Others;
 using selneRo.Project.Assets.Scripts.DataManager.Error;
 using xGameUtility;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 
 namespace selneRo.RemoteScript.Struct.MailAndNoticeRev

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.Assets.Scripts.GameLogic;
-using selneRo.Project.Assets.Scripts.RemoteScript.NetWorkLib;
 using selneRo.Project.Assets.Scripts.DataManager;
 using System.Linq;
 

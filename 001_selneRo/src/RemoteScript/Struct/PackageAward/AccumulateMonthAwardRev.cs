@@ -1,14 +1,7 @@
 using System;
-using selneRo.Project.Assets.Scripts.UI;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.PackageAward;
 using selneRo.GameLogic.Others.PackageSystem;
-using selneRo.Project.Assets.Scripts.GameEvent;
-using selneRo.GameLogic.GameEvent;
-using selneRo.GameLogic.ClientLogic;
-using selneRo.Project.Assets.Scripts.ToolUtility;
-using selneRo.Project.Assets.Scripts.DataManager.Sign;
 using selneRo.Project.Assets.Scripts.Common;
 using xGameUtility;
 

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using xGameUtility;
-using xGame.UnRefGameLogic.Impls;
-using xGame.UnRefGameLogic;
 using selneRo.DataManager.Others;
 using selneRo.GameLogic.Others.PackageSystem;
 using selneRo.GameLogic.ConfigFile;

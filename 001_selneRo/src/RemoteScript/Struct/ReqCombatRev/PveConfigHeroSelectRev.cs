@@ -1,16 +1,13 @@
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using UnityEngine;
 using xGameUtility;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager.Char;
 using selneRo.GameLogic.GameHallLogic.SelectHero;
 using selneRo.Project.Assets.Scripts.GameStates;
-using selneRo.GameLogic.Battle;
 using selneRo.RemoteScript.DataMgr;
-using LevelScript.LevelConfig;
-using selneRo.Project.Assets.Scripts.RemoteScript.Struct.PkgCombat;
 
 namespace selneRo.RemoteScript.Struct.ReqCombatRev
 {

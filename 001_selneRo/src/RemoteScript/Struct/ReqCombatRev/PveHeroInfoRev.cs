@@ -5,7 +5,6 @@ using UnityEngine;
 using selneRo.GameLogic.GameHallLogic.SelectHero;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using selneRo.GameLogic.Battle;
 using xGameUtility;
 using selneRo.Project.Assets.Scripts.DataManager.Char;
 using selneRo.Project.Assets.Scripts.DataManager;
@@ -15,7 +14,6 @@ using xGameData.Charactor;
 using selneRo.DataManager.HeroSkins;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev;
-using selneRo.Project.Assets.Scripts.RemoteScript.Struct.PkgCombat;
 
 namespace selneRo.RemoteScript.Struct.ReqCombatRev
 {

@@ -1,11 +1,9 @@
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using selneRo.GameLogic.Battle;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using xGameUtility;
-using selneRo.Project.Assets.Scripts.RemoteScript.Struct.PkgCombat;
 
 namespace selneRo.RemoteScript.Struct.ReqCombatRev
 {

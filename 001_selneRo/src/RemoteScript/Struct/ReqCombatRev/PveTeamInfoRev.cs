@@ -5,14 +5,10 @@ using UnityEngine;
 using xGameUtility;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.GameLogic.GameHallLogic;
-using LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.GameStates;
-using selneRo.GameLogic.Battle;
-using selneRo.Project.Assets.Scripts.DataManager.Hero;
 using selneRo.GameLogic.GameStrategy;
 using selneRo.GameLogic.GameHallLogic.SelectHero;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
-using selneRo.Project.Assets.Scripts.RemoteScript.Struct.PkgCombat;
 
 namespace selneRo.RemoteScript.Struct.ReqCombatRev
 {

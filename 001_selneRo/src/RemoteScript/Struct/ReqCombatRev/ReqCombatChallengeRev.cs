@@ -3,10 +3,8 @@ using selneRo.Project.Assets.Scripts.RemoteScript;
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager.Error;
 using xGameUtility;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.GameLogic.UILogic;
-using gencs;
-using selneRo.Project.Assets.Scripts.RemoteScript.Struct.PkgCombat;
 
 namespace selneRo.RemoteScript.Struct.ReqCombatRev
 {

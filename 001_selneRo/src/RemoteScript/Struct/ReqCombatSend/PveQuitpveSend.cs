@@ -1,10 +1,6 @@
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRo.Project.Assets.Scripts.RemoteScript.Struct.CombatSend;
 using UnityEngine;
-using selneRo.Project.Assets.Scripts.DataManager.Hero;
-using selneRo.GameLogic.Util;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
-using selneRo.Project.Assets.Scripts.RemoteScript.Struct.PkgCombat;
 
 namespace selneRo.RemoteScript.Struct.ReqCombatSend
 {

@@ -1,14 +1,9 @@
 using System;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using UnityEngine;
-using selneRo.GameLogic.Battle;
-using selneRo.Project.Assets.Scripts.DataManager.Hero;
-using selneRo.GameLogic.Util;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.GameLogic.GameStrategy;
-using selneRo.Project.Assets.Scripts.RemoteScript.Struct.CombatSend;
-using selneRo.Project.Assets.Scripts.RemoteScript.Struct.PkgCombat;
 
 namespace selneRo.RemoteScript.Struct.ReqCombatSend
 {

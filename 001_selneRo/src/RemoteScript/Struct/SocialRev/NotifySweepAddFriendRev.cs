@@ -1,10 +1,9 @@
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.Assets.Scripts.RemoteScript.Struct;
-using selneRo.Project.Assets.Scripts.RemoteScript.Struct.SocialRev;
 using selneRo.Project.Assets.Scripts.DataManager.Error;
 using selneRo.GameLogic.UILogic;
 using xGameUtility;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 
 namespace  selneRo.RemoteScript.Struct.SocialRev
 {

@@ -1,6 +1,5 @@
 using System;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRo.Project.Assets.Scripts.RemoteScript.Struct.SocialSend;
 
 namespace selneRo.RemoteScript.Struct.SocialSend
 {

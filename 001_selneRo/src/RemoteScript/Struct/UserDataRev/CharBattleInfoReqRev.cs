@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRo.Project.Assets.Scripts.RemoteScript.NetWork;
 using selneRo.GameLogic.UILogic;
 using selneRo.GameLogic.Others.CharactorInfoSystem;
 using xGameUtility;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
-using selneRo.GameLogic.UILogic.UILogicStruct;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 
 namespace selneRo.RemoteScript.Struct.UserDataRev
 {

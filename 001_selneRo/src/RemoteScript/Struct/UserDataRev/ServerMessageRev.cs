@@ -1,7 +1,7 @@
 using selneRo.Project.Assets.Scripts.OB;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using xGameUtility;
 
 namespace selneRo.RemoteScript.Struct.UserDataRev

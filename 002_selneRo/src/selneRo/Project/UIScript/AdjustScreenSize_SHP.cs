@@ -1,5 +1,4 @@
 using UnityEngine;
-using selneRo.Project.Assets.Scripts.UIPatchWrapper;
 
 namespace selneRo.Project.UIScript
 {

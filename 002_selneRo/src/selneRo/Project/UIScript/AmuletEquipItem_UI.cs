@@ -2,7 +2,6 @@ using UnityEngine;
 using selneRo.GameLogic.Others.AmuletSystem;
 using selneRo.DataManager;
 using selneRo.DataManager.Amulet;
-using xGame.Protocol;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataRev;
 using xGameUtility;

@@ -1,5 +1,4 @@
 using selneRo.Project.Assets.Scripts.GameStates;
-using selneRo.Project.Assets.Scripts.DataManager.RunTime;
 using PlayerUIManager;
 
 namespace selneRo.Project.UIScript

@@ -18,7 +18,6 @@ using selneRo.Project.Helper;
 using selneRo.Project.Assets.Scripts.Social;
 using RankType = selneRo.Project.Assets.Scripts.Social.RankType;
 using selneRo.Project.Assets.Scripts.UIDataManager;
-using selneRo.Project.UIScript.MainInterface;
 
 namespace selneRo.Project.UIScript
 {

@@ -3,7 +3,6 @@ using UnityEngine;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using xGameUtility;
-using xGameData.Define.BattleEvent;
 
 namespace selneRo.Project.UIScript
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.DataManager.Item;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag;
-using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag.BagItem;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.GameLogic.Store.BattleShop;

@@ -1,10 +1,9 @@
 using UnityEngine;
-using UIDefine;
 using selneRo.GameLogic.UILogic;
 using selneRo.DataManager;
 using selneRo.GameLogic.Others.ChargeSystem;
 using selneRo.Project.Assets.Scripts.Utility;
-using selneRo.Project.Assets.Scripts.DataManager.UserData;
+using static selneRo.Project.Assets.Scripts.DataManager.UserData;
 
 namespace selneRo.Project.UIScript
 {

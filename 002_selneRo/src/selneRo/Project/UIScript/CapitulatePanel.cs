@@ -6,12 +6,11 @@ using selneRoUtility;
 
 using selneRo.GameLogic.Others;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 
 using selneRo.Project.Helper;
 
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using selneRo.Project.Assets.Scripts.LevelScript.Base;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 
 

@@ -9,9 +9,7 @@ using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRoUtility;
 using selneRo.Project.Assets.Scripts.DataManager.Char;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Project.Assets.Scripts.GameLogic.Manager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using selneRo.Project.Assets.Scripts.AI;
 using selneRo.Project.Assets.Scripts.GameLogic;
 
 namespace selneRo.Project.UIScript {

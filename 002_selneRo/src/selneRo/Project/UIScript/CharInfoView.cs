@@ -1,6 +1,4 @@
-using selneRo.Unity;
 using selneRo.Project.Assets.Scripts.GameStates;
-using selneRo.Project.Assets.Scripts.DataManager.RunTime;
 using PlayerUIManager;
 using selneRo.Project.UIScript;
 

@@ -5,13 +5,10 @@ using AbMgr;
 using xGameUtility;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
-using xGame.XGameNetWork;
 using selneRo.Generic.Assets.Scripts.RemoteScript.Struct.NearFriend.Send;
 using selneRo.Project.Assets.Scripts.DataManager.Char;
 using selneRo.Project.Assets.Scripts.GameStates;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
-using selneRo.Project.Assets.Scripts.CreatMasterScript;
-using selneRo.Project.Assets.Scripts.UI.Route;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.GameLogic.Others.Precache;
 using selneRo.RemoteScript;
 

@@ -1,9 +1,6 @@
 using UnityEngine;
 using xGameUtility;
-using xGame.UnityEventListener;
-using MessageMgr;
 using selneRo.GameLogic;
-using selneRo.Project.Assets.Scripts.CreatMasterScript;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.GameLogic.GameHallLogic.RoomSystem;
 using UnityEngine.Events;

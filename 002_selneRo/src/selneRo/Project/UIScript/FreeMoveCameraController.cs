@@ -1,8 +1,6 @@
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
-using selneRo.Project.Assets.Scripts.LevelScript.BV.BattleField;
 using selneRoData.Charactor;
-using selneRo.Project.Assets.Scripts.LevelScript.BV;
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;

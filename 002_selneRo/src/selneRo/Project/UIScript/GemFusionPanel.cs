@@ -5,11 +5,10 @@ using System.Collections.Generic;
 using selneRoEngine.DataComponet;
 using selneRo.GameLogic;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.GameLogic.Others.InscriptionSystem;
 using selneRo.Project;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
-using selneRo.Project.Assets.Scripts.Prop.GameProp.PropertyEnum;
 
 
 namespace selneRo.Project.UIScript

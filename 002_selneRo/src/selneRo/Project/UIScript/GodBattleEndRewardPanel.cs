@@ -20,7 +20,6 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using xGameEngine.Audio;
 using xGameEngine.Charactor;
 using selneRo.GameLogic.Others.PowerSystem;
-using selneRo.GameLogic.Others.WealthSystem;
 using selneRo.Project.Assets.Scripts.DataManager;
 using xGameUtility;
 

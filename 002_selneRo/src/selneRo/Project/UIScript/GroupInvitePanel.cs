@@ -6,9 +6,9 @@ namespace selneRo.Project.UIScript
     using UnityEngine;
     using UnityEngine.Events;
     using xGameUtility;
-    using xGame;
+    using selneRo;
     using selneRo.GameLogic.UILogic;
-    using selneRo.GameLogic.UILogic.UILogicEventDefine;
+    using static selneRo.GameLogic.UILogic.UILogicEventDefine;
     using selneRo.Project.Assets.Scripts.DataManager;
     using selneRo.Project.Assets.Scripts.DataManager.Combat;
     using selneRo.Project.Assets.Scripts.DataManager.Friend;

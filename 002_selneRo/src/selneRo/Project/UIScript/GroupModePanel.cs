@@ -1,13 +1,8 @@
-using CSProtocol;
-using GameLogic.UISEQ.UISEQDEFINE;
-using GUIBackend;
-using GUIFramework;
 using UnityEngine;
 using selneRo.DataManager.HonorData;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
-using selneRo.Project.Assets.Scripts.GameLogic.UISEQ;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.Project.Helper;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using selneRo.Project.Assets.Scripts.Character.H10AVatar;
 
 namespace selneRo.Project.UIScript
 {

@@ -3,7 +3,6 @@ using UnityEngine;
 using selneRo.DataManager;
 using selneRo.DataManager.HeroSkins;
 using selneRo.DataManager.WeaponData; 
-using selneRo.Project.Assets.Scripts.UIPatchWrapper;
 using xGameUtility;
 
 namespace selneRo.Project.UIScript

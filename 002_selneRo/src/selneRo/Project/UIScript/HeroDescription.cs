@@ -6,10 +6,8 @@ using selneRo.DataManager.HeroSkins;
 using selneRo.DataManager.Others;
 using selneRo.DataManager.UIString;
 using selneRo.GameLogic.GameHallLogic.SelectHero;
-using selneRo.GameLogic.GameHallLogic.StoreHero;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.UIDataManager;
-using selneRo.Project.Assets.Scripts.UIPatchWrapper;
 using xGameData.Skill;
 using xGameUtility;
 

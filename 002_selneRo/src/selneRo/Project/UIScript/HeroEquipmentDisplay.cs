@@ -2,11 +2,8 @@ using UnityEngine;
 using selneRoUtility;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Item;
-using selneRo.Project.Assets.Scripts.DataType;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag;
-using selneRo.Project.Assets.Scripts.Interface;
-using selneRo.Project.Assets.Scripts.LevelScript.Base;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 
 

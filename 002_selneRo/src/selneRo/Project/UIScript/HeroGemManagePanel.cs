@@ -3,12 +3,9 @@ using UnityEngine;
 using UnityEngine.Events;
 using System.Collections;
 using selneRoUtility;
-using selneRo.Paradise;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.GameLogic.Others.InscriptionSystem;
-using selneRo.MessageCenter.BuiltinMessages;
-using selneRo.MessageCenter;
 
 namespace selneRo.Project.UIScript
 {

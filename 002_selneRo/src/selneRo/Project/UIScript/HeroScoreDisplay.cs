@@ -1,10 +1,7 @@
 using UnityEngine;
 using selneRoUtility;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Project.Assets.Scripts.DataType;
 using selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic;
-using selneRo.Project.Assets.Scripts.Interface;
-using selneRo.Project.Assets.Scripts.LevelScript.Base;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 
 namespace selneRo.Project.UIScript

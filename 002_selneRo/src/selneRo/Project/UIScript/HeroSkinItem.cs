@@ -1,6 +1,5 @@
 using UnityEngine;
 using selneRo.DataManager.HeroSkins;
-using selneRo.Project.Assets.Scripts.DataManager.ConfigDataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 

@@ -5,7 +5,6 @@ using selneRo.GameLogic.Store;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.Project.UIScript;
-using xGame.UI;
 using xGameEngine;
 using xGameUtility;
 

@@ -7,12 +7,10 @@ using selneRo.Project;
 using selneRo.Project.Assets.Scripts.GameStates;
 
 using selneRo.Project.UIScript;
-using xGame.Ui;
 using UIManager = PlayerUIManager.UIManager;
 
 using xGameUtility;
 using selneRo.Project.Assets.Scripts.UIManager;
-using selneRo.Project.Assets.Scripts.UIPrefabDataManager;
 
 
 namespace selneRo.Project.UIScript

@@ -7,13 +7,11 @@
 // </auto-generated>
 //------------------------------------------------------------------------------
 
-using DataConfig;
 using PlayerUIManager;
 using UnityEngine;
-using xGame;
+using selneRo;
 using selneRo.DataManager;
 using selneRo.DataManager.HeroSkins;
-using selneRo.DataManager.Role;
 using selneRo.DataManager.Stroe;
 using selneRo.DataManager.WeaponData;
 using selneRo.GameLogic;

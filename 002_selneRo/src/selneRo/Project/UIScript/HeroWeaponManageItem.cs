@@ -4,7 +4,6 @@ using selneRo.DataManager.WeaponData;
 using selneRo.GameLogic.Store;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.UIDataManager;
-using xGame.UI;
 using xGameEngine;
 using xGameUtility;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UIScript;
 using selneRo.DataManager.HonorData;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 

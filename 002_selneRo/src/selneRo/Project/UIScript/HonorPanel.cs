@@ -11,7 +11,7 @@ using selneRo.GameLogic.Others.CharactorInfoSystem;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.DataManager.HonorData;
 using selneRoUtility;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 
 namespace selneRo.Project.UIScript
 {

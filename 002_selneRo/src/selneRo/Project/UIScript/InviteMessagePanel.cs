@@ -1,12 +1,9 @@
 using UnityEngine;
-using selneRo.UI;
 using selneRoUtility;
 using PlayerUIManager;
-using selneRo.Project.Assets.Scripts.ChatSystem;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
 using selneRo.Project.Assets.Scripts.GameStates;
-using selneRo.Project.Assets.Scripts.GameLogic.TeamBattleLogic;
 
 namespace selneRo.Project.UIScript
 {

@@ -12,14 +12,9 @@
 
 using System;
 using UnityEngine;
-using GameFramework.ConfigData;
-using xGame.ClientConfig;
-using xGame.OPConstNumber;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using selneRo.Project.Assets.Scripts.GameLogic.Hero;
-using selneRo.Project.Assets.Scripts.GameLogic.Monster;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.Utility;
 using selneRo.GameLogic;
@@ -30,9 +25,7 @@ using xGameData.Skill;
 
 using xGameEngine.Charactor;
 
-using xGameTime;
 using selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev;
-using selneRo.Generic.Assets.Scripts.LevelScript.LevelUtility;
 
 
 namespace selneRo.Project.UIScript

@@ -2,7 +2,6 @@ using UnityEngine;
 using selneRoUtility;
 using selneRo.DataManager.HonorData;
 using selneRo.DataManager.UIString;
-using Vexe.Runtime.Extensions;
 using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.Project.UIScript

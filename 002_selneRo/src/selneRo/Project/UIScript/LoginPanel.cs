@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using selneRo.GameLogic.UILogic;
 using xGameUtility;
-using xGame.EventSystem;
 
 namespace selneRo.Project.UIScript
 {

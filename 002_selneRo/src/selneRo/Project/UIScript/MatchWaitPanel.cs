@@ -1,24 +1,18 @@
-using GameStates;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
-using selneRo.EntityActionSystem;
 using selneRo.GameLogic.UILogic;
 using selneRo.GameLogic.UILogic.GameHallLogic;
 using selneRo.Project.Assets.Scripts;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
-using selneRo.Project.Assets.Scripts.GameManager;
 using selneRo.Project.Assets.Scripts.GameStates;
-using selneRo.Project.Assets.Scripts.Protocal;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.UIScript;
-using selneRo.Runtime.GameMain;
 using selneRoEngine.Audio;
-using selneRoEngine.Data.Combat;
 using selneRoUtility;
 
 namespace selneRo.Project.UIScript

@@ -4,15 +4,11 @@ using UnityEngine;
 using selneRo;
 using selneRo.GameLogic.Others;
 using selneRo.GameLogic.UILogic;
-using selneRo.MapHelper;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRo.Project.Assets.Scripts.Scene;
 using selneRo.Project.Assets.Scripts.Utility;
-using selneRo.Project.UI;
 using selneRo.RemoteScript;
-using selneRoEngine.Asset;
 using selneRoUtility;
 namespace selneRo.Project.UIScript
 {

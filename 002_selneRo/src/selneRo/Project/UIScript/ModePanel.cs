@@ -1,14 +1,10 @@
 using UnityEngine;
 using System.Collections;
-using selneRo.Project.Utility;
 using selneRo.Project.Helper;
-using selneRoEngine.Asset;
-using selneRo.Project.UI;
 using selneRoEngine.Audio;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameStates;
-using selneRo.Project.Assets.Scripts.DataManager.StaticData;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.GameLogic.UILogic;
 using selneRo.RemoteScript;

@@ -5,10 +5,8 @@ using selneRo.Project.UIScript;
 using selneRo.Project.Assets.Scripts.LevelScript;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.GameStates;
-using selneRo.Project.Assets.Scripts.Settings;
 using selneRo.Project.Assets.Scripts.GameLogic;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Project.Assets.Scripts.GameLogic.Devices;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using AbMgr;
 using cmd_combat = selneRoCommand.BattleCmd.cmd_combat;
@@ -18,10 +16,9 @@ using selneRo.GameLogic.UILogic;
 using selneRoUtility;
 using selneRoCommand.BattleCmd;
 using selneRo.DataManager.HonorData;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.RemoteScript;
 using selneRo;
-using selneRo.Lua;
 
 namespace selneRo.Project.UIScript
 {

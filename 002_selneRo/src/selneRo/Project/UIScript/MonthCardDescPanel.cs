@@ -9,21 +9,14 @@
 
 using System;
 using System.Collections;
-using common;
-using DataConfig;
 using PlayerUIManager;
 using UnityEngine;
-using xGame;
+using selneRo;
 using selneRo.DataManager;
-using selneRo.DataManager.Combat;
-using selneRo.DataManager.Effect;
-using selneRo.DataManager.Weapon;
 using selneRo.DataManager.WeaponData;
 using selneRo.GameLogic;
-using selneRo.GameLogic.Effects;
 using selneRo.GameLogic.Others.ChargeSystem;
 using selneRo.GameLogic.Others.MonthCardSystem;
-using xGame.Interface;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager.Error;
 using selneRo.Project.UIScript;

@@ -7,22 +7,11 @@
 // </auto-generated>
 //------------------------------------------------------------------------------
 
-using DataConfig;
 using UnityEngine;
 using selneRo.DataManager;
 using selneRo.Project.UIScript;
-using xGameEngine.Common;
 using xGameUtility;
 using PlayerUIManager;
-using xGame.Conf;
-using xGame.Conf.DataManager;
-using xGame.Data.State;
-using xGame.Entity;
-using selneRo.GameLogic.Effects;
-using selneRo.GameLogic.Entity.Player;
-using xGame.Interface;
-using xGame.Section;
-using xGame.World;
 
 namespace selneRo.Project.UIScript
 {

@@ -3,8 +3,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using selneRoUtility;
-using selneRo.Paradise;
-using selneRo.MessageCenter;
 using selneRo.DataManager.HonorData;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;

@@ -7,8 +7,6 @@ using selneRo.DataManager.HonorData;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
-using selneRo.Paradise;
-using selneRo.MessageCenter;
 using selneRo.RemoteScript;
 using UnityEngine.Events;
 

@@ -2,12 +2,11 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using xGame;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using selneRo;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.Assets.Scripts.DataManager.Char;
 using selneRo.Project.Assets.Scripts.DataManager.NearData;
-using selneRo.Project.Assets.Scripts.LobbyUsr;
 namespace selneRo.Project.UIScript
 {
     /// <summary>

@@ -6,14 +6,11 @@ using selneRo.Project.Assets.Scripts.Utility;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;
-using selneRo.Project.Assets.Scripts.GameLogic.BattleLogic;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using selneRoData.Info;
 using selneRo.Project.Assets.Scripts.LevelScript;
-using selneRo.Project.Assets.Scripts.GameLogic.StatusHandler;
 
 namespace selneRo.Project.UIScript
 {

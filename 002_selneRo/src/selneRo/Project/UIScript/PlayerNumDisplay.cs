@@ -1,6 +1,5 @@
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using selneRo.Project.Assets.Scripts.UIPatchWrapper;
 using xGameUtility;
 
 namespace selneRo.Project.UIScript

@@ -1,7 +1,6 @@
 using UnityEngine;
 using selneRo.GameLogic.GameHallLogic.SelectHero;
 using selneRo.Project.Assets.Scripts.UIDataManager;
-using selneRo.Project.Assets.Scripts.UIPatchWrapper;
 using xGameUtility;
 
 namespace selneRo.Project.UIScript

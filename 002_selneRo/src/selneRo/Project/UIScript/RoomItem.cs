@@ -1,7 +1,6 @@
 using UnityEngine;
 using selneRo.GameLogic.GameHallLogic.RoomSystem;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using selneRo.Project.Assets.Scripts.UI;
 using PlayerUIManager;
 
 namespace selneRo.Project.UIScript

@@ -7,13 +7,11 @@ using selneRo.GameLogic.GameHallLogic.SelectHero;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using Assets.Scripts.UI;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager;
 
 
 using selneRo.Project.UIScript;
-using selneRo.Project.Assets.Scripts.UI;
 
 namespace selneRo.Project.UIScript
 {

@@ -7,10 +7,8 @@ using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.Project.UIScript;
 using selneRo.DataManager.UIString;
-using selneRo.Project.Assets.Scripts.UIEffect;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.UIDataManager;
-using selneRo.Project.Assets.Scripts.HeroSkins;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.DataManager.HeroSkins;
 

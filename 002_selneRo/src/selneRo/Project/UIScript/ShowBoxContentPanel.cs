@@ -1,8 +1,6 @@
 using UnityEngine;
 using xGameUtility;
-using xGame.UnityEx;
 using selneRo.Project.Assets.Scripts;
-using selneRo.Project.Assets.Scripts.UIDefine;
 using selneRo.Project.Assets.Scripts.UIManager;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;

@@ -1,14 +1,11 @@
 using UnityEngine;
 using System;
 using xGameUtility;
-using xGame.UnityEx;
 using selneRo.GameLogic.UILogic;
-using selneRo.Project.Assets.Scripts.UIDefine;
 using selneRo.Project.Assets.Scripts.UIManager;
 using selneRo.Project.UIScript;
 using PlayerUIManager = selneRo.Project.Assets.Scripts.UIManager.PlayerUIManager;
 using selneRo.Project.Assets.Scripts.GameStates;
-using selneRo.Project.Assets.Scripts.DataManager.Message;
 using selneRo.Project.Assets.Scripts.DataManager.Error;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStates.SocialStates;

@@ -12,7 +12,6 @@ using System.Collections;
 using selneRo.DataManager;
 using selneRo.GameLogic;
 using selneRo.Project.Assets.Scripts.GameLogic.Store;
-using common;
 using selneRo.GameLogic.Store;
 using selneRo.DataManager.HeroSkins;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;

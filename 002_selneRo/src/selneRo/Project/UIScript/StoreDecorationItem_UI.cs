@@ -2,7 +2,7 @@ using UnityEngine;
 using selneRo.DataManager.HeroSkins;
 using selneRo.GameLogic.Others.TalentSystem;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.GameLogic.Store;
 using selneRo.Project.Assets.Scripts.UIDataManager;

@@ -1,12 +1,10 @@
 using UnityEngine;
 using selneRo.DataManager.HeroSkins;
-using xGame.GameData;
 using selneRo.GameLogic.Others.TalentSystem;
 using selneRo.GameLogic.Store;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
-using selneRo.Project.Assets.Scripts.DataManager.WeaponData;
 using selneRo.Project.Assets.Scripts.Effect;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.Store;

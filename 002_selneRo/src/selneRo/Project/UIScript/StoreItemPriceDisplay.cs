@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.Prop;
 using selneRo.GameLogic.Store;
-using selneRo.Project.Assets.Scripts.DataManager.UserData;
+using static selneRo.Project.Assets.Scripts.DataManager.UserData;
 using selneRo.DataManager.HeroSkins;
 using selneRo.GameLogic.GameHallLogic;
 using selneRo.DataManager.WeaponData;

@@ -4,9 +4,8 @@ using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.DataManager.Error;
 using selneRo.GameLogic.Store;
 using selneRo.Project.Assets.Scripts.GameLogic.Store;
-using selneRo.Project.Assets.Scripts.DataManager.UIString;
 using selneRo.DataManager.UIString;
-using selneRo.Project.Assets.Scripts.DataManager.UserData;
+using static selneRo.Project.Assets.Scripts.DataManager.UserData;
 using selneRo.GameLogic.GameHallLogic;
 
 namespace selneRo.Project.UIScript

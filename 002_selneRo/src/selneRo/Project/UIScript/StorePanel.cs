@@ -1,11 +1,4 @@
 using System;
-using Com.Game;
-using Com.Game.Data;
-using Com.Game.Module;
-using Com.Game.Utility;
-using Common.Utility;
-using Engine.Utility;
-using GameLogic;
 using UnityEngine;
 using UnityEngine.Events;
 using selneRo.GameLogic.Others.ChargeSystem;
@@ -19,7 +12,6 @@ using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.Project.Assets.Scripts.UIDataManager;
-using selneRo.Project.UIDataDefined;
 using xGameUtility;
 using Object = UnityEngine.Object;
 

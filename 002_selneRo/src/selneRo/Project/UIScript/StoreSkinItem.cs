@@ -1,16 +1,10 @@
 using System;
-using Com.Game;
-using Com.Game.Data;
-using Com.Game.Module;
-using Com.Game.Utility;
-using GameLogic;
 using UnityEngine;
 using UnityEngine.Events;
 using selneRo.DataManager.HeroSkins;
 using selneRo.GameLogic.Store;
 using selneRo.Project.Assets.Scripts;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
-using selneRo.Project.Assets.Scripts.DataManager.Stroe.StoreItemOperator;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using xGameUtility;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Com.Game.Utility;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.GameLogic.GameHallLogic;
 using xGameUtility;

@@ -1,9 +1,4 @@
 using System.Collections.Generic;
-using Com.Game;
-using Com.Game.Data;
-using Com.Game.Module;
-using Com.Game.Utility;
-using GameLogic;
 using UnityEngine;
 using selneRo.DataManager;
 using selneRo.DataManager.UIString;
@@ -14,8 +9,6 @@ using selneRo.GameLogic.Store;
 using selneRo.Project.Assets.Scripts;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
-using selneRo.Project.Assets.Scripts.DataManager.Stroe.StoreItemOperator;
-using selneRo.Project.Assets.Scripts.DataManager.Stroe.StoreItemOperator.Inscription;
 using selneRo.Project.Assets.Scripts.GameLogic;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;

@@ -1,5 +1,4 @@
 using System.Collections;
-using BehaviorDesigner.Runtime;
 using PlayerUIManager;
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;

@@ -15,14 +15,11 @@ using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using selneRo.Project.Assets.Scripts.GameLogic.Others;
-using selneRo.Project.Assets.Scripts.GameLogic.Others.massMgr;
 using selneRo.Project.Assets.Scripts.AIObject;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 using selneRoData.Charactor.ConcreteCharactor.DynamicCharactor;
 using selneRoEngine.MemCache.GameObjectCachePool;
 using selneRo.DataManager.WeaponData;
-using selneRo.Project.Assets.Scripts.GameLogic.Perform.State;
 using selneRo.GameLogic.Others.Precache;
 using AbMgr;
 namespace selneRo.Project.UIScript

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ProtobufProtocol;
 using UnityEngine;
 using selneRo.GameLogic.Others.UserSuggestSystem;
 using selneRo.GameLogic.UILogic;

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using xGame;
+using selneRo;
 using xGameUtility;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic;

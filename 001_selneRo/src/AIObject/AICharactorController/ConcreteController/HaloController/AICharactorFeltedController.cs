@@ -4,7 +4,6 @@ using UnityEngine;
 using selneRo.Project.Assets.Scripts.AIObject;
 using selneRo.Project.Assets.Scripts.DataManager.AIObject;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using selneRo.Project.Assets.Scripts.DataManager.Skill;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;

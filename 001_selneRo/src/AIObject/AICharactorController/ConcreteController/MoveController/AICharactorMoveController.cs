@@ -8,7 +8,6 @@ using xGameUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using xGameData.Charactor.Skill;
 
 
 namespace selneRo.AIObject.AICharactorController.ConcreteController.MoveController

@@ -1,8 +1,6 @@
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers;
-using xGameEngine.xGameAb;
-using xGameEngine.xGameConsole;
 using xGameUtility.Helper;
 using xGameUtility;
 

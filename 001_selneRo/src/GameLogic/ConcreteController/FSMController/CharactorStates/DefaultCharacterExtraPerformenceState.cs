@@ -1,4 +1,3 @@
-using selneRo.Project.Assets.Scripts.DataManager.RoleDataManager.ConcreteManager;
 using xGameUtility;
 
 namespace selneRo.GameLogic.ConcreteController.FSMController.CharactorStates

@@ -1,4 +1,4 @@
-using selneRo.Project.Assets.Scripts.DataManager.UserData;
+using static selneRo.Project.Assets.Scripts.DataManager.UserData;
 
 namespace selneRo.GameLogic.Others.Config.Struct
 {

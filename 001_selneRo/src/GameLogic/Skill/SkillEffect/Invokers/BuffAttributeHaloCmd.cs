@@ -3,7 +3,6 @@ using System;
 namespace selneRo.GameLogic.Skill.SkillEffect.Invokers
 {
     using selneRo.Project.Assets.Scripts.DataManager;
-    using selneRo.Project.Assets.Scripts.GameLogic.Buff.CharactorBuff;
     using xGameUtility;
     using xGameData.Charactor;
     using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers;

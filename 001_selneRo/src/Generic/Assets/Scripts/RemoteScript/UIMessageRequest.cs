@@ -1,4 +1,4 @@
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using xGameUtility;
 

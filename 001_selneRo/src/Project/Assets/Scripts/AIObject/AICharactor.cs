@@ -7,8 +7,6 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using LevelUtility = selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using xGameEngine.FX;
 using selneRo.GameLogic.Others.SceneMgr;
-using selneRo.Project.Assets.Scripts.Net;
-using xGameNet;
 using xGameUtility.Helper;
 using xGameUtility;
 using selneRo.AIObject.AICharactorController;
@@ -25,9 +23,7 @@ using selneRo.Project.Assets.Scripts.DataManager.AIObject;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 
 
-using xGameUtility.IntefaceSet;
 using xGameEngine.MemCache.GameObjectCachePool;
-using selneRo.Project.Assets.Scripts.GameLogic.System;
 using xGameData.Charactor;
 using xGameData.Charactor.ConcreteCharactor.AICharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController;

@@ -3,7 +3,6 @@ using selneRo.AIObject;
 using xGameData.Skill;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using xGameData.Charactor;
-using selneRo.Project.Assets.Scripts.DataManager.Skill;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using xGameEngine.Charactor;
 using xGameData.FX;

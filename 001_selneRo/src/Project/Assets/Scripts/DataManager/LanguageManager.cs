@@ -1,4 +1,3 @@
-using DataTable;
 using System;
 using System.Collections.Generic;
 using System.Xml;

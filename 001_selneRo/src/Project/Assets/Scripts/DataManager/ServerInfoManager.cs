@@ -2,7 +2,6 @@ using System;
 using System.Xml;
 using System.Collections.Generic;
 using selneRoUtility;
-using SelneRo;
 using selneRo.Generic.Assets.Scripts.Utility;
 
 namespace selneRo.Project.Assets.Scripts.DataManager

@@ -1,4 +1,3 @@
-using selneRo.DataManager.UserData;
 using selneRo.DataManager.Talent;
 
 namespace selneRo.Project.Assets.Scripts.DataManager

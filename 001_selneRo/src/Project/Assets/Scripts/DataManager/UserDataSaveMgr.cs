@@ -1,5 +1,5 @@
 using System;
-using System.Collections.Generic;using UnityEngine;using selneRo.UI;using selneRo.Data;using selneRoUtility;
+using System.Collections.Generic;using UnityEngine;using selneRoUtility;
 namespace selneRo.Project.Assets.Scripts.DataManager
 {
     public class UserDataSaveMgr : TSingleton<UserDataSaveMgr>, System.IDisposable

@@ -3,7 +3,6 @@ using UnityEngine;
 using selneRoUtility;
 
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRo.Project.Assets.Scripts.ClientProtocol;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript;
@@ -12,24 +11,12 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.SightControlle
 using selneRo.Project.Assets.Scripts.GameLogic.FriendSystem;
 
 using selneRo.GameLogic;
-using selneRo.GameLogic.GameHallLogic.Mail;
 using selneRo.GameLogic.UILogic;
 using selneRo.GameLogic.GameStrategy;
-using selneRo.GameHallLogic.GameHallUILogic;
 using selneRo.GameLogic.GameHallLogic.SelectHero;
-using selneRo.GameLogic.GameState;
 
-using selneRo.GameLogic.GameHallLogic.Map;
-using selneRo.GameLogic.GameHallLogic.Player;
-using selneRo.GameLogic.BattleLogic.Combat;
-using selneRo.Battle.Game.Manager;
-using selneRo.GameLogic.GameOperation;
-using selneRo.GameLogic.GameHallLogic.LimitTimeRankChallenge;
 using selneRo.Project.Assets.Scripts.OB;
-using selneRoData.DataTable.LevelDataRow;
 using selneRoData;
-using selneRo.GameLogic.GameLogic;
-using selneRo.GameLogic.BattleLogic.GameCheck;
 
 namespace selneRo.Project.Assets.Scripts.GameStates
 {

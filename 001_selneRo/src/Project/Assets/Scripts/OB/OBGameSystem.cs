@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.RemoteScript.DataMgr;
 using UnityEngine;
-using selneRo.Project.Assets.Scripts.RemoteScript.DataMgr;
 using xGameUtility;
 
 namespace selneRo.Project.Assets.Scripts.OB

@@ -3,14 +3,7 @@ namespace selneRo.Project.Assets.Scripts.OB
     using UnityEngine;
     using selneRo.GameLogic.OB;
     using selneRo.Project.Assets.Scripts.RemoteScript;
-    using selneRo.Project.Assets.Scripts.UI;
-    using selneRo.Project.Assets.Scripts.UI.BattlePanel;
-    using selneRo.Project.Assets.Scripts.UI.CommonPanel;
-    using selneRo.Project.Assets.Scripts.UI.Data;
-    using selneRo.Project.PlatformBase;
-    using xGame.StdLib;
     using xGameData;
-    using xGameEngine.Engine;
     using xGameUtility;
 
     /// <summary>

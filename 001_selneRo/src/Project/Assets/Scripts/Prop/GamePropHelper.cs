@@ -6,7 +6,6 @@ using selneRo.Project.Assets.Scripts;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.AttributeModifier;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
-using xGame.UI.Define;
 using xGameUtility;
 using xGameUtility.Unilua;
 using xGameUtility.UniluaManager;

@@ -2,19 +2,10 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using selneRoUtility;
-using selneRo.GameLogic.Operation;
-using selneRo.GameLogic.Operation.OperationEnum;
-using selneRo.GameLogic.Operation.OperationUtility;
 using selneRo.GameLogic.UILogic;
-using selneRo.Project.Assets.Scripts.BattleScript.BattleData;
-using selneRo.GameLogic.UILogic.UILogicUtility;
-using selneRo.Server.Contest.Defines;
 using UnityEngine.Events;
-using selneRo.Project.Assets.Scripts.Contest;
 using selneRo.Project.Assets.Scripts.DataManager;
-using Commifi.Social;
 using selneRoData;
-using selneRo.Project.Assets.Scripts.LevelScript.LevelAction.Utility;
 namespace selneRo.Project.Assets.Scripts.RemoteScript
 {
     /// <summary>

@@ -6,17 +6,11 @@ using xGameData.Charactor;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.NearData;
 
-using selneRo.Project.Assets.Scripts.LevelScript.Mathmatics;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using selneRo.Project.Assets.Scripts.GameLogic.EntityAssist;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using selneRo.Project.Assets.Scripts.LevelScript.LevelContent;
-using xGameData.Charactor.BaseAttr;
-using selneRo.Project.Assets.Scripts.LevelScript.Entity;
 using selneRo.Project.Assets.Scripts.DataManager.CombatReporter;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
-using selneRo.Project.Assets.Scripts.LevelScript.UL3DNodeImpl;
 using UnityEngine;
 using UnityEngine.Events;
 

@@ -12,14 +12,11 @@ using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.OB;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
-using selneRo._360Nt.Code.System;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.RemoteScript;
 using selneRo.RemoteScript.DataMgr;
-using selneRo.Wifi.Code;
 using selneRo.Project.Assets.Scripts.LevelScript;
 using selneRoUtility;
-using selneRo.Project.Assets.Scripts.GUIScript.selneRoControl.UISpecial;
 
 namespace selneRo.Project.Assets.Scripts.RemoteScript
 {

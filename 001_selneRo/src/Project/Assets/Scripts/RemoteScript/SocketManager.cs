@@ -4,7 +4,6 @@ using UnityEngine;
 using selneRo.GameLogic.GameHallLogic.PreBattle;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
-using xGame.Unity;
 using xGameUtility;
 
 namespace selneRo.Project.Assets.Scripts.RemoteScript

@@ -4,7 +4,6 @@ using selneRo.GameLogic.GameHallLogic.PreBattle;
 using selneRo.GameLogic.UILogic;
 using xGameUtility;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
-using selneRo.Project.Assets.Scripts.RemoteScript.ProPack;
 
 namespace selneRo.Project.Assets.Scripts.RemoteScript
 {

@@ -7,7 +7,6 @@ using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using xGameData.Charactor;
-using xGameData.Monster;
 using xGameData.Skill;
 using xGameUtility;
 

@@ -1,5 +1,4 @@
 using System;
-using selneRo.GameLogic.GameHallLogic.Chat;
 using selneRo.GameLogic.GameHallLogic.ChatSystem;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRoUtility;

@@ -3,8 +3,6 @@ using xGameUtility;
 using selneRo.GameLogic.GameHallLogic.ChatSystem;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRo.Project.Assets.Scripts.UI.Common;
-using selneRo.GameLogic.GameHallLogic.Chat;
 using selneRo.GameLogic.Others.CorpsSystem;
 
 namespace selneRo.RemoteScript.Struct.Chat.Send

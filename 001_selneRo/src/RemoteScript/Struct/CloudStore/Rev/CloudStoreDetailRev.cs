@@ -1,7 +1,6 @@
 using System;
 using xGameUtility;
 using selneRo.GameLogic.Others.CloudSystem;
-using selneRo.Project.Assets.Scripts.BaseSystem;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Error;
 using selneRo.Project.Assets.Scripts.RemoteScript;

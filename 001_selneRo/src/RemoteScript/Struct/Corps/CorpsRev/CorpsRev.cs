@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRo.Project.Assets.Scripts.RemoteScript.Engine.Struct;
 using selneRo.GameLogic.Others.LeagueSystem;
 using selneRo.GameLogic.Others.CorpsSystem;
 using xGameUtility;

@@ -4,7 +4,7 @@ using xGameUtility;
 using selneRo.Project.UIScript;
 using UnityEngine;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.GameLogic.Employer;
 
 namespace selneRo.RemoteScript.Struct.Corps.CorpsRev

@@ -4,7 +4,7 @@ using selneRoUtility;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.GameLogic.UILogic;
 using selneRo.GameLogic.Others.GemSystem;
-using selneRo.Project.Assets.Scripts.DataManager.UserData;
+using static selneRo.Project.Assets.Scripts.DataManager.UserData;
 
 namespace selneRo.RemoteScript.Struct.Gem.Receive
 {

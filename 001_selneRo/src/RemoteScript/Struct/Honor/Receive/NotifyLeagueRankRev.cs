@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using xGameUtility;
-using xGame.UnRefGameLogic.Impls;
-using xGame.UnRefGameLogic;
 
 using selneRo.GameLogic.Others.LeagueSystem;
 using selneRo.Project.Assets.Scripts.RemoteScript;

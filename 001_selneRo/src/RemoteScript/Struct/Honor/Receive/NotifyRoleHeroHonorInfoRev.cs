@@ -1,7 +1,5 @@
 using System;
 using xGameUtility;
-using xGame.UnRefGameLogic.Impls;
-using xGame.UnRefGameLogic;
 
 using selneRo.DataManager.HonorData;
 using selneRo.GameLogic.Others.HonorSystem;

@@ -1,7 +1,5 @@
 using System;
 using xGameUtility;
-using xGame.UnRefGameLogic.Impls;
-using xGame.UnRefGameLogic;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 
 namespace selneRo.RemoteScript.Struct.Honor.Send

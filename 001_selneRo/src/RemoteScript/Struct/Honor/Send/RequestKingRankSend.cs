@@ -1,6 +1,4 @@
 using xGameUtility;
-using xGame.UnRefGameLogic.Impls;
-using xGame.UnRefGameLogic;
 
 using selneRo.DataManager.HonorData;
 using selneRo.GameLogic.Others.HonorSystem;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using selneRo.GameLogic.Others.ChargeSystem;
 using selneRo.GameLogic.Others.InscriptionSystem;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.Project.Assets.Scripts.DataManager.Error;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using xGameUtility;

@@ -3,7 +3,7 @@ using selneRo.Project.Assets.Scripts.RemoteScript;
 
 using selneRo.GameLogic.UILogic;
 using xGameUtility;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.RemoteScript.Struct.NearFriend.Recv

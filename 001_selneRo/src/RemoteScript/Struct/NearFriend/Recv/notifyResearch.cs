@@ -2,7 +2,7 @@ using System;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using xGameUtility;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 

@@ -1,8 +1,6 @@
 using System;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
-using selneRo.Project.Assets.Scripts.DataManager.Channel;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRo.UI;
 using selneRoUtility;
 
 

@@ -1,9 +1,7 @@
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRo.Project.Assets.Scripts.GameNpc;
 using selneRoUtility;
-using selneRo.GameLogic.ButtonOperHandle;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using UnityEngine;
 
 namespace selneRo.RemoteScript.Struct.RoomCommand.Send

@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
-using selneRo.Project.Assets.Scripts.DataManager.Character;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRo.Project.Assets.Scripts.RemoteScript.NetWork;
 using xGameUtility;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.GameLogic.Others.TalentSystem;
 
 namespace selneRo.RemoteScript.Struct.Talent.Receive

@@ -1,5 +1,4 @@
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRo.Project.Assets.Scripts.RemoteScript.NetWork;
 using xGameUtility;
 
 namespace selneRo.RemoteScript.Struct.Talent.Send

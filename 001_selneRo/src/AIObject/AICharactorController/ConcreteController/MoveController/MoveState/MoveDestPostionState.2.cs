@@ -7,7 +7,6 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers;
 using xGameData.Charactor.ConcreteCharactor.AICharactor;
-using xGameEngine.xGameScene;
 using xGameUtility;
 using xGameUtility.Helper;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using xGameEngine.xGameScene;
 using xGameData.Charactor.ConcreteCharactor.AICharactor;
 using selneRo.AIObject.AICharactorController.ConcreteController.CollisionController;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect;

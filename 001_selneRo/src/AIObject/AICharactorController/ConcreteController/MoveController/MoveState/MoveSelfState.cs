@@ -8,8 +8,6 @@ using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect;
 using xGameUtility;
 using xGameUtility.Helper;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers;
-using selneRo.Project.Assets.Scripts.NetWork;
-using xGameScripts.MessageID;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.DataManager;

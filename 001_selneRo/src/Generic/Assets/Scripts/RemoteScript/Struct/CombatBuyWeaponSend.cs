@@ -1,7 +1,7 @@
 using System;
 
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRo.Project.Assets.Scripts.DataManager.UserData;
+using static selneRo.Project.Assets.Scripts.DataManager.UserData;
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct
 {
     class CombatBuyWeaponSend : AutoISender<CombatBuyWeaponSend>

@@ -4,21 +4,14 @@ using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.Assets.Scripts.RemoteScript.Struct;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Char;
-using selneRo.Project.Assets.Scripts.DataManager.GuideCamera;
-using selneRo.Project.Assets.Scripts.DataManager.Levels;
-using selneRo.Project.Assets.Scripts.DataManager.Role;
-using selneRo.Project.Assets.Scripts.GameLogic.Key2Guid;
-using selneRo.Project.Assets.Scripts.GameLogic.Skills;
-using selneRo.Project.Scripts.GameSystem.UIEvent;
 using UnityEngine;
 using xGameUtility;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.DataManager.Error;
-using selneRo.Project.Assets.Scripts.DataManager.Store;
 using selneRo.GameLogic.Store;
-using selneRo.Project.Assets.Scripts.DataManager.Stroe.StoreItem;
+using static selneRo.Project.Assets.Scripts.DataManager.Stroe.StoreItem;
 
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct
 {

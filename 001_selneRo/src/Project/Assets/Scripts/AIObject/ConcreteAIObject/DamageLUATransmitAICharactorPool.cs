@@ -4,12 +4,10 @@ using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using selneRo.Project.Assets.Scripts.DataManager.TimeNode;
 using xGameEngine.MemCache.GameObjectCachePool;
 using selneRo.Project.Assets.Scripts.DataManager;
 using xGameData.Charactor.ConcreteCharactor.AICharactor;
 using selneRo.Project.Assets.Scripts.LevelScript;
-using xGame.AI.MobaBind;
 using xGameUtility;
 
 namespace selneRo.Project.Assets.Scripts.AIObject.ConcreteAIObject

@@ -9,20 +9,14 @@ namespace selneRo.Project.Assets.Scripts.AIObject.ConcreteAIObject
     using selneRo.Project.Assets.Scripts.GameLogic;
     using System.Collections.Generic;
     using xGameEngine.MemCache.GameObjectCachePool;
-    using xGameEngine.Charactor.CharactorTable;
-    using selneRo.Project.Assets.Scripts.DataManager.FrameCmpl.Helper;
     using xGameData.Charactor;
     using xGameData.Charactor.ConcreteCharactor;
     using xGameData.SkillEffect;
     using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
     using System;
     using xGameUtility;
-    using xGameData.Charactor.ConcreteCharactor.AICharactor.Extra;
-    using xGameData.Charactor.ConcreteCharactor.AICharactor.AI;
     using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers;
     using xGameUtility.Helper;
-    using xGameUtility.FileUtility;
-    using xGameUtility.Statistics;
     using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect;
     using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 

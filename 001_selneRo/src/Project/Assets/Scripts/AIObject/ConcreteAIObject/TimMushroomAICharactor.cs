@@ -26,9 +26,7 @@ namespace selneRo.Project.Assets.Scripts.AIObject.ConcreteAIObject
     using xGameEngine.MemCache.GameObjectCachePool;
 
     using xGameUtility;
-    using xGameUtility.FileUtility;
     using xGameUtility.Helper;
-    using xGameUtility.Statistics;
     
     class TimMushroomAICharactorPool : TPoolClass<TimMushroomAICharactor>
     {

@@ -5,10 +5,8 @@ namespace selneRo.Project.Assets.Scripts.AIObject.ConcreteAIObject
     using selneRo.Project.Assets.Scripts.DataManager;
     using xGameData.Charactor.ConcreteCharactor.AICharactor;
     using selneRo.Project.Assets.Scripts.GameLogic;
-    using selneRo.Project.Assets.Scripts.DataManager.FrameCmpl.Helper;
     using xGameData.Charactor.ConcreteCharactor;
     using xGameUtility;
-    using xGameData.Charactor.ConcreteCharactor.AICharactor.Extra;
     using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers;
 
     using System;

@@ -8,7 +8,6 @@ using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.UIScript;
 using xGameData.Charactor;
 
-using xGameData.Charactor.CharactorStatus;
 using xGameData.Charactor.ConcreteCharactor.DynamicCharactor;
 
 using xGameUtility;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using selneRo.Generic.Assets.Scripts.Utility;
 using UnityEngine;
 using selneRo.DataManager;
-using selneRo.Project.Extern;
 using selneRoUtility;
 using selneRoUtility.Helper;
 using Attribute = selneRoUtility.Helper.Attribute;

@@ -5,7 +5,6 @@ using System.Xml;
 using UnityEngine;
 using selneRo;
 using selneRo.Project.UIScript;
-using selneRo.Project.Extern;
 using selneRo.Generic.Assets.Scripts.Utility;
 using selneRoData.Charactor;
 using selneRoData.Charactor.ConcreteCharactor.DynamicCharactor;

@@ -2,17 +2,13 @@ using System;
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using System.Collections.Generic;
-using selneRo.Project.Assets.Scripts.GameLogic.AI.Goals;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
-using selneRo.Project.Assets.Scripts.GameLogic.Managers;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.OB;
-using selneRo.Project.Assets.Scripts.Tutorial;
 using xGameData.Charactor;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.CombatReporter;
 using xGameUtility;
-using xGame.Common.Interface;
 
 namespace selneRo.Project.Assets.Scripts.DataManager.Combat
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using ProtoTable;
 using selneRo.Project.Assets.Scripts.DataManager.Char;
 using selneRoUtility.UniluaManager;
 

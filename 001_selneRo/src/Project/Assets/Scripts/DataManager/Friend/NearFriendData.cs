@@ -1,13 +1,8 @@
 using System;
-using xGame;
-using xGame.Message;
+using selneRo;
 using xGameUtility;
-using selneRo.Project.UI.FriendSystem;
-using CrazyUI;
 using System.Collections.Generic;
-using selneRo.GameLogic.Chat;
 using selneRo.GameLogic.Others;
-using DataTable;
 using selneRo.GameLogic.UILogic;
 
 namespace selneRo.Project.Assets.Scripts.DataManager.Friend

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using selneRoUtility;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRo.Misc.Assets.Scripts.UnityEvent;
 
 namespace selneRo.Project.Assets.Scripts.DataManager.Rank
 {

@@ -1,4 +1,3 @@
-using selneRo.Project.Assets.Scripts.DataManager.AssetDataDefine;
 
 namespace selneRo.Project.Assets.Scripts.DataManager.RewardDataDefine
 {

@@ -1,21 +1,11 @@
-using KKSG;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using selneRo.GameLogic.Net;
 using selneRo.Generic.Assets.Scripts.Utility;
-using selneRo.NetData;
-using selneRo.Project.Assets.Scripts.Data;
-using selneRo.Project.Assets.Scripts.DataManager.Stroe.Vip;
 using selneRo.Project.Assets.Scripts.GameLogic;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.UIScript;
-using selneRo.RemoteProtocol.MainProtocol;
-using selneRo.SceneLogic;
-using selneRo.SubProtocalStructs;
-using selneRo.UI;
 using selneRoData.SkillEffect;
-using selneRoEngine.Assets.Scripts.GameLogic.Skill.GameSkill;
 using selneRoUtility;
 
 namespace selneRo.Project.Assets.Scripts.DataManager.SkillEffect

@@ -3,7 +3,6 @@
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.ActionController;
-using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.ActionController.FieldOfView;
 
 #endregion
 

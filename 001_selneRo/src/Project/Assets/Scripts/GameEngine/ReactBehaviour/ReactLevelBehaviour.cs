@@ -2,29 +2,12 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using React;
-using xGameData.GameFlow;
-using xGameData.Map;
-using xGameData.Team;
 using xGameUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.LevelTrigger;
-using selneRo.Project.Assets.Scripts.GameLogic.EffectTrigger;
-using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.AI;
-using selneRo.Project.Assets.Scripts.Data;
-using selneRo.Project.Assets.Scripts.Main;
-using selneRo.Project.Assets.Scripts.Flow;
-using selneRo.Project.Assets.Scripts.Flow.GameStateController;
-using selneRo.Project.Assets.Scripts.Flow.GameStateController.GameState_EnterLevel;
-using selneRo.Project.Assets.Scripts.Flow.GameStateController.GameState_Range;
-using selneRo.Project.Assets.Scripts.UI.UIDataModel;
-using selneRo.Project.Assets.Scripts.UI.UISystem_PersonalInfo;
-using selneRo.Project.Assets.Scripts.UI.UISystem_KillStatistics;
 using selneRo.Project.Assets.Scripts.Utility;
-using selneRo.Project.Assets.Scripts.Utility._3rdParty;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
-using selneRo.Project.Assets.Scripts.LevelScript.Flow;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using xGame.Core.Command;
 
 
 namespace selneRo.Project.Assets.Scripts.GameEngine.ReactBehaviour

@@ -3,7 +3,7 @@ namespace selneRo.Project.Assets.Scripts.GameEngine.ReactBehaviour
     using System.Collections;
     using System.Collections.Generic;
     using System;
-    using xGame;
+    using selneRo;
     using selneRo.GameLogic.SelectTarget;
     using selneRo.Project.Assets.Scripts.DataManager;
     using selneRo.Project.Assets.Scripts.DataManager.AbnormalAction;
@@ -14,15 +14,12 @@ namespace selneRo.Project.Assets.Scripts.GameEngine.ReactBehaviour
     using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag;
     using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag;
     using selneRo.Project.Assets.Scripts.GameLogic.Skill;
-    using selneRo.Project.Assets.Scripts.GraphicActor.Skill;
     using selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM;
     using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
     using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
     using xGameData.Charactor;
     using xGameUtility;
     using xGameData.Skill;
-    using selneRo.Project.Assets.Scripts.GraphicActor.Skill.Logic;
-    using selneRo.Project.Assets.Scripts.GameLogic.Guide.Operation;
     using EACTORROLETYPE = xGameData.Charactor.CharactorDataDefine.EACTORROLETYPE;
 
     using UnityEngine;

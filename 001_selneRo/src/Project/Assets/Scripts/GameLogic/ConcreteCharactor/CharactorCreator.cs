@@ -1,12 +1,6 @@
 #region Using Directives
 
 using UnityEngine;
-using selneRoData.UnitInfo;
-using selneRo.GameLogic.Mod;
-using selneRo.GameLogic.NewGraphLogic;
-using selneRo.GameLogic.NewGraphModule;
-using selneRo.GameLogic.ConcreteCharactor.Action;
-using selneRo.GameLogic.Path;
 
 #endregion
 

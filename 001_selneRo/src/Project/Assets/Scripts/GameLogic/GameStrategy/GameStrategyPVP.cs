@@ -26,7 +26,6 @@ using selneRo.Project.Assets.Scripts.GameEngine.ReactBehaviour;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.LevelBehaviour;
 using selneRo.Projec.Assets.Scripts.GameLogic.GameStrategy;
 
-using Next.Data.PB;
 
 using selneRoEngine.FX;
 using selneRoEngine.MemCache.GameObjectCachePool;
@@ -35,7 +34,6 @@ using selneRoData.Config;
 using selneRo.GameLogic.Others.SceneMgr;
 using selneRoData.Charactor;
 using selneRo.GameLogic.Others.Precache;
-using selneRo.GameLogic.Charactor;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using xGame;
+using selneRo;
 using xGameUtility;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 using selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff;
@@ -12,19 +12,8 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using selneRo.Project.Assets.Scripts.LevelScript.BattleModel;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
-using selneRo.Project.Assets.Scripts.GameLogic.BattleModule;
-using selneRo.Project.Assets.Scripts.GameLogic.UIBattleObj;
-using selneRo.Project.Assets.Scripts.GameLogic.Map.Data;
-using selneRo.Project.Assets.Scripts.GameLogic.Map.Path;
-using selneRo.Project.Assets.Scripts.GameLogic.Map.Grid;
-using selneRo.Project.Assets.Scripts.GameLogic.Map.Obstacle;
-using selneRo.Project.Assets.Scripts.GameLogic.Map.Obstacle.Helper;
-using selneRo.Project.Assets.Scripts.GameLogic.Map.SceneObj;
-using selneRo.Project.Assets.Scripts.LevelScript.LogicSystem;
-using selneRo.Project.Assets.Scripts.LevelScript.Combat.Attack.Behavior.Range;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Helper {
     public static class ChangeCharactorHelper {

@@ -1,7 +1,6 @@
 #region using
 
 using System;
-using DataBase.DataManager.AI;
 using UnityEngine;
 using selneRo.DataManager.WeaponData;
 using selneRo.Project.Assets.Scripts.Common;
@@ -10,15 +9,10 @@ using selneRo.Project.Assets.Scripts.DataManager.AbnormalAction;
 using selneRo.Project.Assets.Scripts.DataManager.Actor;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using selneRo.Project.Assets.Scripts.DataManager.DynamicAttribute;
-using selneRo.Project.Assets.Scripts.DataManager.DynamicAttribute.DynamicAttributeMesh;
 using selneRo.Project.Assets.Scripts.DataManager.SkillEffect;
-using selneRo.Project.Assets.Scripts.DataManager.StateAction;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.AbnormalAction;
-using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.StateAction;
-using selneRo.Project.Assets.Scripts.GameLogic.FSMControl;
 using selneRo.Projec.Assets.Scripts.GameLogic.GameStrategy;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
@@ -32,14 +26,7 @@ using xGameUtility;
 using xGameUtility.Helper;
 using xGameUtility.Unilua;
 using xGameUtility.UniluaManager;
-using selneRo.DataManager.DynamicAttribute;
-using selneRo.DataManager.SkillEffect;
-using xGame.Logic.DynamicAttribute.Calculator.ConcreteCalculator;
-using xGame.Logic.StateAction;
-using selneRo.Project.Assets.Scripts.DataManager.Actor.ActorConfig;
-using selneRo.Project.Assets.Scripts.DataManager.ActorBuff;
 using selneRo.Project.Assets.Scripts.AIObject;
-using selneRo.Project.Assets.Scripts.GameLogic.DynamicAttribute;
 using ConcreteDynamicCharactorData = xGameData.Charactor.ConcreteCharactor.DynamicCharactor.DynamicCharactorData;
 using ConcreteDynamicCharactorCombatData = xGameData.Charactor.ConcreteCharactor.DynamicCharactor.DynamicCharactorCombatData;
 using EACTORROLETYPE = xGameData.Charactor.CharactorDataDefine.EACTORROLETYPE;

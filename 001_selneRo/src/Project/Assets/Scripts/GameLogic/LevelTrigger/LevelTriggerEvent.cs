@@ -4,17 +4,11 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.LevelTrigger
     using UnityEngine;
     using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
     using selneRo.Project.Assets.Scripts.GameLogic.Helper;
-    using selneRo.Project.Assets.Scripts.GameLogic.Manager;
-    using selneRo.Project.Assets.Scripts.GameLogic.Object.Skill;
     using selneRo.Project.Assets.Scripts.LevelScript.Actor;
     using selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM;
-    using selneRo.Project.Assets.Scripts.LevelScript.Constants;
-    using selneRo.Project.Assets.Scripts.LevelScript.Level;
     using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
     using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
-    using selneRo.Project.Assets.Scripts.Prop.GameProp.Trigger;
     using selneRoUtility;
-    using selneRo.Misc.selneRoLauncher;
 
     /// <summary>
     /// Tracks which characters are inside this hiding zone and tags each with this zone's

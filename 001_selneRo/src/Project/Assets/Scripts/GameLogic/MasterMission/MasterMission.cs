@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using xGame.Client;
 using selneRo.Project.Assets.Scripts.DataManager.MissionData;
 using xGameUtility;
 

@@ -1,7 +1,6 @@
 #region
 
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Project.Assets.Scripts.DataManager.PlayerData;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 
 #endregion

@@ -13,7 +13,6 @@ using selneRo.Project.Assets.Scripts.RemoteScript;
 using xGameUtility;
 using xGameUtility.Unilua;
 using xGameUtility.UniluaManager;
-using DataKernel.game.service;
 using selneRo.GameLogic.UILogic;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.PlayerDepot

@@ -3,13 +3,9 @@ using UnityEngine;
 
 using selneRo.GameLogic.UILogic;
 using selneRo.GameLogic.GameStates;
-using selneRo.GameLogic.BattleLogic.GamePlay.StoreState;
 
-using selneRo.Project.Assets.Scripts.Agent;
-using selneRo.Project.Assets.Scripts.GameDefine;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.GameStates.StoreState;
-using selneRo.GameHallLogic.GameHallUILogic;
 
 namespace selneRo.Project.Assets.Scripts.GameStates.StoreState
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using xUI;
 
 namespace selneRo.Project.Assets.Scripts.GameStates.StoreState
 {

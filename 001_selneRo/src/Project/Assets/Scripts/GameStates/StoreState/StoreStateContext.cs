@@ -1,20 +1,12 @@
 using System;
 using UnityEngine;
 
-using selneRo.GameLogic.GameLogic;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameAccounts;
-using selneRo.GameLogic.GameState;
 using selneRo.GameLogic.GameStrategy;
 using selneRo.GameLogic.GameHallLogic;
-using selneRo.GameLogic.CommonOperate;
-using selneRo.GameLogic.PlayerProperty;
 
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.LevelScript;
-using selneRo.Project.Assets.Scripts.ClientProtocol;
-using selneRo.Project.Assets.Scripts.Resource;
-using selneRo.Project.Source.GameItem;
 
 namespace selneRo.Project.Assets.Scripts.GameStates.StoreState
 {

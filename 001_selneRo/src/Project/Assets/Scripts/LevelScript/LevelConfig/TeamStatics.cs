@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using selneRo.Project.Assets.Scripts.GameLogic.Define;
-using selneRo.Project.Assets.Scripts.LevelScript.Core;
-using selneRo.Project.Assets.Scripts.LevelScript.Logical;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using xGameData.Charactor;
 using xGameUtility;

@@ -1,4 +1,3 @@
-using selneRo.Project.Assets.Scripts.GameLogic.Define;
 using xGameUtility;
 
 namespace selneRo.Project.Assets.Scripts.LevelScript.LevelUtility

@@ -1,8 +1,6 @@
 using System;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
-using selneRo.Project.Assets.Scripts.LevelScript.Logical;
-using selneRo.Project.Assets.Scripts.UILogic;
 using xGameUtility;
 
 namespace selneRo.Project.Assets.Scripts.LevelScript.LevelUtility

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Xml;
 using selneRo.Project.Assets.Scripts.Prop;
 using UnityEngine;
-using selneRo.Project.Assets.Scripts.Prop.GameProp.Skill;
 
 namespace selneRo.Project.Assets.Scripts.Prop.GameProp
 {

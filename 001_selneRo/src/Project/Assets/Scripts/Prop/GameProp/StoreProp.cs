@@ -1,6 +1,5 @@
 #region
 
-using selneRo.Project.Assets.Scripts.DataTable;
 #endregion
 
 namespace selneRo.Project.Assets.Scripts.Prop.GameProp

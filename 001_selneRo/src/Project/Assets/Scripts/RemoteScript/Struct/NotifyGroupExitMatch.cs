@@ -3,7 +3,7 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript.Struct
     using System;
     using selneRo.GameLogic.GameHallLogic.PreBattle;
     using selneRo.GameLogic.UILogic;
-    using selneRo.GameLogic.UILogic.UILogicEventDefine;
+    using static selneRo.GameLogic.UILogic.UILogicEventDefine;
     using selneRo.Project.Assets.Scripts.DataManager;
     using selneRo.Project.Assets.Scripts.DataManager.Error;
     using xGameUtility;

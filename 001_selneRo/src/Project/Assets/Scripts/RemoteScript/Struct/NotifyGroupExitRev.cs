@@ -2,7 +2,7 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript.Struct
 {
     using System;
     using selneRo.GameLogic.UILogic;
-    using selneRo.GameLogic.UILogic.UILogicEventDefine;
+    using static selneRo.GameLogic.UILogic.UILogicEventDefine;
     using xGameUtility;
 
     /// <summary>

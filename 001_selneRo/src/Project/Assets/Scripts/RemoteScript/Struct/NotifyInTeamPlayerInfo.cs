@@ -1,6 +1,5 @@
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRo.Project.Assets.Scripts.RemoteScript.Define;
 
 namespace selneRo.Project.Assets.Scripts.RemoteScript.Struct
 {

@@ -3,7 +3,6 @@ using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using xGameUtility;
-using selneRo.Project.Assets.Scripts.Responsibility;
 namespace selneRo.Project.Assets.Scripts.RemoteScript.Struct
 {
 	internal class ReqNormalVersionRev : AutoIReceriver<ReqNormalVersionRev>, IReceriver 

@@ -4,7 +4,6 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.RemoteScript.DataMgr;
 using xGameUtility;
-using selneRo.Project.Assets.Scripts.Responsibility;
 namespace selneRo.Project.Assets.Scripts.RemoteScript.Struct
 {
     internal class ServerIconPathListRev : AutoIReceriver<ServerIconPathListRev>, IReceriver 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using xGame;
+using selneRo;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerDepot;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.GameLogic.UILogic;

@@ -1,5 +1,4 @@
 using selneRo.Generic.Assets.Scripts.RemoteScript.Struct;
-using selneRo.Project.Assets.Scripts.CommonData;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 

@@ -1,10 +1,8 @@
 using selneRo.Generic.Assets.Scripts.RemoteScript.Struct;
 using selneRo.Project.Assets.Scripts.OB;
 using System.Collections.Generic;
-using selneRo.Project.Assets.Scripts.CommonData;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using System;
-using selneRo.Project.Assets.Scripts.RemoteScript.DataMgr;
 
 namespace selneRo.RemoteScript.Struct.OB.OBGame.Msg
 {

@@ -1,8 +1,6 @@
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.GameLogic.OB;
 using selneRo.Project.Assets.Scripts.OB;
-using selneRo.Project.Assets.Scripts.UI;
-using selneRo.GameLogic.OtherView;
 using xGameUtility;
 
 namespace selneRo.RemoteScript.Struct.OB.OBRecord.Msg

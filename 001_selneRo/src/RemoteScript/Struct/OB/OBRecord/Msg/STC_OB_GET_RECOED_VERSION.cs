@@ -1,9 +1,7 @@
 using selneRo.Generic.Assets.Scripts.RemoteScript;
 using selneRo.Generic.Assets.Scripts.RemoteScript.Struct;
-using selneRo.Project.Assets.Scripts.CommonData;
 using selneRo.Project.Assets.Scripts.OB;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using xGame.Server.Common.TransferStruct.BaseStruct;
 
 namespace selneRo.RemoteScript.Struct.OB.OBRecord.Msg
 {

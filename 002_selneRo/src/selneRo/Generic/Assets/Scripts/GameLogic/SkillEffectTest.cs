@@ -2,30 +2,13 @@ using UnityEngine;
 
 using selneRo.Project.Assets.Scripts.GameLogic;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using selneRo.Project.Assets.Scripts.LevelScript.Level;
 using selneRo.Project.Assets.Scripts.LevelScript;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Project.Assets.Scripts.GameLogic.Animation;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor;
-using selneRo.Project.Assets.Scripts.GameLogic.Manager;
-using selneRo.Project.Assets.Scripts.Assets.UI;
 using PlayerUIManager;
-using selneRo.Project.Assets.Scripts.LevelScript.Buff;
-using GameStateManager;
-using PlayerSystem;
-using xGame.Parsers;
-using selneRo.Project.Assets.Scripts.GameLogic.UI;
-using selneRo.Project.Assets.Scripts.PlayerSystem;
-using LevelManager;
 using strSprites = selneRo.Project.Assets.Scripts.GameLogic.ATLSprites;
-using xGame.Network.Client;
-using xGame.DataAccessService;
-using xGame.Paladin.StaticData;
 using selneRo.DataManager.Item;
-using xGame.Util;
-using xGame.ServerConfig;
-using selneRo.Generic.Assets.Scripts.Login;
 using xGameUtility;
 
 namespace selneRo.Generic.Assets.Scripts.GameLogic

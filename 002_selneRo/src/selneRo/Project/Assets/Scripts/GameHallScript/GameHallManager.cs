@@ -1,7 +1,5 @@
 using UnityEngine;
-using selneRo.Project.Assets.Scripts.DataManager.Users;
 using selneRo.Project.Assets.Scripts.GameStates;
-using xGameEngine.AssetBundles;
 using xGameEngine.MemCache.GameObjectCachePool;
 using xGameUtility;
 namespace selneRo.Project.Assets.Scripts.GameHallScript {

@@ -5,7 +5,6 @@ using xGameUtility.Helper;
 using xGameUtility;
 using xGameEngine.FX;
 using xGameEngine.Audio;
-using xGameEngine.StandardGameLogic;
 
 namespace selneRo.Tester.Assets.Scripts.Test
 {

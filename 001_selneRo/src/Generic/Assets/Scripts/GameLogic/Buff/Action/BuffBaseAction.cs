@@ -1,9 +1,7 @@
 using System;
 
-using xGameMath;
 using xGameData.SkillEffect;
 using xGameData.Charactor;
-using xGameShare.Formula;
 
 namespace selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action
 {

@@ -1,16 +1,11 @@
 using System;
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.GameLogic.Buff;
-using selneRo.Project.Assets.Scripts.GameLogic.ConcreteBuff;
-using xGameData.Buff;
 using xGameData.Charactor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using selneRo.Project.Assets.Scripts.GameData;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using System.Collections;
-using selneRo.Project.Assets.Scripts.GameLogic.GameEvents;
 using xGameData.Level;
-using selneRo.Project.Assets.Scripts.GameLogic.Monster;
 
 
 namespace selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action

@@ -1,12 +1,10 @@
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using log4net;
 using System;
 using System.Collections.Generic;
 using selneRo.DataManager.WeaponData;
-using selneRo.DataManager.HeroData;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using xGameUtility;
 
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.ActivityRev

@@ -1,9 +1,8 @@
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using log4net;
 using System;
 using selneRo.DataManager.WeaponData;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager.Error;
 using xGameUtility;

@@ -7,12 +7,10 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Char;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using selneRo.Project.Assets.Scripts.UILogic;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag;
 using selneRo.Project.Assets.Scripts.DataManager.Error;
 using selneRoData;
 using selneRo.GameLogic.UILogic;
-using selneRo.Project.Assets.Scripts.UILogic.InscriptionEquipNmsp;
 
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev
 {

@@ -7,7 +7,6 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Char;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using selneRo.Project.Assets.Scripts.UILogic;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag;
 using selneRoData;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;

@@ -2,12 +2,10 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRo.Project.Assets.Scripts.RemoteScript.Handler;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.GameLogic.UILogic;
 using xGameUtility;
 using xGameUtility.Generic.DataComponet;
-using selneRo.Project.Assets.Scripts.RPG;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
@@ -26,24 +24,7 @@ using xGameData.SkillEffect;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag;
 using xGameEngine.Charactor;
 using xGameData;
-using selneRo.Project.Assets.Scripts.LevelScript.BoxAreaConfig;
-using selneRo.GameLogic.DuelEvent;
-using selneRo.Generic.Assets.FrameWork.NetWork;
-using selneRo.Project.Assets.Scripts.CampaignScript.Manager;
-using selneRo.Project.Assets.Scripts.RemoteScript.Handler.CampaignHandler;
-using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig.CampaignConfig;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff;
-using selneRo.Project.Assets.Scripts.SceneLogic.VisualNodes;
-using selneRo.Project.Assets.Scripts.LevelScript.CameraEffect;
-using xGameData.LevelDesign.MusicSounds;
-using selneRo.Project.Assets.Scripts.SoundManager;
-using selneRo.Project.Assets.Scripts.GameLogic.SoundId;
-using selneRo.Project.Assets.Scripts.DataManager.CombatEffect;
-using selneRo.Project.Assets.Scripts.LevelScript.RuledScript.XmlConfig;
-using selneRo.Project.Assets.Scripts.SceneLogic.RuleScript;
-using selneRo.Project.Assets.Scripts.SceneLogic.RuleScript.RuleState;
-using selneRo.Project.Assets.Scripts.LevelScript.RuledScript;
-using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig.DungeonChallenge;
 
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev
 {

@@ -1,7 +1,6 @@
 using System;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using UnityEngine;
-using selneRo.GameLogic.Inventory;
 using selneRo.GameLogic.ItemUnit;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 

@@ -3,7 +3,6 @@ using selneRo.Project.Assets.Scripts.RemoteScript;
 using UnityEngine;
 using selneRo.GameLogic.ItemUnit;
 using xGameUtility;
-using selneRo.Project.Assets.Scripts.PlayerData;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev

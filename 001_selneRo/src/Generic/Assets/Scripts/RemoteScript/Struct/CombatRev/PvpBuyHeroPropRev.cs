@@ -5,7 +5,6 @@ using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.Assets.Scripts.DataManager.Item;
 using xGameUtility;
 using ItemPackType=selneRo.Project.Assets.Scripts.DataManager.Item.PackDefine.ItemPackType;
-using selneRo.GameLogic.UI;
 
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev
 {

@@ -2,7 +2,7 @@ using System;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using UnityEngine;
-using xGame;
+using selneRo;
 using selneRo.GameLogic.Others.BattleNoticeSystem;
 
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev

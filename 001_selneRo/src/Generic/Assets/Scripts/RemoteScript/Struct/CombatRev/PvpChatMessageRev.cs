@@ -1,6 +1,5 @@
 using System;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRo.Project.Assets.Scripts.RemoteScript.Struct.CombatRev;
 using xGameUtility;
 using selneRo.GameLogic.UILogic;
 using UnityEngine;

@@ -2,12 +2,10 @@ using selneRoUtility;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using selneRo.Project.Assets.Scripts.DataManager.Substance;
 using selneRo.Project.Assets.Scripts.GameLogic;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.GameLogic.GameHallLogic.SelectHero;
-using selneRo.GameHall.GameLogic;
 
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev
 {

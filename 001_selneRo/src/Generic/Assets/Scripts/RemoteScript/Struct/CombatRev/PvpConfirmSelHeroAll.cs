@@ -1,7 +1,6 @@
 using selneRoUtility;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameHall.GameLogic;
 using selneRo.GameLogic.GameHallLogic.SelectHero;
 
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev

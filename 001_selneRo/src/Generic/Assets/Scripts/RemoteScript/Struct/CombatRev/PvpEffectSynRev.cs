@@ -3,10 +3,6 @@ using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.LevelScript.Config;
-using selneRo.Project.Assets.Scripts.Client;
-using selneRo.Project.Assets.Scripts.GameLogic.CombatLogic;
-using selneRo.Project.Assets.Scripts.GameLogic.AI.CharactorAI;
-using selneRo.Project.Assets.Scripts.LevelScript.OBEvent;
 using selneRo.Project.Assets.Scripts.OB;
 
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev

@@ -2,8 +2,6 @@ using System;
 using xGameUtility;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.LevelScript;
-using selneRo.Project.Assets.Scripts.UI.UIFormHelper;
-using selneRo.Project.Assets.Scripts.SoundPlayer;
 using xGameData.Charactor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect;

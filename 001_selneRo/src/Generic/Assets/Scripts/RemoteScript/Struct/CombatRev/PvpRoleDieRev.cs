@@ -1,31 +1,15 @@
 using System;
-using Proto;
 using xGameUtility;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.LevelScript;
-using selneRo.Project.Assets.Scripts.UI.UIFormHelper;
-using selneRo.Project.Assets.Scripts.SoundPlayer;
 using xGameData.Charactor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
-using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.BuffAction.CharactorBuffInfo;
-using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat.ConcreteStrategy;
-using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.BuffAction.BuffStateInfo;
-using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat.StrategyBuff;
-using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.BuffAction.BuffStateInfo.RoleBuff;
-using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.BuffAction.BuffStateInfo.ModelBuff;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
-using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat.SkillPredication;
-using selneRo.Project.Assets.Scripts.GameLogic.RotationController;
-using selneRo.Project.Assets.Scripts.DataManager.Skill;
-using selneRo.Project.Assets.Scripts.EngineSupport.BoneInterface;
-using selneRo.Project.Assets.Scripts.GameLogic.Effects;
 using xGameData.Skill;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController;
-using selneRo.Project.Assets.Scripts.GameLogic.UI;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
-using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.StateController.requestor;
 
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev
 {

@@ -5,11 +5,6 @@ using xGameData.Charactor;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.LevelScript;
-using selneRo.Project.Assets.Scripts.UI.UIFormHelper;
-using selneRo.Project.Assets.Scripts.SoundPlayer;
-using selneRo.Project.Assets.Scripts.GameLogic.Skill.Channelling;
-using selneRo.Project.Assets.Scripts.GameLogic.Skill.Beam;
-using selneRo.Project.Assets.Scripts.GameLogic.Skill.Charge;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;

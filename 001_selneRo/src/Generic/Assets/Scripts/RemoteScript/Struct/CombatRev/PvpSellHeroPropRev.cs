@@ -1,25 +1,17 @@
 using selneRo.Project.Assets.Scripts.DataManager.Combat.Struct;
 using System;
-using Proto;
 using xGameUtility;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.GameLogic.GameHallLogic.SelectHero;
-using selneRo.Project.Assets.Scripts.Global;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Project.Assets.Scripts.Network;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor;
 using selneRo.Project.Assets.Scripts.LevelScript;
-using selneRo.Project.Assets.Scripts.UI.UIFormHelper;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
-using selneRo.GameLogic.GameHallLogic.SelectHero.Skin;
-using selneRo.Project.Assets.Scripts.EngineSupport.UnityTime;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff;
-using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Info;
 using xGameData.Charactor;
-using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.LoadController;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev

@@ -3,12 +3,9 @@ using xGameUtility;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.LevelScript;
-using selneRo.Project.Assets.Scripts.UI.UIFormHelper;
 using selneRo.Project.Assets.Scripts.GameLogic;
-using selneRo.Project.Assets.Scripts.GameLogic.Effects;
 using xGameData.Charactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;
-using selneRo.Project.Assets.Scripts.DataManager.Skill;
 
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev {
     /// <summary>

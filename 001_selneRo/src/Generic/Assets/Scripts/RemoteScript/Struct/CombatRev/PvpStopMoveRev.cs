@@ -2,7 +2,6 @@ using System;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
-using selneRo.Project.Assets.Scripts.Network;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Generic.Assets.Scripts.GameLogic;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveController;

@@ -6,7 +6,6 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 
 using UnityEngine;
-using selneRo.Projec.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.GameLogic.Others.BattleNoticeSystem;
 using xGameUtility;
 

@@ -7,7 +7,6 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Projec.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Projec.Assets.Scripts.GameLogic.GameStrategy;
 using selneRo.Project.Assets.Scripts.OB;
 using xGameUtility;

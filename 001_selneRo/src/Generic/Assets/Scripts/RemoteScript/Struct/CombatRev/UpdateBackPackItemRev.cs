@@ -5,7 +5,6 @@ using selneRo.Project.Assets.Scripts.RemoteScript;
 
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
-using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.BagItem;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag;
 using xGameUtility;
 using xGameData;

@@ -3,7 +3,6 @@ using System.Net.Sockets;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using selneRo.Project.Assets.Scripts.GameLogic.Module.Senior;
 using xGameUtility;
 using selneRo.GameLogic.Others;
 

@@ -4,7 +4,6 @@ using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;
-using selneRo.Project.Assets.Scripts.DataManager.Module.Senior;
 
 
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev

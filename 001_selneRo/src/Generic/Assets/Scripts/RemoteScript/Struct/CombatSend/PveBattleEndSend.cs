@@ -2,24 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRo.Project.Assets.Scripts.RemoteScript.Struct.PkgCombat;
 using selneRo.GameLogic.GameHallLogic;
 using UnityEngine;
-using selneRo.GameLogic.Battle;
-using selneRo.Project.Assets.Scripts.DataManager.Hero;
-using selneRo.GameLogic.Util;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.GameLogic.GameStrategy;
-using selneRo.Project.Assets.Scripts.DataManager.DataSync;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.RemoteScript.DataMgr;
-using genopt;
-using genscene;
-using selneRo.Project.Assets.Scripts.LevelScript.Tollgate;
-using selneRo.Project.Assets.Scripts.LevelScript.Tollgate.SceneTrigger;
-using gentask;
-using selneRo.Project.Assets.Scripts.DataManager.Task;
 
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatSend
 {

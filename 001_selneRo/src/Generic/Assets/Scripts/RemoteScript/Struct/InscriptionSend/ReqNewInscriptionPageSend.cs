@@ -1,7 +1,7 @@
 using System;
 using selneRo.GameLogic.Others.GemSystem;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.Project.Assets.Scripts.DataManager.Error;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using xGameUtility;

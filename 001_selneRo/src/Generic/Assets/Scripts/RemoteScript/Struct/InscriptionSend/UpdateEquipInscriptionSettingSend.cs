@@ -1,11 +1,8 @@
 using System;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRo.GameLogic.UILogic.DataStruct;
 using xGameUtility;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
-using selneRo.Project.Assets.Scripts.DataManager.Achievement;
-using selneRo.Project.Assets.Scripts.DataManager.Characteristic;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 

@@ -1,5 +1,4 @@
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRo.Project.Assets.Scripts.RemoteScript.Define;
 
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.RankSend
 {

@@ -4,12 +4,9 @@ using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using xGameUtility;
 using selneRo.RemoteScript.DataMgr;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.GameLogic.GameHallLogic.SelectHero;
 using selneRo.GameLogic.UILogic;
-using selneRo.Project.Assets.Scripts.DataManager.Hero;
-using gencs;
-using selneRo.Project.Assets.Scripts.RemoteScript.Struct.PkgCombat;
 
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.ReqCombatRev
 {

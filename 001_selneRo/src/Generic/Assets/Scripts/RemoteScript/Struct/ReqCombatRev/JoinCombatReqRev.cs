@@ -2,7 +2,7 @@ using System;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using UnityEngine;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.GameLogic.GameStrategy;
 using xGameUtility;
 using selneRo.RemoteScript.DataMgr;
@@ -10,11 +10,7 @@ using selneRo.GameLogic.UILogic.GameHallLogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.GameLogic.GameHallLogic.PreBattle;
-using selneRo.GameLogic.PathFinding;
-using selneRo.Project.Assets.Scripts.DataManager.Hero;
-using gencs;
 using selneRo.Project.Assets.Scripts.GameStates;
-using selneRo.Project.Assets.Scripts.RemoteScript.Struct.PkgCombat;
 
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.ReqCombatRev
 {

@@ -1,14 +1,9 @@
 using System;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRo.Project.Assets.Scripts.RemoteScript.Struct.CombatSend;
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using selneRo.Project.Assets.Scripts.GameLogic.Battle;
 using selneRo.GameLogic.GameStrategy;
-using selneRo.Project.Assets.Scripts.DataManager.DataSync;
-using selneRo.Project.Assets.Scripts.DataManager.Hero;
 using selneRo.GameLogic.GameHallLogic.SelectHero;
-using LevelScript.LevelConfig;
 
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.ReqCombatSend
 {

@@ -1,10 +1,8 @@
 using System;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRo.Project.Assets.Scripts.RemoteScript.Struct.CombatSend;
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.GameLogic.GameStrategy;
-using selneRo.Project.Assets.Scripts.RemoteScript.Struct.PkgCombat;
 
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.ReqCombatSend
 {

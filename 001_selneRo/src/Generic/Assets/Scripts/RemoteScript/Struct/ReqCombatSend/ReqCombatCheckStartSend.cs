@@ -2,9 +2,7 @@ using System;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using selneRo.GameLogic.Battle;
 using selneRo.Project.Assets.Scripts.RemoteScript.Struct;
-using selneRo.Project.Assets.Scripts.RemoteScript.Struct.PkgCombat;
 
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.ReqCombatSend
 {

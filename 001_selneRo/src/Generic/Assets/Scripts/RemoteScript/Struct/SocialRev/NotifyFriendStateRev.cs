@@ -1,9 +1,7 @@
 using System;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.Assets.Scripts.GameLogic.FriendSystem;
-using selneRo.Project.Assets.Scripts.GameLogic.LogicEvents;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
-using selneRo.Project.Assets.Scripts.RemoteScript.Struct.SocialRev;
 
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.SocialRev
 {

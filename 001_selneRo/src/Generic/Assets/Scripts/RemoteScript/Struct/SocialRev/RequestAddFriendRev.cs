@@ -1,10 +1,8 @@
 using System;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRo.Project.Assets.Scripts.RemoteScript.Struct.SocialRev;
-using selneRo.GameLogic.GlobalDefine;
 using selneRo.GameLogic.UILogic;
 using xGameUtility;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.SocialRev
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.GameLogic.Others.TalentSystem;
-using selneRo.Project.Assets.Scripts.GameLogic.GameObjects.Heros;
 using xGameUtility;
 
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.TalentRev

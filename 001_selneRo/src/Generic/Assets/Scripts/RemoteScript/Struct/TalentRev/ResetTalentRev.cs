@@ -1,7 +1,5 @@
 using System;
-using selneRo.Project.Assets.Scripts.DataManager.Character;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRo.Project.Assets.Scripts.RemoteScript.NetWork;
 using xGameUtility;
 using selneRo.GameLogic.Others.TalentSystem;
 

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Project.Assets.Scripts.DataManager.Character;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRo.Project.Assets.Scripts.RemoteScript.NetWork;
 using xGameUtility;
 
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataRev 

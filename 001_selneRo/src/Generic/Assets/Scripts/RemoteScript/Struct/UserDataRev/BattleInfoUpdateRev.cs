@@ -1,9 +1,7 @@
 using System;
 
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Project.Assets.Scripts.DataManager.Character;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRo.Project.Assets.Scripts.RemoteScript.NetWork;
 using xGameUtility;
 
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataRev 

@@ -3,7 +3,6 @@ using System;
 using selneRo.Project.Assets.Scripts.DataManager.Error;
 using selneRo.Project.Assets.Scripts.GameLogic.Store;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRo.Project.Assets.Scripts.RemoteScript.NetWork;
 using xGameUtility;
 
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataRev

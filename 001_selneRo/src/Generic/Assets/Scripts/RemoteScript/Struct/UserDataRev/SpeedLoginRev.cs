@@ -1,5 +1,5 @@
 using System;
-using xGame;
+using selneRo;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.RemoteScript;

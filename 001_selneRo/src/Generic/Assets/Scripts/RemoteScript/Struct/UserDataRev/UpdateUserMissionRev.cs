@@ -3,7 +3,7 @@ using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.Assets.Scripts.GameLogic.MasterMission;
 using System.Collections.Generic;
 using xGameUtility;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.GameLogic.UILogic;
 
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataRev

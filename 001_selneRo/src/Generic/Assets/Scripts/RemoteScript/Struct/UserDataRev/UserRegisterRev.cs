@@ -3,10 +3,9 @@ using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.Assets.Scripts.RemoteScript.Struct;
 using selneRo.GameLogic.UILogic;
 using UnityEngine;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.Project.Assets.Scripts.DataManager.Error;
 using xGameUtility;
-using XNetwork;
 
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataRev
 {

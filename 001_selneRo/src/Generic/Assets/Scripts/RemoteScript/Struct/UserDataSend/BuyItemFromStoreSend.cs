@@ -5,13 +5,8 @@ using selneRo.DataManager.WeaponData;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.Utility;
-using selneRo.DataManager.StroeData;
-using xGameData.WaterFall;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerDepot;
-using xGameData.Aircraft;
 using xGameUtility;
-using selneRo.Project.Assets.Scripts.GameLogic.VehicleData;
-using xGameData.Prop;
 
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataSend
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRo.Generic.Assets.Scripts.Chapters.Logic.Data;
 
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataSend
 {

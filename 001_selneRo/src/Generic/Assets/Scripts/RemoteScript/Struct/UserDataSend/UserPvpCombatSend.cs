@@ -1,4 +1,3 @@
-using selneRo.Project.Assets.Scripts.BaseDataType;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 
 

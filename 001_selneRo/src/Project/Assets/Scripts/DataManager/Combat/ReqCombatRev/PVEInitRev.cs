@@ -5,9 +5,7 @@ using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.GameLogic.UILogic;
 using xGameUtility;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
-using selneRo.Project.Assets.Scripts.DataManager.Hero;
-using selneRo.Project.Assets.Scripts.RemoteScript.Struct.PkgCombat;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 
 namespace selneRo.Project.Assets.Scripts.DataManager.Combat.ReqCombatRev
 {

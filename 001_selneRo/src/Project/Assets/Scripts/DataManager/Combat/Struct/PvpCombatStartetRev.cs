@@ -4,8 +4,6 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using UnityEngine;
-using selneRo.Project.Assets.Scripts.Client;
-using selneRo.Project.Assets.Scripts.CCLibSpace;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev;
 #if UNITY_ANDROID || UNITY_EDITOR

@@ -4,7 +4,6 @@ using selneRo.Project.Assets.Scripts.RemoteScript;
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
-using selneRo.Project.Assets.Scripts.Network;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Generic.Assets.Scripts.GameLogic;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy;
@@ -15,7 +14,6 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveController
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 using xGameData.Charactor;
-using selneRo.Project.Assets.Scripts.DataManager.Skill;
 using selneRo.Projec.Assets.Scripts.GameLogic.GameStrategy;
 
 namespace selneRo.Project.Assets.Scripts.DataManager.Combat.Struct {

@@ -2,23 +2,10 @@ using xGameUtility;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.Assets.Scripts.LevelScript;
 using selneRo.Project.Assets.Scripts.Prop;
-using xGame.Protocol;
 using System;
 using selneRo.Project.Assets.Scripts.DataManager.Combat.Struct;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
-using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.BuffAction.CharactorBuffInfo;
-using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat.ConcreteStrategy;
-using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.BuffAction.BuffStateInfo;
-using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat.StrategyBuff;
-using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.BuffAction.BuffStateInfo.RoleBuff;
-using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.BuffAction.BuffStateInfo.ModelBuff;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
-using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat.SkillPredication;
-using selneRo.Project.Assets.Scripts.GameLogic.RotationController;
-using selneRo.Project.Assets.Scripts.DataManager.Skill;
-using selneRo.Project.Assets.Scripts.UI.UIFormHelper;
-using selneRo.Project.Assets.Scripts.EngineSupport.BoneInterface;
-using selneRo.Project.Assets.Scripts.GameLogic.Effects;
 using xGameData.Skill;
 
 namespace selneRo.Project.Assets.Scripts.DataManager.Combat.Struct {

@@ -7,18 +7,12 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using selneRo.GameLogic.Others.NeutralSystem;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy;
 using selneRo.Projec.Assets.Scripts.GameLogic.GameStrategy;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Project.Assets.Scripts.UnitModel;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
-using selneRo.Project.Assets.Scripts.LevelScript.Actor.ActorComponent.ColliderEffector;
-using selneRo.Project.Assets.Scripts.LevelScript.Actor.ActorComponent;
-using selneRo.Project.Assets.Scripts.LevelScript.Effect.EffectBullet;
-using selneRo.Project.Assets.Scripts.LevelScript.Actor.ActorComponent.State;
 
 
 namespace selneRo.Project.Assets.Scripts.DataManager.Combat.Struct

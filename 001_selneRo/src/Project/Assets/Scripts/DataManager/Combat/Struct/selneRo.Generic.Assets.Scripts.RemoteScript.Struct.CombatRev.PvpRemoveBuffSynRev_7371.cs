@@ -3,16 +3,12 @@ using System;
 using xGameUtility;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.GameLogic.GameHallLogic.SelectHero;
-using selneRo.Project.Assets.Scripts.AppEngineEx.ExpendProtocol;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager.Combat.Struct;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
-using selneRo.GameLogic.GameHallLogic.SelectHero.Skin;
-using selneRo.Generic.Assets.Scripts.EngineSupport.UnityTime;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff;
-using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Info;
 
 namespace selneRo.Project.Assets.Scripts.DataManager.Combat.Struct {
     /// <summary>

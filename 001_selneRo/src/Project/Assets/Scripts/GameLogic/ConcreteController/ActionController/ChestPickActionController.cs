@@ -3,8 +3,6 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.ActionCont
 	using System.IO;
 	using selneRo.GameLogic.Others.SceneMgr;
 	using selneRo.Project.Assets.Scripts.DataManager;
-	using selneRo.Project.Assets.Scripts.Defines;
-	using selneRo.Project.Assets.Scripts.HUD;
 	using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 	using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 	using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController;

@@ -5,7 +5,6 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.CameraCont
 	using selneRo.Project.Assets.Scripts.DataManager;
 	using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 	using selneRo.Project.Assets.Scripts.GameLogic.Helper;
-	using selneRo.Project.Assets.Scripts.AI.Pathfinding;
 	using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 	using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 	using xGameUtility;

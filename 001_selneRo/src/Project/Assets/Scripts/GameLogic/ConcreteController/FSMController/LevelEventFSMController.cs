@@ -3,14 +3,11 @@ using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
-using selneRo.Project.Assets.Scripts.GameLogic.Model.TowerDefense;
-using selneRo.Project.Assets.Scripts.GameLogic.Model.TowerDefense.EventAction;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using xGameData.Charactor;
 using xGameEngine;
-using xGameEngine.Util;
 using xGameUtility;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController

@@ -9,7 +9,7 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.AbnormalAction;
-using selneRo.Project.Assets.Scripts.DataManager.AbnormalAction.AbnormalActionDefine;
+using static selneRo.Project.Assets.Scripts.DataManager.AbnormalAction.AbnormalActionDefine;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 
 using xGameData.Charactor.CharactorDataDefine;

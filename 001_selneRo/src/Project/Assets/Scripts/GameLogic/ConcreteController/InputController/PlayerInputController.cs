@@ -2,13 +2,8 @@ using System;
 using System.IO;
 using xGameUtility;
 using UnityEngine;
-using xGame.GameScene.Scene;
 using selneRo.Project.Assets.Scripts.DataManager;
-using xGame.GameScene.Object.Skill;
-using xGame.GameScene.Script;
-using xGame.GameScene.Object;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using selneRo.Project.Assets.Scripts.GameLogic.MainUI;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 using selneRo.Project.Assets.Scripts.LevelScript;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor;
@@ -22,7 +17,6 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.AbnormalAction;
 using selneRo.Project.Assets.Scripts.DataManager.AbnormalAction;
-using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.ActorFsm;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.InputController
 {

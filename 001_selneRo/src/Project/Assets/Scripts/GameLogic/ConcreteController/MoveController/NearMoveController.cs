@@ -1,12 +1,7 @@
 using System;
 using xGameUtility;
 using UnityEngine;
-using xGame.GameScene.Scene;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Project.Assets.Scripts.GameLogic.Detect;
-using xGame.GameScene.Object;
-using xGame.GameScene.Script;
-using xGame.GameScene.Object.Skill;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.LevelScript;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM;
@@ -16,11 +11,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;
-using selneRo.Project.Assets.Scripts.LevelScript.UnitActionFactory;
-using selneRo.Project.Assets.Scripts.DataManager.CharactorDataManager;
-using selneRo.Project.Assets.Scripts.GameLogic.MainUI;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRo.Project.Assets.Scripts.GameLogic.PlayerLogicData;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveController
 {

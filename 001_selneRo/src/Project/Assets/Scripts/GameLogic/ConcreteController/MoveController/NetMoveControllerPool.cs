@@ -1,10 +1,6 @@
 using xGameUtility;
 using UnityEngine;
-using xGame.GameScene.Scene;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Project.Assets.Scripts.GameLogic.Detect;
-using xGame.GameScene.Object;
-using xGame.GameScene.Script;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor;

@@ -2,7 +2,6 @@ using UnityEngine;
 using selneRoUtility;
 using selneRoUtility.Helper;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.Input.Character;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 using System;
 using selneRoData;

@@ -1,35 +1,17 @@
-using selneRo.Project.Assets.Scripts.Game.World.Base;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using selneRo.Project.Assets.Scripts.GameLogic.Controller;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
-using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.AIController;
-using selneRo.Project.Assets.Scripts.LevelScript.LevelAgent;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using xGameData.Charactor;
-using selneRo.Project.Assets.Scripts.ErrorCore;
-using xGameCamera;
-using selneRo.Project.Assets.Scripts.GameLogic.Camp;
 using xGameUtility.Helper;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Project.Assets.Scripts.Sound;
-using MirageTool;
 using xGameEngine.MemCache.GameObjectCachePool;
 using selneRo.Project.Assets.Scripts.Common;
-using selneRo.Project.Assets.Scripts.Game.World.Logic;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveController;
 using UnityEngine.Events;
 using UnityEngine;
-using selneRo.Project.Assets.Scripts.GameLogic.Keyboard;
-using selneRo.Project.Assets.Scripts.UI;
-using selneRo.Project.Assets.Scripts.RemoteScript.Core;
-using xGameCamera.Init;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
-using selneRo.Project.Assets.Scripts.ObjEvent;
-using selneRo.Project.Assets.Scripts.GameLogic.Entity.Charactor;
-using selneRo.Project.Assets.Scripts.UI.Map;
-using xGameData.Scene;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.NetController
 {

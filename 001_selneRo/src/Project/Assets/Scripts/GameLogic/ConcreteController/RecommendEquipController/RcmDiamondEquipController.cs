@@ -3,17 +3,14 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.RecommendE
     using System.Collections.Generic;
     using UnityEngine;
     using selneRo.Project.Assets.Scripts.DataManager;
-    using selneRo.Project.Assets.Scripts.DataManager.Charactor;
     using selneRo.Project.Assets.Scripts.DataManager.Item;
     using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
     using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag;
     using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag;
-    using selneRo.Project.Assets.Scripts.Interface;
     using selneRo.Project.Assets.Scripts.LevelScript;
     using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
     using xGameData.Charactor;
     using xGameUtility;
-    using xUtility;
     using selneRo.DataManager.Item;
     using selneRo.GameLogic.UILogic;
     using selneRo.GameLogic.Store.BattleShop;

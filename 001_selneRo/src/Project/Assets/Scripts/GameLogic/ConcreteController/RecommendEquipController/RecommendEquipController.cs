@@ -6,12 +6,12 @@ using System.Collections.Generic;
 //Library
 
 //XGame
-using xGame;
+using selneRo;
 using selneRo.DataManager.Item;
 using selneRo.GameLogic;
 using selneRo.GameLogic.Store.BattleShop;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager.Item;

@@ -7,11 +7,9 @@ using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.GameLogic;
 using xGameData.Charactor;
-using xGame;
+using selneRo;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag;
-using selneRo.Project.Assets.Scripts.LevelScript.LevelData;
-using selneRo.Project.Assets.Scripts.Logic;
 using xGameData.SkillEffect;
 using xGameUtility;
 

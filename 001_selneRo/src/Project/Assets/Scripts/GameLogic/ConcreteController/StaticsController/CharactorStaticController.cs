@@ -19,32 +19,11 @@ using DynamicCharactor = selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharac
 using DynamicCharactorCombatData = xGameData.Charactor.ConcreteCharactor.DynamicCharactor.DynamicCharactorCombatData;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using xGameData.SkillEffect.ConcreteSkillEffect;
-using selneRo.Project.Assets.Scripts.DataManager.Stage;
-using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat.Spawn;
-using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.InstantSkillObject;
-using selneRo.Project.Assets.Scripts.TaskScript;
-using xGame.Client;
-using xGameData.Gem.ConcreteGem;
-using selneRo.Project.Assets.Scripts.TradeScript.GameFlow;
-using selneRo.Project.Assets.Scripts.ShopScript;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers;
-using selneRo.Project.Assets.Scripts.DataManager.Property;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.LevelScript;
-using selneRo.Project.Assets.Scripts.InputSystem;
-using xGameUtility.UpdateSystem;
-using selneRo.Project.Assets.Scripts.DataManager.Combat.BombWar;
 using selneRo.Project.Assets.Scripts.DataManager.Item;
-using selneRo.Project.Assets.Scripts.DataManager.Combat.PylonMatch;
-using xGameUtility.Input;
-using selneRo.Project.Assets.Scripts.TutorialScript;
-using selneRo.Project.Assets.Scripts.AchievementScript;
-using selneRo.Project.Assets.Scripts.UISystem;
-using selneRo.Project.Assets.Scripts.UISystem.MisionScript;
-using selneRo.Project.Assets.Scripts.LevelScript.LevelFlowController;
-using selneRo.Project.Assets.Scripts.LevelScript.LevelTimeLine;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.StaticsController
 {

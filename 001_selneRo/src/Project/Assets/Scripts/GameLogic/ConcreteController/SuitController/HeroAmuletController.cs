@@ -3,17 +3,13 @@
 using System.IO;
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using selneRo.Project.Assets.Scripts.Prop.GameProp.Def;
 using xGameData.Charactor;
-using xGameData.ConstData;
 using xGameEngine.DataComponet;
 using xGameUtility;
 using xGameUtility.Generic;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.GameLogic.Others.AmuletSystem;
-using selneRo.Project.Assets.Scripts.Prop.Prop;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
-using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.SuitController.Data;
 
 #endregion
 

@@ -4,24 +4,16 @@ using System.IO;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 using selneRo.Project.Assets.Scripts.DataManager;
 using xGameData.Charactor;
-using xGameData.Instance;
-using xGame;
+using selneRo;
 using selneRo.Project.Assets.Scripts.LevelScript;
 
-using xGameData.Security;
 using xGameEngine.Charactor;
-using xGameEngine.Scene;
 using xGameUtility;
 using xGameUtility.Helper;
-using selneRo.Project.Assets.Scripts.GameLogic.Skill.Actor.Weapon;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using selneRo.Project.Assets.Scripts.GameLogic.ConcreteSkill.Skill;
-using selneRo.Project.Assets.Scripts.Models.MainGameData;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
-using selneRo.Project.Assets.Scripts.LevelScript.Skill;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.AIController.AIAction;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.SummonRoleController
 {

@@ -11,10 +11,8 @@ using EventCenter=xGameUtility.TSingleton<selneRo.Project.Assets.Scripts.LevelSc
 using EACTORROLETYPE=xGameData.Charactor.CharactorDataDefine.EACTORROLETYPE;
 using xGameData.Charactor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.JoyStickInputController;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController;
 using xGameEngine.Charactor;
-using xGameData.Global;
 using xGameUtility;
 using xGameUtility.Helper;
 

@@ -8,13 +8,11 @@ using selneRo.GameLogic.Others.SceneMgr;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager.CombatReporter;
-using selneRo.Project.Assets.Scripts.DataManager.Scene;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using selneRo.Project.Assets.Scripts.LevelScript.RankLogic;
 using selneRo.Project.Assets.Scripts.OB;
 using selneRo.Project.Assets.Scripts.Utility;
 using xGameData.Charactor;
@@ -22,7 +20,6 @@ using xGameEngine.Audio;
 using xGameEngine.Charactor;
 using xGameEngine.FX;
 using xGameUtility;
-using xGameUtility.Timer;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Camera
 {

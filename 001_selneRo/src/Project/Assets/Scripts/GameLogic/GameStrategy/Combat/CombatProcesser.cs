@@ -4,7 +4,6 @@ using xGameUtility.Unilua;
 using xGameUtility.UniluaManager;
 using xGameUtility;
 using xGameUtility.Helper;
-using selneRo.Project.Assets.Scripts.Singleton;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;

@@ -3,8 +3,6 @@ using xGameUtility;
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.LevelTrigger;
-using selneRo.Project.Assets.Scripts.DataManager.PathFindingSystem;
-using selneRo.Project.Assets.Scripts.LevelScript.LevelEditorScript;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;

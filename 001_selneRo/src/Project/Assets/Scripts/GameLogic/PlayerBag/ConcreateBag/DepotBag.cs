@@ -1,4 +1,3 @@
-using selneRo.Project.Assets.Scripts.Item;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag
@@ -8,7 +7,6 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag
 
     using selneRoUtility;
 
-    using selneRo.Unity.selneRoUtility.ObjectPoolSystem;
     using UnityEngine;
 
     /// <summary>

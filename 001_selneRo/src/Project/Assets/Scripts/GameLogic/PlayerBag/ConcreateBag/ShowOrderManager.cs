@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 
-using ProtoBuf;
 
 
 using UnityEngine;
-using UnityEngine.Assertions;
 
 using selneRoUtility;
 

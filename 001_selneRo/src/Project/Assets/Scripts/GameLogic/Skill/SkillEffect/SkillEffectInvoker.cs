@@ -3,35 +3,23 @@ using selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.SkillEffectImpl;
 using xGameUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using xGameData.Charactor;
 using xGameData.Charactor.ConcreteCharactor.AICharactor;
 using xGameData.SkillEffect;
-using xGameData.Charactor.Ai;
 using xGameData.Skill;
-using xGameData.Role;
 using selneRo.Project.Assets.Scripts.DataManager.SkillEffect;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using selneRo.Project.Assets.Scripts.GameLogic.Role;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
-using selneRo.Project.Assets.Scripts.UI.Play;
-using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillController;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using selneRo.Project.Assets.Scripts.GameLogic.Character.ConcreteActor;
-using selneRo.Project.Assets.Scripts.GameLogic.Camera;
-using selneRo.Project.Assets.Scripts.UI.Play.PVEPlayUpdateHandler;
 using selneRo.Projec.Assets.Scripts.GameLogic.GameStrategy;
-using UnityEngine.Assertions;
 using xGameData.Config;
-using xGameData.Charactor.ConcreteCharactor.HeroCharactor;
-using selneRo.Project.Assets.Scripts.LevelScript.LevelPVP;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect
 {

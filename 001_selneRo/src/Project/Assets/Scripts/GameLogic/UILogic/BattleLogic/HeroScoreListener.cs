@@ -1,12 +1,9 @@
 using System.Collections.Generic;
-using selneRo.GameLogic.UILogic.Battle;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using xGameUtility;
 using UnityEngine;
 using UnityEngine.Events;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
-using selneRo.Project.Assets.Scripts.LevelScript.Actor.Library;
-using ASGame;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic
 {

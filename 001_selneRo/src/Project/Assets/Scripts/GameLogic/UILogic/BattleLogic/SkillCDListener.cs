@@ -1,10 +1,7 @@
 using UnityEngine;
 using System;
-using selneRo.GameLogic.UILogic.Battle;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
-using selneRo.Project.Assets.Scripts.LevelScript.Actor.Library;
 using xGameData;
-using ASGame;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;

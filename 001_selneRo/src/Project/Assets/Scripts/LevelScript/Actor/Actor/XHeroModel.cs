@@ -1,29 +1,13 @@
 using System;
 using selneRo.GameLogic.ConcreteCharactor.CharactorFactory.ConcreteCreator;
-using selneRo.Project.Assets.Scripts.GameLogic.Audio;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.EffectController;
-using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MainController;
-using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.StateController;
-using selneRo.Project.Assets.Scripts.GameLogic.Network;
-using selneRo.Project.Assets.Scripts.NetWork;
-using selneRo.Project.Assets.Scripts.Packet;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.PlayController;
-using selneRo.Project.Assets.Scripts.GameLogic.Event;
-using selneRo.Project.Assets.Scripts.LevelScript.GameMode.GamePlay;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using selneRo.Project.Assets.Scripts.UI;
-using selneRo.Project.Assets.Scripts.UI.UIData;
 using selneRoData.Charactor;
-using selneRoData.Item.ItemMgr;
 using selneRoEngine.Charactor;
 using selneRoUtility;
-using selneRo.Project.Assets.Scripts.LevelScript.GameMode;
-using selneRo.Project.Assets.Scripts.DataBase.DBManager;
-using selneRo.ProtoData;
-using selneRo.Project.Assets.Scripts.GameLevel.GameMode;
 
 
 namespace selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor

@@ -4,7 +4,6 @@ using System.Xml;
 using UnityEngine;
 using selneRo.Generic.Assets.Scripts.Utility;
 using selneRo.Project.Assets.Scripts;
-using selneRo.Project.Assets.Scripts.GameApp;
 using xGameUtility;
 using xGameEngine.DataComponet;
 

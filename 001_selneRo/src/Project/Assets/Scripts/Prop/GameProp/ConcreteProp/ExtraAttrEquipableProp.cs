@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using selneRo.GameLogic.Prop;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.AttributeModifier;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.SuitController;

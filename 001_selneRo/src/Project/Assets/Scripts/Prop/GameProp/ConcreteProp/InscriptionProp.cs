@@ -6,7 +6,6 @@ using xGameData.Charactor;
 using xGameUtility.Generic.DataComponet;
 using xGameEngine.DataComponet;
 using xGameUtility;
-using selneRo.GameLogic.Prop;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 using EACTORDATA = xGameData.Charactor.CharactorDataDefine.EACTORDATA;
 

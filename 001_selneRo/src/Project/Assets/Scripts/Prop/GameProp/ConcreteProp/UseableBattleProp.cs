@@ -1,4 +1,3 @@
-using selneRo.GameLogic.Prop;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.AttributeModifier;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;

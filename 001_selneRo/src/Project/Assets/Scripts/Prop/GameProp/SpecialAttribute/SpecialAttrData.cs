@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Xml;
 using xGameData.Charactor;
-using xGameUtility.DataAccess.Access;
 using xGameUtility.Helper;
 using EACTORDATA = xGameData.Charactor.CharactorDataDefine.EACTORDATA;
 

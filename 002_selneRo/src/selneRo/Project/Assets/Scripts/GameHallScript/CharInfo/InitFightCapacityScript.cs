@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager.Char;
 using UnityEngine.SocialPlatforms;
-using selneRo.Project.Assets.Scripts.Provider;
 
 namespace selneRo.Project.Assets.Scripts.GameHallScript.CharInfo
 {

@@ -4,10 +4,6 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.Data;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
-using selneRo.Project.Assets.Scripts.GameLogic.Skill.Combat.Effect;
-using selneRo.Project.Assets.Scripts.UI;
-using selneRo.Project.Assets.Scripts.GameLogic.Skill.Combat;
-using selneRo.Project.Assets.Scripts.GameLogic.Skill.Math;
 using xGameData.Charactor;
 
 namespace selneRo.Project.Assets.Scripts.LevelScript.LevelModule

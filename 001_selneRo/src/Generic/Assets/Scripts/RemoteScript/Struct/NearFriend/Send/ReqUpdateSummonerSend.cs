@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRo.Project.Assets.Scripts.RemoteScript.Struct.NearFriend.Send;
 
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.NearFriend.Send
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using React;
 using System.Collections;
 using System.Collections.Generic;
-using XmlCfg;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using React;
 using UnityEngine;
-using XmlCfg;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using xGameUtility;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM;

@@ -2,7 +2,6 @@ using UnityEngine;
 using React;
 using System.Collections;
 using System.Collections.Generic;
-using XmlCfg;
 
 namespace selneRo.Project.Assets.Scripts.GameEngine.Generic.React.Action
 {

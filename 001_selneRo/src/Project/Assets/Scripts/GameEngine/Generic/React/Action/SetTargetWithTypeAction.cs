@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using React;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
-using selneRo.Project.Assets.Scripts.GameLogic.Controller.FSM.Actor;
-using xGame.Unity;
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.GameEngine.ReactBehaviour;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;

@@ -2,9 +2,7 @@ using UnityEngine;
 using React;
 using System.Collections;
 using System.Collections.Generic;
-using XmlCfg;
 using selneRo.Project.Assets.Scripts.GameEngine.ReactBehaviour;
-using selneRo.Project.Assets.Scripts.GameLogic.PropObject;
 using selneRo.Project.Assets.Scripts.GameLogic;
 
 

@@ -7,7 +7,6 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRoData.Charactor;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM;
 using selneRoUtility;
-using selneRo.Project.Assets.Scripts.Logic.Helper;
 namespace selneRo.Project.Assets.Scripts.GameEngine.Generic.React.Condition
 {
 	/// <summary>

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using React;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using xGameData.Charactor;
-using selneRo.Project.Assets.Scripts.GameLogic.Define;
 
 namespace selneRo.Project.Assets.Scripts.GameEngine.Generic.React.Condition
 {

@@ -1,6 +1,5 @@
 using React;
 using System.Collections.Generic;
-using selneRo.Project.Assets.Scripts.Data;
 using xGameData.Charactor;
 
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using React;
-using selneRo.Project.Assets.Scripts.GameLogic.Common.FSM;
 
 namespace selneRo.Project.Assets.Scripts.GameEngine.Generic.React.Condition
 {

@@ -4,7 +4,6 @@ using System;
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.ActionController;
-using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.ActionController.FieldOfView;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect;
 
 #endregion

@@ -1,7 +1,6 @@
 using React;
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.Common;
-using selneRo.Project.Assets.Scripts.Data;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using xGameData.Charactor;
 

@@ -1,12 +1,9 @@
 using System;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;
-using selneRo.Project.Assets.Scripts.GameLogic.Skill.Action;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using selneRo.Project.Assets.Scripts.UI;
-using xGameData.Buff;
 using xGameData.Charactor;
 using selneRo.Project.Assets.Scripts.DataManager;
 using UnityEngine;

@@ -4,20 +4,14 @@ using UnityEngine.Events;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using selneRo.Project.Assets.Scripts.GameLogic.GameData;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
-using selneRo.Project.Assets.Scripts.GameLogic.Monster;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using selneRo.Project.Assets.Scripts.Resource;
-using xGameData.TableElement;
 using xGameUtility;
 using xGameData.Skill;
-using xGameData.SkillLevelup;
-using xGameData.Hero;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
 {

@@ -4,7 +4,6 @@ using selneRo.GameLogic.SelectTarget;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using selneRo.Project.Assets.Scripts.Defines;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;
@@ -12,16 +11,9 @@ using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using xGameData.Charactor;
 using xGameEngine.Charactor;
-using xGameEngine.Game.Investigation;
-using xGameEngine.Timer;
 using xGameUtility;
-using xGameUtility.Weapon;
-using xGameUtility.Weapon.GCommand;
-using xGameUtility.Weapon.Skill;
-using xGameUtility.Weapon.Timing;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
-using selneRo.Project.Assets.Scripts.GameLogic.Buff.Concrete;
 namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
 {
     /// <summary>

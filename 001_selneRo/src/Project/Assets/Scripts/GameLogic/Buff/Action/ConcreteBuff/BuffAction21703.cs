@@ -4,29 +4,16 @@ using UnityEngine;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using selneRo.Project.Assets.Scripts.Defines;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using selneRo.Project.XEngineExt.Scripts.XEngineExtUtility.Res;
 using xGameData.Charactor;
 using xGameEngine.Charactor;
-using xGameEngine.Game.Investigation;
-using xGameEngine.Timer;
 using xGameUtility;
-using xGameUtility.Weapon;
-using xGameUtility.Weapon.GCommand;
-using xGameUtility.Weapon.Skill;
-using xGameUtility.Weapon.Timing;
-using selneRo.GameLogic.Ai.Actions;
-using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Concrete;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController;
-using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.CharactorRegion;
-using selneRo.Project.Assets.Scripts.DataManager.Package;
-using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.Controller;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
 {

@@ -8,8 +8,6 @@ using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
-using selneRo.Project.Assets.Scripts.Define;
-using selneRo.Project.Assets.Scripts.Data;
 using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff

@@ -7,7 +7,6 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.Param;
 using selneRoData.Charactor;
 using selneRoUtility;
 using UnityEngine;

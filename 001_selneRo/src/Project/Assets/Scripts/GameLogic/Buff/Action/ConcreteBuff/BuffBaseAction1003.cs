@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
-using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Param;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.SkillEffect;
 using selneRo.Project.Assets.Scripts.GameLogic.Buff.Action;

@@ -1,23 +1,17 @@
 using System;
 using System.Collections.Generic;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
-using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Param;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.SkillEffect;
 using selneRo.Project.Assets.Scripts.GameLogic.Buff.Action;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
-using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Level;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect;
-using selneRo.Project.Assets.Scripts.GameLogic.StateMachine.Strategy;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using selneRo.Project.Assets.Scripts.UI;
 using xGameData;
-using xGameEngine.Entity;
 using xGameUtility;
 using xGameUtility.Helper;
-using xGameUtility.Math;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
 {

@@ -1,8 +1,6 @@
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
-using selneRo.Project.Assets.Scripts.GameLogic.Combat.TargetQuery;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
-using selneRo.Project.Assets.Scripts.LevelScript.AI;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRoData.SkillEffect;
@@ -11,9 +9,7 @@ using System;
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager.SkillEffect;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.ActionController;
-using selneRo.Project.Assets.Scripts.LevelScript.Actor.Effect;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Project.Assets.Scripts.GameLogic.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 

@@ -1,14 +1,11 @@
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
-using selneRo.Project.Assets.Scripts.GameLogic.Combat.Invoker.InvokeEffect;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRoData.SkillEffect;
 using selneRoUtility;
-using selneRo.Generic.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.ActionController;
-using selneRo.Project.Assets.Scripts.LevelScript.Actor.Effect;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.SkillEffect;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect;

@@ -9,13 +9,7 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController;
 using xGameData.Charactor;
 using xGameEngine.Charactor;
-using xGameEngine.Game.Investigation;
-using xGameEngine.Timer;
 using xGameUtility;
-using xGameUtility.Weapon;
-using xGameUtility.Weapon.GCommand;
-using xGameUtility.Weapon.Skill;
-using xGameUtility.Weapon.Timing;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController;
 namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
 {

@@ -8,16 +8,9 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using selneRo.Project.Assets.Scripts.Data;
 using UnityEngine;
-using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.AI;
 using xGameUtility;
-using selneRo.Project.Assets.Scripts.GameLogic.Behac;
-using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.StateMachine;
-using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.Move;
-using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactorAction.State;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
-using xGameEngine.Core.Common;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
 {

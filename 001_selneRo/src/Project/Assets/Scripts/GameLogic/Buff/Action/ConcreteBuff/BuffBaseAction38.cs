@@ -1,8 +1,6 @@
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 using selneRo.Project.Assets.Scripts.GameLogic.Buff.Action;
-using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillActivityUnit;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using selneRo.Project.Assets.Scripts.ViewScript.UI.Public;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff

@@ -15,7 +15,6 @@ using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRoUtility.Generic.DataComponet;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 using UnityEngine;
-using selneRo.Project.Assets.Scripts.DataManager.Process;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
 {

@@ -7,7 +7,6 @@ using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRoUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController;
-using selneRo.Project.Assets.Scripts.DataCache;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;

@@ -2,7 +2,6 @@ using System;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
-using selneRo.Project.Assets.Scripts.GameLogic.Channel;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.DataManager;
 using xGameUtility;
@@ -14,7 +13,6 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController;
 using xGameData.SkillEffect;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.AbnormalAction;
 using selneRo.Project.Assets.Scripts.DataManager.AbnormalAction;
-using selneRo.Project.Assets.Scripts.DataManager.RoleAttribDataMgr;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff

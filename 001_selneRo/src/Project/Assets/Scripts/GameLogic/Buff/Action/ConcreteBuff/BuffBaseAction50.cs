@@ -10,7 +10,6 @@ using xGameEngine.FX;
 using selneRo.GameLogic.ConcreteCharactor;
 using callback = xGameUtility.EffectCallback;
 using selneRo.Project.Assets.Scripts.DataManager;
-using xEngine.Mem;
 using xGameEngine.MemCache.GameObjectCachePool;
 /// <summary>
 /// Buff基础行为第五十行为，召唤怪物

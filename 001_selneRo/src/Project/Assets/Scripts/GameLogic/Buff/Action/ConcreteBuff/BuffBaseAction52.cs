@@ -4,11 +4,8 @@ using UnityEngine;
 
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using selneRo.Project.Assets.Scripts.GameLogic.Buff.Data;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
-using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Data;
-using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Data.Value;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 
 using xGameEngine.FX;

@@ -6,12 +6,9 @@ using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 using selneRo.Project.Assets.Scripts.GameLogic.Buff.Action;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
-using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Data;
-using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Data.Value;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 
-using xGameEngine.Constant;
 using xGameEngine.FX;
 
 #endregion

@@ -8,16 +8,12 @@ using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 using selneRo.GameLogic.Others.SceneMgr;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using selneRo.Project.Assets.Scripts.GameLogic.Buff.Data;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect;
-using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Data;
-using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Data.Value;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 
 using xGameEngine.Charactor;
-using xGameEngine.Functions;
 
 using xGameUtility.Helper;
 

@@ -1,10 +1,7 @@
 #region Using Directives
 
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
-using selneRo.Project.Assets.Scripts.GameLogic.Buff.Data;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
-using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Data;
-using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Data.Value;
 
 #endregion
 

@@ -21,8 +21,6 @@ using selneRo.Project.Assets.Scripts.DataManager.Actor;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers;
-using selneRo.Project.Assets.Scripts.Event;
-using selneRo.Project.Assets.Scripts.GameLogic.LevelLogic;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
 {

@@ -19,9 +19,6 @@ using selneRo.Project.Assets.Scripts.DataManager.Actor;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers;
-using selneRo.Project.Assets.Scripts.Event;
-using selneRo.Project.Assets.Scripts.GameLogic.LevelLogic;
-using selneRo.Project.Assets.Scripts.LevelScript.ActorController;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
 {

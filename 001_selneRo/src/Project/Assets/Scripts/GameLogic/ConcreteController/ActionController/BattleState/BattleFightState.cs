@@ -1,7 +1,6 @@
 namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.ActionController.BattleState
 {
 	using System.Collections.Generic;
-	using selneRo.Project.Assets.Scripts.Defines;
 	using selneRo.Project.Assets.Scripts.DataManager;
 	using selneRo.Project.Assets.Scripts.Utility;
 	using selneRo.Project.Assets.Scripts.GameLogic;

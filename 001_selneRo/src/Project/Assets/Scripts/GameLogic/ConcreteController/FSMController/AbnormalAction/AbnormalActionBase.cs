@@ -1,5 +1,4 @@
 using System;
-using selneRo.Project.Assets.Scripts.Common.Utility.ActionController;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.AbnormalAction;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;

@@ -4,19 +4,16 @@ using System.IO;
 using UnityEngine;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.CharactorState.CharactorAttack;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using selneRoData.Log;
 using selneRo.Project.Assets.Scripts.DataManager.AbnormalAction;
 using selneRoUtility;
 using selneRoUtility.Unilua;
 using selneRoUtility.UniluaManager;
 using selneRoData.Charactor;
 using selneRo.Project.Assets.Scripts.GameLogic;
-using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.CharactorBuff.CharactorFaint;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.AbnormalAction
 {

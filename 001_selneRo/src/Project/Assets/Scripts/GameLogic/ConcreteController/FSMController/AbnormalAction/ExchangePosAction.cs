@@ -4,7 +4,6 @@ using xGameData.SkillEffect;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using xGameData.Charactor;
-using xGameData.AI.Brain;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.AbnormalAction
 {

@@ -1,14 +1,12 @@
 using xGameUtility;
 using xGameData.SkillEffect;
 using UnityEngine;
-using xGameData.AnimationName;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
-using selneRo.Generic.Assets.Scripts.GameLogic.Map;
 using xGameData.Charactor;
 namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.AbnormalAction
 {

@@ -15,7 +15,6 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
     using selneRoData.SkillEffect;
     using selneRoData.Charactor;
     using LevelScript.LevelConfig;
-    using GameLogic.CharactorEffectInfo;
     using System.Collections.Generic;
 
 

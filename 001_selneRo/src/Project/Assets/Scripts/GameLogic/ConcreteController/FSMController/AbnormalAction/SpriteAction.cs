@@ -3,7 +3,7 @@ using UnityEngine;
 #endregion
 
 #region xGame
-using xGame;
+using selneRo;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;

@@ -4,7 +4,6 @@ using xGameUtility;
 
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.ActionController;
-using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.CDController;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.EventController;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;

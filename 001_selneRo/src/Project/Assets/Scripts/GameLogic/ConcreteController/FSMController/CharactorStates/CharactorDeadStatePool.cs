@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using xGameUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.AbnormalAction;
-using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.SubobjectManager;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using xGameUtility.Generic.Constant;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;

@@ -9,7 +9,6 @@ using xGameData.Charactor;
 
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.ActionController;
-using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.CDController;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.EventController;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.PathController;

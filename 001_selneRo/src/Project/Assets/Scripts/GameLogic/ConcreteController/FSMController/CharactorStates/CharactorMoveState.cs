@@ -8,7 +8,7 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.Config;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.ActionController.BattleStateController;
+using static selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.ActionController.BattleStateController;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.CharactorStates

@@ -4,7 +4,7 @@ using xGameUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.ActionController;
-using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.ActionController.BattleStateController;
+using static selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.ActionController.BattleStateController;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.Config;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;

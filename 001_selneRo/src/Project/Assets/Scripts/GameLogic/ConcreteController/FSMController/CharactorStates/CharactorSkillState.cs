@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using selneRo.Project.Assets.Scripts.DataManager.RoleDataManager.ConcreteManager;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect;

@@ -4,7 +4,6 @@ using xGameUtility;
 using selneRo.Project.Assets.Scripts.LevelScript.Config;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using selneRo.Project.Assets.Scripts.DataManager.SkillEffectData;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.ActionController;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;

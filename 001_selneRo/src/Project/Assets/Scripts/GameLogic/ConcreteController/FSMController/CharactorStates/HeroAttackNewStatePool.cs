@@ -1,7 +1,5 @@
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Project.Assets.Scripts.DataManager.RoleDataManager.ConcreteManager;
-using selneRo.Project.Assets.Scripts.GameLogic.Attack;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;

@@ -1,6 +1,5 @@
 namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.CharactorStates
 {
-    using selneRo.Project.Assets.Scripts.GameLogic.ConcreteActor;
     using System.Collections.Generic;
     using UnityEngine;
     using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
@@ -11,13 +10,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
     using selneRoData.Animation;
     using selneRoData.Charactor;
     using selneRoEngine.FX;
-    using selneRoEngine.Time;
     using selneRoUtility;
     using selneRoUtility.Helper;
     using selneRoUtility.Unilua;
-    using selneRoEngine.Pool;
     using System;
-    using selneRo.Project.Assets.Scripts.GameLogic.GameUtility;
     using selneRo.Project.Assets.Scripts.DataManager.Combat;
     using selneRo.Project.Assets.Scripts.RemoteScript;
     using selneRo.Project.Assets.Scripts.GameLogic.Skill;

@@ -16,8 +16,6 @@ using xGameEngine.Audio;
 using xGameEngine.FX;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.AbnormalAction;
-using xGameData.Shop;
-using selneRo.Project.Assets.Scripts.DataManager.Shop;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.CharactorStates

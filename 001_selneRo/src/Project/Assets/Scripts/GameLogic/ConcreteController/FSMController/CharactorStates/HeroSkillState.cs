@@ -14,7 +14,6 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using xGameData.Charactor;
 using xGameData.Skill;
-using xGameData.State;
 using xGameEngine.Audio;
 using xGameEngine.FX;
 using xGameUtility;

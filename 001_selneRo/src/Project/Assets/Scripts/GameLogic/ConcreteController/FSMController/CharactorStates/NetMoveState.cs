@@ -2,7 +2,6 @@ using UnityEngine;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.ActionController;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using xGameData.State;
 using xGameUtility;
 using System;
 using xGameEngine.FX;

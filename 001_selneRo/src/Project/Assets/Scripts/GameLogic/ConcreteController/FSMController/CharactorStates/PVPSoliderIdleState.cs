@@ -1,7 +1,5 @@
-using xGame.UI;
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using selneRo.Project.Assets.Scripts.GameLogic.Model;
 using xGameUtility;
 using xGameData.Charactor;
 using xGameData.Animation;

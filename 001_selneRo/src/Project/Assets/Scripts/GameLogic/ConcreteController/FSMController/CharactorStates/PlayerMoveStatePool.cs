@@ -1,6 +1,5 @@
 using xGameUtility;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using xGameData.State;
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 

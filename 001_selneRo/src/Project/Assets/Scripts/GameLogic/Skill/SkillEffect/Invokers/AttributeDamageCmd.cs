@@ -2,15 +2,12 @@ using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.SkillEffect;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using selneRo.Project.Assets.Scripts.SelectObject;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using xGameData.Charactor;
 using xGameUtility;
 using xGameUtility.Helper;
 using xGameData.SkillEffect;
-using xGameData.Charactor.FourAttribute;
-using xGameData.Items.Constant;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
 {

@@ -3,7 +3,6 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController;
 using xGameData.SkillEffect;
-using xGameData.Charactor.FourAttribute;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using xGameUtility;
 using selneRo.Project.Assets.Scripts.DataManager.SkillEffect;

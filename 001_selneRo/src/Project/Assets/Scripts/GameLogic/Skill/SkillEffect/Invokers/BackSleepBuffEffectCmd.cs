@@ -2,7 +2,6 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
 {
     using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
     using selneRo.Project.Assets.Scripts.DataManager;
-    using selneRo.Project.Assets.Scripts.GameLogic.Buff.CharactorBuff;
     using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
     using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.AbnormalAction;
     using selneRo.Project.Assets.Scripts.GameLogic.Helper;

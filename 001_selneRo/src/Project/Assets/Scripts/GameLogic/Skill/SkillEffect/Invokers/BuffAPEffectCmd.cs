@@ -5,7 +5,6 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
     using selneRo.Project.Assets.Scripts.DataManager.SkillEffect;
     using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
     using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-    using selneRo.Project.Assets.Scripts.GameLogic.Skill.Hurter;
     using selneRo.Project.Assets.Scripts.GameLogic.Helper;
     using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
     using xGameUtility;
@@ -14,7 +13,6 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
     using xGameUtility.Helper;
     using xGameData.Charactor;
     using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
-    using selneRo.Project.Assets.Scripts.GameLogic.Buff.CharactorBuff;
     using EACTORDATA = xGameData.Charactor.CharactorDataDefine.EACTORDATA;
 
     /// <summary>

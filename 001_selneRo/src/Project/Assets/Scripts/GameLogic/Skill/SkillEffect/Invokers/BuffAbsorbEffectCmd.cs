@@ -3,7 +3,6 @@ using System;
 namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
 {
     using selneRo.Project.Assets.Scripts.DataManager.SkillEffect;
-    using selneRo.Project.Assets.Scripts.GameLogic.Buff.CharactorBuff;
     using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
     using selneRo.Project.Assets.Scripts.GameLogic.Skill;
     using selneRo.Project.Assets.Scripts.DataManager;

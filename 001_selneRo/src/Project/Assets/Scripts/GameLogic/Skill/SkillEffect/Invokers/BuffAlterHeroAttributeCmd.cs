@@ -3,7 +3,6 @@ using System;
 namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
 { 
     using selneRo.Project.Assets.Scripts.DataManager;
-    using selneRo.Project.Assets.Scripts.GameLogic.Buff.CharactorBuff;
     using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
     using selneRo.Project.Assets.Scripts.GameLogic.Skill;
     using xGameUtility;

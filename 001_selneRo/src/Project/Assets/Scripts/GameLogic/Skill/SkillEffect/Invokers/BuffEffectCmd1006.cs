@@ -6,7 +6,6 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
     using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
     using selneRo.Project.Assets.Scripts.GameLogic.Skill;
     using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-    using selneRo.Project.Assets.Scripts.GameLogic.Skill.Hurter;
     using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
     using selneRo.Project.Assets.Scripts.GameLogic.Helper;
     using xGameUtility;
@@ -14,7 +13,6 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
     using selneRo.Project.Assets.Scripts.DataManager;
     using xGameUtility.Helper;
     using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
-    using selneRo.Project.Assets.Scripts.GameLogic.Buff.CharactorBuff;
 
     /// <summary>
     /// The base generic argument is BuffInvokeCmd, not this class.

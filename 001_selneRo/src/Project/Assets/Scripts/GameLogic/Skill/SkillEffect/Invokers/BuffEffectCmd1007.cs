@@ -6,7 +6,6 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
     using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
     using selneRo.Project.Assets.Scripts.GameLogic.Skill;
     using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-    using selneRo.Project.Assets.Scripts.GameLogic.Skill.Hurter;
     using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
     using selneRo.Project.Assets.Scripts.GameLogic.Helper;
     using xGameUtility;
@@ -15,7 +14,6 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
     using xGameUtility.Helper;
     using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.AbnormalAction;
     using selneRo.Project.Assets.Scripts.DataManager.AbnormalAction;
-    using selneRo.Project.Assets.Scripts.GameLogic.Buff.CharactorBuff;
     using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 
     /// <summary>

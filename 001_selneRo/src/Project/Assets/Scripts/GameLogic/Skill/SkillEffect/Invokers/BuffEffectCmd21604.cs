@@ -3,11 +3,9 @@ using System;
 namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
 {
     using selneRo.Project.Assets.Scripts.DataManager;
-    using selneRo.Project.Assets.Scripts.GameLogic.Buff.CharactorBuff;
     using xGameData.Charactor;
     using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
     using selneRo.Project.Assets.Scripts.GameLogic.Skill;
-    using selneRo.Project.Assets.Scripts.GameLogic.Skill.Hurter;
     using xGameUtility;
     using xGameUtility.Helper;
     using xGameData.SkillEffect;

@@ -4,7 +4,6 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
 {
     using selneRo.Project.Assets.Scripts.DataManager;
     using selneRo.Project.Assets.Scripts.DataManager.AbnormalAction;
-    using selneRo.Project.Assets.Scripts.GameLogic.Buff.CharactorBuff;
     using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.AbnormalAction;
     using selneRo.Project.Assets.Scripts.GameLogic.Skill;
     using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;

@@ -2,19 +2,11 @@ using System;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.SkillEffect;
-using selneRo.Project.Assets.Scripts.DataManager.Skill;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 
 using selneRoData.Skill;
-using selneRo.Server.SharedCode;
-using selneRoData.NetData;
 using selneRoData.SkillEffect;
-using selneRoData.Location;
-using selneRoData.Buff;
-using selneRoData.Spell;
 using selneRoData.Charactor;
-using selneRoData.AI;
-using selneRoData.Battle;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 
 

@@ -7,7 +7,6 @@ using selneRo.Project.Assets.Scripts.DataManager.AbnormalAction;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.AbnormalAction;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 using selneRo.Project.Assets.Scripts.LevelScript;
-using selneRo.Project.Assets.Scripts.EventDefines;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.DataManager.SkillEffect;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController;

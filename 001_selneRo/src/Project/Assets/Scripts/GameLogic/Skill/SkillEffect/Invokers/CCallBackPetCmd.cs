@@ -1,21 +1,16 @@
 using System;
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using xGameUtility.Collection;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using UnityEngine;
 using xGameData.SkillEffect;
-using selneRo.Project.Assets.Scripts.SelectObject;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController;
-using xGameData.Charactor.FourAttribute;
 using xGameUtility.Helper;
-using xGameData.Charactor.StructDefine;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.AIObject;
 using selneRo.AIObject.AICharactorController.ConcreteController.MoveController;
-using selneRo.Project.Assets.Scripts.Level;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.CameraController;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers

@@ -1,7 +1,6 @@
 #region
 
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Interfaces;
 
 #endregion
 

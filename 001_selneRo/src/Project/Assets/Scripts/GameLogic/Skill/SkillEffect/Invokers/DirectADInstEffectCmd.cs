@@ -7,19 +7,15 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
     using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
     using UnityEngine;
     using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
-    using selneRo.Project.Assets.Scripts.LevelScript.LevelLogic;
     using System.Collections.Generic;
     using selneRoData.SkillEffect;
     using selneRo.Project.Assets.Scripts.DataManager;
     using selneRo.Project.Assets.Scripts.GameLogic.Helper;
     using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
     using selneRoData.Charactor;
-    using selneRo.Project.Assets.Scripts.DataManager.Charactor;
     using selneRoUtility;
    using selneRoUtility.Helper;
 
-    using selneRo.Project.Assets.Scripts.GameLogic.Adaptor;
-    using selneRo.Project.Assets.Scripts.GameLogic.Logic;
     using EACTORROLETYPE = selneRoData.Charactor.CharactorDataDefine.EACTORROLETYPE;
     using EACTORDATA = selneRoData.Charactor.CharactorDataDefine.EACTORDATA;
     #endregion

@@ -16,9 +16,6 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
     using selneRoData.Charactor;
     using selneRoUtility;
    using selneRoUtility.Helper;
-    using selneRo.Project.Assets.Scripts.DataManager.Charactor;
-    using selneRo.Project.Assets.Scripts.GameLogic.Adaptor;
-    using selneRo.Project.Assets.Scripts.GameLogic.Logic;
     using EACTORROLETYPE = selneRoData.Charactor.CharactorDataDefine.EACTORROLETYPE;
     using EACTORDATA = selneRoData.Charactor.CharactorDataDefine.EACTORDATA;
 

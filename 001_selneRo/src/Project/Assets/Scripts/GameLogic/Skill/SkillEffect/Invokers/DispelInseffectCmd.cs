@@ -11,8 +11,6 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
 
     using selneRoData.Charactor;
     using selneRoUtility;
-    using selneRo.Project.Assets.Scripts.GameLogic.Adaptor;
-    using selneRo.Project.Assets.Scripts.GameLogic.Logic;
 
     #endregion
 

@@ -1,7 +1,7 @@
 namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
 {
     using UnityEngine;
-    using xGame;
+    using selneRo;
     using selneRo.Project.Assets.Scripts.DataManager;
     using selneRo.Project.Assets.Scripts.DataManager.SkillEffect;
     using selneRo.Project.Assets.Scripts.GameLogic;

@@ -5,7 +5,6 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
     using selneRo.Project.Assets.Scripts.DataManager;
     using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
     using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
-    using selneRo.Project.Assets.Scripts.UI;
     using xGameData.Charactor;
     using xGameUtility;
 

@@ -3,15 +3,13 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
     using System;
     using System.Collections.Generic;
     using UnityEngine;
-    using xGame;
+    using selneRo;
     using selneRo.Project.Assets.Scripts.AIObject;
     using selneRo.Project.Assets.Scripts.DataManager;
     using selneRo.Project.Assets.Scripts.DataManager.Combat;
     using selneRo.Project.Assets.Scripts.GameLogic;
     using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.AbnormalAction;
-    using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.ChooseSkillDeco;
     using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-    using xGameData.Ghost97;
     using xGameData.SkillEffect;
     using xGameEngine.Charactor;
     using xGameUtility;

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using DevDebug;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 using selneRoData.SkillEffect;
 using selneRoData.Charactor.ConcreteCharactor.AICharactor;

@@ -9,7 +9,6 @@ using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
-using selneRo.Project.Assets.Scripts.DataManager.AIData;
 using selneRoData.Skill;
 using selneRoData.Charactor.ConcreteCharactor.AICharactor;
 

@@ -1,5 +1,4 @@
 using System;
-using selneRo.Project.Assets.Scripts.BuildingScript.Descriptor;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
@@ -8,19 +7,11 @@ using selneRo.Project.Assets.Scripts.LevelScript;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using selneRo.Project.Assets.Scripts.RuntimeSystem;
-using selneRo.Project.Assets.Scripts.SkillConfig;
 using xGameData.Charactor;
-using xGameData.Map;
 using xGameData.SkillEffect;
-using xGameData.Trigger;
 using xGameEngine.FX;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
-using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff;
 using xGameUtility;
-using selneRo.Generic.Assets.Scripts.LevelScript.Trigger;
-using selneRo.Generic.Assets.Scripts.LevelScript.Trigger.Actions;
-using selneRo.GameLogic.Timer;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
 {

@@ -8,17 +8,11 @@ using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using selneRo.Project.Assets.Scripts.RuntimeSystem;
 using xGameData.Charactor;
 using xGameData.SkillEffect;
 using xGameEngine.FX;
 using xGameUtility;
 using selneRo.Project.Assets.Scripts.DataManager.SkillEffect;
-using xGameData.CombatTextNumber;
-using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility.Blood;
-using selneRo.Project.Assets.Scripts.BattleSystem.CombatTextNumber;
-using selneRo.Project.Assets.Scripts.DataManager.Table;
-using selneRo.Project.Assets.Scripts.SkillConfig;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
 {

@@ -6,11 +6,9 @@ using selneRoUtility;
 
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.AbnormalAction;
-using selneRo.Project.Assets.Scripts.DataManager.AIData;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.AIObject;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
-using selneRoData.Skill.Targeting.TargetSelector.ConcreteSelector;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
 {

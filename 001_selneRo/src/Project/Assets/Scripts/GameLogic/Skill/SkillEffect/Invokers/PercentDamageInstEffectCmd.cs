@@ -8,17 +8,12 @@ using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using selneRo.Project.Assets.Scripts.RuntimeSystem;
 using xGameData.Charactor;
 using xGameData.SkillEffect;
 using xGameEngine.FX;
 using xGameUtility;
-using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff;
 using selneRo.Project.Assets.Scripts.DataManager.SkillEffect;
-using selneRo.GameLogic.Timer;
 using selneRo.GameLogic.CharactorTriggerTag;
-using selneRo.Project.Assets.Scripts.DataManager.Table;
-using selneRo.Project.Assets.Scripts.SkillConfig;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
 {

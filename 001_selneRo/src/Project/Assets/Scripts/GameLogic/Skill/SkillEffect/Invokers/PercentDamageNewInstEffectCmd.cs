@@ -9,22 +9,13 @@ using UnityEngine;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using UnityEngine.Events;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
-using selneRo.Project.Assets.Scripts.LevelScript.Actor.Cross;
 using xGameData.Skill;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor;
-using selneRo.Project.Assets.Scripts.LevelScript.Tools;
-using selneRo.Project.Assets.Scripts.Utility.UI;
-using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.BasicController;
 using xGameUtility;
-using xGameData.InfoItem;
 using System.Linq;
 using selneRo.Project.Assets.Scripts.Utility;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController;
 using selneRo.Project.Assets.Scripts.LevelScript;
-using selneRo.Project.Assets.Scripts.Utility.Scale9Grid;
-using xGame.FrontTable;
-using xGameData.Award;
-using xGame.FrontTable.ExcelTool;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers

@@ -5,7 +5,6 @@ using selneRoData.Skill;
 using selneRoData.Charactor.ConcreteCharactor.AICharactor;
 
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Project.Assets.Scripts.DataManager.AIData;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers

@@ -3,7 +3,6 @@ using UnityEngine;
 using UniLua;
 using ILuaState = UniLua.ILuaState;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
-using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Agent;
 using xGameData;
 using xGameData.SkillEffect;
 using selneRo.Project.Assets.Scripts.DataManager;

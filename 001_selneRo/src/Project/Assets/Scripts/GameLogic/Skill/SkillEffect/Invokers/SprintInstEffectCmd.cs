@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using DevDebug;
 using selneRoUtility;
 
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;

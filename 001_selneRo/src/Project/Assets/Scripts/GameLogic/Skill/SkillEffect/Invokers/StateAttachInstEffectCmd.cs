@@ -1,5 +1,4 @@
 using System;
-using DevDebug;
 using selneRoData.SkillEffect;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;

@@ -7,9 +7,6 @@ using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
-using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig.Modle;
-using selneRo.Project.Assets.Scripts.DataManager.BGMusic;
-using selneRo.Generic.Assets.Scripts.GameLogic.Attribute.ConcerteAttribute.ConcreteHero;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
 {

@@ -1,4 +1,3 @@
-using DevDebug;
 using System;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 using selneRo.Project.Assets.Scripts.DataManager;

@@ -8,8 +8,6 @@ using xGameUtility;
 using xGameUtility.Helper;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.DataManager.AbnormalAction;
-using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.ControllerCmd.Actions.Commons;
-using selneRo.Project.Assets.Scripts.LevelScript.PathSearch;
 using selneRo.Project.Assets.Scripts.DataManager.SkillEffect;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController;

@@ -4,8 +4,6 @@ using xGameUtility;
 
 using xGameData.Charactor;
 
-using xGameEngine.Global;
-using xGame.StaticData;
 
 namespace selneRo.Project.Assets.GameScripts.UIScript.BattleStage.SkillButtonObj
 {

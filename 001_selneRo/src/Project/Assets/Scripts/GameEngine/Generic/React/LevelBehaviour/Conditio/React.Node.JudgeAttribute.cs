@@ -7,16 +7,12 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.GameEngine.Generic.Skill.Mono;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor;
-using selneRo.Project.Assets.Scripts.GameEngine.CharacterController;
-using selneRo.Project.Assets.Scripts.GameLogic.LevelTimer;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.GameEngine.Generic.Skill.Mono.ConcreteHeroController;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 using selneRo.Project.Assets.Scripts.GameLogic.LevelTrigger;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.GameEngine.Generic.React.Condition;
-using selneRo.Project.Assets.Scripts.GameEngine.Generic.Helper;
-using selneRo.Project.Assets.Scripts.GameLogic.ConfigModel.LevelActorConfig;
 using xGameData.Charactor;
 
 namespace selneRo.Project.Assets.Scripts.GameEngine.Generic.React.LevelBehaviour.Conditio

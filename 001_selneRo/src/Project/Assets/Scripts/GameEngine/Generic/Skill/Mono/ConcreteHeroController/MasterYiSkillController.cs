@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using selneRo.Project.Assets.Scripts.GameEngine.CharacterController;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
@@ -11,7 +10,6 @@ using selneRo.Project.Assets.Scripts.LevelScript.Actor;
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;
-using selneRo.Project.Assets.Scripts.GameLogic.SceneLogic;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.Utility;
 

@@ -1,13 +1,11 @@
 using System;
 
 using xGameData.Charactor;
-using xGameEngine.Global;
 
 using xGameUtility;
 using xGameUtility.TFSM;
 using selneRo.Project.UIScript;
 using UnityEngine;
-using xGame.StaticData;
 
 namespace selneRo.Project.Assets.GameScripts.UIScript.BattleStage.SkillButtonObj.SkillButtonState
 {
