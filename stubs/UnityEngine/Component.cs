@@ -33,6 +33,13 @@ namespace UnityEngine
         public Renderer renderer { get { return m_GameObject.renderer; } }
         public Rigidbody rigidbody { get { return m_GameObject.rigidbody; } }
 
+        // the legacy form of the GameObject's active state
+        public bool active
+        {
+            get { return m_GameObject.active; }
+            set { m_GameObject.active = value; }
+        }
+
         public bool CompareTag(string tag) { return m_GameObject.CompareTag(tag); }
 
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
