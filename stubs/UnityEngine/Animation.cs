@@ -15,7 +15,7 @@ namespace UnityEngine
         public AnimationClip clip
         {
             get { return m_Clip; }
-            set { m_Clip = value; }
+            internal set { m_Clip = value; }
         }
 
         public AnimationState this[string name]

@@ -46,7 +46,7 @@ namespace UnityEngine
             }
         }
 
-        internal float time
+        public float time
         {
             get { return m_Enabled ? (Time.time - m_StartedAt) * m_Speed : m_Time; }
             set
@@ -61,6 +61,8 @@ namespace UnityEngine
             get { return length > 0f ? time / length : (m_Enabled ? 0f : 1f); }
             set { time = value * length; }
         }
+
+        public static implicit operator bool(AnimationState exists) { return exists != null; }
 
         // a played clip runs to its end
         internal bool Finished { get { return time >= length; } }

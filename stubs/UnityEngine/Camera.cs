@@ -50,16 +50,16 @@ namespace UnityEngine
         public float nearClipPlane
         {
             get { return m_NearClipPlane; }
-            set { m_NearClipPlane = value; }
+            internal set { m_NearClipPlane = value; }
         }
 
-        public bool orthographic
+        internal bool orthographic
         {
             get { return m_Orthographic; }
             set { m_Orthographic = value; }
         }
 
-        public float orthographicSize
+        internal float orthographicSize
         {
             get { return m_OrthographicSize; }
             set { m_OrthographicSize = value; }

@@ -27,6 +27,11 @@ namespace UnityEngine
 
         public Transform transform { get { return m_Transform; } }
 
+        public GameObject gameObject { get { return this; } }
+
+        // a flag for the editor's static batching; nothing here
+        public bool isStatic { get; set; }
+
         public string tag
         {
             get { return m_Tag; }
@@ -192,7 +197,7 @@ namespace UnityEngine
         }
 
         // calls the named method on every script of this object and of each of its ancestors
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
+        internal void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
         {
             bool received = false;
             for (Transform t = m_Transform; (object)t != null; t = t.m_Parent)
@@ -203,7 +208,7 @@ namespace UnityEngine
         }
 
         // calls the named method on every script of this object and of its active descendants
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
+        internal void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
         {
             bool received = Broadcast(this, methodName, parameter);
             if (!received && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
@@ -220,36 +225,37 @@ namespace UnityEngine
             return received;
         }
 
-        // an active object by name, or by a slash path ("/Root/Child" from a root)
+        // an active object by name, or by a slash path of names ending at it ("/Root/Child" from a root)
         public static GameObject Find(string name)
         {
+            bool rooted = name.StartsWith("/", StringComparison.Ordinal);
+            string[] parts = name.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0) return null;
             foreach (GameObject root in Scene.Roots())
             {
-                Transform found;
-                if (name.IndexOf('/') >= 0)
-                {
-                    string path = name.TrimStart('/');
-                    int slash = path.IndexOf('/');
-                    string first = slash < 0 ? path : path.Substring(0, slash);
-                    if (root.m_Name != first) continue;
-                    found = slash < 0 ? root.m_Transform : root.m_Transform.Find(path.Substring(slash + 1));
-                }
-                else
-                {
-                    found = FindByName(root.m_Transform, name);
-                }
-                if ((object)found != null && found.m_GameObject.activeInHierarchy) return found.m_GameObject;
+                GameObject found = FindByPath(root, parts, rooted);
+                if ((object)found != null) return found;
             }
             return null;
         }
 
-        static Transform FindByName(Transform t, string name)
+        static GameObject FindByPath(GameObject go, string[] parts, bool rooted)
         {
-            if (!t.m_GameObject.m_ActiveSelf) return null;
-            if (t.m_GameObject.m_Name == name) return t;
-            foreach (Transform child in t.m_Children)
+            if (!go.m_ActiveSelf) return null;
+            if (go.m_Name == parts[parts.Length - 1])
             {
-                Transform found = FindByName(child, name);
+                Transform t = go.m_Transform.m_Parent;
+                int i = parts.Length - 2;
+                while (i >= 0 && (object)t != null && t.m_GameObject.m_Name == parts[i])
+                {
+                    t = t.m_Parent;
+                    i--;
+                }
+                if (i < 0 && (!rooted || (object)t == null)) return go;
+            }
+            foreach (Transform child in go.m_Transform.m_Children)
+            {
+                GameObject found = FindByPath(child.m_GameObject, parts, rooted);
                 if ((object)found != null) return found;
             }
             return null;

@@ -8,6 +8,7 @@ namespace UnityEngine
         Shader m_Shader;
         Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
         Dictionary<string, float> m_Floats = new Dictionary<string, float>();
+        Dictionary<string, Vector2> m_Vectors = new Dictionary<string, Vector2>();
 
         internal Material() { }
 
@@ -24,6 +25,7 @@ namespace UnityEngine
             m_Name = source.m_Name;
             m_Colors = new Dictionary<string, Color>(source.m_Colors);
             m_Floats = new Dictionary<string, float>(source.m_Floats);
+            m_Vectors = new Dictionary<string, Vector2>(source.m_Vectors);
         }
 
         public Shader shader
@@ -48,5 +50,9 @@ namespace UnityEngine
         }
 
         public void SetFloat(string propertyName, float value) { m_Floats[propertyName] = value; }
+
+        public void SetTextureScale(string propertyName, Vector2 scale) { m_Vectors[propertyName + "_ST.scale"] = scale; }
+
+        public void SetTextureOffset(string propertyName, Vector2 offset) { m_Vectors[propertyName + "_ST.offset"] = offset; }
     }
 }

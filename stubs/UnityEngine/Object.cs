@@ -50,12 +50,10 @@ namespace UnityEngine
         public override string ToString() { return GetName() + " (" + GetType().FullName + ")"; }
 
         // removes the object at the end of the frame (a GameObject with its children and components)
-        public static void Destroy(Object obj) { Destroy(obj, 0f); }
-
-        public static void Destroy(Object obj, float t)
+        public static void Destroy(Object obj)
         {
             if ((object)obj == null) return;
-            Scene.ScheduleDestroy(obj, t);
+            Scene.ScheduleDestroy(obj, 0f);
         }
 
         public static void DestroyImmediate(Object obj)
@@ -64,7 +62,7 @@ namespace UnityEngine
             Scene.DestroyNow(obj);
         }
 
-        public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
+        public static void DestroyObject(Object obj) { Destroy(obj); }
 
         // keeps the object's hierarchy when a level loads
         public static void DontDestroyOnLoad(Object target)

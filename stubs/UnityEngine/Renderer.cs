@@ -34,7 +34,6 @@ namespace UnityEngine
                 if (m_Materials == null || m_Materials.Length == 0) m_Materials = new Material[] { new Material(Shader.Find("Diffuse")) };
                 return (Material[])m_Materials.Clone();
             }
-            set { m_Materials = value; }
         }
 
         public string sortingLayerName

@@ -8,6 +8,7 @@ namespace UnityEngine
     internal static class Scene
     {
         static readonly List<GameObject> s_Roots = new List<GameObject>();
+        static readonly HashSet<GameObject> s_RootSet = new HashSet<GameObject>(ReferenceEqualityComparer.Instance);
         internal static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
 
         struct PendingDestroy
@@ -29,10 +30,13 @@ namespace UnityEngine
 
         internal static void AddRoot(GameObject go)
         {
-            if (!go.m_IsAsset && !s_Roots.Contains(go)) s_Roots.Add(go);
+            if (!go.m_IsAsset && s_RootSet.Add(go)) s_Roots.Add(go);
         }
 
-        internal static void RemoveRoot(GameObject go) { s_Roots.Remove(go); }
+        internal static void RemoveRoot(GameObject go)
+        {
+            if (s_RootSet.Remove(go)) s_Roots.Remove(go);
+        }
 
         internal static GameObject[] Roots() { return s_Roots.ToArray(); }
 
@@ -151,7 +155,7 @@ namespace UnityEngine
         internal static void Compact()
         {
             s_Behaviours.RemoveAll(mb => mb.m_Destroyed);
-            s_Roots.RemoveAll(go => go.m_Destroyed);
+            s_Roots.RemoveAll(go => go.m_Destroyed && s_RootSet.Remove(go));
         }
     }
 }

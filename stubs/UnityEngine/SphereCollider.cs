@@ -11,7 +11,7 @@ namespace UnityEngine
         public float radius
         {
             get { return m_Radius; }
-            set { m_Radius = value; }
+            internal set { m_Radius = value; }
         }
 
         float WorldRadius()

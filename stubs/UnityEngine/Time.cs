@@ -24,7 +24,7 @@ namespace UnityEngine
         public static float fixedDeltaTime
         {
             get { return s_FixedDeltaTime; }
-            set { s_FixedDeltaTime = value > 0.0001f ? value : 0.0001f; }
+            internal set { s_FixedDeltaTime = value > 0.0001f ? value : 0.0001f; }
         }
 
         public static float timeScale
