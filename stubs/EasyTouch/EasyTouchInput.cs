@@ -53,11 +53,7 @@ public static class EasyTouchInput
         {
             return;
         }
-        Gesture g = f.gesture;
-        g.deltaPosition = position - g.position;
-        g.position = position;
-        g.swipeLength = (position - g.startPosition).magnitude;
-        g.swipe = SwipeOf(position - g.startPosition);
+        Gesture g = Track(f, position);
         EasyTouch.RaiseTouchDown(g);
         bool starting = !f.moved;
         if (starting && g.swipeLength < MoveThreshold)
@@ -87,11 +83,7 @@ public static class EasyTouchInput
             return;
         }
         s_fingers.Remove(finger);
-        Gesture g = f.gesture;
-        g.deltaPosition = position - g.position;
-        g.position = position;
-        g.swipeLength = (position - g.startPosition).magnitude;
-        g.swipe = SwipeOf(position - g.startPosition);
+        Gesture g = Track(f, position);
         EasyTouch.RaiseTouchUp(g);
         if (f.moved)
         {
@@ -154,6 +146,17 @@ public static class EasyTouchInput
     public static void JoystickRelease(string name)
     {
         EasyJoystickNGUI.Instance(name).Release();
+    }
+
+    // the finger's gesture, moved to position
+    static Gesture Track(Finger f, Vector2 position)
+    {
+        Gesture g = f.gesture;
+        g.deltaPosition = position - g.position;
+        g.position = position;
+        g.swipeLength = (position - g.startPosition).magnitude;
+        g.swipe = SwipeOf(position - g.startPosition);
+        return g;
     }
 
     static EasyTouch.SwipeType SwipeOf(Vector2 move)

@@ -25,33 +25,46 @@ public static class NGUIMath
             {
                 continue;
             }
-            Vector4 c = w.localCorners;
-            Vector3[] corners =
-            {
-                new Vector3(c.x, c.y, 0f), new Vector3(c.x, c.w, 0f),
-                new Vector3(c.z, c.w, 0f), new Vector3(c.z, c.y, 0f),
-            };
-            foreach (Vector3 corner in corners)
-            {
-                Vector3 p = relativeTo.InverseTransformPoint(ToWorld(w.cachedTransform, corner));
-                if (!found)
-                {
-                    min = p;
-                    max = p;
-                    found = true;
-                }
-                else
-                {
-                    min = new Vector3(Mathf.Min(min.x, p.x), Mathf.Min(min.y, p.y), Mathf.Min(min.z, p.z));
-                    max = new Vector3(Mathf.Max(max.x, p.x), Mathf.Max(max.y, p.y), Mathf.Max(max.z, p.z));
-                }
-            }
+            Bounds b = WidgetBounds(relativeTo, w);
+            min = found ? Vector3Min(min, b.min) : b.min;
+            max = found ? Vector3Max(max, b.max) : b.max;
+            found = true;
         }
         if (!found)
         {
             return new Bounds(Vector3.zero, Vector3.zero);
         }
         return new Bounds((min + max) * 0.5f, max - min);
+    }
+
+    /// <summary>The bounds of one widget's rectangle, in relativeTo's space.</summary>
+    internal static Bounds WidgetBounds(Transform relativeTo, UIWidget w)
+    {
+        Vector4 c = w.localCorners;
+        Vector3[] corners =
+        {
+            new Vector3(c.x, c.y, 0f), new Vector3(c.x, c.w, 0f),
+            new Vector3(c.z, c.w, 0f), new Vector3(c.z, c.y, 0f),
+        };
+        Vector3 min = Vector3.zero;
+        Vector3 max = Vector3.zero;
+        for (int i = 0; i < corners.Length; ++i)
+        {
+            Vector3 p = relativeTo.InverseTransformPoint(ToWorld(w.cachedTransform, corners[i]));
+            min = i == 0 ? p : Vector3Min(min, p);
+            max = i == 0 ? p : Vector3Max(max, p);
+        }
+        return new Bounds((min + max) * 0.5f, max - min);
+    }
+
+    static Vector3 Vector3Min(Vector3 a, Vector3 b)
+    {
+        return new Vector3(Mathf.Min(a.x, b.x), Mathf.Min(a.y, b.y), Mathf.Min(a.z, b.z));
+    }
+
+    static Vector3 Vector3Max(Vector3 a, Vector3 b)
+    {
+        return new Vector3(Mathf.Max(a.x, b.x), Mathf.Max(a.y, b.y), Mathf.Max(a.z, b.z));
     }
 
     // a point of t's space in world space: through each transform up to the root

@@ -1,4 +1,5 @@
 // Stand-in for NGUI's NGUITools: helpers to show/hide, add, find and remove UI objects.
+using System.Collections.Generic;
 using UnityEngine;
 
 public static class NGUITools
@@ -60,6 +61,25 @@ public static class NGUITools
             }
         }
         return null;
+    }
+
+    /// <summary>The active children of t, in name order when sorted, else in their order.</summary>
+    internal static List<Transform> ActiveChildren(Transform t, bool sorted)
+    {
+        List<Transform> list = new List<Transform>();
+        for (int i = 0; i < t.childCount; ++i)
+        {
+            Transform child = t.GetChild(i);
+            if (child.gameObject.activeSelf)
+            {
+                list.Add(child);
+            }
+        }
+        if (sorted)
+        {
+            list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
+        }
+        return list;
     }
 
     /// <summary>Destroys obj; a GameObject leaves its parent at once.</summary>

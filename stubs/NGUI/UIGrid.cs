@@ -26,20 +26,7 @@ public class UIGrid : MonoBehaviour
 
     public void Reposition()
     {
-        List<Transform> list = new List<Transform>();
-        Transform t = transform;
-        for (int i = 0; i < t.childCount; ++i)
-        {
-            Transform child = t.GetChild(i);
-            if (child.gameObject.activeSelf)
-            {
-                list.Add(child);
-            }
-        }
-        if (sorted)
-        {
-            list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-        }
+        List<Transform> list = NGUITools.ActiveChildren(transform, sorted);
         for (int i = 0; i < list.Count; ++i)
         {
             int line = maxPerLine > 0 ? i / maxPerLine : 0;

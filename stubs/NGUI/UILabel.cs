@@ -18,9 +18,6 @@ public class UILabel : UIWidget
     [SerializeField] int mSpacingX = 0;
     [SerializeField] int mLineWidth = 0;
 
-    /// <summary>Shown grayed out (a flag of this game's NGUI).</summary>
-    public bool mGray = false;
-
     public string text
     {
         get { return mText; }

@@ -46,6 +46,19 @@ public class UIPanel : MonoBehaviour
         }
     }
 
+    /// <summary>True when w lies at least partly inside the clipped area (always, when the panel does not clip).</summary>
+    internal bool IsVisible(UIWidget w)
+    {
+        if (mClipRange.z <= 0f || mClipRange.w <= 0f)
+        {
+            return true;
+        }
+        Bounds b = NGUIMath.WidgetBounds(transform, w);
+        Vector4 area = finalClipRegion;
+        return b.max.x > area.x - 0.5f * area.z && b.min.x < area.x + 0.5f * area.z
+            && b.max.y > area.y - 0.5f * area.w && b.min.y < area.y + 0.5f * area.w;
+    }
+
     static float ConstrainAxis(float min, float max, float areaMin, float areaMax)
     {
         bool larger = max - min > areaMax - areaMin;

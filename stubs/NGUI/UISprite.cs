@@ -7,9 +7,6 @@ public class UISprite : UIWidget
     [SerializeField] string mSpriteName = "";
     [SerializeField] float mFillAmount = 1f;
 
-    /// <summary>Shown grayed out (flags of this game's NGUI; Gary is the other spelling).</summary>
-    public bool mGray = false;
-
     /// <summary>Width of one tile of a tiled sprite, as a share of the sprite (this game's NGUI).</summary>
     public float TileWidth = 1f;
 
@@ -30,11 +27,5 @@ public class UISprite : UIWidget
     {
         get { return mFillAmount; }
         set { mFillAmount = Mathf.Clamp(value, 0f, 1f); }
-    }
-
-    public bool Gary
-    {
-        get { return mGray; }
-        set { mGray = value; }
     }
 }

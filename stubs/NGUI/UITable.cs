@@ -38,21 +38,7 @@ public class UITable : MonoBehaviour
     /// <summary>The active children, in the order they are laid out.</summary>
     public List<Transform> GetChildList()
     {
-        List<Transform> list = new List<Transform>();
-        Transform t = transform;
-        for (int i = 0; i < t.childCount; ++i)
-        {
-            Transform child = t.GetChild(i);
-            if (child.gameObject.activeSelf)
-            {
-                list.Add(child);
-            }
-        }
-        if (sorted)
-        {
-            list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-        }
-        return list;
+        return NGUITools.ActiveChildren(transform, sorted);
     }
 
     /// <summary>

@@ -4,20 +4,12 @@ using UnityEngine;
 public class UITexture : UIWidget
 {
     [SerializeField] Texture mTexture;
-    [SerializeField] bool mGray = false;
     Material mDynamicMat;
 
     public Texture mainTexture
     {
         get { return mTexture; }
         set { mTexture = value; }
-    }
-
-    /// <summary>Shown grayed out (a flag of this game's NGUI).</summary>
-    public bool Gary
-    {
-        get { return mGray; }
-        set { mGray = value; }
     }
 
     /// <summary>
@@ -31,7 +23,6 @@ public class UITexture : UIWidget
             if (mDynamicMat == null && mTexture != null)
             {
                 mDynamicMat = new Material(Shader.Find("Unlit/Transparent Colored"));
-                mDynamicMat.mainTexture = mTexture;
             }
             return mDynamicMat;
         }

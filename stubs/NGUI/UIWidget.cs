@@ -17,6 +17,9 @@ public class UIWidget : MonoBehaviour
     [SerializeField] protected int mHeight = 100;
     [SerializeField] protected int mDepth = 0;
 
+    /// <summary>Shown grayed out (a flag of this game's NGUI; Gary is the other spelling).</summary>
+    public bool mGray = false;
+
     public Color color
     {
         get { return mColor; }
@@ -27,6 +30,29 @@ public class UIWidget : MonoBehaviour
     {
         get { return mColor.a; }
         set { mColor.a = value; }
+    }
+
+    public bool Gary
+    {
+        get { return mGray; }
+        set { mGray = value; }
+    }
+
+    /// <summary>
+    /// True when the widget is active, not fully faded, and at least partly inside the area its
+    /// panel clips to.
+    /// </summary>
+    public bool isVisible
+    {
+        get
+        {
+            if (!NGUITools.GetActive(this) || mColor.a <= 0.001f)
+            {
+                return false;
+            }
+            UIPanel panel = NGUITools.FindInParents<UIPanel>(gameObject);
+            return panel == null || (panel.alpha > 0.001f && panel.IsVisible(this));
+        }
     }
 
     public Pivot pivot
