@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.GameLogic.GameHallLogic.SelectHero;
 // 测试......
 public class BanTest : TSingleton<BanTest>, IDisposable

@@ -1,4 +1,4 @@
-using UnityEngine;using UnityEngine.Events;using selneRoUtility;using System;using System.Collections.Generic;using selneRo.Project.Assets.Scripts.RemoteScript;using selneRoUtility.Unilua;using selneRo.DataManager.HonorData;using selneRo.Project.Assets.Scripts.DataManager;using selneRo.Project.Assets.Scripts.DataManager.Friend;using selneRo.GameLogic.Others.CharactorInfoSystem;namespace selneRo.GameLogic.Others.HonorSystem{public class PlayerHonorSystem:TSingleton<PlayerHonorSystem>,IDisposable{
+using UnityEngine;using UnityEngine.Events;using xGameUtility;using System;using System.Collections.Generic;using selneRo.Project.Assets.Scripts.RemoteScript;using xGameUtility.Unilua;using selneRo.DataManager.HonorData;using selneRo.Project.Assets.Scripts.DataManager;using selneRo.Project.Assets.Scripts.DataManager.Friend;using selneRo.GameLogic.Others.CharactorInfoSystem;namespace selneRo.GameLogic.Others.HonorSystem{public class PlayerHonorSystem:TSingleton<PlayerHonorSystem>,IDisposable{
 #region private variables
 /// <summary>
 /// Page size for the strongest, god-king and ladder-king paged requests.
@@ -18,7 +18,7 @@ private List<PlayerHonorInfo> mLadderList = new List<PlayerHonorInfo>(); //好�
 private UnityAction mMyHonorInfoChangedCallback; //玩家自己信息列表改变回调
 private List<PlayerHonorInfo> mLadderKingList = new List<PlayerHonorInfo>(); //天梯王者列表
 private UnityAction mLadderKingListChangedCallback; //天梯王者列表改变回调
-private selneRoLuaMgr m_luaState;
+private xGameLuaMgr m_luaState;
 #endregion
 #region properties
 public FriendHonorMgr					friendMgr	{get{if (mFriendMgr == null){mFriendMgr = new FriendHonorMgr();}return mFriendMgr;}}
@@ -36,7 +36,7 @@ public IList<PlayerHonorInfo> ladderKingList{get{return mLadderKingList.AsReadOn
 /// This loads the Honor Lua script once for the singleton. If loading fails, an error is logged,
 /// and sorting and detail text then fall back to 0 and an empty string.
 /// </summary>
-public PlayerHonorSystem(){m_luaState = TSingleton<selneRoUtility.UniluaManager.UniluaManager>.GetInstance().GetStateFromPackage(LUA_FILE_PATH);if (m_luaState == null){DevDebug.LogError(String.Format("加载脚本{0}失败，未找到脚本", LUA_FILE_PATH));}}
+public PlayerHonorSystem(){m_luaState = TSingleton<xGameUtility.UniluaManager.UniluaManager>.GetInstance().GetStateFromPackage(LUA_FILE_PATH);if (m_luaState == null){DevDebug.LogError(String.Format("加载脚本{0}失败，未找到脚本", LUA_FILE_PATH));}}
 /// <summary>
 /// Only entries in the honor friend list are disposed. The other lists are just cleared, and the
 /// own-info changed callback is kept.

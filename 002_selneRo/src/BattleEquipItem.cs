@@ -24,7 +24,7 @@ public class BattleEquipItem : MonoBehaviour {
 
     public void ShowEquipItem(int itemId)
     {
-        ShopItemData sData = selneRoUtility.TSingleton<LevelInfoManager>.GetInstance().findShopItem(itemId);
+        ShopItemData sData = xGameUtility.TSingleton<LevelInfoManager>.GetInstance().findShopItem(itemId);
         // An unknown id changes nothing, including itemID, so the previous item stays on show.
         if (sData != null)
         {

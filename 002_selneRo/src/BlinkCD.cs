@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using System.Collections;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.Project.Assets.Scripts.Utility;
 using selneRo.Project.Helper;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using PlayerUIManager;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.GameLogic.UILogic;
 using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.GameLogic.Others;

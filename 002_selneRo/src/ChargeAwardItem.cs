@@ -7,7 +7,7 @@ using selneRo.GameLogic.Others;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.Project.UIScript;
 using PlayerUIManager;
-using selneRoUtility;
+using xGameUtility;
 
 public class ChargeAwardItem : MonoBehaviour
 {

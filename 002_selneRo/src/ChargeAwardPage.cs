@@ -5,7 +5,7 @@ using selneRo.DataManager.RewardData;
 using selneRo.GameLogic.Others;
 using selneRo.GameLogic.Others.ChargeSystem;
 using selneRo.GameLogic.UILogic;
-using selneRoUtility;
+using xGameUtility;
 
 /// <summary>
 /// Drives the first top-up (ID 1) and cumulative top-up (ID 2) reward items placed under the "Item"

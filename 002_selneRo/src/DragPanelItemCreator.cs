@@ -36,7 +36,7 @@ public class DragPanelItemCreator : System.IDisposable
             return null;
         }
 
-        GameObject itemPrefab = selneRoUtility.FS.LoadUI(address);
+        GameObject itemPrefab = xGameUtility.FS.LoadUI(address);
         if (itemPrefab != null)
         {
             _cachePool.Add(itemType, itemPrefab);

@@ -77,7 +77,7 @@ public class GemItem : MonoBehaviour
         CurrentGemCount = CurrentSameInsItems.SameItemList.Count;
         
         int id = Item.ItemID;
-        BattleProp Prop = selneRoUtility.TSingleton<BattlePropManager>.GetInstance().GetData(id);
+        BattleProp Prop = xGameUtility.TSingleton<BattlePropManager>.GetInstance().GetData(id);
         if (Prop != null)
         {
             InsLevel = Prop.SpellLevel;
@@ -129,14 +129,14 @@ public class GemItem : MonoBehaviour
 
     private void _SetAttrDescription(int ItemID)
     {
-        AttributeModifierData attrMData = selneRoUtility.TSingleton<AttributeModifierDataMgr>.GetInstance().GetData(ItemID);
+        AttributeModifierData attrMData = xGameUtility.TSingleton<AttributeModifierDataMgr>.GetInstance().GetData(ItemID);
         if (attrMData != null)
         {
             int iModelifyType = (int)attrMData.ModifyType;
             float fEffectTypeValue = attrMData.EffectTypeValue;
             int iModelifyTypeValue = attrMData.ModifyTypeValue;
 
-            AttributeShowData attrSData = selneRoUtility.TSingleton<AttributeShowManager>.GetInstance()
+            AttributeShowData attrSData = xGameUtility.TSingleton<AttributeShowManager>.GetInstance()
                 .GetData(iModelifyTypeValue, AttributeModifierData.MODIFIER_MODIFY_TYPE.MODIFIER_MODIFY_TYPE_I);
             if (attrSData != null && AttrDesc)
             {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using selneRo.GameLogic.Others.InscriptionSystem;
 using UnityEngine;
 using UnityEngine.Events;
-using selneRoUtility;
+using xGameUtility;
 
 /// <summary>
 /// Foldable list of gems of one GemType: a switch button opens and closes the list, and each gem

@@ -1,5 +1,5 @@
 using UnityEngine;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.RemoteScript;
 using selneRo.Project.UIScript;
 using PlayerUIManager;

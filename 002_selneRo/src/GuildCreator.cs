@@ -8,7 +8,7 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.LevelScript;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.UIScript;
-using selneRoUtility;
+using xGameUtility;
 
 public class GuildCreator : MonoBehaviour
 {

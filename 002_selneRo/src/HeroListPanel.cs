@@ -57,12 +57,12 @@ public class HeroListPanel : MonoBehaviour
 
     void _InitListener()
     {
-        selneRoUtility.TSingleton<UserData>.GetInstance().AddEventListener("UPDATE_USER_HERO", _OnNotifyUpdateHero);
+        xGameUtility.TSingleton<UserData>.GetInstance().AddEventListener("UPDATE_USER_HERO", _OnNotifyUpdateHero);
     }
 
     void _RemoveListener()
     {
-        selneRoUtility.TSingleton<UserData>.GetInstance().RemoveEventListener("UPDATE_USER_HERO", _OnNotifyUpdateHero);
+        xGameUtility.TSingleton<UserData>.GetInstance().RemoveEventListener("UPDATE_USER_HERO", _OnNotifyUpdateHero);
     }
 
     public void SetHerosWarn(IList<int> heroList, bool bActive)
@@ -210,7 +210,7 @@ public class HeroListPanel : MonoBehaviour
     //获得角色列表
     void _GetAllHeroList()
     {
-        StoreItem[] items = selneRoUtility.TSingleton<GameStoreDataManager>.GetInstance().GetItemsWithSequenceSort();
+        StoreItem[] items = xGameUtility.TSingleton<GameStoreDataManager>.GetInstance().GetItemsWithSequenceSort();
 
         if (items != null)
         {
@@ -222,7 +222,7 @@ public class HeroListPanel : MonoBehaviour
                 if (items[i].Beloning != StoreItem.BelongingType.HERO)
                     continue;
 
-                DynamicCharactorData weaponData = selneRoUtility.TSingleton<DynamicCharactorDataMgr>.GetInstance().GetData(items[i].ItemID);
+                DynamicCharactorData weaponData = xGameUtility.TSingleton<DynamicCharactorDataMgr>.GetInstance().GetData(items[i].ItemID);
                 if (weaponData == null)
                 {
                     continue;
@@ -269,7 +269,7 @@ public class HeroListPanel : MonoBehaviour
     bool _CheckIsOwn(StoreItem item)
     {
         // Linear search of the owned list, run on every comparison during sorting.
-        var result = selneRoUtility.TSingleton<UserData>.GetInstance().CanUseHeroList.Find(find => { return find.hero_id == item.ItemID; });
+        var result = xGameUtility.TSingleton<UserData>.GetInstance().CanUseHeroList.Find(find => { return find.hero_id == item.ItemID; });
 
         if(result != null)
         {

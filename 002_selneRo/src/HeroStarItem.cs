@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using selneRo.GameLogic.Others.WeekFree;
 using selneRo.Project.Assets.Scripts.DataManager.Char;
-using selneRoUtility;
+using xGameUtility;
 using selneRoEngine.Audio;
 using selneRo.Project.UIScript;
 using selneRo.GameLogic.UILogic;

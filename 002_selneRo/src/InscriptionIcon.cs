@@ -11,7 +11,7 @@ using selneRo.Project.UIScript;
 using PlayerUIManager;
 
 using selneRo.GameLogic.UILogic;
-using selneRoUtility;
+using xGameUtility;
 
 /// <summary>
 /// Shows a rune's icon, its level frame and a background colour picked by the rune's SubClass.

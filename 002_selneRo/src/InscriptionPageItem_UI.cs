@@ -7,7 +7,7 @@ using selneRo.Project.UIScript;
 using PlayerUIManager;
 
 using selneRo.GameLogic.UILogic;
-using selneRoUtility;
+using xGameUtility;
 
 /// <summary>
 /// Row for one rune page: shows the page name, marks itself selected and opens the rename input.

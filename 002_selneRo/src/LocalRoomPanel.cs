@@ -5,7 +5,7 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.UIScript;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.DataManager.UIString;
 
 /// <summary>

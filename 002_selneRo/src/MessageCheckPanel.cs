@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.DataManager.UIString;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.UIScript;

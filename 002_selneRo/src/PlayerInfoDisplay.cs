@@ -3,7 +3,7 @@ using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.RemoteScript;
 using selneRo.Project.UIScript;
-using selneRoUtility;
+using xGameUtility;
 
 /// <summary>
 /// Shows the player's name, icon, head frame and rank score, and keeps them updated from user data

@@ -2,7 +2,7 @@ using UnityEngine;
 using selneRo.Project.UIScript;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.DataManager.HonorData;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.RemoteScript;
 using selneRo;
 public class PlayerRankItem1 : MonoBehaviour

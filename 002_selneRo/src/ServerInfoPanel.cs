@@ -1,4 +1,4 @@
-using selneRoUtility;
+using xGameUtility;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using UnityEngine.Events;
 

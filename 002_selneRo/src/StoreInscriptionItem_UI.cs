@@ -75,7 +75,7 @@ public class StoreInscriptionItem_UI : selneRo.Project.UIScript.StoreItem_UI
 		if (CurStoreItem == null) { return; }
 
 		int itemId = CurStoreItem.ItemID;
-		BattleProp tmpProp = selneRoUtility.TSingleton<BattlePropManager>.GetInstance().GetData(itemId);
+		BattleProp tmpProp = xGameUtility.TSingleton<BattlePropManager>.GetInstance().GetData(itemId);
 		int Level = tmpProp != null ? tmpProp.SpellLevel : 0;
 		// Throws InvalidCastException if the prop's SubClass is not PropSubClass_Inscription.
 		PropSubClass_Inscription pp = tmpProp != null ? (PropSubClass_Inscription)tmpProp.SubClass : null;
@@ -178,12 +178,12 @@ public class StoreInscriptionItem_UI : selneRo.Project.UIScript.StoreItem_UI
 	{
 		// The attribute type name is shown only when both the modifier data and the display data
 		// for its ModifyTypeValue exist; otherwise lbType keeps its earlier text.
-		AttributeModifierData tmpData = selneRoUtility.TSingleton<AttributeModifierDataMgr>.GetInstance().GetData(ItemID);
+		AttributeModifierData tmpData = xGameUtility.TSingleton<AttributeModifierDataMgr>.GetInstance().GetData(ItemID);
 		if (tmpData != null)
 		{
 			int nModifyTypeValue = tmpData.ModifyTypeValue;
 
-			AttributeShowData nameData = selneRoUtility.TSingleton<AttributeShowManager>.GetInstance().GetData(nModifyTypeValue, AttributeModifierData.MODIFIER_MODIFY_TYPE.MODIFIER_MODIFY_TYPE_VALUE);
+			AttributeShowData nameData = xGameUtility.TSingleton<AttributeShowManager>.GetInstance().GetData(nModifyTypeValue, AttributeModifierData.MODIFIER_MODIFY_TYPE.MODIFIER_MODIFY_TYPE_VALUE);
 			if (nameData != null)
 			{
 				if (lbType)

@@ -3,7 +3,7 @@ using selneRo.GameLogic.Others;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRoData.Charactor.ConcreteCharactor.DynamicCharactor;
-using selneRoUtility;
+using xGameUtility;
 
 // Token: 0x02000B19 RID: 2841
 public class UsedHeroItem : MonoBehaviour

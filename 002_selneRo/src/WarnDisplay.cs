@@ -1,5 +1,5 @@
 using UnityEngine;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.GameLogic.Others;
 
 /// <summary>

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using selneRo.DataManager.UIString;
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.DataManager
 {

@@ -89,7 +89,7 @@ namespace selneRo.Others
 
             _heroList= ud.heroDic;
             _listSkins = ud.GetAllSkins();
-			_ipList = selneRoUtility.TSingleton<selneRo.GameLogic.Others.InscriptionSystem.InscriptionSystem>.GetInstance().InscriptionPageList;
+			_ipList = xGameUtility.TSingleton<selneRo.GameLogic.Others.InscriptionSystem.InscriptionSystem>.GetInstance().InscriptionPageList;
             _listArms = new List<int>();
             for (int i = 0; i < _heroList.Count; ++i)
             {
@@ -371,7 +371,7 @@ namespace selneRo.Others
 			int zero_dummy_4 = 0;
 			bc.WriteInt (zero_dummy_4); // dummy_data4 
 			
-			byte btCountry = (byte)selneRoUtility.TSingleton<LanguageManager>.GetInstance ().GetCurLanguageId ();
+			byte btCountry = (byte)xGameUtility.TSingleton<LanguageManager>.GetInstance ().GetCurLanguageId ();
 			bc.WriteByte (btCountry);
 			
 			int zero_dummy_5 = 0;
@@ -439,7 +439,7 @@ namespace selneRo.Others
 				int skinId = _listSkins[i];
 				int nSkinType = 0;
 				int nHeroId = 0;
-				selneRo.DataManager.HeroSkins.HeroSkinsData skinData = selneRoUtility.TSingleton<selneRo.DataManager.HeroSkins.HeroSkinsDataManager>.GetInstance().GetDataByID(skinId);
+				selneRo.DataManager.HeroSkins.HeroSkinsData skinData = xGameUtility.TSingleton<selneRo.DataManager.HeroSkins.HeroSkinsDataManager>.GetInstance().GetDataByID(skinId);
 				if (skinData != null)
 				{
 					nSkinType = skinData.SkinType;
@@ -468,7 +468,7 @@ namespace selneRo.Others
                     int itemId = cinList[j].ItemID;
                     int duration = cinList[j].Duration;
 
-                    var item = selneRoUtility.TSingleton<BattlePropManager>.GetInstance().GetData(itemId);
+                    var item = xGameUtility.TSingleton<BattlePropManager>.GetInstance().GetData(itemId);
                     var buffList = item.Modifiers();
                     int buffNum = (buffList != null) ? buffList.Count : 0;
 

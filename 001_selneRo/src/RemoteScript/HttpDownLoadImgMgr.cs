@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.RemoteScript
 {

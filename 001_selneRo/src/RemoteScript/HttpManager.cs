@@ -3,7 +3,7 @@ using System.Net;
 using System.IO;
 using System;
 using System.Collections.Generic;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.GameLogic.UILogic;
 namespace selneRo.RemoteScript
 {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.Utility
 {

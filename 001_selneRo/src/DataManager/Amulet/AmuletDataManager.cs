@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Xml;
-using selneRoUtility;
-using selneRoUtility.Helper;
+using xGameUtility;
+using xGameUtility.Helper;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.Generic.Assets.Scripts.Utility;
 
@@ -212,14 +212,14 @@ namespace selneRo.DataManager.Amulet
     {
         private static string LUA_FILE_PATH = "AmuletActive";
         private static string Lua_Amulet_Actiate_Fun = "AmuletActive";
-        private selneRoUtility.Unilua.selneRoLuaMgr m_luaState;
+        private xGameUtility.Unilua.xGameLuaMgr m_luaState;
         private List<AmuletData> m_listDatas = new List<AmuletData>();
 
         public AmuletDataManager()
         {
             // The Lua state may be null; loading the XML still goes ahead so the table data stays
             // usable without the script.
-            m_luaState = selneRoUtility.TSingleton<selneRoUtility.UniluaManager.UniluaManager>.GetInstance().GetStateFromPackage(LUA_FILE_PATH);
+            m_luaState = xGameUtility.TSingleton<xGameUtility.UniluaManager.UniluaManager>.GetInstance().GetStateFromPackage(LUA_FILE_PATH);
             if (m_luaState == null)
             {
                 DevDebug.LogError(string.Format("加载Lua脚本{0}失败，未找到脚本",LUA_FILE_PATH));

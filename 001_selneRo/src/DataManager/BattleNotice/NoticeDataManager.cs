@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Xml;
-using selneRoUtility.Helper;
+using xGameUtility.Helper;
 using selneRo.Generic.Assets.Scripts.Utility;
 using selneRo.DataManager.BattleNotice;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
@@ -25,7 +25,7 @@ namespace selneRo.DataManager.BattleNotice
 
     }
 
-    public class NoticeDataManager : selneRoUtility.TSingleton<NoticeDataManager>, IDisposable
+    public class NoticeDataManager : xGameUtility.TSingleton<NoticeDataManager>, IDisposable
     {
         private bool m_bInit = false;
         private int m_iNoticeStartID = 0;
@@ -46,8 +46,8 @@ namespace selneRo.DataManager.BattleNotice
                 return true;
             }
             // Lua脚本设置
-            selneRoUtility.TSingleton<LevelInfoManager>.GetInstance().GetGloableParam(GlobalDefine.LUA_PARAM_NOTICE_START_ID, out m_iNoticeStartID);
-            var curLanguage = selneRoUtility.TSingleton<LanguageManager>.GetInstance().GetCurLanguageName();
+            xGameUtility.TSingleton<LevelInfoManager>.GetInstance().GetGloableParam(GlobalDefine.LUA_PARAM_NOTICE_START_ID, out m_iNoticeStartID);
+            var curLanguage = xGameUtility.TSingleton<LanguageManager>.GetInstance().GetCurLanguageName();
             // The path is built from the language name, e.g. "zh" gives configs/zh/Notice_zh.
             XmlNodeList nodeList = AssetFileReader.LoadConfigXmlNodeList("configs/" + curLanguage + "/Notice_" + curLanguage, "xml");
             if (nodeList == null)

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Xml;
-using selneRoUtility;
-using selneRoUtility.Helper;
+using xGameUtility;
+using xGameUtility.Helper;
 using selneRo.Generic.Assets.Scripts.Utility;
 
 namespace selneRo.DataManager.Bet

@@ -2,9 +2,9 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Xml;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.Generic.Assets.Scripts.Utility;
-using selneRoUtility.Helper;
+using xGameUtility.Helper;
 
 namespace selneRo.DataManager.CharCluster
 {

@@ -7,8 +7,8 @@ namespace selneRo.DataManager.Item
     using selneRo.Project.Assets.Scripts.DataManager.Item;
     using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
     using selneRo.Project.UIScript;
-    using selneRoUtility;
-    using selneRoUtility.Helper;
+    using xGameUtility;
+    using xGameUtility.Helper;
 
     /// <summary>
     /// Holds the shop display lists for one map entry, one BattleShowListData per XML child whose

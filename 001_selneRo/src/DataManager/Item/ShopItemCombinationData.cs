@@ -4,8 +4,8 @@ namespace selneRo.DataManager.Item
     using System.Collections.Generic;
     using System.Xml;
     using selneRo.Generic.Assets.Scripts.Utility;
-    using selneRoUtility;
-    using selneRoUtility.Helper;
+    using xGameUtility;
+    using xGameUtility.Helper;
 
     /// <summary>
     /// A recipe row: the item ID, the Com1, Com2, ... component IDs, and the reverse list of

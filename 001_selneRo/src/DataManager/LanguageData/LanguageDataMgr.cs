@@ -4,7 +4,7 @@ namespace selneRo.DataManager.LanguageData
     using System.Collections.Generic;
     using System.Xml;
     using selneRo.Generic.Assets.Scripts.Utility;
-    using selneRoUtility;
+    using xGameUtility;
 
     /// <summary>
     /// Maps language keys to text from LanguageKeyMap; the indexer returns the key itself while the

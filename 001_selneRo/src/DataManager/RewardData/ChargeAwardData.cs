@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Xml;
-using selneRoUtility.Helper;
-using selneRoUtility;
+using xGameUtility.Helper;
+using xGameUtility;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Generic.Assets.Scripts.Utility;
 namespace selneRo.DataManager.RewardData

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using selneRo.Generic.Assets.Scripts.Utility;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.DataManager.RewardData
 {

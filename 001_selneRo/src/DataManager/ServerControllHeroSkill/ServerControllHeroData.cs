@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Xml;
 using selneRo.Generic.Assets.Scripts.Utility;
 using selneRo.Project.UIScript;
-using selneRoUtility;
-using selneRoUtility.Helper;
+using xGameUtility;
+using xGameUtility.Helper;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 
 namespace selneRo.DataManager.ServerControllHeroSkill

@@ -6,8 +6,8 @@ using System;
 using selneRo.Generic.Assets.Scripts.Utility;
 using selneRo.Project.Assets.Scripts.DataManager;
 
-using selneRoUtility;
-using selneRoUtility.Helper;
+using xGameUtility;
+using xGameUtility.Helper;
 namespace selneRo.DataManager.Talent
 {
 	/// <summary>
@@ -126,7 +126,7 @@ namespace selneRo.DataManager.Talent
 			if ( m_bInit )
 				return true;
 
-            string strLanguage=selneRoUtility.TSingleton<LanguageManager>.GetInstance().GetCurLanguageName();
+            string strLanguage=xGameUtility.TSingleton<LanguageManager>.GetInstance().GetCurLanguageName();
             XmlNodeList xmlnodeListString = AssetFileReader.LoadConfigXmlNodeList("configs/" + strLanguage + "/" + "Ability_Str_"+strLanguage, "xml");
             if (xmlnodeListString != null)
             {

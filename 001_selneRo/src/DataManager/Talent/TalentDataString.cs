@@ -1,6 +1,6 @@
 using System.Xml;
 
-using selneRoUtility.Helper;
+using xGameUtility.Helper;
 
 using selneRo;
 

@@ -7,8 +7,8 @@ using selneRo.Generic.Assets.Scripts.Utility;
 
 using selneRo.Project.Assets.Scripts.DataManager;
 
-using selneRoUtility;
-using selneRoUtility.Helper;
+using xGameUtility;
+using xGameUtility.Helper;
 namespace selneRo.DataManager.Tips
 {
     /// <summary>

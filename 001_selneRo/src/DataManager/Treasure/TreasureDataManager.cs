@@ -3,7 +3,7 @@ using System.Xml;
 
 using selneRo.Generic.Assets.Scripts.Utility;
 
-using selneRoUtility.Helper;
+using xGameUtility.Helper;
 
 namespace selneRo.DataManager.Treasure
 {
@@ -45,7 +45,7 @@ namespace selneRo.DataManager.Treasure
     /// <summary>
     /// Holds treasures in file order; lookups are linear scans.
     /// </summary>
-    public class TreasureDataManager : selneRoUtility.TSingleton<TreasureDataManager>, System.IDisposable
+    public class TreasureDataManager : xGameUtility.TSingleton<TreasureDataManager>, System.IDisposable
     {
         private List<TreasureData> mTreasureList = new List<TreasureData>();
         public TreasureDataManager()

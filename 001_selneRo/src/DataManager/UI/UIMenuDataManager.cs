@@ -3,7 +3,7 @@ using System.Xml;
 
 using selneRo.DataManager.Others;
 using selneRo.GameLogic.UILogic;
-using selneRoUtility.Helper;
+using xGameUtility.Helper;
 
 
 
@@ -58,7 +58,7 @@ namespace selneRo.DataManager.UI
         }
     }
 
-    public class UIMenuDataManager : selneRoUtility.TSingleton<UIMenuDataManager>, System.IDisposable
+    public class UIMenuDataManager : xGameUtility.TSingleton<UIMenuDataManager>, System.IDisposable
     {
         public delegate bool FilterMenu(UIMenuData menu);
 
@@ -72,7 +72,7 @@ namespace selneRo.DataManager.UI
         /// </summary>
         void Init()
         {
-            mDataList = selneRoUtility.TSingleton<XmlDataManager>.GetInstance().GetDataListByFunc<UIMenuData>(XmlFileName.UIMenu,
+            mDataList = xGameUtility.TSingleton<XmlDataManager>.GetInstance().GetDataListByFunc<UIMenuData>(XmlFileName.UIMenu,
                 (UIMenuData data) =>
                 {
                     return true;

@@ -4,10 +4,10 @@ using System.Xml;
 using System;
 
 using selneRo.Generic.Assets.Scripts.Utility;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.Project.Assets.Scripts.DataManager;
 
-using selneRoUtility.Helper;
+using xGameUtility.Helper;
 
 
 

@@ -8,8 +8,8 @@ using selneRo.Generic.Assets.Scripts.Utility;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRoUtility;
-using selneRoUtility.Helper;
+using xGameUtility;
+using xGameUtility.Helper;
 
 namespace selneRo.DataManager.WeaponData
 {

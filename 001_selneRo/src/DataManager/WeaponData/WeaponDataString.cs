@@ -1,5 +1,5 @@
 using System.Xml;
-using selneRoUtility.Helper;
+using xGameUtility.Helper;
 
 namespace selneRo.DataManager.WeaponData
 {

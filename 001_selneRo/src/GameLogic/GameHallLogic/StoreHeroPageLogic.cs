@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 
 namespace selneRo.GameLogic.GameHallLogic

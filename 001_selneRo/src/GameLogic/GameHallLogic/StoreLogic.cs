@@ -1,5 +1,5 @@
 using System;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.GameLogic.Others.CloudSystem;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.RemoteScript;

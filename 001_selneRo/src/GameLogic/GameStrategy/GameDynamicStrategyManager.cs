@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using selneRoData.Charactor;
-using selneRoUtility;
-using selneRoUtility.Unilua;
-using selneRoUtility.UniluaManager;
+using xGameUtility;
+using xGameUtility.Unilua;
+using xGameUtility.UniluaManager;
 using UnityEngine;
 using System;
 
@@ -53,7 +53,7 @@ namespace selneRo.GameLogic.GameStrategy
             m_eAttackerRoleType = attackerRoleType;
             m_eDefencerRoleType = defencerRoleType;
 
-            selneRoLuaMgr state = TSingleton<GameDynamicStrategyManager>.GetInstance().CommonLuaState;
+            xGameLuaMgr state = TSingleton<GameDynamicStrategyManager>.GetInstance().CommonLuaState;
             // With no Lua state the effect list stays empty, and that empty entry is still cached
             // by the manager.
             if (null == state)
@@ -97,8 +97,8 @@ namespace selneRo.GameLogic.GameStrategy
     /// </summary>
     class GameDynamicStrategyManager : TSingleton<GameDynamicStrategyManager>, IDisposable
     {
-        private selneRoLuaMgr m_luaState = null;
-        public selneRoLuaMgr CommonLuaState
+        private xGameLuaMgr m_luaState = null;
+        public xGameLuaMgr CommonLuaState
         {
             get { return m_luaState; }
         }
@@ -111,7 +111,7 @@ namespace selneRo.GameLogic.GameStrategy
         private string LUA_FILE_NAME = "CommonStrategy";
         public GameDynamicStrategyManager()
         {
-            m_luaState = selneRoUtility.TSingleton<UniluaManager>.GetInstance().GetStateFromPackage(LUA_FILE_NAME);
+            m_luaState = xGameUtility.TSingleton<UniluaManager>.GetInstance().GetStateFromPackage(LUA_FILE_NAME);
         }
 
         public void Dispose()

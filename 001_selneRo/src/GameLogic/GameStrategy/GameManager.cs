@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using selneRoEngine.MemCache;
 using selneRoEngine.MemCache.GameObjectCachePool;
 using selneRo.Project.Assets.Scripts.GameStates;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.RemoteScript;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;

@@ -3,8 +3,8 @@ namespace selneRo.GameLogic.ItemUnit
     using System.IO;
     using System.Reflection;
     using UnityEngine;
-    using selneRoUtility;
-    using selneRoUtility.Helper;
+    using xGameUtility;
+    using xGameUtility.Helper;
     using selneRoEngine.MemCache.GameObjectCachePool;
 
     /// <summary>
@@ -190,7 +190,7 @@ namespace selneRo.GameLogic.ItemUnit
                 hpPanelT = m_uiObject.transform;
                 // Parenting under the shared UI root places the label with the other world-space
                 // panels.
-                selneRoObjectUtility.selneRoAddChildImp(HPRoot.sOtherGo, m_uiObject);
+                xGameObjectUtility.xGameAddChildImp(HPRoot.sOtherGo, m_uiObject);
 
             }
         }

@@ -10,8 +10,8 @@ namespace selneRo.GameLogic.ItemUnit
     using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
     using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
     using selneRoEngine.MemCache.GameObjectCachePool;
-    using selneRoUtility;
-    using selneRoUtility.Helper;
+    using xGameUtility;
+    using xGameUtility.Helper;
     using selneRoEngine.FX;
     using selneRoEngine.Audio;
 
@@ -143,7 +143,7 @@ namespace selneRo.GameLogic.ItemUnit
         {
             // Pickup needs a live main hero within 1 unit; removal is only queued here and happens
             // once the manager sees EnableRemove.
-            if (selneRoObjectUtility.DistanceInScopeWithBound(this.transform.position, 0, this.hostCharactor.transform.position, 0, 1f))
+            if (xGameObjectUtility.DistanceInScopeWithBound(this.transform.position, 0, this.hostCharactor.transform.position, 0, 1f))
                 if (TSingleton<CombatStrategy>.GetInstance().EventProcesser.RequestPickItem(this.hostCharactor, this.ItemID))
                     TSingleton<ItemUnitMgr>.GetInstance().RemoveItemUnit(this.InstanceID);
 
@@ -324,7 +324,7 @@ namespace selneRo.GameLogic.ItemUnit
 
             if (null != this.transform)
             {
-                ret = selneRoObjectUtility.FindTransform(this.transform, key);
+                ret = xGameObjectUtility.FindTransform(this.transform, key);
 
                 if (ret == null)
                 {
@@ -356,7 +356,7 @@ namespace selneRo.GameLogic.ItemUnit
 
             // The pick radius comes from the model's bounds, but Update uses a fixed 1 unit
             // instead.
-            m_fPickRadius = selneRoObjectUtility.GetBoundRaidus(m_graphic);
+            m_fPickRadius = xGameObjectUtility.GetBoundRaidus(m_graphic);
         }
     }
 }

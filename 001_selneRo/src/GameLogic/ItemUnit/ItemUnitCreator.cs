@@ -4,7 +4,7 @@ namespace selneRo.GameLogic.ItemUnit
     using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
     using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
     using selneRoEngine.MemCache.GameObjectCachePool;
-    using selneRoUtility;
+    using xGameUtility;
 
     public class ItemUnitCreator
     {

@@ -3,7 +3,7 @@ namespace selneRo.GameLogic.ItemUnit
     using System.Collections.Generic;
     using UnityEngine;
     using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-    using selneRoUtility;
+    using xGameUtility;
 
 
 

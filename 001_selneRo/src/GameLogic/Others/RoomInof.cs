@@ -1,7 +1,7 @@
 using UnityEngine.Events;
 using System;
 using System.Collections.Generic;
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.GameLogic.Others
 {

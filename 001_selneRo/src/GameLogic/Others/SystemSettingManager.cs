@@ -3,7 +3,7 @@ namespace selneRo.GameLogic.Others
     using UnityEngine;
     using System.Collections.Generic;
     using System;
-    using selneRoUtility;
+    using xGameUtility;
     using UnityEngine.Events;
     using selneRo;
 

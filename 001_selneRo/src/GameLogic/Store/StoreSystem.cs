@@ -1,4 +1,4 @@
-using selneRoUtility;
+using xGameUtility;
 namespace selneRo.GameLogic.Store {
     /// <summary>
     /// Creates the recommended-store manager on first access. Dispose only disposes a manager that

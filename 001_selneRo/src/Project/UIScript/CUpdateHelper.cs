@@ -7,7 +7,7 @@ using UnityEngine;
 
 using selneRo.Generic.Assets.Scripts.Utility;
 
-using selneRoUtility;
+using xGameUtility;
 using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.Project.UIScript

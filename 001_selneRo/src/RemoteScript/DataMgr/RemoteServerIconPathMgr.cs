@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using selneRoUtility;
+using xGameUtility;
 namespace selneRo.RemoteScript.DataMgr
 {
     /// <summary>

@@ -4,7 +4,7 @@ using selneRo.DataManager;
 using selneRo.DataManager.UIString;
 using selneRo.GameLogic.Others.ChargeSystem;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.RemoteScript.Struct
 {

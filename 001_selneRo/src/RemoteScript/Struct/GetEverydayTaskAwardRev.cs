@@ -2,7 +2,7 @@ using System;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.GameLogic.UILogic;
 using selneRo.GameLogic.Others.PackageSystem;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.Project.Assets.Scripts.DataManager.Error;
 
 namespace selneRo.RemoteScript.Struct

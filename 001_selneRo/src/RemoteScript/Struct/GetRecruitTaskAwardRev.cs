@@ -2,7 +2,7 @@ using System;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.GameLogic.Others.RecruitTaskSystem;
 using selneRo.GameLogic.UILogic;
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.RemoteScript.Struct
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using selneRo.GameLogic.GameHallLogic.SelectHero;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.RemoteScript.Struct
 {

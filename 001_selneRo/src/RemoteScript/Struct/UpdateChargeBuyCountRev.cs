@@ -1,7 +1,7 @@
 using System;
 using selneRo.GameLogic.Others.ChargeSystem;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.RemoteScript.Struct
 {

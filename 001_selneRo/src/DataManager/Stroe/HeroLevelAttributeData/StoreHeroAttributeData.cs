@@ -1,6 +1,6 @@
 using System.Xml;
 using selneRoData.Charactor;
-using selneRoUtility.Helper;
+using xGameUtility.Helper;
 
 namespace selneRo.DataManager.Stroe.HeroLevelAttributeData
 {

@@ -16,7 +16,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;
-using selneRoUtility;
+using xGameUtility;
 using UnityEngine.Events;
 
 namespace selneRo.GameLogic.ConcreteCharactor.BattleEffect

@@ -6,11 +6,11 @@ using selneRoData.Charactor.CharactorDataDefine;
 using selneRoData.Charactor.ConcreteCharactor.DynamicCharactor;
 using selneRoEngine.DataComponet;
 using selneRoEngine.MemCache.GameObjectCachePool;
-using selneRoUtility;
-using selneRoUtility.Generic.DataComponet;
-using selneRoUtility.Helper;
-using selneRoUtility.Unilua;
-using selneRoUtility.UniluaManager;
+using xGameUtility;
+using xGameUtility.Generic.DataComponet;
+using xGameUtility.Helper;
+using xGameUtility.Unilua;
+using xGameUtility.UniluaManager;
 using ReactableLib = selneRo.Project.Assets.Scripts.GameEngine.ReactBehaviour.ReactableLib;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy;
 using selneRo.Project.Assets.Scripts.GameLogic;
@@ -34,7 +34,7 @@ namespace selneRo.GameLogic.ConcreteCharactor.CharactorFactory
 {
     abstract class AbastructCharactorCreator
     {
-        private static selneRoLuaMgr m_sLuaState = null;
+        private static xGameLuaMgr m_sLuaState = null;
         private static int m_icurCombatMode = -1;
         private static int m_icurRealCombatMode = -1;
         private static bool m_bEnable = false;
@@ -532,7 +532,7 @@ namespace selneRo.GameLogic.ConcreteCharactor.CharactorFactory
         /// </summary>
         private void _InitDummy_Child(DynamicCharactor actor, Transform parent, string name)
         {
-            Transform transInfo = selneRoObjectUtility.FindTransform(parent,name);
+            Transform transInfo = xGameObjectUtility.FindTransform(parent,name);
             if (null == transInfo)
             {
                 GameObject gameobj = new GameObject(name);
@@ -588,7 +588,7 @@ namespace selneRo.GameLogic.ConcreteCharactor.CharactorFactory
                 _InitDummy_Child(actor, middle, "Dummy_middle_1");
             }
 
-            Transform attack1 = selneRoObjectUtility.FindTransform(tfModelTransform, "Dummy_attack1");
+            Transform attack1 = xGameObjectUtility.FindTransform(tfModelTransform, "Dummy_attack1");
             if (attack1 != null)
             {
                 actor.addUserTransform("Dummy_attack1", attack1);
@@ -597,7 +597,7 @@ namespace selneRo.GameLogic.ConcreteCharactor.CharactorFactory
             }
 
 
-            Transform attack2 = selneRoObjectUtility.FindTransform(tfModelTransform, "Dummy_attack2");
+            Transform attack2 = xGameObjectUtility.FindTransform(tfModelTransform, "Dummy_attack2");
             if (attack2 != null)
             {
                 actor.addUserTransform("Dummy_attack2", attack2);

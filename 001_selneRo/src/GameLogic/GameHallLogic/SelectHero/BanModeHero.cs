@@ -3,7 +3,7 @@ using UnityEngine.Events;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.RemoteScript.Struct;
 using selneRo.Utility;
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.GameLogic.GameHallLogic.SelectHero
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.GameLogic.UILogic;
 using selneRo.RemoteScript.Struct;
 using selneRo.Project.Assets.Scripts.DataManager;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.GameLogic.GameHallLogic.Utility;
 
 namespace selneRo.GameLogic.GameHallLogic.SelectHero

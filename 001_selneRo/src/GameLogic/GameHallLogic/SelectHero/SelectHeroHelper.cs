@@ -7,7 +7,7 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.GameLogic.GameHallLogic.SelectHero
 {

@@ -8,7 +8,7 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.RemoteScript.Struct;
 using selneRo.Utility;
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.GameLogic.GameHallLogic.SelectHero
 {

@@ -4,7 +4,7 @@ using UnityEngine.Events;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Utility;
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.GameLogic.GameHallLogic.SelectHero
 {

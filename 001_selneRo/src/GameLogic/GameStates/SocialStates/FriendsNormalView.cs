@@ -1,4 +1,4 @@
-using selneRoUtility;
+using xGameUtility;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStates.SocialStates;
 

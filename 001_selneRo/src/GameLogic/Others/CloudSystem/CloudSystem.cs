@@ -5,7 +5,7 @@ using selneRo.GameLogic.Store;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.GameLogic.Others.CloudSystem
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.GameLogic.Others.GemSystem
 {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using selneRoUtility;
+using xGameUtility;
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.GameLogic.Others.Config;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.GameLogic.Others.GemSystem
 {

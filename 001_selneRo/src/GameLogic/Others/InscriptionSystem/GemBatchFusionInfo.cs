@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Security.Cryptography;
 using System.Collections.Generic;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.GameLogic.Others.Config;
 using static selneRo.GameLogic.Others.Config.ConfigDefine;
 

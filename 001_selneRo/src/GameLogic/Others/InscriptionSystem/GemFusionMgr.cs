@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.GameLogic.Helper;
 using selneRo.GameLogic.UILogic;
 using selneRo.GameLogic.Others.Config;

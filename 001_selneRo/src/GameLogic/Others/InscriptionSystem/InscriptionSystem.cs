@@ -1,13 +1,13 @@
 using System;
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
-using selneRoUtility;
+using xGameUtility;
 using UnityEngine.Events;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using UnityEngine;
 using selneRo.GameLogic.UILogic;
-using selneRoUtility.UniluaManager;
-using selneRoUtility.Unilua;
+using xGameUtility.UniluaManager;
+using xGameUtility.Unilua;
 using selneRo.GameLogic.Others.InscriptionSystem;
 
 //遗物
@@ -52,7 +52,7 @@ namespace selneRo.GameLogic.Others.InscriptionSystem
         #endregion
 
         #region lua
-        private selneRoLuaMgr mLuaState;
+        private xGameLuaMgr mLuaState;
         #endregion
 
         #region 访问属性

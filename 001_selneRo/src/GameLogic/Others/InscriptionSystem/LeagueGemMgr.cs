@@ -1,6 +1,6 @@
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
-using selneRoUtility;
+using xGameUtility;
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using System;

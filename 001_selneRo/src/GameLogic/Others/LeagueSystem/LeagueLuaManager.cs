@@ -1,5 +1,5 @@
 using System;
-using selneRoUtility.Unilua;
+using xGameUtility.Unilua;
 
 namespace selneRo.GameLogic.Others.LeagueSystem
 {
@@ -10,10 +10,10 @@ namespace selneRo.GameLogic.Others.LeagueSystem
     public class LeagueLuaManager : IDisposable
     {
         private const string LUA_FILE_PATH = "League/League";
-        private selneRoLuaMgr mLuaState;
+        private xGameLuaMgr mLuaState;
         public LeagueLuaManager()
         {
-            mLuaState = selneRoUtility.TSingleton<selneRoUtility.UniluaManager.UniluaManager>.GetInstance().GetStateFromPackage(LUA_FILE_PATH);
+            mLuaState = xGameUtility.TSingleton<xGameUtility.UniluaManager.UniluaManager>.GetInstance().GetStateFromPackage(LUA_FILE_PATH);
             if (mLuaState == null)
             {
                 DevDebug.LogError(string.Format("加载脚本{0}失败，未找到脚本", LUA_FILE_PATH));

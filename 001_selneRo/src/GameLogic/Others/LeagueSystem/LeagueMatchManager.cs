@@ -5,7 +5,7 @@ using selneRo.GameLogic.UILogic;
 using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRoUtility;
+using xGameUtility;
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;

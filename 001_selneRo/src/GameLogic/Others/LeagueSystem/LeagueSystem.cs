@@ -1,6 +1,6 @@
 using selneRo.GameLogic.UILogic;
 using static selneRo.GameLogic.UILogic.UILogicEventDefine;
-using selneRoUtility;
+using xGameUtility;
 using System;
 
 namespace selneRo.GameLogic.Others.LeagueSystem

@@ -5,7 +5,7 @@ using selneRo.GameLogic.ConfigFile;
 using selneRo.GameLogic.Clock;
 using selneRo.GameLogic.GameStrategy;
 using selneRo.GameLogic.Helper;
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.GameLogic.Others.PackageSystem
 {

@@ -6,7 +6,7 @@ using selneRo.DataManager.Others.Package;
 using selneRo.GameLogic.Others.Config;
 using static selneRo.GameLogic.Others.Config.ConfigDefine;
 using selneRo.GameLogic.GameStrategy;
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.GameLogic.Others.PackageSystem
 {

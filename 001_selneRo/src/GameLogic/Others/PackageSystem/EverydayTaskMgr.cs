@@ -7,7 +7,7 @@ using selneRo.GameLogic.Others.Config;
 using static selneRo.GameLogic.Others.Config.ConfigDefine;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRoUtility;
+using xGameUtility;
 
 
 namespace selneRo.GameLogic.Others.PackageSystem

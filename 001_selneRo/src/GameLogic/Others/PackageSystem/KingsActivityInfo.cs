@@ -1,5 +1,5 @@
 using selneRo.DataManager.Others.Package;
-using selneRoUtility;
+using xGameUtility;
 
 
 namespace selneRo.GameLogic.Others.PackageSystem

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using selneRoUtility;
+using xGameUtility;
 
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.Assets.Scripts.DataManager;

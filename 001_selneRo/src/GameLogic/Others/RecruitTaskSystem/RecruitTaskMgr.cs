@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using selneRoUtility;
+using xGameUtility;
 using UnityEngine.Events;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.GameLogic.Others.PackageSystem;

@@ -5,7 +5,7 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.GameLogic.UILogic;
 using selneRo.GameLogic.Others.PackageSystem;
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.GameLogic.Others.RecruitTaskSystem
 {

@@ -2,7 +2,7 @@ using System;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.DataManager;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.GameLogic.Others.HonorSystem;
 

@@ -4,7 +4,7 @@ using System.Linq;
 using selneRo.DataManager.Talent;
 using selneRo.GameLogic.GameHallLogic.Chip;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.GameLogic.Others.TalentSystem
 {

@@ -1,6 +1,6 @@
 #region using
 
-using selneRoUtility;
+using xGameUtility;
 
 #endregion
 

@@ -10,7 +10,7 @@ using selneRo.DataManager.UIString;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.Utility;
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.GameLogic.Store.BattleShop
 {

@@ -3,9 +3,9 @@ using System;
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.DataManager.Item;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
-using selneRoUtility;
-using selneRoUtility.Unilua;
-using selneRoUtility.UniluaManager;
+using xGameUtility;
+using xGameUtility.Unilua;
+using xGameUtility.UniluaManager;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag;
 using selneRo.Project.Assets.Scripts.Prop;
@@ -44,7 +44,7 @@ namespace selneRo.GameLogic.Store.BattleShop
         {
             // Without the script the constructor returns early: no display strategy is loaded and
             // the selection listener is not attached, so prices never update.
-            selneRoLuaMgr luaState = TSingleton<UniluaManager>.GetInstance().GetStateFromPackage(LUA_FILE_PATH);
+            xGameLuaMgr luaState = TSingleton<UniluaManager>.GetInstance().GetStateFromPackage(LUA_FILE_PATH);
             if (luaState == null)
             {
                 DevDebug.LogError(string.Format("加载商城道具脚本{0}失败，未找到脚本", LUA_FILE_PATH));

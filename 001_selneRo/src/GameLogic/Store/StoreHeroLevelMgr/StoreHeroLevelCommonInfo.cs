@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using selneRoUtility;
+using xGameUtility;
 using System;
 using UnityEngine.Events;
 using selneRoData.Charactor.CharactorDataDefine;
@@ -232,7 +232,7 @@ namespace selneRo.GameLogic.Store.StoreHeroLevelMgr
             m_iCurLevel.AddListener(_OnLevelChanged);
             m_iCurHeroID.AddListener(_OnHeroIDChanged);
 
-            m_luaState = TSingleton<selneRoUtility.UniluaManager.UniluaManager>.GetInstance().GetStateFromPackage(LUA_FILE_PATH);
+            m_luaState = TSingleton<xGameUtility.UniluaManager.UniluaManager>.GetInstance().GetStateFromPackage(LUA_FILE_PATH);
             // If the script is missing, the constructor returns early. m_info then stays null, and
             // the defaults for the max level and the stone id remain.
             if (m_luaState == null)
@@ -809,7 +809,7 @@ namespace selneRo.GameLogic.Store.StoreHeroLevelMgr
         StoreHeroLevelDisplayInfo m_info;
         UnityAction<int, int> m_acHeroLevelUpCallback;
 
-        selneRoUtility.Unilua.selneRoLuaMgr m_luaState;
+        xGameUtility.Unilua.xGameLuaMgr m_luaState;
         int m_icurCombatMode;
         int m_icurRealCombatMode;
         bool m_bEnable;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.GameLogic.Others.RecruitTaskSystem;
 using selneRo.GameLogic.UILogic;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.DataManager.Others;
 
 namespace selneRo.RemoteScript.Struct.PackageAward

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.Project.Helper;
 using selneRoData.Charactor;
 using selneRoData.Charactor.ConcreteCharactor.DynamicCharactor;
@@ -560,7 +560,7 @@ namespace selneRo.Project.BattleView
                 if (null == mTex.mainTexture)
                 {
                     string texName = "res/Image/BattleView/bg_SkillIntro";
-                    Texture2D texAsset = selneRoUtility.FS.Load(texName, typeof(Texture2D)) as Texture2D;
+                    Texture2D texAsset = xGameUtility.FS.Load(texName, typeof(Texture2D)) as Texture2D;
                     mTex.mainTexture = texAsset;
                 }
             }

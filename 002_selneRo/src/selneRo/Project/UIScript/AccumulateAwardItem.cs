@@ -7,7 +7,7 @@ using selneRo.GameLogic.Others;
 using selneRo.GameLogic.UILogic;
 using selneRo.DataManager.UIString;
 using selneRo;
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.Project.UIScript
 {

@@ -5,7 +5,7 @@ using selneRo.DataManager;
 using selneRo.GameLogic.Others;
 using selneRo.GameLogic.UILogic;
 using selneRo.DataManager.UIString;
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.Project.UIScript
 {

@@ -3,7 +3,7 @@ using selneRo.DataManager.UIString;
 using selneRo.GameLogic.Others;
 using selneRo.GameLogic.UILogic;
 using selneRo.DataManager.Others;
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.Project.UIScript
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using selneRo.DataManager.Others;
 using selneRo.GameLogic.Others;
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.Project.UIScript
 {

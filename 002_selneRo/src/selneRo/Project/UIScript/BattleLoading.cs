@@ -14,7 +14,7 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using selneRoData.Charactor.ConcreteCharactor.DynamicCharactor;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.Project.Assets.Scripts.GameStates;
-using selneRoUtility;
+using xGameUtility;
 using UILogicEvtDef = selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent;
 
 namespace selneRo.Project.UIScript

@@ -1,5 +1,5 @@
 using UnityEngine;
-using selneRoUtility;
+using xGameUtility;
 
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager.Item;

@@ -1,7 +1,7 @@
 using selneRo.Project.Assets.Scripts.GameStates;
 using PlayerUIManager;
 using selneRo.GameLogic.Store.BattleShop;
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.Project.UIScript
 {

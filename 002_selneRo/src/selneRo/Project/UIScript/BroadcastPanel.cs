@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.GameLogic.Others;
 
 

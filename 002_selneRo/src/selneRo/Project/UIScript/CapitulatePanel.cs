@@ -2,7 +2,7 @@ using System.Collections;
 
 using UnityEngine;
 
-using selneRoUtility;
+using xGameUtility;
 
 using selneRo.GameLogic.Others;
 using selneRo.GameLogic.UILogic;

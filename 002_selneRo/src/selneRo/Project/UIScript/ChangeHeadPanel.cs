@@ -3,7 +3,7 @@ using selneRo.GameLogic.Others;
 using selneRo.GameLogic.Others.ShapeFrameSystem;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.Project.Assets.Scripts.UIDataManager;
-using selneRoUtility;
+using xGameUtility;
 using PlayerUIManager;
 using selneRo.Project.Assets.Scripts.DataManager;
 

@@ -3,8 +3,8 @@ using UnityEngine;
 using UniLua;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRoUtility;
-using selneRoUtility.UniluaManager;
+using xGameUtility;
+using xGameUtility.UniluaManager;
 using PlayerUIManager;
 using selneRo.Project.Assets.Scripts.DataManager.Error;
 

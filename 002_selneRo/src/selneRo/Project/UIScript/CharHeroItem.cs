@@ -6,7 +6,7 @@ using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRoData.Charactor.ConcreteCharactor.DynamicCharactor;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.UIDataManager;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.Project.Assets.Scripts.DataManager.Char;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.DataManager.HonorData;
 using selneRo.GameLogic.Others.CharactorInfoSystem;
 using selneRo.GameLogic.Others;
@@ -672,7 +672,7 @@ namespace selneRo.Project.UIScript
             // Returned whenever the Lua state or call fails, so a failure still shows a price.
             int cost = 999;
 
-            UniLua.ILuaState luaState = selneRoUtility.TSingleton<selneRoUtility.UniluaManager.UniluaManager>.GetInstance().GetStateFromPackage(m_PathluaFile);
+            UniLua.ILuaState luaState = xGameUtility.TSingleton<xGameUtility.UniluaManager.UniluaManager>.GetInstance().GetStateFromPackage(m_PathluaFile);
             if (luaState == null)
             {
                 Debug.LogError("not found luafile:ChangeName/ChangeName");

@@ -327,18 +327,18 @@ namespace selneRo.Project.UIScript
                 packageString += ",";
                 packageString += mCurItemData.StaticData.ProductID;
                 packageString += ",";
-                packageString += selneRoUtility.TSingleton<UserData>.GetInstance().serverId;
+                packageString += xGameUtility.TSingleton<UserData>.GetInstance().serverId;
                 packageString += ",";
-                packageString += selneRoUtility.TSingleton<UserData>.GetInstance().charId;
+                packageString += xGameUtility.TSingleton<UserData>.GetInstance().charId;
                 packageString += ",";
                 packageString += mCurItemData.StaticData.Name;
                 packageString += ",";
-                packageString += selneRoUtility.TSingleton<UserData>.GetInstance().charName;
+                packageString += xGameUtility.TSingleton<UserData>.GetInstance().charName;
                 packageString += ",";
                 // Assumes a server is selected; reading Value on an empty index throws.
-                packageString += selneRoUtility.TSingleton<selneRo.RemoteScript.DataMgr.RemoteDataMgr>.GetInstance()
+                packageString += xGameUtility.TSingleton<selneRo.RemoteScript.DataMgr.RemoteDataMgr>.GetInstance()
                     .GetServerNameByIndex(
-                        selneRoUtility.TSingleton<selneRo.RemoteScript.DataMgr.RemoteDataMgr>.GetInstance()
+                        xGameUtility.TSingleton<selneRo.RemoteScript.DataMgr.RemoteDataMgr>.GetInstance()
                             .CurrentSelectServerIndex.Value);
                 Debug.Log("purchase:" + packageString);
 

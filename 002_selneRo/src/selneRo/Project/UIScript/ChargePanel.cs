@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.DataManager;
 using selneRo.GameLogic.Others.ChargeSystem;
 

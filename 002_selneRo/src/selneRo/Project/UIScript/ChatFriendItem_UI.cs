@@ -3,7 +3,7 @@ using selneRo.GameLogic.GameHallLogic.ChatSystem;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.RemoteScript;
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.Project.UIScript
 {

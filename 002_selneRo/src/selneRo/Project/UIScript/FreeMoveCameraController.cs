@@ -80,7 +80,7 @@ namespace selneRo.Project.UIScript
         {
             // Init waits for the battle start signal, so the camera root, joysticks and shop panel
             // are looked up only once the scene is running.
-            selneRoUtility.TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.AddListener(OnBattleStateChange);
+            xGameUtility.TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.AddListener(OnBattleStateChange);
 
             //Laod Hight Map
             if (Application.loadedLevelName != "FIRE" && Application.loadedLevelName != "ICE")
@@ -182,7 +182,7 @@ namespace selneRo.Project.UIScript
             }
 
             RemoveEvent();
-            selneRoUtility.TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.RemoveListener(OnBattleStateChange);
+            xGameUtility.TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.RemoveListener(OnBattleStateChange);
         }
 
         // 解决和控制摇杆冲突的问题
@@ -206,7 +206,7 @@ namespace selneRo.Project.UIScript
                 return false;
 
             // countdown is not over
-            if (false == selneRoUtility.TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.Value)
+            if (false == xGameUtility.TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.Value)
                 return false;
 
             // move too little
@@ -249,7 +249,7 @@ namespace selneRo.Project.UIScript
             if (this.IsPlayingCameraAnim())
                 return false;
 
-            if (false == selneRoUtility.TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.Value)
+            if (false == xGameUtility.TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.Value)
                 return false;
 
             if (null == mCachedJoystick_0 || null == mCachedJoystick_1)
@@ -412,7 +412,7 @@ namespace selneRo.Project.UIScript
         {
             if (this.IsPlayingCameraAnim())
                 return;
-            if (false == selneRoUtility.TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.Value)
+            if (false == xGameUtility.TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.Value)
                 return;
 
             OnLockCamera();

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using selneRoUtility ;
+using xGameUtility ;
 using selneRoData ;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.GameLogic.UILogic;

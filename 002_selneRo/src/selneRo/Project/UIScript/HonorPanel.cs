@@ -10,7 +10,7 @@ using UnityEngine.Events;
 using selneRo.GameLogic.Others.CharactorInfoSystem;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.DataManager.HonorData;
-using selneRoUtility;
+using xGameUtility;
 using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 
 namespace selneRo.Project.UIScript

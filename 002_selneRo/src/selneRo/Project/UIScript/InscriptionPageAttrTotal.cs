@@ -6,7 +6,7 @@ using selneRo.GameLogic.Others.InscriptionSystem;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.AttributeShow;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.AttributeModifier;
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.Project.UIScript
 {

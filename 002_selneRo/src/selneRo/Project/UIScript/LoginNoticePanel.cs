@@ -1,5 +1,5 @@
 using UnityEngine;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.DataManager.HonorData;
 using selneRo.DataManager.UIString;
 using selneRo.Project.Assets.Scripts.DataManager;

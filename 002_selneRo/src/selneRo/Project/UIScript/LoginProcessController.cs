@@ -4,7 +4,7 @@ using UnityEngine;
 using selneRo.DataManager;
 using selneRoEngine.Audio;
 using selneRoEngine.FX;
-using selneRoUtility;
+using xGameUtility;
 using selneRoData.FX;
 using UnityEngine.Events;
 using PlayerUIManager;

@@ -13,7 +13,7 @@ using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.UIScript;
 using selneRoEngine.Audio;
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.Project.UIScript
 

@@ -9,7 +9,7 @@ using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.Assets.Scripts.Utility;
 using selneRo.RemoteScript;
-using selneRoUtility;
+using xGameUtility;
 namespace selneRo.Project.UIScript
 {
     /// <summary>
@@ -110,12 +110,12 @@ namespace selneRo.Project.UIScript
 
         private void _InitEvent()
         {
-            selneRoUtility.TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.UI_Event_Game_State_Changed, _OnGameStateChanged);
+            xGameUtility.TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.UI_Event_Game_State_Changed, _OnGameStateChanged);
 
-            selneRoUtility.TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.UI_Event_CharReconnect, OnGameTimeOut);
-            selneRoUtility.TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.UI_Event_Login_Success, _OnConnectGameSuccess);
-            selneRoUtility.TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.UI_Event_ConnectGate_TimeOut, OnConnectTimeOut);
-            selneRoUtility.TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.UI_Event_Socket_Disconnect, OnDisconnect);
+            xGameUtility.TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.UI_Event_CharReconnect, OnGameTimeOut);
+            xGameUtility.TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.UI_Event_Login_Success, _OnConnectGameSuccess);
+            xGameUtility.TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.UI_Event_ConnectGate_TimeOut, OnConnectTimeOut);
+            xGameUtility.TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.UI_Event_Socket_Disconnect, OnDisconnect);
         }
 
         protected override void OnDestroy()
@@ -128,12 +128,12 @@ namespace selneRo.Project.UIScript
 
         private void _RemoveEvent()
         {
-            selneRoUtility.TSingleton<UILogicManager>.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.UI_Event_Game_State_Changed, _OnGameStateChanged);
+            xGameUtility.TSingleton<UILogicManager>.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.UI_Event_Game_State_Changed, _OnGameStateChanged);
 
-            selneRoUtility.TSingleton<UILogicManager>.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.UI_Event_CharReconnect, OnGameTimeOut);
-            selneRoUtility.TSingleton<UILogicManager>.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.UI_Event_Login_Success, _OnConnectGameSuccess);
-            selneRoUtility.TSingleton<UILogicManager>.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.UI_Event_ConnectGate_TimeOut, OnConnectTimeOut);
-            selneRoUtility.TSingleton<UILogicManager>.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.UI_Event_Socket_Disconnect, OnDisconnect);
+            xGameUtility.TSingleton<UILogicManager>.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.UI_Event_CharReconnect, OnGameTimeOut);
+            xGameUtility.TSingleton<UILogicManager>.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.UI_Event_Login_Success, _OnConnectGameSuccess);
+            xGameUtility.TSingleton<UILogicManager>.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.UI_Event_ConnectGate_TimeOut, OnConnectTimeOut);
+            xGameUtility.TSingleton<UILogicManager>.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.UI_Event_Socket_Disconnect, OnDisconnect);
         }
 
         private void _InitButtonEvent()

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using selneRo.GameLogic.Others;
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.Project.UIScript
 {

@@ -8,7 +8,7 @@ using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.GameLogic.UILogic;
 using selneRo.RemoteScript;
-using selneRoUtility;
+using xGameUtility;
 namespace selneRo.Project.UIScript
 {
     /// <summary>

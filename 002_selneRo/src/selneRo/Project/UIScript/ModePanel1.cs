@@ -13,7 +13,7 @@ using cmd_combat = selneRoCommand.BattleCmd.cmd_combat;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
 using selneRo.GameLogic;
 using selneRo.GameLogic.UILogic;
-using selneRoUtility;
+using xGameUtility;
 using selneRoCommand.BattleCmd;
 using selneRo.DataManager.HonorData;
 using static selneRo.GameLogic.UILogic.UILogicEventDefine;
@@ -317,7 +317,7 @@ namespace selneRo.Project.UIScript
 
             // Only the match settings are written to CombatDataRemoteManager here; the ModeMatch
             // UI event is left to start matchmaking from them.
-            selneRoUtility.TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(EUILogicEvent.ModeMatch, null);
+            xGameUtility.TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(EUILogicEvent.ModeMatch, null);
         }
         private void _OnClick_2v2_Normal(GameObject go)
         {
@@ -341,7 +341,7 @@ namespace selneRo.Project.UIScript
 
             TSingleton<GroupInviteDataMgr>.GetInstance().IsStartGroup2v2 = false;
 
-            selneRoUtility.TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(EUILogicEvent.ModeMatch, null);
+            xGameUtility.TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(EUILogicEvent.ModeMatch, null);
         }
 
         /// <summary>
@@ -369,7 +369,7 @@ namespace selneRo.Project.UIScript
 
             TSingleton<GroupInviteDataMgr>.GetInstance().IsStartGroup2v2 = false;
 
-            selneRoUtility.TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(EUILogicEvent.ModeMatch, null);
+            xGameUtility.TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(EUILogicEvent.ModeMatch, null);
         }
 
         /// <summary>
@@ -392,7 +392,7 @@ namespace selneRo.Project.UIScript
 
 
             TSingleton<CombatDataRemoteManager>.GetInstance().PlayerNumberMode = (CombatPlayerNumberMode)1;
-            selneRoUtility.TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(EUILogicEvent.ModeMatch, null);
+            xGameUtility.TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(EUILogicEvent.ModeMatch, null);
 		}
 
         private void _OnClickRoom(GameObject go)

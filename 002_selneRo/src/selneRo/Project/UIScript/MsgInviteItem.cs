@@ -2,7 +2,7 @@
 
 using UnityEngine;
 using System.Collections.Generic;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.DataManager.HonorData;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;

@@ -2,7 +2,7 @@
 
 using UnityEngine;
 using System.Collections;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.DataManager.HonorData;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
@@ -91,7 +91,7 @@ namespace selneRo.Project.UIScript
             _tweenPos = _transCache.Find("ComPanel").GetComponent<TweenPosition>();
 
             _transMsgListRoot = _transCache.Find("ComPanel/MsgList/Grid");
-            _prefabMsgInviteItem = (GameObject)selneRoUtility.FS.LoadUI("UIPrefab/MainInterface/GroupInvite/MsgInviteItem", typeof(GameObject));
+            _prefabMsgInviteItem = (GameObject)xGameUtility.FS.LoadUI("UIPrefab/MainInterface/GroupInvite/MsgInviteItem", typeof(GameObject));
 
             _objBtnReturn = _transCache.Find("Right/Btn_Return").gameObject;
             UIEventListener.Get(_objBtnReturn).onClick = _OnClickReturn;

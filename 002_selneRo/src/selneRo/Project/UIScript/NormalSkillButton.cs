@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using selneRoUtility;
+using xGameUtility;
 using selneRoData.Skill;
 using selneRo.Project.Assets.Scripts.Utility;
 using selneRo.Project.Assets.Scripts.DataManager;
@@ -460,7 +460,7 @@ namespace selneRo.Project.UIScript
 
             // The mask is loaded as a child prefab. SendMessage passes the current icon name so
             // the mask can match it, and does nothing if no receiver exists.
-            disableSkillMask = NGUITools.AddChild(gameObject,selneRoUtility.FS.LoadUI("UIPrefab/DisableSkillMask", typeof(GameObject)) as GameObject);
+            disableSkillMask = NGUITools.AddChild(gameObject,xGameUtility.FS.LoadUI("UIPrefab/DisableSkillMask", typeof(GameObject)) as GameObject);
             if(disableSkillMask != null && skillIcon != null)
                 disableSkillMask.SendMessage("UpdateIcon",skillIcon.spriteName,SendMessageOptions.DontRequireReceiver);
 

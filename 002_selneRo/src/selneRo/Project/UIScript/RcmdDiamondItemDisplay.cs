@@ -6,7 +6,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using selneRoUtility;
+using xGameUtility;
 using selneRoEngine.Audio;
 
 namespace selneRo.Project.UIScript

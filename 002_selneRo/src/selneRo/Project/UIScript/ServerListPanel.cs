@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using selneRo.RemoteScript.DataMgr;
-using selneRoUtility;
+using xGameUtility;
 
 /// <summary>
 /// One server row: name, coloured status text by state code, and an icon picked by server id.
@@ -64,7 +64,7 @@ public class ServerItem : MonoBehaviour
             {
                 case 0:
                     ServerState.color = clrMaintenance;
-                    selneRoUtility.TSingleton<selneRo.DataManager.UIString.UIStringDataManager>.GetInstance().GetData(36, ref outStr);
+                    xGameUtility.TSingleton<selneRo.DataManager.UIString.UIStringDataManager>.GetInstance().GetData(36, ref outStr);
                     if (outStr != null)
                     {
                         this.ServerState.text = outStr.Content;
@@ -72,7 +72,7 @@ public class ServerItem : MonoBehaviour
                     break;
                 case 1:
                     ServerState.color = clrGood;
-                    selneRoUtility.TSingleton<selneRo.DataManager.UIString.UIStringDataManager>.GetInstance().GetData(326, ref outStr);
+                    xGameUtility.TSingleton<selneRo.DataManager.UIString.UIStringDataManager>.GetInstance().GetData(326, ref outStr);
                     if (outStr != null)
                     {
                         this.ServerState.text = outStr.Content;
@@ -80,7 +80,7 @@ public class ServerItem : MonoBehaviour
                     break;
                 case 2:
                     ServerState.color = clrGood;
-                    selneRoUtility.TSingleton<selneRo.DataManager.UIString.UIStringDataManager>.GetInstance().GetData(34, ref outStr);
+                    xGameUtility.TSingleton<selneRo.DataManager.UIString.UIStringDataManager>.GetInstance().GetData(34, ref outStr);
                     if (outStr != null)
                     {
                         this.ServerState.text = outStr.Content;
@@ -88,7 +88,7 @@ public class ServerItem : MonoBehaviour
                     break;
                 case 3:
                     ServerState.color = clrExplosive;
-                    selneRoUtility.TSingleton<selneRo.DataManager.UIString.UIStringDataManager>.GetInstance().GetData(33, ref outStr);
+                    xGameUtility.TSingleton<selneRo.DataManager.UIString.UIStringDataManager>.GetInstance().GetData(33, ref outStr);
                     if (outStr != null)
                     {
                         this.ServerState.text = outStr.Content;
@@ -96,7 +96,7 @@ public class ServerItem : MonoBehaviour
                     break;
                 case 4:
                     ServerState.color = clrRecommend;
-                    selneRoUtility.TSingleton<selneRo.DataManager.UIString.UIStringDataManager>.GetInstance().GetData(35, ref outStr);
+                    xGameUtility.TSingleton<selneRo.DataManager.UIString.UIStringDataManager>.GetInstance().GetData(35, ref outStr);
                     if (outStr != null)
                     {
                         this.ServerState.text = outStr.Content;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.Project.Assets.Scripts.LevelScript;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;

@@ -45,7 +45,7 @@ namespace selneRo.Project.UIScript
             if (mStoreItemUI != null && mStoreItemUI.CurStoreItem != null
                  && mStoreItemUI.CurStoreItem.Beloning == StoreItem.BelongingType.BT_HERO)
             {
-                if (selneRoUtility.TSingleton<StoreLogic>.GetInstance().storeHeroPage.storeSpecialHero.IsSpecialHero(mStoreItemUI.CurStoreItem.ItemID))
+                if (xGameUtility.TSingleton<StoreLogic>.GetInstance().storeHeroPage.storeSpecialHero.IsSpecialHero(mStoreItemUI.CurStoreItem.ItemID))
                 {
                     mTimeLabel = lbSpecialHeroRemainTime;
                 }

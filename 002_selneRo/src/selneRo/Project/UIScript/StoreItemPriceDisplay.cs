@@ -120,7 +120,7 @@ namespace selneRo.Project.UIScript
                 // The package-limit case is detected by matching the reason against UI string
                 // 1005, so the two texts must stay identical. When packageLimitUseIcon is on, an
                 // icon replaces the reason label.
-                string strTmp = selneRoUtility.TSingleton<selneRo.DataManager.UIString.UIStringDataManager>.GetInstance().GetString(1005);
+                string strTmp = xGameUtility.TSingleton<selneRo.DataManager.UIString.UIStringDataManager>.GetInstance().GetString(1005);
                 if (strCancelReason.Equals(strTmp)&&packageLimitUseIcon)
                 {
                     //package limit
@@ -180,7 +180,7 @@ namespace selneRo.Project.UIScript
             if (checkIsTimeLimitItem)
             {
                 // A time-limited item hides both roots, leaving the price area empty.
-                bool timeItemisOffSell = selneRoUtility.TSingleton<TimeLimitItemMgr>.GetInstance().IsItemTimeLimit(itemType, itemID);
+                bool timeItemisOffSell = xGameUtility.TSingleton<TimeLimitItemMgr>.GetInstance().IsItemTimeLimit(itemType, itemID);
                 if (timeItemisOffSell)
                 {
                     if (objCanBuyRoot)
@@ -207,7 +207,7 @@ namespace selneRo.Project.UIScript
             bool isOverlapped = GamePropHelper.Instance.IsOverlappedItem(itemType);
             if (!isOverlapped)
             {
-                bool isPermanent = selneRoUtility.TSingleton<TimeLimitItemMgr>.GetInstance().IsPermanentItem(itemType, itemID);
+                bool isPermanent = xGameUtility.TSingleton<TimeLimitItemMgr>.GetInstance().IsPermanentItem(itemType, itemID);
                 return isPermanent;
             }
             return false;
@@ -216,7 +216,7 @@ namespace selneRo.Project.UIScript
         {
             if (itemType == StoreItem.BelongingType.BT_HEROSKIN)
             {
-                HeroSkinsData data = selneRoUtility.TSingleton<HeroSkinsDataManager>.GetInstance().GetDataByID(itemID);
+                HeroSkinsData data = xGameUtility.TSingleton<HeroSkinsDataManager>.GetInstance().GetDataByID(itemID);
                 if (data == null)
                 {
                     return false;
@@ -227,7 +227,7 @@ namespace selneRo.Project.UIScript
                     return false;
                 }
                 int heroID = data.HeroID;
-                bool isItemOwned = selneRoUtility.TSingleton<UserItemOwnStateMgr>.GetInstance().GetItemOwnState(StoreItem.BelongingType.BT_HERO, heroID);
+                bool isItemOwned = xGameUtility.TSingleton<UserItemOwnStateMgr>.GetInstance().GetItemOwnState(StoreItem.BelongingType.BT_HERO, heroID);
                 return (!isItemOwned);
             }
             else if ( itemType == StoreItem.BelongingType.BT_EQUIP)
@@ -241,7 +241,7 @@ namespace selneRo.Project.UIScript
                 }
                 for (int i = 0; i < heroid.Count; ++i)
                 {
-                    bool isItemOwned = selneRoUtility.TSingleton<UserItemOwnStateMgr>.GetInstance().GetItemOwnState(StoreItem.BelongingType.BT_HERO, heroid[i]);
+                    bool isItemOwned = xGameUtility.TSingleton<UserItemOwnStateMgr>.GetInstance().GetItemOwnState(StoreItem.BelongingType.BT_HERO, heroid[i]);
                     if (isItemOwned)
                     {
                         return false;
@@ -254,7 +254,7 @@ namespace selneRo.Project.UIScript
 
         private void ShowPrice(StoreItem.BelongingType itemType,int itemID)
         {
-            StoreItem curStoreItem = selneRoUtility.TSingleton<GameStoreDataManager>.GetInstance().GetStoreItemByTmplID(itemType, itemID);
+            StoreItem curStoreItem = xGameUtility.TSingleton<GameStoreDataManager>.GetInstance().GetStoreItemByTmplID(itemType, itemID);
             // An item missing from the store data hides both roots, so nothing is shown.
             if (curStoreItem == null)
             {

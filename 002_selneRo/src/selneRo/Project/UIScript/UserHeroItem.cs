@@ -1,4 +1,4 @@
-using selneRoUtility;
+using xGameUtility;
 using UnityEngine;
 using selneRoData.Charactor.ConcreteCharactor.DynamicCharactor;
 using selneRo.Project.Assets.Scripts.UIDataManager;

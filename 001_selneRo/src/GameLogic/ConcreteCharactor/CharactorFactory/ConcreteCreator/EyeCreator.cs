@@ -2,7 +2,7 @@ using selneRoData.Charactor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using UnityEngine;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.EffectController;

@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using selneRo.DataManager.BattleNotice;
 using selneRo.Generic.Assets.Scripts.Utility;
-using selneRoUtility;
-using selneRoUtility.Helper;
+using xGameUtility;
+using xGameUtility.Helper;
 
 namespace selneRo.Project.Assets.Scripts.DataManager
 {

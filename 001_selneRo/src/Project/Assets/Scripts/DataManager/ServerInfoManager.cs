@@ -1,7 +1,7 @@
 using System;
 using System.Xml;
 using System.Collections.Generic;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.Generic.Assets.Scripts.Utility;
 
 namespace selneRo.Project.Assets.Scripts.DataManager

@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRoData.Skill;
-using selneRoUtility;
+using xGameUtility;
 using UnityEngine;
 using System.Xml;
-using selneRoUtility.Helper;
+using xGameUtility.Helper;
 using System;
 using selneRo.Project.Assets.Scripts.GameLogic;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;

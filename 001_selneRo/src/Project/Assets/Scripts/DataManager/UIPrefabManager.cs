@@ -5,7 +5,7 @@ using System.IO;
 using System;
 
 using selneRo.Generic.Assets.Scripts.Utility;
-using selneRoUtility;
+using xGameUtility;
 
 using selneRo.Project.UIScript;
 

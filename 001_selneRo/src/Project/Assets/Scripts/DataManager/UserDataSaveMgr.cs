@@ -1,5 +1,5 @@
 using System;
-using System.Collections.Generic;using UnityEngine;using selneRoUtility;
+using System.Collections.Generic;using UnityEngine;using xGameUtility;
 namespace selneRo.Project.Assets.Scripts.DataManager
 {
     public class UserDataSaveMgr : TSingleton<UserDataSaveMgr>, System.IDisposable

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using selneRoUtility;
+using xGameUtility;
 
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.Assets.Scripts.DataManager;
@@ -24,7 +24,7 @@ namespace selneRo.Project.Assets.Scripts.GameStates
     /// Reacts to game state changes by tearing down the previous screen and loading the next scene,
     /// and drives the per-frame update of the network and combat singletons.
     /// </summary>
-    public class GameStateMgr : selneRoUtility.TSingleton<GameStateMgr>, IDisposable
+    public class GameStateMgr : xGameUtility.TSingleton<GameStateMgr>, IDisposable
     {
         private GameState mCurrentState;
         public GameState CurrentState

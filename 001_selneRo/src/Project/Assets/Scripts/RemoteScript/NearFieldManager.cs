@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.GameLogic.UILogic;
 using UnityEngine.Events;
 using selneRo.Project.Assets.Scripts.DataManager;

@@ -16,7 +16,7 @@ using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.RemoteScript;
 using selneRo.RemoteScript.DataMgr;
 using selneRo.Project.Assets.Scripts.LevelScript;
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.Project.Assets.Scripts.RemoteScript
 {

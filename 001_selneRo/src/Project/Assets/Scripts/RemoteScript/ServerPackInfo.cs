@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using selneRoData;
 using System.IO;
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.Project.Assets.Scripts.RemoteScript
 {

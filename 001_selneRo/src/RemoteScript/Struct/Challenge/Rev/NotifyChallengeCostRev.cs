@@ -1,7 +1,7 @@
 using System;
 using selneRo.GameLogic.Others.ChallengeSystem;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRoUtility;
+using xGameUtility;
 namespace selneRo.RemoteScript.Struct.Challenge.Rev
 {
 	/// <summary>

@@ -4,7 +4,7 @@ using selneRo.GameLogic.UILogic;
 using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.Project.Assets.Scripts.DataManager.Error;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRoUtility;
+using xGameUtility;
 namespace selneRo.RemoteScript.Struct.Challenge.Rev
 {
 	internal class NotifyChallengeListRev : AutoIReceriver<NotifyChallengeListRev>, IReceriver

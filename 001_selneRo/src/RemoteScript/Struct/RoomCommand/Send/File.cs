@@ -1,7 +1,7 @@
 using System;
 using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRoUtility;
+using xGameUtility;
 
 
 namespace selneRo.RemoteScript.Struct.RoomCommand.Send

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using selneRoUtility;
+using xGameUtility;
 using selneRoData.Config.SystemConfigData;
 
 namespace selneRo.Projec.Assets.Scripts.GameLogic.GameStrategy

@@ -8,7 +8,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager.ChannelConfigDataMgr
 	/// Per-channel login switches: for each option type, the set of channel IDs that have it
 	/// enabled.
 	/// </summary>
-	public class ChannelConfigDataMgr : selneRoUtility.TSingleton<ChannelConfigDataMgr>, IDisposable
+	public class ChannelConfigDataMgr : xGameUtility.TSingleton<ChannelConfigDataMgr>, IDisposable
 	{
 		public const string strKeyShowLogout = "ShowLogout";                            //是否支持登出
 		public const string strKeyShowUserCenter = "ShowUserCenter";                    //是否支持用户中心
@@ -35,7 +35,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager.ChannelConfigDataMgr
 			if (m_dictDatas.Count > 0)
 				return;
 
-			XmlNodeList nodeList = selneRoUtility.FS.loadXmlNodeListFromStreamingAssetsPath ("ChannelConfig.xml");
+			XmlNodeList nodeList = xGameUtility.FS.loadXmlNodeListFromStreamingAssetsPath ("ChannelConfig.xml");
 			if(null == nodeList)
 			{
 				return;

@@ -6,7 +6,7 @@ using selneRo.DataManager;
 using selneRo.Generic.Assets.Scripts.Utility;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag;
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.Project.Assets.Scripts.DataManager.Char
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Xml;
 using selneRo.Generic.Assets.Scripts.Utility;
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.Project.Assets.Scripts.DataManager.Char
 {

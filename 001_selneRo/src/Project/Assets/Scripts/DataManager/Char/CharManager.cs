@@ -4,9 +4,9 @@ using System.Collections.Generic;
 using selneRo.Generic.Assets.Scripts.Utility;
 using UnityEngine;
 using selneRo.DataManager;
-using selneRoUtility;
-using selneRoUtility.Helper;
-using Attribute = selneRoUtility.Helper.Attribute;
+using xGameUtility;
+using xGameUtility.Helper;
+using Attribute = xGameUtility.Helper.Attribute;
 using String = System.String;
 
 

@@ -1,5 +1,5 @@
 using System;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.Generic.Assets.Scripts.Utility;
 using selneRo.Project.UIScript;
 using System.Xml;

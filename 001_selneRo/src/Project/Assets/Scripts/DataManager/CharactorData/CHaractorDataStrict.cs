@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using selneRoUtility.Helper;
+using xGameUtility.Helper;
 using selneRo.Generic.Assets.Scripts.Utility;
 using System.Xml;
 using selneRo.DataManager.BattleNotice;

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
-using selneRoUtility;
-using selneRoUtility.Helper;
+using xGameUtility;
+using xGameUtility.Helper;
 using selneRo.Generic.Assets.Scripts.Utility;
 using System.Xml;
 using System.Collections.Generic;

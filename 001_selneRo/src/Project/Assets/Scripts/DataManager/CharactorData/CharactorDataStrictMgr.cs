@@ -4,7 +4,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager.CharactorData
     using System.Collections.Generic;
     using System.Xml;
     using selneRo.Generic.Assets.Scripts.Utility;
-    using selneRoUtility;
+    using xGameUtility;
 
 
     /// <summary>

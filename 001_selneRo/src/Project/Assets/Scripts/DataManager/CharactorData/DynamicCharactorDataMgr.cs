@@ -8,7 +8,7 @@ using selneRo.Project.UIScript;
 using selneRo.Generic.Assets.Scripts.Utility;
 using selneRoData.Charactor;
 using selneRoData.Charactor.ConcreteCharactor.DynamicCharactor;
-using selneRoUtility;
+using xGameUtility;
 using Object = UnityEngine.Object;
 using selneRoData.Charactor.ConcreteCharactor;
 

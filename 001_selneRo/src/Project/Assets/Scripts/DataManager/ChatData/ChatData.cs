@@ -4,8 +4,8 @@ namespace selneRo.Project.Assets.Scripts.DataManager.ChatData
     using System.Collections.Generic;
     using System.Xml;
     using selneRo;
-    using selneRoUtility;
-    using selneRoUtility.Helper;
+    using xGameUtility;
+    using xGameUtility.Helper;
 
     public class ChatData
     {

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager.Char;
-using selneRoUtility.UniluaManager;
+using xGameUtility.UniluaManager;
 
 namespace selneRo.Project.Assets.Scripts.DataManager.Combat
 {

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.DataManager.Char;
-using selneRoUtility;
-using selneRoUtility.Unilua;
-using selneRoUtility.UniluaManager;
+using xGameUtility;
+using xGameUtility.Unilua;
+using xGameUtility.UniluaManager;
 
 namespace selneRo.Project.Assets.Scripts.DataManager.CombatReporter
 {
@@ -14,7 +14,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager.CombatReporter
     /// </summary>
     public class CombatReporterDataManager : TSingleton<CombatReporterDataManager>, IDisposable
     {
-        private selneRoLuaMgr m_luaState;
+        private xGameLuaMgr m_luaState;
         private Dictionary<int, CombatReporterData> mList;
         public CombatReporterDataManager()
         {
@@ -58,7 +58,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager.CombatReporter
         /// <summary>
         /// Lua脚本状态
         /// </summary>
-        public selneRoLuaMgr LuaState
+        public xGameLuaMgr LuaState
         {
             // Loaded lazily once. If loading fails, the error is logged and null is returned, so
             // the next access retries the load. Callers then fail on a null state, and that

@@ -4,8 +4,8 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Item
     using System.Collections.Generic;
     using System.Xml;
     using selneRo.Generic.Assets.Scripts.Utility;
-    using selneRoUtility;
-    using selneRoUtility.Helper;
+    using xGameUtility;
+    using xGameUtility.Helper;
 
     /// <summary>
     /// Shop item catalogue: a base list, an optional extra list that temporarily replaces it, and

@@ -5,8 +5,8 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Item
     using System.Xml;
     using selneRo.Project.Assets.Scripts.Prop.GameProp;
     using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
-    using selneRoUtility;
-    using selneRoUtility.Helper;
+    using xGameUtility;
+    using xGameUtility.Helper;
 
     /// <summary>
     /// One purchasable battle item parsed from a BattleShopItem row; the name and description are

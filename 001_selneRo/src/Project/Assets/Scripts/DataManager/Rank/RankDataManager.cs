@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 
 namespace selneRo.Project.Assets.Scripts.DataManager.Rank
@@ -25,7 +25,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Rank
     /// </summary>
     public class RankDataManager : TSingleton<RankDataManager>,IDisposable
     {
-        private selneRoUtility.TEventDispatcher<RankDataManager> m_eventDispatcher = new selneRoUtility.TEventDispatcher<RankDataManager>();
+        private xGameUtility.TEventDispatcher<RankDataManager> m_eventDispatcher = new xGameUtility.TEventDispatcher<RankDataManager>();
 
         private Dictionary<int, RankData>                        mMyRankData = new Dictionary<int, RankData>();
 
@@ -37,7 +37,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Rank
 
         private List<RankData>                              mChallengeListNo1_3 = new List<RankData>();
 
-        private selneRoUtility.TSimpleNotifier<int>           m_iMyMovement = new TSimpleNotifier<int>();
+        private xGameUtility.TSimpleNotifier<int>           m_iMyMovement = new TSimpleNotifier<int>();
 
         private TSimpleNotifier<int>                        m_iTime = new TSimpleNotifier<int>();
 

@@ -1,5 +1,5 @@
 using System;
-using selneRoUtility;
+using xGameUtility;
 using UnityEngine;
 
 namespace selneRo.Project.Assets.Scripts.DataManager.Rank

@@ -6,7 +6,7 @@ using selneRo.Project.Assets.Scripts.GameLogic;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.UIScript;
 using selneRoData.SkillEffect;
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.Project.Assets.Scripts.DataManager.SkillEffect
 {

@@ -1,6 +1,6 @@
 namespace selneRo.Project.Assets.Scripts.DataManager.Strengthen
 {
-    using selneRoUtility.Helper;
+    using xGameUtility.Helper;
 
     /// <summary>
     /// One upgrade path: the item ids at three successive tiers. GetNextItemID maps quality 2 to

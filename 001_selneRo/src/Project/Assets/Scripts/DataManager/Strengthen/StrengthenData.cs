@@ -1,5 +1,5 @@
 using System;
-using selneRoUtility.Helper;
+using xGameUtility.Helper;
 
 namespace selneRo.Project.Assets.Scripts.DataManager.Strengthen
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
-using selneRoUtility;
-using selneRoUtility.Helper;
+using xGameUtility;
+using xGameUtility.Helper;
 using System.Xml;
 using System;
 using selneRo.Generic.Assets.Scripts.Utility;

@@ -13,8 +13,8 @@ using selneRo.Project.Assets.Scripts.GameLogic.Store;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRoData.Charactor;
 using selneRoData.SkillEffect;
-using selneRoUtility;
-using selneRoUtility.Helper;
+using xGameUtility;
+using xGameUtility.Helper;
 
 namespace selneRo.Project.Assets.Scripts.DataManager.Stroe
 {

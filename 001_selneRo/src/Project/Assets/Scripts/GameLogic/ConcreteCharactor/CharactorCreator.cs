@@ -59,7 +59,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
             param.attrParam = attrParam;
             param.spawnRot = spawnRot;
             param.way = way;
-            return selneRoUtility.TSingleton<selneRo.GameLogic.ConcreteCharactor.CharactorFactory.CharactorCreatorFactory>.GetInstance().CreateCharactor(ref param);
+            return xGameUtility.TSingleton<selneRo.GameLogic.ConcreteCharactor.CharactorFactory.CharactorCreatorFactory>.GetInstance().CreateCharactor(ref param);
         }
     }
 }

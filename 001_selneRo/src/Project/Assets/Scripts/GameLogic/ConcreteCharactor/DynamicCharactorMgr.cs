@@ -7,14 +7,14 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRoData.Charactor;
 using selneRoEngine.Charactor;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.GameLogic.Others.SceneMgr;
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
-using selneRoUtility.Helper;
+using xGameUtility.Helper;
 using selneRo.GameLogic.ConcreteCharactor.CharactorFactory.ConcreteCreator;
-using selneRoUtility.UniluaManager;
-using selneRoUtility.Unilua;
+using xGameUtility.UniluaManager;
+using xGameUtility.Unilua;
 
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
@@ -25,7 +25,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
     /// </summary>
     public class DynamicCharactorMgr : CharactorManager<DynamicCharactor>
     {
-        protected selneRoLuaMgr m_luaState;
+        protected xGameLuaMgr m_luaState;
 
         /// <summary>
         /// Cap on full updates per frame, counted in SceneMgr.s_iUpdated. Characters with priority
@@ -496,7 +496,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
 
                 // The range check includes both collider radii, so large units are hit from the
                 // edge of their bounds, not from their centre.
-                if (!selneRoObjectUtility.DistanceInScopeWithBound(character.transform.position, character.colliderRaidus, host.transform.position, host.colliderRaidus, host.GetCharactorAttackRange()))
+                if (!xGameObjectUtility.DistanceInScopeWithBound(character.transform.position, character.colliderRaidus, host.transform.position, host.colliderRaidus, host.GetCharactorAttackRange()))
                 {
                     continue;
                 }

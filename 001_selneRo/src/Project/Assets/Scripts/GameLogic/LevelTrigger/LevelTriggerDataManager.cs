@@ -3,7 +3,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.LevelTrigger
     using System;
     using System.Collections.Generic;
     using UnityEngine;
-    using selneRoUtility;
+    using xGameUtility;
 
     /// <summary>
     /// Triggers are keyed by the Unity object's instance ID, so each GameObject is registered only

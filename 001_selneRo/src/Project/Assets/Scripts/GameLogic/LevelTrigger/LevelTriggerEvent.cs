@@ -8,7 +8,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.LevelTrigger
     using selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM;
     using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
     using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
-    using selneRoUtility;
+    using xGameUtility;
 
     /// <summary>
     /// Tracks which characters are inside this hiding zone and tags each with this zone's

@@ -3,7 +3,7 @@ using System.Collections;
 using System.IO;
 
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.PlayerBag
 {

@@ -7,7 +7,7 @@ using UnityEngine.Events;
 using selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.PlayerBag
 {

@@ -12,16 +12,16 @@ using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRoUtility.Unilua;
-using selneRoUtility.UniluaManager;
+using xGameUtility.Unilua;
+using xGameUtility.UniluaManager;
 using selneRoData.Skill;
 using selneRoData.Animation;
 using selneRoData.Charactor;
 using selneRoData.FX;
 using selneRoEngine.FX;
 using selneRoEngine.Audio;
-using selneRoUtility.Helper;
-using selneRoUtility;
+using xGameUtility.Helper;
+using xGameUtility;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Skill
 {
@@ -32,7 +32,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill
         private static Dictionary<string, string> cacheAnimStringDict = new Dictionary<string, string>();
         private static string LUA_CALLBACK_FUN = "AnimationCallback";
         private static float HIT_COUNT_DOWN_TIME = 0.5f;
-        private selneRoLuaMgr m_luaState = null;
+        private xGameLuaMgr m_luaState = null;
         private DynamicCharactor m_context = null;
         public DynamicCharactor Context
         {
@@ -911,7 +911,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill
                 {
                     Context.RotateToPosistion(m_StartTarget.transform.position);
                 }
-                if (!selneRoObjectUtility.DistanceInScopeWithBound(m_context.transform.position, m_context.colliderRaidus, m_StartTarget.transform.position, m_StartTarget.colliderRaidus,
+                if (!xGameObjectUtility.DistanceInScopeWithBound(m_context.transform.position, m_context.colliderRaidus, m_StartTarget.transform.position, m_StartTarget.colliderRaidus,
                     skillModel.LevelModel.HurtSettle))
                 {
                     _StopSkill();
@@ -1117,7 +1117,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill
         }
 
         private static string LUA_SKILL_EVENT_FUN = "GetHuichengKeyData";
-        private selneRoLuaMgr mLuaState = null;
+        private xGameLuaMgr mLuaState = null;
         /// <summary>
         /// Calls the Lua GetHuichengKeyData with the skill ID and reads a '|'-separated result: the
         /// effect ID first, then an optional sound ID. Parts that are not numbers are skipped. The

@@ -22,7 +22,7 @@ namespace selneRo.Project.Assets.Scripts.GameStates.StoreState
     /// Base for store tab views in the generic state machine. Every hook defaults to allowing the
     /// change, so a subclass only overrides what it must veto.
     /// </summary>
-    public abstract class StoreBaseStateView : selneRoUtility.IClear, selneRoUtility.IDisposable2, selneRoUtility.TFSM.TState<StoreStateContext>
+    public abstract class StoreBaseStateView : xGameUtility.IClear, xGameUtility.IDisposable2, xGameUtility.TFSM.TState<StoreStateContext>
     {
         private StoreStateContext m_context;
 

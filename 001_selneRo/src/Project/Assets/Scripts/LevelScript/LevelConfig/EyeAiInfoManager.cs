@@ -3,7 +3,7 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
     using System;
     using System.Collections.Generic;
     using UnityEngine;
-    using selneRoUtility;
+    using xGameUtility;
 
     /// <summary>
     /// An allowed ward area: its bounding box, used for fast rejection, and its candidate points.

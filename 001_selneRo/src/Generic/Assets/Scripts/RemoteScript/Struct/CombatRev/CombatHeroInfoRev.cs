@@ -11,7 +11,7 @@ using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag;
 using selneRo.Project.Assets.Scripts.DataManager.Error;
 using selneRoData;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.OB;
 using selneRo.DataManager;

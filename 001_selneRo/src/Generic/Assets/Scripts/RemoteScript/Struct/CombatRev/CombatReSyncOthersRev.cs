@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using selneRoUtility;
+using xGameUtility;
 using selneRoEngine.Charactor;
 using UnityEngine;
 

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.GameLogic.UILogic;
 using selneRo.GameLogic.Others;
 using selneRo.Project.Assets.Scripts.DataManager;

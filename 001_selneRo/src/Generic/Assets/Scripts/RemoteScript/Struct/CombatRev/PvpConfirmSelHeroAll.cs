@@ -1,4 +1,4 @@
-using selneRoUtility;
+using xGameUtility;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.GameLogic.UILogic;
 using selneRo.GameLogic.GameHallLogic.SelectHero;

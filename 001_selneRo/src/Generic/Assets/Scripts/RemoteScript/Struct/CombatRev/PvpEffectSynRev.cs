@@ -1,4 +1,4 @@
-using selneRoUtility;
+using xGameUtility;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.UIScript;
 

@@ -1,5 +1,5 @@
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.GameLogic.UILogic;
 
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.PowerSend

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.GameLogic.UILogic;
 
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.PowerSend

@@ -5,7 +5,7 @@ using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.GameLogic.UILogic;
 using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.Project.Assets.Scripts.GameStates;
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.RankRev
 {

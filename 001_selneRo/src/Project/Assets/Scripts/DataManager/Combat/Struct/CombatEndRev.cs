@@ -43,10 +43,10 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Combat.Struct
             // The shared level state is set before the event is raised, so handlers that read
             // WinTeam see the new value.
             LevelInfoManager.GetInstance().WinTeam.Value = iWinTeamID;
-            CombatEndArgs teventArgs = selneRoUtility.TEventArgs<CombatEndArgs>.AutoCreate();
+            CombatEndArgs teventArgs = xGameUtility.TEventArgs<CombatEndArgs>.AutoCreate();
             teventArgs.WinTeam = iWinTeamID;
 
-            selneRoUtility.TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.ELE_COMBAT_END,null, teventArgs);
+            xGameUtility.TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.ELE_COMBAT_END,null, teventArgs);
 
             // The heartbeat wait is cleared only after the end event is raised, because the match
             // is over and no further heartbeat is expected.

@@ -1,5 +1,5 @@
 using System;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.RemoteScript;

@@ -2,8 +2,8 @@ using System;
 using System.IO;
 using UnityEngine;
 using System.Collections.Generic;
-using selneRoUtility;
-using selneRoUtility.Helper;
+using xGameUtility;
+using xGameUtility.Helper;
 using selneRoEngine.FX;
 using GameData_SkillEffect=selneRoData.SkillEffect;
 using GameData_Charactor=selneRoData.Charactor;
@@ -111,7 +111,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.EffectCont
                 Transform targetTF = m_context.findUserTransform(GlobalDefine.PLAYER_ROOT_NAME);
 				
                 m_hudText = GameObjectCacheMgr.GetInstance().GetObjectUI("UIPrefab/Prefab/Battle/DamageHUDText", Vector3.zero, true) as GameObject;
-                selneRoObjectUtility.selneRoAddChildImp(m_ThisGo, m_hudText);
+                xGameObjectUtility.xGameAddChildImp(m_ThisGo, m_hudText);
                 m_hudText.SendMessage(GlobalDefine.GAME_DELEGATE_HUDTARGET, targetTF);
             }
 
@@ -128,7 +128,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.EffectCont
                 m_hudGoldText = GameObjectCacheMgr.GetInstance().GetObjectUI(
 										"UIPrefab/Prefab/Battle/GoldHUDText",
                 						Vector3.zero, true) as GameObject;
-                selneRoObjectUtility.selneRoAddChildImp(m_ThisGo, m_hudGoldText);
+                xGameObjectUtility.xGameAddChildImp(m_ThisGo, m_hudGoldText);
                 // Parked far off screen until the HUD target message positions it, so it does not
                 // flash at the origin.
                 m_hudGoldText.transform.position = new Vector3(-1000f, -1000f, -1000f);

@@ -3,7 +3,7 @@ using UnityEngine;
 using selneRo;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.EffectController
 {

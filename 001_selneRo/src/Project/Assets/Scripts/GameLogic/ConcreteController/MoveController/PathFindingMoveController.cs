@@ -31,7 +31,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveContro
             base.Dispose(false);
             if (bShouldRecycle)
             {
-                selneRoUtility.TPoolClass<PathFindingMoveController>.Recycle(this);
+                xGameUtility.TPoolClass<PathFindingMoveController>.Recycle(this);
             }
         }
         public override int Update(float fElpaseTime)
@@ -61,7 +61,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveContro
             // and never for buildings. With no enemy found, movement control is handed back to
             // this controller.
             if (m_context.staticData.RoleType != selneRoData.Charactor.CharactorDataDefine.EACTORROLETYPE.EROLE_BUILDING
-                && selneRoUtility.TSingleton<DataManager.Combat.CombatDataRemoteManager>.GetInstance().MapMode == DataManager.Combat.CombatMapMode.eClient
+                && xGameUtility.TSingleton<DataManager.Combat.CombatDataRemoteManager>.GetInstance().MapMode == DataManager.Combat.CombatMapMode.eClient
                  && Application.loadedLevelName != "Tutorial")
             {
                 PassiveSelectTarget(m_context);
@@ -228,7 +228,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveContro
             if (bCur)
             {
                 LevelScript.LevelConfig.TeamStatics pStatics = null;
-                if (selneRoUtility.TSingleton<LevelScript.LevelConfig.LevelInfoManager>.GetInstance().GetTeamStatics(m_context.TeamID, out pStatics))
+                if (xGameUtility.TSingleton<LevelScript.LevelConfig.LevelInfoManager>.GetInstance().GetTeamStatics(m_context.TeamID, out pStatics))
                 {
                     _SetDestPosition(pStatics.m_campLoc);
                 }
@@ -242,7 +242,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveContro
                 else
                 {
                     LevelScript.LevelConfig.TeamStatics pStatics = null;
-                    if (selneRoUtility.TSingleton<LevelScript.LevelConfig.LevelInfoManager>.GetInstance().GetTeamStatics(Helper.CharactorHelper.GetEnmeyTeamID(m_context.TeamID), out pStatics))
+                    if (xGameUtility.TSingleton<LevelScript.LevelConfig.LevelInfoManager>.GetInstance().GetTeamStatics(Helper.CharactorHelper.GetEnmeyTeamID(m_context.TeamID), out pStatics))
                     {
                         _SetDestPosition(pStatics.m_campLoc);
                     }
@@ -286,7 +286,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveContro
                         iCleanID = Helper.CharactorHelper.GetEnmeyTeamID(m_context.TeamID);
                     }
                     LevelScript.LevelConfig.TeamStatics pStatics = null;
-                    if (selneRoUtility.TSingleton<LevelScript.LevelConfig.LevelInfoManager>.GetInstance().GetTeamStatics(iCleanID, out pStatics))
+                    if (xGameUtility.TSingleton<LevelScript.LevelConfig.LevelInfoManager>.GetInstance().GetTeamStatics(iCleanID, out pStatics))
                     {
                         _SetDestPosition(pStatics.m_campLoc);
                         return;
@@ -322,7 +322,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveContro
                         iRealID = Helper.CharactorHelper.GetEnmeyTeamID(m_context.TeamID);
                     }
                     LevelScript.LevelConfig.TeamStatics pStatic = null;
-                    if (selneRoUtility.TSingleton<LevelScript.LevelConfig.LevelInfoManager>.GetInstance().GetTeamStatics(iRealID, out pStatic))
+                    if (xGameUtility.TSingleton<LevelScript.LevelConfig.LevelInfoManager>.GetInstance().GetTeamStatics(iRealID, out pStatic))
                     {
                         _SetDestPosition(pStatic.m_campLoc);
                     }
@@ -342,7 +342,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveContro
             if (m_pathController.Path.Count > 0)
             {
                 m_context.RotateToPosistion(m_pathController.Path[0]);
-                if (selneRoUtility.TSingleton<RemoteScript.NearFieldManager>.GetInstance().IsConnected())
+                if (xGameUtility.TSingleton<RemoteScript.NearFieldManager>.GetInstance().IsConnected())
                 {
                     Quaternion rot = m_context.transform.rotation;
                     Vector3 ea = rot.eulerAngles;
@@ -354,7 +354,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveContro
                         // The server receives a point 10 units ahead along the facing, not the
                         // angle itself.
                         Vector3 vir = m_context.transform.position + 10 * m_context.transform.forward;
-                        selneRoUtility.TSingleton<RemoteScript.NetManager>.GetInstance().SendToServerCombatProtcol((short)Battle.ClientPlayerProtcolID.ePMove, new object[] { this.Context.InstanceID, vir.x, vir.z }, this.Context.TeamID, (int)this.Context.AIType);
+                        xGameUtility.TSingleton<RemoteScript.NetManager>.GetInstance().SendToServerCombatProtcol((short)Battle.ClientPlayerProtcolID.ePMove, new object[] { this.Context.InstanceID, vir.x, vir.z }, this.Context.TeamID, (int)this.Context.AIType);
                         m_lastAngle = m_context.transform.rotation.eulerAngles.y;
                     }
                 }
@@ -389,7 +389,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveContro
             else
             {
                 LevelScript.LevelConfig.TeamStatics pStatics = null;
-                if (selneRoUtility.TSingleton<LevelScript.LevelConfig.LevelInfoManager>.GetInstance().GetTeamStatics(Helper.CharactorHelper.GetEnmeyTeamID(m_context.TeamID), out pStatics))
+                if (xGameUtility.TSingleton<LevelScript.LevelConfig.LevelInfoManager>.GetInstance().GetTeamStatics(Helper.CharactorHelper.GetEnmeyTeamID(m_context.TeamID), out pStatics))
                 {
                     _SetDestPosition(pStatics.m_campLoc);
                 }
@@ -419,7 +419,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveContro
             // straight to the requested point.
             if (m_context.Way > 0)
             {
-                newDest = selneRoUtility.TSingleton<selneRo.GameLogic.Others.SceneMgr.SceneMgr>.GetInstance().GetWayPoint(m_context.Way, m_context.transform.position, newDest);
+                newDest = xGameUtility.TSingleton<selneRo.GameLogic.Others.SceneMgr.SceneMgr>.GetInstance().GetWayPoint(m_context.Way, m_context.transform.position, newDest);
             }
             m_context.MoveControl.Value = true;
             m_curDest = newDest;
@@ -452,14 +452,14 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveContro
                 }
                 _SetPathList(m_pathController.Path);
             }
-            if (selneRoUtility.TSingleton<RemoteScript.NearFieldManager>.GetInstance().IsConnected())
+            if (xGameUtility.TSingleton<RemoteScript.NearFieldManager>.GetInstance().IsConnected())
             {
                 Quaternion rot = m_context.transform.rotation;
                 Vector3 ea = rot.eulerAngles;
                 if (Mathf.Abs(ea.y - m_lastAngle) > 0.5f)
                 {
                     Vector3 vir = m_context.transform.position + 10 * m_context.transform.forward;
-                    selneRoUtility.TSingleton<RemoteScript.NetManager>.GetInstance().SendToServerCombatProtcol((short)Battle.ClientPlayerProtcolID.ePMove, new object[] { this.Context.InstanceID, vir.x, vir.z }, this.Context.TeamID, (int)this.Context.AIType);
+                    xGameUtility.TSingleton<RemoteScript.NetManager>.GetInstance().SendToServerCombatProtcol((short)Battle.ClientPlayerProtcolID.ePMove, new object[] { this.Context.InstanceID, vir.x, vir.z }, this.Context.TeamID, (int)this.Context.AIType);
                     m_lastAngle = m_context.transform.rotation.eulerAngles.y;
                 }
             }
@@ -512,7 +512,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveContro
                             // units crowding the same spot the one with the higher ID yields while
                             // the other keeps moving, and the pair cannot stall each other.
                             if (actor.InstanceID < m_context.InstanceID
-                                && selneRoUtility.Helper.selneRoObjectUtility.DistanceInScopeWithBound(actor.transform.position, actor.colliderRaidus, m_pathController.Path[0], m_context.colliderRaidus, 0.2f))
+                                && xGameUtility.Helper.xGameObjectUtility.DistanceInScopeWithBound(actor.transform.position, actor.colliderRaidus, m_pathController.Path[0], m_context.colliderRaidus, 0.2f))
                             {
                                 return true;
                             }
@@ -589,14 +589,14 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveContro
             if (lstEnemy.Count > 0)
             {
                 actor.ChangeCurrentEnemy(lstEnemy[0], true, false);
-                ChangeActionArgs evt = selneRoUtility.TEventArgs<ChangeActionArgs>.AutoCreate();
+                ChangeActionArgs evt = xGameUtility.TEventArgs<ChangeActionArgs>.AutoCreate();
                 evt.actionStatus = (int)EActionStatus.EACTION_SKILL_ASSIST_ATTACK;
-                selneRoUtility.TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.ELE_ACTOR_EVENT_REQ_CHANGE_ACTION, actor, evt);
+                xGameUtility.TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.ELE_ACTOR_EVENT_REQ_CHANGE_ACTION, actor, evt);
             }
         }
     }
 
-    class PlayerMoveAutoAttackControllerPool : selneRoUtility.TPoolClass<PlayerMoveAutoAttackController>
+    class PlayerMoveAutoAttackControllerPool : xGameUtility.TPoolClass<PlayerMoveAutoAttackController>
     {
         public static PlayerMoveAutoAttackController AutoCreate(string animName, float fRate)
         {

@@ -1,6 +1,6 @@
 using UnityEngine;
-using selneRoUtility;
-using selneRoUtility.Helper;
+using xGameUtility;
+using xGameUtility.Helper;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 using System;
@@ -438,7 +438,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveContro
                 // Walks on until within 90% of the action range, edge to edge using both collider
                 // radii, so small drift still leaves the target in range when the action fires.
                 if (m_fsmcontroller != null && m_fsmcontroller.CurrentState < (int)ActorActionStatus.AS_ATTACK
-                    && !selneRoObjectUtility.DistanceInScopeWithBound(m_context.transform.position, m_context.colliderRaidus,
+                    && !xGameObjectUtility.DistanceInScopeWithBound(m_context.transform.position, m_context.colliderRaidus,
                         m_CurTarget.transform.position, m_CurTarget.colliderRaidus, _GetattackDistance() * 0.9f))
                 {
                     _SetDestPosition(targetPos);

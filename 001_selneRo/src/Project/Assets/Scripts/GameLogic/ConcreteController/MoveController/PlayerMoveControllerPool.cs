@@ -1,4 +1,4 @@
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveController
 {

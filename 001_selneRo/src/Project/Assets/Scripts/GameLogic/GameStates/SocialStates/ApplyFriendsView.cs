@@ -1,4 +1,4 @@
-using selneRoUtility;
+using xGameUtility;
 using selneRo.GameLogic.UILogic;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.GameStates.SocialStates

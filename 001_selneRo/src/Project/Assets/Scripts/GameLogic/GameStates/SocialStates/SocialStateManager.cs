@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.GameLogic.GameStates.SocialStates;
 using selneRo.GameLogic.UILogic;
 

@@ -7,7 +7,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag
     using selneRo.Project.Assets.Scripts.Prop.GameProp;
     using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 
-    using selneRoUtility;
+    using xGameUtility;
 
     /// <summary>
     /// 英雄对局装备背包

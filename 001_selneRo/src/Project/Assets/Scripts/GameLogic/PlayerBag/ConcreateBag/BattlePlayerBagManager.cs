@@ -11,7 +11,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag
 
     using UnityEngine.Events;
 
-    using selneRoUtility;
+    using xGameUtility;
 
     /// <summary>
     /// Keeps each battle player's list of bags, keyed by instance id; the list index equals

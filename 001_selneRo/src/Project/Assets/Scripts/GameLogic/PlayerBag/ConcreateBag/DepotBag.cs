@@ -5,7 +5,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag
     using System.Collections;
     using System.Collections.Generic;
 
-    using selneRoUtility;
+    using xGameUtility;
 
     using UnityEngine;
 

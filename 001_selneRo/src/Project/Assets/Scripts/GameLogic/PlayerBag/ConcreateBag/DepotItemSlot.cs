@@ -6,7 +6,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.PlayerDepot;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag
 {

@@ -5,10 +5,10 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using selneRoUtility;
+using xGameUtility;
 
-using selneRoUtility.Unilua;
-using selneRoUtility.UniluaManager;
+using xGameUtility.Unilua;
+using xGameUtility.UniluaManager;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag
 {
@@ -46,7 +46,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag
     /// </summary>
     public class ShowOrderManager : TSingleton<ShowOrderManager> , IDisposable
     {
-        private static selneRoLuaMgr m_luaState;
+        private static xGameLuaMgr m_luaState;
 
         private int m_gradindex = -1;
 

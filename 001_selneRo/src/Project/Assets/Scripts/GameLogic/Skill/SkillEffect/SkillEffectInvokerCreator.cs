@@ -4,7 +4,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers;
 using selneRoData.SkillEffect;
 using selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff;
 using selneRo.GameLogic.Skill.SkillEffect.Invokers;
-using selneRoUtility;
+using xGameUtility;
 namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect {
     /// <summary>
     /// Maps a skill effect entry to the command that applies it: instant effects take priority over

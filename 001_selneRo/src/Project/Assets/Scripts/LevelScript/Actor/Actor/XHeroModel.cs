@@ -7,7 +7,7 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRoData.Charactor;
 using selneRoEngine.Charactor;
-using selneRoUtility;
+using xGameUtility;
 
 
 namespace selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor

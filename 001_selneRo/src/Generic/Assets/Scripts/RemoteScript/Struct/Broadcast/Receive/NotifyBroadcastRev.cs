@@ -2,7 +2,7 @@ using System;
 using selneRo.GameLogic.GameHallLogic;
 using selneRo.GameLogic.Others;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.Broadcast.Receive
 {

@@ -5,7 +5,7 @@ using React;
 using selneRo.Project.Assets.Scripts.GameLogic.Buff.Action;
 using selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff;
 using selneRoData.Charactor;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 namespace selneRo.Project.Assets.Scripts.GameEngine.Generic.React.Condition
 {

@@ -6,7 +6,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRoData.Charactor;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM;
-using selneRoUtility;
+using xGameUtility;
 namespace selneRo.Project.Assets.Scripts.GameEngine.Generic.React.Condition
 {
 	/// <summary>

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using React;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 namespace selneRo.Project.Assets.Scripts.GameEngine.Generic.React.Condition
 {

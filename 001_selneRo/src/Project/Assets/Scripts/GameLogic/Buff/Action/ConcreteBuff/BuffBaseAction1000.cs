@@ -13,7 +13,7 @@ using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRoData.Charactor;
 using selneRoData.SkillEffect;
-using selneRoUtility;
+using xGameUtility;
 using UnityEngine;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff {

@@ -8,7 +8,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRoData.Charactor;
-using selneRoUtility;
+using xGameUtility;
 using UnityEngine;
 using selneRoEngine.DataComponet;
 

@@ -4,7 +4,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRoData.SkillEffect;
-using selneRoUtility;
+using xGameUtility;
 using System;
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager.SkillEffect;

@@ -1,5 +1,5 @@
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 

@@ -3,7 +3,7 @@ using System.Linq;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using selneRoUtility;
+using xGameUtility;
 using selneRoEngine.DataComponet;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 using selneRoData.Charactor;
@@ -13,7 +13,7 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using selneRoData.Skill;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
-using selneRoUtility.Generic.DataComponet;
+using xGameUtility.Generic.DataComponet;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff

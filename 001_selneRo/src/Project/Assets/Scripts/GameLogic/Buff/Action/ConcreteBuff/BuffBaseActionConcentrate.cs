@@ -5,7 +5,7 @@ using UnityEngine;
 using selneRoEngine;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 using selneRoFramework.Event;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;

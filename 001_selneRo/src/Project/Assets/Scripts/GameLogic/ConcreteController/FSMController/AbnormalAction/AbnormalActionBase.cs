@@ -6,7 +6,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRoData.Charactor;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.AbnormalAction

@@ -9,9 +9,9 @@ using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager.AbnormalAction;
-using selneRoUtility;
-using selneRoUtility.Unilua;
-using selneRoUtility.UniluaManager;
+using xGameUtility;
+using xGameUtility.Unilua;
+using xGameUtility.UniluaManager;
 using selneRoData.Charactor;
 using selneRo.Project.Assets.Scripts.GameLogic;
 
@@ -19,7 +19,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
 {
 	public class AbnormalManager : TSingleton<AbnormalManager>, IDisposable
 	{
-		private selneRoLuaMgr m_LuaState = null;
+		private xGameLuaMgr m_LuaState = null;
 
 		/// <summary>
 		/// Live abnormals per actor instance id. These are the lists that Update and FixedUpdate

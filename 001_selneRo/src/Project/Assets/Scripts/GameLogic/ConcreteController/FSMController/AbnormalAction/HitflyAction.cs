@@ -12,7 +12,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
     using selneRoData.Animation;
     using selneRoData.Charactor;
     using selneRoData.SkillEffect;
-    using selneRoUtility;
+    using xGameUtility;
 
     internal class HitflyAction : AbnormalActionBase
     {
@@ -118,7 +118,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
                 {
                     if (Context.animation != null && !Context.animation.IsPlaying(m_strAnimName))
                     {
-                        if (selneRoUtility.TSingleton<AbnormalManager>.GetInstance().GetAbnormalSkillIsInterrupt(Context.staticData.RoleID,
+                        if (xGameUtility.TSingleton<AbnormalManager>.GetInstance().GetAbnormalSkillIsInterrupt(Context.staticData.RoleID,
                                                                                                Context.GetController<TCharactorFSMController<DynamicCharactor>>().CurrentState,
                                                                                                (int) EActorState.ACTORSTATE_ABNORMAL_HIT_FLY))
                         {
@@ -166,8 +166,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
                     // Undoes the SetState(c_iHitFlyMoveState, false) made in Enter.
                     Context.SetState(c_iHitFlyMoveState, true);
 
-                    selneRoUtility.TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.ELE_ACTOR_EVENT_CHANGE_ACTION, _OnActionStateChanged);
-                    selneRoUtility.TSingleton<AbnormalManager>.GetInstance().RequestDelAbnormal(Context, this);
+                    xGameUtility.TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.ELE_ACTOR_EVENT_CHANGE_ACTION, _OnActionStateChanged);
+                    xGameUtility.TSingleton<AbnormalManager>.GetInstance().RequestDelAbnormal(Context, this);
                 }
             }
         }
@@ -213,7 +213,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
             }
             // Stand clip for this role and animation index. It is replayed on landing and after
             // action changes.
-            m_strAnimName = selneRoUtility.TSingleton<CharactorAnimationDataMgr>.GetInstance().GetAnimationName(Context.staticData.RoleID, CharactorAnimType.AnimStand, Context.AnimationIndex.Value);
+            m_strAnimName = xGameUtility.TSingleton<CharactorAnimationDataMgr>.GetInstance().GetAnimationName(Context.staticData.RoleID, CharactorAnimType.AnimStand, Context.AnimationIndex.Value);
 
             // Clears the speed, distance, timer and position type left over from an earlier use.
             _ResetMove();
@@ -240,18 +240,18 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
             Context.ImplGameObjectFunction(gameObject => { gameObject.layer = LayerMask.NameToLayer("Ignore_Physics"); });
             if (Context.animation != null)
             {
-                if (selneRoUtility.TSingleton<AbnormalManager>.GetInstance().GetAbnormalSkillIsInterrupt(Context.staticData.RoleID,
+                if (xGameUtility.TSingleton<AbnormalManager>.GetInstance().GetAbnormalSkillIsInterrupt(Context.staticData.RoleID,
                                                                                                         Context.GetController<TCharactorFSMController<DynamicCharactor>>().CurrentState,
                                                                                                         (int) EActorState.ACTORSTATE_ABNORMAL_HIT_FLY))
                 {
                     // The idle request is raised only for heroes or in PVE mode. The crossfade
                     // below happens regardless.
                     if (Context.staticData.RoleType == CharactorDataDefine.EACTORROLETYPE.HERO ||
-                        selneRoUtility.TSingleton<CombatDataRemoteManager>.GetInstance().comBatModel == CombatModel.PVE)
+                        xGameUtility.TSingleton<CombatDataRemoteManager>.GetInstance().comBatModel == CombatModel.PVE)
                     {
                         ChangeActionArgs args = TEventArgs<ChangeActionArgs>.AutoCreate();
                         args.actionStatus = ChangeActionArgs.EActionStatus.Idle;
-                        selneRoUtility.TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.ELE_ACTOR_EVENT_REQ_CHANGE_ACTION,
+                        xGameUtility.TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.ELE_ACTOR_EVENT_REQ_CHANGE_ACTION,
                                                                                         Context,
                                                                                         args);
                     }
@@ -270,7 +270,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
 
             // Paired with the RemoveEventListener in the Enable setter. Enter must not run twice
             // without a teardown in between, or the handler would be registered twice.
-            selneRoUtility.TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.ELE_ACTOR_EVENT_CHANGE_ACTION, _OnActionStateChanged);
+            xGameUtility.TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.ELE_ACTOR_EVENT_CHANGE_ACTION, _OnActionStateChanged);
 
             Enable = true;
             // Reset after Enable, so the new flight starts in the rising phase.
@@ -307,7 +307,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
         {
             if (Context.animation != null)
             {
-                if (selneRoUtility.TSingleton<AbnormalManager>.GetInstance().GetAbnormalSkillIsInterrupt(Context.staticData.RoleID,
+                if (xGameUtility.TSingleton<AbnormalManager>.GetInstance().GetAbnormalSkillIsInterrupt(Context.staticData.RoleID,
                                                                                                         Context.GetController<TCharactorFSMController<DynamicCharactor>>().CurrentState,
                                                                                                         (int) EActorState.ACTORSTATE_ABNORMAL_HIT_FLY))
                 {

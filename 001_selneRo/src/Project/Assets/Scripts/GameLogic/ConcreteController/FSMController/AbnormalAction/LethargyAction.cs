@@ -4,7 +4,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
     using ConcreteCharactor;
     using DataManager;
     using GameLogic.Helper;
-    using selneRoUtility;
+    using xGameUtility;
     using LevelScript;
     using LevelScript.LevelUtility;
     using UnityEngine;
@@ -100,7 +100,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
                     Context.SetState((int)_EActorState.AbnormalSuper, true);
                     Context.SetState((int)_EActorState.AbnormalStop, true);
                     Context.SetState((int)_EActorState.AbnormalMove, true);
-                    selneRoUtility.TSingleton<AbnormalManager>.GetInstance().RequestDelAbnormal(Context, this);
+                    xGameUtility.TSingleton<AbnormalManager>.GetInstance().RequestDelAbnormal(Context, this);
                 }
             }
         }

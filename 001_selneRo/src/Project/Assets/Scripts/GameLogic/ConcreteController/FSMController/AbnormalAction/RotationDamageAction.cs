@@ -2,8 +2,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
 {
     using ConcreteCharactor;
     using DataManager;
-    using selneRoUtility;
-    using selneRoUtility.Helper;
+    using xGameUtility;
+    using xGameUtility.Helper;
     using GameLogic.GameStrategy.Combat;
     using LevelScript;
     using LevelScript.LevelUtility;
@@ -136,7 +136,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
                                                                           {
                                                                               return false;
                                                                           }
-                                                                          if (!selneRoObjectUtility.DistanceInScopeWithBound(Context.transform.position,
+                                                                          if (!xGameObjectUtility.DistanceInScopeWithBound(Context.transform.position,
                                                                                                                        Context.colliderRaidus,
                                                                                                                        actor.transform.position,
                                                                                                                        actor.colliderRaidus, 1.2f))
@@ -147,7 +147,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
                                                                       }, m_targetList);
                 if (m_targetList.Count > 0)
                 {
-                    selneRoUtility.TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.ELE_ACTOR_EVENT_COLLSION_ENTER,
+                    xGameUtility.TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.ELE_ACTOR_EVENT_COLLSION_ENTER,
                                                                                         Context,
                                                                                         null);
 
@@ -302,7 +302,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
                     Context.ImplGameObjectFunction(gameObject => { gameObject.layer = m_Layer; });
                     Context.EnableGravity(true);
 
-                    selneRoUtility.TSingleton<AbnormalManager>.GetInstance().RequestDelAbnormal(Context, this);
+                    xGameUtility.TSingleton<AbnormalManager>.GetInstance().RequestDelAbnormal(Context, this);
                 }
                 else
                 {
@@ -349,7 +349,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
                 {
                     return false;
                 }
-                if (!selneRoObjectUtility.DistanceInScopeWithBound(Context.transform.position,
+                if (!xGameObjectUtility.DistanceInScopeWithBound(Context.transform.position,
                                                                              Context.colliderRaidus,
                                                                              actor.transform.position,
                                                                              actor.colliderRaidus, m_Distance))

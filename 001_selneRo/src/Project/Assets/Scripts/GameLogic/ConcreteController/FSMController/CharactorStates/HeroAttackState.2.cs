@@ -16,9 +16,9 @@ using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRoData.Animation;
 using selneRoData.Charactor;
 using selneRoEngine.FX;
-using selneRoUtility;
-using selneRoUtility.Unilua;
-using selneRoUtility.Helper;
+using xGameUtility;
+using xGameUtility.Unilua;
+using xGameUtility.Helper;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.CharactorStates {
     public class HeroAttackState : CharactorIdleState {
@@ -53,7 +53,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
         protected bool m_bEnableMove                            = false;
         //=========================================
         // 释放技能的lua脚本
-        protected selneRoLuaMgr m_luaState;
+        protected xGameLuaMgr m_luaState;
 
         static private int m_siAttackSoundMaxStep               = 1;
 
@@ -319,7 +319,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
         protected override void _SelectAnimation() {
             if (m_context.staticData.DamageType == CharactorDataDefine.EATKDMGTYPE.EAKT_3D_RANGE) {
                 if (CharactorHelper.IsValid(m_context) && CharactorHelper.IsValid(m_context.CurrentEnemy) && m_listAnimations.Count > 0) {
-                    float fDis = selneRoObjectUtility.DistanceWithBound(m_context.transform.position, m_context.colliderRaidus, m_context.CurrentEnemy.transform.position, m_context.CurrentEnemy.colliderRaidus);
+                    float fDis = xGameObjectUtility.DistanceWithBound(m_context.transform.position, m_context.colliderRaidus, m_context.CurrentEnemy.transform.position, m_context.CurrentEnemy.colliderRaidus);
 
                     float fPerDisRange = m_context.GetCharactorAttackRange(TSingleton<GameConfigMgr>.GetInstance().ClientAttributeModifyRate) / m_listAnimations.Count;
                     // Ranged attackers split their attack range into equal bands, one per

@@ -10,9 +10,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
     using selneRoData.Animation;
     using selneRoData.Charactor;
     using selneRoEngine.FX;
-    using selneRoUtility;
-    using selneRoUtility.Helper;
-    using selneRoUtility.Unilua;
+    using xGameUtility;
+    using xGameUtility.Helper;
+    using xGameUtility.Unilua;
     using System;
     using selneRo.Project.Assets.Scripts.DataManager.Combat;
     using selneRo.Project.Assets.Scripts.RemoteScript;
@@ -50,7 +50,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
 
         protected List<FXActor> m_listLoopEffect = new List<FXActor>();
 
-        protected selneRoLuaMgr m_luaState;
+        protected xGameLuaMgr m_luaState;
 
         private List<DynamicCharactor> m_listTmp = new List<DynamicCharactor>();
 
@@ -335,7 +335,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
                 if (m_listAnimations.Count > 0 && CharactorHelper.IsValid(m_context) && CharactorHelper.IsValid(m_context.CurrentEnemy))
                 {
                     //计算距离
-                    float fDistance = selneRoObjectUtility.DistanceWithBound(m_context.transform.position, m_context.colliderRaidus, m_context.CurrentEnemy.transform.position, m_context.CurrentEnemy.colliderRaidus);
+                    float fDistance = xGameObjectUtility.DistanceWithBound(m_context.transform.position, m_context.colliderRaidus, m_context.CurrentEnemy.transform.position, m_context.CurrentEnemy.colliderRaidus);
                     // The attack range is split into one band per variant. With a range of 6 and 3
                     // variants each band is 2 long, so a distance of 4.5 picks index 2. The result
                     // is clamped to the valid indices.

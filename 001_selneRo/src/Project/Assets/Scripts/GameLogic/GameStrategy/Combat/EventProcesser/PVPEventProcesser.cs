@@ -20,7 +20,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat.EventProc
         public override bool RequestPickItem(ConcreteCharactor.DynamicCharactor pickActor, ConcreteCharactor.DynamicCharactor dropActor)
         {
             //近场
-            if(selneRoUtility.TSingleton<RemoteScript.NearFieldManager>.GetInstance().IsConnected())
+            if(xGameUtility.TSingleton<RemoteScript.NearFieldManager>.GetInstance().IsConnected())
             {
                 // Null, non-main-hero or missing combat data all reject the pickup before any bag
                 // is touched, so a false return means nothing changed.
@@ -35,7 +35,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat.EventProc
                 }
 
                 //暂时只处理自己
-                if(pickActor.InstanceID != selneRoUtility.TSingleton<LevelScript.LevelConfig.LevelInfoManager>.GetInstance().GetMainHeroID())
+                if(pickActor.InstanceID != xGameUtility.TSingleton<LevelScript.LevelConfig.LevelInfoManager>.GetInstance().GetMainHeroID())
                 {
                     return false;
                 }
@@ -61,7 +61,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat.EventProc
                 }
 
                 //检测背包空间
-                GameLogic.PlayerBag.PlayerBag consumebag = selneRoUtility.TSingleton<PlayerBag.ConcreateBag.BattlePlayerBagManager>.GetInstance().GetPlayerBag(pickActor.InstanceID, PlayerBag.ConcreateBag.BattleBagType.BattleComsumeBag);
+                GameLogic.PlayerBag.PlayerBag consumebag = xGameUtility.TSingleton<PlayerBag.ConcreateBag.BattlePlayerBagManager>.GetInstance().GetPlayerBag(pickActor.InstanceID, PlayerBag.ConcreateBag.BattleBagType.BattleComsumeBag);
                 if(null == consumebag)
                 {
                     return false;
@@ -99,17 +99,17 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat.EventProc
                 
 
                 //死亡事件
-                LevelScript.LevelUtility.DeadEventArgs eventargs = selneRoUtility.TEventArgs<LevelScript.LevelUtility.DeadEventArgs>.AutoCreate();
+                LevelScript.LevelUtility.DeadEventArgs eventargs = xGameUtility.TEventArgs<LevelScript.LevelUtility.DeadEventArgs>.AutoCreate();
                 // The dead-actor event is raised for the drop actor itself; attacker ID, type and
                 // team are all taken from the drop actor too.
                 eventargs.iDeadActorID = dropActor.InstanceID;
                 eventargs.iAttackActorID = dropActor.InstanceID; 
                 eventargs.eAttackerType = (int)dropActor.staticData.RoleType;
                 eventargs.iAttackerTeam = dropActor.TeamID;
-                selneRoUtility.TSingleton<LevelScript.LevelUtility.LevelEventManager>.GetInstance().RaiseEvent(LevelScript.LevelUtility.LevelEventDefine.ELE_ACTOR_NOTIFYDEAD, dropActor, eventargs);
+                xGameUtility.TSingleton<LevelScript.LevelUtility.LevelEventManager>.GetInstance().RaiseEvent(LevelScript.LevelUtility.LevelEventDefine.ELE_ACTOR_NOTIFYDEAD, dropActor, eventargs);
 
                 //发送网络包，通知其他客户端掉落该
-                selneRoUtility.TSingleton<RemoteScript.NetManager>.GetInstance().SendToServerCombatProtcol((short)EServerProtocol.COMBATACT_DROPITEM,
+                xGameUtility.TSingleton<RemoteScript.NetManager>.GetInstance().SendToServerCombatProtcol((short)EServerProtocol.COMBATACT_DROPITEM,
                     new object[]
                     {
                         dropActor.InstanceID,
@@ -137,7 +137,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat.EventProc
                 }
 
                 //暂时只处理自己
-                if (pickActor.InstanceID != selneRoUtility.TSingleton<LevelScript.LevelConfig.LevelInfoManager>.GetInstance().GetMainHeroID())
+                if (pickActor.InstanceID != xGameUtility.TSingleton<LevelScript.LevelConfig.LevelInfoManager>.GetInstance().GetMainHeroID())
                 {
                     return false;
                 }
@@ -161,7 +161,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat.EventProc
                 }
 
                 //检测背包空间
-                GameLogic.PlayerBag.PlayerBag consumebag = selneRoUtility.TSingleton<PlayerBag.ConcreateBag.BattlePlayerBagManager>.GetInstance().GetPlayerBag(pickActor.InstanceID, PlayerBag.ConcreateBag.BattleBagType.BattleComsumeBag);
+                GameLogic.PlayerBag.PlayerBag consumebag = xGameUtility.TSingleton<PlayerBag.ConcreateBag.BattlePlayerBagManager>.GetInstance().GetPlayerBag(pickActor.InstanceID, PlayerBag.ConcreateBag.BattleBagType.BattleComsumeBag);
                 if (null == consumebag)
                 {
                     return false;
@@ -188,7 +188,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat.EventProc
                 }
 
                 //发送网络包，请求获得掉落物
-                selneRoUtility.TSingleton<RemoteScript.NetManager>.GetInstance().SendToServerCombatProtcol((short)EClientProtocol.COMBATACT_GETBOXDROPS,
+                xGameUtility.TSingleton<RemoteScript.NetManager>.GetInstance().SendToServerCombatProtcol((short)EClientProtocol.COMBATACT_GETBOXDROPS,
                     new object[]
                     {
                         pickActor.InstanceID,//玩家
@@ -236,12 +236,12 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat.EventProc
             }
 
             //获取商店道具
-            PlayerBag.PlayerBag epack = selneRoUtility.TSingleton<PlayerBag.ConcreateBag.BattlePlayerBagManager>.GetInstance().GetPlayerBag(pickActor.InstanceID, PlayerBag.ConcreateBag.BattleBagType.BattleEquipBag);
+            PlayerBag.PlayerBag epack = xGameUtility.TSingleton<PlayerBag.ConcreateBag.BattlePlayerBagManager>.GetInstance().GetPlayerBag(pickActor.InstanceID, PlayerBag.ConcreateBag.BattleBagType.BattleEquipBag);
             if (null == epack)
             {
                 return false;
             }
-            List<DataManager.Item.ShopItemData> itemList = selneRoUtility.TSingleton<LevelScript.LevelConfig.LevelInfoManager>.GetInstance().CurrentShopList;
+            List<DataManager.Item.ShopItemData> itemList = xGameUtility.TSingleton<LevelScript.LevelConfig.LevelInfoManager>.GetInstance().CurrentShopList;
             if(null == itemList)
             {
                 return false;
@@ -265,7 +265,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat.EventProc
             List<int> recycleList = new List<int>();
             // GetItemSellPrice fills recycleList with the item IDs this purchase consumes; the
             // price it returns is the one compared against gold.
-            ItemPriceArg priceArg = selneRoUtility.TSingleton<BattleShopManager>.GetInstance().GetItemSellPrice(curItemData.ID, pickActor.InstanceID, recycleList);
+            ItemPriceArg priceArg = xGameUtility.TSingleton<BattleShopManager>.GetInstance().GetItemSellPrice(curItemData.ID, pickActor.InstanceID, recycleList);
             int curPrice = priceArg.GoldPrice;
             //价格是否够
             if (curPrice > curGlod)
@@ -330,10 +330,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat.EventProc
             }
 
             //检测是否可以购买
-            if(pickActor.InstanceID == selneRoUtility.TSingleton<LevelScript.LevelConfig.LevelInfoManager>.GetInstance().GetMainHeroID())
+            if(pickActor.InstanceID == xGameUtility.TSingleton<LevelScript.LevelConfig.LevelInfoManager>.GetInstance().GetMainHeroID())
             {
                 // The can't-buy list and the stop-buy state are only checked for the main hero.
-                if(!selneRoUtility.TSingleton<BattleShopCanNotBuyItemMgr>.GetInstance().CheckCanBuyAndShowTips(item_modelId))
+                if(!xGameUtility.TSingleton<BattleShopCanNotBuyItemMgr>.GetInstance().CheckCanBuyAndShowTips(item_modelId))
                 {
                     return false;
                 }
@@ -349,12 +349,12 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat.EventProc
             }
 
             //获取商店道具
-            PlayerBag.PlayerBag epack = selneRoUtility.TSingleton<PlayerBag.ConcreateBag.BattlePlayerBagManager>.GetInstance().GetPlayerBag(pickActor.OwnerID, PlayerBag.ConcreateBag.BattleBagType.BattleEquipBag);
+            PlayerBag.PlayerBag epack = xGameUtility.TSingleton<PlayerBag.ConcreateBag.BattlePlayerBagManager>.GetInstance().GetPlayerBag(pickActor.OwnerID, PlayerBag.ConcreateBag.BattleBagType.BattleEquipBag);
             if (null == epack)
             {
                 return false;
             }
-            List<DataManager.Item.ShopItemData> itemList = selneRoUtility.TSingleton<LevelScript.LevelConfig.LevelInfoManager>.GetInstance().CurrentShopList;
+            List<DataManager.Item.ShopItemData> itemList = xGameUtility.TSingleton<LevelScript.LevelConfig.LevelInfoManager>.GetInstance().CurrentShopList;
             if (null == itemList)
             {
                 return false;
@@ -376,7 +376,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat.EventProc
             }
 
             List<int> recycleList = new List<int>();
-            ItemPriceArg priceArg = selneRoUtility.TSingleton<BattleShopManager>.GetInstance().GetItemSellPrice(curItemData.ID, pickActor.OwnerID, recycleList);
+            ItemPriceArg priceArg = xGameUtility.TSingleton<BattleShopManager>.GetInstance().GetItemSellPrice(curItemData.ID, pickActor.OwnerID, recycleList);
             int iPrice = priceArg.GoldPrice;
             //价格是否够
             if (iPrice > curGlod)
@@ -385,7 +385,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat.EventProc
             }
 
             //检测购买
-            if (selneRoUtility.TSingleton<RemoteScript.NearFieldManager>.GetInstance().IsConnected())
+            if (xGameUtility.TSingleton<RemoteScript.NearFieldManager>.GetInstance().IsConnected())
             {
                 // Near-field: recycled items are deleted before the free-slot search, so their
                 // slots can take the new item.
@@ -451,7 +451,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat.EventProc
             }
             else 
             {
-                Prop.GameProp.ConcreteProp.BattleProp curShopItem = selneRoUtility.TSingleton<Prop.GameProp.ConcreteProp.BattlePropManager>.GetInstance().GetData(item_modelId);
+                Prop.GameProp.ConcreteProp.BattleProp curShopItem = xGameUtility.TSingleton<Prop.GameProp.ConcreteProp.BattlePropManager>.GetInstance().GetData(item_modelId);
                 //回收类道具不检测背包空位
                 if (null != curShopItem && curShopItem.ClassType == Prop.GameProp.PropClassType.BattleConsumable && curShopItem.SubClass == 5)
                 {
@@ -500,7 +500,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat.EventProc
                     }
                 }
                 //请求服务器购买，发送网络消息，包含购买物品ID
-                selneRoUtility.TSingleton<RemoteScript.NetManager>.GetInstance().SendToServerCombatProtcol((short)EClientProtocol.COMBATACT_EXCHANGE, new object[] { 2, pickActor.OwnerID, item_modelId, 2 }, pickActor.TeamID, (int)pickActor.AIType);
+                xGameUtility.TSingleton<RemoteScript.NetManager>.GetInstance().SendToServerCombatProtcol((short)EClientProtocol.COMBATACT_EXCHANGE, new object[] { 2, pickActor.OwnerID, item_modelId, 2 }, pickActor.TeamID, (int)pickActor.AIType);
             }
             return true;
         }
@@ -520,7 +520,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat.EventProc
                 return false;
             }
 
-            GameLogic.PlayerBag.PlayerBag mPack = selneRoUtility.TSingleton<PlayerBag.ConcreateBag.BattlePlayerBagManager>.GetInstance().GetPlayerBag(pickActor.InstanceID, PlayerBag.ConcreateBag.BattleBagType.BattleEquipBag);
+            GameLogic.PlayerBag.PlayerBag mPack = xGameUtility.TSingleton<PlayerBag.ConcreateBag.BattlePlayerBagManager>.GetInstance().GetPlayerBag(pickActor.InstanceID, PlayerBag.ConcreateBag.BattleBagType.BattleEquipBag);
             if (null == mPack)
             {
                 return false;
@@ -535,12 +535,12 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat.EventProc
 
             LevelScript.LevelConfig.TeamStatics ts;
             // A team with no statistics entry cannot recycle.
-            if (!selneRoUtility.TSingleton<LevelScript.LevelConfig.LevelInfoManager>.GetInstance().GetTeamStatics(pickActor.TeamID, out ts))
+            if (!xGameUtility.TSingleton<LevelScript.LevelConfig.LevelInfoManager>.GetInstance().GetTeamStatics(pickActor.TeamID, out ts))
             {
                 return false;
             }
 
-            List<DataManager.Item.ShopItemData> itemList = selneRoUtility.TSingleton<LevelScript.LevelConfig.LevelInfoManager>.GetInstance().CurrentShopList;
+            List<DataManager.Item.ShopItemData> itemList = xGameUtility.TSingleton<LevelScript.LevelConfig.LevelInfoManager>.GetInstance().CurrentShopList;
             if (null == itemList)
             {
                 return false;
@@ -553,7 +553,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat.EventProc
             {
                 return false;
             }
-            selneRoUtility.TSingleton<RemoteScript.NetManager>.GetInstance().SendToServerCombatProtcol((short)EClientProtocol.COMBATACT_RECYCLEREQUEST, new object[] { 2, pickActor.OwnerID, backpackIndex }, pickActor.TeamID, (int)pickActor.AIType);
+            xGameUtility.TSingleton<RemoteScript.NetManager>.GetInstance().SendToServerCombatProtcol((short)EClientProtocol.COMBATACT_RECYCLEREQUEST, new object[] { 2, pickActor.OwnerID, backpackIndex }, pickActor.TeamID, (int)pickActor.AIType);
 
             return true;
         }
@@ -577,7 +577,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat.EventProc
 
             //不查背包状态，背包由客户端锁定
 
-            GameLogic.PlayerBag.PlayerBag mPack = selneRoUtility.TSingleton<PlayerBag.ConcreateBag.BattlePlayerBagManager>.GetInstance().GetPlayerBag(userActor.OwnerID, (PlayerBag.ConcreateBag.BattleBagType)type);
+            GameLogic.PlayerBag.PlayerBag mPack = xGameUtility.TSingleton<PlayerBag.ConcreateBag.BattlePlayerBagManager>.GetInstance().GetPlayerBag(userActor.OwnerID, (PlayerBag.ConcreateBag.BattleBagType)type);
             if (null == mPack)
             {
                 return false;
@@ -600,7 +600,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat.EventProc
             }
             
             //近场就直接使用了，发消息没有意义
-            if(selneRoUtility.TSingleton<RemoteScript.NearFieldManager>.GetInstance().IsConnected())
+            if(xGameUtility.TSingleton<RemoteScript.NearFieldManager>.GetInstance().IsConnected())
             {
                 return mPack.getSlot(backpackIndex).UseProp(userActor, mPack.getSlot(backpackIndex));
             }
@@ -613,7 +613,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat.EventProc
                 Vector3 TargetPos = new Vector3((param1 / 100f), 0, (param2 / 100f));
                 TargetPos = _SelectCanBorn(TargetPos);
 
-                selneRoUtility.TSingleton<RemoteScript.NetManager>.GetInstance().SendToServerCombatProtcol((short)EClientProtocol.COMBATACT_USEITEM,
+                xGameUtility.TSingleton<RemoteScript.NetManager>.GetInstance().SendToServerCombatProtcol((short)EClientProtocol.COMBATACT_USEITEM,
                     new object[]
                     {
                         type,
@@ -642,7 +642,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat.EventProc
 
             //不查背包状态，背包由客户端锁定
 
-            GameLogic.PlayerBag.PlayerBag mPack = selneRoUtility.TSingleton<PlayerBag.ConcreateBag.BattlePlayerBagManager>.GetInstance().GetPlayerBag(userActor.OwnerID, (PlayerBag.ConcreateBag.BattleBagType)type);
+            GameLogic.PlayerBag.PlayerBag mPack = xGameUtility.TSingleton<PlayerBag.ConcreateBag.BattlePlayerBagManager>.GetInstance().GetPlayerBag(userActor.OwnerID, (PlayerBag.ConcreateBag.BattleBagType)type);
             if (null == mPack)
             {
                 return Prop.PropUseSkillHelper.UseSkillCheck.Default_Error;
@@ -694,9 +694,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat.EventProc
         /// </summary>
         protected Vector3 _SelectCanBorn(Vector3 targetPos)
         {
-            if (null != selneRoUtility.TSingleton<CombatStrategy>.GetInstance().getPosNotInFogWallFunc)
+            if (null != xGameUtility.TSingleton<CombatStrategy>.GetInstance().getPosNotInFogWallFunc)
             {
-				return selneRoUtility.TSingleton<CombatStrategy>.GetInstance().getPosNotInFogWallFunc(targetPos);
+				return xGameUtility.TSingleton<CombatStrategy>.GetInstance().getPosNotInFogWallFunc(targetPos);
 			}
 			return targetPos;
 		}

@@ -9,7 +9,7 @@ using selneRoData.Skill;
 using selneRoData.SkillEffect;
 using selneRoData.Charactor;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
 {

@@ -13,8 +13,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
     using selneRo.Project.Assets.Scripts.GameLogic.Helper;
     using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
     using selneRoData.Charactor;
-    using selneRoUtility;
-   using selneRoUtility.Helper;
+    using xGameUtility;
+   using xGameUtility.Helper;
 
     using EACTORROLETYPE = selneRoData.Charactor.CharactorDataDefine.EACTORROLETYPE;
     using EACTORDATA = selneRoData.Charactor.CharactorDataDefine.EACTORDATA;
@@ -167,7 +167,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
 
             CombatBaseProcesserParam base_param = CombatBaseProcesserParam.AutoCreate(pAttacker.InstanceID, pDefencer.InstanceID);
             base_param.SkillEffectID = info.iSourceID;
-            base_param.DistanceWithDefencer = selneRoObjectUtility.DistanceWithBound(pAttacker.transform.position, pAttacker.colliderRaidus, pDefencer.transform.position, pDefencer.colliderRaidus);
+            base_param.DistanceWithDefencer = xGameObjectUtility.DistanceWithBound(pAttacker.transform.position, pAttacker.colliderRaidus, pDefencer.transform.position, pDefencer.colliderRaidus);
 
             base_param.SkillDamage = iSkillAD;
             base_param.SkillEffectPentr = iSkillArmorPentr;
@@ -238,7 +238,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
             int iDamage = 0;
             var total_param = new CombatTotalProcesserParam();
             total_param.SkillEffectID = info.iSourceID;
-            total_param.DistanceWithDefencer = selneRoObjectUtility.DistanceWithBound(pAttacker.transform.position, pAttacker.colliderRaidus, pDefencer.transform.position, pDefencer.colliderRaidus);
+            total_param.DistanceWithDefencer = xGameObjectUtility.DistanceWithBound(pAttacker.transform.position, pAttacker.colliderRaidus, pDefencer.transform.position, pDefencer.colliderRaidus);
 
             // The total processor takes the crit flag as 0 or 1, and physical crits fill
             // CriticalTimes, not SkillCriticalTimes.

@@ -14,8 +14,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
 
     using selneRoData.SkillEffect;
     using selneRoData.Charactor;
-    using selneRoUtility;
-   using selneRoUtility.Helper;
+    using xGameUtility;
+   using xGameUtility.Helper;
     using EACTORROLETYPE = selneRoData.Charactor.CharactorDataDefine.EACTORROLETYPE;
     using EACTORDATA = selneRoData.Charactor.CharactorDataDefine.EACTORDATA;
 
@@ -172,7 +172,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
             base_param.SkillEffectPentr = iSkillMagicPentr;
             base_param.SkillEffectPentrRate = iSkillPentrRate;
             base_param.SkillEffectID = info.iSourceID;
-            base_param.DistanceWithDefencer = selneRoObjectUtility.DistanceWithBound(pAttacker.transform.position, pAttacker.colliderRaidus, pDefencer.transform.position, pDefencer.colliderRaidus);
+            base_param.DistanceWithDefencer = xGameObjectUtility.DistanceWithBound(pAttacker.transform.position, pAttacker.colliderRaidus, pDefencer.transform.position, pDefencer.colliderRaidus);
             base_param.addProperites = info.iappendattribute;
             base_param.addvalue = info.iappendattributevalue;
             if (!TSingleton<CombatStrategy>.GetInstance().ProcessCombat((int)pAttacker.staticData.RoleType, (int)pDefencer.staticData.RoleType, CombatProcesserType.CombatAPProcesser, (object)base_param, out iCombatValue))
@@ -227,7 +227,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
           // object's default is passed to the total processor.
           if(info.iSourceSkillID!=0)
             { total_param.SkillEffectID = info.iSourceID; }
-            total_param.DistanceWithDefencer = selneRoObjectUtility.DistanceWithBound(pAttacker.transform.position, pAttacker.colliderRaidus, pDefencer.transform.position, pDefencer.colliderRaidus);
+            total_param.DistanceWithDefencer = xGameObjectUtility.DistanceWithBound(pAttacker.transform.position, pAttacker.colliderRaidus, pDefencer.transform.position, pDefencer.colliderRaidus);
 
             total_param.Critical = bCritical == false ? (int)(0) : (int)(1);
             total_param.CriticalTimes = 0;

@@ -10,7 +10,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
     using selneRoData.SkillEffect;
 
     using selneRoData.Charactor;
-    using selneRoUtility;
+    using xGameUtility;
 
     #endregion
 

@@ -21,7 +21,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
         /// <summary>
         /// Static, so every instance shares one Lua state, created on first use.
         /// </summary>
-        private static selneRoUtility.Unilua.selneRoLuaMgr m_luaState;
+        private static xGameUtility.Unilua.xGameLuaMgr m_luaState;
         public InvkeLuaInstEffectCmd44()
         {
         }
@@ -39,7 +39,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
                     // int.Parse throws on an empty or non-numeric piece, so "12||13" aborts the
                     // remaining effects.
                     effectid = 0; effectid = int.Parse(effectids[i]);
-                    selneRoUtility.TSingleton<SkillEffectInvoker>.GetInstance().InvokeEffect(effectid, param);
+                    xGameUtility.TSingleton<SkillEffectInvoker>.GetInstance().InvokeEffect(effectid, param);
                 }
                 // Returns true once the list is non-empty, even if invoked effects do nothing.
                 return true;
@@ -55,7 +55,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
             if (null == m_luaState)
             {
                 // NEW 独立出Lua的Package,方便释放内存
-                m_luaState = selneRoUtility.TSingleton<selneRoUtility.UniluaManager.UniluaManager>.GetInstance().GetStateFromPackage("InstantEffect");
+                m_luaState = xGameUtility.TSingleton<xGameUtility.UniluaManager.UniluaManager>.GetInstance().GetStateFromPackage("InstantEffect");
             }
             // Pushes Effect_main and the id, then reads stack slot 1 and pops one value; nothing
             // here calls the function, so the read depends on what the Lua state already holds.

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using selneRoUtility;
+using xGameUtility;
 using selneRoData.SkillEffect;
 
 using selneRo.Project.Assets.Scripts.AIObject;

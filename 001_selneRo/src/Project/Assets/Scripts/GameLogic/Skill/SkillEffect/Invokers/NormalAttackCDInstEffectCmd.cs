@@ -2,7 +2,7 @@ using System;
 using selneRoData.SkillEffect;
 using selneRoData.Skill;
 using selneRoData.Charactor.ConcreteCharactor.AICharactor;
-using selneRoUtility;
+using xGameUtility;
 
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.AbnormalAction;

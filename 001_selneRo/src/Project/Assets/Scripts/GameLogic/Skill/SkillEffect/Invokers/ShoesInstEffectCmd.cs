@@ -25,7 +25,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
         protected override bool _CmplEffect(SkillEffectData data, SkillParam param)
         {
             string luaEffectidstr = string.Empty;
-            luaEffectidstr = selneRoUtility.TSingleton<ShowOrderManager>.GetInstance().GetShoeLuaEffectid();
+            luaEffectidstr = xGameUtility.TSingleton<ShowOrderManager>.GetInstance().GetShoeLuaEffectid();
             if (luaEffectidstr.Length > 0)
             {
                 int effectid = 0;
@@ -34,7 +34,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
                 {
                     // A malformed piece throws and skips the ids after it.
                     effectid = 0; effectid = int.Parse(effectids[i]);
-                    selneRoUtility.TSingleton<SkillEffectInvoker>.GetInstance().InvokeEffect(effectid, param);
+                    xGameUtility.TSingleton<SkillEffectInvoker>.GetInstance().InvokeEffect(effectid, param);
                 }
                 return true;
             }

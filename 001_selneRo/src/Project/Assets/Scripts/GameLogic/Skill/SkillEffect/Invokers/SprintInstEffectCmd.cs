@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using selneRoUtility;
+using xGameUtility;
 
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 using selneRoData.SkillEffect;

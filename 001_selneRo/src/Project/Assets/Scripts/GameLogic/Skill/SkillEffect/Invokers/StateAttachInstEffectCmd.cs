@@ -44,7 +44,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
                 bool IsHavePlayID = false;
                 for (int index = 0; index < playids.Length; index++)
                 {
-                    if (selneRoUtility.TSingleton<CharactorBuffActionMgr>.GetInstance().HasEffect(defcharactor.InstanceID, playids[index]))
+                    if (xGameUtility.TSingleton<CharactorBuffActionMgr>.GetInstance().HasEffect(defcharactor.InstanceID, playids[index]))
                     {
                         IsHavePlayID = true;
                         break;
@@ -66,7 +66,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
                         SubSkillparam.listTarget.Clear();
                         SubSkillparam.listTarget.Add(attcharactor);
                         SubSkillparam.listTarget.Add(defcharactor);
-                        selneRoUtility.TSingleton<SkillEffectInvoker>.GetInstance().InvokeEffect(Effectids[k], SubSkillparam);
+                        xGameUtility.TSingleton<SkillEffectInvoker>.GetInstance().InvokeEffect(Effectids[k], SubSkillparam);
                     }
                 }
             }

@@ -1,5 +1,5 @@
 using System;
-using selneRoUtility;
+using xGameUtility;
 using selneRoData.SkillEffect;
 
 using selneRo.Project.Assets.Scripts.DataManager;

@@ -43,7 +43,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
             {
                 DynamicCharactor attcharactor = param.raiser;
                 DynamicCharactor defcharactor = param.listTarget[j];
-                System.Collections.IEnumerator enumerator = selneRoUtility.TSingleton<CharactorBuffActionMgr>.GetInstance().GetBuff(defcharactor.InstanceID, invokeAbnoramlType, attcharactor.InstanceID);
+                System.Collections.IEnumerator enumerator = xGameUtility.TSingleton<CharactorBuffActionMgr>.GetInstance().GetBuff(defcharactor.InstanceID, invokeAbnoramlType, attcharactor.InstanceID);
                 int layerCount = 0;
                 // A null enumerator for any target ends the whole command with false, skipping the
                 // remaining targets and the base step.
@@ -67,11 +67,11 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
                     SubSkillparam.raiser = attcharactor;
                     SubSkillparam.listTarget.Add(attcharactor);
                     SubSkillparam.listTarget.Add(defcharactor);
-                    selneRoUtility.TSingleton<SkillEffectInvoker>.GetInstance().InvokeEffect(effectid, SubSkillparam);
+                    xGameUtility.TSingleton<SkillEffectInvoker>.GetInstance().InvokeEffect(effectid, SubSkillparam);
                
                 // The buff is removed only after an effect fired; skipped targets keep their
                 // stacks.
-                selneRoUtility.TSingleton<CharactorBuffActionMgr>.GetInstance().RemoveBuff(param.listTarget[j].InstanceID, invokeAbnoramlType, attcharactor.InstanceID);
+                xGameUtility.TSingleton<CharactorBuffActionMgr>.GetInstance().RemoveBuff(param.listTarget[j].InstanceID, invokeAbnoramlType, attcharactor.InstanceID);
 
                 invokeCount++;
                 // MaxCounter counts fired effects, not targets visited.

@@ -40,7 +40,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
 				{
 					continue;
 				}
-				AddAbnormalArgs addAbnormalArgs = selneRoUtility.TEventArgs<AddAbnormalArgs>.AutoCreate();
+				AddAbnormalArgs addAbnormalArgs = xGameUtility.TEventArgs<AddAbnormalArgs>.AutoCreate();
 				addAbnormalArgs.instEffect = SkillEffectDataDefine.EInstEffectType.EIET_TYPE_TAUNT;
 				addAbnormalArgs.fMaxTime = data.ConsistTime;
 				invokeCount++;
