@@ -1,0 +1,25 @@
+namespace xGameUtility
+{
+    /// <summary>
+    /// Lazily created single instance of T, shared by every caller of GetInstance. Destory drops
+    /// the instance without disposing it, so the next GetInstance builds a fresh one.
+    /// </summary>
+    public class TSingleton<T> where T : class, new()
+    {
+        private static T s_instance;
+
+        public static T GetInstance()
+        {
+            if (s_instance == null)
+            {
+                s_instance = new T();
+            }
+            return s_instance;
+        }
+
+        public static void Destory()
+        {
+            s_instance = null;
+        }
+    }
+}
