@@ -1,0 +1,46 @@
+namespace selneRo.Project.Assets.Scripts.DataManager.Combat
+{
+    /// <summary>
+    /// How a side was put together for a match (matched alone, as a formed team, in a room, with
+    /// robots ...). DEFAULT is 0. Together with CombatMapMode it picks the server's match type.
+    /// CTM_AdvancedMatch_3V3 is the last value, so the league-result check "at or above it" is
+    /// false for every other mode.
+    /// </summary>
+    public enum CombatTeamMode
+    {
+        DEFAULT = 0,
+        FORMATION,
+        ROOM,
+        RANK,
+        ROBOT_RANDOM,
+        ROBOT_MATCH,
+        ROBOT_FORMATION,
+        WCA,
+        FPL,
+        NEST,
+        GOLD,
+        FREE,
+        CORPS_FORMATION,
+        CTM_2,
+        CTM_3V3,
+        CTM_Custom,
+        CTM_Friend,
+        CTM_MOREVSMORE,
+        CTM_ONEVSMORE,
+        CTM_OneVsOne,
+        CTM_RANDOM_TEST,
+        CTM_ROOM,
+        CTM_THREE,
+        CombatTeamMode_1v1_NO,
+        ModePVP_1V1,
+        ModePVP_1V1_PVE,
+        ModePVP_2V2_PVE,
+        ModePVP_3V3,
+        RaceTmp,
+        RoomModeTeam,
+        SendAndWait,
+        Single,
+        Team,
+        CTM_AdvancedMatch_3V3,
+    }
+}
