@@ -1,0 +1,6 @@
+namespace React
+{
+    public class Reactor
+    {
+    }
+}

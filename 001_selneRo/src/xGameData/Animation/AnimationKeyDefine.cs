@@ -1,0 +1,6 @@
+namespace xGameData.Animation
+{
+    public class AnimationKeyDefine
+    {
+    }
+}

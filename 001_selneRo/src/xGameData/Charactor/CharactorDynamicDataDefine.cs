@@ -1,0 +1,6 @@
+namespace xGameData.Charactor
+{
+    public class CharactorDynamicDataDefine
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace xGameData.Charactor.ConcreteCharactor.AICharactor
+{
+    public class AICharactorData : CharactorData
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace xGameData.Charactor.ConcreteCharactor.DynamicCharactor
+{
+    public class DynamicCharactorData : CharactorData
+    {
+    }
+}

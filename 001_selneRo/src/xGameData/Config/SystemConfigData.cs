@@ -1,0 +1,6 @@
+namespace xGameData.Config
+{
+    public class SystemConfigData
+    {
+    }
+}

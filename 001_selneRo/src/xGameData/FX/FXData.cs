@@ -1,0 +1,6 @@
+namespace xGameData.FX
+{
+    public class FXData
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace xGameData.Skill
+{
+    public class SkillDataObject : UnityEngine.ScriptableObject
+    {
+    }
+}

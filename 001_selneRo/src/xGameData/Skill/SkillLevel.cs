@@ -1,0 +1,6 @@
+namespace xGameData.Skill
+{
+    public class SkillLevel
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace xGameData.SkillEffect
+{
+    public enum EffectParamType
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace xGameData.SkillEffect
+{
+    public class SkillEffectDataObject : UnityEngine.ScriptableObject
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace xGameData.TriggerEvent
+{
+    public class TriggerConditionData
+    {
+    }
+}

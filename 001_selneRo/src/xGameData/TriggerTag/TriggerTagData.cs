@@ -1,0 +1,6 @@
+namespace xGameData.TriggerTag
+{
+    public class TriggerTagData
+    {
+    }
+}

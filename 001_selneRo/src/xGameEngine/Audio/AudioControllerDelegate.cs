@@ -1,0 +1,6 @@
+namespace xGameEngine.Audio
+{
+    public class AudioControllerDelegate
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace xGameEngine.Charactor
+{
+    public class ControllerActionDefines
+    {
+    }
+}

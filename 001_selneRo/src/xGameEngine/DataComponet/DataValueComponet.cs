@@ -1,0 +1,6 @@
+namespace xGameEngine.DataComponet
+{
+    public class DataValueComponet
+    {
+    }
+}

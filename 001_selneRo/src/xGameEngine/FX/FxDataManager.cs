@@ -1,0 +1,6 @@
+namespace xGameEngine.FX
+{
+    public class FxDataManager
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace xGameEngine.GameObjectController.AnimationController
+{
+    public class BasicAnimationController : UnityEngine.MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace xGameEngine.MemCache.GameObjectCachePool
+{
+    public class GameObjectCachPool
+    {
+    }
+}

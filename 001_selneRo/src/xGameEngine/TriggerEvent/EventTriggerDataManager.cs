@@ -1,0 +1,6 @@
+namespace xGameEngine.TriggerEvent
+{
+    public class EventTriggerDataManager
+    {
+    }
+}

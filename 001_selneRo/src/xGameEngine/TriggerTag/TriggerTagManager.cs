@@ -1,0 +1,6 @@
+namespace xGameEngine.TriggerTag
+{
+    public class TriggerTagManager
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace xPathfind
+{
+    public class PathPointList_t
+    {
+    }
+}
