@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic;
+using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 
 namespace selneRo.Project.Assets.Scripts.GameEngine.Generic.React.Action
 {

@@ -1,0 +1,20 @@
+namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController
+{
+    /// <summary>
+    /// State ids of a character's state flags, which run from 3001 to 3029 (3001 moving, 3002
+    /// turning, 3003 attacking, 3008 using skills, 3009 dead, 3011 can be hit, 3019 hidden,
+    /// 3024 switching target by itself, 3025 can be targeted, 3029 under control). None of
+    /// these names has such a flag, so their ids are below that range: reading them fails and
+    /// setting them does nothing.
+    /// </summary>
+    public enum JSONCSPSTATE
+    {
+        JSONCSPSTATE_CHANGETARGET = 1,
+        JSONCSPSTATE_UNSELETECT,
+        JSONCSPSTATE_PALSY,
+        JSONCSPSTATE_ROOT,
+        JSONCSPSTATE_SILENCE,
+        JSONCSPSTATE_DIZZY,
+        JSONCSPSTATE_PHYDAMAGE_IMUNITY,
+    }
+}
