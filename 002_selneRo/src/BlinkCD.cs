@@ -9,7 +9,7 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using SkillParam = selneRo.Project.Assets.Scripts.DataManager.SkillParam;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 using selneRo.Project.UIScript;
-using selneRoEngine.Charactor;
+using xGameEngine.Charactor;
 
 /// <summary>
 /// Shows a cooldown bar at the movement stick and fires a dash when a fast swipe agrees with the

@@ -2,7 +2,7 @@ using UnityEngine;
 using selneRo.GameLogic;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.AttributeShow;
-using selneRoEngine.DataComponet;
+using xGameEngine.DataComponet;
 using selneRo.GameLogic.Others.InscriptionSystem;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.AttributeModifier;
 

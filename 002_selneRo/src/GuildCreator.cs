@@ -1,5 +1,5 @@
 using UnityEngine;
-using selneRoData;
+using xGameData;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic;
 using selneRo.Project.Assets.Scripts;

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
-using selneRoData.Charactor.ConcreteCharactor.DynamicCharactor;
+using xGameData.Charactor.ConcreteCharactor.DynamicCharactor;
 
 /// <summary>
 /// Shows the selectable hero list, owned heroes first, and remembers which hero was last clicked.

@@ -4,7 +4,7 @@ using UnityEngine;
 using selneRo.GameLogic.Others.WeekFree;
 using selneRo.Project.Assets.Scripts.DataManager.Char;
 using selneRoUtility;
-using selneRoEngine.Audio;
+using xGameEngine.Audio;
 using selneRo.Project.UIScript;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.UIDataManager;

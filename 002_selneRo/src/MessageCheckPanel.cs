@@ -8,7 +8,7 @@ using selneRo.GameLogic.Others.WeekFree;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.Project.Helper;
-using selneRoEngine.Audio;
+using xGameEngine.Audio;
 
 /// <summary>
 /// Confirm dialog that adds a cancel button to the base message panel. The cancel callback runs

@@ -9,7 +9,7 @@ using selneRo.Project.Assets.Scripts.Prop.GameProp.AttributeShow;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.AttributeModifier;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.Project.Assets.Scripts.GameLogic;
-using selneRoEngine.DataComponet;
+using xGameEngine.DataComponet;
 
 
 /// <summary>

@@ -2,7 +2,7 @@ using UnityEngine;
 using selneRo.GameLogic.Others;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.UIDataManager;
-using selneRoData.Charactor.ConcreteCharactor.DynamicCharactor;
+using xGameData.Charactor.ConcreteCharactor.DynamicCharactor;
 using selneRoUtility;
 
 // Token: 0x02000B19 RID: 2841

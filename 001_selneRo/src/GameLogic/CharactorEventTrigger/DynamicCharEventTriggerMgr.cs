@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using selneRo.GameLogic.CharactorEventTrigger;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using xGameData.TriggerEvent;
+using xGameEngine.TriggerEvent;
 using xGameEngine.TriggerEvent.EventTriggerLogicDefine;
 using xGameUtility;
 

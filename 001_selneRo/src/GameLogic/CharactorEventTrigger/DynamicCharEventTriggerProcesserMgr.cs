@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.GameLogic.CharactorEventTrigger.ConcreteActionProcesser;
 using selneRo.GameLogic.CharactorEventTrigger.ConcreteConditionProcesser;
+using xGameEngine.TriggerEvent;
+using static xGameData.TriggerEvent.TriggerDefine;
 using xGameUtility;
 
 namespace selneRo.GameLogic.CharactorEventTrigger

@@ -5,6 +5,8 @@ using Events = UnityEngine.Events;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using xGameData.TriggerEvent;
+using xGameEngine.TriggerEvent;
+using static xGameData.TriggerEvent.TriggerDefine;
 using xGameEngine.TriggerEvent.EventTriggerLogicDefine;
 using xGameUtility;
 

@@ -3,6 +3,7 @@ using UnityEngine;
 using xGameData.TriggerTag;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
+using xGameEngine.TriggerTag;
 using xGameUtility;
 
 namespace selneRo.GameLogic.CharactorTriggerTag

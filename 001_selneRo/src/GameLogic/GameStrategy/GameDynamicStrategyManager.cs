@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using selneRoData.Charactor;
+using xGameData.Charactor;
 using selneRoUtility;
 using selneRoUtility.Unilua;
 using selneRoUtility.UniluaManager;

@@ -5,7 +5,7 @@ namespace selneRo.GameLogic.ItemUnit
     using UnityEngine;
     using selneRoUtility;
     using selneRoUtility.Helper;
-    using selneRoEngine.MemCache.GameObjectCachePool;
+    using xGameEngine.MemCache.GameObjectCachePool;
 
     /// <summary>
     /// Binds one ItemUnit to a pooled name-label panel; the panel lives only while a context is
@@ -131,13 +131,13 @@ namespace selneRo.GameLogic.ItemUnit
 
                 // The label goes back to the shared cache instead of being destroyed, and the
                 // field is nulled so a second hide does nothing.
-                TSingleton<selneRoEngine.MemCache.GameObjectCachePool.GameObjectCacheMgr>.GetInstance().RecycleObject(m_uiObject);
+                TSingleton<xGameEngine.MemCache.GameObjectCachePool.GameObjectCacheMgr>.GetInstance().RecycleObject(m_uiObject);
                 m_uiObject = null;
             }
 
             if (null != m_uiEnemyArrow)
             {
-                TSingleton<selneRoEngine.MemCache.GameObjectCachePool.GameObjectCacheMgr>.GetInstance().RecycleObject(m_uiEnemyArrow);
+                TSingleton<xGameEngine.MemCache.GameObjectCachePool.GameObjectCacheMgr>.GetInstance().RecycleObject(m_uiEnemyArrow);
                 m_uiEnemyArrow = null;
             }
         }

@@ -9,11 +9,11 @@ namespace selneRo.GameLogic.ItemUnit
     using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
     using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
     using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
-    using selneRoEngine.MemCache.GameObjectCachePool;
+    using xGameEngine.MemCache.GameObjectCachePool;
     using selneRoUtility;
     using selneRoUtility.Helper;
-    using selneRoEngine.FX;
-    using selneRoEngine.Audio;
+    using xGameEngine.FX;
+    using xGameEngine.Audio;
 
     /// <summary>
     /// A dropped item: it flies from its spawn point toward TargetPos along a sine arc, then waits
@@ -223,7 +223,7 @@ namespace selneRo.GameLogic.ItemUnit
             fparam.targetTrans = this.transform;
             fparam.loc = this.transform.position;
             fparam.iPlayerInstID = this.InstanceID;
-            fparam.iQuality = (int)TSingleton<selneRoEngine.FX.QualityManager>.GetInstance().QualitySetter;
+            fparam.iQuality = (int)TSingleton<xGameEngine.FX.QualityManager>.GetInstance().QualitySetter;
             float duration = 0f;
             FXActor fxActor = TSingleton<FXController>.GetInstance().PlayEffect(10015, fparam,out duration);
         }

@@ -3,7 +3,7 @@ namespace selneRo.GameLogic.ItemUnit
     using UnityEngine;
     using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
     using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
-    using selneRoEngine.MemCache.GameObjectCachePool;
+    using xGameEngine.MemCache.GameObjectCachePool;
     using selneRoUtility;
 
     public class ItemUnitCreator

@@ -197,7 +197,7 @@ namespace selneRo.GameLogic.ItemUnit
             {
                 m_listRemoveItemUnit.Add(itemUnit);
             }
-            TSingleton<selneRoEngine.Audio.AudioController>.GetInstance().PlayAudio(3808);
+            TSingleton<xGameEngine.Audio.AudioController>.GetInstance().PlayAudio(3808);
         }
         public List<int> PickList { get { return this.m_listPickItem; } }
         public void AddPickItem(int itemId)

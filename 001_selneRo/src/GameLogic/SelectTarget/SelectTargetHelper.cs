@@ -10,7 +10,7 @@ namespace selneRo.GameLogic.SelectTarget
     using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
     using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
     using xGameData.Charactor;
-    using xGameData.Charactor.CharactorDataDefine;
+    using static xGameData.Charactor.CharactorDataDefine;
     using xGameData.Skill;
     using xGameEngine.Charactor;
     using xGameUtility;

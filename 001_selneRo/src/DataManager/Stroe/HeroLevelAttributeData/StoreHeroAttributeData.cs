@@ -1,5 +1,5 @@
 using System.Xml;
-using selneRoData.Charactor;
+using xGameData.Charactor;
 using selneRoUtility.Helper;
 
 namespace selneRo.DataManager.Stroe.HeroLevelAttributeData

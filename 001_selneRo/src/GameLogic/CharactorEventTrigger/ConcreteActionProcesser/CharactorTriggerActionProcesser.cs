@@ -1,5 +1,7 @@
 using UnityEngine;
 using xGameData.TriggerEvent;
+using xGameEngine.TriggerEvent;
+using static xGameData.TriggerEvent.TriggerDefine;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 

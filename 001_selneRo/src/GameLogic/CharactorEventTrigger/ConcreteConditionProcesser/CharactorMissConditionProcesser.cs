@@ -1,5 +1,7 @@
 using System;
+using xGameEngine.TriggerEvent;
 using xGameData.TriggerEvent;
+using static xGameData.TriggerEvent.TriggerDefine;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.GameLogic.CharactorTriggerTag;

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using xGameEngine.TriggerEvent;
 using xGameData.TriggerEvent;
+using static xGameData.TriggerEvent.TriggerDefine;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using xGameUtility;

@@ -9,7 +9,7 @@ namespace selneRo.GameLogic.ConcreteCharactor.CharactorFactory
     using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
     using xGameData;
     using xGameData.Charactor;
-    using xGameData.Charactor.CharactorDataDefine;
+    using static xGameData.Charactor.CharactorDataDefine;
     using xGameData.Charactor.ConcreteCharactor.DynamicCharactor;
     using xGameUtility;
     using xGameUtility.Helper;

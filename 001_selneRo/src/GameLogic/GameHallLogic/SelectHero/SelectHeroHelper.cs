@@ -1,6 +1,6 @@
 using System.Collections;
 using UnityEngine;
-using selneRoEngine.Audio;
+using xGameEngine.Audio;
 using selneRo.DataManager.HeroSkins;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;

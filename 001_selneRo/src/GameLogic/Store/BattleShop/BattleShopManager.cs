@@ -12,7 +12,7 @@ using selneRo.Project.Assets.Scripts.Prop;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.DataManager.Item;
-using selneRoData.Charactor;
+using xGameData.Charactor;
 
 namespace selneRo.GameLogic.Store.BattleShop
 {

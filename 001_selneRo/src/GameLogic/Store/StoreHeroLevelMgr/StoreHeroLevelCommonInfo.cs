@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using selneRoUtility;
 using System;
 using UnityEngine.Events;
-using selneRoData.Charactor.CharactorDataDefine;
+using static xGameData.Charactor.CharactorDataDefine;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.GameLogic.Store.StoreHeroLevelMgr;

@@ -10,7 +10,7 @@ using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag;
 using selneRo.Project.Assets.Scripts.DataManager.Combat.Struct;
-using selneRoData;
+using xGameData;
 
 namespace selneRo.RemoteScript.Struct.CombatRev
 {

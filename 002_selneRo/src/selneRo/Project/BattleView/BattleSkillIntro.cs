@@ -3,8 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using selneRoUtility;
 using selneRo.Project.Helper;
-using selneRoData.Charactor;
-using selneRoData.Charactor.ConcreteCharactor.DynamicCharactor;
+using xGameData.Charactor;
+using xGameData.Charactor.ConcreteCharactor.DynamicCharactor;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
@@ -12,7 +12,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.UIScript;
-using selneRoData.Skill;
+using xGameData.Skill;
 
 namespace selneRo.Project.BattleView
 {

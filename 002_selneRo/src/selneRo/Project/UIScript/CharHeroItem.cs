@@ -1,9 +1,9 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using selneRoData;
+using xGameData;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
-using selneRoData.Charactor.ConcreteCharactor.DynamicCharactor;
+using xGameData.Charactor.ConcreteCharactor.DynamicCharactor;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRoUtility;

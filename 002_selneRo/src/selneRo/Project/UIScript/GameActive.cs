@@ -1,7 +1,7 @@
 using UnityEngine;
 
 using selneRoUtility ;
-using selneRoData ;
+using xGameData ;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.GameLogic.UILogic;
 

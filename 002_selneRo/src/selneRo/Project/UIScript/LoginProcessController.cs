@@ -2,10 +2,10 @@ using System.Collections;
 using AbMgr;
 using UnityEngine;
 using selneRo.DataManager;
-using selneRoEngine.Audio;
-using selneRoEngine.FX;
+using xGameEngine.Audio;
+using xGameEngine.FX;
 using selneRoUtility;
-using selneRoData.FX;
+using xGameData.FX;
 using UnityEngine.Events;
 using PlayerUIManager;
 using selneRo.Project.UIScript;
@@ -643,7 +643,7 @@ namespace selneRo.Project.UIScript
 
             // The stored float is cut to an int and then cast to the effect quality enum. Values
             // with a fraction are truncated.
-            selneRoData.FX.FXData.FXBadd _effectQuality = (selneRoData.FX.FXData.FXBadd)(int)TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(SystemSettingManager.EConfigurationKey.EffectQuality.ToString());
+            xGameData.FX.FXData.FXBadd _effectQuality = (xGameData.FX.FXData.FXBadd)(int)TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(SystemSettingManager.EConfigurationKey.EffectQuality.ToString());
             TSingleton<FXController>.GetInstance().FXBaddish = _effectQuality;
 
         }

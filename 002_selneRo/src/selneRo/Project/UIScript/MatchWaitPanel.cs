@@ -12,7 +12,7 @@ using selneRo.Project.Assets.Scripts.DataManager.Friend;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.UIScript;
-using selneRoEngine.Audio;
+using xGameEngine.Audio;
 using selneRoUtility;
 
 namespace selneRo.Project.UIScript

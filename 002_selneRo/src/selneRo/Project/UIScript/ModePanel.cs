@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using selneRo.Project.Helper;
-using selneRoEngine.Audio;
+using xGameEngine.Audio;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameStates;

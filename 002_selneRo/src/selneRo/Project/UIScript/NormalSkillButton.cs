@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using selneRoUtility;
-using selneRoData.Skill;
+using xGameData.Skill;
 using selneRo.Project.Assets.Scripts.Utility;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;

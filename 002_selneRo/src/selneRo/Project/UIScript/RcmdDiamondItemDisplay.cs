@@ -7,7 +7,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRoUtility;
-using selneRoEngine.Audio;
+using xGameEngine.Audio;
 
 namespace selneRo.Project.UIScript
 {

@@ -113,7 +113,7 @@ namespace selneRo.Project.UIScript
                     return;
                 }
                 int skillID = heroData.GetExtraDataByIndex(skillIndex);
-                selneRoData.Skill.SkillLevel skillLevelModel = SkillDataManager.GetInstance().GetSkillLevelModel(skillID, 1);
+                xGameData.Skill.SkillLevel skillLevelModel = SkillDataManager.GetInstance().GetSkillLevelModel(skillID, 1);
                 if (skillLevelModel != null)
                 {
                     // MaxUseTimes above 1 selects the multi-use button, and 1 or less selects the
@@ -151,7 +151,7 @@ namespace selneRo.Project.UIScript
             }
             int skillID = heroData.GetExtraDataByIndex(skillIndex);
             
-            selneRoData.Skill.SkillLevel skillLevelModel = SkillDataManager.GetInstance().GetSkillLevelModel(skillID, 1);
+            xGameData.Skill.SkillLevel skillLevelModel = SkillDataManager.GetInstance().GetSkillLevelModel(skillID, 1);
         	if (skillLevelModel != null)
         	{
         		if(skillLevelModel.MaxUseTimes > 1)

@@ -15,7 +15,7 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.AIObject;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
-using selneRoData.Charactor.ConcreteCharactor.DynamicCharactor;
+using xGameData.Charactor.ConcreteCharactor.DynamicCharactor;
 using selneRo.GameLogic.Store.StoreHeroLevelMgr;
 
 namespace selneRo.Project.UIScript

@@ -7,7 +7,7 @@ namespace selneRo.GameLogic.ConcreteCharactor.CharactorFactory.ConcreteCreator
     using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.StaticsController;
     using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
     using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
-    using xGameData.Charactor.CharactorDataDefine;
+    using static xGameData.Charactor.CharactorDataDefine;
     using xGameUtility;
     using xGameUtility.Helper;
     using CharactorStates = selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.CharactorStates;

@@ -1,4 +1,4 @@
-using selneRoData.Charactor;
+using xGameData.Charactor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using UnityEngine;

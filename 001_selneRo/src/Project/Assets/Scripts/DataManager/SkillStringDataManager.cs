@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
-using selneRoData.Skill;
+using xGameData.Skill;
 using selneRoUtility;
 using UnityEngine;
 using System.Xml;
@@ -11,8 +11,8 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Generic.Assets.Scripts.Utility;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.Assets.Scripts.DataManager.SkillEffect;
-using selneRoData.SkillEffect;
-using selneRoData.Charactor;
+using xGameData.SkillEffect;
+using xGameData.Charactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Buff;
 using selneRo.Project.UIScript;
 

@@ -16,7 +16,7 @@ using selneRo.GameLogic.GameStrategy;
 using selneRo.GameLogic.GameHallLogic.SelectHero;
 
 using selneRo.Project.Assets.Scripts.OB;
-using selneRoData;
+using xGameData;
 
 namespace selneRo.Project.Assets.Scripts.GameStates
 {

@@ -5,7 +5,7 @@ using selneRoUtility;
 using selneRo.GameLogic.UILogic;
 using UnityEngine.Events;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRoData;
+using xGameData;
 namespace selneRo.Project.Assets.Scripts.RemoteScript
 {
     /// <summary>

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using selneRoData;
+using xGameData;
 using System.IO;
 using selneRoUtility;
 

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using selneRoUtility;
-using selneRoData.Config.SystemConfigData;
+using static xGameData.Config.SystemConfigData;
 
 namespace selneRo.Projec.Assets.Scripts.GameLogic.GameStrategy
 {

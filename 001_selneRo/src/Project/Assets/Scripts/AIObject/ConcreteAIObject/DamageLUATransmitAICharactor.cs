@@ -9,7 +9,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 using selneRo.Project.Assets.Scripts.GameLogic.Buff;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using xGameData.Charactor.CharactorDataDefine;
+using static xGameData.Charactor.CharactorDataDefine;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers;
 

@@ -12,7 +12,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using xGameData.Charactor;
-using xGameData.Charactor.CharactorDataDefine;
+using static xGameData.Charactor.CharactorDataDefine;
 using xGameData.Charactor.ConcreteCharactor.AICharactor;
 using xGameUtility;
 using xGameUtility.Helper;

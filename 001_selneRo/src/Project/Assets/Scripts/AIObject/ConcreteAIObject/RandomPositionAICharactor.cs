@@ -7,7 +7,7 @@ using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect;
 using xGameData.Charactor;
-using xGameData.Charactor.CharactorDataDefine;
+using static xGameData.Charactor.CharactorDataDefine;
 using xGameData.Charactor.ConcreteCharactor.AICharactor;
 using xGameEngine.MemCache.GameObjectCachePool;
 using xGameUtility;

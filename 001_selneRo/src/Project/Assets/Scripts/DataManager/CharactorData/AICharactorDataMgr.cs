@@ -5,7 +5,7 @@ using selneRo.Project.UIScript;
 using System.Xml;
 using System.Collections.Generic;
 using selneRo.DataManager.BattleNotice;
-using selneRoData.Charactor.ConcreteCharactor.AICharactor;
+using xGameData.Charactor.ConcreteCharactor.AICharactor;
 
 namespace selneRo.Project.Assets.Scripts.DataManager.CharactorData
 {

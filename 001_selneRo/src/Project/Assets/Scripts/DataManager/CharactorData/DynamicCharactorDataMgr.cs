@@ -6,11 +6,11 @@ using UnityEngine;
 using selneRo;
 using selneRo.Project.UIScript;
 using selneRo.Generic.Assets.Scripts.Utility;
-using selneRoData.Charactor;
-using selneRoData.Charactor.ConcreteCharactor.DynamicCharactor;
+using xGameData.Charactor;
+using xGameData.Charactor.ConcreteCharactor.DynamicCharactor;
 using selneRoUtility;
 using Object = UnityEngine.Object;
-using selneRoData.Charactor.ConcreteCharactor;
+using xGameData.Charactor.ConcreteCharactor;
 
 namespace selneRo.Project.Assets.Scripts.DataManager.CharactorData
 {
@@ -20,8 +20,8 @@ namespace selneRo.Project.Assets.Scripts.DataManager.CharactorData
     /// </summary>
     public class DynamicCharactorDataMgr : TSingleton<DynamicCharactorDataMgr>, IDisposable
     {
-        private Dictionary<int, selneRoData.Charactor.ConcreteCharactor.DynamicCharactor.DynamicCharactorData> m_listDatas = new Dictionary<int, selneRoData.Charactor.ConcreteCharactor.DynamicCharactor.DynamicCharactorData>();
-        private Dictionary<int, selneRoData.Charactor.ConcreteCharactor.DynamicCharactor.DynamicCharactorData> m_listDatasEx = new Dictionary<int, selneRoData.Charactor.ConcreteCharactor.DynamicCharactor.DynamicCharactorData>();
+        private Dictionary<int, xGameData.Charactor.ConcreteCharactor.DynamicCharactor.DynamicCharactorData> m_listDatas = new Dictionary<int, xGameData.Charactor.ConcreteCharactor.DynamicCharactor.DynamicCharactorData>();
+        private Dictionary<int, xGameData.Charactor.ConcreteCharactor.DynamicCharactor.DynamicCharactorData> m_listDatasEx = new Dictionary<int, xGameData.Charactor.ConcreteCharactor.DynamicCharactor.DynamicCharactorData>();
         private Dictionary<int, DynamicCharactorDataString> m_listDatasString = new Dictionary<int, DynamicCharactorDataString>();
 
         public DynamicCharactorDataMgr()

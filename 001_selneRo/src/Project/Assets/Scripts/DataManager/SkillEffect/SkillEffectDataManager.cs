@@ -5,7 +5,7 @@ using selneRo.Generic.Assets.Scripts.Utility;
 using selneRo.Project.Assets.Scripts.GameLogic;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.UIScript;
-using selneRoData.SkillEffect;
+using xGameData.SkillEffect;
 using selneRoUtility;
 
 namespace selneRo.Project.Assets.Scripts.DataManager.SkillEffect

@@ -11,8 +11,8 @@ using selneRo.Project.Assets.Scripts.GameLogic;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Store;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRoData.Charactor;
-using selneRoData.SkillEffect;
+using xGameData.Charactor;
+using xGameData.SkillEffect;
 using selneRoUtility;
 using selneRoUtility.Helper;
 

@@ -38,6 +38,8 @@ using xGameData.FX;
 using xGameEngine.Audio;
 using xGameEngine.FX;
 using xGameEngine.MemCache.GameObjectCachePool;
+using xGameEngine.TriggerEvent;
+using xGameEngine.TriggerTag;
 using xGameUtility;
 using xGameUtility.UniluaManager;
 using selneRo.DataManager.CharCluster;

@@ -27,12 +27,12 @@ using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.LevelBehaviour;
 using selneRo.Projec.Assets.Scripts.GameLogic.GameStrategy;
 
 
-using selneRoEngine.FX;
-using selneRoEngine.MemCache.GameObjectCachePool;
+using xGameEngine.FX;
+using xGameEngine.MemCache.GameObjectCachePool;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
-using selneRoData.Config;
+using xGameData.Config;
 using selneRo.GameLogic.Others.SceneMgr;
-using selneRoData.Charactor;
+using xGameData.Charactor;
 using selneRo.GameLogic.Others.Precache;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy
@@ -619,7 +619,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy
             ActorLevelDataManager.GetInstance().RemoveHeroData();
             for (int i = 0; i < count; i++)
             {
-                selneRoData.Charactor.ConcreteCharactor.DynamicCharactor.DynamicCharactorData staticData = DynamicCharactorDataMgr.GetInstance().GetData(listInfos[i].mRoleId);
+                xGameData.Charactor.ConcreteCharactor.DynamicCharactor.DynamicCharactorData staticData = DynamicCharactorDataMgr.GetInstance().GetData(listInfos[i].mRoleId);
                 // A role with no static data is logged and skipped, yet progress is still reported
                 // for it. This keeps the percentage moving even when a spawn fails.
                 if (staticData == null)

@@ -14,12 +14,12 @@ using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRoUtility.Unilua;
 using selneRoUtility.UniluaManager;
-using selneRoData.Skill;
-using selneRoData.Animation;
-using selneRoData.Charactor;
-using selneRoData.FX;
-using selneRoEngine.FX;
-using selneRoEngine.Audio;
+using xGameData.Skill;
+using xGameData.Animation;
+using xGameData.Charactor;
+using xGameData.FX;
+using xGameEngine.FX;
+using xGameEngine.Audio;
 using selneRoUtility.Helper;
 using selneRoUtility;
 

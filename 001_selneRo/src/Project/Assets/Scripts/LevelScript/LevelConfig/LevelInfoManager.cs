@@ -11,6 +11,8 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.DataManager.Item;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
+using xGameEngine.TriggerEvent;
+using xGameEngine.TriggerTag;
 using xGameEngine.Audio;
 using selneRo.Project.Assets.Scripts.DataManager.CombatReporter;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.LevelBehaviour;

@@ -9,7 +9,7 @@ using selneRo.Project.Assets.Scripts.DataManager.Char;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag;
 using selneRo.Project.Assets.Scripts.DataManager.Error;
-using selneRoData;
+using xGameData;
 using selneRo.GameLogic.UILogic;
 
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev

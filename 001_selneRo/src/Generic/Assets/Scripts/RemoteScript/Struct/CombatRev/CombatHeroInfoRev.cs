@@ -10,7 +10,7 @@ using selneRo.Project.Assets.Scripts.DataManager.Char;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag;
 using selneRo.Project.Assets.Scripts.DataManager.Error;
-using selneRoData;
+using xGameData;
 using selneRoUtility;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.OB;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using selneRoUtility;
-using selneRoEngine.Charactor;
+using xGameEngine.Charactor;
 using UnityEngine;
 
 using selneRo.Project.Assets.Scripts.RemoteScript;
@@ -11,8 +11,8 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.DataManager.SkillEffect;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor;
-using selneRoData.Charactor;
-using selneRoData.SkillEffect;
+using xGameData.Charactor;
+using xGameData.SkillEffect;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;

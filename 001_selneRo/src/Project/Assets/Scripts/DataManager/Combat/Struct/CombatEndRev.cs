@@ -8,7 +8,7 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Char;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag;
-using selneRoData;
+using xGameData;
 
 namespace selneRo.Project.Assets.Scripts.DataManager.Combat.Struct
 {

@@ -52,7 +52,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.EffectCont
                     parma.Radius = m_context.staticData.FogRange;
                     m_context.gameObject.SendMessage("InitFog", parma);
                     // Traps never get bit 4 set here, so they stay visible to enemies.
-                    if (m_context.staticData.RoleType != selneRoData.Charactor.CharactorDataDefine.EACTORROLETYPE.TRAP)
+                    if (m_context.staticData.RoleType != xGameData.Charactor.CharactorDataDefine.EACTORROLETYPE.TRAP)
                     {
                         // Enemies set bit 4 so the fog can hide them; other mask bits are kept.
                         m_context.SetActorVisible(m_context.VisibleMask | 4);

@@ -12,7 +12,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.
 using static selneRo.Project.Assets.Scripts.DataManager.AbnormalAction.AbnormalActionDefine;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 
-using xGameData.Charactor.CharactorDataDefine;
+using static xGameData.Charactor.CharactorDataDefine;
 
 
 

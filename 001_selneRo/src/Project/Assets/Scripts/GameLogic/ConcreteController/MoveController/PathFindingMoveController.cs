@@ -60,7 +60,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveContro
             // Automatic target picking runs only in client map mode, outside the Tutorial level
             // and never for buildings. With no enemy found, movement control is handed back to
             // this controller.
-            if (m_context.staticData.RoleType != selneRoData.Charactor.CharactorDataDefine.EACTORROLETYPE.EROLE_BUILDING
+            if (m_context.staticData.RoleType != xGameData.Charactor.CharactorDataDefine.EACTORROLETYPE.EROLE_BUILDING
                 && selneRoUtility.TSingleton<DataManager.Combat.CombatDataRemoteManager>.GetInstance().MapMode == DataManager.Combat.CombatMapMode.eClient
                  && Application.loadedLevelName != "Tutorial")
             {
@@ -109,7 +109,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveContro
 
         private bool _CheckCanMove()
         {
-            if (m_context.staticData.RoleType != selneRoData.Charactor.CharactorDataDefine.EACTORROLETYPE.EROLE_PLAYER)
+            if (m_context.staticData.RoleType != xGameData.Charactor.CharactorDataDefine.EACTORROLETYPE.EROLE_PLAYER)
             {
                 return true;
             }
@@ -197,7 +197,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveContro
             // m_fDistAngle degrees, 24 tries per ring at 15 degrees, beginning on the side facing
             // this unit. If nothing walkable lies within SightRange, the target's own position is
             // returned.
-            while (fStartRaidus < ((selneRoData.Charactor.CharactorData)m_context.staticData).SightRange)
+            while (fStartRaidus < ((xGameData.Charactor.CharactorData)m_context.staticData).SightRange)
             {
                 fStartAngle = 0;
                 while (fStartAngle < 360)
@@ -435,7 +435,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveContro
                 // Only soldiers split a path that Pathfinder.isTooLong rejects: they path to the
                 // walkable midpoint first, and the full destination stays in m_curDest and is
                 // appended to the end of the path.
-                if ((m_context.staticData.RoleType == selneRoData.Charactor.CharactorDataDefine.EACTORROLETYPE.EROLE_SOLDIER) && Pathfinder.isTooLong(m_context.transform.position, m_curDest))
+                if ((m_context.staticData.RoleType == xGameData.Charactor.CharactorDataDefine.EACTORROLETYPE.EROLE_SOLDIER) && Pathfinder.isTooLong(m_context.transform.position, m_curDest))
                 {
                     Vector3 mediumTargetPos = (m_context.transform.position + m_curDest) * 0.5f;
                     if (Pathfinder.Instance.CheckPositionWalkable(mediumTargetPos))
@@ -575,7 +575,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveContro
 
                 // The search range is collider radius plus 5 plus attack range, capped at 10.
                 // Radius 0.5 with attack range 2 gives 7.5.
-                float fRange = Mathf.Min(actor.colliderRaidus + 5.0f + ((selneRoData.Charactor.CharactorData)actor.staticData).AttackRange, 10);
+                float fRange = Mathf.Min(actor.colliderRaidus + 5.0f + ((xGameData.Charactor.CharactorData)actor.staticData).AttackRange, 10);
                 if (Vector3.Distance(actor.transform.position, charactor.transform.position) > fRange)
                 {
                     return false;

@@ -4,8 +4,8 @@ using selneRoUtility.Helper;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 using System;
-using selneRoData;
-using selneRoData.Charactor;
+using xGameData;
+using xGameData.Charactor;
 using UnityEngine.Events;
 using xPathfind;
 using selneRo.Project.Assets.Scripts.DataManager;
@@ -473,7 +473,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveContro
                             tmpSkillParam.listTarget.Add(m_context.CurrentEnemy);
                         }
 
-                        if (m_CurSkillModel.Model != null && m_CurSkillModel.Model.OprationType == selneRoData.Skill.SkillModelDefine.ESkillOperationType.ETouch)
+                        if (m_CurSkillModel.Model != null && m_CurSkillModel.Model.OprationType == xGameData.Skill.SkillModelDefine.ESkillOperationType.ETouch)
                         {
                             m_context.Skilltransform.position = m_context.transform.position;
                             m_context.Skilltransform.rotation = m_context.CRotation;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers;
-using selneRoData.SkillEffect;
+using xGameData.SkillEffect;
 using selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff;
 using selneRo.GameLogic.Skill.SkillEffect.Invokers;
 using selneRoUtility;

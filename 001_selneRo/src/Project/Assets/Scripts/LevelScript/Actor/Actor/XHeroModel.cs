@@ -5,8 +5,8 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.EffectControll
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using selneRoData.Charactor;
-using selneRoEngine.Charactor;
+using xGameData.Charactor;
+using xGameEngine.Charactor;
 using selneRoUtility;
 
 

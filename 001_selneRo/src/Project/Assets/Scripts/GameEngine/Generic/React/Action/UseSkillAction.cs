@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using React;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
-using selneRoData.Skill;
+using xGameData.Skill;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 using selneRo.Project.Assets.Scripts.DataManager;
 namespace selneRo.Project.Assets.Scripts.GameEngine.Generic.React.Action

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using React;
-using selneRoData.Charactor;
+using xGameData.Charactor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 namespace selneRo.Project.Assets.Scripts.GameEngine.Generic.React.Condition
 {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using React;
 using selneRoUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag;
-using selneRoData.Charactor;
+using xGameData.Charactor;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag;
 namespace selneRo.Project.Assets.Scripts.GameEngine.Generic.React.Condition
 {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using React;
 using selneRo.Project.Assets.Scripts.GameLogic.Buff.Action;
 using selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff;
-using selneRoData.Charactor;
+using xGameData.Charactor;
 using selneRoUtility;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 namespace selneRo.Project.Assets.Scripts.GameEngine.Generic.React.Condition

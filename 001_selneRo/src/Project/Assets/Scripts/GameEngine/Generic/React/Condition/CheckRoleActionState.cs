@@ -5,7 +5,7 @@ using React;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using selneRoData.Charactor;
+using xGameData.Charactor;
 namespace selneRo.Project.Assets.Scripts.GameEngine.Generic.React.Condition
 {
 	/// <summary>

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using React;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using selneRoData.Charactor;
+using xGameData.Charactor;
 namespace selneRo.Project.Assets.Scripts.GameEngine.Generic.React.Condition
 {
 	/// <summary>

@@ -11,8 +11,8 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using selneRoData.Charactor;
-using selneRoData.SkillEffect;
+using xGameData.Charactor;
+using xGameData.SkillEffect;
 using selneRoUtility;
 using UnityEngine;
 

@@ -7,10 +7,10 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using selneRoData.Charactor;
+using xGameData.Charactor;
 using selneRoUtility;
 using UnityEngine;
-using selneRoEngine.DataComponet;
+using xGameEngine.DataComponet;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff {
     /// <summary>

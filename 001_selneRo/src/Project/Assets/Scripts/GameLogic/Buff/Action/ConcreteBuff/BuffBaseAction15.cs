@@ -3,7 +3,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using selneRoData.SkillEffect;
+using xGameData.SkillEffect;
 using selneRoUtility;
 using System;
 using UnityEngine;

@@ -3,7 +3,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using selneRoData.SkillEffect;
+using xGameData.SkillEffect;
 using selneRoUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.ActionController;
 using selneRo.Project.Assets.Scripts.DataManager;

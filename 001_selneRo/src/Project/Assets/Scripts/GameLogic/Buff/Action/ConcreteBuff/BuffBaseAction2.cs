@@ -2,7 +2,7 @@ using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using selneRoData.SkillEffect;
+using xGameData.SkillEffect;
 using selneRoUtility;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff

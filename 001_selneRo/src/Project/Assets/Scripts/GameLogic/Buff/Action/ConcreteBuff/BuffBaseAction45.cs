@@ -10,7 +10,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
-using selneRoData.Charactor;
+using xGameData.Charactor;
 
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
@@ -32,7 +32,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
         /// CD 10000 with recover 20 gives 8 s. The default is 50 when the skill has no level model.
         /// </summary>
         float m_SkillCdTime = 50f;
-        selneRoData.Skill.SkillLevel m_skillLvMode = null;
+        xGameData.Skill.SkillLevel m_skillLvMode = null;
         bool bSpecialCD = false;
         List<int> m_listTmp = new List<int>();
         public override void Update(float fElpaseTime)

@@ -2,7 +2,7 @@ using System;
 
 using UnityEngine;
 
-using selneRoEngine;
+using xGameEngine;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 using selneRoFramework.Event;
 using selneRoUtility;

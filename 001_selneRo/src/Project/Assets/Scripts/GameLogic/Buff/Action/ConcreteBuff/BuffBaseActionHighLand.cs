@@ -3,9 +3,9 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using selneRoEngine;
-using selneRoEngine.DataComponet;
-using selneRoData.Charactor;
+using xGameEngine;
+using xGameEngine.DataComponet;
+using xGameData.Charactor;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 using selneRoFramework.Event;
 using selneRoUtility;
@@ -118,7 +118,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
         {
             int speed = 0;
             CombatCharInfo combathero = TSingleton<CombatDataRemoteManager>.GetInstance().GetComBatCharByHero(Context.TeamID, ((CharactorData)Context.staticData).RoleID);
-            selneRoData.Charactor.ConcreteCharactor.DynamicCharactor.DynamicCharactorCombatData data = null;
+            xGameData.Charactor.ConcreteCharactor.DynamicCharactor.DynamicCharactorCombatData data = null;
 
             if (combathero == null || combathero.combatHero == null)
             {

@@ -2,8 +2,8 @@ using System;
 
 using UnityEngine;
 
-using selneRoEngine;
-using selneRoData.SkillEffect;
+using xGameEngine;
+using xGameData.SkillEffect;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 using selneRoFramework.Event;
 using selneRoUtility;

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using selneRoEngine;
-using selneRoData.Charactor;
+using xGameEngine;
+using xGameData.Charactor;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 using selneRoFramework.Event;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;

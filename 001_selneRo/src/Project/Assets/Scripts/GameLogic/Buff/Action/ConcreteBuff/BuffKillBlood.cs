@@ -2,8 +2,8 @@ using System;
 
 using UnityEngine;
 
-using selneRoEngine;
-using selneRoEngine.DataComponet;
+using xGameEngine;
+using xGameEngine.DataComponet;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 using selneRoFramework.Event;
 using selneRoUtility;

@@ -5,7 +5,7 @@ using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using selneRoData.Charactor;
+using xGameData.Charactor;
 using selneRoUtility;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 
@@ -99,7 +99,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
                 // If the 3029 lookup does not write a value, bDeathState keeps its default of
                 // true.
                 m_context.GetState(3029, out bDeathState);
-				if (!CharactorBuffActionMgr.GetInstance().HasEffectByType(m_context.InstanceID,(int)selneRoData.SkillEffect.SkillEffectDataDefine.EBuffEffectType.EBUFF_TYPE_MRESISTDAMAGE))
+				if (!CharactorBuffActionMgr.GetInstance().HasEffectByType(m_context.InstanceID,(int)xGameData.SkillEffect.SkillEffectDataDefine.EBuffEffectType.EBUFF_TYPE_MRESISTDAMAGE))
 					m_context.SetState(3008, true);
 
 				m_context.SetState(3001, true);
@@ -120,7 +120,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
                             bool bchangeaction = false;
                             if (m_param.SkillID>0)
                             {
-                                selneRoData.Skill.SkillModel skillData = TSingleton<SkillDataManager>.GetInstance().GetSkillModel(m_param.SkillID, -1);
+                                xGameData.Skill.SkillModel skillData = TSingleton<SkillDataManager>.GetInstance().GetSkillModel(m_param.SkillID, -1);
                                 // Only the combination of a change-attack skill, role 444 and a
                                 // sprint abnormal switches the action to status 5.
                                 if (skillData.IsChangeAttack 

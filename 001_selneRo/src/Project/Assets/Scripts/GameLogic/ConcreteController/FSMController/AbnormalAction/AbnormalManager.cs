@@ -12,7 +12,7 @@ using selneRo.Project.Assets.Scripts.DataManager.AbnormalAction;
 using selneRoUtility;
 using selneRoUtility.Unilua;
 using selneRoUtility.UniluaManager;
-using selneRoData.Charactor;
+using xGameData.Charactor;
 using selneRo.Project.Assets.Scripts.GameLogic;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.AbnormalAction
@@ -530,19 +530,19 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
 		/// </summary>
 		private AbnormalActionBase _CreateAction(AddAbnormalArgs arg)
 		{
-			if (arg.instEffect == selneRoData.SkillEffect.SkillEffectDataDefine.EInstEffectType.EBUFF_INST_HITBACK)
+			if (arg.instEffect == xGameData.SkillEffect.SkillEffectDataDefine.EInstEffectType.EBUFF_INST_HITBACK)
 			{
 				return new HitBackAction();
 			}
-			else if (arg.instEffect == selneRoData.SkillEffect.SkillEffectDataDefine.EInstEffectType.EBUFF_INST_HITDOWN)
+			else if (arg.instEffect == xGameData.SkillEffect.SkillEffectDataDefine.EInstEffectType.EBUFF_INST_HITDOWN)
 			{
 				return new HitDownAction();
 			}
-			else if (arg.instEffect == selneRoData.SkillEffect.SkillEffectDataDefine.EInstEffectType.EINST_CATCHHERO)
+			else if (arg.instEffect == xGameData.SkillEffect.SkillEffectDataDefine.EInstEffectType.EINST_CATCHHERO)
 			{
 				return new CatchHeroAction();
 			}
-			else if (arg.instEffect == selneRoData.SkillEffect.SkillEffectDataDefine.EInstEffectType.EINST_CLONE)
+			else if (arg.instEffect == xGameData.SkillEffect.SkillEffectDataDefine.EInstEffectType.EINST_CLONE)
 			{
 				return new SpriteAction();
 			}
@@ -550,32 +550,32 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
 			{
 				return new TeleAttackAction();
 			}
-			else if (arg.instEffect == selneRoData.SkillEffect.SkillEffectDataDefine.EInstEffectType.EINST_STIFFTELEPORT)
+			else if (arg.instEffect == xGameData.SkillEffect.SkillEffectDataDefine.EInstEffectType.EINST_STIFFTELEPORT)
 			{
 				return new TelePortAction();
 			}
-            else if (arg.instEffect == selneRoData.SkillEffect.SkillEffectDataDefine.EInstEffectType.EINST_TRANS)
+            else if (arg.instEffect == xGameData.SkillEffect.SkillEffectDataDefine.EInstEffectType.EINST_TRANS)
 			{
 				return new TransAction();
 			}
-            else if (arg.instEffect == selneRoData.SkillEffect.SkillEffectDataDefine.EInstEffectType.ESKILL_USEDIASKILL)
+            else if (arg.instEffect == xGameData.SkillEffect.SkillEffectDataDefine.EInstEffectType.ESKILL_USEDIASKILL)
             {
                 return new AbnormalSkillAction();
             }
-            else if (arg.instEffect == selneRoData.SkillEffect.SkillEffectDataDefine.EInstEffectType.EINST_EXCHANGEPOSTION)
+            else if (arg.instEffect == xGameData.SkillEffect.SkillEffectDataDefine.EInstEffectType.EINST_EXCHANGEPOSTION)
             {
                 return new ExchangePosAction();
             }
-			else if (arg.buffEffect == selneRoData.SkillEffect.SkillEffectDataDefine.EBuffEffectType.EBUFF_TYPE_GRIDDY)
+			else if (arg.buffEffect == xGameData.SkillEffect.SkillEffectDataDefine.EBuffEffectType.EBUFF_TYPE_GRIDDY)
 			{
 				return new GriddyHeroAction();
 			}
 
-			else if (arg.buffEffect == selneRoData.SkillEffect.SkillEffectDataDefine.EBuffEffectType.EBUFF_TYPE_TERRIFY)
+			else if (arg.buffEffect == xGameData.SkillEffect.SkillEffectDataDefine.EBuffEffectType.EBUFF_TYPE_TERRIFY)
 			{
 				return new TerrifyAction();
 			}
-			else if (arg.buffEffect == selneRoData.SkillEffect.SkillEffectDataDefine.EBuffEffectType.EBUFF_TYPE_LETHARGY)
+			else if (arg.buffEffect == xGameData.SkillEffect.SkillEffectDataDefine.EBuffEffectType.EBUFF_TYPE_LETHARGY)
 			{
 				return new LethargyAction();
 			}
@@ -583,7 +583,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
 			{
 				return new RotationDamageAction();
 			}
-            else if (arg.instEffect == selneRoData.SkillEffect.SkillEffectDataDefine.EInstEffectType.EBUFF_INST_HITFLY)
+            else if (arg.instEffect == xGameData.SkillEffect.SkillEffectDataDefine.EInstEffectType.EBUFF_INST_HITFLY)
             {
                 return new HitflyAction();
             }

@@ -4,8 +4,8 @@ using UnityEngine;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using selneRoData.Charactor;
-using selneRoData.SkillEffect;
+using xGameData.Charactor;
+using xGameData.SkillEffect;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.AbnormalAction
 {

@@ -9,9 +9,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
     using LevelScript;
     using LevelScript.LevelUtility;
     using UnityEngine;
-    using selneRoData.Animation;
-    using selneRoData.Charactor;
-    using selneRoData.SkillEffect;
+    using xGameData.Animation;
+    using xGameData.Charactor;
+    using xGameData.SkillEffect;
     using selneRoUtility;
 
     internal class HitflyAction : AbnormalActionBase

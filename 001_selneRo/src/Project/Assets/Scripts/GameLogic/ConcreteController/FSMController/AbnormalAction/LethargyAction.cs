@@ -8,7 +8,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
     using LevelScript;
     using LevelScript.LevelUtility;
     using UnityEngine;
-    using selneRoData.SkillEffect;
+    using xGameData.SkillEffect;
 
     /// <summary>
     /// Sleep state. The actor stays in it until the timer runs out or it takes damage. While

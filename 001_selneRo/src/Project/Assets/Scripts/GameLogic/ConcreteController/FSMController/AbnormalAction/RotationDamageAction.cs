@@ -8,12 +8,12 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
     using LevelScript;
     using LevelScript.LevelUtility;
     using UnityEngine;
-    using selneRoEngine.Charactor;
-    using selneRoEngine.FX;
-    using selneRoData;
-    using selneRoData.Animation;
-    using selneRoData.SkillEffect;
-    using selneRoData.Charactor;
+    using xGameEngine.Charactor;
+    using xGameEngine.FX;
+    using xGameData;
+    using xGameData.Animation;
+    using xGameData.SkillEffect;
+    using xGameData.Charactor;
     using LevelScript.LevelConfig;
     using System.Collections.Generic;
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using xGameUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using xGameData.SkillEffect.SkillEffectDataDefine;
+using static xGameData.SkillEffect.SkillEffectDataDefine;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.AbnormalAction
 {

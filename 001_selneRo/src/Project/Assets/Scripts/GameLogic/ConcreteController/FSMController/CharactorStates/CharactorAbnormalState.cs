@@ -4,7 +4,7 @@ using UnityEngine;
 using xGameUtility;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.AbnormalAction;
-using xGameData.SkillEffect.SkillEffectDataDefine;
+using static xGameData.SkillEffect.SkillEffectDataDefine;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.CharactorStates

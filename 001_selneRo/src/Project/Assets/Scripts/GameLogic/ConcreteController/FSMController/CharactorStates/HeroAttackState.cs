@@ -7,9 +7,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
     using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
     using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
     using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-    using selneRoData.Animation;
-    using selneRoData.Charactor;
-    using selneRoEngine.FX;
+    using xGameData.Animation;
+    using xGameData.Charactor;
+    using xGameEngine.FX;
     using selneRoUtility;
     using selneRoUtility.Helper;
     using selneRoUtility.Unilua;

@@ -4,9 +4,9 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.SkillEffect;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 
-using selneRoData.Skill;
-using selneRoData.SkillEffect;
-using selneRoData.Charactor;
+using xGameData.Skill;
+using xGameData.SkillEffect;
+using xGameData.Charactor;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 
 
@@ -17,7 +17,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
         public BuffHaloEffectCmd()
 		{
 		}
-        protected override bool _CmplEffect(selneRoData.SkillEffect.SkillEffectData data, selneRo.Project.Assets.Scripts.DataManager.SkillParam param)
+        protected override bool _CmplEffect(xGameData.SkillEffect.SkillEffectData data, selneRo.Project.Assets.Scripts.DataManager.SkillParam param)
         {
             if (param.raiser == null)
             {

@@ -7,7 +7,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.
 using static selneRo.Project.Assets.Scripts.DataManager.AbnormalAction.AbnormalActionDefine;
 using xGameData.SkillEffect;
 using selneRo.Project.Assets.Scripts.DataManager.SkillEffect;
-using xGameData.SkillEffect.SkillEffectDataDefine;
+using static xGameData.SkillEffect.SkillEffectDataDefine;
 using selneRo.AIObject.AICharactorController.ConcreteController.MoveController;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController;
 using selneRo.Project.Assets.Scripts.AIObject;

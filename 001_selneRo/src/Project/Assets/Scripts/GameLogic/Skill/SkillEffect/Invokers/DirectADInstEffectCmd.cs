@@ -8,16 +8,16 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
     using UnityEngine;
     using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
     using System.Collections.Generic;
-    using selneRoData.SkillEffect;
+    using xGameData.SkillEffect;
     using selneRo.Project.Assets.Scripts.DataManager;
     using selneRo.Project.Assets.Scripts.GameLogic.Helper;
     using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-    using selneRoData.Charactor;
+    using xGameData.Charactor;
     using selneRoUtility;
    using selneRoUtility.Helper;
 
-    using EACTORROLETYPE = selneRoData.Charactor.CharactorDataDefine.EACTORROLETYPE;
-    using EACTORDATA = selneRoData.Charactor.CharactorDataDefine.EACTORDATA;
+    using EACTORROLETYPE = xGameData.Charactor.CharactorDataDefine.EACTORROLETYPE;
+    using EACTORDATA = xGameData.Charactor.CharactorDataDefine.EACTORDATA;
     #endregion
 
     /// <summary>

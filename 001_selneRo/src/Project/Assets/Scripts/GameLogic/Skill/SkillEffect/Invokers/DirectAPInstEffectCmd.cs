@@ -12,12 +12,12 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
     using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
     using System.Collections.Generic;
 
-    using selneRoData.SkillEffect;
-    using selneRoData.Charactor;
+    using xGameData.SkillEffect;
+    using xGameData.Charactor;
     using selneRoUtility;
    using selneRoUtility.Helper;
-    using EACTORROLETYPE = selneRoData.Charactor.CharactorDataDefine.EACTORROLETYPE;
-    using EACTORDATA = selneRoData.Charactor.CharactorDataDefine.EACTORDATA;
+    using EACTORROLETYPE = xGameData.Charactor.CharactorDataDefine.EACTORROLETYPE;
+    using EACTORDATA = xGameData.Charactor.CharactorDataDefine.EACTORDATA;
 
     #endregion
 

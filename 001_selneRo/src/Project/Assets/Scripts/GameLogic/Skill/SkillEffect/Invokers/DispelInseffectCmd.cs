@@ -7,9 +7,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
     using selneRo.Project.Assets.Scripts.DataManager;
     using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
     using System.Collections.Generic;
-    using selneRoData.SkillEffect;
+    using xGameData.SkillEffect;
 
-    using selneRoData.Charactor;
+    using xGameData.Charactor;
     using selneRoUtility;
 
     #endregion

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using selneRoUtility;
-using selneRoData.SkillEffect;
+using xGameData.SkillEffect;
 
 using selneRo.Project.Assets.Scripts.AIObject;
 using selneRo.Project.Assets.Scripts.DataManager;
@@ -9,8 +9,8 @@ using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
-using selneRoData.Skill;
-using selneRoData.Charactor.ConcreteCharactor.AICharactor;
+using xGameData.Skill;
+using xGameData.Charactor.ConcreteCharactor.AICharactor;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
 {
@@ -94,7 +94,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
             // others at its skill transform.
             if (summonType == 1 && TSingleton<CombatDataRemoteManager>.GetInstance().comBatModel == CombatModel.PVE)
             {                
-                selneRoData.Skill.SkillModel summonskill = TSingleton<SkillDataManager>.GetInstance().GetSkillModel(param.SkillSourceType, -1);
+                xGameData.Skill.SkillModel summonskill = TSingleton<SkillDataManager>.GetInstance().GetSkillModel(param.SkillSourceType, -1);
 
                 if (summonskill != null && summonskill.OprationType == SkillModelDefine.ESkillOperationType.ESOT_PICK_DIRECTION)
                 {

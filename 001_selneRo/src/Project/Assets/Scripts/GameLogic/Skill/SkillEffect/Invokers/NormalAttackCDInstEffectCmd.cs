@@ -1,7 +1,7 @@
 using System;
-using selneRoData.SkillEffect;
-using selneRoData.Skill;
-using selneRoData.Charactor.ConcreteCharactor.AICharactor;
+using xGameData.SkillEffect;
+using xGameData.Skill;
+using xGameData.Charactor.ConcreteCharactor.AICharactor;
 using selneRoUtility;
 
 using selneRo.Project.Assets.Scripts.DataManager;

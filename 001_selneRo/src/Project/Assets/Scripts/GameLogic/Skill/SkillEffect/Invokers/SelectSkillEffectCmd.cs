@@ -1,8 +1,8 @@
 using System;
 using UnityEngine;
-using selneRoData.SkillEffect;
-using selneRoData.Skill;
-using selneRoData.Charactor.ConcreteCharactor.AICharactor;
+using xGameData.SkillEffect;
+using xGameData.Skill;
+using xGameData.Charactor.ConcreteCharactor.AICharactor;
 
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;

@@ -1,9 +1,9 @@
 using System;
 using UnityEngine;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
-using selneRoData.SkillEffect;
+using xGameData.SkillEffect;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag;
-using selneRoData.Charactor.ConcreteCharactor.AICharactor;
+using xGameData.Charactor.ConcreteCharactor.AICharactor;
 
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.AbnormalAction;

@@ -3,8 +3,8 @@ using UnityEngine;
 using selneRoUtility;
 
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
-using selneRoData.SkillEffect;
-using selneRoData.Charactor.ConcreteCharactor.AICharactor;
+using xGameData.SkillEffect;
+using xGameData.Charactor.ConcreteCharactor.AICharactor;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.AbnormalAction;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.AbnormalAction;

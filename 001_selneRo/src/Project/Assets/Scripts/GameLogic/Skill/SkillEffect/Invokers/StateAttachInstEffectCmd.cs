@@ -1,5 +1,5 @@
 using System;
-using selneRoData.SkillEffect;
+using xGameData.SkillEffect;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 

@@ -1,6 +1,6 @@
 using System;
 using selneRoUtility;
-using selneRoData.SkillEffect;
+using xGameData.SkillEffect;
 
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
@@ -28,7 +28,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
             if (param.listTarget[0].InstanceID == m_targetActorID) { return false; }
             if (null == param.raiser) { throw new System.ArgumentNullException(string.Format("Need raiser")); }
             // Only hero-role targets may be switched to; other roles are logged and rejected.
-            if (param.listTarget[0].staticData.RoleType != selneRoData.Charactor.CharactorDataDefine.EACTORROLETYPE.ECRT_HERO)
+            if (param.listTarget[0].staticData.RoleType != xGameData.Charactor.CharactorDataDefine.EACTORROLETYPE.ECRT_HERO)
             {
                 DevDebug.DevDebug.LogError(string.Format("target {0} is not hero {1}", param.listTarget[0].InstanceID, param.listTarget[0].staticData.RoleType));
                 return false;

@@ -1,8 +1,8 @@
 using System;
 using UnityEngine;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
-using selneRoData.SkillEffect;
-using selneRoData.Charactor.ConcreteCharactor.AICharactor;
+using xGameData.SkillEffect;
+using xGameData.Charactor.ConcreteCharactor.AICharactor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 
 using selneRo.Project.Assets.Scripts.DataManager;

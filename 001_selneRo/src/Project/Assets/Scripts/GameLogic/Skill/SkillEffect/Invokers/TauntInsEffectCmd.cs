@@ -3,8 +3,8 @@ using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.AbnormalAction;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using selneRoData.Charactor.ConcreteCharactor.AICharactor;
-using selneRoData.SkillEffect;
+using xGameData.Charactor.ConcreteCharactor.AICharactor;
+using xGameData.SkillEffect;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
 {

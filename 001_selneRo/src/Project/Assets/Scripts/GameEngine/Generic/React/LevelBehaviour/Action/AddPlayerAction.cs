@@ -7,7 +7,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using UnityEngine;
 using xGameUtility;
-using xGameData.Charactor.CharactorDataDefine;
+using static xGameData.Charactor.CharactorDataDefine;
 using xGameData.Charactor.ConcreteCharactor.DynamicCharactor;
 
 namespace selneRo.Project.Assets.Scripts.GameEngine.Generic.React.LevelBehaviour.Action

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
-using xGameData.Charactor.CharactorDataDefine;
+using static xGameData.Charactor.CharactorDataDefine;
 
 namespace selneRo.Project.Assets.Scripts.GameEngine.Generic.React.LevelBehaviour.Action
 {

@@ -5,7 +5,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using UnityEngine;
-using xGameData.Charactor.CharactorDataDefine;
+using static xGameData.Charactor.CharactorDataDefine;
 
 namespace selneRo.Project.Assets.Scripts.GameEngine.Generic.React.LevelBehaviour.Action
 {
