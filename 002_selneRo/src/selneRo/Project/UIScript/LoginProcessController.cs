@@ -4,7 +4,7 @@ using UnityEngine;
 using selneRo.DataManager;
 using xGameEngine.Audio;
 using xGameEngine.FX;
-using selneRoUtility;
+using xGameUtility;
 using xGameData.FX;
 using UnityEngine.Events;
 using PlayerUIManager;

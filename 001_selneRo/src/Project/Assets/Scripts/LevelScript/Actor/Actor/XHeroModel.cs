@@ -7,7 +7,7 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using xGameData.Charactor;
 using xGameEngine.Charactor;
-using selneRoUtility;
+using xGameUtility;
 
 
 namespace selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor

@@ -8,7 +8,7 @@ using xGameEngine.DataComponet;
 using xGameData.Charactor;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 using selneRoFramework.Event;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;

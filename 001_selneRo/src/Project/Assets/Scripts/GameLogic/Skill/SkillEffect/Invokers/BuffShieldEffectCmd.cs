@@ -9,7 +9,7 @@ using xGameData.Skill;
 using xGameData.SkillEffect;
 using xGameData.Charactor;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
 {

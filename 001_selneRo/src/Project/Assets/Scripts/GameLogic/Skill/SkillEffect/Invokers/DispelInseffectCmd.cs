@@ -10,7 +10,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
     using xGameData.SkillEffect;
 
     using xGameData.Charactor;
-    using selneRoUtility;
+    using xGameUtility;
 
     #endregion
 

@@ -2,7 +2,7 @@ using System;
 using xGameData.SkillEffect;
 using xGameData.Skill;
 using xGameData.Charactor.ConcreteCharactor.AICharactor;
-using selneRoUtility;
+using xGameUtility;
 
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.AbnormalAction;
