@@ -1,6 +1,62 @@
+using xGameUtility;
+
 namespace xGameEngine.DataComponet
 {
-    public class DataValueComponet
+    /// <summary>
+    /// One decorator of a data value. Its calculator is called with the base value, the value
+    /// reached so far and the decorator's own value, and returns the amount this decorator adds.
+    /// </summary>
+    public class DataValueComponet : IClear
     {
+        private TCalulatorI3 m_calculator = null;
+        private int m_iValue = 0;
+        private int m_iType = 0;
+
+        public DataValueComponet()
+        {
+        }
+
+        /// <summary>
+        /// iValue is handed to the calculator as its third argument; iType tells decorators apart
+        /// (DataCompentHelper sets it to the modify type it was built for).
+        /// </summary>
+        public static DataValueComponet AutoCreate(TCalulatorI3 calculator, int iValue = 0, int iType = 0)
+        {
+            DataValueComponet data = TPoolClass<DataValueComponet>.AutoCreate();
+            data.m_calculator = calculator;
+            data.m_iValue = iValue;
+            data.m_iType = iType;
+            return data;
+        }
+
+        public int Value
+        {
+            get { return m_iValue; }
+            set { m_iValue = value; }
+        }
+
+        public int Type
+        {
+            get { return m_iType; }
+        }
+
+        /// <summary>
+        /// The amount added on top of iCurrent; 0 without a calculator.
+        /// </summary>
+        public int Calculate(int iBase, int iCurrent)
+        {
+            if (m_calculator == null)
+            {
+                return 0;
+            }
+            return m_calculator(iBase, iCurrent, m_iValue);
+        }
+
+        public void Clear()
+        {
+            m_calculator = null;
+            m_iValue = 0;
+            m_iType = 0;
+        }
     }
 }
