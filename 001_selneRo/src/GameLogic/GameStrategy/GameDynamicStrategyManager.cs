@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using selneRoData.Charactor;
+using xGameData.Charactor;
 using xGameUtility;
 using xGameUtility.Unilua;
 using xGameUtility.UniluaManager;
