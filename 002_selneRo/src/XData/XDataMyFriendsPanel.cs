@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Inspector data component.
+/// </summary>
+public class XDataMyFriendsPanel : MonoBehaviour
+{
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Inspector values of WarnDisplay, copied onto it in WarnDisplay.Awake when this component is present.
+/// </summary>
+public class XDataWarnDisplay : MonoBehaviour
+{
+    public GameObject RedPoint;
+    public WarnPlaceType Type;
+}
