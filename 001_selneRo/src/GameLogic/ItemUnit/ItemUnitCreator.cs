@@ -3,8 +3,8 @@ namespace selneRo.GameLogic.ItemUnit
     using UnityEngine;
     using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
     using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
-    using selneRoEngine.MemCache.GameObjectCachePool;
-    using selneRoUtility;
+    using xGameEngine.MemCache.GameObjectCachePool;
+    using xGameUtility;
 
     public class ItemUnitCreator
     {

@@ -1,10 +1,10 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.Project.Helper;
-using selneRoData.Charactor;
-using selneRoData.Charactor.ConcreteCharactor.DynamicCharactor;
+using xGameData.Charactor;
+using xGameData.Charactor.ConcreteCharactor.DynamicCharactor;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
@@ -12,7 +12,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.UIScript;
-using selneRoData.Skill;
+using xGameData.Skill;
 
 namespace selneRo.Project.BattleView
 {
@@ -560,7 +560,7 @@ namespace selneRo.Project.BattleView
                 if (null == mTex.mainTexture)
                 {
                     string texName = "res/Image/BattleView/bg_SkillIntro";
-                    Texture2D texAsset = selneRoUtility.FS.Load(texName, typeof(Texture2D)) as Texture2D;
+                    Texture2D texAsset = xGameUtility.FS.Load(texName, typeof(Texture2D)) as Texture2D;
                     mTex.mainTexture = texAsset;
                 }
             }

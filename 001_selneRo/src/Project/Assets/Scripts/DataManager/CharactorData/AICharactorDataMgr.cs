@@ -1,11 +1,11 @@
 using System;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.Generic.Assets.Scripts.Utility;
 using selneRo.Project.UIScript;
 using System.Xml;
 using System.Collections.Generic;
 using selneRo.DataManager.BattleNotice;
-using selneRoData.Charactor.ConcreteCharactor.AICharactor;
+using xGameData.Charactor.ConcreteCharactor.AICharactor;
 
 namespace selneRo.Project.Assets.Scripts.DataManager.CharactorData
 {

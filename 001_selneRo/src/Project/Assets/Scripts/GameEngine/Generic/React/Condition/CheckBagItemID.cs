@@ -2,9 +2,9 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using React;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag;
-using selneRoData.Charactor;
+using xGameData.Charactor;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag;
 namespace selneRo.Project.Assets.Scripts.GameEngine.Generic.React.Condition
 {

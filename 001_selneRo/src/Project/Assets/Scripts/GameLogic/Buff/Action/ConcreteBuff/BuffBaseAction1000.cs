@@ -11,9 +11,9 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using selneRoData.Charactor;
-using selneRoData.SkillEffect;
-using selneRoUtility;
+using xGameData.Charactor;
+using xGameData.SkillEffect;
+using xGameUtility;
 using UnityEngine;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff {

@@ -7,10 +7,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
     using selneRo.Project.Assets.Scripts.DataManager;
     using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
     using System.Collections.Generic;
-    using selneRoData.SkillEffect;
+    using xGameData.SkillEffect;
 
-    using selneRoData.Charactor;
-    using selneRoUtility;
+    using xGameData.Charactor;
+    using xGameUtility;
 
     #endregion
 
