@@ -6,9 +6,9 @@ namespace UnityEngine
     public class CapsuleCollider : Collider
     {
         internal Vector3 center = Vector3.zero;
-        internal float height = 2f;
         internal int direction = 1;
         float m_Radius = 0.5f;
+        float m_Height = 2f;
 
         public float radius
         {
@@ -16,10 +16,16 @@ namespace UnityEngine
             internal set { m_Radius = value; }
         }
 
+        public float height
+        {
+            get { return m_Height; }
+            internal set { m_Height = value; }
+        }
+
         internal override Bounds WorldBounds()
         {
             Vector3 size = new Vector3(m_Radius * 2f, m_Radius * 2f, m_Radius * 2f);
-            size[direction] = Math.Max(height, m_Radius * 2f);
+            size[direction] = Math.Max(m_Height, m_Radius * 2f);
             return LocalBoxToWorld(center, size);
         }
     }

@@ -5,15 +5,17 @@ namespace UnityEngine
 {
     public static class Debug
     {
-        public static void Log(object message) { Write(LogType.Log, ToText(message), Environment.StackTrace); }
+        public static void Log(object message) { Write(LogType.Log, ToText(message), null); }
 
-        public static void LogWarning(object message) { Write(LogType.Warning, ToText(message), Environment.StackTrace); }
+        public static void LogWarning(object message) { Write(LogType.Warning, ToText(message), null); }
 
-        public static void LogError(object message) { Write(LogType.Error, ToText(message), Environment.StackTrace); }
+        public static void LogError(object message) { Write(LogType.Error, ToText(message), null); }
 
         public static void LogException(Exception exception)
         {
-            Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "");
+            string trace = exception.StackTrace ?? "";
+            string top = trace.Split('\n')[0].Trim();
+            Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message + (top.Length > 0 ? " (" + top + ")" : ""), trace);
         }
 
         static string ToText(object message) { return message == null ? "Null" : message.ToString(); }
@@ -23,7 +25,7 @@ namespace UnityEngine
             string prefix = type == LogType.Log ? "[Log] " : type == LogType.Warning ? "[Warning] " : type == LogType.Exception ? "[Exception] " : "[Error] ";
             Console.WriteLine(prefix + text.Replace("\r", "").Replace("\n", " | "));
             Application.LogCallback callback = Application.s_LogCallback;
-            if (callback != null) callback(text, stackTrace, type);
+            if (callback != null) callback(text, stackTrace ?? Environment.StackTrace, type);
         }
     }
 }

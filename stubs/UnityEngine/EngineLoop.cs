@@ -19,7 +19,8 @@
 //   MouseButtonDown(int button)                    seen by Input.GetMouseButtonDown during the next frame only.
 //   Touch(TouchPhase phase)                        a touch seen by Input.touchCount / GetTouch during the next frame only.
 //   QuitRequested                                  true once the game called Application.Quit; the host then stops.
-//   Shutdown()                                     sends OnApplicationQuit to the live scripts and destroys every object.
+//   Shutdown()                                     sends OnApplicationQuit to the live scripts, destroys every object and
+//                                                  saves PlayerPrefs.
 //   GetRootGameObjects()                           the scene's root objects (templates loaded by Resources are not in it).
 //   FrameCount                                     the number of frames run.
 using System;
@@ -143,6 +144,7 @@ namespace UnityEngine
             Lifecycle.Broadcast("OnApplicationQuit", null);
             foreach (GameObject root in Scene.Roots()) Scene.DestroyNow(root);
             Scene.Compact();
+            PlayerPrefs.Save();
         }
     }
 }

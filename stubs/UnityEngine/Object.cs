@@ -47,7 +47,7 @@ namespace UnityEngine
 
         public override int GetHashCode() { return m_InstanceId; }
 
-        public override string ToString() { return GetName() + " (" + GetType().FullName + ")"; }
+        public override string ToString() { return m_Destroyed ? "null" : GetName() + " (" + GetType().FullName + ")"; }
 
         // removes the object at the end of the frame (a GameObject with its children and components)
         public static void Destroy(Object obj)
