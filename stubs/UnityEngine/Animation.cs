@@ -1,5 +1,6 @@
 // Stand-in for Unity's (legacy) Animation (UnityEngine): holds clips and their states; Play / CrossFade record the playing
 // clip, which runs for its length in game time. Nothing is animated.
+using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -8,7 +9,9 @@ namespace UnityEngine
     public class Animation : Behaviour, IEnumerable
     {
         AnimationClip m_Clip;
-        AnimationClip[] m_Animations = new AnimationClip[0];
+        // the clip list (a view sets it as animations="a;b"), and the state names AddClip gave them (null: the clip's name)
+        internal AnimationClip[] animations = new AnimationClip[0];
+        internal string[] animationNames = new string[0];
         readonly List<AnimationState> m_States = new List<AnimationState>();
 
         // the default clip
@@ -27,13 +30,15 @@ namespace UnityEngine
             }
         }
 
-        // the serialized clips (the default clip and the clip list) get their states on first use
+        // the serialized clips (the default clip and the clip list) get their states on first use; a copy made by
+        // Instantiate gets them from the same lists
         void SyncStates()
         {
             if ((object)m_Clip != null) AddState(m_Clip, m_Clip.name);
-            foreach (AnimationClip c in m_Animations)
+            for (int i = 0; i < animations.Length; i++)
             {
-                if ((object)c != null) AddState(c, c.name);
+                string name = i < animationNames.Length && animationNames[i] != null ? animationNames[i] : (object)animations[i] != null ? animations[i].name : null;
+                if (name != null) AddState(animations[i], name);
             }
         }
 
@@ -53,6 +58,12 @@ namespace UnityEngine
             SyncStates();
             m_States.RemoveAll(s => s.name == newName);
             m_States.Add(new AnimationState(clip, newName));
+            string[] names = new string[animations.Length + 1];
+            Array.Copy(animationNames, names, Math.Min(animationNames.Length, animations.Length));
+            names[animations.Length] = newName;
+            Array.Resize(ref animations, animations.Length + 1);
+            animations[animations.Length - 1] = clip;
+            animationNames = names;
         }
 
         public int GetClipCount()
