@@ -1,5 +1,4 @@
 // Stand-in for Unity's Color (UnityEngine): an RGBA colour of floats.
-using System;
 
 namespace UnityEngine
 {

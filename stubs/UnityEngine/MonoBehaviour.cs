@@ -1,5 +1,4 @@
 // Stand-in for Unity's MonoBehaviour (UnityEngine): the base of script components, with coroutines and delayed calls.
-using System;
 using System.Collections;
 using System.Reflection;
 

@@ -1,5 +1,4 @@
 // Stand-in for Unity's Object (UnityEngine): the base of engine objects, with Unity's null semantics, Destroy and Instantiate.
-using System;
 
 namespace UnityEngine
 {
@@ -53,7 +52,7 @@ namespace UnityEngine
         public static void Destroy(Object obj)
         {
             if ((object)obj == null) return;
-            Scene.ScheduleDestroy(obj, 0f);
+            Scene.ScheduleDestroy(obj);
         }
 
         public static void DestroyImmediate(Object obj)

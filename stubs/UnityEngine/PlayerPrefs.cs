@@ -1,7 +1,6 @@
 // Stand-in for Unity's PlayerPrefs (UnityEngine): int/float/string settings by key, kept in
 // <persistentDataPath>/PlayerPrefs.txt (read at first use, written by Save and when the host shuts down).
 // File format: one setting a line, "kind<TAB>key<TAB>value", kind i/f/s; \t, \n and \\ escaped in key and value.
-using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;

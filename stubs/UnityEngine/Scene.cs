@@ -1,7 +1,5 @@
 // Part of the Unity engine stand-in (UnityEngine): the running scene's bookkeeping (root objects, live scripts, pending destroys, delayed calls).
-using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -11,13 +9,7 @@ namespace UnityEngine
         static readonly HashSet<GameObject> s_RootSet = new HashSet<GameObject>(ReferenceEqualityComparer.Instance);
         internal static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
 
-        struct PendingDestroy
-        {
-            public Object Target;
-            public float Time;
-        }
-
-        static readonly List<PendingDestroy> s_PendingDestroys = new List<PendingDestroy>();
+        static readonly List<Object> s_PendingDestroys = new List<Object>();
 
         class PendingInvoke
         {
@@ -40,24 +32,15 @@ namespace UnityEngine
 
         internal static GameObject[] Roots() { return s_Roots.ToArray(); }
 
-        internal static void ScheduleDestroy(Object obj, float delay)
-        {
-            s_PendingDestroys.Add(new PendingDestroy { Target = obj, Time = UnityEngine.Time.time + delay });
-        }
+        internal static void ScheduleDestroy(Object obj) { s_PendingDestroys.Add(obj); }
 
-        // destroys what Destroy asked for and is due
+        // destroys what Destroy asked for during the frame (and what their OnDestroy asks for)
         internal static void ProcessDestroys()
         {
-            while (true)
+            while (s_PendingDestroys.Count > 0)
             {
-                List<Object> due = new List<Object>();
-                s_PendingDestroys.RemoveAll(p =>
-                {
-                    if (p.Time > UnityEngine.Time.time) return false;
-                    due.Add(p.Target);
-                    return true;
-                });
-                if (due.Count == 0) return;
+                Object[] due = s_PendingDestroys.ToArray();
+                s_PendingDestroys.Clear();
                 foreach (Object o in due) DestroyNow(o);
             }
         }
