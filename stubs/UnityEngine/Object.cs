@@ -1,5 +1,4 @@
 // Stand-in for Unity's Object (UnityEngine): the base of engine objects, with Unity's null semantics, Destroy and Instantiate.
-using System;
 
 namespace UnityEngine
 {
@@ -47,13 +46,13 @@ namespace UnityEngine
 
         public override int GetHashCode() { return m_InstanceId; }
 
-        public override string ToString() { return GetName() + " (" + GetType().FullName + ")"; }
+        public override string ToString() { return m_Destroyed ? "null" : GetName() + " (" + GetType().FullName + ")"; }
 
         // removes the object at the end of the frame (a GameObject with its children and components)
         public static void Destroy(Object obj)
         {
             if ((object)obj == null) return;
-            Scene.ScheduleDestroy(obj, 0f);
+            Scene.ScheduleDestroy(obj);
         }
 
         public static void DestroyImmediate(Object obj)
