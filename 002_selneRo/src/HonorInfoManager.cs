@@ -3,6 +3,7 @@ using System.Collections;
 using selneRo.DataManager.HonorData;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using System.Collections.Generic;
+using xGameUtility;
 
 /// <summary>
 /// Shows a rank title, medal and stars from PlayerHonorData and only redraws the parts whose values

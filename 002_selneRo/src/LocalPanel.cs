@@ -9,6 +9,7 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using PlayerUIManager;
 using selneRo.Project.Assets.Scripts.GameStates;
+using xGameUtility;
 
 /// <summary>
 /// Lobby panel for local wireless play: lists scanned hotspots as rooms, two per row, and switches

@@ -6,6 +6,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 using System;
 using selneRo.Project.Assets.Scripts.GameLogic;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
+using xGameUtility;
 
 namespace selneRo.ReactNode
 {

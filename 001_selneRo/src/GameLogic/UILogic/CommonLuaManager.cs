@@ -9,6 +9,7 @@ using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.GameLogic.UILogic;
 using xGameUtility.UniluaManager;
 using xGameUtility.Unilua;
+using xGameUtility;
 
 namespace selneRo.GameLogic.UILogic
 {

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UniLua;
@@ -8,9 +9,9 @@ namespace xGameUtility.UniluaManager
     /// <summary>
     /// Hands out the Lua state of a script package: the script lua/&lt;package&gt;.lua, read like
     /// any data file (FS), run in a new state with the standard libraries. A package's state is
-    /// made once and shared; null when the script is missing or fails to run.
+    /// made once and shared until Dispose; null when the script is missing or fails to run.
     /// </summary>
-    public class UniluaManager : TSingleton<UniluaManager>
+    public class UniluaManager : TSingleton<UniluaManager>, IDisposable
     {
         private const string LUA_FOLDER = "lua/";
 
@@ -59,6 +60,15 @@ namespace xGameUtility.UniluaManager
                 m_dicStates[strKey] = state;
             }
             return state;
+        }
+
+        /// <summary>
+        /// Forgets the shared states (holders keep theirs); the next request of a package runs its
+        /// script in a new state.
+        /// </summary>
+        public void Dispose()
+        {
+            m_dicStates.Clear();
         }
 
         private xGameLuaMgr _CreateState(string strPackage)

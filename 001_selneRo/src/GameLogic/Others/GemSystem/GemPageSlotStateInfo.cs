@@ -1,4 +1,5 @@
 using UnityEngine;
+using xGameUtility;
 
 namespace selneRo.GameLogic.Others.GemSystem
 {

@@ -26,6 +26,7 @@ using xGameData.Skill;
 using xGameEngine.Charactor;
 
 using selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev;
+using xGameUtility;
 
 
 namespace selneRo.Project.UIScript

@@ -10,6 +10,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.FriendSystem;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
 using selneRo.Project.Assets.Scripts.DataManager.Error;
 using selneRo.GameLogic.UILogic;
+using xGameUtility;
 
 namespace selneRo.Project.UIScript
 {

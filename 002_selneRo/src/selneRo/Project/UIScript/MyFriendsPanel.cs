@@ -8,6 +8,7 @@ using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
 using selneRo.Project.Assets.Scripts.GameLogic.FriendSystem;
 using selneRo.Project.Assets.Scripts.DataManager.Error;
+using xGameUtility;
 
 namespace selneRo.Project.UIScript
 {

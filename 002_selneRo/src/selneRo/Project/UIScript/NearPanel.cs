@@ -7,6 +7,7 @@ using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.NearData;
 using selneRo.Project.Assets.Scripts.DataManager.Char;
+using xGameUtility;
 namespace selneRo.Project.UIScript
 {
     /// <summary>

@@ -7,6 +7,7 @@ using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.Assets.Scripts.DataManager.Char;
 using selneRo.Project.Assets.Scripts.DataManager.NearData;
+using xGameUtility;
 namespace selneRo.Project.UIScript
 {
     /// <summary>

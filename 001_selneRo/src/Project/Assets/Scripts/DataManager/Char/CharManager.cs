@@ -6,7 +6,6 @@ using UnityEngine;
 using selneRo.DataManager;
 using xGameUtility;
 using xGameUtility.Helper;
-using Attribute = xGameUtility.Helper.Attribute;
 using String = System.String;
 
 

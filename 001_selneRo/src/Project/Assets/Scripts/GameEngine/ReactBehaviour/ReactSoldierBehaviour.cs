@@ -16,6 +16,7 @@ using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using System.Runtime;
 using selneRo.Project.Assets.Scripts.Utility;
+using xGameUtility.Helper;
 
 namespace selneRo.Project.Assets.Scripts.GameEngine.ReactBehaviour
 {

@@ -69,7 +69,7 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.ActivityRev
                         }
                         else
                         {
-                            Debugger.Log("英雄Id" + weaponId + "武器Id" + m_configuration.WeaponAttributeId + "不存在");
+                            DevDebug.Log("英雄Id" + weaponId + "武器Id" + m_configuration.WeaponAttributeId + "不存在");
                         }
 
                     }

@@ -3,6 +3,7 @@ using selneRo.Project.Assets.Scripts.RemoteScript;
 using UnityEngine;
 using selneRo.GameLogic.ItemUnit;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
+using xGameUtility;
 
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev
 {

@@ -4,6 +4,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using UnityEngine;
 using selneRo;
 using selneRo.GameLogic.Others.BattleNoticeSystem;
+using xGameUtility;
 
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev
 {

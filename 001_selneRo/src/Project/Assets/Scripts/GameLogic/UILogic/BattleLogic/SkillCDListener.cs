@@ -5,6 +5,7 @@ using xGameData;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
+using xGameUtility;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic
 {

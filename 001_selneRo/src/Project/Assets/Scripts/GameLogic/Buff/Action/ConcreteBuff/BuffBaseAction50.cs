@@ -8,7 +8,6 @@ using xGameData.Charactor;
 using FXData = xGameData.FX.FXData;
 using xGameEngine.FX;
 using selneRo.GameLogic.ConcreteCharactor;
-using callback = xGameUtility.EffectCallback;
 using selneRo.Project.Assets.Scripts.DataManager;
 using xGameEngine.MemCache.GameObjectCachePool;
 /// <summary>

@@ -597,7 +597,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
         #endregion
     }
 
-    public abstract class DynamicCharactorState : IClear, IDisposable2, TFSM.TState<selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.DynamicCharactor>
+    public abstract class DynamicCharactorState : IClear, IDisposable2, xGameUtility.TFSM.TState<selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.DynamicCharactor>
     {
 
         protected ConcreteCharactor.DynamicCharactor m_context;

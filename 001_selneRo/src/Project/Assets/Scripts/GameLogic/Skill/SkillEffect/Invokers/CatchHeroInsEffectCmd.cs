@@ -12,6 +12,7 @@ using selneRo.AIObject.AICharactorController.ConcreteController.MoveController;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController;
 using selneRo.Project.Assets.Scripts.AIObject;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
+using xGameUtility;
 namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
 {
     /// <summary>

@@ -14,6 +14,7 @@ using selneRo.Project.Assets.Scripts.AIObject;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using xGameData.Charactor;
+using xGameUtility;
 namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
 {
     /// <summary>

@@ -11,6 +11,7 @@ using selneRo.AIObject.AICharactorController.ConcreteController.MoveController;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController;
 using selneRo.Project.Assets.Scripts.AIObject;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
+using xGameUtility;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
 {

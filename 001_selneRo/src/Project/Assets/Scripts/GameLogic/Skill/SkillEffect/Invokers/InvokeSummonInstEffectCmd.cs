@@ -133,7 +133,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
 
                             AICharactorData chardata = TSingleton<AICharactorDataMgr>.GetInstance().GetCharactorData(summonID);
                             if (chardata == null)
-                                DevDebug.DevDebug.LogError(string.Format("Fail to find {0} aidata", summonID));
+                                DevDebug.LogError(string.Format("Fail to find {0} aidata", summonID));
                             else
                             {
                                 SummonInstAIAddToSceneParam addsummon = TRefPoolClass<SummonInstAIAddToSceneParam>.AutoCreate();

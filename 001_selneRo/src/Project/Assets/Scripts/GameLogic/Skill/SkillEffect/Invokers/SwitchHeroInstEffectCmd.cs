@@ -30,7 +30,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
             // Only hero-role targets may be switched to; other roles are logged and rejected.
             if (param.listTarget[0].staticData.RoleType != xGameData.Charactor.CharactorDataDefine.EACTORROLETYPE.ECRT_HERO)
             {
-                DevDebug.DevDebug.LogError(string.Format("target {0} is not hero {1}", param.listTarget[0].InstanceID, param.listTarget[0].staticData.RoleType));
+                DevDebug.LogError(string.Format("target {0} is not hero {1}", param.listTarget[0].InstanceID, param.listTarget[0].staticData.RoleType));
                 return false;
             }
             int oldActId = TSingleton<selneRo.Project.Assets.Scripts.LevelScript.LevelConfig.LevelInfoManager>.GetInstance().GetTeamActiveHeroID(param.raiser.TeamID);
