@@ -1,6 +1,7 @@
 using System.Xml;
 using selneRo.DataManager.Others;
 using xGameUtility;
+using Helper = xGameUtility.Helper;
 
 namespace selneRo.DataManager.Nationality
 {

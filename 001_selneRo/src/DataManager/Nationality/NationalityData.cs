@@ -3,6 +3,7 @@ using selneRo.DataManager.Others;
 using selneRo.GameLogic.Others;
 using selneRo.Generic.Assets.Scripts.Utility;
 using xGameUtility;
+using Helper = xGameUtility.Helper;
 using selneRo.Project.Assets.Scripts.DataManager.Item;
 
 namespace selneRo.DataManager.Nationality
