@@ -5,9 +5,10 @@ namespace xGameUtility
 {
     /// <summary>
     /// Pool of objects made from one kind of data. The first object pushed is the pattern: when
-    /// the pool is empty, Pop clones it. Dispose disposes every object still in the pool.
+    /// the pool is empty, Pop clones it. Dispose disposes every (disposable) object still in the
+    /// pool.
     /// </summary>
-    public class CachePool<T> : IDisposable where T : class, IClone<T>, IDisposable
+    public class CachePool<T> : IDisposable where T : class, IClone<T>
     {
         private readonly Stack<T> m_stack = new Stack<T>();
         private T m_pattern;
@@ -42,7 +43,11 @@ namespace xGameUtility
         {
             while (m_stack.Count > 0)
             {
-                m_stack.Pop().Dispose();
+                IDisposable obj = m_stack.Pop() as IDisposable;
+                if (obj != null)
+                {
+                    obj.Dispose();
+                }
             }
             m_pattern = null;
         }
