@@ -1,0 +1,4 @@
+-- sub-classes shown for an item class, '|'-separated
+function GetShowList(itemClass)
+    return ""
+end
