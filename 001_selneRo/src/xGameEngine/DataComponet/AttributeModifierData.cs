@@ -52,8 +52,8 @@ namespace xGameEngine.DataComponet
         /// </summary>
         public enum MODIFIER_TYPE
         {
-            MODIFIER_TYPE_I = MODIFIER_MODIFY_TYPE.ADDVALUE,
-            MODIFIER_TYPE_II = MODIFIER_MODIFY_TYPE.PERCENT_BASE,
+            MODIFIER_TYPE_I = (int)MODIFIER_MODIFY_TYPE.ADDVALUE,
+            MODIFIER_TYPE_II = (int)MODIFIER_MODIFY_TYPE.PERCENT_BASE,
         }
 
         public int ID { get; private set; }
