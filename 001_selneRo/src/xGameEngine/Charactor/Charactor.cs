@@ -66,7 +66,6 @@ namespace xGameEngine.Charactor
                 if (cc != null)
                 {
                     colliderRaidus = cc.radius;
-                    colliderHigh = cc.height;
                 }
                 else
                 {
@@ -283,11 +282,16 @@ namespace xGameEngine.Charactor
             }
             if (m_bRotating)
             {
-                m_trans.rotation = Quaternion.RotateTowards(m_trans.rotation, m_rotation, ROTATE_SPEED * fElapseTime);
-                if (Quaternion.Angle(m_trans.rotation, m_rotation) < 0.01f)
+                float angle = Quaternion.Angle(m_trans.rotation, m_rotation);
+                float step = ROTATE_SPEED * fElapseTime;
+                if (angle <= step)
                 {
                     m_trans.rotation = m_rotation;
                     m_bRotating = false;
+                }
+                else
+                {
+                    m_trans.rotation = Quaternion.Slerp(m_trans.rotation, m_rotation, step / angle);
                 }
             }
         }
