@@ -8,6 +8,6 @@ namespace selneRo.GameLogic.Setter
 		/// SIMPLE is 0, so it is the default value.
 		/// </summary>
 		SIMPLE,
-		GOOD
+		GOOD, Medium = GOOD, High, VeryHight
 	}
 }

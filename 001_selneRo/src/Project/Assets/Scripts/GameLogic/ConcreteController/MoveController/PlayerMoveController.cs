@@ -1085,7 +1085,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveContro
             effectriverpath1 = LodResManager.GetInstance().GetLodPath(effectriverpath1, QualityManager.GetInstance().QualitySetter);
             effectriverpath2 = LodResManager.GetInstance().GetLodPath(effectriverpath2, QualityManager.GetInstance().QualitySetter);
 
-            GameObjectCachePool_t pool;
+            GameObjectCachPool pool;
             RiverOpen = false;
             if (context.staticData.RoleType == CharactorDataDefine.EACTORROLETYPE.TYPE_PLAYER)
             {

@@ -1,6 +1,0 @@
-namespace xGameEngine.MemCache.GameObjectCachePool
-{
-    public class FXConfig
-    {
-    }
-}
