@@ -10,6 +10,7 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelModule;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.Data;
 using xGameData.Charactor;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor;
+using Actor = selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 
 /// <summary>
 /// Shows rate-limited combat tips through hudText. The static Instance points at the most recently

@@ -20,6 +20,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 using selneRo.DataManager.WeaponData;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor;
+using Actor = selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 
 
 namespace selneRo.GameLogic.BattleTeachSystem

@@ -9,6 +9,7 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using xGameData.Charactor;
 using xGameEngine;
 using xGameUtility;
+using Actor = selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController
 {

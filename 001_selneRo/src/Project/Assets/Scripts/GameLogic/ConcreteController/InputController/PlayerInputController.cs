@@ -17,6 +17,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.AbnormalAction;
 using selneRo.Project.Assets.Scripts.DataManager.AbnormalAction;
+using Actor = selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.InputController
 {

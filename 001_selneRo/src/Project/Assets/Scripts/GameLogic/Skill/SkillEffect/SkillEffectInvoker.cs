@@ -20,6 +20,7 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Projec.Assets.Scripts.GameLogic.GameStrategy;
 using xGameData.Config;
+using Actor = selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect
 {

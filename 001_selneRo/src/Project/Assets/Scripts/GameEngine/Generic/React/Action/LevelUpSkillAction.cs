@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.GameLogic;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor;
+using Actor = selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 
 namespace selneRo.Project.Assets.Scripts.GameEngine.Generic.React.Action
 {

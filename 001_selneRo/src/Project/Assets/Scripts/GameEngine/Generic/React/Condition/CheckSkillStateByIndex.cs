@@ -5,6 +5,7 @@ using React;
 using xGameData.Charactor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor;
+using Actor = selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 
 namespace selneRo.Project.Assets.Scripts.GameEngine.Generic.React.Condition
 {

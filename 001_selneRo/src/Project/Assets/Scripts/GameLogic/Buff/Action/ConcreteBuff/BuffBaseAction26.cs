@@ -11,6 +11,7 @@ using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using UnityEngine;
 using xGameUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
+using LevelUtility = selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
 {

@@ -9,6 +9,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff;
 using xGameData.Charactor;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
+using LevelUtility = selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.AbnormalAction
 {
     /// <summary>

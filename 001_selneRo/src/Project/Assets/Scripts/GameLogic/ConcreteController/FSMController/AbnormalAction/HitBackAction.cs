@@ -8,6 +8,7 @@ using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using xGameData.Charactor;
+using LevelUtility = selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.AbnormalAction
 {
     /// <summary>

@@ -19,6 +19,7 @@ using selneRoEngine.FX;
 using selneRoUtility;
 using selneRoUtility.Unilua;
 using selneRoUtility.Helper;
+using LevelUtility = selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.CharactorStates {
     public class HeroAttackState : CharactorIdleState {

@@ -10,6 +10,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.
 using selneRo.Project.Assets.Scripts.DataManager.AbnormalAction;
 using selneRo.Project.Assets.Scripts.DataManager.SkillEffect;
 using xGameUtility;
+using LevelUtility = selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
 {

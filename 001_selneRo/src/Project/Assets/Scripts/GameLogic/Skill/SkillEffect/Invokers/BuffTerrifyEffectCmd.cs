@@ -15,6 +15,7 @@ using xGameUtility;
 
 using UnityEngine;
 using xGameData.Charactor;
+using LevelUtility = selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
 {

@@ -10,6 +10,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
     using selneRo.Project.Assets.Scripts.LevelScript;
     using xGameData.Charactor;
     using xGameUtility;
+    using LevelUtility = selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 
     /// <summary>
     /// Deals configured damage to each target. Process later applies that damage by type and heals

@@ -13,6 +13,7 @@ using xGameData.SkillEffect;
 using xGameEngine.FX;
 using xGameUtility;
 using selneRo.Project.Assets.Scripts.DataManager.SkillEffect;
+using Actor = selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
 {

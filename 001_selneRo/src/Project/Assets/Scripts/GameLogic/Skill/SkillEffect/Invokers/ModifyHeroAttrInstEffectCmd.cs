@@ -12,6 +12,7 @@ using xGameData.SkillEffect;
 using xGameEngine.FX;
 using xGameUtility;
 using selneRo.Project.Assets.Scripts.DataManager.SkillEffect;
+using LevelUtility = selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
 {
