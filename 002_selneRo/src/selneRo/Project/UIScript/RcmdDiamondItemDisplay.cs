@@ -6,8 +6,8 @@ using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using selneRoUtility;
-using selneRoEngine.Audio;
+using xGameUtility;
+using xGameEngine.Audio;
 
 namespace selneRo.Project.UIScript
 {

@@ -1,18 +1,18 @@
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
-using selneRoData.Skill;
-using selneRoUtility;
+using xGameData.Skill;
+using xGameUtility;
 using UnityEngine;
 using System.Xml;
-using selneRoUtility.Helper;
+using xGameUtility.Helper;
 using System;
 using selneRo.Project.Assets.Scripts.GameLogic;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Generic.Assets.Scripts.Utility;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.Assets.Scripts.DataManager.SkillEffect;
-using selneRoData.SkillEffect;
-using selneRoData.Charactor;
+using xGameData.SkillEffect;
+using xGameData.Charactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Buff;
 using selneRo.Project.UIScript;
 

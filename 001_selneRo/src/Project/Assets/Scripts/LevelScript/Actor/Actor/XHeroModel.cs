@@ -5,9 +5,9 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.EffectControll
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using selneRoData.Charactor;
-using selneRoEngine.Charactor;
-using selneRoUtility;
+using xGameData.Charactor;
+using xGameEngine.Charactor;
+using xGameUtility;
 
 
 namespace selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor

@@ -2,11 +2,11 @@ using System;
 
 using UnityEngine;
 
-using selneRoEngine;
-using selneRoEngine.DataComponet;
+using xGameEngine;
+using xGameEngine.DataComponet;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 using selneRoFramework.Event;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;

@@ -1,8 +1,8 @@
 using System;
-using selneRoData.SkillEffect;
-using selneRoData.Skill;
-using selneRoData.Charactor.ConcreteCharactor.AICharactor;
-using selneRoUtility;
+using xGameData.SkillEffect;
+using xGameData.Skill;
+using xGameData.Charactor.ConcreteCharactor.AICharactor;
+using xGameUtility;
 
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.AbnormalAction;

@@ -1,10 +1,10 @@
 using System;
 using UnityEngine;
-using selneRoUtility;
+using xGameUtility;
 
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
-using selneRoData.SkillEffect;
-using selneRoData.Charactor.ConcreteCharactor.AICharactor;
+using xGameData.SkillEffect;
+using xGameData.Charactor.ConcreteCharactor.AICharactor;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.AbnormalAction;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.AbnormalAction;

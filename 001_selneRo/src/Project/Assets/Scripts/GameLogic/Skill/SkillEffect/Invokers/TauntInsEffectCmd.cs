@@ -3,8 +3,8 @@ using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.AbnormalAction;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using selneRoData.Charactor.ConcreteCharactor.AICharactor;
-using selneRoData.SkillEffect;
+using xGameData.Charactor.ConcreteCharactor.AICharactor;
+using xGameData.SkillEffect;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
 {
@@ -40,7 +40,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
 				{
 					continue;
 				}
-				AddAbnormalArgs addAbnormalArgs = selneRoUtility.TEventArgs<AddAbnormalArgs>.AutoCreate();
+				AddAbnormalArgs addAbnormalArgs = xGameUtility.TEventArgs<AddAbnormalArgs>.AutoCreate();
 				addAbnormalArgs.instEffect = SkillEffectDataDefine.EInstEffectType.EIET_TYPE_TAUNT;
 				addAbnormalArgs.fMaxTime = data.ConsistTime;
 				invokeCount++;
