@@ -72,5 +72,69 @@ namespace selneRo.GameLogic.Others.BattleNoticeSystem
             Summon = 10059,//召唤
 
         }
+
+        /// <summary>
+        /// Kind of a notice event; KILL_HERO is the spelling the battle view reads KillHero under.
+        /// </summary>
+        public enum MainNoticeID
+        {
+            Start,
+            KillHero,
+            Kill_Appellation,
+            DestroyTower,
+            KillBoss,
+            Combat_Idle,
+            BUY_SINGLE_EQUIPMENT,
+            KILL_HERO = KillHero,
+        }
+
+        /// <summary>
+        /// The notice of an event; each is the notice table row of the same notice, so the view
+        /// reads the text by this value. The other spellings name the same rows.
+        /// </summary>
+        public enum SubNoticeID
+        {
+            FirstBlood = (int)NoticeID.FirstBlood,
+            DoubleKill = (int)NoticeID.DoubleKill,
+            Attack = (int)NoticeID.Attack,
+            Begin = (int)NoticeID.Begin,
+            NormalKill = (int)NoticeID.NormalKill,
+            DestroyTower = (int)NoticeID.DestroyTower,
+            ExitGame = (int)NoticeID.ExitGame,
+            Kill_Spree = (int)NoticeID.Kill_Spree,
+            Dominating = (int)NoticeID.Dominating,
+            Wicked_Sick = (int)NoticeID.Wicked_Sick,
+            GodLike = (int)NoticeID.GodLike,
+            HolyShit = (int)NoticeID.HolyShit,
+            EndKill = (int)NoticeID.EndKill,
+            AceKill = (int)NoticeID.AceKill,
+            Reconnect = (int)NoticeID.Reconnect,
+            KillInvisibleBoss = (int)NoticeID.KillInvisibleBoss,
+            BuySuperEquip = (int)NoticeID.BuySuperEquip,
+            FirstBloodGod = (int)NoticeID.FirstBloodGod,
+            DoubleKillGod = (int)NoticeID.DoubleKillGod,
+            NormalKillGod = (int)NoticeID.NormalKillGod,
+            KillSpreeGod = (int)NoticeID.KillSpreeGod,
+            DominatingGod = (int)NoticeID.DominatingGod,
+            WickedSickGod = (int)NoticeID.WickedSickGod,
+            GodLikeGod = (int)NoticeID.GodLikeGod,
+            HolyShitGod = (int)NoticeID.HolyShitGod,
+            EndKillGod = (int)NoticeID.EndKillGod,
+            AceKillGod = (int)NoticeID.AceKillGod,
+            GetGodEquip = (int)NoticeID.GetGodEquip,
+            BossDropGodEquip = (int)NoticeID.BossDropGodEquip,
+            BroadDropGodEquip = (int)NoticeID.BroadDropGodEquip,
+            DropGodEquip = (int)NoticeID.DropGodEquip,
+            GodBossWarning = (int)NoticeID.GodBossWarning,
+            ULTRA_KILL = (int)NoticeID.UltraKill,
+            Kill = NormalKill,
+            KillSpree = Kill_Spree,
+            WickedSick = Wicked_Sick,
+            ShutDown = EndKill,
+            Aced = AceKill,
+            GodBossDropEquip = BossDropGodEquip,
+            GodBroadGetEquip = BroadDropGodEquip,
+            GodBossAppear = GodBossWarning,
+        }
     }
 }
