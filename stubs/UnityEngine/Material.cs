@@ -1,4 +1,4 @@
-// Stand-in for Unity's Material (UnityEngine): a shader and named colour/float properties, held as data.
+// Stand-in for Unity's Material (UnityEngine): a shader, a main texture and named colour/float/texture-transform properties, held as data.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -6,8 +6,10 @@ namespace UnityEngine
     public class Material : Object
     {
         Shader m_Shader;
+        Texture m_MainTexture;
         Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
         Dictionary<string, float> m_Floats = new Dictionary<string, float>();
+        Dictionary<string, Vector2> m_Vectors = new Dictionary<string, Vector2>();
 
         internal Material() { }
 
@@ -21,15 +23,23 @@ namespace UnityEngine
         public Material(Material source)
         {
             m_Shader = source.m_Shader;
+            m_MainTexture = source.m_MainTexture;
             m_Name = source.m_Name;
             m_Colors = new Dictionary<string, Color>(source.m_Colors);
             m_Floats = new Dictionary<string, float>(source.m_Floats);
+            m_Vectors = new Dictionary<string, Vector2>(source.m_Vectors);
         }
 
         public Shader shader
         {
             get { return m_Shader; }
             set { m_Shader = value; }
+        }
+
+        public Texture mainTexture
+        {
+            get { return m_MainTexture; }
+            set { m_MainTexture = value; }
         }
 
         // the main colour (_Color)
@@ -48,5 +58,9 @@ namespace UnityEngine
         }
 
         public void SetFloat(string propertyName, float value) { m_Floats[propertyName] = value; }
+
+        public void SetTextureScale(string propertyName, Vector2 scale) { m_Vectors[propertyName + "_ST.scale"] = scale; }
+
+        public void SetTextureOffset(string propertyName, Vector2 offset) { m_Vectors[propertyName + "_ST.offset"] = offset; }
     }
 }
