@@ -5,7 +5,7 @@ namespace selneRo.GameLogic.Others.CorpsSystem
     using selneRo.Project.Assets.Scripts.RemoteScript;
     using xGameUtility;
 
-    public class CorpsDefine
+    public partial class CorpsDefine
     {
         public enum RequestCorpsType : int
         {

@@ -427,87 +427,87 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
         /// This overload skips both the PVP mode check and the pause check, and sends whatever
         /// combat sub command it is given.
         /// </summary>
-        internal bool SendToServerCombatProtcol(short stProtcoolID, object[] datas)
+        internal bool SendToServerCombatProtcol(short stProtcoolID, params object[] datas)
         {
             return _ComplSend(EMainProtcol.PVP_MAIN_COMMAND, stProtcoolID, datas);
         }
 
-        internal bool SendToSeverMainProtcol(short subCommand, object[] datas)
+        internal bool SendToSeverMainProtcol(short subCommand, params object[] datas)
         {
             return _ComplSend(EMainProtcol.LOGIN_MAIN_COMMAND, subCommand, datas);
         }
 
-        internal bool SendToSeverPvpGroupProtcol(short subCommand, object[] datas)
+        internal bool SendToSeverPvpGroupProtcol(short subCommand, params object[] datas)
         {
             return _ComplSend(EMainProtcol.PVPGROUP_MAIN_COMMAND, subCommand, datas);
         }
 
-        internal bool SendToCloudProtcol(short subCommand, object[] datas)
+        internal bool SendToCloudProtcol(short subCommand, params object[] datas)
         {
             return _ComplSend(EMainProtcol.CLOUD_STORE_COMMAND, subCommand, datas);
         }
 
-        internal bool SendToServerPublicProtcol(short subCommand, object[] datas)
+        internal bool SendToServerPublicProtcol(short subCommand, params object[] datas)
         {
             return _ComplSend(EMainProtcol.PUBLIC_LOGIN_MAIN, subCommand, datas);
         }
 
-        internal bool SendToServerRankProtcol(short subCommand, object[] datas)
+        internal bool SendToServerRankProtcol(short subCommand, params object[] datas)
         {
             return _ComplSend(EMainProtcol.RANK_MAIN_COMMAND, subCommand, datas);
         }
 
-        internal bool SendToServerReqCombatProtcol(short subCommand, object[] datas)
+        internal bool SendToServerReqCombatProtcol(short subCommand, params object[] datas)
         {
             return _ComplSend(EMainProtcol.REQ_COMBAT_MAIN_COMMAND, subCommand, datas);
         }
 
-        internal bool SendToServerActivityProtcol(short subCommand, object[] datas)
+        internal bool SendToServerActivityProtcol(short subCommand, params object[] datas)
         {
             return _ComplSend(EMainProtcol.ACTIVITY_MAIN_COMMAND, subCommand, datas);
         }
 
-        internal bool SendToNearProtcol(short subCommand, object[] datas)
+        internal bool SendToNearProtcol(short subCommand, params object[] datas)
         {
             return _ComplSend(EMainProtcol.NEAR_MAIN_COMMAND, subCommand, datas);
         }
 
-        internal bool SendToHonorProtcol(short subCommand, object[] datas)
+        internal bool SendToHonorProtcol(short subCommand, params object[] datas)
         {
             return _ComplSend(EMainProtcol.HONOR_MAIN_COMMAND, subCommand, datas);
         }
 
-        internal bool SendToServerSocialProtcol(short subCommand, object[] datas)
+        internal bool SendToServerSocialProtcol(short subCommand, params object[] datas)
         {
             return _ComplSend(EMainProtcol.SOCIAL_MAIN_COMMAND, subCommand, datas);
         }
 
-        internal bool SendToServerMailNoticeProtcal(short subCommand, object[] datas)
+        internal bool SendToServerMailNoticeProtcal(short subCommand, params object[] datas)
         {
             return _ComplSend(EMainProtcol.MAIL_GM_NOTIFY, subCommand, datas);
         }
 
-        internal bool SendToServerRoomProtcal(short subCommand, object[] datas)
+        internal bool SendToServerRoomProtcal(short subCommand, params object[] datas)
         {
             return _ComplSend(EMainProtcol.ROOM_MAIN_COMMAND, subCommand, datas);
         }
 
-        internal bool SendToServerChatProtcal(short subCommand, object[] datas)
+        internal bool SendToServerChatProtcal(short subCommand, params object[] datas)
         {
             return _ComplSend(EMainProtcol.CHAT_MAIN_COMMAND, subCommand, datas);
         }
 
-        internal bool SendToServerNearFriendProtocal(short subCommand, object[] datas)
+        internal bool SendToServerNearFriendProtocal(short subCommand, params object[] datas)
         {
             return _ComplSend(EMainProtcol.NEAR_FRIEND_COMMAND, subCommand, datas);
         }
 
-        internal bool SendToServerBroadcastProtocal(short subCommand, object[] datas)
+        internal bool SendToServerBroadcastProtocal(short subCommand, params object[] datas)
         {
             return _ComplSend(EMainProtcol.BROADCAST_COMMAND, subCommand, datas);
         }
 
-        internal bool SendToServerCorpsProtocol(short subCommand, object[] datas)
+        internal bool SendToServerCorpsProtocol(short subCommand, params object[] datas)
         {
             return _ComplSend(EMainProtcol.CORPS_MAIN_COMMAND, subCommand, datas);
         }
