@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.DataManager.UIString;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.UIScript;
@@ -8,7 +8,7 @@ using selneRo.GameLogic.Others.WeekFree;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.Project.Helper;
-using selneRoEngine.Audio;
+using xGameEngine.Audio;
 
 /// <summary>
 /// Confirm dialog that adds a cancel button to the base message panel. The cancel callback runs

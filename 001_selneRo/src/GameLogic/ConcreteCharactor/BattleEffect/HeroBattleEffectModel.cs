@@ -3,10 +3,10 @@ using System.Collections.Generic;
 using selneRo.GameLogic.GameStrategy;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.AttributeModifier;
-using selneRoData.FX;
-using selneRoData.Skill;
-using selneRoEngine.DataComponet;
-using selneRoEngine.FX;
+using xGameData.FX;
+using xGameData.Skill;
+using xGameEngine.DataComponet;
+using xGameEngine.FX;
 using selneRo.GameLogic.ConcreteCharactor;
 using selneRo.GameLogic.Helper;
 using selneRo.GameLogic.Skill;
@@ -16,7 +16,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;
-using selneRoUtility;
+using xGameUtility;
 using UnityEngine.Events;
 
 namespace selneRo.GameLogic.ConcreteCharactor.BattleEffect

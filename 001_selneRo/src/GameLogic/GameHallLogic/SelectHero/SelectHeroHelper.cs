@@ -1,13 +1,13 @@
 using System.Collections;
 using UnityEngine;
-using selneRoEngine.Audio;
+using xGameEngine.Audio;
 using selneRo.DataManager.HeroSkins;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRoUtility;
+using xGameUtility;
 
 namespace selneRo.GameLogic.GameHallLogic.SelectHero
 {

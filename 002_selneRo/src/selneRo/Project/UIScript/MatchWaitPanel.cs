@@ -12,8 +12,8 @@ using selneRo.Project.Assets.Scripts.DataManager.Friend;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.UIScript;
-using selneRoEngine.Audio;
-using selneRoUtility;
+using xGameEngine.Audio;
+using xGameUtility;
 
 namespace selneRo.Project.UIScript
 

@@ -1,11 +1,11 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.GameLogic.UILogic;
 using UnityEngine.Events;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRoData;
+using xGameData;
 namespace selneRo.Project.Assets.Scripts.RemoteScript
 {
     /// <summary>

@@ -2,21 +2,21 @@ using System;
 using System.IO;
 using UnityEngine;
 using System.Collections.Generic;
-using selneRoUtility;
-using selneRoUtility.Helper;
-using selneRoEngine.FX;
-using GameData_SkillEffect=selneRoData.SkillEffect;
-using GameData_Charactor=selneRoData.Charactor;
-using EACTORROLETYPE = selneRoData.Charactor.CharactorDataDefine.EACTORROLETYPE;
+using xGameUtility;
+using xGameUtility.Helper;
+using xGameEngine.FX;
+using GameData_SkillEffect=xGameData.SkillEffect;
+using GameData_Charactor=xGameData.Charactor;
+using EACTORROLETYPE = xGameData.Charactor.CharactorDataDefine.EACTORROLETYPE;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRoData.Charactor;
-using selneRoData.FX;
-using selneRoData.SkillEffect;
+using xGameData.Charactor;
+using xGameData.FX;
+using xGameData.SkillEffect;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
-using selneRoEngine.MemCache.GameObjectCachePool;
-using selneRoEngine.Audio;
+using xGameEngine.MemCache.GameObjectCachePool;
+using xGameEngine.Audio;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript;
 using selneRo.DataManager.FXConfig;
@@ -111,7 +111,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.EffectCont
                 Transform targetTF = m_context.findUserTransform(GlobalDefine.PLAYER_ROOT_NAME);
 				
                 m_hudText = GameObjectCacheMgr.GetInstance().GetObjectUI("UIPrefab/Prefab/Battle/DamageHUDText", Vector3.zero, true) as GameObject;
-                selneRoObjectUtility.selneRoAddChildImp(m_ThisGo, m_hudText);
+                xGameObjectUtility.xGameAddChildImp(m_ThisGo, m_hudText);
                 m_hudText.SendMessage(GlobalDefine.GAME_DELEGATE_HUDTARGET, targetTF);
             }
 
@@ -128,7 +128,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.EffectCont
                 m_hudGoldText = GameObjectCacheMgr.GetInstance().GetObjectUI(
 										"UIPrefab/Prefab/Battle/GoldHUDText",
                 						Vector3.zero, true) as GameObject;
-                selneRoObjectUtility.selneRoAddChildImp(m_ThisGo, m_hudGoldText);
+                xGameObjectUtility.xGameAddChildImp(m_ThisGo, m_hudGoldText);
                 // Parked far off screen until the HUD target message positions it, so it does not
                 // flash at the origin.
                 m_hudGoldText.transform.position = new Vector3(-1000f, -1000f, -1000f);

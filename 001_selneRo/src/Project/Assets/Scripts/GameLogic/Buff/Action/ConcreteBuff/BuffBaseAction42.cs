@@ -3,17 +3,17 @@ using System.Linq;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using selneRoUtility;
-using selneRoEngine.DataComponet;
+using xGameUtility;
+using xGameEngine.DataComponet;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
-using selneRoData.Charactor;
+using xGameData.Charactor;
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRoData.Skill;
+using xGameData.Skill;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
-using selneRoUtility.Generic.DataComponet;
+using xGameUtility.Generic.DataComponet;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
