@@ -1,4 +1,5 @@
 using UnityEngine;
+using selneRo.Project.UIScript;
 
 /// <summary>
 /// Base of the NGUI screens. UIManager instantiates a panel's prefab under the UI root's anchor,
@@ -10,6 +11,11 @@ public class NGUIBasePanel : MonoBehaviour
     /// The panel's own transform, set in Awake; children are looked up from it.
     /// </summary>
     protected Transform _cachedTransform;
+
+    /// <summary>
+    /// Which panel this is, for panels that say so.
+    /// </summary>
+    protected ENUIPanel eNUIPanel;
 
     /// <summary>
     /// True while the panel's object is switched on, whether or not a parent is.

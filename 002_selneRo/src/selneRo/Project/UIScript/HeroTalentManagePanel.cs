@@ -10,7 +10,6 @@ using selneRo.Project.UIScript;
 using UIManager = PlayerUIManager.UIManager;
 
 using xGameUtility;
-using selneRo.Project.Assets.Scripts.UIManager;
 
 
 namespace selneRo.Project.UIScript

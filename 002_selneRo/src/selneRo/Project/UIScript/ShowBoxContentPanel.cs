@@ -1,7 +1,6 @@
 using UnityEngine;
 using xGameUtility;
 using selneRo.Project.Assets.Scripts;
-using selneRo.Project.Assets.Scripts.UIManager;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 

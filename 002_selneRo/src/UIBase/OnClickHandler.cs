@@ -1,0 +1,4 @@
+/// <summary>
+/// Callback of a message box button.
+/// </summary>
+public delegate void OnClickHandler();

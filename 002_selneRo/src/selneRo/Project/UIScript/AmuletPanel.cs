@@ -1,0 +1,9 @@
+namespace selneRo.Project.UIScript
+{
+    /// <summary>
+    /// Amulet screen.
+    /// </summary>
+    public class AmuletPanel : NGUIBasePanel
+    {
+    }
+}

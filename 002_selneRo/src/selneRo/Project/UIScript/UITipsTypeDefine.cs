@@ -1,0 +1,10 @@
+namespace selneRo.Project.UIScript
+{
+    /// <summary>
+    /// Kinds of fixed tips; each has its UI string.
+    /// </summary>
+    public enum UITipsTypeDefine
+    {
+        UIType1,
+    }
+}
