@@ -2,8 +2,8 @@ using UnityEngine;
 using selneRo.GameLogic.Others;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.UIDataManager;
-using selneRoData.Charactor.ConcreteCharactor.DynamicCharactor;
-using selneRoUtility;
+using xGameData.Charactor.ConcreteCharactor.DynamicCharactor;
+using xGameUtility;
 
 // Token: 0x02000B19 RID: 2841
 public class UsedHeroItem : MonoBehaviour

@@ -11,10 +11,10 @@ using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRoData.Charactor.ConcreteCharactor.DynamicCharactor;
+using xGameData.Charactor.ConcreteCharactor.DynamicCharactor;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.Project.Assets.Scripts.GameStates;
-using selneRoUtility;
+using xGameUtility;
 using UILogicEvtDef = selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent;
 
 namespace selneRo.Project.UIScript

@@ -1,14 +1,14 @@
 using UnityEngine;
 using System.Collections;
 using selneRo.Project.Helper;
-using selneRoEngine.Audio;
+using xGameEngine.Audio;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.GameLogic.UILogic;
 using selneRo.RemoteScript;
-using selneRoUtility;
+using xGameUtility;
 namespace selneRo.Project.UIScript
 {
     /// <summary>

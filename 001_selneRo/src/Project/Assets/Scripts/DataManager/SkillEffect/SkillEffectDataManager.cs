@@ -5,8 +5,8 @@ using selneRo.Generic.Assets.Scripts.Utility;
 using selneRo.Project.Assets.Scripts.GameLogic;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.UIScript;
-using selneRoData.SkillEffect;
-using selneRoUtility;
+using xGameData.SkillEffect;
+using xGameUtility;
 
 namespace selneRo.Project.Assets.Scripts.DataManager.SkillEffect
 {

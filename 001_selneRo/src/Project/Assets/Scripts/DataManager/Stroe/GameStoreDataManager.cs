@@ -11,10 +11,10 @@ using selneRo.Project.Assets.Scripts.GameLogic;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Store;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRoData.Charactor;
-using selneRoData.SkillEffect;
-using selneRoUtility;
-using selneRoUtility.Helper;
+using xGameData.Charactor;
+using xGameData.SkillEffect;
+using xGameUtility;
+using xGameUtility.Helper;
 
 namespace selneRo.Project.Assets.Scripts.DataManager.Stroe
 {

@@ -2,10 +2,10 @@ using System;
 
 using UnityEngine;
 
-using selneRoEngine;
+using xGameEngine;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 using selneRoFramework.Event;
-using selneRoUtility;
+using xGameUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
