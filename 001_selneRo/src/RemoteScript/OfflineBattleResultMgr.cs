@@ -10,6 +10,8 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using xGameData.Charactor;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
+using LevelConfig = selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
+using CombatReporter = selneRo.Project.Assets.Scripts.DataManager.CombatReporter;
 
 namespace selneRo.RemoteScript
 {
@@ -65,8 +67,8 @@ namespace selneRo.RemoteScript
                 if (CombatDataRemoteManager.GetInstance().comBatModel == CombatModel.PVP)
                 {
                     CombatReporter.CombatReporterData crd = LevelInfoManager.GetInstance().CurrentCombatReporterData;
-                    killP = crd.GetValue((int)CombatReporter.CombatReporterDataInfoIndex.AtognHeroCount);
-                    killE = crd.GetValue((int)CombatReporter.CombatReporterDataInfoIndex.DefenseHeroCount);
+                    killP = crd.GetValue((int)CombatReporter.COMBAT_REPORTER_DATA_ENM.OUR_TEAM_KILL_HERO_NUM);
+                    killE = crd.GetValue((int)CombatReporter.COMBAT_REPORTER_DATA_ENM.ENEMY_TEAM_KILL_HERO_NUM);
                 }
                 else
                 {

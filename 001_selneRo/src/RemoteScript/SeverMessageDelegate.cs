@@ -761,7 +761,7 @@ namespace selneRo.RemoteScript
             int charId = modeInfo.CharID;
             // The UI map and team modes are combined into one remote mode value before the invite
             // is sent.
-            int mapMode = (int)TSingleton<CombatDataRemoteManager>.GetInstance().GetRemoteMode((CombatModeEnum)modeInfo.MapMode, (CombatTeamMode)modeInfo.TeamMode);
+            int mapMode = (int)TSingleton<CombatDataRemoteManager>.GetInstance().GetRemoteMode((CombatMapMode)modeInfo.MapMode, (CombatTeamMode)modeInfo.TeamMode);
             int serverId = modeInfo.ServerID;
             TSingleton<NetManager>.GetInstance().SendToSeverPvpGroupProtcol(SocketPvpTeamCmd.TEAM_INVITE, new Object[] { charId, mapMode, serverId });
         }

@@ -34,13 +34,8 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
         }
 
         public BaseCons()
-            : this(64)
         {
-        }
-
-        public BaseCons(int capacity)
-        {
-            mByte = new byte[capacity > 0 ? capacity : 64];
+            mByte = new byte[64];
         }
 
         public BaseCons(short mainCommand, short subCommand)
@@ -49,10 +44,8 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
         }
 
         public BaseCons(short mainCommand, short subCommand, int capacity)
-            : this(capacity)
         {
-            mCommand = mainCommand;
-            mSubCommand = subCommand;
+            initParam(mainCommand, subCommand, capacity);
         }
 
         /// <summary>

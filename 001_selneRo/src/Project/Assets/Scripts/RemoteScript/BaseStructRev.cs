@@ -97,13 +97,6 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
             return BitConverter.Int32BitsToSingle(ReadInt());
         }
 
-        public byte[] ReadBytes(int count)
-        {
-            byte[] bytes = new byte[count];
-            Array.Copy(data, _Take(count), bytes, 0, count);
-            return bytes;
-        }
-
         /// <summary>
         /// A short byte count, then that many UTF-8 bytes.
         /// </summary>

@@ -59,12 +59,12 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
         /// <summary>
         /// These go through TDebug, so the messages disappear in builds without its symbols.
         /// </summary>
-        public static void ReadError(IReceriver reader, Exception e)
+        public static void ReadError(this IReceriver reader, Exception e)
         {
             TDebug.LogError(string.Format(@"444 read exception proto: {0} excep: {1}",reader.ToString(),e.ToString()));
         }
 
-        public static void WriteError(ISender reader, Exception e)
+        public static void WriteError(this ISender reader, Exception e)
         {
             TDebug.LogError(string.Format(@"564 write exception proto: {0} excep: {1}",reader.ToString(),e.ToString()));
         }

@@ -17,7 +17,7 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
 
         public void Add(DataEventArgs e)
         {
-            MsgRaw_t msg = new MsgRaw_t(e.Data, e.Length);
+            MsgRaw_t msg = new MsgRaw_t(0, e.Data, e.Length);
             mAllMsg.Add(msg);
         }
 

@@ -437,6 +437,12 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
             return _ComplSend(EMainProtcol.LOGIN_MAIN_COMMAND, subCommand, datas);
         }
 
+        // Some callers give the sub command as a uint or ushort.
+        internal bool SendToSeverMainProtcol(uint subCommand, params object[] datas)
+        {
+            return SendToSeverMainProtcol((short)subCommand, datas);
+        }
+
         internal bool SendToSeverPvpGroupProtcol(short subCommand, params object[] datas)
         {
             return _ComplSend(EMainProtcol.PVPGROUP_MAIN_COMMAND, subCommand, datas);
@@ -467,6 +473,12 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
             return _ComplSend(EMainProtcol.ACTIVITY_MAIN_COMMAND, subCommand, datas);
         }
 
+        // Some callers give the sub command as a uint or ushort.
+        internal bool SendToServerActivityProtcol(uint subCommand, params object[] datas)
+        {
+            return SendToServerActivityProtcol((short)subCommand, datas);
+        }
+
         internal bool SendToNearProtcol(short subCommand, params object[] datas)
         {
             return _ComplSend(EMainProtcol.NEAR_MAIN_COMMAND, subCommand, datas);
@@ -490,6 +502,12 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
         internal bool SendToServerRoomProtcal(short subCommand, params object[] datas)
         {
             return _ComplSend(EMainProtcol.ROOM_MAIN_COMMAND, subCommand, datas);
+        }
+
+        // Some callers give the sub command as a uint or ushort.
+        internal bool SendToServerRoomProtcal(uint subCommand, params object[] datas)
+        {
+            return SendToServerRoomProtcal((short)subCommand, datas);
         }
 
         internal bool SendToServerChatProtcal(short subCommand, params object[] datas)
