@@ -8,6 +8,7 @@ using selneRo.Project.UIScript;
 using xGameData.Charactor;
 using xGameEngine.Charactor;
 using xGameUtility;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelModule;
 
 /// <summary>
 /// Vision-item button: shows the count of the matching item in the photo bag and, when pressed,

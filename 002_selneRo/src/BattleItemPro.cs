@@ -6,6 +6,7 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag;
 using xGameData.Charactor;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelModule;
 
 /// <summary>
 /// HUD button that shows the stack in the OTHERS bag whose item matches classType and subClassType,

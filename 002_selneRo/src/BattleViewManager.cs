@@ -15,6 +15,7 @@ using selneRo.Project.Assets.Scripts.Utility;
 using selneRo.GameLogic.UILogic;
 using selneRo.GameLogic.Others;
 using xGameUtility;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelModule;
 
 /// <summary>
 /// 战场视图管理器

@@ -9,6 +9,7 @@ using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo;
+using static selneRo.GameLogic.Others.GemSystem.GemItemInfo;
 
 /// <summary>
 /// Lists owned gems by colour, one GemTypeController per colour, filtered by the level popup, and

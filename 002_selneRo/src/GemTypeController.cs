@@ -4,6 +4,7 @@ using selneRo.GameLogic.Others.InscriptionSystem;
 using UnityEngine;
 using UnityEngine.Events;
 using xGameUtility;
+using static selneRo.GameLogic.Others.GemSystem.GemItemInfo;
 
 /// <summary>
 /// Foldable list of gems of one GemType: a switch button opens and closes the list, and each gem

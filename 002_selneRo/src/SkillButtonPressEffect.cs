@@ -12,6 +12,7 @@ using xGameUtility.UniluaManager;
 using xGameData.Skill;
 using ESkillOperationType = xGameData.Skill.SkillModelDefine.ESkillOperationType;
 using ESkillShowType = xGameData.Skill.SkillModelDefine.ESkillShowType;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelModule;
 
 /// <summary>
 /// Singleton that places skill aim markers under the active hero's foot bone. Markers are cached

@@ -14,6 +14,7 @@ using selneRo.Project.UIScript;
 using xGameUtility.Helper;
 using xGameUtility;
 using selneRo;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelModule;
 
 
 /// <summary>

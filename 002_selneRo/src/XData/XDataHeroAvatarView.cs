@@ -1,4 +1,5 @@
 using UnityEngine;
+using selneRo.Project.UIScript;
 
 /// <summary>
 /// Inspector values of HeroAvatarView, copied onto it in HeroAvatarView.Awake when this component is present.

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using selneRo.Project.UIScript;
 
 /// <summary>
 /// Inspector values of HeroDescription, copied onto it in HeroDescription.Awake when this component is present.

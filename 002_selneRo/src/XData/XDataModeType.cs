@@ -1,4 +1,5 @@
 using UnityEngine;
+using selneRo.Project.Assets.Scripts.DataManager.Combat;
 
 /// <summary>
 /// Inspector values of ModeType, copied onto it in ModeType.Awake when this component is present.

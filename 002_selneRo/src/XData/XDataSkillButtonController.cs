@@ -1,4 +1,5 @@
 using UnityEngine;
+using selneRo.Project.UIScript;
 
 /// <summary>
 /// Inspector values of SkillButtonController, copied onto it in SkillButtonController.Awake when this component is present.

@@ -1,4 +1,5 @@
 using UnityEngine;
+using selneRo.Project.UIScript;
 
 /// <summary>
 /// Inspector values of StoreSubPage, copied onto it in StoreSubPage.Awake when this component is present.

@@ -1,4 +1,5 @@
 using UnityEngine;
+using selneRo.Project.UIScript;
 
 /// <summary>
 /// Inspector values of UITipsDisplay, copied onto it in UITipsDisplay.Awake when this component is present.

@@ -1,4 +1,5 @@
 using UnityEngine;
+using selneRo.GameLogic.Others;
 
 /// <summary>
 /// Inspector values of WarnDisplay, copied onto it in WarnDisplay.Awake when this component is present.

@@ -5,6 +5,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.GameLogic.Store.BattleShop;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelModule;
 
 namespace selneRo.Project.UIScript
 {

@@ -4,6 +4,7 @@ using xGameData.Charactor;
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelModule;
 
 namespace selneRo.Project.UIScript
 {

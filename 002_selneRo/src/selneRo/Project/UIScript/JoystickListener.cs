@@ -27,6 +27,7 @@ using xGameEngine.Charactor;
 
 using selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev;
 using xGameUtility;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelModule;
 
 
 namespace selneRo.Project.UIScript

@@ -8,6 +8,7 @@ using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.Assets.Scripts.DataManager.Char;
 using selneRo.Project.Assets.Scripts.DataManager.NearData;
 using xGameUtility;
+using selneRo.Project.Assets.Scripts.DataManager;
 namespace selneRo.Project.UIScript
 {
     /// <summary>

@@ -21,6 +21,7 @@ using xGameUtility.Helper;
 using xGameData.Charactor;
 using xGameEngine.Audio;
 using EACTORROLETYPE = xGameData.Charactor.CharactorDataDefine.EACTORROLETYPE;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelModule;
 
 namespace selneRo.Project.UIScript
 {

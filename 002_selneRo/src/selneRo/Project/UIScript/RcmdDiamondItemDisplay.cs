@@ -8,6 +8,8 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using xGameUtility;
 using xGameEngine.Audio;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelModule;
+using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.RecommendEquipController;
 
 namespace selneRo.Project.UIScript
 {

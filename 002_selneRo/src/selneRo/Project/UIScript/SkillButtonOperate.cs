@@ -13,6 +13,7 @@ using xGameData.Skill;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 using selneRo.GameLogic.SelectTarget;
 using xGameData.Charactor;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelModule;
 
 namespace selneRo.Project.UIScript
 {
