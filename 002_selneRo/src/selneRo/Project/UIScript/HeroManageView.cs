@@ -2,6 +2,7 @@ using selneRo.Project.Assets.Scripts.GameStates;
 using UnityEngine;
 using selneRo.Project.UIScript;
 using xGameUtility;
+using selneRo.GameLogic.GameHallLogic.HeroManagePage;
 
 namespace selneRo.Project.UIScript
 {

@@ -14,6 +14,7 @@ using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using xGameUtility;
 using Object = UnityEngine.Object;
+using selneRo.GameLogic.GameHallLogic.HeroManagePage;
 
 
 namespace selneRo.Project.UIScript
