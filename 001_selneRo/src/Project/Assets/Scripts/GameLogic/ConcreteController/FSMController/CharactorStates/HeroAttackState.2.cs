@@ -19,6 +19,7 @@ using xGameEngine.FX;
 using xGameUtility;
 using xGameUtility.Unilua;
 using xGameUtility.Helper;
+using LevelUtility = selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.CharactorStates {
     public class HeroAttackState : CharactorIdleState {
