@@ -27,7 +27,7 @@ namespace selneRo.Project.UIScript
 
         void LateUpdate()
         {
-            float t = range > 0f ? Mathf.Clamp01(DistanceToCenter / range) : 0f;
+            float t = range > 0f ? Mathf.Clamp(DistanceToCenter / range, 0f, 1f) : 0f;
             transform.localScale = Vector3.one * Mathf.Lerp(maxScale, minScale, t);
         }
     }

@@ -43,13 +43,13 @@ namespace selneRo.Project.UIScript
             if (useParam == UseParam.Param1)
             {
                 trans.localPosition = weaponData.UIPosition;
-                trans.localEulerAngles = weaponData.UIRotation;
+                trans.localRotation = Quaternion.Euler(weaponData.UIRotation);
                 trans.localScale = Vector3.one * weaponData.UIScale;
             }
             else
             {
                 trans.localPosition = weaponData.UIPosition1;
-                trans.localEulerAngles = weaponData.UIRotation1;
+                trans.localRotation = Quaternion.Euler(weaponData.UIRotation1);
                 trans.localScale = Vector3.one * weaponData.UIScale1;
             }
         }
