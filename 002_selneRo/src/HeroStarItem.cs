@@ -252,7 +252,7 @@ public class HeroStarItem : MonoBehaviour {
     private void OnClick()
     {
         HeroManagePageMgr.GetInstance().SetShowHero(CurrentHeroID);
-        GameStateManager.GetInstance().ChangeState(GameStateDefine.HERO_MANAGEMENT_PAGE);
+        GameStateManager.GetInstance().ChangeState(GameState.HERO_MANAGEMENT_PAGE);
         HeroManagePageStateMgr.GetInstance().ChangeState(HeroManagePageState.Rune);
     }
 

@@ -27,12 +27,29 @@ namespace selneRo.DataManager
         LoginNotice,
         DailyReward,            //日常礼包活动
         Finished,
+
+        // The steps above as LoginProcessController names them; the controller runs them in this
+        // order, one value after the other, from InitConnect up to LoginFinished.
+        InitConnect = None,
+        LoginLogo = StartLogo,
+        LoginSoundOpen = AlveNix_Login,
+        ServerList = GetServerList,
+        GameUpdateState = Update,
+        DynamicUpdateState = DynamicUpdate,
+        GameActiveVerify = GameActive,
+        TeachPanel = NewPlayerCourse,
+        LoginFinished = Finished,
     }
     public enum LoginProcessResult
     {
         WaitServerNotify = 0,   //等待服务器通知
         Require,                //需要做主动请求（请求成功/失败都应该点击进展下一步骤）
         DontRequire,            //不需要请求
+
+        // A step the server reported: Success means the step must be shown, Fail that it is skipped.
+        Waiting = WaitServerNotify,
+        Success = Require,
+        Fail = DontRequire,
     }
 
     public struct ServerNotifyResult

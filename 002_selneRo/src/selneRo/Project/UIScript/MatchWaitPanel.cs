@@ -14,6 +14,7 @@ using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.UIScript;
 using xGameEngine.Audio;
 using xGameUtility;
+using UILogicEventDefine = selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent;
 
 namespace selneRo.Project.UIScript
 

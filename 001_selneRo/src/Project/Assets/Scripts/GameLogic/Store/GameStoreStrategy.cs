@@ -61,7 +61,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Store
                         TSingleton<ErrorManager>.GetInstance().GetData(TSingleton<ChargeSystem>.GetInstance().QuickJumpChargeErrorID, out pr);
                         if (pr != null)
                         {
-                            if (TSingleton<GameStates.GameStateMgr>.GetInstance().CurrentState != GameStates.GameState.GameState_SeleteHero)
+                            if (TSingleton<Scripts.GameStates.GameStateMgr>.GetInstance().CurrentState != Scripts.GameStates.GameState.GameState_SeleteHero)
                             {
                                 TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.UILogicEvent_NotifyQuickJumpCharge, pr.ErrorDesc);
                             }
@@ -230,7 +230,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Store
                         TSingleton<ErrorManager>.GetInstance().GetData(TSingleton<ChargeSystem>.GetInstance().QuickJumpChargeErrorID, out pr);
                         if (pr != null)
                         {
-                            if (TSingleton<GameStates.GameStateMgr>.GetInstance().CurrentState != GameStates.GameState.GameState_SeleteHero)
+                            if (TSingleton<Scripts.GameStates.GameStateMgr>.GetInstance().CurrentState != Scripts.GameStates.GameState.GameState_SeleteHero)
                             {
                                 TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.UILogicEvent_NotifyQuickJumpCharge, pr.ErrorDesc);
                             }

@@ -67,7 +67,7 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript.Struct
 
         public void Invoke()
         {
-            TSingleton<GameLogic.UILogic.UILogicManager>.GetInstance().RaiseUIEvent(GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.UILogicEvent_NotifyInviteGroupInfo, null);
+            TSingleton<selneRo.GameLogic.UILogic.UILogicManager>.GetInstance().RaiseUIEvent(selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.UILogicEvent_NotifyInviteGroupInfo, null);
         }
 
         public bool ShouldInvoke()

@@ -103,7 +103,7 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript.Struct
         {
             // The UI event carries only the character id; handlers look up the rest in the in-team
             // table.
-            GameLogic.UILogic.UILogicManager.GetInstance().RaiseUIEvent(GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.UILogicEvent_NotifyInTeamPlayerInfo, _charId);
+            selneRo.GameLogic.UILogic.UILogicManager.GetInstance().RaiseUIEvent(selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.UILogicEvent_NotifyInTeamPlayerInfo, _charId);
         }
 
         public bool ShouldInvoke()

@@ -55,7 +55,7 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.PowerReceiver
 
                 if (errorData != null)
                 {
-                    TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.UILogicEvent_NotifyServerInfoMsg, errorData.ErrorDesc);
+                    TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.UILogicEvent_NotifyServerInfoMsg, errorData.ErrorDesc);
                 }
             }
             else

@@ -86,7 +86,7 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataRev
                     if (TSingleton<ErrorManager>.GetInstance().GetData(result, out data))
                     {
                         TSingleton<UILogicManager>.GetInstance().
-                            RaiseUIEvent(GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.UILogicEvent_NotifyWashResult, data);
+                            RaiseUIEvent(UILogicEventDefine.EUILogicEvent.UILogicEvent_NotifyWashResult, data);
                     }
                     return;
                 }
@@ -96,7 +96,7 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataRev
                 WashBag.Instance.UpdateNewAttributeList(extraAttrList);
 
                 TSingleton<UILogicManager>.GetInstance().
-                    RaiseUIEvent(GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.UILogicEvent_NotifyWashResult, null);
+                    RaiseUIEvent(UILogicEventDefine.EUILogicEvent.UILogicEvent_NotifyWashResult, null);
             }
             else if (operationType == 2)
             {
@@ -106,13 +106,13 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataRev
                     if (TSingleton<ErrorManager>.GetInstance().GetData(result, out data))
                     {
                         TSingleton<UILogicManager>.GetInstance().
-                            RaiseUIEvent(GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.UILogicEvent_NotifyWashExchangeResult, data);
+                            RaiseUIEvent(UILogicEventDefine.EUILogicEvent.UILogicEvent_NotifyWashExchangeResult, data);
                     }
                     return;
                 }
 
                 TSingleton<UILogicManager>.GetInstance().
-                    RaiseUIEvent(GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.UILogicEvent_NotifyWashExchangeResult, null);
+                    RaiseUIEvent(UILogicEventDefine.EUILogicEvent.UILogicEvent_NotifyWashExchangeResult, null);
             }
         }
 
