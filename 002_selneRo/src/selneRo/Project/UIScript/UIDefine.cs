@@ -109,8 +109,6 @@ namespace selneRo.Project.UIScript
         public const string TalentPrefab = "UIPrefab/MainInterface/Talent/TalentPanel";
         // HonorPanel: honor and rank lists
         public const string HonorPrefab = "UIPrefab/MainInterface/Honor/HonorPanel";
-        // StorePanel: the store (opened by StoreView)
-        public const string StorePrefab = "UIPrefab/MainInterface/Store/StorePanel";
         // StoreBuyConfirmPanel: confirm a purchase
         public const string StoreBuyConfirmPanel = "UIPrefab/MainInterface/Store/StoreBuyConfirmPanel";
         // StoreBuyManyConfirmPanel: confirm buying several
@@ -135,12 +133,6 @@ namespace selneRo.Project.UIScript
         public const string SuggestPanelPrefab = "UIPrefab/MainInterface/UserSuggestion/UserSuggestPanel";
         // BuyPowerPanel: buy stamina
         public const string BuyPowerPrefab = "UIPrefab/MainInterface/Power/BuyPowerPanel";
-        // RoomListPanel: custom room list (opened by RoomListView)
-        public const string RoomListPrefab = "UIPrefab/MainInterface/CustomRoom/RoomListPanel";
-        // CreateRoomPanel: create a custom room (opened by CreateRoomView)
-        public const string CreateRoomPrefab = "UIPrefab/MainInterface/CustomRoom/CreateRoomPanel";
-        // CustomRoomPanel: inside a custom room (opened by CustomRoomView)
-        public const string CustomRoomPrefab = "UIPrefab/MainInterface/CustomRoom/CustomRoomPanel";
         // LocalPanel: local network battle
         public const string LocalPrefab = "UIPrefab/Near/LocalPanel";
         // LocalRoomPanel: local network room
