@@ -26,6 +26,8 @@ using xGameData.Skill;
 using xGameEngine.Charactor;
 
 using selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev;
+using xGameUtility;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelModule;
 
 
 namespace selneRo.Project.UIScript
