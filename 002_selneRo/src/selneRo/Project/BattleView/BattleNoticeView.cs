@@ -6,6 +6,7 @@ using xGameData.Charactor.ConcreteCharactor;
 using selneRo.GameLogic.Others.BattleNoticeSystem;
 using selneRo.DataManager.BattleNotice;
 using selneRo.GameLogic.UILogic;
+using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 /// <summary>
 /// 由BattleNoticeView负责负责管理提示内容
 /// 当某种类型的提示产生的时候，调用对应的回调
