@@ -1,0 +1,78 @@
+// Stand-in for the game's server: the seed ids, prices and shop rows the server hands out.
+using System.Collections.Generic;
+
+namespace GameServer.State
+{
+    /// <summary>One row of the shop as StoreItem.LoadFromServer reads it.</summary>
+    public class StoreRow
+    {
+        public int Id;
+        public int ItemId;
+        /// <summary>StoreItem.BelongingType: 1 hero, 4 prop, 5 skin, 3 package.</summary>
+        public int Belonging;
+        public int PriceType1;
+        public int Price1;
+        public int PriceType2;
+        public int Price2;
+        /// <summary>Most a player may buy, 0 for no limit.</summary>
+        public int MaxBuy;
+        public string Name;
+    }
+
+    public static class Catalogue
+    {
+        public const int GOLD = 1004;       // UserData.USERDATETYPE.CHAR_GOLD
+        public const int CREDIT = 1005;     // UserData.USERDATETYPE.CHAR_CREDIT (diamonds)
+        public const int GOD_MONEY = 1006;
+
+        public const int ServerOpenId = 1;
+        public const int ServerClosedId = 2;
+
+        /// <summary>Hero ids (the client's configs/Heros): the two a new character gets, then the ones sold.</summary>
+        public static readonly int[] StarterHeroes = { 211, 214 };
+        public static readonly int[] AllHeroes = { 211, 212, 213, 214, 215 };
+        /// <summary>Skin ids (configs/Skins) with the hero they dress.</summary>
+        public static readonly int[][] Skins = { new[] { 21101, 211 }, new[] { 21201, 212 }, new[] { 21401, 214 } };
+        /// <summary>Prop ids (configs/Item): 30001 win double card, 30002 rename card, 40001 gold box.</summary>
+        public const int ItemDoubleCard = 30001;
+        public const int ItemRenameCard = 30002;
+        public const int ItemGoldBox = 40001;
+        /// <summary>Gold found in one gold box.</summary>
+        public const int GoldBoxGold = 500;
+        /// <summary>Head frames a new character owns.</summary>
+        public static readonly int[] StarterFrames = { 1 };
+        /// <summary>Heroes free to try this week.</summary>
+        public static readonly int[] WeekFreeHeroes = { 213 };
+
+        public const int NewGold = 10000;
+        public const int NewCredit = 200;
+        public const int RenameCost = 100;  // diamonds, when no rename card is owned
+
+        /// <summary>Activation codes, each good once.</summary>
+        public static readonly string[] ActivationCodes = { "SELNERO-ACT-0001", "SELNERO-ACT-0002", "SELNERO-ACT-0003" };
+
+        public static List<StoreRow> Store()
+        {
+            List<StoreRow> rows = new List<StoreRow>();
+            rows.Add(new StoreRow { Id = 101, ItemId = 212, Belonging = 1, PriceType1 = GOLD, Price1 = 4800, PriceType2 = CREDIT, Price2 = 60, Name = "hero 212" });
+            rows.Add(new StoreRow { Id = 102, ItemId = 213, Belonging = 1, PriceType1 = GOLD, Price1 = 6300, PriceType2 = CREDIT, Price2 = 80, Name = "hero 213" });
+            rows.Add(new StoreRow { Id = 103, ItemId = 215, Belonging = 1, PriceType1 = GOLD, Price1 = 7800, PriceType2 = CREDIT, Price2 = 100, Name = "hero 215" });
+            rows.Add(new StoreRow { Id = 201, ItemId = 21101, Belonging = 5, PriceType1 = CREDIT, Price1 = 120, Name = "skin 21101" });
+            rows.Add(new StoreRow { Id = 202, ItemId = 21201, Belonging = 5, PriceType1 = CREDIT, Price1 = 150, Name = "skin 21201" });
+            rows.Add(new StoreRow { Id = 203, ItemId = 21401, Belonging = 5, PriceType1 = CREDIT, Price1 = 150, Name = "skin 21401" });
+            rows.Add(new StoreRow { Id = 301, ItemId = ItemDoubleCard, Belonging = 4, PriceType1 = GOLD, Price1 = 300, PriceType2 = CREDIT, Price2 = 5, Name = "win double card" });
+            rows.Add(new StoreRow { Id = 302, ItemId = ItemRenameCard, Belonging = 4, PriceType1 = CREDIT, Price1 = 80, MaxBuy = 1, Name = "rename card" });
+            rows.Add(new StoreRow { Id = 303, ItemId = ItemGoldBox, Belonging = 4, PriceType1 = CREDIT, Price1 = 10, MaxBuy = 5, Name = "gold box" });
+            return rows;
+        }
+
+        public static int SkinHero(int skinId)
+        {
+            foreach (int[] s in Skins)
+            {
+                if (s[0] == skinId) return s[1];
+            }
+            return 0;
+        }
+    }
+}

@@ -1,0 +1,148 @@
+// Stand-in for the game's server: a character (summoner) and everything it owns.
+using System.Collections.Generic;
+using GameServer.Net;
+
+namespace GameServer.State
+{
+    public class OwnedHero
+    {
+        public int InstanceId;
+        public int HeroId;
+        public int StoreLevel;
+        public int UseTimes;
+        /// <summary>Seconds (server time) the trial ends; 0 for a hero owned for good.</summary>
+        public int TryoutEnd;
+        /// <summary>1 forever, 2 free this week, 3 time limited (the client's HeroUseType).</summary>
+        public int UseType = 1;
+        public List<int> Talents = new List<int>();
+        public int WeaponId;
+    }
+
+    public class OwnedSkin
+    {
+        public int SkinId;
+        /// <summary>Seconds the skin is valid to; 0 for ever.</summary>
+        public int ValidTime;
+        public int CreateTime;
+    }
+
+    public class DepotItem
+    {
+        public int InstanceId;
+        public int ItemId;
+        public int Count;
+        public int Level;
+        public int Exp;
+    }
+
+    public class Mail
+    {
+        public int Id;
+        public int Type;
+        public string Sender;
+        public string Title;
+        public string Text;
+        public int SendTime;
+        public bool Read;
+        /// <summary>Attachments as (reward type, id, count); taken once.</summary>
+        public List<int[]> Accessories = new List<int[]>();
+        public bool Taken;
+    }
+
+    public class Player
+    {
+        public int CharId;
+        public int AccountId;
+        public int ServerId;
+        public string Name;
+        public int Head;
+        public int HeadFrame;
+        public int Gold;
+        /// <summary>The diamonds (CHAR_CREDIT).</summary>
+        public int Credit;
+        public int GodMoney;
+        public int CreditValue;
+        public int Honor;
+        public int LadderHonor;
+        public int LadderTotal;
+        public int LadderWins;
+        public int BattleTimes;
+        public int Wins;
+        public int Country;
+        public int Language;
+        public int CreateTime;
+        public int TeachStep;
+        public bool JumpTeach;
+        public bool FirstLogin = true;
+        public int Power = 100;
+        public int PowerBuyTimes;
+        public int TotalCharge;
+        public int LuckyStone;
+        public int HeroChip;
+        public int SkinChip;
+        public int GemStone;
+        public int TaskScore;
+        public int CorpsId;
+        public int ApplyCorpsId;
+        public int CurrentSkin;
+        public int NextInstance = 1;
+
+        public List<OwnedHero> Heroes = new List<OwnedHero>();
+        public List<OwnedSkin> Skins = new List<OwnedSkin>();
+        public List<DepotItem> Items = new List<DepotItem>();
+        public List<int> Frames = new List<int>();
+        public Dictionary<int, int> StoreBought = new Dictionary<int, int>();
+        public List<int> Friends = new List<int>();
+        /// <summary>Char ids that asked to become this player's friend.</summary>
+        public List<int> Applies = new List<int>();
+        public List<Mail> Mails = new List<Mail>();
+        public Dictionary<int, int> Settings = new Dictionary<int, int>();
+
+        /// <summary>The game-server connection while the player is online.</summary>
+        public Connection Game;
+        public int RoomId;
+        public int GroupId;
+        /// <summary>The combat the player is matched into, 0 when none.</summary>
+        public int CombatId;
+        /// <summary>A battle result not yet shown to the player (answered on main 78).</summary>
+        public PacketWriter PendingResult;
+
+        public bool Online { get { return Game != null && !Game.Closed; } }
+
+        public OwnedHero FindHero(int heroId)
+        {
+            foreach (OwnedHero h in Heroes)
+            {
+                if (h.HeroId == heroId) return h;
+            }
+            return null;
+        }
+
+        public DepotItem FindItem(int itemId)
+        {
+            foreach (DepotItem i in Items)
+            {
+                if (i.ItemId == itemId) return i;
+            }
+            return null;
+        }
+
+        public DepotItem FindInstance(int instanceId)
+        {
+            foreach (DepotItem i in Items)
+            {
+                if (i.InstanceId == instanceId) return i;
+            }
+            return null;
+        }
+
+        public bool HasSkin(int skinId)
+        {
+            foreach (OwnedSkin s in Skins)
+            {
+                if (s.SkinId == skinId) return true;
+            }
+            return false;
+        }
+    }
+}
