@@ -92,7 +92,7 @@ public abstract class UITweener : MonoBehaviour
         }
     }
 
-    void Sample(float factor, bool isFinished)
+    public void Sample(float factor, bool isFinished)
     {
         OnUpdate(Mathf.Clamp(factor, 0f, 1f), isFinished);
     }

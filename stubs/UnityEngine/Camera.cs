@@ -107,6 +107,17 @@ namespace UnityEngine
             return CameraToWorld(ViewportToCameraSpace(v.x, v.y, position.z));
         }
 
+        // a world point in screen pixels, z = distance in front of the camera
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            Vector3 c = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+            float halfH = m_Orthographic ? m_OrthographicSize : c.z * (float)Math.Tan(m_FieldOfView * 0.5f * Mathf.Deg2Rad);
+            if (halfH == 0f) return new Vector3(0f, 0f, c.z);
+            float vx = (c.x / (halfH * Aspect) + 1f) * 0.5f;
+            float vy = (c.y / halfH + 1f) * 0.5f;
+            return new Vector3(vx * Screen.width, vy * Screen.height, c.z);
+        }
+
         static Vector3 ScreenToViewport(Vector3 p)
         {
             return new Vector3(Screen.width > 0 ? p.x / Screen.width : 0f, Screen.height > 0 ? p.y / Screen.height : 0f, p.z);
