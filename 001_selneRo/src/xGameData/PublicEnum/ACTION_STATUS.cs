@@ -1,15 +1,17 @@
+using selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM;
+
 namespace xGameData.PublicEnum
 {
     /// <summary>
-    /// Action states as an actor's state machine numbers them: attacks and skills run from
-    /// ATTACK to SKILL_6 (skill i is 6 + i - 1).
+    /// Action states under the names the battle state code uses: attacks and skills run from
+    /// ATTACK to SKILL_6.
     /// </summary>
     public enum ACTION_STATUS
     {
-        IDLE = 0,
-        JUMP = 2,
-        ATTACK = 5,
-        SKILL_6 = 11,
-        DEATH = 33,
+        IDLE = (int)ActorActionStatus.AS_IDLE,
+        JUMP = (int)ActorActionStatus.AS_WALK,
+        ATTACK = (int)ActorActionStatus.AS_ATTACK,
+        SKILL_6 = (int)ActorActionStatus.AS_SKILL_END,
+        DEATH = (int)ActorActionStatus.AS_DEAD,
     }
 }
