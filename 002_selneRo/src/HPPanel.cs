@@ -9,6 +9,7 @@ using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using xGameUtility;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.DataManager.Actor;
+using EACTORROLETYPE = xGameData.Charactor.CharactorDataDefine.EACTORROLETYPE;
 
 /// <summary>
 /// 头顶血条面板

@@ -291,7 +291,7 @@ namespace xGameEngine.Charactor
                 }
                 else
                 {
-                    m_trans.rotation = Quaternion.Slerp(m_trans.rotation, m_rotation, step / angle);
+                    m_trans.rotation = Quaternion.Lerp(m_trans.rotation, m_rotation, step / angle);
                 }
             }
         }

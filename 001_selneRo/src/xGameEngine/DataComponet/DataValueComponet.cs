@@ -1,4 +1,5 @@
 using xGameUtility;
+using xGameUtility.Generic.DataComponet;
 
 namespace xGameEngine.DataComponet
 {
@@ -6,7 +7,7 @@ namespace xGameEngine.DataComponet
     /// One decorator of a data value. Its calculator is called with the base value, the value
     /// reached so far and the decorator's own value, and returns the amount this decorator adds.
     /// </summary>
-    public class DataValueComponet : IClear
+    public class DataValueComponet : IGetDataValue<int>, IClear
     {
         private TCalulatorI3 m_calculator = null;
         private int m_iValue = 0;

@@ -4,6 +4,7 @@ using selneRo.GameLogic.Setter;
 using xGameData.FX;
 using xGameEngine.MemCache.GameObjectCachePool;
 using xGameUtility;
+using xGameUtility.Helper;
 
 namespace xGameEngine.FX
 {

@@ -77,12 +77,9 @@ namespace xGameEngine.GameObjectController.AnimationController
             }
         }
 
+        // Whether the model animates when not seen; with no renderer every model is animated.
         public void SetCullingType(AnimationCullingType type)
         {
-            if (Anim != null)
-            {
-                Anim.cullingType = type;
-            }
         }
 
         /// <summary>
@@ -289,7 +286,7 @@ namespace xGameEngine.GameObjectController.AnimationController
             {
                 return m_curName != null ? 1f : 0f;
             }
-            return Mathf.Clamp01(state.normalizedTime);
+            return Mathf.Clamp(state.normalizedTime, 0f, 1f);
         }
 
         private void _FireKeys(string name, float from, float to)

@@ -6,6 +6,7 @@ using xGameData.Charactor.ConcreteCharactor;
 using selneRo.GameLogic.Others.BattleNoticeSystem;
 using selneRo.DataManager.BattleNotice;
 using selneRo.GameLogic.UILogic;
+using DynamicCharactorData = xGameData.Charactor.ConcreteCharactor.DynamicCharactor.DynamicCharactorData;
 /// <summary>
 /// 由BattleNoticeView负责负责管理提示内容
 /// 当某种类型的提示产生的时候，调用对应的回调
@@ -461,7 +462,7 @@ namespace selneRo.Project.BattleView
                 || dynamicCharactor.staticData.RoleType == xGameData.Charactor.CharactorDataDefine.EACTORROLETYPE.EACTORROLETYPE_HOSTILE_CHAMPION
                 || dynamicCharactor.staticData.RoleType == xGameData.Charactor.CharactorDataDefine.EACTORROLETYPE.EACTORROLETYPE_MONSTER)
             {
-                DynamicCharactor.DynamicCharactorData data = selneRo.Project.Assets.Scripts.DataManager.CharactorData.DynamicCharactorDataMgr.GetInstance().GetData(dynamicCharactor.staticData.RoleID);
+                DynamicCharactorData data = selneRo.Project.Assets.Scripts.DataManager.CharactorData.DynamicCharactorDataMgr.GetInstance().GetData(dynamicCharactor.staticData.RoleID);
 
                 if (data == null)
                 {

@@ -27,6 +27,7 @@ using xGameEngine.Charactor;
 
 using selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev;
 using xGameUtility;
+using EACTORROLETYPE = xGameData.Charactor.CharactorDataDefine.EACTORROLETYPE;
 
 
 namespace selneRo.Project.UIScript

@@ -11,6 +11,7 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.LevelScript;
+using DynamicCharactorData = xGameData.Charactor.ConcreteCharactor.DynamicCharactor.DynamicCharactorData;
 
 namespace selneRo.Project.UIScript
 {
@@ -158,7 +159,7 @@ namespace selneRo.Project.UIScript
         {
             // Before the battle starts, the icon comes from the first selected hero, not from the
             // active hero. A skill ID below zero leaves the slot without an icon or alpha.
-            DynamicCharactor.DynamicCharactorData heroData =
+            DynamicCharactorData heroData =
                         DynamicCharactorDataMgr.GetInstance().GetData(UserData.GetInstance().selectedheroList[0]);
             if (heroData == null)
             {

@@ -7,6 +7,7 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.Utility;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
+using DynamicCharactorData = xGameData.Charactor.ConcreteCharactor.DynamicCharactor.DynamicCharactorData;
 
 namespace selneRo.Project.UIScript
 {
@@ -99,7 +100,7 @@ namespace selneRo.Project.UIScript
                 // to the hero's first skill.
                 int.TryParse(gameObject.name, out skillIndex);
 
-                DynamicCharactor.DynamicCharactorData heroData =
+                DynamicCharactorData heroData =
                                 DynamicCharactorDataMgr.GetInstance().GetData(cur.staticData.RoleID);
                 if (heroData == null)
                 {
@@ -136,7 +137,7 @@ namespace selneRo.Project.UIScript
         {
             int.TryParse(gameObject.name, out skillIndex);
 
-            DynamicCharactor.DynamicCharactorData heroData =
+            DynamicCharactorData heroData =
                         DynamicCharactorDataMgr.GetInstance().GetData(UserData.GetInstance().selectedheroList[0]);
             if (heroData == null)
             {

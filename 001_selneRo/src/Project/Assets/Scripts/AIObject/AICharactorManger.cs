@@ -19,6 +19,7 @@ using selneRo.Project.Assets.Scripts.DataManager.AIObject;
 using xGameUtility.UniluaManager;
 using xGameUtility.Unilua;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
+using AICharactorData = xGameData.Charactor.ConcreteCharactor.AICharactor.AICharactorData;
 
 namespace selneRo.Project.Assets.Scripts.AIObject
 {
@@ -251,7 +252,7 @@ namespace selneRo.Project.Assets.Scripts.AIObject
                 return false;
             }
 
-            AICharactor.AICharactorData data = AICharactorDataMgr.GetInstance().GetCharactorData(iDataID);
+            AICharactorData data = AICharactorDataMgr.GetInstance().GetCharactorData(iDataID);
             if (null == data)
             {
                 DevDebug.LogError(string.Format("Fail to find {0} data", iDataID));
@@ -267,7 +268,7 @@ namespace selneRo.Project.Assets.Scripts.AIObject
 
         public bool CreateAddActor(int iDataID, DynamicCharactor context, AIAddToSceneParam param, Vector3 pos)
         {
-            AICharactor.AICharactorData data = AICharactorDataMgr.GetInstance().GetCharactorData(iDataID);
+            AICharactorData data = AICharactorDataMgr.GetInstance().GetCharactorData(iDataID);
             if (null == data)
             {
                 DevDebug.LogError(string.Format("Fail to find {0} data", iDataID));
@@ -282,7 +283,7 @@ namespace selneRo.Project.Assets.Scripts.AIObject
         /// Order matters: team visibility and absorb filters run before any pooled object is taken,
         /// so a rejection costs no allocation.
         /// </summary>
-        public bool CreateAddActor(AICharactor.AICharactorData data, DynamicCharactor context, AIAddToSceneParam param, Vector3 pos)
+        public bool CreateAddActor(AICharactorData data, DynamicCharactor context, AIAddToSceneParam param, Vector3 pos)
         {
             if (!CheskShowTeamType(data.ShowEffectType, context))
             {
@@ -307,11 +308,11 @@ namespace selneRo.Project.Assets.Scripts.AIObject
             GameObjectCachPool gameObjectPool = null;
             switch (data.BrithModel)
             {
-                case AICharactor.AICharactorData.WhereBrithModel.OnCaster:
+                case AICharactorData.WhereBrithModel.OnCaster:
                     obj = GameObjectCacheMgr.GetInstance().GetPoolAIObject(path, pos, out gameObjectPool) as GameObject;   
                     break;
                 //出生在技能位置
-                case AICharactor.AICharactorData.WhereBrithModel.OnSkilltranform:
+                case AICharactorData.WhereBrithModel.OnSkilltranform:
                     HeroSkillModel heroSkill = context.GetSkillModelBySkillID(param.skillParam.SkillID);
                     Vector3 ori = context.Skilltransform.position;
                     // For direction-fired skills the spawn point is the target location instead of
@@ -325,7 +326,7 @@ namespace selneRo.Project.Assets.Scripts.AIObject
                         ori, out gameObjectPool) as GameObject;  
                     break;
                 //出生在目标位置
-                case AICharactor.AICharactorData.WhereBrithModel.OnTarget:
+                case AICharactorData.WhereBrithModel.OnTarget:
                     
                     // Falls back to the skill's target location when the caster has no valid
                     // current enemy.
@@ -339,7 +340,7 @@ namespace selneRo.Project.Assets.Scripts.AIObject
                     }
                     break;
 
-                case AICharactor.AICharactorData.WhereBrithModel.FrontOfTarget:
+                case AICharactorData.WhereBrithModel.FrontOfTarget:
                     Vector3 dir = context.transform.forward;
                     // Every AI type except CONTROLLEDRAGFLOWER takes its direction from the skill
                     // transform's yaw, flattened to the ground plane.
@@ -351,24 +352,24 @@ namespace selneRo.Project.Assets.Scripts.AIObject
                     // gives (10,0,2).
                     obj = GameObjectCacheMgr.GetInstance().GetPoolAIObject(path,pos - 8 * dir.normalized, out gameObjectPool) as GameObject;
                     break;
-                case AICharactor.AICharactorData.WhereBrithModel.OnContextWithAngle:
+                case AICharactorData.WhereBrithModel.OnContextWithAngle:
                     obj = GameObjectCacheMgr.GetInstance().GetPoolAIObject(path, param.skillParam.Targetloc, out gameObjectPool) as GameObject;
                     break;
 
                 //出生在施法者身上随机范围内,且不在技能位置进行范围约束
-                case AICharactor.AICharactorData.WhereBrithModel.OnContextRondomPostion:
+                case AICharactorData.WhereBrithModel.OnContextRondomPostion:
                     obj = GameObjectCacheMgr.GetInstance().GetPoolAIObject(path, _GetRondomPostion(context, context.transform.position, param.skillParam.SkillSourceType, data.BrithModel), out gameObjectPool) as GameObject;
                     break;
-                case AICharactor.AICharactorData.WhereBrithModel.OnSkilltranRondomPostion:
+                case AICharactorData.WhereBrithModel.OnSkilltranRondomPostion:
                     obj = GameObjectCacheMgr.GetInstance().GetPoolAIObject(path, _GetRondomPostion(context, context.Skilltransform.position, param.skillParam.SkillSourceType, data.BrithModel), out gameObjectPool) as GameObject;
                     break;
-                case AICharactor.AICharactorData.WhereBrithModel.OnTargetRondomPostion:
+                case AICharactorData.WhereBrithModel.OnTargetRondomPostion:
                     // This check uses a plain null test rather than CharactorHelper.IsValid,
                     // unlike OnTarget.
                     Vector3 targetloc = context.CurrentEnemy != null ? context.CurrentEnemy.transform.position : param.skillParam.Targetloc;
                     obj = GameObjectCacheMgr.GetInstance().GetPoolAIObject(path, _GetRondomPostion(context, targetloc, param.skillParam.SkillSourceType, data.BrithModel), out gameObjectPool) as GameObject;
                     break;
-                case AICharactor.AICharactorData.WhereBrithModel.OnTargetSkillPostion:
+                case AICharactorData.WhereBrithModel.OnTargetSkillPostion:
                     obj = GameObjectCacheMgr.GetInstance().GetPoolAIObject(path, _GetRondomPostion(context, param.skillParam.loc, param.skillParam.SkillSourceType, data.BrithModel), out gameObjectPool) as GameObject;
                     break;
                 // Unknown birth models leave obj null, so the method returns false.
@@ -476,7 +477,7 @@ namespace selneRo.Project.Assets.Scripts.AIObject
         {
             // SAMETIME matches the same role from the same caster; DIFFTIME matches the same role
             // from any caster.
-            if (find.staticData.MutuAItype == AICharactor.AICharactorData.MutuallyAIType.EMAT_SAMETIME)
+            if (find.staticData.MutuAItype == AICharactorData.MutuallyAIType.EMAT_SAMETIME)
             {
                 // Calls find.GetContext() without a null check, so find must already have a caster
                 // set.
@@ -485,7 +486,7 @@ namespace selneRo.Project.Assets.Scripts.AIObject
                     return true;
                 }
             }
-            else if (find.staticData.MutuAItype == AICharactor.AICharactorData.MutuallyAIType.EMAT_DIFFTIME)
+            else if (find.staticData.MutuAItype == AICharactorData.MutuallyAIType.EMAT_DIFFTIME)
             {
                 if (charactor.staticData.RoleID == roleid)
                 {
@@ -517,26 +518,26 @@ namespace selneRo.Project.Assets.Scripts.AIObject
             return true;
         }
 
-        public bool CheskShowTeamType(AICharactor.AICharactorData.ShowEffectTeamType type, DynamicCharactor actor)
+        public bool CheskShowTeamType(AICharactorData.ShowEffectTeamType type, DynamicCharactor actor)
         {
-            if (type == AICharactor.AICharactorData.ShowEffectTeamType.EPT_ENMY)
+            if (type == AICharactorData.ShowEffectTeamType.EPT_ENMY)
             {
                 return actor.TeamID == TSingleton<LevelInfoManager>.GetInstance().EnmyTeamID;
             }
-            else if (type == AICharactor.AICharactorData.ShowEffectTeamType.EPT_TEAM)
+            else if (type == AICharactorData.ShowEffectTeamType.EPT_TEAM)
             {
                 return actor.TeamID == TSingleton<LevelInfoManager>.GetInstance().PlayerTeamID;
             }
-            else if (type == AICharactor.AICharactorData.ShowEffectTeamType.EPT_HERO)
+            else if (type == AICharactorData.ShowEffectTeamType.EPT_HERO)
             {
                 return actor.InstanceID == TSingleton<LevelInfoManager>.GetInstance().GetMainHeroID();
             }
             // Any other display type is always shown.
             return true;
         }
-        public bool CheckCanAddCharactor(AIAddToSceneParam param, AICharactor.AICharactorData find)
+        public bool CheckCanAddCharactor(AIAddToSceneParam param, AICharactorData find)
         {
-            if (find.ObjectClass == AICharactor.AICharactorData.AiobjectType.EOT_ABSORBEFFECT)
+            if (find.ObjectClass == AICharactorData.AiobjectType.EOT_ABSORBEFFECT)
             {
                 // Absorb effects are skipped when the caster is its own first target; with no
                 // targets they are allowed.
@@ -633,7 +634,7 @@ namespace selneRo.Project.Assets.Scripts.AIObject
         /// <summary>
         /// The position is returned unchanged when the caster lacks the skill; type is not used.
         /// </summary>
-        private Vector3 _GetRondomPostion(DynamicCharactor actor, Vector3 pos, int skillid, AICharactor.AICharactorData.WhereBrithModel type)
+        private Vector3 _GetRondomPostion(DynamicCharactor actor, Vector3 pos, int skillid, AICharactorData.WhereBrithModel type)
         {
             HeroSkillModel skill = actor.GetSkillModelBySkillID(skillid);
             if (null == skill)
@@ -672,51 +673,51 @@ namespace selneRo.Project.Assets.Scripts.AIObject
         /// <summary>
         /// Returns null for an unmapped object class, and the caller then fails the create.
         /// </summary>
-        private AICharactor _CreateCharactor(AICharactor.AICharactorData data, GameObject gameObject, AIAddToSceneParam param, GameObjectCachPool gameObjectPool)
+        private AICharactor _CreateCharactor(AICharactorData data, GameObject gameObject, AIAddToSceneParam param, GameObjectCachPool gameObjectPool)
         {
             AICharactor create = null;
-            if (data.ObjectClass == AICharactor.AICharactorData.AiobjectType.EOT_TRACE)
+            if (data.ObjectClass == AICharactorData.AiobjectType.EOT_TRACE)
             {
                 // Only trace objects receive the game-object pool; the other pooled kinds are
                 // given null.
                 create = TraceAICharactorPool.AutoCreate(data, gameObject, gameObjectPool);
             }
-            else if (data.ObjectClass == AICharactor.AICharactorData.AiobjectType.EOT_DAMAGEREFLECT_)
+            else if (data.ObjectClass == AICharactorData.AiobjectType.EOT_DAMAGEREFLECT_)
             {
                 create = DamageTransmitAICharactorPool.AutoCreate(data, gameObject, null);
             }
-            else if (data.ObjectClass == AICharactor.AICharactorData.AiobjectType.EOT_DAMAGEREFLECT_LUACALLBACK)
+            else if (data.ObjectClass == AICharactorData.AiobjectType.EOT_DAMAGEREFLECT_LUACALLBACK)
             {
                 create = DamageLUATransmitAICharactorPool.AutoCreate(data, gameObject, null);
             }
-            else if (data.ObjectClass == AICharactor.AICharactorData.AiobjectType.EOT_ABSORBEFFECT)
+            else if (data.ObjectClass == AICharactorData.AiobjectType.EOT_ABSORBEFFECT)
             {
                 create = AbsorbAICharactorPool.AutoCreate(data, gameObject, null);
             }
-            else if (data.ObjectClass == AICharactor.AICharactorData.AiobjectType.EOT_RANDOMPOSITION)
+            else if (data.ObjectClass == AICharactorData.AiobjectType.EOT_RANDOMPOSITION)
             {
                 create = RandomPositionAICharactorPool.AutoCreate(data, gameObject, null);
             }
-            else if (data.ObjectClass == AICharactor.AICharactorData.AiobjectType.EOT_HOOK)
+            else if (data.ObjectClass == AICharactorData.AiobjectType.EOT_HOOK)
             {
                 create = HookAICharactorPool.AutoCreate(data, gameObject, null);            
             }
-            else if(data.ObjectClass == AICharactor.AICharactorData.AiobjectType.EOT_SKILLOBJECT)
+            else if(data.ObjectClass == AICharactorData.AiobjectType.EOT_SKILLOBJECT)
             {
                 // Objects are grouped by integer division; with a GroupMemberCount of 3, creations
                 // 0-2 get group 0 and 3-5 get group 1. A count of 0 throws.
                 create = new SkillAIObject(data, gameObject, teamid / param.GroupMemberCount);
                 teamid++;
             }
-            else if(data.ObjectClass == AICharactor.AICharactorData.AiobjectType.EOT_MEDUSA)
+            else if(data.ObjectClass == AICharactorData.AiobjectType.EOT_MEDUSA)
             {
                 create = TimMushroomAICharactorPool.AutoCreate(data, gameObject, null);
             }
-            else if (data.ObjectClass == AICharactor.AICharactorData.AiobjectType.EOT_FIRE)
+            else if (data.ObjectClass == AICharactorData.AiobjectType.EOT_FIRE)
             {
                 create = FireManAICharactorPool.AutoCreate(data, gameObject, null);
             }
-            else if (data.ObjectClass == AICharactor.AICharactorData.AiobjectType.EOT_CONTROL)
+            else if (data.ObjectClass == AICharactorData.AiobjectType.EOT_CONTROL)
             {
                 create = selneRo.AIObject.ConcreteAIObject.ControllerAICharactorPool.AutoCreate(data, gameObject, null);
             }

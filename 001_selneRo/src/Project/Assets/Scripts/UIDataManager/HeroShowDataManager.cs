@@ -9,6 +9,7 @@ using xGameData.Charactor;
 using xGameData.Charactor.ConcreteCharactor;
 using xGameData.Skill;
 using xGameUtility;
+using DynamicCharactorData = xGameData.Charactor.ConcreteCharactor.DynamicCharactor.DynamicCharactorData;
 
 namespace selneRo.Project.Assets.Scripts.UIDataManager
 {
@@ -64,7 +65,7 @@ namespace selneRo.Project.Assets.Scripts.UIDataManager
         /// <returns></returns>
         public SkillModel GetHeroSkillInfo(int heroRoleId, int skillIndex)
         {
-            DynamicCharactor.DynamicCharactorData charactorData = TSingleton<DynamicCharactorDataMgr>.GetInstance().GetData(heroRoleId);     //通过ID获取英雄的相关数据(静态配置数据)
+            DynamicCharactorData charactorData = TSingleton<DynamicCharactorDataMgr>.GetInstance().GetData(heroRoleId);     //通过ID获取英雄的相关数据(静态配置数据)
             if (charactorData == null)
             {
                 return null;
@@ -113,7 +114,7 @@ namespace selneRo.Project.Assets.Scripts.UIDataManager
         /// <returns></returns>
         public int GetHeroPassiveSkillID(int heroRoleID)
         {
-            DynamicCharactor.DynamicCharactorData charactorData = TSingleton<DynamicCharactorDataMgr>.GetInstance().GetData(heroRoleID);     //通过ID获取英雄的相关数据(静态配置数据)
+            DynamicCharactorData charactorData = TSingleton<DynamicCharactorDataMgr>.GetInstance().GetData(heroRoleID);     //通过ID获取英雄的相关数据(静态配置数据)
             if (charactorData == null)
             {
                 // 0 for an unknown hero; GetHeroPassiveSkillIcon then looks up skill 0.

@@ -14,7 +14,7 @@ namespace selneRo.Project.Assets.Scripts.AIObject.ConcreteAIObject
         {
         }
 
-        public static AbsorbAICharactor AutoCreate(AICharactor.AICharactorData staticData, UnityEngine.GameObject gameObject, GameObjectCachPool gameObjectPool)
+        public static AbsorbAICharactor AutoCreate(AICharactorData staticData, UnityEngine.GameObject gameObject, GameObjectCachPool gameObjectPool)
         {
             // Init runs on every fetch, so a reused instance is re-bound to new data and a new
             // GameObject.

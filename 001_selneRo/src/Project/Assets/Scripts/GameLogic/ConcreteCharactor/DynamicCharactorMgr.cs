@@ -15,6 +15,7 @@ using xGameUtility.Helper;
 using selneRo.GameLogic.ConcreteCharactor.CharactorFactory.ConcreteCreator;
 using xGameUtility.UniluaManager;
 using xGameUtility.Unilua;
+using EACTORROLETYPE = xGameData.Charactor.CharactorDataDefine.EACTORROLETYPE;
 
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor

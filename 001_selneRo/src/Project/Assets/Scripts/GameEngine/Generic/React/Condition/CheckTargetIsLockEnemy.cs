@@ -5,6 +5,7 @@ using selneRo.Project.Assets.Scripts.Common;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using xGameData.Charactor;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor;
+using EACTORROLETYPE = xGameData.Charactor.CharactorDataDefine.EACTORROLETYPE;
 
 namespace selneRo.Project.Assets.Scripts.GameEngine.Generic.React.Condition
 {

@@ -1,6 +1,7 @@
 using React;
 using System.Collections.Generic;
 using xGameData.Charactor;
+using EACTORDATA = xGameData.Charactor.CharactorDataDefine.EACTORDATA;
 
 
 namespace selneRo.Project.Assets.Scripts.GameEngine.Generic.React.Condition

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.Common;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using xGameData.Charactor;
+using EACTORROLETYPE = xGameData.Charactor.CharactorDataDefine.EACTORROLETYPE;
 
 namespace selneRo.Project.Assets.Scripts.GameEngine.Generic.React.Condition
 {

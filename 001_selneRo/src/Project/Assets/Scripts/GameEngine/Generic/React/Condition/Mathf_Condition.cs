@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using React;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using xGameData.Charactor;
+using EACTORDATA = xGameData.Charactor.CharactorDataDefine.EACTORDATA;
 
 
 namespace selneRo.Project.Assets.Scripts.GameEngine.Generic.React.Condition
