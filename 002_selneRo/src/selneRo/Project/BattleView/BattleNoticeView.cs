@@ -7,6 +7,7 @@ using selneRo.GameLogic.Others.BattleNoticeSystem;
 using selneRo.DataManager.BattleNotice;
 using selneRo.GameLogic.UILogic;
 using DynamicCharactorData = xGameData.Charactor.ConcreteCharactor.DynamicCharactor.DynamicCharactorData;
+using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 /// <summary>
 /// 由BattleNoticeView负责负责管理提示内容
 /// 当某种类型的提示产生的时候，调用对应的回调
