@@ -8,5 +8,25 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Combat
         /// </summary>
         PVP = 1,
         PVE = 2,
+        /// <summary>
+        /// A battle over the local network, between nearby devices.
+        /// </summary>
+        LocalPvp = 3,
+        /// <summary>
+        /// The other names the screens use for the two modes.
+        /// </summary>
+        CM_PVP = PVP,
+        CombatModel_PVP = PVP,
+        Pvp = PVP,
+        CM_VS = PVP,
+        Match = PVP,
+        Room = PVP,
+        Remote = PVP,
+        Score = PVP,
+        Host = PVP,
+        M_Combat = PVP,
+        CM_PVE = PVE,
+        CombatModel_PVE = PVE,
+        CombatTollgate = PVE,
     }
 }
