@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using UnityEngine;
 using selneRo.Project.UIScript;
 
@@ -16,6 +18,12 @@ public class NGUIBasePanel : MonoBehaviour
     /// Which panel this is, for panels that say so.
     /// </summary>
     protected ENUIPanel eNUIPanel;
+
+    /// <summary>
+    /// Callbacks waiting for a panel type to be hidden (UIHelper.WaitPanelCallback); Hide runs
+    /// them, and each removes itself when it should run only once.
+    /// </summary>
+    private static Dictionary<Type, List<Action>> sHideCallbacks = new Dictionary<Type, List<Action>>();
 
     /// <summary>
     /// True while the panel's object is switched on, whether or not a parent is.
@@ -68,8 +76,37 @@ public class NGUIBasePanel : MonoBehaviour
     public virtual bool Hide()
     {
         gameObject.SetActive(false);
-        UIHelper.OnPanelHidden(this);
+
+        List<Action> callbacks;
+        if (sHideCallbacks.TryGetValue(GetType(), out callbacks) && callbacks.Count > 0)
+        {
+            Action[] toRun = callbacks.ToArray();
+            for (int i = 0; i < toRun.Length; i++)
+            {
+                toRun[i]();
+            }
+        }
         return true;
+    }
+
+    internal static void AddHideCallback(Type panelType, Action callback)
+    {
+        List<Action> callbacks;
+        if (!sHideCallbacks.TryGetValue(panelType, out callbacks))
+        {
+            callbacks = new List<Action>();
+            sHideCallbacks[panelType] = callbacks;
+        }
+        callbacks.Add(callback);
+    }
+
+    internal static void RemoveHideCallback(Type panelType, Action callback)
+    {
+        List<Action> callbacks;
+        if (sHideCallbacks.TryGetValue(panelType, out callbacks))
+        {
+            callbacks.Remove(callback);
+        }
     }
 
     protected virtual void OnDestroy()

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
 using xGameUtility;
@@ -16,11 +15,6 @@ public static class UIHelper
     /// Vibration switch from the settings; SetHandheldVibrate does nothing while it is off.
     /// </summary>
     public static bool isVibrate = true;
-
-    /// <summary>
-    /// Callbacks waiting for a panel type to be hidden, run once by the panel's Hide.
-    /// </summary>
-    static Dictionary<Type, List<Action>> sWaitPanelCallbacks = new Dictionary<Type, List<Action>>();
 
     /// <summary>
     /// The UI string of an id from the current language's UIString table; empty when unknown.
@@ -216,39 +210,12 @@ public static class UIHelper
             callback();
             return;
         }
-        List<Action> callbacks;
-        if (!sWaitPanelCallbacks.TryGetValue(typeof(T), out callbacks))
-        {
-            callbacks = new List<Action>();
-            sWaitPanelCallbacks[typeof(T)] = callbacks;
-        }
-        callbacks.Add(callback);
+        NGUIBasePanel.AddHideCallback(typeof(T), callback);
     }
 
     public static void RemoveWaitPanelCallback<T>(Action callback) where T : NGUIBasePanel
     {
-        List<Action> callbacks;
-        if (sWaitPanelCallbacks.TryGetValue(typeof(T), out callbacks))
-        {
-            callbacks.Remove(callback);
-        }
-    }
-
-    /// <summary>
-    /// Called by NGUIBasePanel.Hide: runs the callbacks waiting for that panel type.
-    /// </summary>
-    internal static void OnPanelHidden(NGUIBasePanel panel)
-    {
-        List<Action> callbacks;
-        if (!sWaitPanelCallbacks.TryGetValue(panel.GetType(), out callbacks) || callbacks.Count == 0)
-        {
-            return;
-        }
-        Action[] toRun = callbacks.ToArray();
-        for (int i = 0; i < toRun.Length; i++)
-        {
-            toRun[i]();
-        }
+        NGUIBasePanel.RemoveHideCallback(typeof(T), callback);
     }
 
     /// <summary>
