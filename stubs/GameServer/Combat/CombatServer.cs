@@ -1,10 +1,35 @@
-// Stand-in for the game's server: the combat server, main command 50.
+// Stand-in for the game's server: the combat server, main command 50 (log in, hero select, load, start).
+using System.Collections.Generic;
 using GameServer.Net;
+using GameServer.State;
 
 namespace GameServer.Combat
 {
+    /// <summary>
+    /// Runs one-player battles: the player's team 1 against team 2's buildings and soldiers. It
+    /// answers the select-hero and loading steps, relays the battle sync the client sends (the
+    /// client acts on its own moves, skills and damage only when the server sends them back, as
+    /// in any server-run battle), pays kills, revives the hero, and ends the battle when a base
+    /// falls, the player gives up or quits, or the clock runs out.
+    /// </summary>
     public partial class CombatServer : TcpService
     {
+        public const int ERR_BAD_LOGIN = 2001;
+        public const int ERR_NOT_OWNED = 2002;
+
+        /// <summary>Seconds of the select countdown after every player confirmed.</summary>
+        public const int SELECT_COUNTDOWN = 3;
+        public const int REVIVE_SECONDS = 8;
+
+        /// <summary>Role ids of the buildings and soldiers (the client's configs, as its LAN host spawns them).</summary>
+        public const int ROLE_BASE_1 = 10000;
+        public const int ROLE_BASE_2 = 11000;
+        public const int ROLE_TOWER_1 = 14000;
+        public const int ROLE_TOWER_2 = 15000;
+        public const int ROLE_SOLDIER_1 = 16000;
+        public const int ROLE_SOLDIER_2 = 17000;
+        public static readonly int[] NeutralRoles = { 61000, 61001, 61003 };
+
         private readonly Config mCfg;
         public static CombatServer Instance;
 
@@ -13,6 +38,279 @@ namespace GameServer.Combat
         {
             mCfg = cfg;
             Instance = this;
+            On(50, 3, "LoginCombatServer", Login);
+            On(50, 70, "Heart", Heart);
+            On(50, 44, "PvpSelectHero", SelectHero);
+            On(50, 73, "PvpConfigHeroSelect", ConfirmHero);
+            On(50, 176, "PvpResetSelectHero", ResetSelect);
+            On(50, 12, "SetCurCombatSkin", (c, r) => Answer(c, 12, new PacketWriter().Int(0), "skin " + r.Int() + " set"));
+            On(50, 55, "PvpChooseInscriptionPage", (c, r) => Answer(c, 55, new PacketWriter().Int(0), "inscription page chosen"));
+            On(50, 65, "SetHeroWeapon", (c, r) => Answer(c, 65, new PacketWriter().Int(0), "weapon " + r.Int() + " set"));
+            On(50, 166, "PvpPreBattleTeamList", PreBattleTeamList);
+            On(50, 167, "PvpPreBattlePrepare", (c, r) => { CombatMatch m = M(c); return m == null ? "refused: no combat" : Answer(c, 167, new PacketWriter().Int(m.CharId), "ready"); });
+            On(50, 171, "ReqCombatCheckStart", (c, r) => M(c) == null ? "refused: no combat" : Answer(c, 171, null, "combat running"));
+            On(50, 27, "PvpLoadProgress", LoadProgress);
+            On(50, 32, "CombatInit", CombatInit);
+            RegisterBattle();
+        }
+
+        protected CombatMatch M(Connection c)
+        {
+            return c.Tag as CombatMatch;
+        }
+
+        private static string Answer(Connection c, int sub, PacketWriter w, string done)
+        {
+            c.Send(50, sub, w);
+            return done;
+        }
+
+        protected override void Closed(Connection c)
+        {
+            CombatMatch m = M(c);
+            if (m == null || m.Combat != c)
+            {
+                return;
+            }
+            m.Combat = null;
+            if (m.State == CombatMatch.Phase.Ended)
+            {
+                Game.GameServer.Instance.EndMatch(m);
+            }
+            else if (m.State == CombatMatch.Phase.Fighting || m.State == CombatMatch.Phase.Loading)
+            {
+                // The player left the battle: it is lost, and the result waits for main 78.
+                EndBattle(m, CombatMatch.EnemyTeam, 3, "player left");
+            }
+            else
+            {
+                Game.GameServer.Instance.EndMatch(m);
+                Log.Line(Name, "combat " + m.Id + " dropped before the battle");
+            }
+        }
+
+        private string Login(Connection c, PacketReader r)
+        {
+            int sign = r.Int();
+            int combatId = r.Int();
+            r.Byte();
+            r.Byte();
+            int back = r.Byte();
+            CombatMatch m;
+            if (!W.Combats.TryGetValue(combatId, out m) || m.Sign != sign || m.State == CombatMatch.Phase.Ended)
+            {
+                c.Send(50, 107, new PacketWriter().Int(ERR_BAD_LOGIN));
+                return "refused: bad combat " + combatId + " or sign " + sign;
+            }
+            Player p = W.GetPlayer(m.CharId);
+            if (m.Combat != null && m.Combat != c)
+            {
+                m.Combat.Tag = null;
+                m.Combat.Close();
+            }
+            m.Combat = c;
+            c.Tag = m;
+            c.Send(50, 11, TeamInfo(m, p, back != 0 && m.State != CombatMatch.Phase.Selecting));
+            if (back != 0 && m.State == CombatMatch.Phase.Fighting)
+            {
+                // Back into a running battle: the roster again, marked as a reconnect.
+                c.Send(50, 109, RoleInit(m, true));
+                return "combat " + m.Id + ": " + p.Name + " back in the battle";
+            }
+            return "combat " + m.Id + ": " + p.Name + " logged in, team info sent";
+        }
+
+        /// <summary>50/11 CombatTeamInfoRev: team 1 holds the player (its main member runs the AI), team 2 no player.</summary>
+        private PacketWriter TeamInfo(CombatMatch m, Player p, bool reconnect)
+        {
+            PacketWriter w = new PacketWriter();
+            w.Int(m.Id).Int(m.MapId).Byte(2);
+            w.Byte(CombatMatch.PlayerTeam).Int(p.CharId).Byte(1);
+            w.Int(p.CharId).Short(p.ServerId).Int(p.Head).Int(p.HeadFrame).Int(p.Country).Fixed(p.Name, 32).Int(p.LadderHonor);
+            w.Byte(CombatMatch.EnemyTeam).Int(0).Byte(0);
+            w.Int(p.CharId);
+            w.Short(0);
+            w.Byte(reconnect ? 1 : 0);
+            return w;
+        }
+
+        private string Heart(Connection c, PacketReader r)
+        {
+            int delay = r.Short();
+            // HeartRev is main 1/1; the client reads it as the combat heart when it comes on the combat socket.
+            c.Send(1, 1, new PacketWriter().Long(World.NowMs()));
+            return null;
+        }
+
+        private string SelectHero(Connection c, PacketReader r)
+        {
+            int heroId = r.Int();
+            int pos = r.Int();
+            int charId = r.Int();
+            CombatMatch m = M(c);
+            if (m == null || m.State != CombatMatch.Phase.Selecting) return "refused: not selecting";
+            Player p = W.GetPlayer(m.CharId);
+            OwnedHero h = p.FindHero(heroId);
+            bool free = System.Array.IndexOf(Catalogue.WeekFreeHeroes, heroId) >= 0;
+            if (h == null && !free)
+            {
+                return "refused: hero " + heroId + " is not owned";
+            }
+            m.HeroId = heroId;
+            m.HeroInstance = h != null ? h.InstanceId : 0;
+            c.Send(50, 44, new PacketWriter().Int(heroId).Int(pos).Int(p.CharId).Int(m.HeroInstance));
+            return p.Name + " picks hero " + heroId + (h == null ? " (free this week)" : string.Empty);
+        }
+
+        private string ConfirmHero(Connection c, PacketReader r)
+        {
+            int giveUp = r.Int();
+            CombatMatch m = M(c);
+            if (m == null || m.State != CombatMatch.Phase.Selecting) return "refused: not selecting";
+            Player p = W.GetPlayer(m.CharId);
+            if (giveUp != 0)
+            {
+                m.State = CombatMatch.Phase.Ended;
+                Game.GameServer.Instance.EndMatch(m);
+                return p.Name + " gave up the hero select: combat " + m.Id + " dropped";
+            }
+            if (m.HeroId == 0)
+            {
+                // Nothing picked: the first owned hero is taken.
+                m.HeroId = p.Heroes[0].HeroId;
+                m.HeroInstance = p.Heroes[0].InstanceId;
+                c.Send(50, 44, new PacketWriter().Int(m.HeroId).Int(0).Int(p.CharId).Int(m.HeroInstance));
+            }
+            m.Confirmed = true;
+            c.Send(50, 73);
+            // Everyone (the one player) has confirmed: the countdown, then the battle roster.
+            c.Send(50, 72, new PacketWriter().Int(SELECT_COUNTDOWN));
+            Scheduler.After(SELECT_COUNTDOWN, c.ToString(), () => StartLoading(m));
+            return p.Name + " confirms hero " + m.HeroId + ", battle in " + SELECT_COUNTDOWN + " s";
+        }
+
+        private string ResetSelect(Connection c, PacketReader r)
+        {
+            CombatMatch m = M(c);
+            if (m == null || m.State != CombatMatch.Phase.Selecting) return "refused: not selecting";
+            Player p = W.GetPlayer(m.CharId);
+            m.HeroId = 0;
+            m.HeroInstance = 0;
+            m.Confirmed = false;
+            PacketWriter w = new PacketWriter();
+            w.Short(1).Short(CombatMatch.PlayerTeam).Short(1).Int(p.CharId).Short(0).Byte(0).Short(0);
+            w.Byte(0).Short(1).Int(p.CharId).Short(30);
+            c.Send(50, 176, w);
+            return "hero select reset";
+        }
+
+        private string PreBattleTeamList(Connection c, PacketReader r)
+        {
+            CombatMatch m = M(c);
+            if (m == null) return "refused: no combat";
+            Player p = W.GetPlayer(m.CharId);
+            PacketWriter w = new PacketWriter();
+            w.Byte(m.CombatMod).Byte(30).Short(1);
+            w.Byte(CombatMatch.PlayerTeam).Short(1).Int(p.CharId).Short(0).Int(p.Power).Int(m.HeroId).Byte(m.Confirmed ? 1 : 0);
+            c.Send(50, 166, w);
+            return "team list";
+        }
+
+        private string StartLoading(CombatMatch m)
+        {
+            if (m.State != CombatMatch.Phase.Selecting || m.Combat == null)
+            {
+                return null;
+            }
+            Player p = W.GetPlayer(m.CharId);
+            m.State = CombatMatch.Phase.Loading;
+            m.Actors.Clear();
+            int id = 1;
+            m.Actors.Add(new CombatActor { ActorId = id++, RoleId = m.HeroId, TeamId = CombatMatch.PlayerTeam, SpawnId = 1, RespawnId = 3, DepotRoleId = m.HeroInstance });
+            m.Actors.Add(new CombatActor { ActorId = id++, RoleId = ROLE_SOLDIER_1, TeamId = 1, SpawnId = 29, RespawnId = 29 });
+            m.Actors.Add(new CombatActor { ActorId = id++, RoleId = ROLE_SOLDIER_2, TeamId = 2, SpawnId = 30, RespawnId = 30 });
+            m.Actors.Add(new CombatActor { ActorId = id++, RoleId = ROLE_BASE_1, TeamId = 1, SpawnId = 9, RespawnId = 9 });
+            m.Actors.Add(new CombatActor { ActorId = id++, RoleId = ROLE_BASE_2, TeamId = 2, SpawnId = 10, RespawnId = 10 });
+            m.Actors.Add(new CombatActor { ActorId = id++, RoleId = ROLE_TOWER_1, TeamId = 1, SpawnId = 13, RespawnId = 13 });
+            m.Actors.Add(new CombatActor { ActorId = id++, RoleId = ROLE_TOWER_2, TeamId = 2, SpawnId = 14, RespawnId = 14 });
+            int spawn = 25;
+            foreach (int role in NeutralRoles)
+            {
+                m.Actors.Add(new CombatActor { ActorId = id++, RoleId = role, TeamId = 3, SpawnId = spawn, RespawnId = spawn });
+                spawn += spawn == 26 ? 2 : 1;
+            }
+            m.Combat.Send(50, 67, HeroInfo(m, p));
+            m.Combat.Send(50, 109, RoleInit(m, false));
+            return "combat " + m.Id + ": roster of " + m.Actors.Count + " actors sent, loading";
+        }
+
+        /// <summary>50/67 CombatHeroInfoRev: the player's hero with its skin and talents.</summary>
+        private PacketWriter HeroInfo(CombatMatch m, Player p)
+        {
+            OwnedHero h = p.FindHero(m.HeroId);
+            int skin = 0;
+            foreach (OwnedSkin s in p.Skins)
+            {
+                if (Catalogue.SkinHero(s.SkinId) == m.HeroId && s.SkinId == p.CurrentSkin) skin = s.SkinId;
+            }
+            PacketWriter w = new PacketWriter();
+            w.Byte(1);
+            w.Int(m.HeroInstance).Int(m.HeroId).Int(p.CharId);
+            w.Int(0);                                   // equipment count
+            w.Int(skin).Int(h != null ? h.WeaponId : 0).Int(0);
+            List<int> talents = h != null ? h.Talents : new List<int>();
+            w.Short(talents.Count);
+            foreach (int t in talents)
+            {
+                w.Int(t);
+            }
+            w.Short(0).Short(0);                        // inscription page, inscriptions
+            w.Int(0).BString(string.Empty);             // effect, corps name
+            return w;
+        }
+
+        /// <summary>50/109 PvpRoleInitRev: every actor to spawn.</summary>
+        private PacketWriter RoleInit(CombatMatch m, bool reconnect)
+        {
+            PacketWriter w = new PacketWriter();
+            w.Int(m.Actors.Count);
+            foreach (CombatActor a in m.Actors)
+            {
+                w.Int(a.ActorId).Int(a.RoleId).Byte(a.TeamId).Short(a.SpawnId).Short(a.RespawnId).Int(a.DepotRoleId);
+            }
+            w.Byte(reconnect ? 1 : 0);
+            return w;
+        }
+
+        private string LoadProgress(Connection c, PacketReader r)
+        {
+            int team = r.Byte();
+            int progress = r.Byte();
+            int charId = r.Int();
+            CombatMatch m = M(c);
+            if (m == null) return "refused: no combat";
+            c.Send(50, 27, new PacketWriter().Byte(team).Byte(progress).Int(charId));
+            return progress == 100 ? "loaded 100%" : null;
+        }
+
+        private string CombatInit(Connection c, PacketReader r)
+        {
+            CombatMatch m = M(c);
+            if (m == null || m.State != CombatMatch.Phase.Loading) return "refused: not loading";
+            m.State = CombatMatch.Phase.Fighting;
+            m.StartTime = World.Now();
+            int ms = mCfg.BattleSeconds * 1000;
+            c.Send(50, 32);
+            c.Send(50, 6, new PacketWriter().Int(ms).Long(World.NowMs() + ms));
+            int combatId = m.Id;
+            Scheduler.After(mCfg.BattleSeconds, c.ToString(), () =>
+            {
+                if (m.State != CombatMatch.Phase.Fighting) return null;
+                // At the bell the side that lost fewer buildings wins; even goes to the defenders.
+                int win = m.BuildingsLost[CombatMatch.PlayerTeam] < m.BuildingsLost[CombatMatch.EnemyTeam] ? CombatMatch.PlayerTeam : CombatMatch.EnemyTeam;
+                return EndBattle(m, win, 2, "time is up");
+            });
+            return "combat " + combatId + " started, " + mCfg.BattleSeconds + " s on the clock";
         }
     }
 }

@@ -7,6 +7,7 @@ namespace GameServer.Game
     {
         private void RegisterHall()
         {
+            RegisterMatch();
         }
 
         /// <summary>The player's socket logged in: friends see them on line.</summary>

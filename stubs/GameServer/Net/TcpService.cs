@@ -111,10 +111,7 @@ namespace GameServer.Net
                     c.EndBatch();
                 }
             }
-            if (done != null)
-            {
-                Log.Line(c.ToString(), string.Format("{0}/{1} {2}: {3}", cmd, sub, h.Key, done));
-            }
+            Log.Line(c.ToString(), string.Format(done == null ? "{0}/{1} {2}" : "{0}/{1} {2}: {3}", cmd, sub, h.Key, done));
         }
 
         internal void Disconnected(Connection c)

@@ -24,6 +24,11 @@ namespace GameServer.State
         public const int GOLD = 1004;       // UserData.USERDATETYPE.CHAR_GOLD
         public const int CREDIT = 1005;     // UserData.USERDATETYPE.CHAR_CREDIT (diamonds)
         public const int GOD_MONEY = 1006;
+        public const int HONOR = 5008;      // CHAR_HONOR
+        public const int HERO_CHIP = 5020;
+        public const int SKIN_CHIP = 5021;
+        public const int GEM_STONE = 5024;
+        public const int BATTLE_TIME = 100001;
 
         public const int ServerOpenId = 1;
         public const int ServerClosedId = 2;

@@ -16,6 +16,7 @@ namespace GameServer.State
         public readonly HashSet<string> UnusedCodes = new HashSet<string>(Catalogue.ActivationCodes);
         public readonly List<StoreRow> Store = Catalogue.Store();
         public readonly Random Rand = new Random();
+        public readonly Dictionary<int, CombatMatch> Combats = new Dictionary<int, CombatMatch>();
 
         private int mNextAccount = 1000;
         private int mNextChar = 10000;

@@ -1,0 +1,497 @@
+// Stand-in for the game's server: the battle sync of the combat server (moves, skills, damage, deaths, shop, end).
+using System.Collections.Generic;
+using GameServer.Net;
+using GameServer.State;
+
+namespace GameServer.Combat
+{
+    public partial class CombatServer
+    {
+        public const int RELIVE_COST = 20;          // diamonds for an instant revive
+        public const int BAG_SLOTS = 6;
+        public const int ATTR_HP = 2101;            // EACTORDATA ACTOR_DATA_HP
+        public const int ATTR_MAXHP = 2105;
+
+        private int mNextItemInstance = 1;
+
+        private void RegisterBattle()
+        {
+            // Sync whose answer has the layout of the request: sent straight back.
+            Relay(13, "PvpDamageSyn");
+            Relay(16, "PvpJoyStateSyn");
+            Relay(53, "Pvp_RoleVisibleSyn");
+            Relay(68, "PvpPickUpItem");
+            Relay(69, "PvpGamePause");
+            Relay(92, "PvpTargetSyn");
+            Relay(93, "PvpOpMsgSyn");
+            Relay(100, "PvpUseSkillSyn");
+            Relay(114, "PvpMiniMapWarnPos");
+            Relay(117, "PvpSynActionState");
+            Relay(144, "HeroFlash");
+            Relay(155, "PvpUseItemSkill");
+            Relay(200, "PvnSoliderMoveTarget");
+            Relay(202, "PvnCombatAddGold");
+            On(50, 76, "PvpRoleMove", Move);
+            On(50, 85, "Pvp_HeroAttributeSyn", Attribute);
+            On(50, 9, "PvpRolePosition", Position);
+            On(50, 14, "PvpRoleDie", Die);
+            On(50, 45, "PvpAddHealSyn", Heal);
+            On(50, 52, "UpgradeHeroSkill", UpgradeSkill);
+            On(50, 58, "PvpCombatRoleBorn", Born);
+            On(50, 60, "PvpAddEffectSyn", AddEffect);
+            On(50, 112, "PvpRemoveBuffSyn", RemoveBuff);
+            On(50, 115, "PvpSkillStartKey", SkillStartKey);
+            On(50, 81, "PvpBuyHeroProp", BuyProp);
+            On(50, 105, "PvpSellHeroProp", SellProp);
+            On(50, 104, "PvpUsePropSyn", UseProp);
+            On(50, 164, "PvpChatMessage", (c, r) => { CombatMatch m = M(c); if (m == null) return "refused: no combat"; int id = r.Int(); return Answer(c, 164, new PacketWriter().Int(m.CharId).Int(id), "quick chat " + id); });
+            On(50, 23, "ProposeCapitulate", ProposeCapitulate);
+            On(50, 24, "CapitulateChoice", CapitulateChoice);
+            On(50, 36, "PvpByRelive", BuyRelive);
+            On(50, 82, "PvpQuitPvp", Quit);
+            On(50, 201, "PvnCombatEnd", (c, r) => { CombatMatch m = M(c); int win = r.Int(); return m == null || m.State != CombatMatch.Phase.Fighting ? "refused: no battle" : EndBattle(m, win, 1, "the level ended it"); });
+            On(50, 153, "HeroAttributeAllInfo", (c, r) => { CombatMatch m = M(c); return m == null ? "refused: no combat" : Answer(c, 153, new PacketWriter().Short(1).Short(0), "no extra attributes"); });
+            On(50, 126, "ChangeFreeEquip", (c, r) => Answer(c, 126, new PacketWriter().Int(0).Int(0), "no free equipment in this battle"));
+            On(50, 127, "GetFreeEquip", (c, r) => Answer(c, 127, new PacketWriter().Byte(1), "no free equipment in this battle"));
+            On(50, 86, "PvpSyncBing", (c, r) => "resync asked: the client state stands");
+            On(50, 146, "PvpOpenRoleMove", (c, r) => "role moves open");
+            On(50, 35, "PvpDeh", (c, r) => "progress check " + r.Int() + " type " + r.Byte());
+            On(50, 25, "PvpGmCommand", (c, r) => "GM command '" + r.Fixed(r.Short()) + "' ignored in battle");
+            On(50, 59, "CombatBuyWeapon", (c, r) => { int id = r.Int(); int n = r.Int(); return Answer(c, 59, new PacketWriter().Int(Game.GameServer.ERR_NOT_FOUND).Int(id).Int(n), "refused: weapon " + id + " is not sold"); });
+            // The ban/swap picks belong to the 5v5 ban modes; this one-player battle has no ban phase.
+            On(50, 137, "SelectBan", (c, r) => { int h = r.Short(); return Answer(c, 137, new PacketWriter().Int(Game.GameServer.ERR_STATE).Short(h), "refused: no ban phase"); });
+            On(50, 139, "ConfirmBan", (c, r) => { int h = r.Short(); return Answer(c, 139, new PacketWriter().Int(Game.GameServer.ERR_STATE).Short(h), "refused: no ban phase"); });
+            On(50, 160, "BanHeroSwap", (c, r) => { int t = r.Byte(); int ch = r.Int(); return Answer(c, 160, new PacketWriter().Int(Game.GameServer.ERR_STATE).Byte(t).Int(ch), "refused: no one to swap with"); });
+            On(50, 161, "BanHeroSwapDeal", (c, r) => { int t = r.Byte(); int ch = r.Int(); return Answer(c, 161, new PacketWriter().Int(Game.GameServer.ERR_STATE).Byte(t).Int(ch), "refused: no swap asked"); });
+            On(50, 163, "BanTeamHeroList", TeamHeroList);
+        }
+
+        private void Relay(int sub, string what)
+        {
+            On(50, sub, what, (c, r) =>
+            {
+                CombatMatch m = M(c);
+                if (m == null || m.State != CombatMatch.Phase.Fighting) return "refused: no battle";
+                byte[] body = r.Bytes(r.Left);
+                if (sub == 13 && body.Length >= 17)
+                {
+                    // PvpDamageSynSend: attacker short, team, type, defender short, team, type,
+                    // source type, source id int, damage int at offset 13, ...
+                    int defender = body[4] | body[5] << 8;
+                    int damage = body[13] | body[14] << 8 | body[15] << 16 | body[16] << 24;
+                    int[] hp;
+                    if (m.Hp.TryGetValue(defender, out hp)) hp[0] -= damage;
+                    CombatActor a = m.Actor(defender);
+                    if (a != null && a.TeamId != CombatMatch.PlayerTeam) m.Damage += damage;
+                }
+                c.Send(50, sub, new PacketWriter().Bytes(body));
+                return null;
+            });
+        }
+
+        private CombatActor HeroOf(CombatMatch m)
+        {
+            return m.Actors.Count > 0 ? m.Actors[0] : null;
+        }
+
+        private string Move(Connection c, PacketReader r)
+        {
+            CombatMatch m = M(c);
+            if (m == null || m.State != CombatMatch.Phase.Fighting) return "refused: no battle";
+            byte[] body = r.Bytes(r.Left);
+            PacketReader b = new PacketReader(body);
+            int actor = b.Short();
+            b.Short(); b.Short(); b.Short(); b.Byte();
+            CombatActor a = m.Actor(actor);
+            if (a != null && !a.Seen && b.Has(4))
+            {
+                // The first place an actor is seen is its spawn point: revives put it back there.
+                a.X = b.Short() / 100f;
+                a.Z = b.Short() / 100f;
+                a.Seen = true;
+            }
+            c.Send(50, 76, new PacketWriter().Bytes(body));
+            return null;
+        }
+
+        private string Attribute(Connection c, PacketReader r)
+        {
+            CombatMatch m = M(c);
+            if (m == null || m.State != CombatMatch.Phase.Fighting) return "refused: no battle";
+            int actor = r.Int();
+            int attr = r.Int();
+            int value = r.Int();
+            if (attr == ATTR_HP || attr == ATTR_MAXHP)
+            {
+                int[] hp;
+                if (!m.Hp.TryGetValue(actor, out hp))
+                {
+                    hp = new[] { value, value };
+                    m.Hp[actor] = hp;
+                }
+                hp[attr == ATTR_HP ? 0 : 1] = value;
+            }
+            c.Send(50, 85, new PacketWriter().Int(actor).Int(attr).Int(value));
+            return null;
+        }
+
+        private string Position(Connection c, PacketReader r)
+        {
+            CombatMatch m = M(c);
+            if (m == null || m.State != CombatMatch.Phase.Fighting) return "refused: no battle";
+            int actor = r.Int();
+            float x = r.Float();
+            float z = r.Float();
+            r.Float();
+            int state = r.Byte();
+            c.Send(50, 9, new PacketWriter().Int(actor).Float(x).Float(0).Float(z).Byte(state));
+            return null;
+        }
+
+        private string Heal(Connection c, PacketReader r)
+        {
+            CombatMatch m = M(c);
+            if (m == null || m.State != CombatMatch.Phase.Fighting) return "refused: no battle";
+            int raiser = r.Short();
+            int target = r.Short();
+            int type = r.Byte();
+            int value = r.Int();
+            int source = r.Int();
+            // The client puts the server's current value in place of its own (clamped to the
+            // limit): the known HP plus the heal, or the top when the HP is not known.
+            int cur = short.MaxValue;
+            int[] hp;
+            if (type == 1 && m.Hp.TryGetValue(target, out hp))
+            {
+                hp[0] = System.Math.Min(hp[0] + value, hp[1]);
+                cur = System.Math.Min(hp[0], short.MaxValue);
+            }
+            c.Send(50, 45, new PacketWriter().Short(raiser).Short(target).Byte(type).Int(value).Int(source).Short(cur));
+            return null;
+        }
+
+        private string UpgradeSkill(Connection c, PacketReader r)
+        {
+            CombatMatch m = M(c);
+            if (m == null || m.State != CombatMatch.Phase.Fighting) return "refused: no battle";
+            int actor = r.Int();
+            int skill = r.Int();
+            long k = (long)actor << 32 | (uint)skill;
+            int level;
+            m.SkillLevels.TryGetValue(k, out level);
+            m.SkillLevels[k] = ++level;
+            c.Send(50, 52, new PacketWriter().Int(actor).Int(skill).Byte(level));
+            return "actor " + actor + " skill " + skill + " to level " + level;
+        }
+
+        private string Born(Connection c, PacketReader r)
+        {
+            CombatMatch m = M(c);
+            if (m == null || m.State != CombatMatch.Phase.Fighting) return "refused: no battle";
+            CombatActor a = new CombatActor();
+            a.ActorId = r.Int();
+            a.RoleId = r.Int();
+            a.TeamId = r.Byte();
+            a.SpawnId = r.Byte();
+            a.RespawnId = r.Byte();
+            a.DepotRoleId = r.Int();
+            CombatActor old = m.Actor(a.ActorId);
+            if (old != null) m.Actors.Remove(old);
+            m.Actors.Add(a);
+            c.Send(50, 58, new PacketWriter().Int(a.ActorId).Int(a.RoleId).Byte(a.TeamId).Short(a.SpawnId).Short(a.RespawnId).Int(a.DepotRoleId));
+            return null;
+        }
+
+        private string AddEffect(Connection c, PacketReader r)
+        {
+            CombatMatch m = M(c);
+            if (m == null || m.State != CombatMatch.Phase.Fighting) return "refused: no battle";
+            int attacker = r.Short();
+            int defender = r.Short();
+            int effect = r.Int();
+            int param = r.Int();
+            float x = r.Float();
+            float z = r.Float();
+            int skill = r.Int();
+            int instance = m.NextEffect++;
+            m.Effects[instance] = new[] { defender, effect, attacker, param };
+            c.Send(50, 60, new PacketWriter().Int(instance).Short(attacker).Short(defender).Int(effect).Int(param).Float(x).Float(z).Int(skill).Int(0));
+            return null;
+        }
+
+        private string RemoveBuff(Connection c, PacketReader r)
+        {
+            CombatMatch m = M(c);
+            if (m == null || m.State != CombatMatch.Phase.Fighting) return "refused: no battle";
+            int unit = r.Int();
+            int buff = r.Int();
+            foreach (KeyValuePair<int, int[]> e in m.Effects)
+            {
+                if (e.Value[0] == unit && e.Value[1] == buff)
+                {
+                    m.Effects.Remove(e.Key);
+                    c.Send(50, 112, new PacketWriter().Int(e.Key).Short(e.Value[2]).Short(unit).Int(buff).Int(e.Value[3]));
+                    return null;
+                }
+            }
+            return "effect " + buff + " on actor " + unit + " not found";
+        }
+
+        private string SkillStartKey(Connection c, PacketReader r)
+        {
+            CombatMatch m = M(c);
+            if (m == null || m.State != CombatMatch.Phase.Fighting) return "refused: no battle";
+            int skill = r.Int();
+            CombatActor hero = HeroOf(m);
+            c.Send(50, 115, new PacketWriter().Short(hero.ActorId).Int(skill));
+            return null;
+        }
+
+        private Dictionary<int, int[]> BagOf(CombatMatch m, int actorId)
+        {
+            Dictionary<int, int[]> bag;
+            if (!m.Bags.TryGetValue(actorId, out bag))
+            {
+                bag = new Dictionary<int, int[]>();
+                m.Bags[actorId] = bag;
+            }
+            return bag;
+        }
+
+        private string BuyProp(Connection c, PacketReader r)
+        {
+            CombatMatch m = M(c);
+            if (m == null || m.State != CombatMatch.Phase.Fighting) return "refused: no battle";
+            int packType = r.Int();
+            int packId = r.Int();
+            int model = r.Int();
+            r.Int();
+            Dictionary<int, int[]> bag = BagOf(m, packId);
+            int slot = 0;
+            while (slot < BAG_SLOTS && bag.ContainsKey(slot)) slot++;
+            if (slot == BAG_SLOTS)
+            {
+                c.Send(50, 81, new PacketWriter().Int(Game.GameServer.ERR_LIMIT));
+                return "refused: bag of actor " + packId + " is full";
+            }
+            int instance = mNextItemInstance++;
+            bag[slot] = new[] { instance, model };
+            c.Send(50, 81, new PacketWriter().Int(0).Int(packType).Int(packId).Int(slot).Int(instance).Int(model).Int(1));
+            return "actor " + packId + " bought item " + model + " into slot " + slot;
+        }
+
+        private string SellProp(Connection c, PacketReader r)
+        {
+            CombatMatch m = M(c);
+            if (m == null || m.State != CombatMatch.Phase.Fighting) return "refused: no battle";
+            int packType = r.Int();
+            int packId = r.Int();
+            int index = r.Int();
+            Dictionary<int, int[]> bag = BagOf(m, packId);
+            if (!bag.Remove(index))
+            {
+                c.Send(50, 105, new PacketWriter().Int(Game.GameServer.ERR_NOT_FOUND));
+                return "refused: slot " + index + " is empty";
+            }
+            c.Send(50, 105, new PacketWriter().Int(0).Int(packType).Int(packId).Int(index));
+            return "actor " + packId + " sold slot " + index;
+        }
+
+        private string UseProp(Connection c, PacketReader r)
+        {
+            CombatMatch m = M(c);
+            if (m == null || m.State != CombatMatch.Phase.Fighting) return "refused: no battle";
+            int packType = r.Int();
+            int packId = r.Int();
+            int index = r.Byte();
+            int target = r.Short();
+            c.Send(50, 104, new PacketWriter().Int(packType).Int(packId).Byte(index).Int(target));
+            return null;
+        }
+
+        private string Die(Connection c, PacketReader r)
+        {
+            CombatMatch m = M(c);
+            if (m == null || m.State != CombatMatch.Phase.Fighting) return "refused: no battle";
+            int killer = r.Int();
+            int killerTeam = r.Byte();
+            r.Byte();
+            int deadId = r.Int();
+            int source = r.Int();
+            int damageType = r.Byte();
+            int skill = r.Int();
+            CombatActor dead = m.Actor(deadId);
+            if (dead == null || dead.Dead)
+            {
+                return "actor " + deadId + " is already dead";
+            }
+            dead.Dead = true;
+            CombatActor hero = HeroOf(m);
+            int money = 0;
+            int exp = 0;
+            string what;
+            if (dead.RoleId == ROLE_TOWER_1 || dead.RoleId == ROLE_BASE_1 || dead.RoleId == ROLE_TOWER_2 || dead.RoleId == ROLE_BASE_2)
+            {
+                m.BuildingsLost[dead.TeamId]++;
+            }
+            if (dead == hero)
+            {
+                m.Deaths++;
+                what = "the player's hero fell, revive in " + REVIVE_SECONDS + " s";
+                Scheduler.After(REVIVE_SECONDS, c.ToString(), () => Revive(m, hero));
+            }
+            else if (dead.TeamId == CombatMatch.PlayerTeam)
+            {
+                what = "own role " + dead.RoleId + " fell";
+            }
+            else
+            {
+                if (dead.RoleId == ROLE_TOWER_2) { money = 150; exp = 100; }
+                else if (System.Array.IndexOf(NeutralRoles, dead.RoleId) >= 0) { money = 60; exp = 80; }
+                else if (dead.RoleId != ROLE_BASE_2) { money = 25; exp = 30; m.SoldierKills++; }
+                if (killerTeam == CombatMatch.PlayerTeam)
+                {
+                    m.BattleMoney += money;
+                }
+                what = "role " + dead.RoleId + " fell: " + money + " gold, " + exp + " exp";
+            }
+            c.Send(50, 14, new PacketWriter().Int(killer).Int(deadId).Int(source).Byte(damageType).Int(skill).Short(money).Short(exp).Byte(0).Short(0));
+            if (dead.RoleId == ROLE_BASE_2)
+            {
+                return what + "; " + EndBattle(m, CombatMatch.PlayerTeam, 1, "enemy base destroyed");
+            }
+            if (dead.RoleId == ROLE_BASE_1)
+            {
+                return what + "; " + EndBattle(m, CombatMatch.EnemyTeam, 1, "own base destroyed");
+            }
+            return what;
+        }
+
+        private string Revive(CombatMatch m, CombatActor a)
+        {
+            if (m.State != CombatMatch.Phase.Fighting || !a.Dead || m.Combat == null) return null;
+            a.Dead = false;
+            int[] hp;
+            if (m.Hp.TryGetValue(a.ActorId, out hp)) hp[0] = hp[1];
+            m.Combat.Send(50, 21, new PacketWriter().Short(a.ActorId).Short((int)a.X).Short(0).Short((int)a.Z));
+            return "50/21 CombatHeroRevive: actor " + a.ActorId + " back at (" + (int)a.X + ", " + (int)a.Z + ")";
+        }
+
+        private string BuyRelive(Connection c, PacketReader r)
+        {
+            CombatMatch m = M(c);
+            if (m == null || m.State != CombatMatch.Phase.Fighting) return "refused: no battle";
+            CombatActor hero = HeroOf(m);
+            Player p = W.GetPlayer(m.CharId);
+            if (!hero.Dead)
+            {
+                return "refused: hero is alive";
+            }
+            if (p.Credit < RELIVE_COST)
+            {
+                c.Send(50, 107, new PacketWriter().Int(Game.GameServer.ERR_NO_MONEY));
+                return "refused: " + p.Credit + " diamonds, " + RELIVE_COST + " needed";
+            }
+            p.Credit -= RELIVE_COST;
+            Game.GameServer.SendCredit(p);
+            return "bought a revive for " + RELIVE_COST + " diamonds; " + Revive(m, hero);
+        }
+
+        private string ProposeCapitulate(Connection c, PacketReader r)
+        {
+            CombatMatch m = M(c);
+            if (m == null || m.State != CombatMatch.Phase.Fighting) return "refused: no battle";
+            m.Capitulating = true;
+            c.Send(50, 22, new PacketWriter().Byte(30));
+            c.Send(50, 28, new PacketWriter().Short(HeroOf(m).ActorId).Byte(1));
+            // The player is the whole team, so the vote is carried.
+            return "surrender proposed and carried; " + EndBattle(m, CombatMatch.EnemyTeam, 4, "surrender");
+        }
+
+        private string CapitulateChoice(Connection c, PacketReader r)
+        {
+            int choice = r.Byte();
+            CombatMatch m = M(c);
+            if (m == null || m.State != CombatMatch.Phase.Fighting || !m.Capitulating) return "refused: no vote running";
+            c.Send(50, 28, new PacketWriter().Short(HeroOf(m).ActorId).Byte(choice));
+            if (choice == 1)
+            {
+                return "voted to surrender; " + EndBattle(m, CombatMatch.EnemyTeam, 4, "surrender");
+            }
+            m.Capitulating = false;
+            return "voted to fight on";
+        }
+
+        private string Quit(Connection c, PacketReader r)
+        {
+            CombatMatch m = M(c);
+            if (m == null) return "refused: no combat";
+            if (m.State == CombatMatch.Phase.Fighting || m.State == CombatMatch.Phase.Loading)
+            {
+                return EndBattle(m, CombatMatch.EnemyTeam, 3, "player quit");
+            }
+            Game.GameServer.Instance.EndMatch(m);
+            return "left combat " + m.Id;
+        }
+
+        private string TeamHeroList(Connection c, PacketReader r)
+        {
+            CombatMatch m = M(c);
+            if (m == null) return "refused: no combat";
+            Player p = W.GetPlayer(m.CharId);
+            PacketWriter w = new PacketWriter();
+            w.Byte(1).Int(p.CharId).Short(p.Heroes.Count);
+            foreach (OwnedHero h in p.Heroes)
+            {
+                w.Int(h.HeroId);
+            }
+            c.Send(50, 163, w);
+            return p.Heroes.Count + " heroes of the team";
+        }
+
+        /// <summary>
+        /// Ends the battle: 50/39 CombatEndRev and 50/62 PvpCombatResultRev when the player is
+        /// still connected (else the result waits for main 78), and the reward paid into the
+        /// player's state.
+        /// </summary>
+        public string EndBattle(CombatMatch m, int winTeam, int reason, string why)
+        {
+            if (m.State == CombatMatch.Phase.Ended) return "already ended";
+            m.State = CombatMatch.Phase.Ended;
+            m.WinTeam = winTeam;
+            Player p = W.GetPlayer(m.CharId);
+            bool win = winTeam == CombatMatch.PlayerTeam;
+            int gold = (win ? 150 : 50) + m.Kills * 10 + m.SoldierKills;
+            int honor = win ? 10 : 2;
+            int exp = win ? 100 : 40;
+            int seconds = System.Math.Max(0, World.Now() - m.StartTime);
+            p.Gold += gold;
+            p.Honor += honor;
+            p.BattleTimes++;
+            if (win) p.Wins++;
+            Game.GameServer.SendGold(p);
+            Game.GameServer.SendProperty(p, Catalogue.HONOR, p.Honor);
+            Game.GameServer.SendProperty(p, Catalogue.BATTLE_TIME, p.BattleTimes);
+
+            PacketWriter w = new PacketWriter();
+            w.Int(m.Id).Int(exp).Int(gold).Int(0).Int(win ? 1 : 2).Byte(reason).Short(1);
+            w.Int(m.Kills).Int(m.Deaths).Int(honor).Int(0).Int(0).Int(0);
+            w.Short(0);                                            // drops
+            w.Short(1).Int(p.CharId).Int(m.BattleMoney).Short(m.Kills).Short(m.Deaths).Short(0).Short(m.SoldierKills);
+            w.Byte(0).Byte(0).Int(0).Int(0).Int(0).Int(0).Int(m.Damage).Int(seconds).Int(0);
+            w.Byte(0).Int(0).Float(1f).Byte(0).Float(1f);
+            w.Int(0).Int(win ? p.CharId : 0).Int(0).Int(win ? 0 : p.CharId).Int(exp).Byte(0);
+            if (m.Combat != null && !m.Combat.Closed)
+            {
+                m.Combat.Send(50, 39, new PacketWriter().Byte(winTeam));
+                m.Combat.Send(50, 62, w);
+            }
+            else
+            {
+                p.PendingResult = w;
+            }
+            Game.GameServer.Instance.EndMatch(m);
+            return "combat " + m.Id + " over (" + why + "): " + (win ? "won" : "lost") + ", +" + gold + " gold, +" + honor + " honor, " + m.Kills + "/" + m.Deaths;
+        }
+    }
+}

@@ -1,0 +1,73 @@
+// Stand-in for the game's server: one battle from the match request to the result.
+using System.Collections.Generic;
+using GameServer.Net;
+
+namespace GameServer.State
+{
+    /// <summary>One actor of the battle as PvpRoleInitRev lists it.</summary>
+    public class CombatActor
+    {
+        public int ActorId;
+        public int RoleId;
+        public int TeamId;
+        public int SpawnId;
+        public int RespawnId;
+        public int DepotRoleId;
+        public bool Dead;
+        /// <summary>Where the actor was first seen (its spawn point), used for revives.</summary>
+        public bool Seen;
+        public float X;
+        public float Z;
+    }
+
+    public class CombatMatch
+    {
+        public enum Phase { Matching, Selecting, Loading, Fighting, Ended }
+
+        public int Id;
+        public int Sign;
+        public int CombatMod;
+        public int MapId;
+        public int PlayerMode;
+        public int CharId;
+        public Phase State = Phase.Matching;
+        public Connection Combat;
+        public int HeroId;
+        public int HeroInstance;
+        public bool Confirmed;
+        public int StartTime;
+        public int EndTime;
+        public int WinTeam;
+        public int Kills;
+        public int Deaths;
+        public int SoldierKills;
+        public int BattleMoney;
+        public int Damage;
+        public int NextEffect = 1;
+        public List<CombatActor> Actors = new List<CombatActor>();
+        /// <summary>Skill levels by (actor id &lt;&lt; 16 | skill id), raised by UpgradeHeroSkill.</summary>
+        public Dictionary<long, int> SkillLevels = new Dictionary<long, int>();
+        /// <summary>A surrender vote is running.</summary>
+        public bool Capitulating;
+        /// <summary>Effect instances: instance id to (target actor, effect id, source actor, param).</summary>
+        public Dictionary<int, int[]> Effects = new Dictionary<int, int[]>();
+        /// <summary>Battle bags by actor id: slot to (item instance id, item model).</summary>
+        public Dictionary<int, Dictionary<int, int[]>> Bags = new Dictionary<int, Dictionary<int, int[]>>();
+        /// <summary>Known HP and max HP by actor id, from the client's attribute syncs.</summary>
+        public Dictionary<int, int[]> Hp = new Dictionary<int, int[]>();
+        /// <summary>Buildings (towers and bases) each team lost.</summary>
+        public int[] BuildingsLost = new int[4];
+
+        public const int PlayerTeam = 1;
+        public const int EnemyTeam = 2;
+
+        public CombatActor Actor(int actorId)
+        {
+            foreach (CombatActor a in Actors)
+            {
+                if (a.ActorId == actorId) return a;
+            }
+            return null;
+        }
+    }
+}
