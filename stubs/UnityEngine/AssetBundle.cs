@@ -28,6 +28,9 @@ namespace UnityEngine
 
         public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
 
+        // the older name of LoadAsset
+        public Object Load(string name) { return LoadAsset(name); }
+
         public T LoadAsset<T>(string name) where T : Object { return LoadAsset(name, typeof(T)) as T; }
 
         public Object LoadAsset(string name, Type type)
