@@ -25,6 +25,23 @@ namespace xGameData.Charactor
             KeyExtraData = new List<int>();
         }
 
+        public int ExtraDataCount
+        {
+            get { return KeyExtraData.Count; }
+        }
+
+        /// <summary>
+        /// The key extra datum at index, or -1 when there is none.
+        /// </summary>
+        public int GetExtraDataByIndex(int index)
+        {
+            if (index < 0 || index >= KeyExtraData.Count)
+            {
+                return -1;
+            }
+            return KeyExtraData[index];
+        }
+
         /// <summary>
         /// Adds to result, in order, every key extra datum fun accepts.
         /// </summary>

@@ -13,6 +13,7 @@ namespace xGameData.Skill
         public int SkillID;
         public int Level;
         public string Des = string.Empty;
+        public string ShortReview = string.Empty;
 
         public int CDTime;
         public int RaceCDTime;

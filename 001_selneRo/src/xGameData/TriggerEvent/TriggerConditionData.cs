@@ -6,7 +6,7 @@ namespace xGameData.TriggerEvent
     /// </summary>
     public class TriggerConditionData
     {
-        public TriggerDefine.TriggerConditionSourceType SourceType;
+        public TriggerConditionSourceType SourceType;
         public int SourceValue;
         public TriggerDefine.TriggerConditionCompareType CompareType;
         public TriggerDefine.TriggerConditionTargetType TargetType;

@@ -189,6 +189,15 @@ namespace xGameEngine.Charactor
             }
         }
 
+        public void EnableKinematic(bool bEnable)
+        {
+            Rigidbody body = _GetRigidbody();
+            if (body != null)
+            {
+                body.isKinematic = bEnable;
+            }
+        }
+
         public void SetConstraint(RigidbodyConstraints constraints)
         {
             Rigidbody body = _GetRigidbody();

@@ -76,7 +76,7 @@ namespace xGameEngine.TriggerEvent
                     if (child.Name == "Condition")
                     {
                         TriggerConditionData condition = new TriggerConditionData();
-                        condition.SourceType = (TriggerDefine.TriggerConditionSourceType)XmlValue.Int(child, "SourceType");
+                        condition.SourceType = (TriggerConditionSourceType)XmlValue.Int(child, "SourceType");
                         condition.SourceValue = XmlValue.Int(child, "SourceValue");
                         condition.CompareType = (TriggerDefine.TriggerConditionCompareType)XmlValue.Int(child, "CompareType");
                         condition.TargetType = (TriggerDefine.TriggerConditionTargetType)XmlValue.Int(child, "TargetType");

@@ -324,7 +324,7 @@ namespace selneRo.Project.UIScript
             // skillList is rebuilt for each hero; the filter accepts every value, so all extra int
             // data from the character is taken.
             skillList.Clear();
-            charactor.GetKeyExtraDataByFun<int>(value => true, skillList);
+            charactor.GetKeyExtraDataByFun(value => true, skillList);
 
             m_heroRoleID = charactor.RoleID;
             passiveSkillId = charactor.PositiveSkill;

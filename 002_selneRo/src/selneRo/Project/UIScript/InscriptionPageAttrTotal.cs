@@ -124,7 +124,7 @@ public class InscriptionPageAttrTotal : MonoBehaviour
             if (data != null)
             {
                 int iTypeValue = data.ModifyTypeValue;
-                AttributeInfo.AddType sType = data.ModifyType;
+                AttributeInfo.AddType sType = (AttributeInfo.AddType)data.ModifyType;
                 float value = data.EffectTypeValue;
 
                 // Entries with no show data are dropped from the totals, and AttrCount counts only

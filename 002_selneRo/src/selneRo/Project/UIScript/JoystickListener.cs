@@ -22,6 +22,7 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.GameLogic.UILogic;
 using xGameData.Charactor;
 using xGameData.Skill;
+using static xGameData.Skill.SkillModelDefine;
 
 using xGameEngine.Charactor;
 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using selneRo.AIObject;
 using xGameData.Skill;
+using static xGameData.Skill.SkillModelDefine;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using xGameData.Charactor;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;

@@ -161,6 +161,8 @@ namespace xGameData.Charactor.ConcreteCharactor.AICharactor
         public bool UseGravity { get; set; }
         public bool IsOnShowMiniMap { get; set; }
         public float FogRange { get; set; }
+        public ShowEffectTeamType ShowEffectType { get; set; }
+        public bool IsCommon { get; set; }
 
         // Birth and life
         public WhereBrithModel BrithModel { get; set; }

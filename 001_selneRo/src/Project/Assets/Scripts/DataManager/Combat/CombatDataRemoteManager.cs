@@ -12,6 +12,7 @@ using xGameUtility;
 
 namespace selneRo.Project.Assets.Scripts.DataManager.Combat
 {
+    using CharactorData = xGameData.Charactor.CharactorData;
     /// <summary>
     /// Singleton holding the client-side state of the current battle: the map, team and
     /// player-count modes and how they map to the server's match types, the teams and fighters

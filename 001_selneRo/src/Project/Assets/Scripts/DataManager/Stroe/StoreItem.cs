@@ -11,7 +11,7 @@ using ServerTime = selneRo.GameLogic.GameStrategy.ServerTime;
 using StoreHelper = selneRo.GameLogic.GameHallLogic.StoreHelper;
 using TimeHelper = selneRo.GameLogic.Helper.TimeHelper;
 using UIStringHelper = selneRo.GameLogic.UILogic.UIStringHelper;
-using UserData = xGameData.Charactor.UserData;
+using UserData = selneRo.Project.Assets.Scripts.DataManager.UserData;
 
 namespace selneRo.Project.Assets.Scripts.DataManager.Stroe
 {

@@ -35,7 +35,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Helper {
             // The actor is recorded as its own killer, with source 0, so the death is not credited
             // to any other unit.
             deadArgs.iAttackActorID = actor.InstanceID;
-            deadArgs.eAttackerType = xGameData.Charactor.CharactorDataDefine.EACTORROLETYPE.COMMON_ACTOR;
+            deadArgs.eAttackerType = (int)xGameData.Charactor.CharactorDataDefine.EACTORROLETYPE.COMMON_ACTOR;
             deadArgs.iAttackerTeam = actor.TeamID;
             deadArgs.iSourceID = 0;
             //先调用删除，再调用死亡设置下数据

@@ -7,6 +7,7 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.GameLogic;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev;
+using Charactor = selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.DynamicCharactor;
 
 namespace selneRo.Project.Assets.Scripts.DataManager.Combat.Struct
 {

@@ -309,7 +309,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.TargetCont
             for (int i = 0; i < m_postSkillModel.LevelModel.PositiveEffectCount; i++)
             {
                 int nEffectId = 0;
-                m_postSkillModel.LevelModel.GetPositiveSkillEffect(i, ref nEffectId);
+                m_postSkillModel.LevelModel.GetPositiveSkillEffect(i, out nEffectId);
                 SkillEffectData effectData;
                 TSingleton<SkillEffectDataManager>.GetInstance().GetData(nEffectId, out effectData);
                 if (effectData == null)

@@ -186,7 +186,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff {
             for (int k = 0; k < skill.LevelModel.SkillEffectCount; k++)
             {
                 int num = 0;
-                skill.LevelModel.GetSkillEffect(k, ref num);
+                skill.LevelModel.GetSkillEffect(k, out num);
                 if (data.iSourceID == num)
                 {
                     flag = true;

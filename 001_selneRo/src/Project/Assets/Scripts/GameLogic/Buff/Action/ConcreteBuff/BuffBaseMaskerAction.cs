@@ -218,7 +218,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff{
             for (int i = 0; i < heroSkillModel.LevelModel.SkillEffectCount; i++)
             {
                 int skillid = 0;
-                heroSkillModel.LevelModel.GetSkillEffect(i, ref skillid);
+                heroSkillModel.LevelModel.GetSkillEffect(i, out skillid);
                 if (args.iSourceID == skillid)
                 {
                     canuse = true;

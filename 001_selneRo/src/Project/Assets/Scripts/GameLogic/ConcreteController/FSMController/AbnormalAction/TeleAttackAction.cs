@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using selneRo;
 using xGameData;
 using xGameData.SkillEffect;
+using static xGameData.SkillEffect.SkillEffectDataDefine;
 using xGameData.Charactor;
 using xGameUtility;
 using xGameUtility.Helper;

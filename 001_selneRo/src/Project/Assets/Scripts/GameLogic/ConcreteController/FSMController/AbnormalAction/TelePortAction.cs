@@ -2,6 +2,7 @@ using UnityEngine;
 using selneRo;
 using xGameData;
 using xGameData.SkillEffect;
+using static xGameData.SkillEffect.SkillEffectDataDefine;
 using xGameData.Charactor;
 using xGameUtility;
 using xGameUtility.Helper;

@@ -3,6 +3,7 @@ using System;
 using selneRo;
 using xGameData;
 using xGameData.SkillEffect;
+using static xGameData.SkillEffect.SkillEffectDataDefine;
 using xGameData.Charactor;
 using xGameUtility;
 using xGameUtility.Helper;

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using static xGameData.Skill.SkillDataDefine;
+using static xGameData.Skill.SkillModelDefine;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;

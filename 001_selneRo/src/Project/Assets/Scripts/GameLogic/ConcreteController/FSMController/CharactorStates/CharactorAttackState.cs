@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using xGameUtility;
 using xGameUtility.Generic.Constant;
-using static xGameData.Skill.SkillDataDefine;
+using static xGameData.Skill.SkillModelDefine;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;

@@ -9,6 +9,7 @@ using selneRo.GameLogic.CharactorTriggerTag;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 using selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff;
 using xGameData.SkillEffect;
+using xGameData.Charactor;
 using xGameUtility;
 using LevelUtility = selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 

@@ -99,7 +99,7 @@ namespace selneRo.Project.Assets.Scripts.GameEngine.Generic.Skill.Mono.ConcreteH
                 return;
             }
             // The effect source ID is fetched once here and reused for every hit of this dash.
-            skill.LevelModel.GetSkillEffect(0, ref m_iSourceId);
+            skill.LevelModel.GetSkillEffect(0, out m_iSourceId);
             //以当前敌人为第一个目标
             m_Target = m_curCharactor.CurrentEnemy;
             m_Targetmask = skill.Model.EnemyTagetMask;
