@@ -127,7 +127,7 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev
                 HeroUnitInfo info = pair.Value as HeroUnitInfo;
                 if (info == null)
                     continue;
-                if (info.Type != CharactorDataDefine.EACTORROLETYPE.EAT_HERO)
+                if (info.Type != (int)CharactorDataDefine.EACTORROLETYPE.EAT_HERO)
                     continue;
                 DynamicCharactor instance = DynamicCharactorMgr.GetInstance().FindCharactor(info.Id);
                 // A hero with no local instance is spawned from the snapshot data. The result is
@@ -440,7 +440,7 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev
                 SoliderUnitInfo info = pair.Value as SoliderUnitInfo;
                 if (info == null)
                     continue;
-                if (info.Type == CharactorDataDefine.EACTORROLETYPE.EAT_HERO)
+                if (info.Type == (int)CharactorDataDefine.EACTORROLETYPE.EAT_HERO)
                     continue;
                 DynamicCharactor instance = DynamicCharactorMgr.GetInstance().FindCharactor(info.Id);
                 if (instance == null)
@@ -456,7 +456,7 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev
                 }
                 // Spawn points, props and hero groups keep their current position. Only other
                 // units are moved.
-                if (info.Type != CharactorDataDefine.EACTORROLETYPE.EAT_SPAWNPOINT && info.Type != CharactorDataDefine.EACTORROLETYPE.EAT_PROP && info.Type != CharactorDataDefine.EACTORROLETYPE.EAT_HEROGROUP)
+                if (info.Type != (int)CharactorDataDefine.EACTORROLETYPE.EAT_SPAWNPOINT && info.Type != (int)CharactorDataDefine.EACTORROLETYPE.EAT_PROP && info.Type != (int)CharactorDataDefine.EACTORROLETYPE.EAT_HEROGROUP)
                 {
                     Vector3 pos = new Vector3(info.X, info.Y, info.Z);
                     instance.transform.position = pos;
