@@ -5,6 +5,7 @@ using UnityEngine;
 
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
+using RoleKeyType = xGameData.Charactor.CharactorDataDefine.KeyType;
 
 namespace selneRo.Project.UIScript
 {

@@ -1,14 +1,16 @@
+using selneRo.Project.Assets.Scripts.DataManager.CombatReporter;
+
 namespace selneRo.Project.UIScript
 {
     /// <summary>
-    /// Keys of the combat report the battle-end rewards read: the level step, the gold, the
-    /// honor and the power spent.
+    /// Combat report keys the battle-end rewards read: the level reached, the gold, the honor
+    /// change and the power left.
     /// </summary>
     public enum EnumReporterInfoType
     {
-        COMBATREPORTERINFO_COIN = 1002,
-        COMBATEND_PLAYER_CONTROLID = 1004,
-        COMBATEND_PLAYER_HARMVALUME = 1010,
-        COMBATREPORTERINFO_COST_POWER = 1011,
+        COMBATEND_PLAYER_CONTROLID = (int)COMBAT_REPORTER_DATA_ENM.G_LEVEL,
+        COMBATREPORTERINFO_COIN = (int)COMBAT_REPORTER_DATA_ENM.GOLD_GET,
+        COMBATEND_PLAYER_HARMVALUME = (int)COMBAT_REPORTER_DATA_ENM.COMBAT_HORNO_CHANGE,
+        COMBATREPORTERINFO_COST_POWER = (int)COMBAT_REPORTER_DATA_ENM.USER_POWER_CHANGE,
     }
 }

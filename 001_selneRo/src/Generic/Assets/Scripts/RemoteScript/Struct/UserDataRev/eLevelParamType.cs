@@ -1,15 +1,16 @@
+using selneRo.Project.Assets.Scripts.DataManager.CombatReporter;
+
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataRev
 {
     /// <summary>
-    /// Keys of the combat report a PVE battle end writes: experience, gold, score, level and
-    /// honor.
+    /// Combat report keys a PVE battle end writes: experience, gold, score, level and honor.
     /// </summary>
     public static class eLevelParamType
     {
-        public const int LPT_TOTAL_ENERGY = 1001;
-        public const int LPT_GET_GOLD = 1002;
-        public const int LPT_GET_SCORE = 1003;
-        public const int LPT_TOTAL_GLEVEL = 1004;
-        public const int LPT_ADD_HONOR = 1010;
+        public const int LPT_TOTAL_ENERGY = (int)COMBAT_REPORTER_DATA_ENM.EXP_GET;
+        public const int LPT_GET_GOLD = (int)COMBAT_REPORTER_DATA_ENM.GOLD_GET;
+        public const int LPT_GET_SCORE = (int)COMBAT_REPORTER_DATA_ENM.SCORE_GET;
+        public const int LPT_TOTAL_GLEVEL = (int)COMBAT_REPORTER_DATA_ENM.G_LEVEL;
+        public const int LPT_ADD_HONOR = (int)COMBAT_REPORTER_DATA_ENM.COMBAT_HORNO_CHANGE;
     }
 }

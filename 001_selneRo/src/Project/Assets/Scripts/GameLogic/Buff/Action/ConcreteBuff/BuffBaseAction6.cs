@@ -16,6 +16,7 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using xGameEngine.Charactor;
 
 using xGameUtility.Helper;
+using SkillEffectElementData = xGameData.SkillEffect.SkillEffectDataDefine;
 
 #endregion
 
