@@ -13,6 +13,7 @@ using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.GameLogic.GameHallLogic.HeroManagePage;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using UnityEngine.Events;
+using GameStateDefine = selneRo.Project.Assets.Scripts.GameStates.GameState;
 
 /// <summary>
 /// One hero portrait in the star panel. It shows the hero's star level, a week-free badge and a

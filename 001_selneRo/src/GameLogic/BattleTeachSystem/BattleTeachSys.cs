@@ -21,6 +21,7 @@ using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 using selneRo.DataManager.WeaponData;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor;
 using Actor = selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
+using ActionFSM = selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM;
 
 
 namespace selneRo.GameLogic.BattleTeachSystem

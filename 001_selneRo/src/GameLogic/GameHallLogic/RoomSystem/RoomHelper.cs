@@ -9,6 +9,7 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
 using selneRo.Project.Assets.Scripts.GameLogic.FriendSystem;
 using selneRo.GameLogic.UILogic;
+using OnlineStatus = selneRo.Project.Assets.Scripts.DataManager.Friend.FriendStatus;
 
 namespace selneRo.GameLogic.GameHallLogic.RoomSystem
 {

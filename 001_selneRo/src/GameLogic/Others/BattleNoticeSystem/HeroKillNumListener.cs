@@ -3,6 +3,7 @@ using UnityEngine.Events;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
+using BattleStatistic = selneRo.Project.Assets.Scripts.LevelScript.LevelConfig.PlayerStatics;
 
 namespace selneRo.GameLogic.Others.BattleNoticeSystem
 {

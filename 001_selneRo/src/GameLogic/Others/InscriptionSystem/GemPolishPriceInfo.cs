@@ -4,6 +4,7 @@ using selneRo.GameLogic.GameStrategy;
 using selneRo.GameLogic.Helper;
 using static selneRo.GameLogic.Others.Config.ConfigDefine;
 using xGameUtility;
+using XPolishPriceDiscountType = selneRo.GameLogic.Others.Config.ConfigDefine.ConfigType;
 
 namespace selneRo.GameLogic.Others.InscriptionSystem
 {

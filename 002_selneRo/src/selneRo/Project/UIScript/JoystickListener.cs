@@ -27,6 +27,7 @@ using xGameEngine.Charactor;
 
 using selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev;
 using xGameUtility;
+using ESkillReleaseType = xGameData.Skill.SkillModelDefine.ESkillReleaseType;
 
 
 namespace selneRo.Project.UIScript

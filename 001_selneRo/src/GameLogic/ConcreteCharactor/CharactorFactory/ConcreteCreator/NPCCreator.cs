@@ -35,6 +35,7 @@ using xGameEngine.MemCache.GameObjectCachePool;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.CharactorStates;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 using selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff;
+using CharactorStateBase = selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.CharactorStates.DynamicCharactorState;
 namespace selneRo.GameLogic.ConcreteCharactor.CharactorFactory.ConcreteCreator
 {
 	/// <summary>

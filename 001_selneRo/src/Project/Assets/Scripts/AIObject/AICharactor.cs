@@ -27,6 +27,7 @@ using xGameEngine.MemCache.GameObjectCachePool;
 using xGameData.Charactor;
 using xGameData.Charactor.ConcreteCharactor.AICharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController;
+using EffectController = selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.EffectController;
 namespace selneRo.Project.Assets.Scripts.AIObject
 {
     /// <summary>

@@ -39,6 +39,8 @@ using HeroSkillModelPool = selneRo.Project.Assets.Scripts.LevelScript.Actor.Acto
 using EACTORROLETYPE = xGameData.Charactor.CharactorDataDefine.EACTORROLETYPE;
 using EACTORROLEMODE = xGameData.Charactor.CharactorDataDefine.EACTORROLEMODE;
 using EACTORAITYPE = xGameData.Charactor.CharactorDataDefine.EACTORAITYPE;
+using ActionFSM = selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM;
+using REACTOR_TYPE = React.Reactor.ReactorType;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
 {

@@ -13,6 +13,7 @@ using selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using Actor = selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
+using ReactorType = React.Reactor.ReactorType;
 namespace selneRo.Project.Assets.Scripts.GameLogic.Helper
 {
     /// <summary>

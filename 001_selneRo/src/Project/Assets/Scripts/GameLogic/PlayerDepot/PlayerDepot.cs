@@ -14,6 +14,7 @@ using xGameUtility;
 using xGameUtility.Unilua;
 using xGameUtility.UniluaManager;
 using selneRo.GameLogic.UILogic;
+using StoreEquipType = selneRo.Project.Assets.Scripts.Prop.GameProp.PropSubClass_StroeEquip;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.PlayerDepot
 {

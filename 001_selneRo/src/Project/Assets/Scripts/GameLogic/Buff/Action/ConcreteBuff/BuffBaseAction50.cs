@@ -10,6 +10,7 @@ using xGameEngine.FX;
 using selneRo.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.DataManager;
 using xGameEngine.MemCache.GameObjectCachePool;
+using BattleEffect = selneRo.GameLogic.ConcreteCharactor.BattleEffect;
 /// <summary>
 /// Buff基础行为第五十行为，召唤怪物
 /// </summary>

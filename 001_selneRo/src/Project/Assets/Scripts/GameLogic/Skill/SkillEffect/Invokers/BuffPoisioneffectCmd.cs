@@ -11,6 +11,7 @@ using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using xGameUtility;
+using selneRo.Server.SharedCode;
 namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
 {
     class BuffPoisioneffectCmd : AutoSkillEffectInvokerCmd<BuffPoisioneffectCmd>

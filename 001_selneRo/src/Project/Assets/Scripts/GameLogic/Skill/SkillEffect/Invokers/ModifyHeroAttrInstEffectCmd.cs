@@ -13,6 +13,7 @@ using xGameEngine.FX;
 using xGameUtility;
 using selneRo.Project.Assets.Scripts.DataManager.SkillEffect;
 using LevelUtility = selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
+using LevelConfig = selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
 {

@@ -1,0 +1,16 @@
+namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.CharactorStates
+{
+    /// <summary>
+    /// Ids an abnormal state sets.
+    /// </summary>
+    public static class CharactorAttributes
+    {
+        /// <summary>
+        /// State ids of a character's state flags, which run from 3001 to 3029 (3001 moving, 3002 turning, 3003 attacking, 3008 using skills, 3009 dead, 3011 can be hit, 3019 hidden, 3024 switching target by itself, 3025 can be targeted, 3029 under control). Being attacked has no such flag, so its id is below that range and setting it does nothing.
+        /// </summary>
+        public enum EStateType
+        {
+            BeAttacked = 1,
+        }
+    }
+}

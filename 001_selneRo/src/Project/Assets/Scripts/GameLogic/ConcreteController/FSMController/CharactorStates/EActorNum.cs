@@ -1,0 +1,12 @@
+using xGameData.Charactor;
+
+namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.CharactorStates
+{
+    /// <summary>
+    /// Actor data id of the attack speed.
+    /// </summary>
+    public enum EActorNum
+    {
+        EAN_MASTER_ATTACK_SPEED = (int)CharactorDataDefine.EACTORDATA.ACTORDATA2441,
+    }
+}

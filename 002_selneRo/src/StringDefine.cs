@@ -1,0 +1,7 @@
+/// <summary>
+/// UI string ids.
+/// </summary>
+public static class StringDefine
+{
+    public const int REMOTE_FRIENDNOSPACE = 3310;
+}

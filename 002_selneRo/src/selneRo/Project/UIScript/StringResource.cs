@@ -1,0 +1,10 @@
+namespace selneRo.Project.UIScript
+{
+    /// <summary>
+    /// UI string ids.
+    /// </summary>
+    public static class StringResource
+    {
+        public const int UIHelper_String239 = 239;
+    }
+}
