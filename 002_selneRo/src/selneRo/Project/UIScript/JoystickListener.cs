@@ -30,6 +30,7 @@ using selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev;
 using xGameUtility;
 using EACTORROLETYPE = xGameData.Charactor.CharactorDataDefine.EACTORROLETYPE;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelModule;
+using ESkillReleaseType = xGameData.Skill.SkillModelDefine.ESkillReleaseType;
 
 
 namespace selneRo.Project.UIScript
