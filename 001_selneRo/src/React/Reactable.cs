@@ -1,6 +1,12 @@
+using UnityEngine;
+
 namespace React
 {
-    public class Reactable
+    /// <summary>
+    /// A behaviour tree asset: the json of its Root (see JsonSerializer).
+    /// </summary>
+    public class Reactable : ScriptableObject
     {
+        public string json = string.Empty;
     }
 }

@@ -1,6 +1,9 @@
 namespace React
 {
-    public class Root
+    /// <summary>
+    /// The top node of a behaviour tree, as decoded from a reactable's json.
+    /// </summary>
+    public class Root : DecoratorNode
     {
     }
 }

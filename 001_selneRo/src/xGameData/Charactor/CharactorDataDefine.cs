@@ -566,6 +566,11 @@ namespace xGameData.Charactor
             Killer = 3,
             Mage = 4,
             Master = 5,
+            RocketMaster = Master,
+            PhysicsMaster = Killer,
+            ShieldMaster = Tank,
+            MagicMaster = Mage,
+            MenAtArmsMaster = Warrior,
         }
 
         /// <summary>

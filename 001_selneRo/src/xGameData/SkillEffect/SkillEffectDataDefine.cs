@@ -298,6 +298,17 @@ namespace xGameData.SkillEffect
         }
 
         /// <summary>
+        /// Who a halo buff reaches (param 1 of the halo buff).
+        /// </summary>
+        public enum EEffectTarget
+        {
+            EET_INVALID_SELF = 1,
+            EET_INVALID_ENEMY = 2,
+            EET_INVALID_FRIEND = 3,
+            EET_INVALID_SELF_NEAR_ENEMY = 4,
+        }
+
+        /// <summary>
         /// What an effect that steals life gives back, and from which damage.
         /// </summary>
         public enum EEffectVampireType

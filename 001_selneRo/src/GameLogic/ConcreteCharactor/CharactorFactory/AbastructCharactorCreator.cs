@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using React;
 using xGameData.Charactor;
 using static xGameData.Charactor.CharactorDataDefine;
 using xGameData.Charactor.ConcreteCharactor.DynamicCharactor;
@@ -29,6 +30,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameEngine.ReactBehaviour;
+using selneRo.GameLogic.Setter;
 
 namespace selneRo.GameLogic.ConcreteCharactor.CharactorFactory
 {

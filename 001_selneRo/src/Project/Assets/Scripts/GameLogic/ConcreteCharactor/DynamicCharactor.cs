@@ -14,6 +14,7 @@ using xGameData.Charactor.ConcreteCharactor.DynamicCharactor;
 using xGameUtility.Generic.DataComponet;
 
 using UnityEngine;
+using React;
 using UnityEngine.Events;
 using xGameData.Skill;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;

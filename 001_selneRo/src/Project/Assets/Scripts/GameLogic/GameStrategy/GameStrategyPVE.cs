@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using React;
 using selneRo.GameLogic.CharactorEventTrigger;
 using selneRo.GameLogic.CharactorTriggerTag;
 using selneRo.GameLogic.ItemUnit;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using React;
 using xGameEngine.Audio;
 using xGameUtility;
 using xGameUtility.Generic.DataComponet;
