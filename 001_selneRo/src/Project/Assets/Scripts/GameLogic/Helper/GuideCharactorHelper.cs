@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using React;
 using xGameEngine.Audio;
 using xGameUtility;
 using xGameUtility.Generic.DataComponet;
@@ -13,6 +14,7 @@ using selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using Actor = selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
+using ReactorType = React.Reactor.ReactorType;
 namespace selneRo.Project.Assets.Scripts.GameLogic.Helper
 {
     /// <summary>

@@ -17,6 +17,7 @@ using xGameEngine.Charactor;
 
 using xGameUtility.Helper;
 using EACTORROLETYPE = xGameData.Charactor.CharactorDataDefine.EACTORROLETYPE;
+using SkillEffectElementData = xGameData.SkillEffect.SkillEffectDataDefine;
 
 #endregion
 
