@@ -1,5 +1,5 @@
 using UnityEngine;
-using selneRo.GameLogic.Others;
+using CharactorInfoSystem = selneRo.GameLogic.Others.CharactorInfoSystem;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using xGameData.Charactor.ConcreteCharactor.DynamicCharactor;

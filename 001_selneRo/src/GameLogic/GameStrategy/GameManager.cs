@@ -268,7 +268,7 @@ namespace selneRo.GameLogic.GameStrategy
             TSingleton<CharInfoSystem>.GetInstance().Dispose();
             TSingleton<PlayerHonorSystem>.GetInstance().Dispose();
             TSingleton<BroadcastSystem>.GetInstance().Dispose();
-            TSingleton<ChatSystem>.Destory();
+            TSingleton<GameHallLogic.ChatSystem.ChatSystem>.Destory();
             TSingleton<MailSystem>.GetInstance().Dispose();
             TSingleton<NearRoomManager>.GetInstance().Dispose();
             TSingleton<RoomManager>.GetInstance().Dispose();
