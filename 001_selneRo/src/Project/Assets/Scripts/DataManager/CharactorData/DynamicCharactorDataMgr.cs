@@ -11,6 +11,7 @@ using xGameData.Charactor.ConcreteCharactor.DynamicCharactor;
 using xGameUtility;
 using Object = UnityEngine.Object;
 using xGameData.Charactor.ConcreteCharactor;
+using selneRo.DataManager.HeroSkins;
 
 namespace selneRo.Project.Assets.Scripts.DataManager.CharactorData
 {
