@@ -22,6 +22,7 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.GameLogic.UILogic;
 using xGameData.Charactor;
 using xGameData.Skill;
+using static xGameData.Skill.SkillModelDefine;
 
 using xGameEngine.Charactor;
 
@@ -29,6 +30,7 @@ using selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev;
 using xGameUtility;
 using EACTORROLETYPE = xGameData.Charactor.CharactorDataDefine.EACTORROLETYPE;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelModule;
+using ESkillReleaseType = xGameData.Skill.SkillModelDefine.ESkillReleaseType;
 
 
 namespace selneRo.Project.UIScript
