@@ -189,6 +189,15 @@ namespace xGameEngine.Charactor
             }
         }
 
+        public void EnableKinematic(bool bEnable)
+        {
+            Rigidbody body = _GetRigidbody();
+            if (body != null)
+            {
+                body.isKinematic = bEnable;
+            }
+        }
+
         public void SetConstraint(RigidbodyConstraints constraints)
         {
             Rigidbody body = _GetRigidbody();
@@ -291,7 +300,7 @@ namespace xGameEngine.Charactor
                 }
                 else
                 {
-                    m_trans.rotation = Quaternion.Slerp(m_trans.rotation, m_rotation, step / angle);
+                    m_trans.rotation = Quaternion.Lerp(m_trans.rotation, m_rotation, step / angle);
                 }
             }
         }

@@ -6,6 +6,7 @@ using xGameData.Charactor.ConcreteCharactor;
 using selneRo.GameLogic.Others.BattleNoticeSystem;
 using selneRo.DataManager.BattleNotice;
 using selneRo.GameLogic.UILogic;
+using DynamicCharactorData = xGameData.Charactor.ConcreteCharactor.DynamicCharactor.DynamicCharactorData;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 /// <summary>
 /// 由BattleNoticeView负责负责管理提示内容
@@ -462,7 +463,7 @@ namespace selneRo.Project.BattleView
                 || dynamicCharactor.staticData.RoleType == xGameData.Charactor.CharactorDataDefine.EACTORROLETYPE.EACTORROLETYPE_HOSTILE_CHAMPION
                 || dynamicCharactor.staticData.RoleType == xGameData.Charactor.CharactorDataDefine.EACTORROLETYPE.EACTORROLETYPE_MONSTER)
             {
-                DynamicCharactor.DynamicCharactorData data = selneRo.Project.Assets.Scripts.DataManager.CharactorData.DynamicCharactorDataMgr.GetInstance().GetData(dynamicCharactor.staticData.RoleID);
+                DynamicCharactorData data = selneRo.Project.Assets.Scripts.DataManager.CharactorData.DynamicCharactorDataMgr.GetInstance().GetData(dynamicCharactor.staticData.RoleID);
 
                 if (data == null)
                 {

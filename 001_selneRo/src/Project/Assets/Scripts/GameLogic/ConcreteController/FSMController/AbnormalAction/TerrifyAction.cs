@@ -3,6 +3,7 @@ using System;
 using selneRo;
 using xGameData;
 using xGameData.SkillEffect;
+using static xGameData.SkillEffect.SkillEffectDataDefine;
 using xGameData.Charactor;
 using xGameUtility;
 using xGameUtility.Helper;
@@ -21,6 +22,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
+using EACTORROLETYPE = xGameData.Charactor.CharactorDataDefine.EACTORROLETYPE;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.AbnormalAction
 {
