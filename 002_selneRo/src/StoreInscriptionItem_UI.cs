@@ -78,7 +78,7 @@ public class StoreInscriptionItem_UI : selneRo.Project.UIScript.StoreItem_UI
 		BattleProp tmpProp = xGameUtility.TSingleton<BattlePropManager>.GetInstance().GetData(itemId);
 		int Level = tmpProp != null ? tmpProp.SpellLevel : 0;
 		// Throws InvalidCastException if the prop's SubClass is not PropSubClass_Inscription.
-		PropSubClass_Inscription pp = tmpProp != null ? (PropSubClass_Inscription)tmpProp.SubClass : null;
+		PropSubClass_Inscription pp = tmpProp != null ? (PropSubClass_Inscription)tmpProp.SubClass : 0;
 		if (tmpProp != null)
 		{
 			if (InscriptionTexture != null)

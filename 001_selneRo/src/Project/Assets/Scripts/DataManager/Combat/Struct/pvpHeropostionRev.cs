@@ -9,6 +9,7 @@ using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using LevelUtility = selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using Actor = selneRo.Project.Assets.Scripts.LevelScript.Actor;
+using selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM;
 
 namespace selneRo.Project.Assets.Scripts.DataManager.Combat.Struct
 {
@@ -114,7 +115,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Combat.Struct
 
             LevelUtility.ChangeActionArgs changeArg = TEventArgs<LevelUtility.ChangeActionArgs>.AutoCreate();
             changeArg.actionStatus = (byte)CharStatus.IDLE;
-            changeArg.source = Actor.ActionFSM.RequestSource.RS_SERVER;
+            changeArg.source = RequestSource.RS_SERVER;
 
             // Movement control is switched off before teleporting, so input does not move the hero
             // away from the reset point.

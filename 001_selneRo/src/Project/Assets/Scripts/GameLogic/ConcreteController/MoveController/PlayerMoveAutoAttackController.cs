@@ -334,7 +334,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveContro
                         // 0.
                         m_CurSkillModel = Context.GetSkillModelByIndex((int)m_CurState - (int)ActorActionStatus.AS_SKILL_1);
                         if (m_CurSkillModel != null &&
-                            UseHeroSkillHelper.CheckCanUseSkill(m_CurSkillModel.ID, Context, true, true) == SkillMetaData.SMRESULTTYPE.SRT_OK)
+                            UseHeroSkillHelper.CheckCanUseSkill(m_CurSkillModel.ID, Context, true, true) == UseHeroSkillHelper.UseSkillCheck.CanUse)
                         {
                             return;
                         }
