@@ -17,7 +17,13 @@ namespace React
     {
         Continue,
         Failure,
-        Success
+        Success,
+        /// <summary>
+        /// The spellings the behaviours use.
+        /// </summary>
+        Running = Continue,
+        SUCCEED = Success,
+        FAILED = Failure,
     }
 
     [Serializable]

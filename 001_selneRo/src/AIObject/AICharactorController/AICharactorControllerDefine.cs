@@ -33,6 +33,10 @@ namespace selneRo.AIObject.AICharactorController
         {
             MoveState_Stop = 0,
             MoveState_Moving = 1,
+            /// <summary>
+            /// The spelling the move controller uses for moving.
+            /// </summary>
+            MoveState_Run = MoveState_Moving,
         }
 
         public enum MoveStepState

@@ -23,6 +23,11 @@ namespace selneRo.GameLogic.Others
     {
         Agree = 0,      //同意
         Refuse = 1,   //不同意
+        /// <summary>
+        /// The spellings the surrender views use.
+        /// </summary>
+        Capitulate_Vote_Agree = Agree,
+        Capitulate_Vote_Disagree = Refuse,
     }
 
     /// <summary>
@@ -83,6 +88,13 @@ namespace selneRo.GameLogic.Others
         MailItem_GodStone = 19,   //神石
         MailItem_GodPower = 20,   //神力
         MailItem_Item = 21,
+        /// <summary>
+        /// The spellings the mail views use.
+        /// </summary>
+        None = MailItem_None,
+        PrizeDesc = MailItem_Item,
+        BattleAdd_Stone = MailItem_GodStone,
+        BattleAdd_Power = MailItem_GodPower,
     }
 
 }

@@ -22,6 +22,11 @@ namespace selneRo.GameLogic.SelectTarget
         Direction_Down,
         Direction_Right,
         Direction_Left,
+        /// <summary>
+        /// The spellings the attack button uses.
+        /// </summary>
+        Up = Direction_Up,
+        Down = Direction_Down,
     }
 
     /// <summary>

@@ -17,6 +17,10 @@ namespace selneRo.GameLogic.GameHallLogic.ChatSystem
         /// 战队聊天
         /// </summary>
         CorpsChat,
+        /// <summary>
+        /// The spelling the chat receiver compares with.
+        /// </summary>
+        CHAT_CHANNEL_CORPS = CorpsChat,
     }
 
     /// <summary>

@@ -26,6 +26,11 @@ namespace selneRo.GameLogic.GameHallLogic.RoomSystem
         /// </summary>
         EnterRoom = 3,
 
+        /// <summary>
+        /// The spellings the invite item uses.
+        /// </summary>
+        InviteWaiting = WaitReply,
+        InviteAccepted = EnterRoom,
     }
  /// <summary>
     /// 房间玩家类型

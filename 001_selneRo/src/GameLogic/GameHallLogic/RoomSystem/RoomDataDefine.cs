@@ -16,6 +16,11 @@ namespace selneRo.GameLogic.GameHallLogic.RoomSystem
         {
             NormalRoom = 0,
             FriendRoom = 1,
+            /// <summary>
+            /// The spellings the room list uses.
+            /// </summary>
+            RoomTypeNormal = NormalRoom,
+            RoomTypeFriend = FriendRoom,
         }
     }
 }

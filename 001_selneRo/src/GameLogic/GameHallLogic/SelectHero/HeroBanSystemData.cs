@@ -26,6 +26,12 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
     {
         FriendTeam = 0,  //我的队伍
         EnemyTeam = 1,  //对手队伍
+        /// <summary>
+        /// The spellings the hero selection uses.
+        /// </summary>
+        Friend = FriendTeam,
+        Lan = FriendTeam,
+        Enermy = EnemyTeam,
     }
 
     //时间状态，0：停止选择 1：8s倒计时点选 2.19S倒计时结算

@@ -14,7 +14,13 @@ namespace selneRo.GameLogic.Others.BattleNoticeSystem
             BNE_TOWER_DEAD,
             BNE_KILL_HERO,
             BNE_COMBAT_IDLE,
-            BNE_KILL_BOSS
+            BNE_KILL_BOSS,
+            /// <summary>
+            /// The spellings the battle notice view listens under.
+            /// </summary>
+            BNE_BATTLE_BEGIN = BNE_BEGIN,
+            BNE_KILL_TOWER = BNE_TOWER_DEAD,
+            BNT_KILL_BOSS = BNE_KILL_BOSS,
         }
     }
 }

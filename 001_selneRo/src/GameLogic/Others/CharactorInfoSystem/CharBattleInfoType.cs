@@ -15,5 +15,13 @@ namespace selneRo.GameLogic.Others.CharactorInfoSystem
         CBattleInfoChanged_KillHeroNum      = 4,
         CBattleInfoChanged_KillSoldierNum   = 5,
         CBattleInfoChanged_GameTime         = 6,
+        /// <summary>
+        /// The spellings the character info view uses.
+        /// </summary>
+        eType_TotalTime = CBattleInfoChanged_TotalTimes,
+        eType_WinTime = CBattleInfoChanged_WinTimes,
+        eType_KillHero = CBattleInfoChanged_KillHeroNum,
+        eType_KillSoldier = CBattleInfoChanged_KillSoldierNum,
+        eType_GameTime = CBattleInfoChanged_GameTime,
     }
 }

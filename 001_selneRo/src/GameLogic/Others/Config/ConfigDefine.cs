@@ -423,6 +423,10 @@ namespace selneRo.GameLogic.Others.Config
             EverydayTaskAward = 8,//每日任务每日奖励结构
             EverydayTaskWeekAward = 9,//每日任务每周可领取积分奖励
             
+            /// <summary>
+            /// A discount entry of no type: no discount.
+            /// </summary>
+            NoDiscount = None,
         }
 
 		public struct DoubleActivityParam

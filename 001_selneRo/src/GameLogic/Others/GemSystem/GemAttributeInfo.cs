@@ -21,7 +21,12 @@ namespace selneRo.GameLogic.Others.GemSystem
         public enum AddType
         {
             Value,
-            Percent
+            Percent,
+            /// <summary>
+            /// The spellings the gem recommendation uses.
+            /// </summary>
+            Fixed = Value,
+            Percentage = Percent,
         }
 
         public int ItemID

@@ -20,7 +20,11 @@ namespace selneRo.GameLogic.Others.GemSystem
             Red = 1,
             Blue = 2,
             Green = 3,
-            Purple = 4
+            Purple = 4,
+            /// <summary>
+            /// The spelling the gem list uses.
+            /// </summary>
+            GemType_Red = Red,
         }
 
         public const int MAX_GEM_LEVEL = 5;

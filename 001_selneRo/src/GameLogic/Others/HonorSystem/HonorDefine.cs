@@ -12,6 +12,10 @@ namespace selneRo.GameLogic.Others.HonorSystem
         Ladder      = 1,
         Ladder_5v5  = 2,
         God         = 3,
+        /// <summary>
+        /// The spelling the honor info uses for the honor ranking.
+        /// </summary>
+        LOL = Honor,
     }
 
     /// <summary>

@@ -13,7 +13,12 @@ namespace selneRo.GameLogic.Others.InscriptionSystem
     {
         UserCoin    = 1,
         UserDiamond = 2,
-        UserCrystal = 3
+        UserCrystal = 3,
+        /// <summary>
+        /// The spellings the polish panel uses.
+        /// </summary>
+        Coin = UserCoin,
+        Diamond = UserDiamond,
     }
 }
 #endif

@@ -10,7 +10,12 @@ namespace selneRo.GameLogic.Others.MonthCardSystem
         //体力值
         Power = 1,
         CombatAward = 2,
-        WinCard = 3
+        WinCard = 3,
+        /// <summary>
+        /// The services of the daily and weekly cards.
+        /// </summary>
+        DAILY_SERVICE = Power,
+        WEEKLY_SERVICE = WinCard,
     }
 }
 #endif

@@ -11,6 +11,15 @@ namespace selneRo.GameLogic.Others.TalentSystem
         CanNotActived = 4,      //尚不可以选择点击（尚未达成条件）
         FutureActived = 5,      //天赋未来的状态
         Locked          =   6,      //锁定状态，需要解锁
+        /// <summary>
+        /// The spellings the talent screens use.
+        /// </summary>
+        Unlocked = CanActived,
+        CanActive = CanActived,
+        NotActive = CanNotActived,
+        Future = FutureActived,
+        Deplete = Selected,
+        KnownOver = Locked,
     }
 
     /// <summary>
@@ -21,6 +30,10 @@ namespace selneRo.GameLogic.Others.TalentSystem
         GoldCoin    =   1,
         Diamond     =   2,
         Crystal     =   3,
+        /// <summary>
+        /// The spelling the talent panel uses.
+        /// </summary>
+        ChargeCredit = Diamond,
     }
 
     /// <summary>
@@ -30,6 +43,10 @@ namespace selneRo.GameLogic.Others.TalentSystem
     {
         Default = 0,
         League  = 1,
+        /// <summary>
+        /// The spelling the talent info uses.
+        /// </summary>
+        Current = Default,
     }
 }
 #endif

@@ -838,7 +838,11 @@ namespace selneRo.Project.UIScript
         public enum JoyStickType
         {
             Alarm,
-            Eye
+            Eye,
+            /// <summary>
+            /// No special joystick: the move stick.
+            /// </summary>
+            Normal,
         }
 
 

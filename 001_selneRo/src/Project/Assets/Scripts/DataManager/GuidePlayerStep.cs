@@ -11,5 +11,9 @@ namespace selneRo.Project.Assets.Scripts.DataManager
         Guide_NorMalAttack = 3,
         Guide_UseSkill = 4,
         Guide_CancelSkill = 5,
+        /// <summary>
+        /// The spelling the sample behaviour uses.
+        /// </summary>
+        RE_NONE = Guide_None,
     }
 }

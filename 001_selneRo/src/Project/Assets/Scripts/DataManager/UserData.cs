@@ -76,6 +76,18 @@ namespace selneRo.Project.Assets.Scripts.DataManager
 			
 			CHAR_BATTLE_TIME = 100001,    ///<战斗次数
             CHAR_ATTRIBUTE_END = 100002, ///<属性结尾
+            /// <summary>
+            /// The spellings the price and reward screens use: gold coins, diamonds (the credit), god coins and the power.
+            /// </summary>
+            GOLD = CHAR_GOLD,
+            GAME_GOLD = CHAR_GOLD,
+            USERDATATYPE_19 = CHAR_GOLD,
+            DIAMOND = CHAR_CREDIT,
+            CHAR_DIAMOND = CHAR_CREDIT,
+            BIND_DIAMOND = CHAR_CREDIT,
+            USERDATATYPE_18 = CHAR_CREDIT,
+            GOD_COIN = CHAR_GOD_MONEY,
+            PROPERTY_CHAR_POWER = CHAR_GOD_POWER,
         };
 
         /// <summary>

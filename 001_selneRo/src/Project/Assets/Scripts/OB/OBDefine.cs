@@ -11,6 +11,11 @@ namespace selneRo.Project.Assets.Scripts.OB
         eRecordBuyRes_FAIL,         ///< 通用的购买失败
         eRecordBuyRes_BEFORE,       ///< 已经有了
         eRecordBuyRes_None  = 10,   ///< 未知
+        /// <summary>
+        /// The spellings the record system and its reply use.
+        /// </summary>
+        eRecordBuyRes_OK = eRecordBuyRes_SUCC,
+        Count = eRecordBuyRes_None,
     }
 
     /// 出错的类型.
@@ -39,5 +44,9 @@ namespace selneRo.Project.Assets.Scripts.OB
         eRecordEvent_NewLocalFile,    ///< 加载了一个指定ID的本地文件
         eRecordEvent_LoadOver,        ///< 加载回放结束
         eRecordEvent_PlayPropChanged, ///< 播放属性改变
+        /// <summary>
+        /// A record's info changed.
+        /// </summary>
+        eRecordEvent_RecordInfoChanged,
     }
 }

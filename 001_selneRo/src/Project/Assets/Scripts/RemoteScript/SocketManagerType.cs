@@ -16,6 +16,15 @@ public enum SocketManagerType
         /// <summary>
         /// 匹配服连接
         /// </summary>
-        COMBAT_SOCKET
+        COMBAT_SOCKET,
+        /// <summary>
+        /// The spellings the screens use.
+        /// </summary>
+        GAME_SERVER = GAME_SOCKET,
+        COMBAT_SERVER = COMBAT_SOCKET,
+        Combat = COMBAT_SOCKET,
+        CombatSocket = COMBAT_SOCKET,
+        SocketManagerType_Combat = COMBAT_SOCKET,
+        PVP_GAME_SOCKET_MANAGER = COMBAT_SOCKET,
     }
 }

@@ -12,7 +12,14 @@ namespace selneRo.Project.Assets.Scripts.UIDataManager
         /// <summary>
         /// Implicit 1.
         /// </summary>
-        StoreIcon
+        StoreIcon,
+        /// <summary>
+        /// The spellings the hero screens use.
+        /// </summary>
+        Normal = NormalIcon,
+        HeroRare = StoreIcon,
+        Hero = StoreIcon,
+        BACKGROUND = StoreIcon,
     }
 
     //可以下载的所有的资源的类型

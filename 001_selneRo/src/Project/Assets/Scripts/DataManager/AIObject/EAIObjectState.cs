@@ -7,5 +7,10 @@ namespace selneRo.Project.Assets.Scripts.DataManager.AIObject
     {
         EAIOS_ACTIVE = 0,
         EAIOS_FINISHED = 1,
+        /// <summary>
+        /// The spellings the mini map uses.
+        /// </summary>
+        eAIObjectState_Idle = EAIOS_ACTIVE,
+        eAIObjectState_Dead = EAIOS_FINISHED,
     }
 }

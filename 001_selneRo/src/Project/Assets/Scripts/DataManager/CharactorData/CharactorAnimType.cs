@@ -30,6 +30,29 @@ namespace selneRo.Project.Assets.Scripts.DataManager.CharactorData
         /// AnimMax equals the number of real animation types (19) and suits sizing arrays indexed
         /// by this enum.
         /// </summary>
-        AnimMax
+        AnimMax,
+        /// <summary>
+        /// The spellings the animation data uses; TYPE_NUM is the count.
+        /// </summary>
+        STAND = AnimStand,
+        WALK = AnimWalk,
+        REWALK = AnimReWalk,
+        RUN = AnimRun,
+        RERUN = AnimReRun,
+        BATTLESTAND = AnimBattleStand,
+        BATTLEWALK = AnimBattleWalk,
+        BATTLEREWALK = AnimBattleReWalk,
+        BATTLERUN = AnimBattleRun,
+        BATTLERERUN = AnimBattleReRun,
+        HIT = AnimHit,
+        BATTLEHIT = AnimBattleHit,
+        KNOCKDOWN = AnimKnockDown,
+        KNOCKBACK = AnimKnockBack,
+        KNOCKFLOAT = AnimKnockFloat,
+        DIE = AnimDeath,
+        DISPLAY = AnimDisplay,
+        WIN = AnimWin,
+        DEFEAT = AnimLost,
+        TYPE_NUM = AnimMax,
     }
 }

@@ -58,5 +58,15 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Combat
             PVP_5V5_ROBOT_TEAM=91,
             PVP_5V5_RELAX_ROBOT_MATCH=92,
             PVP_5V5_CLONE_ROBOT_MATCH=93,
+            /// <summary>
+            /// Match types only the invite item names; from 100 up, past the others.
+            /// </summary>
+            SOLO_CHEETAH = 100,
+            SOLO_CHEETAH_MATCH = 101,
+            SOLO_LEITAI = 102,
+            SOLO_LEITAI_MATCH = 103,
+            SOLO_BAOZHA = 104,
+            TEAM_LEITAI_DOUBLE = 105,
+            TEAM_LEITAI_THREE = 106,
     }
 }

@@ -38,6 +38,10 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Friend
             DCT_Rank = 17,
             DCT_CountryID = 18,
             DCT_Max = 19,
+            /// <summary>
+            /// The spelling the chat friend item uses.
+            /// </summary>
+            Status = DCT_State,
         }
         private int m_iCharID;
         private int m_iBelongServerID;

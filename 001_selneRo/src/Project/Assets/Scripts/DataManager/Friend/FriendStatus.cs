@@ -24,5 +24,13 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Friend
         /// 不在线
         /// </summary>
         Offline = 3,
+        /// <summary>
+        /// The spellings the friend screens use: online and idle is Spare, in combat is InGame.
+        /// </summary>
+        E_Online = Spare,
+        Online = Spare,
+        StatusOnLine = Spare,
+        Idle = Spare,
+        StatusInCombat = InGame,
     }
 }

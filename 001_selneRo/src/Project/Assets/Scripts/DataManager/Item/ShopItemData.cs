@@ -281,7 +281,16 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Item
             ShopItemClass_Max = 601,
             ShopItemClass_None = 0,
             ShopItemClass_Recommond = 100,
-            ShopItemClass_Speed = 500
+            ShopItemClass_Speed = 500,
+            /// <summary>
+            /// The spellings the battle shop uses.
+            /// </summary>
+            Recommend = ShopItemClass_Recommond,
+            Attack = ShopItemClass_Attack,
+            Magic = ShopItemClass_Magic,
+            Defense = ShopItemClass_Def,
+            Walk = ShopItemClass_Speed,
+            BloodPool = ShopItemClass_Consumable,
         }
 
         public enum ShopItemSubClass

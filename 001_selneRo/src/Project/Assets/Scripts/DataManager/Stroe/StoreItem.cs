@@ -49,6 +49,21 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Stroe
             RandomLeagueTick = 33,
             Cloud = 37,  //云游戏道具
             Other = 38,
+            /// <summary>
+            /// The spellings the store and hero screens use; inscriptions are the amulets.
+            /// </summary>
+            HERO = Hero,
+            BT_HERO = Hero,
+            HeroSkin = Skin,
+            SKIN = Skin,
+            BT_HEROSKIN = Skin,
+            HeroWeapon = Weapon,
+            BT_NORUNE_WEAPON = Weapon,
+            BT_EQUIP = Equipment,
+            Inscription = Amulet,
+            InscriptionBag = Amulet,
+            HeadFrame = Decoration,
+            DecorationTitle = Decoration,
         };
         //物品上架状态
         public enum OnSellType
@@ -57,6 +72,10 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Stroe
             OnSell = 0x1,           // 在售
             NoShow = 0x2,           // 不显示
             Recommend = 0x4,        // 商城列表展示，物品图标右上角增加推荐角标
+            /// <summary>
+            /// The spelling the store page uses.
+            /// </summary>
+            ENABLE = OnSell,
         }
 
         //物品下架类型
@@ -77,7 +96,15 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Stroe
             Presell = 8,            //预售
             Presell_Show = 9,       //预售，只可浏览
             Presell_Buy = 10,       //预售，可购买
-            Hot = 12                //热卖
+            Hot = 12,                //热卖
+            /// <summary>
+            /// The spellings the store items use.
+            /// </summary>
+            SALE_DISCOUNT = Discount,
+            SALE_NEW = NewSale,
+            New = NewSale,
+            SALE_TIME = RestrictTime,
+            LimiteTime = RestrictTime,
         }
         //物品角标类型
         public enum Tag

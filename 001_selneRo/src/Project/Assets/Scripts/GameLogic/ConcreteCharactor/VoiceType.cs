@@ -24,6 +24,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
         /// 对自己/对其他人
         /// </summary>
         Team_Other,
+        /// <summary>
+        /// The spelling the character manager uses for the own team.
+        /// </summary>
+        Team_Mate = Team_Self,
     }
 
     /// <summary>

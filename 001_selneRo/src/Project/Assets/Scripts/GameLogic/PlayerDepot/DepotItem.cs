@@ -26,5 +26,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.PlayerDepot
         Senior_Wash, //高级洗练
         Exchange_Attribute, //交换相同属性
         CancelExchange, //撤销已经交换的属性
+        /// <summary>
+        /// The spelling the depot uses.
+        /// </summary>
+        Wash = Normal_Wash,
     }
 }

@@ -86,6 +86,15 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill
             WrongActorState,
             NoVisible,
             Default_Error,
+            /// <summary>
+            /// The spellings the skill buttons use, and the cooldown and mana failures they show.
+            /// </summary>
+            Correct = CanUse,
+            Other = Default_Error,
+            StateLimit = WrongActorState,
+            CD_NO,
+            MP_NO,
+            MP_NO_ENOUGH,
         }
 
         /// <summary>

@@ -53,6 +53,13 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelUtility
     {
         Combat_Win = 1,
         Combat_Lose,
+        /// <summary>
+        /// The spellings the battle-end screens use.
+        /// </summary>
+        player_win = Combat_Win,
+        COMBAT_WIN = Combat_Win,
+        player_lose = Combat_Lose,
+        COMBAT_LOST = Combat_Lose,
     }
 
     /// <summary>

@@ -51,6 +51,26 @@ namespace selneRo.Project.Assets.Scripts.Prop.GameProp
         GemStone = 32, //宝石
         RandomLeagueTick = 33, //随机联赛票
 
+        /// <summary>
+        /// The spellings the item and award screens use for the same classes.
+        /// </summary>
+        Prop = StoreConsumable,
+        StaticConsumable = StoreConsumable,
+        GoodProp = StoreConsumable,
+        Battle = BattleConsumable,
+        HeroTalent = Talent,
+        Instription = Inscription,
+        GetHero = Hero,
+        ProfileFrameProp = Decoration,
+        SkinProp = Skin,
+        WeaponsProp = Weapon,
+        ClaimTalentbrigntness = Power,
+        CharacterCards = PowerCard,
+        GodCoinProp = GodStone,
+        GodPowerProp = GodPower,
+        ActivityCards = WinCard,
+        TalentSoul = ChipTalent,
+        Token = RecruitCoin,
     }
 
     /// <summary>
@@ -93,6 +113,10 @@ namespace selneRo.Project.Assets.Scripts.Prop.GameProp
         HeadFrame = 1, //头像框
         LoadingFrame=2, //加载界面头像框
         RankFrame=3, //等级框
+        /// <summary>
+        /// The spelling the head panel uses.
+        /// </summary>
+        ShapeFrame = HeadFrame,
     }
 
    

@@ -15,6 +15,14 @@ namespace selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action
         {
             EBS_STOP,
             EBS_RUNNING,
+            /// <summary>
+            /// The spellings the buffs use for a buff that is not running.
+            /// </summary>
+            EBS_NONE = EBS_STOP,
+            EBS_NULL = EBS_STOP,
+            EBS_INVALID = EBS_STOP,
+            EBS_IDLE = EBS_STOP,
+            EBS_UNACTIVE = EBS_STOP,
         };
         #region 属性
         public BuffState State

@@ -25,6 +25,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.ActionCont
 			BattleIdle = 0,
 			BattleFight = 1,
 			BattleMax = 2,
+			/// <summary>
+			/// The spelling the move controller uses for the idle state.
+			/// </summary>
+			BattleStand = BattleIdle,
 		}
 		#endregion
 

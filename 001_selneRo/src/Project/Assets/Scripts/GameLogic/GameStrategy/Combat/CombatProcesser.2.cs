@@ -16,6 +16,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
         CombatTotalProcesser,
         CombatFinalProcesser,
         CombatProcesserMax,
+        /// <summary>
+        /// The first value past the processers.
+        /// </summary>
+        INVALID = CombatProcesserMax,
     }
 
     public delegate Vector3 GetPosNotInFogWall(Vector3 pos);

@@ -16,5 +16,15 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic
         DeadTimes = 2,
         AssistNum = 3,
         Max = 4,
+        /// <summary>
+        /// The spellings the score views use.
+        /// </summary>
+        KILL_HERO = KillHeroNum,
+        KILL_HERO_NUM = KillHeroNum,
+        totalKill = KillHeroNum,
+        KILL_SOLDIER = KillSoldierNum,
+        KILL_SOLDIERE_NUM = KillSoldierNum,
+        BE_KILLED = DeadTimes,
+        DEAD_NUM = DeadTimes,
     }
 }

@@ -15,5 +15,14 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM
         AS_EXTRA_PERFORM = 32,
         AS_DEAD = 33,
         AS_MAX = 34,
+        /// <summary>
+        /// Other spellings: the skill states by number from AS_SKILL_1, and AS_NONE, which is past the last status.
+        /// </summary>
+        ACTION_ATTACK = AS_ATTACK,
+        ACT_DEAD = AS_DEAD,
+        AS_SKILL_1 = AS_SKLLL_BEGIN,
+        AS_SKILL_3 = AS_SKLLL_BEGIN + 2,
+        AS_SKILL_25 = AS_SKLLL_BEGIN + 24,
+        AS_NONE = AS_MAX,
     }
 }

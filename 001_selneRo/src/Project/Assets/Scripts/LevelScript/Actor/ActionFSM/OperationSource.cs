@@ -17,6 +17,10 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM
         OTS_MOVEPOINT = 4,
         OTS_BOSSATTACKBUTTON = 5,
         OTS_CHANGESATE = 8,
+        /// <summary>
+        /// The spelling the attack button uses.
+        /// </summary>
+        PLAYER_PRESS_ATTACKBUTTON = OTS_PUSHATTACKBUTTON,
     }
 
     /// <summary>

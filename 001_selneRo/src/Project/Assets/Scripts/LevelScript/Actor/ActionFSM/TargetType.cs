@@ -16,5 +16,10 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM
         TT_BUILDING,
         TT_SODILER,
         TT_AUTO,
+        /// <summary>
+        /// The spellings the attack button and the target controller use.
+        /// </summary>
+        NORMAL_ATTACK = TT_DEFAULT,
+        TT_CANCEL = TT_NONE,
     }
 }

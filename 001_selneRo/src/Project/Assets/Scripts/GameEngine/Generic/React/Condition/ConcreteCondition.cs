@@ -53,6 +53,10 @@ namespace selneRo.Project.Assets.Scripts.GameEngine.Generic.React.Condition
     {
         Self = 0,
         CurTargetEnemy,
+        /// <summary>
+        /// The spelling the enemy-around check uses.
+        /// </summary>
+        Enemy = CurTargetEnemy,
     }
 
 }

@@ -15,6 +15,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
         Normal_Attack,
         Use_Skill,
         Euqip_Skill,
+        /// <summary>
+        /// The spelling the creators use for the normal attack.
+        /// </summary>
+        General = Normal_Attack,
     }
 
     /// <summary>

@@ -20,6 +20,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
         Finished,
 
         Break,
+        /// <summary>
+        /// The state a hit-back asks the abnormal table about: the abnormal action status.
+        /// </summary>
+        INTERVAL_HITBACK = (int)selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM.ActorActionStatus.AS_ABNORMAL,
     }
 
     /// <summary>
@@ -29,5 +33,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
     {
         Sprite_Line,
         Sprite_Para,
+        /// <summary>
+        /// No sprint yet.
+        /// </summary>
+        SPRITE_NONE = -1,
     }
 }
