@@ -44,6 +44,7 @@ namespace GameServer.Combat
             On(50, 81, "PvpBuyHeroProp", BuyProp);
             On(50, 105, "PvpSellHeroProp", SellProp);
             On(50, 104, "PvpUsePropSyn", UseProp);
+            On(50, 77, "BuyItemFromStore", (c, r) => M(c) == null ? "refused: no combat" : Game.GameServer.Instance.Buy(c, r.Int(), r.Int(), r.Int(), 77));
             On(50, 164, "PvpChatMessage", (c, r) => { CombatMatch m = M(c); if (m == null) return "refused: no combat"; int id = r.Int(); return Answer(c, 164, new PacketWriter().Int(m.CharId).Int(id), "quick chat " + id); });
             On(50, 23, "ProposeCapitulate", ProposeCapitulate);
             On(50, 24, "CapitulateChoice", CapitulateChoice);
@@ -469,6 +470,15 @@ namespace GameServer.Combat
             p.Honor += honor;
             p.BattleTimes++;
             if (win) p.Wins++;
+            OwnedHero used = p.FindHero(m.HeroId);
+            if (used != null) used.UseTimes++;
+            p.History.Add(new BattleRecord
+            {
+                CombatId = m.Id, HeroId = m.HeroId, Win = win, Mode = m.CombatMod, Kills = m.Kills, Deaths = m.Deaths, Damage = m.Damage,
+                Money = m.BattleMoney, Towers = m.BuildingsLost[CombatMatch.EnemyTeam], Soldiers = m.SoldierKills, Time = m.StartTime, Seconds = seconds,
+            });
+            Game.GameServer.AdvanceMission(p, 1001);
+            if (win) Game.GameServer.AdvanceMission(p, 1002);
             Game.GameServer.SendGold(p);
             Game.GameServer.SendProperty(p, Catalogue.HONOR, p.Honor);
             Game.GameServer.SendProperty(p, Catalogue.BATTLE_TIME, p.BattleTimes);

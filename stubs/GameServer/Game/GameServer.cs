@@ -243,12 +243,12 @@ namespace GameServer.Game
             w.Short(0);                                             // area id
             w.Int(p.TotalCharge).Int(p.Honor);
             w.Byte(p.FirstLogin ? 1 : 0).Int(p.HeadFrame);
-            w.Short(p.StoreBought.Count);
-            foreach (var kv in p.StoreBought)
+            w.Short(p.ChargeBought.Count);
+            foreach (var kv in p.ChargeBought)
             {
                 w.Int(kv.Key).Int(kv.Value);
             }
-            w.Int(0).Int(0);                                        // power / combat award month card end
+            w.Int(0).Int(p.CombatAwardEnd);                         // power / combat award month card end
             w.Int(p.BattleTimes);
             w.Short(p.TeachStep).Byte(p.JumpTeach ? 1 : 0);
             w.Int(p.CorpsId).Int(p.ApplyCorpsId).Int(0);

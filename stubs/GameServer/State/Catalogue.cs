@@ -53,6 +53,23 @@ namespace GameServer.State
         public const int NewCredit = 200;
         public const int RenameCost = 100;  // diamonds, when no rename card is owned
 
+        /// <summary>Missions (configs/Quest): id, goal, gold reward. 1001 play a battle, 1002 win a battle, 1003 buy in the shop.</summary>
+        public static readonly int[][] Missions = { new[] { 1001, 1, 100 }, new[] { 1002, 1, 200 }, new[] { 1003, 1, 50 } };
+        /// <summary>Gems (configs/Item): level-1 gem ids; a fused or upgraded gem is the id + 1, up to level 5.</summary>
+        public static readonly int[] StarterGems = { 50001, 50011, 50021 };
+        public const int GemMaxLevel = 5;
+        public const int GemPageSlots = 6;
+        public const int GemSlotOpenGold = 2000;
+        public const int GemPagePrice = 500;    // gold (or 50 diamonds) for a new page
+        public const int TalentGold = 500;      // gold (or 5 diamonds) to light a talent
+        /// <summary>Weapons (configs/Weapons) a new character owns, and the cost of one attribute level.</summary>
+        public static readonly int[] StarterWeapons = { 2110 };
+        public const int WeaponLevelGold = 1000;
+        public const int WeaponMaxLevel = 5;
+
+        /// <summary>Head frames for sale or reward (configs: decoration ids).</summary>
+        public static readonly int[] AllFrames = { 1, 2, 3 };
+
         /// <summary>Activation codes, each good once.</summary>
         public static readonly string[] ActivationCodes = { "SELNERO-ACT-0001", "SELNERO-ACT-0002", "SELNERO-ACT-0003" };
 

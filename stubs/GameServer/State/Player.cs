@@ -44,9 +44,34 @@ namespace GameServer.State
         public string Text;
         public int SendTime;
         public bool Read;
-        /// <summary>Attachments as (reward type, id, count); taken once.</summary>
+        /// <summary>Attachments as (id, count): 1004 gold, 1005 diamonds, else a prop id; taken once.</summary>
         public List<int[]> Accessories = new List<int[]>();
         public bool Taken;
+    }
+
+    /// <summary>A gem (inscription) page: the gem instances in its slots.</summary>
+    public class GemPage
+    {
+        public int Id;
+        public string Name;
+        public List<int> Slots = new List<int>();
+    }
+
+    /// <summary>One battle of the player's record.</summary>
+    public class BattleRecord
+    {
+        public int CombatId;
+        public int HeroId;
+        public bool Win;
+        public int Mode;
+        public int Kills;
+        public int Deaths;
+        public int Damage;
+        public int Money;
+        public int Towers;
+        public int Soldiers;
+        public int Time;
+        public int Seconds;
     }
 
     public class Player
@@ -82,10 +107,38 @@ namespace GameServer.State
         public int SkinChip;
         public int GemStone;
         public int TaskScore;
+        public int Commission;
         public int CorpsId;
         public int ApplyCorpsId;
         public int CurrentSkin;
         public int NextInstance = 1;
+        public int CombatAwardEnd;
+        public int LadderTickets;
+        public int LuckyDay;
+        public Dictionary<int, int> ChargeBought = new Dictionary<int, int>();
+        public List<BattleRecord> History = new List<BattleRecord>();
+        /// <summary>Mission id to progress, and the missions whose reward was taken.</summary>
+        public Dictionary<int, int> Missions = new Dictionary<int, int>();
+        public HashSet<int> MissionsTaken = new HashSet<int>();
+        public List<int> Tags = new List<int>();
+        public string Config = string.Empty;
+        public Dictionary<int, string> Config2 = new Dictionary<int, string>();
+        public int ShareDay;
+        /// <summary>Gem instance id to gem item id.</summary>
+        public SortedDictionary<int, int> Gems = new SortedDictionary<int, int>();
+        public List<GemPage> GemPages = new List<GemPage>();
+        /// <summary>Gem page slots that are open.</summary>
+        public HashSet<int> OpenGemSlots = new HashSet<int> { 0, 1, 2 };
+        public Dictionary<int, int> TalentStones = new Dictionary<int, int>();
+        /// <summary>Weapon id to attribute level.</summary>
+        public Dictionary<int, int> Weapons = new Dictionary<int, int>();
+        public int RankFrame;
+        public HashSet<int> CheckedFriends = new HashSet<int>();
+        /// <summary>Friends hired as helpers: char id to the end of the hire.</summary>
+        public Dictionary<int, int> Employed = new Dictionary<int, int>();
+        /// <summary>Private messages that came while off line: (from char id, time, text).</summary>
+        public List<object[]> Unread = new List<object[]>();
+        public int LoadingFrame;
 
         public List<OwnedHero> Heroes = new List<OwnedHero>();
         public List<OwnedSkin> Skins = new List<OwnedSkin>();

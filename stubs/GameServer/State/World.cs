@@ -17,6 +17,12 @@ namespace GameServer.State
         public readonly List<StoreRow> Store = Catalogue.Store();
         public readonly Random Rand = new Random();
         public readonly Dictionary<int, CombatMatch> Combats = new Dictionary<int, CombatMatch>();
+        public readonly List<string> Feedback = new List<string>();
+        public readonly Dictionary<int, Room> Rooms = new Dictionary<int, Room>();
+        public readonly Dictionary<int, Corps> Corps = new Dictionary<int, Corps>();
+        public readonly Dictionary<int, Group> Groups = new Dictionary<int, Group>();
+        /// <summary>Corps chat by corps id: (from char id, time, text).</summary>
+        public readonly Dictionary<int, List<object[]>> CorpsChat = new Dictionary<int, List<object[]>>();
 
         private int mNextAccount = 1000;
         private int mNextChar = 10000;
@@ -120,8 +126,17 @@ namespace GameServer.State
             p.Frames.AddRange(Catalogue.StarterFrames);
             p.HeadFrame = Catalogue.StarterFrames[0];
             GiveItem(p, Catalogue.ItemDoubleCard, 3);
+            foreach (int gem in Catalogue.StarterGems)
+            {
+                p.Gems[200000 + p.NextInstance++] = gem;
+            }
+            p.GemPages.Add(new GemPage { Id = 1, Name = "Page 1" });
+            foreach (int weapon in Catalogue.StarterWeapons)
+            {
+                p.Weapons[weapon] = 1;
+            }
             Players[p.CharId] = p;
-            SendMail(p, "System", "Welcome", "Welcome to selneRo. A gift of gold is attached.", new[] { Catalogue.GOLD, 0, 1000 });
+            SendMail(p, "System", "Welcome", "Welcome to selneRo. A gift of gold is attached.", new[] { Catalogue.GOLD, 1000 });
             return p;
         }
 
