@@ -65,6 +65,8 @@ namespace GameServer.Combat
             On(50, 160, "BanHeroSwap", (c, r) => { int t = r.Byte(); int ch = r.Int(); return Answer(c, 160, new PacketWriter().Int(Game.GameServer.ERR_STATE).Byte(t).Int(ch), "refused: no one to swap with"); });
             On(50, 161, "BanHeroSwapDeal", (c, r) => { int t = r.Byte(); int ch = r.Int(); return Answer(c, 161, new PacketWriter().Int(Game.GameServer.ERR_STATE).Byte(t).Int(ch), "refused: no swap asked"); });
             On(50, 163, "BanTeamHeroList", TeamHeroList);
+            On(50, 147, "RefreshBan", (c, r) => Answer(c, 147, new PacketWriter().Short(0).Byte(0).Short(0).Short(0), "no ban phase: empty ban state"));
+            On(50, 20, "PvpEffectSyn", (c, r) => M(c) == null ? "refused: no combat" : "effect " + r.Int() + "/" + r.Int() + " shown on the client");
         }
 
         private void Relay(int sub, string what)

@@ -46,7 +46,7 @@ namespace GameServer.Game
             On(35, 42, "ReqCaptainSignUp", (c, r) => { r.Int(); c.Send(35, 42, new PacketWriter().Int(ERR_STATE)); return "refused: no league season"; });
             On(35, 44, "ReqPublishLeagueCorps", (c, r) => { r.Int(); r.Int(); c.Send(35, 44, new PacketWriter().Int(ERR_STATE)); return "refused: no league season"; });
             On(35, 45, "ReqPublishedLeagueCorpsList", (c, r) => { c.Send(35, 45, new PacketWriter().Int(r.Int()).Byte(0)); return "no published corps"; });
-            On(24, 52, "ReqLeagueRank", (c, r) => "no league season");
+            On(31, 52, "ReqLeagueRank", (c, r) => { int t = r.Int(); c.Send(31, 52, new PacketWriter().Int(t).Short(0)); return "no league ranks"; });
         }
 
         private static void SendCorpsError(Connection c)

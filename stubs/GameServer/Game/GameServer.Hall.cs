@@ -16,6 +16,8 @@ namespace GameServer.Game
             RegisterRoom();
             RegisterGroup();
             RegisterCorps();
+            RegisterRank();
+            RegisterActivity();
         }
 
         /// <summary>Tells the player's friends about a new name (social 14).</summary>

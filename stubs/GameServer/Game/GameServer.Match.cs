@@ -8,13 +8,19 @@ namespace GameServer.Game
     {
         /// <summary>Seconds from the match request to the match being found.</summary>
         public const double MATCH_SECONDS = 2;
+        /// <summary>Stamina a level against the computer costs.</summary>
+        public const int PVE_POWER = 6;
 
         private void RegisterMatch()
         {
             On(19, 1, "JoinCombatReq", JoinCombat);
             On(19, 2, "RequestCancelMatch", CancelMatch);
             On(19, 3, "ReqCombatChallenge", (c, r) => { r.Int(); r.Int(); int m = r.Byte(); return JoinAs(c, 3, 1, m, "ladder challenge"); });
-            On(19, 4, "ReqChallengePlayer", (c, r) => { int map = r.Int(); int m = r.Byte(); return JoinAs(c, 4, map, m, "challenge"); });
+            On(19, 4, "ReqChallengePlayer", PveStart);
+            On(19, 73, "PveSelectHero", PveSelect);
+            On(19, 74, "PveConfigHeroSelect", PveConfirm);
+            On(19, 77, "PveQuitpve", PveQuit);
+            On(19, 23, "PveBattleEnd", PveEnd);
             On(19, 5, "GetBattleAward", BattleAward);
             On(1, 78, "UserPvpCombat", PvpCombatResult);
         }
@@ -103,6 +109,120 @@ namespace GameServer.Game
             {
                 p.CombatId = 0;
             }
+        }
+
+        /// <summary>
+        /// A battle against the computer on a level (map): the client runs it, the server keeps
+        /// the hero pick and pays the result. 19/42 PVEInitRev and 19/75 PveTeamInfoRev open the
+        /// hero select.
+        /// </summary>
+        private string PveStart(Connection c, PacketReader r)
+        {
+            int map = r.Int();
+            int mode = r.Byte();
+            Player p = P(c);
+            if (p == null) return "refused: no character";
+            if (p.CombatId != 0)
+            {
+                SendError(c, ERR_STATE);
+                return "refused: already in combat " + p.CombatId;
+            }
+            if (p.Power < PVE_POWER)
+            {
+                SendError(c, ERR_NO_MONEY);
+                return "refused: stamina " + p.Power + ", " + PVE_POWER + " needed";
+            }
+            CombatMatch m = new CombatMatch { Id = W.NextId(), CombatMod = mode, MapId = map, CharId = p.CharId, Pve = true, State = CombatMatch.Phase.Selecting };
+            W.Combats[m.Id] = m;
+            p.CombatId = m.Id;
+            c.Send(19, 42);
+            PacketWriter w = new PacketWriter().Int(m.Id).Int(map).Byte(1).Byte(1).Byte(1);
+            w.Int(p.CharId).Short(p.ServerId).Int(p.Head).Fixed(p.Name, 32).Int(HonorRank(p));
+            c.Send(19, 75, w);
+            return "level " + map + " against the computer: combat " + m.Id + ", picking a hero";
+        }
+
+        private CombatMatch PveOf(Player p)
+        {
+            CombatMatch m;
+            return p != null && W.Combats.TryGetValue(p.CombatId, out m) && m.Pve ? m : null;
+        }
+
+        private string PveSelect(Connection c, PacketReader r)
+        {
+            int hero = r.Int();
+            r.Int();
+            r.Int();
+            Player p = P(c);
+            CombatMatch m = PveOf(p);
+            if (m == null || m.State != CombatMatch.Phase.Selecting) return "refused: not picking a hero";
+            OwnedHero h = p.FindHero(hero);
+            if (h == null && System.Array.IndexOf(Catalogue.WeekFreeHeroes, hero) < 0) return "refused: hero " + hero + " is not owned";
+            m.HeroId = hero;
+            m.HeroInstance = h != null ? h.InstanceId : 0;
+            c.Send(19, 73);
+            return p.Name + " picks hero " + hero;
+        }
+
+        private string PveConfirm(Connection c, PacketReader r)
+        {
+            Player p = P(c);
+            CombatMatch m = PveOf(p);
+            if (m == null || m.State != CombatMatch.Phase.Selecting) return "refused: not picking a hero";
+            if (m.HeroId == 0)
+            {
+                m.HeroId = p.Heroes[0].HeroId;
+                m.HeroInstance = p.Heroes[0].InstanceId;
+            }
+            m.State = CombatMatch.Phase.Fighting;
+            m.StartTime = World.Now();
+            c.Send(19, 74);
+            PacketWriter w = new PacketWriter().Byte(1).Int(1).Int(m.HeroId).Int(p.CharId).Int(m.HeroInstance).Int(0).Float(1f);
+            c.Send(19, 76, w);
+            return p.Name + " starts level " + m.MapId + " with hero " + m.HeroId;
+        }
+
+        private string PveQuit(Connection c, PacketReader r)
+        {
+            Player p = P(c);
+            CombatMatch m = PveOf(p);
+            if (m == null) return "refused: no level running";
+            EndMatch(m);
+            return p.Name + " leaves level " + m.MapId;
+        }
+
+        /// <summary>The end of a level: the client reports, the server pays (win 100 gold, 10 honor, first win of the day 200 more; stamina spent).</summary>
+        private string PveEnd(Connection c, PacketReader r)
+        {
+            int combat = r.Int();
+            int result = r.Int();
+            r.Int(); r.Int(); r.Int();
+            int kills = r.Int();
+            int killed = r.Int();
+            int time = r.Int();
+            int score = r.Byte();
+            Player p = P(c);
+            CombatMatch m = PveOf(p);
+            if (m == null || m.Id != combat || m.State != CombatMatch.Phase.Fighting) return "refused: no level " + combat + " running";
+            bool win = result == 1;
+            bool first = win && !p.History.Exists(b => b.Win && b.Mode == 100 && b.Time / 86400 == World.Now() / 86400);
+            int gold = win ? 100 : 30;
+            int honor = win ? 10 : 0;
+            int firstGold = first ? 200 : 0;
+            p.Gold += gold + firstGold;
+            p.Honor += honor;
+            p.Power = System.Math.Max(0, p.Power - PVE_POWER);
+            p.BattleTimes++;
+            if (win) p.Wins++;
+            p.History.Add(new BattleRecord { CombatId = m.Id, HeroId = m.HeroId, Win = win, Mode = 100, Kills = kills, Deaths = killed, Time = m.StartTime, Seconds = time });
+            SendGold(p);
+            SendProperty(p, Catalogue.HONOR, p.Honor);
+            c.Send(1, 67, new PacketWriter().Int(p.Power).Int(0));
+            c.Send(19, 23, new PacketWriter().Int(m.Id).Int(win ? 100 : 40).Int(gold).Int(score).Int(0).Int(honor).Int(firstGold));
+            AdvanceMission(p, 1001);
+            if (win) AdvanceMission(p, 1002);
+            EndMatch(m);
+            return "level " + m.MapId + (win ? " won" : " lost") + ": +" + (gold + firstGold) + " gold, +" + honor + " honor, stamina " + p.Power;
         }
 
         private string BattleAward(Connection c, PacketReader r)

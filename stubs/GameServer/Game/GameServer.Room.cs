@@ -27,6 +27,39 @@ namespace GameServer.Game
             On(29, 6, "RequestOpRoomPos", (c, r) => { int pos = r.Byte(); int op = r.Byte(); c.Send(29, 6, new PacketWriter().Byte(pos).Byte(op)); return "seat " + pos + " set to " + op; });
             On(29, 8, "RequestChangePos", (c, r) => { r.Int(); int src = r.Byte(); int dst = r.Byte(); return ChangeSeatTo(c, dst < 5 ? 1 : 2, Room.SeatCodes[dst % 5], true, src); });
             On(29, 10, "RequestStartGame", (c, r) => { r.Int(); return StartRoom(c, 10); });
+            // Watching (OB): the running battles are listed; no battle is recorded for replay here.
+            On(29, 201, "OBGameList", ObGames);
+            On(29, 203, "OBRoomSearch", (c, r) => "battle search '" + r.BString() + "': see the battle list");
+            On(29, 204, "OBRequestRecord", (c, r) => { int t = r.Byte(); c.Send(29, 204, new PacketWriter().Byte(t).Short(0)); return "no recorded battles"; });
+            On(29, 205, "OBSearchRecord", (c, r) => { r.Int(); return "record search '" + r.BString() + "': no recorded battles"; });
+            On(29, 206, "OBRecordVersion", (c, r) => { c.Send(29, 206, new PacketWriter().Int(0).Int(0).Short(0)); return "no replay servers"; });
+            On(29, 207, "OBRecordWatch", (c, r) => { int id = r.Int(); c.Send(29, 207, new PacketWriter().Byte(1).Int(id).BString(string.Empty)); return "refused: no record " + id; });
+            On(29, 208, "OBSearchRecordByID", (c, r) => "record " + r.Int() + ": no recorded battles");
+            On(29, 209, "OBTourmentReq", (c, r) => { int t = r.Byte(); uint step = (uint)r.Int(); c.Send(29, 209, new PacketWriter().Byte(t).Int((int)step).Short(0)); return "no tournament"; });
+            On(29, 210, "OBTourmentReqStep", (c, r) => { int t = r.Byte(); c.Send(29, 210, new PacketWriter().Byte(t).Short(0).Int(World.Now())); return "no tournament steps"; });
+            On(29, 211, "OBGetRecordByID", (c, r) => { r.Int(); int id = r.Int(); c.Send(29, 211, new PacketWriter().Byte(1)); return "refused: battle " + id + " was not recorded"; });
+            On(29, 212, "OBReqQuitLook", (c, r) => "stopped watching " + r.Int());
+        }
+
+        private string ObGames(Connection c, PacketReader r)
+        {
+            int type = r.Byte();
+            List<CombatMatch> live = new List<CombatMatch>();
+            foreach (CombatMatch m in W.Combats.Values)
+            {
+                if (!m.Pve && m.State == CombatMatch.Phase.Fighting) live.Add(m);
+            }
+            PacketWriter w = new PacketWriter().Byte(type).Short(live.Count);
+            foreach (CombatMatch m in live)
+            {
+                Player p = W.GetPlayer(m.CharId);
+                w.Int(1).Int(m.Id).Int(World.Now() - m.StartTime).Int(m.CombatMod).Int(mCfg.CombatPort).Int(0).BString("127.0.0.1");
+                w.Int(m.BuildingsLost[CombatMatch.EnemyTeam]).Int(m.BuildingsLost[CombatMatch.PlayerTeam]);
+                w.Short(1).Int(p.ServerId).Int(p.CharId).Int(p.Head).Int(p.HeadFrame).BString(p.Name).Int(m.HeroId).BString(string.Empty).Int(0).Int(0).Int(0);
+                w.Short(0);
+            }
+            c.Send(29, 201, w);
+            return live.Count + " battles running";
         }
 
         private Room RoomOf(Player p)

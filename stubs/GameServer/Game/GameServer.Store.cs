@@ -160,6 +160,11 @@ namespace GameServer.Game
             Deliver(p, row.Belonging, row.ItemId, count);
             c.Send(cmd, sub, new PacketWriter().Int(0).Int(storeId).Int(count));
             AdvanceMission(p, 1003);
+            p.ShopBuyTimes.Add(World.Now());
+            if (row.Belonging == 1)
+            {
+                Broadcast(p.Name + " recruited hero " + row.ItemId + "!");
+            }
             return string.Format("{0} x{1} ({2}) for {3} {4}; gold {5}, diamonds {6}", row.Name, count, row.ItemId, price * count,
                 priceType == Catalogue.GOLD ? "gold" : "diamonds", p.Gold, p.Credit);
         }

@@ -70,6 +70,17 @@ namespace GameServer.State
         /// <summary>Head frames for sale or reward (configs: decoration ids).</summary>
         public static readonly int[] AllFrames = { 1, 2, 3 };
 
+        /// <summary>Gift codes (activity 8), each good once per player, and what they hold: (item id, count).</summary>
+        public static readonly Dictionary<string, int[][]> GiftCodes = new Dictionary<string, int[][]>
+        {
+            { "SELNERO-GIFT-2024", new[] { new[] { ItemDoubleCard, 2 }, new[] { ItemGoldBox, 1 } } },
+            { "SELNERO-WELCOME", new[] { new[] { ItemRenameCard, 1 } } },
+        };
+        /// <summary>Everyday tasks: id, goal, award score. 1 fight a battle, 2 win a battle, 3 buy in the shop.</summary>
+        public static readonly int[][] DailyTasks = { new[] { 1, 1, 10 }, new[] { 2, 1, 20 }, new[] { 3, 1, 10 } };
+        /// <summary>Treasure raffle pool: (item id, count) picked at random; a raffle costs 200 gold or 20 diamonds.</summary>
+        public static readonly int[][] TreasurePool = { new[] { ItemDoubleCard, 1 }, new[] { ItemGoldBox, 1 }, new[] { ItemRenameCard, 1 } };
+
         /// <summary>Activation codes, each good once.</summary>
         public static readonly string[] ActivationCodes = { "SELNERO-ACT-0001", "SELNERO-ACT-0002", "SELNERO-ACT-0003" };
 

@@ -30,6 +30,8 @@ namespace GameServer.State
         public int MapId;
         public int PlayerMode;
         public int CharId;
+        /// <summary>A level against the computer, run by the client (main 19), not by the combat server.</summary>
+        public bool Pve;
         public Phase State = Phase.Matching;
         public Connection Combat;
         public int HeroId;

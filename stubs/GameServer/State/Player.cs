@@ -124,6 +124,19 @@ namespace GameServer.State
         public string Config = string.Empty;
         public Dictionary<int, string> Config2 = new Dictionary<int, string>();
         public int ShareDay;
+        public int RankRewardDay;
+        public int DailyAwardDay;
+        public int SignDay;
+        public int SignDays;
+        public HashSet<string> GiftCodes = new HashSet<string>();
+        public int TreasureCoinFree;
+        public int TreasureDiamondFree;
+        /// <summary>Everyday tasks whose award was taken, by day * 100 + task id.</summary>
+        public HashSet<int> TasksTaken = new HashSet<int>();
+        public int WeekAwardTaken;
+        public List<int> ShopBuyTimes = new List<int>();
+        /// <summary>Where the player stood when they asked for players nearby (GPS), or null.</summary>
+        public int[] Location;
         /// <summary>Gem instance id to gem item id.</summary>
         public SortedDictionary<int, int> Gems = new SortedDictionary<int, int>();
         public List<GemPage> GemPages = new List<GemPage>();
@@ -187,6 +200,13 @@ namespace GameServer.State
                 if (i.InstanceId == instanceId) return i;
             }
             return null;
+        }
+
+        /// <summary>Ladder challenges (mode 3 or 4) fought today.</summary>
+        public int ChallengesToday()
+        {
+            int today = World.Now() / 86400;
+            return History.FindAll(b => (b.Mode == 3 || b.Mode == 4) && b.Time / 86400 == today).Count;
         }
 
         public bool HasSkin(int skinId)

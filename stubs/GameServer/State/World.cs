@@ -21,6 +21,16 @@ namespace GameServer.State
         public readonly Dictionary<int, Room> Rooms = new Dictionary<int, Room>();
         public readonly Dictionary<int, Corps> Corps = new Dictionary<int, Corps>();
         public readonly Dictionary<int, Group> Groups = new Dictionary<int, Group>();
+        /// <summary>The cloud store rows: key id to (item id, price in diamonds, places, places sold, winner char id, period).</summary>
+        public readonly Dictionary<int, int[]> Cloud = new Dictionary<int, int[]>
+        {
+            { 1, new[] { 21401, 5, 10, 0, 0, 1 } },
+            { 2, new[] { Catalogue.ItemGoldBox, 1, 5, 0, 0, 1 } },
+        };
+        /// <summary>Cloud store places bought: (key id, period, char id, count).</summary>
+        public readonly List<int[]> CloudBuys = new List<int[]>();
+        /// <summary>Past cloud store winners: (key id, period, winner name, places they held).</summary>
+        public readonly List<object[]> CloudWinners = new List<object[]>();
         /// <summary>Corps chat by corps id: (from char id, time, text).</summary>
         public readonly Dictionary<int, List<object[]>> CorpsChat = new Dictionary<int, List<object[]>>();
 
