@@ -26,6 +26,9 @@ using xGameData.Skill;
 using xGameEngine.Charactor;
 
 using selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev;
+using xGameUtility;
+using EACTORROLETYPE = xGameData.Charactor.CharactorDataDefine.EACTORROLETYPE;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelModule;
 
 
 namespace selneRo.Project.UIScript
