@@ -46,11 +46,15 @@ namespace GameServer.Game
             return 1 + p.BattleTimes / 5;
         }
 
-        /// <summary>One friend as UpdateFriendListRev (and AcknowledgeApplyRev, after its char id) reads it.</summary>
+        /// <summary>
+        /// One friend as UpdateFriendListRev reads it, or (without the char id) as AcknowledgeApplyRev
+        /// reads it after its char id: that one has the fights together before the ladder score.
+        /// </summary>
         private static void WriteFriend(PacketWriter w, Player me, Player f, bool withId)
         {
-            if (withId) w.Int(f.CharId);
-            w.Short(f.ServerId).Int(f.LadderHonor).Int(0).Byte(Status(f)).Int(f.Head);
+            if (withId) w.Int(f.CharId).Short(f.ServerId).Int(f.LadderHonor).Int(0);
+            else w.Short(f.ServerId).Int(0).Int(f.LadderHonor);
+            w.Byte(Status(f)).Int(f.Head);
             w.Short(System.Text.Encoding.UTF8.GetByteCount(f.Name)).Bytes(System.Text.Encoding.UTF8.GetBytes(f.Name));
             w.Short(9).Bytes(System.Text.Encoding.UTF8.GetBytes("selneRo 1"));
             w.Short(Level(f)).Short(f.Honor).Byte(me.CheckedFriends.Contains(f.CharId) ? 1 : 0).Int(f.HeadFrame).Int(f.Country);
