@@ -16,6 +16,8 @@ namespace GameServer
         public bool ActivateNewAccounts;
         /// <summary>Seconds a one-player battle lasts before the clock ends it.</summary>
         public int BattleSeconds = 600;
+        /// <summary>Print every command/sub pair each part answers at start.</summary>
+        public bool ListHandled;
 
         public static Config Parse(string[] args)
         {
@@ -33,9 +35,10 @@ namespace GameServer
                     case "--min-version": c.MinVersion = v; i++; break;
                     case "--battle-seconds": c.BattleSeconds = int.Parse(v); i++; break;
                     case "--activate-new": c.ActivateNewAccounts = true; break;
+                    case "--list": c.ListHandled = true; break;
                     default:
                         throw new ArgumentException("unknown option " + a
-                            + " (options: --http N --publish N --game N --combat N --min-version X.Y.Z --battle-seconds N --activate-new)");
+                            + " (options: --http N --publish N --game N --combat N --min-version X.Y.Z --battle-seconds N --activate-new --list)");
                 }
             }
             return c;

@@ -1,5 +1,6 @@
 // Stand-in for the game's server: starts the HTTP gate, the publish, game and combat servers on 127.0.0.1.
 using System;
+using System.Collections.Generic;
 using System.Threading;
 using GameServer.State;
 
@@ -32,9 +33,14 @@ namespace GameServer
             foreach (Net.TcpService s in services)
             {
                 s.Start();
-                foreach (string h in s.Handled())
+                List<string> handled = new List<string>(s.Handled());
+                Log.Line(s.Name, handled.Count + " requests answered" + (cfg.ListHandled ? ":" : " (--list shows them)"));
+                if (cfg.ListHandled)
                 {
-                    Log.Line(s.Name, "handles " + h);
+                    foreach (string h in handled)
+                    {
+                        Log.Line(s.Name, "  " + h);
+                    }
                 }
             }
             Log.Line("server", "seed accounts: test, buddy, carol (guests with characters), alice (password alice123), locked (activation code needed)");

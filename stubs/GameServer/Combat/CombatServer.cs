@@ -20,6 +20,7 @@ namespace GameServer.Combat
         /// <summary>Seconds of the select countdown after every player confirmed.</summary>
         public const int SELECT_COUNTDOWN = 3;
         public const int REVIVE_SECONDS = 8;
+        public const int RECONNECT_SECONDS = 30;
 
         /// <summary>Role ids of the buildings and soldiers (the client's configs, as its LAN host spawns them).</summary>
         public const int ROLE_BASE_1 = 10000;
@@ -79,8 +80,14 @@ namespace GameServer.Combat
             }
             else if (m.State == CombatMatch.Phase.Fighting || m.State == CombatMatch.Phase.Loading)
             {
-                // The player left the battle: it is lost, and the result waits for main 78.
-                EndBattle(m, CombatMatch.EnemyTeam, 3, "player left");
+                // The player may come back (the game login tells the client to reconnect); if
+                // not, the battle is lost and the result waits for main 78.
+                Scheduler.After(RECONNECT_SECONDS, Name, () =>
+                {
+                    if (m.Combat != null || m.State == CombatMatch.Phase.Ended) return null;
+                    return EndBattle(m, CombatMatch.EnemyTeam, 3, "player left and did not come back");
+                });
+                Log.Line(Name, "combat " + m.Id + ": player gone, " + RECONNECT_SECONDS + " s to come back");
             }
             else
             {

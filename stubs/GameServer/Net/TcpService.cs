@@ -10,7 +10,8 @@ namespace GameServer.Net
 {
     /// <summary>
     /// A request handler: reads the request body, acts on the world and answers; returns the
-    /// text of the log line (what was done).
+    /// text of the log line (what was done), or null when the request's name says it all (a
+    /// relayed battle sync).
     /// </summary>
     public delegate string Handler(Connection c, PacketReader r);
 
