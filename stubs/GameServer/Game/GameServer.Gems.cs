@@ -92,12 +92,17 @@ namespace GameServer.Game
             Player p = P(c);
             if (p == null) return "refused: no character";
             GemPage page = p.GemPages.Find(g => g.Id == pageId);
+            if (page == null)
+            {
+                c.Send(1, sub, new PacketWriter().Int(ERR_NOT_FOUND).Int(0));
+                return "refused: no page " + pageId;
+            }
             for (int i = 0; i < gems.Count; i++)
             {
-                if (page == null || (gems[i] != 0 && (!p.Gems.ContainsKey(gems[i]) || !p.OpenGemSlots.Contains(i))))
+                if (gems[i] != 0 && (!p.Gems.ContainsKey(gems[i]) || !p.OpenGemSlots.Contains(i)))
                 {
-                    c.Send(1, sub, new PacketWriter().Int(page == null ? ERR_NOT_FOUND : ERR_STATE).Int(i));
-                    return "refused: " + (page == null ? "no page " + pageId : "slot " + i + " cannot take gem " + gems[i]);
+                    c.Send(1, sub, new PacketWriter().Int(ERR_STATE).Int(i));
+                    return "refused: slot " + i + " cannot take gem " + gems[i];
                 }
             }
             page.Slots = gems;
