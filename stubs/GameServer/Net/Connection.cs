@@ -195,7 +195,13 @@ namespace GameServer.Net
             catch (ObjectDisposedException)
             {
             }
+            catch (InvalidOperationException)
+            {
+            }
             Close();
+            // Told once, from the reader thread, so a send that fails inside a handler never
+            // changes the world under that handler.
+            Service.Disconnected(this);
         }
 
         private bool ReadFull(byte[] buf, int n)
@@ -210,12 +216,12 @@ namespace GameServer.Net
             return true;
         }
 
+        /// <summary>Closes the socket; the reader thread then reports the connection gone.</summary>
         public void Close()
         {
             if (mClosed) return;
             mClosed = true;
             try { mClient.Close(); } catch (Exception) { }
-            Service.Disconnected(this);
         }
     }
 }
