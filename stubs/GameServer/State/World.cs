@@ -17,6 +17,22 @@ namespace GameServer.State
         public readonly List<StoreRow> Store = Catalogue.Store();
         public readonly Random Rand = new Random();
         public readonly Dictionary<int, CombatMatch> Combats = new Dictionary<int, CombatMatch>();
+        public readonly List<string> Feedback = new List<string>();
+        public readonly Dictionary<int, Room> Rooms = new Dictionary<int, Room>();
+        public readonly Dictionary<int, Corps> Corps = new Dictionary<int, Corps>();
+        public readonly Dictionary<int, Group> Groups = new Dictionary<int, Group>();
+        /// <summary>The cloud store rows: key id to (item id, price in diamonds, places, places sold, winner char id, period).</summary>
+        public readonly Dictionary<int, int[]> Cloud = new Dictionary<int, int[]>
+        {
+            { 1, new[] { 21401, 5, 10, 0, 0, 1 } },
+            { 2, new[] { Catalogue.ItemGoldBox, 1, 5, 0, 0, 1 } },
+        };
+        /// <summary>Cloud store places bought: (key id, period, char id, count).</summary>
+        public readonly List<int[]> CloudBuys = new List<int[]>();
+        /// <summary>Past cloud store winners: (key id, period, winner name, places they held).</summary>
+        public readonly List<object[]> CloudWinners = new List<object[]>();
+        /// <summary>Corps chat by corps id: (from char id, time, text).</summary>
+        public readonly Dictionary<int, List<object[]>> CorpsChat = new Dictionary<int, List<object[]>>();
 
         private int mNextAccount = 1000;
         private int mNextChar = 10000;
@@ -120,8 +136,17 @@ namespace GameServer.State
             p.Frames.AddRange(Catalogue.StarterFrames);
             p.HeadFrame = Catalogue.StarterFrames[0];
             GiveItem(p, Catalogue.ItemDoubleCard, 3);
+            foreach (int gem in Catalogue.StarterGems)
+            {
+                p.Gems[200000 + p.NextInstance++] = gem;
+            }
+            p.GemPages.Add(new GemPage { Id = 1, Name = "Page 1" });
+            foreach (int weapon in Catalogue.StarterWeapons)
+            {
+                p.Weapons[weapon] = 1;
+            }
             Players[p.CharId] = p;
-            SendMail(p, "System", "Welcome", "Welcome to selneRo. A gift of gold is attached.", new[] { Catalogue.GOLD, 0, 1000 });
+            SendMail(p, "System", "Welcome", "Welcome to selneRo. A gift of gold is attached.", new[] { Catalogue.GOLD, 1000 });
             return p;
         }
 
