@@ -10,7 +10,8 @@ namespace GameServer.Net
 {
     /// <summary>
     /// A request handler: reads the request body, acts on the world and answers; returns the
-    /// text of the log line (what was done).
+    /// text of the log line (what was done), or null when the request's name says it all (a
+    /// relayed battle sync).
     /// </summary>
     public delegate string Handler(Connection c, PacketReader r);
 
@@ -111,10 +112,7 @@ namespace GameServer.Net
                     c.EndBatch();
                 }
             }
-            if (done != null)
-            {
-                Log.Line(c.ToString(), string.Format("{0}/{1} {2}: {3}", cmd, sub, h.Key, done));
-            }
+            Log.Line(c.ToString(), string.Format(done == null ? "{0}/{1} {2}" : "{0}/{1} {2}: {3}", cmd, sub, h.Key, done));
         }
 
         internal void Disconnected(Connection c)
