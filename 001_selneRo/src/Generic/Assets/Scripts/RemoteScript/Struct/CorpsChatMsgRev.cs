@@ -59,7 +59,7 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct
             for (int i = 0; i < this.listChat.Count; i++)
             {
                 ChatMessage message = this.listChat[i];
-                TSingleton<GameLogic.GameHallLogic.ChatSystem.ChatSystem>.GetInstance().OnServerNotifyChatMessage(message.chatType, message.sourcePlayerId, corpsId, message.time, message.chatMsg);
+                TSingleton<ChatSystem>.GetInstance().OnServerNotifyChatMessage(message.chatType, message.sourcePlayerId, corpsId, message.time, message.chatMsg);
             }
         }
 
