@@ -141,10 +141,6 @@ namespace Player
             GameObject loader = new GameObject("LevelLoader");
             AddComponent(loader, "LevelLoaderDelegate");
             UnityEngine.Object.DontDestroyOnLoad(loader);
-
-            GameObject signal = new GameObject("SignalMono");
-            AddComponent(signal, "SignalMono");
-            UnityEngine.Object.DontDestroyOnLoad(signal);
         }
 
         // A level's start objects, by level name.

@@ -15,6 +15,7 @@ namespace UnityEngine
             Type found;
             if (s_Cache.TryGetValue(name, out found) && found != null) return found;
             found = null;
+            LoadReferences();
             foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
             {
                 foreach (Type t in TypesOf(a))
@@ -25,6 +26,32 @@ namespace UnityEngine
             }
             s_Cache[name] = found;
             return found;
+        }
+
+        static bool s_Loaded;
+
+        // Unity loads every script assembly of the player at start; here the referenced ones are loaded on first use
+        static void LoadReferences()
+        {
+            if (s_Loaded) return;
+            s_Loaded = true;
+            Queue<Assembly> todo = new Queue<Assembly>(AppDomain.CurrentDomain.GetAssemblies());
+            HashSet<string> seen = new HashSet<string>();
+            foreach (Assembly a in todo) seen.Add(a.GetName().Name);
+            while (todo.Count > 0)
+            {
+                foreach (AssemblyName r in todo.Dequeue().GetReferencedAssemblies())
+                {
+                    if (!seen.Add(r.Name)) continue;
+                    try
+                    {
+                        todo.Enqueue(Assembly.Load(r));
+                    }
+                    catch (Exception)
+                    {
+                    }
+                }
+            }
         }
 
         static Type[] TypesOf(Assembly a)
