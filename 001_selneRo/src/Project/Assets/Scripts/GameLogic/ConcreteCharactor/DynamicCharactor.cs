@@ -14,6 +14,7 @@ using xGameData.Charactor.ConcreteCharactor.DynamicCharactor;
 using xGameUtility.Generic.DataComponet;
 
 using UnityEngine;
+using React;
 using UnityEngine.Events;
 using xGameData.Skill;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
@@ -39,6 +40,8 @@ using HeroSkillModelPool = selneRo.Project.Assets.Scripts.LevelScript.Actor.Acto
 using EACTORROLETYPE = xGameData.Charactor.CharactorDataDefine.EACTORROLETYPE;
 using EACTORROLEMODE = xGameData.Charactor.CharactorDataDefine.EACTORROLEMODE;
 using EACTORAITYPE = xGameData.Charactor.CharactorDataDefine.EACTORAITYPE;
+using ActionFSM = selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM;
+using REACTOR_TYPE = React.Reactor.ReactorType;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
 {

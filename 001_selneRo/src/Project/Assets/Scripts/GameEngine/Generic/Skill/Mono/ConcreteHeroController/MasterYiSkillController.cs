@@ -12,6 +12,7 @@ using selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.Utility;
+using Hero = selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 
 namespace selneRo.Project.Assets.Scripts.GameEngine.Generic.Skill.Mono.ConcreteHeroController
 {
@@ -99,7 +100,7 @@ namespace selneRo.Project.Assets.Scripts.GameEngine.Generic.Skill.Mono.ConcreteH
                 return;
             }
             // The effect source ID is fetched once here and reused for every hit of this dash.
-            skill.LevelModel.GetSkillEffect(0, ref m_iSourceId);
+            skill.LevelModel.GetSkillEffect(0, out m_iSourceId);
             //以当前敌人为第一个目标
             m_Target = m_curCharactor.CurrentEnemy;
             m_Targetmask = skill.Model.EnemyTagetMask;
