@@ -333,7 +333,7 @@ namespace React
             {
                 foreach (FieldInfo field in t.GetFields(FIELD_FLAGS))
                 {
-                    if (field.IsNotSerialized || field.IsLiteral || field.IsInitOnly)
+                    if (field.IsDefined(typeof(NonSerializedAttribute), false) || field.IsLiteral || field.IsInitOnly)
                         continue;
                     if (!field.IsPublic && !field.IsDefined(typeof(SerializeField), true))
                         continue;
