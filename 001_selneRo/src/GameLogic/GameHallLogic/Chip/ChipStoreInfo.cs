@@ -3,19 +3,21 @@ using selneRo.GameLogic.ConfigFile;
 namespace selneRo.GameLogic.GameHallLogic.Chip
 {
     /// <summary>
-    /// One chip store the server announces, identified by key: the time span it is open and its
-    /// item list. A line of the chip store file holds its fields in ChipStoreData order.
+    /// One chip exchange store: its key, the time span it is open and its goods, as the server
+    /// sends it and as the chip store file keeps it (fields in ChipStoreData order).
     /// </summary>
     public class ChipStoreInfo
     {
-        public int key;
-        public int version;
-        public string strBeginTime = string.Empty;
-        public string strEndTime = string.Empty;
-        public string strItemList = string.Empty;
+        public int key { get; internal set; }
+        public int version { get; internal set; }
+        public string strBeginTime { get; internal set; }
+        public string strEndTime { get; internal set; }
+        public string strItemList { get; internal set; }
+
+        private string[] mStringArray = new string[(int)ChipStoreConfigFileMgr.ChipStoreData.Max];
 
         /// <summary>
-        /// The returned array is reused on every call.
+        /// The array is reused by the next call.
         /// </summary>
         internal string[] ToStringArray()
         {
@@ -39,7 +41,5 @@ namespace selneRo.GameLogic.GameHallLogic.Chip
             strItemList = (string)ConfigFileHelper.Parse(node, (int)ChipStoreConfigFileMgr.ChipStoreData.StoreList, string.Empty);
             version = (int)ConfigFileHelper.Parse(node, (int)ChipStoreConfigFileMgr.ChipStoreData.Vesion, 0);
         }
-
-        private string[] mStringArray = new string[(int)ChipStoreConfigFileMgr.ChipStoreData.Max];
     }
 }
