@@ -59,7 +59,7 @@ namespace selneRo.GameLogic.GameHallLogic.ChatSystem
                 if (friend != null)
                 {
                     bool isUnread = chatMsg.chatSource != ChatSourceType.Self && mCurrentChatTarget.Value != targetId;
-                    friend.ChatInfoMgr.AddChatRecord(chatMsg, isUnread);
+                    friend.ChatInfoMgr.AddChatRecordHis(chatMsg, isUnread);
                 }
             }
 
