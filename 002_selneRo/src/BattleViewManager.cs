@@ -132,7 +132,7 @@ public class BattleViewManager : MonoBehaviour
             // SetButtonState call can leave that state.
             if (BvEventProcess.Instance.CurActiveHero != null && TLBState != TopLeftState.Trans)
             {
-                BvEventProcess.Instance.CurActiveHero.GetState(State.SUPPLY_PROTECTED, ref state);
+                BvEventProcess.Instance.CurActiveHero.GetState(State.SUPPLY_PROTECTED, out state);
                 if (state)
                 {
                     SetButtonState(TopLeftState.Shop);
@@ -359,7 +359,7 @@ public class BattleViewManager : MonoBehaviour
             return;
         
         bool state = false;
-        BvEventProcess.Instance.CurActiveHero.GetState(State.SUPPLY_PROTECTED, ref state);
+        BvEventProcess.Instance.CurActiveHero.GetState(State.SUPPLY_PROTECTED, out state);
         // The shop opens only while the hero holds SUPPLY_PROTECTED, the same state that makes
         // Update show the shop button.
         if (state)

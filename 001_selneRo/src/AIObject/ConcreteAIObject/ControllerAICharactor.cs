@@ -9,6 +9,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using xGameUtility;
+using selneRo.Project.Assets.Scripts.DataManager.AIObject;
 
 
 

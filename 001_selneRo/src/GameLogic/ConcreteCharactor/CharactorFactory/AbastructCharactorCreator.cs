@@ -29,6 +29,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameEngine.ReactBehaviour;
+using selneRo.GameLogic.Setter;
 
 namespace selneRo.GameLogic.ConcreteCharactor.CharactorFactory
 {

@@ -12,6 +12,7 @@ using xGameData.Charactor;
 using xGameData.Skill;
 using xGameUtility;
 using xGameData.Charactor.ConcreteCharactor.AICharactor;
+using selneRo.Project.Assets.Scripts.DataManager.AIObject;
 namespace selneRo.Project.Assets.Scripts.AIObject.ConcreteAIObject
 {
     /// <summary>

@@ -4,6 +4,7 @@ using xGameEngine.FX;
 using xGameUtility;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.GameLogic.Setter;
 
 namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
 {

@@ -10,6 +10,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using LevelUtility = selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev
 {

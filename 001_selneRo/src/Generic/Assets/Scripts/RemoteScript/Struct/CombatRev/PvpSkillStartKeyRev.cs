@@ -7,6 +7,7 @@ using selneRo.Project.Assets.Scripts.GameLogic;
 using xGameData.Charactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 using LevelUtility = selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev {
     /// <summary>

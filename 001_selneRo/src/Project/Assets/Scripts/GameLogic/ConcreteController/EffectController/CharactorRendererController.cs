@@ -11,6 +11,7 @@ using xGameEngine.GameObjectController.AnimationController;
 using xGameUtility;
 
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
+using selneRo.GameLogic.Setter;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.EffectController
 {

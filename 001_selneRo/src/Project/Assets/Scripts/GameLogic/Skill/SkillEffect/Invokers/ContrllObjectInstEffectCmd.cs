@@ -15,6 +15,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using xGameData.Charactor;
 using xGameUtility;
+using selneRo.Project.Assets.Scripts.DataManager.Combat;
 namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
 {
     /// <summary>

@@ -1,3 +1,5 @@
+using selneRo.Project.Assets.Scripts.DataManager.AbnormalAction;
+
 namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
 {
     using System;
