@@ -1,11 +1,11 @@
 namespace selneRo.GameLogic.GameHallLogic.HeroManagePage
 {
     /// <summary>
-    /// What the hero manage screen's header shows for a hero; HeroManagePageMgr fills it.
+    /// What the hero manage screen shows of a hero: its name, rarity and star level.
     /// </summary>
     public class HMHeroDisplayInfo
     {
-        public string heroName;
+        public string heroName = string.Empty;
         public int rareLevel;
         public int starNum;
     }
