@@ -6,6 +6,7 @@ using selneRo.Project.Helper;
 using xGameEngine.Audio;
 using xGameUtility;
 using selneRo.GameLogic.Others.BattleNoticeSystem;
+using BattleNoticeSystem = selneRo.GameLogic.Others.BattleNoticeSystem;
 
 /// <summary>
 /// Shows a warning animation and sound when a boss danger zone starts or ends, then hides itself

@@ -11,6 +11,15 @@ namespace selneRo.DataManager.Others
     public class OperatorActivityData
     {
         /// <summary>
+        /// User tags an activity is limited to: new players and returning players.
+        /// </summary>
+        public enum OperActTag
+        {
+            NewPlayerHonor = (int)selneRo.GameLogic.Others.UserTag.New,
+            BackPlayer = (int)selneRo.GameLogic.Others.UserTag.Back,
+        }
+
+        /// <summary>
         /// 运营活动属性
         /// </summary>
         public enum Attributes

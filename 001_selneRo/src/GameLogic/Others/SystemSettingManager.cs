@@ -13,6 +13,18 @@ namespace selneRo.GameLogic.Others
     public class SystemSettingManager : TSingleton<SystemSettingManager>,IDisposable
     {
         /// <summary>
+        /// Setting keys under the names the login screen reads them with; each is the SettingDefine
+        /// key of the same setting.
+        /// </summary>
+        public static class EConfigurationKey
+        {
+            public static string MusicVolume { get { return SettingDefine.MusicVolume; } }
+            public static string SoundVolume { get { return SettingDefine.SoundVolume; } }
+            public static string VibrancySwitch { get { return SettingDefine.VibrancySwitch; } }
+            public static string EffectQuality { get { return SettingDefine.EffectQuality; } }
+        }
+
+        /// <summary>
         /// 设置的属性更改回调
         /// </summary>
         UnityAction<string> mSettingChangedCallback;

@@ -19,6 +19,14 @@ namespace selneRo.GameLogic.Others.BattleNoticeSystem
     /// </summary>
     public class BattleNoticePVP : TSingleton<BattleNoticePVP>,IDisposable
     {
+        /// <summary>
+        /// Combat states under the names the idle reply reads them with: kicked off is Kick.
+        /// </summary>
+        public static class NotifyState
+        {
+            public const CombatStateType KickedOut = CombatStateType.Kick;
+        }
+
         #region enum
 
         /// <summary>

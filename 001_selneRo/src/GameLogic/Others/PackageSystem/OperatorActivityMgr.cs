@@ -988,6 +988,16 @@ namespace selneRo.GameLogic.Others.PackageSystem
     public class PackageSystem : TSingleton<PackageSystem>, IDisposable
     {
         /// <summary>
+        /// Sign-in kinds of a sign-in award state. Nothing is done with either kind, and no server
+        /// value is known for them.
+        /// </summary>
+        public enum Type
+        {
+            Sgin = 1,
+            CarnivalSgin = 2,
+        }
+
+        /// <summary>
         /// 运营活动管理器
         /// </summary>
         private OperatorActivityMgr mOperatorActivityMgr = null;

@@ -16,6 +16,16 @@ namespace selneRo.GameLogic.Others.SceneMgr
     //this is dependant of camera
     public class SceneMgr : TSingleton<SceneMgr>, IDisposable
     {
+        /// <summary>
+        /// What a TActorFilterFun returns for an object: 0 skips it, 2 collects it and stops the
+        /// search (see ProcessNodeObj).
+        /// </summary>
+        public enum EFilterFunRes
+        {
+            EFFR_FALSE = 0,
+            EFFR_BREAK = 2,
+        }
+
         public static float s_iDefaultCellSize = 5f;
 		public int m_iFrameSkip = 40;
 		public Vector2[] m_vBoundCorner = new Vector2[4];

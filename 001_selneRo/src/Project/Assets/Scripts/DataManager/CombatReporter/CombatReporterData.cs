@@ -13,6 +13,14 @@ namespace selneRo.Project.Assets.Scripts.DataManager.CombatReporter
     /// </summary>
     public class CombatReporterData : EventArgs
     {
+        /// <summary>
+        /// Counter keys: the highest combo.
+        /// </summary>
+        public static class DataKey
+        {
+            public const int k_Combo = (int)COMBAT_REPORTER_DATA_ENM.MAX_COMBO;
+        }
+
         private Dictionary<int, int> mValue = new Dictionary<int, int>();
         private Dictionary<int, BattleEndData> mDicBattleEndData = new Dictionary<int, BattleEndData>();
         private Dictionary<int, int> mDicDropRewardData = new Dictionary<int, int>();

@@ -31,6 +31,15 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
     public class LevelInfoManager : TSingleton<LevelInfoManager>, IDisposable
     {
         /// <summary>
+        /// The two team ids: team 1 walks on layer Walk_1, team 2 on Walk_2.
+        /// </summary>
+        public enum TEAM_ID
+        {
+            BLUE = 1,
+            RED = 2,
+        }
+
+        /// <summary>
         /// m_CheckDataDir is cleared here because field initialisers run before the constructor
         /// body, so it is already allocated.
         /// </summary>

@@ -10,6 +10,24 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelUtility
 	/// </summary>
 	public static class DefaultSettingDefine
 	{
+		/// <summary>
+		/// Values of SkillOpType, the skill operation setting. This client never sets it, so it stays
+		/// 0 and is below Skill_4.
+		/// </summary>
+		public static class SkillOp
+		{
+			public const int Skill_4 = 4;
+		}
+
+		/// <summary>
+		/// Values of AttackStateType, which the server sets for a match: 1 is the mode in which heroes
+		/// move while they attack (AttackStateType.HEROMOBILE), where moving comes first.
+		/// </summary>
+		public static class AttackType
+		{
+			public const int Attack_MissFirst = 1;
+		}
+
 		public static bool DefaultSetting_IsMoveAttack = true;
 
 		public static int DefaultSetting_IsMoveAttackAngle = 360;
