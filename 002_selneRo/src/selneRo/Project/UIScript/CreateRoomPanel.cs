@@ -66,7 +66,7 @@ namespace selneRo.Project.UIScript
             {
                 defaultMode.IsSelected = true; 
             }
-           TSingleton<RoomSystem>.GetInstance().RoomCreator.SetRoomMode(DEFAULT_ROOM_MODE);
+           TSingleton<RoomSystem>.GetInstance().RoomCreator.SetRoomMode((int)DEFAULT_ROOM_MODE);
         }
 
         private void InitButtonEvent()
@@ -85,17 +85,17 @@ namespace selneRo.Project.UIScript
 
         private void OnClickMode_1v1(GameObject go)
         {
-            TSingleton<RoomSystem>.GetInstance().RoomCreator.SetRoomMode(CombatPlayerNumberMode.Room_1v1);
+            TSingleton<RoomSystem>.GetInstance().RoomCreator.SetRoomMode((int)CombatPlayerNumberMode.Room_1v1);
         }
 
         private void OnClickMode_2v2(GameObject go)
         {
-            TSingleton<RoomSystem>.GetInstance().RoomCreator.SetRoomMode( CombatPlayerNumberMode.Room_2v2);
+            TSingleton<RoomSystem>.GetInstance().RoomCreator.SetRoomMode( (int)CombatPlayerNumberMode.Room_2v2);
         }
 
         private void OnClickMode_3v3(GameObject go)
         {
-            TSingleton<RoomSystem>.GetInstance().RoomCreator.SetRoomMode(CombatPlayerNumberMode.Room_3v3);
+            TSingleton<RoomSystem>.GetInstance().RoomCreator.SetRoomMode((int)CombatPlayerNumberMode.Room_3v3);
         }
 
         private void OnClickCreate(GameObject go)

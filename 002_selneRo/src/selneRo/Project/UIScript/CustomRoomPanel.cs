@@ -111,7 +111,7 @@ namespace selneRo.Project.UIScript
 
             if (xGameUtility.TSingleton<RoomSystem>.GetInstance().CurrentRoom.RoomInfo != null)
             {
-                roomMode = xGameUtility.TSingleton<RoomSystem>.GetInstance().CurrentRoom.RoomInfo.RoomMode;
+                roomMode = (CombatPlayerNumberMode)xGameUtility.TSingleton<RoomSystem>.GetInstance().CurrentRoom.RoomInfo.RoomMode;
             }
 
             if (objMode_1v1)

@@ -69,7 +69,7 @@ namespace selneRo.Project.UIScript
                 lbRoomName.text = roomInfo.RoomName;
             }
 
-            _ShowRoomMode(roomInfo.RoomMode);
+            _ShowRoomMode((CombatPlayerNumberMode)roomInfo.RoomMode);
 
             if (objLockIcon)
             {
