@@ -93,7 +93,7 @@ public class GodBossNoticePanel : MonoBehaviour
         {
             mObj.SetActive(true);
         }
-        if (xContent.defineID == BattleNoticeSystem.BattleNoticeIDDefine.DangerComeNotice)
+        if (xContent.defineID == BattleNoticeDefine.DefineID.GodBossBorn)
         {   // 进入危险区域
             // Takes the notice from the manager queue; this happens even when no animation
             // component exists.
@@ -113,7 +113,7 @@ public class GodBossNoticePanel : MonoBehaviour
             TSingleton<AudioController>.GetInstance().PlayAudio(mGodBossBornAudio);
             TSingleton<AudioController>.GetInstance().PlayAudio(mShowAudio);
         }
-        else if (xContent.defineID == BattleNoticeSystem.BattleNoticeIDDefine.DangerNoticeEnd)
+        else if (xContent.defineID == BattleNoticeDefine.DefineID.GodBossDead)
         {   // 离开危险区域
             TSingleton<BattleNoticeSystem.BattleNoticeMgr>.GetInstance().GetNotice();
             if (mAnimation != null)
