@@ -19,6 +19,14 @@ namespace selneRo.AIObject.AICharactorController.ConcreteController.MoveControll
     /// </summary>
     class CurveMoveStatePool : TPoolClass<CurveMoveState>
     {
+        /// <summary>
+        /// The summon move type that makes this state: a curve (MoveType_MoveCurve).
+        /// </summary>
+        public enum MoveType
+        {
+            CurveMoveType = (int)AICharactorControllerDefine.MoveType.MoveType_MoveCurve,
+        }
+
         public static CurveMoveState AutoCreate(Vector3 postion, SummonInstAIAddToSceneParam AIParam)
         {
             CurveMoveState state = TPoolClass<CurveMoveState>.AutoCreate();

@@ -14,6 +14,15 @@ namespace selneRo.AIObject.AICharactorController.ConcreteController.MoveControll
     }
     internal class MoveDestPostionStatePool : xGameUtility.TPoolClass<MoveDestPostionState>
     {
+        /// <summary>
+        /// The summon move type that makes this state: a blink, which moves straight to the point
+        /// (MoveType_MoveDestPos).
+        /// </summary>
+        public enum MoveType
+        {
+            BlinkType = (int)AICharactorControllerDefine.MoveType.MoveType_MoveDestPos,
+        }
+
         public MoveDestPostionStatePool()
             :
             base()

@@ -17,6 +17,15 @@ namespace selneRo.AIObject.AICharactorController.ConcreteController.MoveControll
     /// </summary>
     class MoveParaDestPostionStatePool : TPoolClass<MoveParaDestPostionState>
     {
+        /// <summary>
+        /// The summon move type that makes this state: a straight flight to the point
+        /// (MoveType_MoveParaDestPos).
+        /// </summary>
+        public enum MoveType
+        {
+            FlyToPosType = (int)AICharactorControllerDefine.MoveType.MoveType_MoveParaDestPos,
+        }
+
         public static MoveParaDestPostionState AutoCreate(UnityEngine.Vector3 postion, SummonInstAIAddToSceneParam AIParam)
         {        
             MoveParaDestPostionState state = TPoolClass<MoveParaDestPostionState>.AutoCreate();

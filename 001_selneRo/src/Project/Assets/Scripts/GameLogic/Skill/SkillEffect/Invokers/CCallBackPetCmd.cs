@@ -12,6 +12,7 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.AIObject;
 using selneRo.AIObject.AICharactorController.ConcreteController.MoveController;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.CameraController;
+using MoveState = selneRo.AIObject.AICharactorController.ConcreteController.MoveController.MoveState;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
 {
