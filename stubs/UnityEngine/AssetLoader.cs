@@ -1,7 +1,8 @@
 // Part of the Unity engine stand-in (UnityEngine): finds and loads the asset files of Resources and AssetBundle folders.
 // <path>.prefab is a view (see PrefabLoader) loaded as a template GameObject; <path>.xml/.txt/.bytes/.json/.lua is a
 // TextAsset; <path>.png/.jpg is a Texture2D of the image's size. Asked by type, textures, materials, shaders and
-// animation clips are blank placeholders named after the path, made without a file. Otherwise: null.
+// animation clips are blank placeholders named after the path, made without a file. <path>.asset is a data asset
+// (a ScriptableObject, see ScriptableLoader). Otherwise: null.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,6 +14,7 @@ namespace UnityEngine
         static readonly string[] s_PrefabExt = { ".prefab" };
         static readonly string[] s_TextExt = { ".xml", ".txt", ".bytes", ".json", ".lua" };
         static readonly string[] s_ImageExt = { ".png", ".jpg", ".jpeg" };
+        static readonly string[] s_AssetExt = { ".asset" };
         static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
 
         internal static Object Load(string folder, string path, Type type)
@@ -29,6 +31,11 @@ namespace UnityEngine
                     if ((object)template == null || !typeof(Component).IsAssignableFrom(want)) return template;
                     return template.GetComponent(want);
                 }
+            }
+            if ((want == typeof(Object) || typeof(ScriptableObject).IsAssignableFrom(want)) && (file = Find(basePath, s_AssetExt)) != null)
+            {
+                Object asset = Cached(file, () => ScriptableLoader.Load(file));
+                return want.IsInstanceOfType(asset) ? asset : null;
             }
             if (want.IsAssignableFrom(typeof(TextAsset)) && (file = Find(basePath, s_TextExt)) != null)
             {
@@ -70,7 +77,7 @@ namespace UnityEngine
         internal static bool Exists(string folder, string path)
         {
             string basePath = Path.Combine(folder, path);
-            return Find(basePath, s_PrefabExt) != null || Find(basePath, s_TextExt) != null || Find(basePath, s_ImageExt) != null;
+            return Find(basePath, s_PrefabExt) != null || Find(basePath, s_TextExt) != null || Find(basePath, s_ImageExt) != null || Find(basePath, s_AssetExt) != null;
         }
 
         static Object Cached(string key, Func<Object> make)
