@@ -44,6 +44,7 @@ namespace GameServer.Combat
             On(50, 81, "PvpBuyHeroProp", BuyProp);
             On(50, 105, "PvpSellHeroProp", SellProp);
             On(50, 104, "PvpUsePropSyn", UseProp);
+            On(50, 77, "BuyItemFromStore", (c, r) => M(c) == null ? "refused: no combat" : Game.GameServer.Instance.Buy(c, r.Int(), r.Int(), r.Int(), 77));
             On(50, 164, "PvpChatMessage", (c, r) => { CombatMatch m = M(c); if (m == null) return "refused: no combat"; int id = r.Int(); return Answer(c, 164, new PacketWriter().Int(m.CharId).Int(id), "quick chat " + id); });
             On(50, 23, "ProposeCapitulate", ProposeCapitulate);
             On(50, 24, "CapitulateChoice", CapitulateChoice);
@@ -64,6 +65,8 @@ namespace GameServer.Combat
             On(50, 160, "BanHeroSwap", (c, r) => { int t = r.Byte(); int ch = r.Int(); return Answer(c, 160, new PacketWriter().Int(Game.GameServer.ERR_STATE).Byte(t).Int(ch), "refused: no one to swap with"); });
             On(50, 161, "BanHeroSwapDeal", (c, r) => { int t = r.Byte(); int ch = r.Int(); return Answer(c, 161, new PacketWriter().Int(Game.GameServer.ERR_STATE).Byte(t).Int(ch), "refused: no swap asked"); });
             On(50, 163, "BanTeamHeroList", TeamHeroList);
+            On(50, 147, "RefreshBan", (c, r) => Answer(c, 147, new PacketWriter().Short(0).Byte(0).Short(0).Short(0), "no ban phase: empty ban state"));
+            On(50, 20, "PvpEffectSyn", (c, r) => M(c) == null ? "refused: no combat" : "effect " + r.Int() + "/" + r.Int() + " shown on the client");
         }
 
         private void Relay(int sub, string what)
@@ -469,6 +472,15 @@ namespace GameServer.Combat
             p.Honor += honor;
             p.BattleTimes++;
             if (win) p.Wins++;
+            OwnedHero used = p.FindHero(m.HeroId);
+            if (used != null) used.UseTimes++;
+            p.History.Add(new BattleRecord
+            {
+                CombatId = m.Id, HeroId = m.HeroId, Win = win, Mode = m.CombatMod, Kills = m.Kills, Deaths = m.Deaths, Damage = m.Damage,
+                Money = m.BattleMoney, Towers = m.BuildingsLost[CombatMatch.EnemyTeam], Soldiers = m.SoldierKills, Time = m.StartTime, Seconds = seconds,
+            });
+            Game.GameServer.AdvanceMission(p, 1001);
+            if (win) Game.GameServer.AdvanceMission(p, 1002);
             Game.GameServer.SendGold(p);
             Game.GameServer.SendProperty(p, Catalogue.HONOR, p.Honor);
             Game.GameServer.SendProperty(p, Catalogue.BATTLE_TIME, p.BattleTimes);

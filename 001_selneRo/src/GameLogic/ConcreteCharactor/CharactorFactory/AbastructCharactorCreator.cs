@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using React;
 using xGameData.Charactor;
 using static xGameData.Charactor.CharactorDataDefine;
 using xGameData.Charactor.ConcreteCharactor.DynamicCharactor;
