@@ -172,7 +172,7 @@ public class ApplyFriendItem : MonoBehaviour {
         int nMaxFriends = 50;
         // 50 is the fallback cap. If the global parameter lookup fails, the click does nothing at
         // all, with no message.
-        if( LevelInfoManager.GetInstance().GetGloableParam(GlobalDefine.LUA_PARAM_FRIENDS_DEFAULT_MAXFRIENDSCOUNT, ref nMaxFriends) )
+        if( LevelInfoManager.GetInstance().GetGloableParam(GlobalDefine.LUA_PARAM_FRIENDS_DEFAULT_MAXFRIENDSCOUNT, out nMaxFriends) )
         {
             if (FriendSystem.Instance.FriendList.Count < nMaxFriends)
             {

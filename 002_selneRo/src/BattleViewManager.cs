@@ -466,7 +466,7 @@ public class BattleViewManager : MonoBehaviour
             // is missing, and the button is then never toggled.
             if (BvEventProcess.Instance.CurActiveHero != null && objHomeButton != null)
             {
-                if ((BvEventProcess.Instance.CurActiveHero.VisibleMask.Value & iMask) != 0)
+                if ((BvEventProcess.Instance.CurActiveHero.mVisibleMask.Value & iMask) != 0)
                 {
                     if (!objHomeButton.activeSelf)
                     {

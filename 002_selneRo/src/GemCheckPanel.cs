@@ -161,7 +161,7 @@ public class GemCheckPanel : NGUIBasePanel
         mListGemPage.Clear();
         // A copy of the system's list; it is refreshed only by the page-list-changed callback.
         mListGemPage.AddRange(TSingleton<InscriptionSystem>.GetInstance().InscriptionPageList);
-        TSingleton<LevelInfoManager>.GetInstance().GetGloableParam(GlobalDefine.LUA_PARAM_MAX_INSCRIPTION_PAGE_NUM, ref iMax_GemPage_Count);
+        TSingleton<LevelInfoManager>.GetInstance().GetGloableParam(GlobalDefine.LUA_PARAM_MAX_INSCRIPTION_PAGE_NUM, out iMax_GemPage_Count);
         
     }
 

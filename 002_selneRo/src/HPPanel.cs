@@ -386,7 +386,7 @@ public class HPPanel : NGUIBasePanel
             if (m_actor.TeamID != LevelInfoManager.GetInstance().PlayerTeamID)
             {
                  
-                this.m_actor.VisibleMask.AddListener(updateVisible);
+                this.m_actor.mVisibleMask.AddListener(updateVisible);
             }
         }
 	}
@@ -512,7 +512,7 @@ public class HPPanel : NGUIBasePanel
             if (m_actor.TeamID != LevelInfoManager.GetInstance().PlayerTeamID)
             {
                 
-                this.m_actor.VisibleMask.RemoveListener(updateVisible);
+                this.m_actor.mVisibleMask.RemoveListener(updateVisible);
             }
         }
     }

@@ -218,7 +218,7 @@ public class TutorialViewManager : MonoBehaviour
             yield return new WaitForSeconds(0.2f);
             if (BvEventProcess.Instance.CurActiveHero != null && homeButtonTwnPos != null)
             {
-                if ((BvEventProcess.Instance.CurActiveHero.VisibleMask.Value & iMask) != 0)
+                if ((BvEventProcess.Instance.CurActiveHero.mVisibleMask.Value & iMask) != 0)
                 {
                     // The 0.01 and 0.99 thresholds mean a tween is only started from a resting
                     // end, which stops a running tween from restarting on every poll.

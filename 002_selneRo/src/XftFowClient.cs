@@ -69,11 +69,11 @@ public class XftFowClient : MonoBehaviour
                 // Bit 4 of VisibleMask marks the unit as hidden by fog; 251 is every bit except 4,
                 // so the else branch clears only that flag and leaves the other mask bits
                 // unchanged.
-                m_actor.SetActorVisible(m_actor.VisibleMask.Value | 4);
+                m_actor.SetActorVisible(m_actor.mVisibleMask.Value | 4);
             }
             else
             {
-                m_actor.SetActorVisible((m_actor.VisibleMask.Value & 251));
+                m_actor.SetActorVisible((m_actor.mVisibleMask.Value & 251));
             }
         }
     }

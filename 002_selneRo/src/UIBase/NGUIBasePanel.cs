@@ -135,4 +135,12 @@ public class NGUIBasePanel : MonoBehaviour
         GameObject obj = GetObj(path);
         return obj != null ? obj.GetComponent<T>() : null;
     }
+
+    /// <summary>
+    /// The same lookup as GetWidget, under the name some panels use.
+    /// </summary>
+    public T GetComponent<T>(string path) where T : Component
+    {
+        return GetWidget<T>(path);
+    }
 }

@@ -140,7 +140,7 @@ namespace selneRo.DataManager.UIString
 			return true;
         }
 
-        public bool GetData(int id, out UIStringData data)
+        public bool GetData(int id, ref UIStringData data)
         {
             return mDicUIStringData.TryGetValue(id, out data);
         }

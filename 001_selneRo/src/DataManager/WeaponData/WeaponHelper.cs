@@ -169,7 +169,7 @@ namespace selneRo.DataManager.WeaponData
         /// <param name="useHeroId">要使用的英雄ID</param>
         /// <param name="attrParm">返回数据</param>
         /// <returns></returns>
-        public static bool GetWeaponMainAttr(int attributeId, int useHeroId, out WeaponShowParam attrParm)
+        public static bool GetWeaponMainAttr(int attributeId, int useHeroId, ref WeaponShowParam attrParm)
         {
             int useAttributeId = attributeId;
             attrParm = new WeaponShowParam();

@@ -67,7 +67,7 @@ namespace selneRo.GameLogic.UILogic
         {
             string result = string.Empty;
             UIStringData data = null;
-            if (UIStringDataManager.GetInstance().GetData(id, out data))
+            if (UIStringDataManager.GetInstance().GetData(id, ref data))
             {
                 if (data != null)
                 {

@@ -86,7 +86,7 @@ namespace selneRo.Project.BattleView
             // This fills the interval in seconds used by _GetRealAttackID. If the parameter is not
             // found, the field presumably stays at its default of 0, and with a strict less-than
             // no substitution then happens for any non-negative gap.
-            selneRo.Project.Assets.Scripts.LevelScript.LevelConfig.LevelInfoManager.GetInstance().GetCombatGloableParam(selneRo.Project.Assets.Scripts.DataManager.GlobalDefine.LUA_PARAM_INDIRECT_KILL_INTERVAL_TIME, ref _iIndirectKillIntervalTime);
+            selneRo.Project.Assets.Scripts.LevelScript.LevelConfig.LevelInfoManager.GetInstance().GetCombatGloableParam(selneRo.Project.Assets.Scripts.DataManager.GlobalDefine.LUA_PARAM_INDIRECT_KILL_INTERVAL_TIME, out _iIndirectKillIntervalTime);
         }
 
         /// <summary>

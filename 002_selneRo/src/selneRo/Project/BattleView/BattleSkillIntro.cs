@@ -330,7 +330,7 @@ namespace selneRo.Project.BattleView
         private int _GetBasicAttrValue(int iAttrID)
         {
             int iAttrValue = 0;
-            if (iAttrID > 0 && mActor.DynamicData.GetBaseValue(iAttrID, out iAttrValue))
+            if (iAttrID > 0 && mActor.DynamicData.GetBaseValue(iAttrID, ref iAttrValue))
             {
                 return iAttrValue;
             }

@@ -37,7 +37,7 @@ namespace selneRo.Project.Helper
         /// <param name="animName">动画名称</param>
         /// <param name="bForward">播放方向</param>
         /// <param name="fSpeed">动画播放的速度</param>
-        public void PlayAnimation(Animation anim, string animName, bool bForward, float fSpeed)
+        public void PlayAnimation(Animation anim, string animName, bool bForward = true, float fSpeed = 1f)
         {
             if (anim != null && anim.animation[animName] != null)
             {

@@ -637,7 +637,7 @@ namespace selneRo.Project.UIScript
             // 50 is the default cap. If the global parameter lookup returns false, no request is
             // sent and no info is shown.
             int nMaxFriends = 50;
-            if( LevelInfoManager.GetInstance().GetGloableParam(GlobalDefine.LUA_PARAM_FRIENDS_DEFAULT_MAXFRIENDSCOUNT, ref nMaxFriends) )
+            if( LevelInfoManager.GetInstance().GetGloableParam(GlobalDefine.LUA_PARAM_FRIENDS_DEFAULT_MAXFRIENDSCOUNT, out nMaxFriends) )
             {
                 if (FriendSystem.Instance.FriendList.Count < nMaxFriends)
                 {

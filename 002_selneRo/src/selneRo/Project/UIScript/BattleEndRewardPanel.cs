@@ -68,7 +68,7 @@ namespace selneRo.Project.UIScript
         string strGoOn = UIHelper.getString(155);          //"继续！";
         string strGiveUp = UIHelper.getString(156);          //"放弃！";
 
-        private ChargeItemData mDoubleCardData = null;          //双倍卡数据
+        private ChargeItemData mDoubleCardData;                 //双倍卡数据
         private Combat_Result mResult;                          //战斗结果 
         private Dictionary<int, int> mDropRewardDic = new Dictionary<int, int>();  //战斗掉落奖励
         private BattleEndRewardType CurrentRewardType;          //当前的奖励类型
@@ -156,11 +156,11 @@ namespace selneRo.Project.UIScript
             _InitListener();
             bInit = true;
 
-            TSingleton<LevelInfoManager>.GetInstance().GetGloableParam(GlobalDefine.LUA_PARAM_MAX_SCORE_PVE, ref iMaxScorePVE);
-            TSingleton<LevelInfoManager>.GetInstance().GetGloableParam(GlobalDefine.LUA_PARAM_MAX_SCORE_1V1, ref iMaxScore1V1);
-            TSingleton<LevelInfoManager>.GetInstance().GetGloableParam(GlobalDefine.LUA_PARAM_MAX_SCORE_2V2, ref iMaxScore2V2);
-            TSingleton<LevelInfoManager>.GetInstance().GetGloableParam(GlobalDefine.LUA_PARAM_MAX_SCORE_3V3, ref iMaxScore3V3);
-            TSingleton<LevelInfoManager>.GetInstance().GetGloableParam(GlobalDefine.LUA_PARAM_MAX_SCORE_PRO, ref iMaxScorePro);
+            TSingleton<LevelInfoManager>.GetInstance().GetGloableParam(GlobalDefine.LUA_PARAM_MAX_SCORE_PVE, out iMaxScorePVE);
+            TSingleton<LevelInfoManager>.GetInstance().GetGloableParam(GlobalDefine.LUA_PARAM_MAX_SCORE_1V1, out iMaxScore1V1);
+            TSingleton<LevelInfoManager>.GetInstance().GetGloableParam(GlobalDefine.LUA_PARAM_MAX_SCORE_2V2, out iMaxScore2V2);
+            TSingleton<LevelInfoManager>.GetInstance().GetGloableParam(GlobalDefine.LUA_PARAM_MAX_SCORE_3V3, out iMaxScore3V3);
+            TSingleton<LevelInfoManager>.GetInstance().GetGloableParam(GlobalDefine.LUA_PARAM_MAX_SCORE_PRO, out iMaxScorePro);
         }
         
         void _InitComponent()
@@ -339,7 +339,7 @@ namespace selneRo.Project.UIScript
             {
                 return item.chargeType == ChargeType.DOUBLEREWARDCARD;
                
-            }, ref mDoubleCardData);
+            }, out mDoubleCardData);
             string strDoubleTitle = UIStringHelper.GetUIStringInfo(565);
             if (lbDouleTitle != null && strDoubleTitle != string.Empty)
             {

@@ -667,14 +667,14 @@ namespace selneRo.Project.UIScript
             if (Application.platform != RuntimePlatform.Android)
             {
                 int pushTime1 = 0;
-                TSingleton<LevelInfoManager>.GetInstance().GetGloableParam(GlobalDefine.LUA_PARAM_PUSHMESSAGETIME1, ref pushTime1);
+                TSingleton<LevelInfoManager>.GetInstance().GetGloableParam(GlobalDefine.LUA_PARAM_PUSHMESSAGETIME1, out pushTime1);
                 int pushTime2 = 0;
-                TSingleton<LevelInfoManager>.GetInstance().GetGloableParam(GlobalDefine.LUA_PARAM_PUSHMESSAGETIME2, ref pushTime2);
+                TSingleton<LevelInfoManager>.GetInstance().GetGloableParam(GlobalDefine.LUA_PARAM_PUSHMESSAGETIME2, out pushTime2);
 
                 int index1 = 0;
-                TSingleton<LevelInfoManager>.GetInstance().GetGloableParam(GlobalDefine.LUA_PARAM_PUSHMESSAGEID1, ref index1);
+                TSingleton<LevelInfoManager>.GetInstance().GetGloableParam(GlobalDefine.LUA_PARAM_PUSHMESSAGEID1, out index1);
                 int index2 = 0;
-                TSingleton<LevelInfoManager>.GetInstance().GetGloableParam(GlobalDefine.LUA_PARAM_PUSHMESSAGEID2, ref index2);
+                TSingleton<LevelInfoManager>.GetInstance().GetGloableParam(GlobalDefine.LUA_PARAM_PUSHMESSAGEID2, out index2);
                 
                 //清除当日重复推送
                 SysServer.CancelAllLocalNotifications();

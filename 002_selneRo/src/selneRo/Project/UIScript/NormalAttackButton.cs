@@ -451,7 +451,7 @@ namespace selneRo.Project.UIScript
             }
 
             bool targetingState = false;
-            BvEventProcess.Instance.CurActiveHero.GetState((int)PROPERTY_HOSTILITY.RANGEATTACK_TARGETING, ref targetingState);
+            BvEventProcess.Instance.CurActiveHero.GetState((int)PROPERTY_HOSTILITY.RANGEATTACK_TARGETING, out targetingState);
             // Switching only happens while the hero is in ranged-attack targeting state.
             if (!targetingState)
             {
@@ -490,7 +490,7 @@ namespace selneRo.Project.UIScript
                         return false;
                     }
                     // Only enemies with no visibility mask set can be chosen.
-                    if (actor.VisibleMask.Value != (int)EHeroVisibleMaskState.HIDE_NONE)
+                    if (actor.mVisibleMask.Value != (int)EHeroVisibleMaskState.HIDE_NONE)
                     {
                         return false;
                     }

@@ -537,7 +537,7 @@ namespace selneRo.Project.UIScript
                     return;
                 }
                 bool res = false;
-                mRelatedHero.GetState(CharactorState.CanUseSkill, ref res);
+                mRelatedHero.GetState(CharactorState.CanUseSkill, out res);
                 if (!res)
                 {
                     return;

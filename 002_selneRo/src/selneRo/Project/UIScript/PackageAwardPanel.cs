@@ -405,7 +405,7 @@ namespace selneRo.Project.UIScript
                         // Stays 0 if the global parameter is absent, which hides the
                         // activation-code tab; only a value of exactly 1 shows it.
                         int actionCodeOpenNum = 0;
-                        TSingleton<LevelInfoManager>.GetInstance().GetGloableParam(GlobalDefine.LUA_PARAM_ACTIVATIONCODE, ref actionCodeOpenNum);
+                        TSingleton<LevelInfoManager>.GetInstance().GetGloableParam(GlobalDefine.LUA_PARAM_ACTIVATIONCODE, out actionCodeOpenNum);
 
                         //使用全局参数控制激活码是否开启
                         objData.tagHighLights[i].gameObject.SetActive(actionCodeOpenNum == 1);

@@ -96,7 +96,7 @@ namespace selneRo.Project.UIScript
                 int id = index + 1;
                 int nText = 0;
                 int nReasonID = 0;
-                TSingleton<UILuaManager>.GetInstance().GetReportReason(id, ref nText, ref nReasonID);
+                TSingleton<UILuaManager>.GetInstance().GetReportReason(id, out nText, out nReasonID);
                 mReasonArray[index, 0] = nText;
                 mReasonArray[index, 1] = nReasonID;
             }

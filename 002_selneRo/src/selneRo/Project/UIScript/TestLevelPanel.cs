@@ -239,7 +239,7 @@ namespace selneRo.Project.UIScript
 
             TeamStatics staticsItem = null;
             GameObject gObject = null;
-            if (!TSingleton<LevelInfoManager>.GetInstance().GetSpawnObject(spawnID, ref gObject))
+            if (!TSingleton<LevelInfoManager>.GetInstance().GetSpawnObject(spawnID, out gObject))
             {
                 Debug.LogError("Get dest point falied " + spawnID);
             }

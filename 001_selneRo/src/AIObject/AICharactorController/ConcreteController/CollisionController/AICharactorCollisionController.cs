@@ -197,7 +197,7 @@ namespace selneRo.AIObject.AICharactorController.ConcreteController.CollisionCon
 
                     bool bHasState = false;
                     // A character counts only when state 3025 reads true.
-                    m_tempList[i].GetState<bool>(3025, out bHasState);
+                    m_tempList[i].GetState(3025, out bHasState);
                     if(!bHasState)
                     {
                         continue;

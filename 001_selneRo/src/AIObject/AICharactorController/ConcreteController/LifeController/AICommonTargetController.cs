@@ -131,7 +131,7 @@ namespace selneRo.AIObject.AICharactorController.ConcreteController.LifeControll
                         return false;
                     }
                     bool bHasState = false;
-                    charactor.GetState<bool>(3025, out bHasState);
+                    charactor.GetState(3025, out bHasState);
                     if (!bHasState)
                     {
                         return false;

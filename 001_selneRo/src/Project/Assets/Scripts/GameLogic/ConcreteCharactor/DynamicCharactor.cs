@@ -989,7 +989,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
 			return true;
 		}
 
-		public bool SetState(int type, bool state)
+		public bool SetState(int type, bool state = true)
 		{
 			TSimpleNotifier<bool> notifier = _FindStateController(type);
 			if (null == notifier)
@@ -1052,7 +1052,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
 		}
 
 		//主动设置
-		public bool ChangeCurrentEnemy(DynamicCharactor charactor,bool bFource,bool changetarget = false)
+		public bool ChangeCurrentEnemy(DynamicCharactor charactor,bool bFource = true,bool changetarget = false)
 		{
 			bool bIsActive = false;
 

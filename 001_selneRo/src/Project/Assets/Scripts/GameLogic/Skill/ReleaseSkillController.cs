@@ -282,8 +282,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill
         /// </summary>
         public void Dispose(bool bShouldRecycle)
         {
-			TSingleton<LevelEventManager>.GetInstance().RemoveEventListener<object, EventArgs>(LevelEventDefine.ELE_ACTOR_EVENT_REQSKILL, _OnReqUseSkillEvent);
-            TSingleton<LevelEventManager>.GetInstance().RemoveEventListener<object, EventArgs>(LevelEventDefine.ELE_ACTOR_EVENT_DAMAGE, _OnHitEvent);
+			TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.ELE_ACTOR_EVENT_REQSKILL, _OnReqUseSkillEvent);
+            TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.ELE_ACTOR_EVENT_DAMAGE, _OnHitEvent);
             if (Context != null)
             {
                 Context.RemoveStateChangeListener(3026, _PlayAnimChanged);
@@ -409,8 +409,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill
                 m_liststeps.Add(0);
             }
 
-			TSingleton<LevelEventManager>.GetInstance().AddEventListener<object, EventArgs>(LevelEventDefine.ELE_ACTOR_EVENT_REQSKILL, _OnReqUseSkillEvent);
-            TSingleton<LevelEventManager>.GetInstance().AddEventListener<object, EventArgs>(LevelEventDefine.ELE_ACTOR_EVENT_DAMAGE, _OnHitEvent);
+			TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.ELE_ACTOR_EVENT_REQSKILL, _OnReqUseSkillEvent);
+            TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.ELE_ACTOR_EVENT_DAMAGE, _OnHitEvent);
 
             Context.AddStateChangeListener(3026, _PlayAnimChanged);
         }
