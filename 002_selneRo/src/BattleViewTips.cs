@@ -7,7 +7,6 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelModule;
-using selneRo.Project.Assets.Scripts.GameLogic.Skill.Data;
 using xGameData.Charactor;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor;
 using Actor = selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;

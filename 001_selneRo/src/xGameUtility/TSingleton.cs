@@ -17,6 +17,14 @@ namespace xGameUtility
             return s_instance;
         }
 
+        /// <summary>
+        /// The same instance as GetInstance, for callers that name it as a property.
+        /// </summary>
+        public static T Instance
+        {
+            get { return GetInstance(); }
+        }
+
         public static void Destory()
         {
             s_instance = null;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
-using xGame.Logic;
+using xGame.Logic.Protocal;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using xGameUtility;
 

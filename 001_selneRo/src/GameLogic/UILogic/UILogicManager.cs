@@ -91,7 +91,7 @@ namespace selneRo.GameLogic.UILogic
         /// 触发游戏事件
         /// </summary>
         /// <param name="eventID"></param>
-        public void RaiseUIEvent(UILogicEventDefine.EUILogicEvent eventID, object param)
+        public void RaiseUIEvent(UILogicEventDefine.EUILogicEvent eventID, object param = null)
         {
             if (m_dicEventListeners.ContainsKey(eventID) && m_dicEventListeners[eventID] != null)
             {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using xGameUtility.UniluaManager;
 using xGameUtility;
-using xGame.Lua;
 using UnityEngine.Events;
 using xGameUtility.Unilua;
 

@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.Events;
 
 using xGameUtility;
-using xGame.Lua;
 using selneRo.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;

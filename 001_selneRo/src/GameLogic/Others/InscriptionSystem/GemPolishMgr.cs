@@ -207,7 +207,7 @@ namespace selneRo.GameLogic.Others.InscriptionSystem
                     {
                         // A row that is not a GemPolishPrice2030Param comes back as null and is
                         // passed on as is.
-                        GemPolishPrice2030Param price = dataList[i] as GemPolishPrice2030Param;
+                        GemPolishPrice2030Param price = (GemPolishPrice2030Param)dataList[i];
                         if (info1 != null)
                         {
                             info1.InitPrice(price);
@@ -227,7 +227,7 @@ namespace selneRo.GameLogic.Others.InscriptionSystem
                     GemPolishModeInfo info1 = GetPolishModeInfo(PolishMode.One, true);
                     for (int i = 0, imax = dataList.Count; i < imax; i++)
                     {
-                        GemPolishPriceDiscountOfTimeParam param = dataList[i] as GemPolishPriceDiscountOfTimeParam;
+                        GemPolishPriceDiscountOfTimeParam param = (GemPolishPriceDiscountOfTimeParam)dataList[i];
                         if (info1 != null)
                         {
                             info1.AddTimeDiscountInfo(param);
@@ -243,7 +243,7 @@ namespace selneRo.GameLogic.Others.InscriptionSystem
                     GemPolishModeInfo info1 = GetPolishModeInfo(PolishMode.One, true);
                     for (int i = 0, imax = dataList.Count; i < imax; i++)
                     {
-                        GemPolishPriceDiscountOfCountParam param = dataList[i] as GemPolishPriceDiscountOfCountParam;
+                        GemPolishPriceDiscountOfCountParam param = (GemPolishPriceDiscountOfCountParam)dataList[i];
                         if (info1 != null)
                         {
                             info1.AddCountDiscountInfo(param);
@@ -259,7 +259,7 @@ namespace selneRo.GameLogic.Others.InscriptionSystem
                     GemPolishModeInfo info1 = GetPolishModeInfo(PolishMode.Nine, true);
                     for (int i = 0, imax = dataList.Count; i < imax; i++)
                     {
-                        GemPolishPriceDiscountOfTimeParam param = dataList[i] as GemPolishPriceDiscountOfTimeParam;
+                        GemPolishPriceDiscountOfTimeParam param = (GemPolishPriceDiscountOfTimeParam)dataList[i];
                         if (info1 != null)
                         {
                             info1.AddTimeDiscountInfo(param);
@@ -275,7 +275,7 @@ namespace selneRo.GameLogic.Others.InscriptionSystem
                     GemPolishModeInfo info1 = GetPolishModeInfo(PolishMode.Nine, true);
                     for (int i = 0, imax = dataList.Count; i < imax; i++)
                     {
-                        GemPolishPriceDiscountOfCountParam param = dataList[i] as GemPolishPriceDiscountOfCountParam;
+                        GemPolishPriceDiscountOfCountParam param = (GemPolishPriceDiscountOfCountParam)dataList[i];
                         if (info1 != null)
                         {
                             info1.AddCountDiscountInfo(param);

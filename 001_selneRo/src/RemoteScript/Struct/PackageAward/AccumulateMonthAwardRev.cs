@@ -2,7 +2,6 @@ using System;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.GameLogic.UILogic;
 using selneRo.GameLogic.Others.PackageSystem;
-using selneRo.Project.Assets.Scripts.Common;
 using xGameUtility;
 
 namespace selneRo.RemoteScript.Struct.PackageAward

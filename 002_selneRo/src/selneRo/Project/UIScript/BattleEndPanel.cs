@@ -15,8 +15,6 @@ using TeamStatics = selneRo.Project.Assets.Scripts.LevelScript.LevelConfig.TeamS
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.Assets.Scripts.Utility;
 using selneRo.Project.Helper;
-using selneRo.Project.Assets.Scripts.Social;
-using RankType = selneRo.Project.Assets.Scripts.Social.RankType;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 
 namespace selneRo.Project.UIScript

@@ -5,8 +5,6 @@ using xGameUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.GameGlobal;
-using selneRo.Project.Assets.Scripts.DataManager.DataDefine;
 using System.Reflection;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Camera;

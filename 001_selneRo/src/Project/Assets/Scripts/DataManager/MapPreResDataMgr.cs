@@ -4,7 +4,6 @@ using UnityEngine;
 using xGameUtility;
 using System.Xml;
 using System.IO;
-using TimeCheckMgr = selneRo.Project.Assets.Scripts.DataManager.Debug.TimeCheckMgr;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Generic.Assets.Scripts.Utility;
 

@@ -1,4 +1,3 @@
-using CSUtility.Helper;
 
 
 namespace selneRo.Project.Assets.Scripts.RemoteScript

@@ -2,13 +2,12 @@ using UnityEngine;
 using System;
 
 #if UNITY_EDITOR
-using Convert = CSUtility.Helper.XConvert;
+using Convert = System.Convert;
 #endif
 
 using System.Collections.Generic;
 
 using React;
-using CSUtility.Helper;
 
 namespace selneRo.Project.Assets.Scripts.RemoteScript
 {

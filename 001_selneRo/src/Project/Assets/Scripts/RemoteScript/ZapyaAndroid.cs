@@ -7,11 +7,10 @@ using System.Runtime.InteropServices;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.RemoteScript.DataMgr;
-using CSUtility.Helper;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 
 #if UNITY_EDITOR
-using Convert = CSUtility.Helper.XConvert;
+using Convert = System.Convert;
 #endif
 
 namespace selneRo.Project.Assets.Scripts.RemoteScript

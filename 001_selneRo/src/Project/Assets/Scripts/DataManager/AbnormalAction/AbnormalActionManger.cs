@@ -5,7 +5,6 @@ using xGameUtility;
 using System.Xml;
 using System.Xml.XPath;
 using selneRo.Generic.Assets.Scripts.Utility;
-using TimeCheckMgr = selneRo.Project.Assets.Scripts.DataManager.Debug.TimeCheckMgr;
 
 namespace selneRo.Project.Assets.Scripts.DataManager.AbnormalAction
 {

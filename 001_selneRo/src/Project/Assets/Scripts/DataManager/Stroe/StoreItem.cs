@@ -454,7 +454,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Stroe
         /// 从云游戏道具加载商城道具
         /// </summary>
         /// <param name="info"></param>
-        public void LoadFromCloudInfo(GameLogic.Others.CloudSystem.CloudItemInfo info)
+        public void LoadFromCloudInfo(selneRo.GameLogic.Others.CloudSystem.CloudItemInfo info)
         {
             // Only these fields are set; everything else keeps its default, so Discount is 0 and
             // SellsType is Default.

@@ -3,7 +3,6 @@
 using System;
 using UnityEngine;
 using selneRo.DataManager.WeaponData;
-using selneRo.Project.Assets.Scripts.Common;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.AbnormalAction;
 using selneRo.Project.Assets.Scripts.DataManager.Actor;

@@ -153,7 +153,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Store
             {
                 return BuyResult.ItemInvalid;
             }
-            if (!item.OnSell)    //物品已下架
+            if (!item.isOnSell)    //物品已下架
             {
                 return BuyResult.ItemInvalid;
             }
@@ -300,7 +300,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Store
             {
                 return 0;
             }
-            if (!item.OnSell)    //物品已下架
+            if (!item.isOnSell)    //物品已下架
             {
                 return 0;
             }
@@ -451,7 +451,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Store
         public static void RequestOpenBox(int instanceId)
         {
             TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol(
-                        (short)Logic.Protocal.Client_MainProtocal.C2M_STORE_OPEN_BOX_REQ,
+                        (short)xGame.Logic.Protocal.Client_MainProtocal.C2M_STORE_OPEN_BOX_REQ,
                         new object[] { instanceId });
               
         }

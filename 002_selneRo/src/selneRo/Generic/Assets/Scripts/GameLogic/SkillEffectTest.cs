@@ -7,7 +7,6 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor;
 using PlayerUIManager;
-using strSprites = selneRo.Project.Assets.Scripts.GameLogic.ATLSprites;
 using selneRo.DataManager.Item;
 using xGameUtility;
 

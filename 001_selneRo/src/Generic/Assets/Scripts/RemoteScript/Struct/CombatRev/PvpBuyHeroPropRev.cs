@@ -4,7 +4,6 @@ using selneRo.Project.Assets.Scripts.DataManager.Error;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.Assets.Scripts.DataManager.Item;
 using xGameUtility;
-using ItemPackType=selneRo.Project.Assets.Scripts.DataManager.Item.PackDefine.ItemPackType;
 
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev
 {

@@ -2,7 +2,6 @@ using xGameUtility;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using selneRo.Project.Assets.Scripts.LevelScript.Config;
 using selneRo.Project.Assets.Scripts.OB;
 
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev

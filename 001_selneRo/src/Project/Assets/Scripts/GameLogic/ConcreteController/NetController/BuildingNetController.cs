@@ -7,7 +7,6 @@ using xGameData.Charactor;
 using xGameUtility.Helper;
 using selneRo.Project.Assets.Scripts.DataManager;
 using xGameEngine.MemCache.GameObjectCachePool;
-using selneRo.Project.Assets.Scripts.Common;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveController;
 using UnityEngine.Events;
 using UnityEngine;

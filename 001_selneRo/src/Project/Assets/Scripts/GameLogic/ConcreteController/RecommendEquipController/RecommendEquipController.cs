@@ -27,7 +27,6 @@ using xGameData.Charactor;
 using xGameUtility;
 using Object = System.Object;
 using UnityEngine;
-using Debug = selneRo.Project.Assets.Scripts.Util.Debug;
 
 #endregion
 
@@ -784,7 +783,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.RecommendE
         }   
         private const int RecommendItemNum = 2;
         private DynamicCharactor m_context = null;
-		private PlayerBag _curHeroBag=null;
+		private PlayerBag.PlayerBag _curHeroBag=null;
 
         private List<int> _lastRecommendItems = new List<int>();
         private List<ItemPriceParam> _rmdEquipPrices = new List<ItemPriceParam>();

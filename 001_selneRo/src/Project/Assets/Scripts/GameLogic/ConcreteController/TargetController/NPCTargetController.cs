@@ -6,7 +6,6 @@ using selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM;
 using selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 
-using DataCenter=xGameUtility.TSingleton<selneRo.Project.Assets.Scripts.LevelScript.LevelUtility.DataCenter>;
 using EventCenter=xGameUtility.TSingleton<selneRo.Project.Assets.Scripts.LevelScript.LevelUtility.LevelEventManager>;
 using EACTORROLETYPE=xGameData.Charactor.CharactorDataDefine.EACTORROLETYPE;
 using xGameData.Charactor;

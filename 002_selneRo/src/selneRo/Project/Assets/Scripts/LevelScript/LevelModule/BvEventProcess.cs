@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using selneRo.Project.Assets.Scripts.GameLogic.Skill.Data;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using xGameData.Charactor;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using React;
-using selneRo.Project.Assets.Scripts.Common;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using xGameData.Charactor;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor;

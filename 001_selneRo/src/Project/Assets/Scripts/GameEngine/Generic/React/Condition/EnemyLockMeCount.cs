@@ -1,6 +1,5 @@
 using React;
 using System.Collections.Generic;
-using selneRo.Project.Assets.Scripts.Common;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using xGameData.Charactor;
 using EACTORROLETYPE = xGameData.Charactor.CharactorDataDefine.EACTORROLETYPE;

@@ -7,7 +7,6 @@ using xGameEngine;
 using xGameEngine.DataComponet;
 using xGameData.Charactor;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
-using selneRoFramework.Event;
 using xGameUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;

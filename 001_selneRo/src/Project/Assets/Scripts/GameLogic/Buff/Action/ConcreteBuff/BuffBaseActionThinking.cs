@@ -5,7 +5,6 @@ using UnityEngine;
 using xGameEngine;
 using xGameData.SkillEffect;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
-using selneRoFramework.Event;
 using xGameUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;

@@ -1,6 +1,5 @@
 #region
 
-using selneRo.Project.Assets.Scripts.Common;
 
 #endregion
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using xGameUtility;
-using selneRo.Project.Assets.Scripts.LevelScript.Config;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController;

@@ -160,7 +160,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
             else if (percentParam == 2)
             {
                 int roleHp = 0;
-                if (cureRole.DynamicData.GetAddValue((uint)EActorProperty.MaxHP, info.iappendattribute, info.iappendattributevalue, out roleHp))
+                if (cureRole.DynamicData.GetAddValue((int)EActorProperty.MaxHP, info.iappendattribute, info.iappendattributevalue, out roleHp))
                 {
                     // The percent of max HP is computed on the appended-attribute value, for
                     // example 2000 HP at 5 percent gives 100. The cast truncates any fraction.
@@ -170,7 +170,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
             else if (percentParam == 3)
             {
                 int roleCurHp = 0;
-                if(cureRole.DynamicData.GetAddValue((uint)EActorProperty.CurHP, info.iappendattribute, info.iappendattributevalue, out roleCurHp))
+                if(cureRole.DynamicData.GetAddValue((int)EActorProperty.CurHP, info.iappendattribute, info.iappendattributevalue, out roleCurHp))
                 {
                     attValue = (int)(roleCurHp * (pValue / 100.0f));
                 }
