@@ -3,8 +3,8 @@ using selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM;
 namespace selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor
 {
     /// <summary>
-    /// A hero's state-machine states as the path-finding move controller names them: the attack
-    /// state, and the first skill state, from which the skill states count up.
+    /// Action statuses of a hero: the attack, and the first skill, from which the skills count
+    /// by index.
     /// </summary>
     public enum HeroStatus
     {
