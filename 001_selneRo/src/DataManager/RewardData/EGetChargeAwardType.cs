@@ -1,8 +1,8 @@
 namespace selneRo.DataManager.RewardData
 {
     /// <summary>
-    /// Top-up reward tiers by ChargeAwardData ID: the accumulated-charge award is tier 2, as
-    /// ChargeAwardPage reads it.
+    /// Charge award rows: row 2 is the accumulated charge award, which ChargeActivityMgr and
+    /// ChargeAwardPage also read.
     /// </summary>
     public enum EGetChargeAwardType
     {
