@@ -999,8 +999,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
 		}
 
 		public bool GetState(uint type, out bool result) { return GetState((int)type, out result); }
-		public bool GetState(FSMType type, out bool result) { return GetState((int)type, out result); }
-		public bool SetState(ACTORSTATETYPE type, bool state) { return SetState((int)type, state); }
+
 
 		public bool AddStateChangeListener(int type, UnityAction<bool, bool> listener)
 		{

@@ -884,7 +884,7 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
         {
             if (CurrentCombatReporterData != null)
             {
-                CurrentCombatReporterData.ModifyValue((int)COMBAT_REPORTER_DATA_ENM.MAX_COMBO, new TCalulatorI1((iCurrentCombo) =>
+                CurrentCombatReporterData.ModifyValue(CombatReporterData.DataKey.k_Combo, new TCalulatorI1((iCurrentCombo) =>
                 {
                     return iCurrentCombo < iCombo ? iCombo : iCurrentCombo;
                 }));

@@ -500,11 +500,11 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
            
                 // Key actions above attack logic are ignored, and the equal value only completes
                 // the skill. Only lower values apply the hit.
-                if (keyInfo.KeyAction > (int)AnimationKeyDefine.KeyLogicAction.KLA_ATTACK_COMPLETE) {
+                if (keyInfo.KeyAction > (int)LevelUtility.EHeroSkillLogicType.EHSL_ATTACK) {
                     return;
                 }
 
-                if (keyInfo.KeyAction == (int)AnimationKeyDefine.KeyLogicAction.KLA_ATTACK_COMPLETE ) {// 技能完成阶段
+                if (keyInfo.KeyAction == (int)LevelUtility.EHeroSkillLogicType.EHSL_ATTACK ) {// 技能完成阶段
                     UseHeroSkillHelper.CmplAfterUseSkill(curSkill.ID, m_context);
                     return;
                 } else {

@@ -39,7 +39,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
                     {
                         if (xGameUtility.TSingleton<LevelInfoManager>.GetInstance().CurrentCombatReporterData != null)
                         {
-                            xGameUtility.TSingleton<LevelInfoManager>.GetInstance().CurrentCombatReporterData.ModifyValue(3,
+                            xGameUtility.TSingleton<LevelInfoManager>.GetInstance().CurrentCombatReporterData.ModifyValue((int)LevelUtility.ECombatStatisticsType.COMBAT_REWARD_COIN,
                                 (int iCurrentMoney) => { return iCurrentMoney + data.GetParam(0); });
                         }
                     }
