@@ -52,12 +52,12 @@ public void RequestHonorLevelPlayer(int iLevel, int iStartRank, int iEndRank){if
 /// for 21 to 40. bReset must be true to start over. OnServerNotifyStrongestInfos clears the old
 /// list only when the count is 0.
 /// </summary>
-public void RequestStrongestHonorLevelPlayer(bool bReset){if (bReset){iStrongestCount = 0;}TSingleton<NetManager>.GetInstance().SendToHonorProtcol(3, iStrongestCount + 1, iStrongestCount + STRONGEST_UNIT_COUNT);}
+public void RequestStrongestHonorLevelPlayer(bool bReset = false){if (bReset){iStrongestCount = 0;}TSingleton<NetManager>.GetInstance().SendToHonorProtcol(3, iStrongestCount + 1, iStrongestCount + STRONGEST_UNIT_COUNT);}
 /// <summary>
 /// Same paging as the strongest list, with the same STRONGEST_UNIT_COUNT page size. The count is
 /// advanced only in OnServerNotifyGodKingRankList.
 /// </summary>
-public void RequestGodKingsList(bool bReset){if (bReset){mGodKingRankCount = 0;}TSingleton<NetManager>.GetInstance().SendToHonorProtcol(50, mGodKingRankCount + 1, mGodKingRankCount + STRONGEST_UNIT_COUNT);}
+public void RequestGodKingsList(bool bReset = false){if (bReset){mGodKingRankCount = 0;}TSingleton<NetManager>.GetInstance().SendToHonorProtcol(50, mGodKingRankCount + 1, mGodKingRankCount + STRONGEST_UNIT_COUNT);}
 /// <summary>
 /// This sends the same protocol code 50 as RequestGodKingsList and only keeps its own page counter.
 /// </summary>

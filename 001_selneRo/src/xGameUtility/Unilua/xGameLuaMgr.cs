@@ -221,6 +221,14 @@ namespace xGameUtility.Unilua
             m_state.Call(numArgs, numResults);
         }
 
+        /// <summary>
+        /// Runs the call set up by GetGlobal with every value pushed since, keeping no results.
+        /// </summary>
+        public void Call()
+        {
+            Call(m_state.GetTop() - m_iPendingCall, 0);
+        }
+
         public ThreadStatus PCall(int numArgs, int numResults, int errFunc)
         {
             m_iPendingCall = 0;

@@ -210,7 +210,7 @@ namespace selneRo.GameLogic.Others.InscriptionSystem
         /// <param name="newPageName">技能页名称</param>
         /// <param name="priceType">价格类型 0不加锁 1锁</param>
         /// <param name="byteIsLeague">false 技能值 true宝石值</param>
-        public void ReqNewInscriptionPage(string newPageName, int priceType,byte byteIsLeague)
+        public void ReqNewInscriptionPage(string newPageName, int priceType = 0,byte byteIsLeague = 0)
         {
             // The reply for a new page carries only the page ID, so the name and the league flag
             // are kept here until OnServerNotifyNewInscriptionPage uses them.

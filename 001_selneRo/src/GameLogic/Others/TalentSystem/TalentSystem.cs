@@ -130,7 +130,7 @@ namespace selneRo.GameLogic.Others.TalentSystem
         /// </summary>
         /// <param name="heroId"></param>
         /// <param name="TalentId"></param>
-        public void RequestActiveTalent(int heroId, int TalentId, byte costType)
+        public void RequestActiveTalent(int heroId, int TalentId, byte costType = (byte)ActiveTalentCostType.TalentStone)
         {
             // cache request
             preActiveTalentHeroID = heroId;

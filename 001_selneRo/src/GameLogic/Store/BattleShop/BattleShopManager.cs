@@ -176,7 +176,7 @@ namespace selneRo.GameLogic.Store.BattleShop
             
         }
 
-        public ItemPriceArg GetItemSellPrice(int ID, int roleID, List<int> recycleList)
+        public ItemPriceArg GetItemSellPrice(int ID, int roleID, List<int> recycleList = null)
         {
             return _GetItemSellPrice(ID, roleID, recycleList);
         }

@@ -81,7 +81,7 @@ namespace selneRo.Project.UIScript
             }
 
             // Registers with the battle end panel so it can subscribe to OnReportCallback.
-            BattleEndPanel panel = PlayerUIManager.UIManager.Instance.GetPanel<BattleEndPanel>();
+            BattleEndPanel panel = PlayerUIManager.UIManager.Instance.GetPanelWithType<BattleEndPanel>();
             if (panel != null)
             {
                 panel.InitReportEvent(this);

@@ -762,7 +762,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager
         /// </summary>
         /// <param name="type"></param>
         /// <param name="instanceID"></param>
-        internal void OnServerNotifyUpdateHero(ServerUpDataType type, int instanceID, int roleID, int position, int useTimes ,List<int> activeTalentList)
+        internal void OnServerNotifyUpdateHero(ServerUpDataType type, int instanceID, int roleID, int position, int useTimes ,List<int> activeTalentList = null)
         {
             // An add replaces any hero with the same hero id, even one with a different instance
             // id, so a hero id appears at most once. Delete and update find the hero by instance

@@ -28,7 +28,7 @@ namespace selneRo.AIObject.AICharactorController.ConcreteController.MoveControll
             base()
         { }
 
-        public static MoveDestPostionState AutoCreate(Vector3 postion, SummonInstAIAddToSceneParam AIParam,CMoveMode mode = null)
+        public static MoveDestPostionState AutoCreate(Vector3 postion, SummonInstAIAddToSceneParam AIParam = null,CMoveMode mode = null)
         {
             var tmpState = xGameUtility.TPoolClass<MoveDestPostionState>.AutoCreate() as MoveDestPostionState;
             tmpState.Init(postion, AIParam,mode);

@@ -43,7 +43,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
         }
         //way 用于多路的选择
         public DynamicCharactor CreateDynamicCharactor(int iRoleID, int InstaceID, int TeamID, Vector3 spawnPos,
-			Vector3 spawnRot, Vector3 destPos, object[] paramters, string strAIName, float attrParam, int way)
+			Vector3 spawnRot, Vector3 destPos, object[] paramters, string strAIName, float attrParam, int way = 0)
         {
             // Every argument is copied into the param struct. The struct is passed by ref, so the
             // factory can change it.

@@ -65,7 +65,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Helper
 
 		#region 角色添加
         //前端主动添加
-        public static DynamicCharactor AddRole(int roleID, int RespawnPoint, int spawnPoint, int teamID,int way)
+        public static DynamicCharactor AddRole(int roleID, int RespawnPoint, int spawnPoint, int teamID,int way = 0)
         {
             m_iInstanceID++;
             return _AddRole(roleID, RespawnPoint, spawnPoint, teamID, m_iInstanceID, way);
@@ -105,7 +105,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Helper
             return _AddRole(roleID, RespawnPoint, spawnPoint, destPoint, teamID, m_iInstanceID, strAI,attrRat);
         }
 
-        public static DynamicCharactor AddSummonRole(int roleID, Vector3 RespawnPostion, Vector3 SpawnPostion, int teamID, object[] paramters)
+        public static DynamicCharactor AddSummonRole(int roleID, Vector3 RespawnPostion, Vector3 SpawnPostion, int teamID, params object[] paramters)
         {
             m_iInstanceID++;
             return _AddSummonRole(roleID, RespawnPostion, SpawnPostion, teamID, m_iInstanceID, paramters);
@@ -469,7 +469,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Helper
             return true;
         }
 
-        public static bool ActorCanBeAttack(DynamicCharactor actor,bool bNotifyMiss,int Id)
+        public static bool ActorCanBeAttack(DynamicCharactor actor,bool bNotifyMiss,int Id = 0)
         {
             m_sbTempValue = actor.Alive.Value;
             if (false == m_sbTempValue)

@@ -1182,7 +1182,7 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
         /// A notifier is created on the first report from each player, so listeners can only attach
         /// after that player's first progress update.
         /// </summary>
-        public void UpdatePlayerLoadingProgress(int playerCharId, int progress)
+        public void UpdatePlayerLoadingProgress(int playerCharId, int progress = 0)
         {
             if (!m_AllPlayersLoadingProgress.ContainsKey(playerCharId))
                 m_AllPlayersLoadingProgress.Add(playerCharId, new TSimpleNotifier<int>());

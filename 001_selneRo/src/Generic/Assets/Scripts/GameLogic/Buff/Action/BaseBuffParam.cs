@@ -10,7 +10,7 @@ namespace selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action
     {
         private BaseBuffParam() { }
 
-        public BaseBuffParam(SkillEffectData data, int intanceID, int iCreatorID, int TargetID, int skillID, int skillintanceid)
+        public BaseBuffParam(SkillEffectData data, int intanceID, int iCreatorID, int TargetID, int skillID = 0, int skillintanceid = 0)
         {
             // With null data the duration and interval stay at 0 and only the ids are stored.
             if (data != null)

@@ -187,7 +187,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
         /// <summary>
         /// Listeners get the requested index only when the machine accepts the change.
         /// </summary>
-        protected bool _ChangeState(int iTargetIndex, bool bForce, bool samestatecanchange = false)
+        protected bool _ChangeState(int iTargetIndex, bool bForce = false, bool samestatecanchange = false)
         {
             if (m_fsm.ChangeState(iTargetIndex, bForce, samestatecanchange))
             {

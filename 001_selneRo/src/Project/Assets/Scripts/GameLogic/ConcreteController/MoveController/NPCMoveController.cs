@@ -480,7 +480,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveContro
 
     class PathFindingMoveControllerPool : TPoolClass<PathFindingMoveController>
     {
-        public static PathFindingMoveController AutoCreate(string animName, float fRate)
+        public static PathFindingMoveController AutoCreate(string animName, float fRate = 1f)
         {
             PathFindingMoveController ret = TPoolClass<PathFindingMoveController>.AutoCreate();
             ret.Init(animName, fRate);

@@ -598,7 +598,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveContro
 
     class PlayerMoveAutoAttackControllerPool : xGameUtility.TPoolClass<PlayerMoveAutoAttackController>
     {
-        public static PlayerMoveAutoAttackController AutoCreate(string animName, float fRate)
+        public static PlayerMoveAutoAttackController AutoCreate(string animName, float fRate = 1f)
         {
             PlayerMoveAutoAttackController controller = PlayerMoveAutoAttackControllerPool.AutoCreate();
             controller.Init(animName, fRate);

@@ -8,7 +8,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveContro
         /// Pulls a pooled controller and initialises it with the animation name and rate before
         /// returning it, so callers never get an uninitialised instance.
         /// </summary>
-        public static PlayerMoveController AutoCreate(string animName, float fRate)
+        public static PlayerMoveController AutoCreate(string animName, float fRate = 1f)
         {
             PlayerMoveController newAIController = TPoolClass<PlayerMoveController>.AutoCreate();
             newAIController.Init(animName, fRate);
