@@ -31,7 +31,7 @@ namespace UnityEngine
         public Vector3 max { get { return m_Center + m_Extents; } }
 
         // grows the box to hold the point
-        internal void Encapsulate(Vector3 point)
+        public void Encapsulate(Vector3 point)
         {
             Vector3 lo = min, hi = max;
             lo = new Vector3(Mathf.Min(lo.x, point.x), Mathf.Min(lo.y, point.y), Mathf.Min(lo.z, point.z));

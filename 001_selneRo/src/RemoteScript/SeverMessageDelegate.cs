@@ -245,7 +245,7 @@ namespace selneRo.RemoteScript
         {
             // The hero chosen in the hero list is recorded as the current combat hero before the
             // join request, so it is set even if the join fails.
-            TSingleton<CombatDataRemoteManager>.GetInstance().CurHeroId = TSingleton<SelectHeroSystem>.GetInstance().HeroListView.CurrentSelectedHeroId;
+            TSingleton<CombatDataRemoteManager>.GetInstance().CurHeroId = TSingleton<SelectHeroSystem>.GetInstance().PlayerSelectMgr.GetUserSelectHeroId();
             TSingleton<NetManager>.GetInstance().SendToServerReqCombatProtcol(SocketCombatCmd.COMBAT_JOIN_COMBATE,
                                                                                  new Object[] { (byte)TSingleton<CombatDataRemoteManager>.GetInstance().RemoteMode,
                                                                                                     TSingleton<CombatDataRemoteManager>.GetInstance().mapId,

@@ -731,7 +731,7 @@ namespace PlayerUIManager
         private void _OnHttpDownloadAbSuccess(object param)
         {
             string strIconUrl = (string)param;
-            HttpDownLoadMgr.GetInstance().RaiseUIEvent(strIconUrl, null);
+            HttpDownLoadMgr.GetInstance().InvokeEventCB(strIconUrl, null);
             HttpDownLoadMgr.GetInstance().RemoveEventListener(strIconUrl, null);
         }
 

@@ -23,7 +23,24 @@ namespace xGameUtility.Helper
                 return defaultValue;
             }
 
-            string strValue = attribute.Value;
+            return _Parse(attribute.Value, defaultValue);
+        }
+
+        /// <summary>
+        /// The same read from the element an XmlReader stands on.
+        /// </summary>
+        public static T Parse<T>(XmlReader node, string strAttribute, T defaultValue)
+        {
+            string strValue = node == null ? null : node.GetAttribute(strAttribute);
+            if (strValue == null)
+            {
+                return defaultValue;
+            }
+            return _Parse(strValue, defaultValue);
+        }
+
+        private static T _Parse<T>(string strValue, T defaultValue)
+        {
             if (typeof(T) == typeof(string))
             {
                 return (T)(object)strValue;

@@ -50,7 +50,7 @@ namespace xGameUtility.Helper
         /// A copy of prefab placed under parent with an identity local transform and the parent's
         /// layer.
         /// </summary>
-        public static GameObject xGameAddChild(GameObject parent, GameObject prefab)
+        public static GameObject xGameAddChild(this GameObject parent, GameObject prefab)
         {
             if (prefab == null)
             {

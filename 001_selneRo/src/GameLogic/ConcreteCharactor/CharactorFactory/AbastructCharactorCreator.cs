@@ -470,7 +470,7 @@ namespace selneRo.GameLogic.ConcreteCharactor.CharactorFactory
                         if (child)
                         {
                             child.parent = null;
-                            TSingleton<GameObjectCacheMgr>.GetInstance().RecycleObject(child);
+                            TSingleton<GameObjectCacheMgr>.GetInstance().RecycleObject(child.gameObject);
                         }
                     }
                 }

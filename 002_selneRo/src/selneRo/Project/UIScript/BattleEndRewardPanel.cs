@@ -644,7 +644,7 @@ namespace selneRo.Project.UIScript
         bool _CheckIsCanGetReward()
         {
             bool bCanGetReward = false;
-            int iCurPower = TSingleton<UserData>.GetInstance().charPower;     
+            int iCurPower = TSingleton<UserData>.GetInstance().charGodPower;     
             int iNeedPower = iCostPower;                          //每场战斗消耗的体力
             // With zero cost any stamina amount qualifies; the check is inclusive, so exact
             // stamina is enough.

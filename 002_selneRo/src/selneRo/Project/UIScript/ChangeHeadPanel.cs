@@ -113,7 +113,7 @@ namespace selneRo.Project.UIScript
         // Token: 0x06014EB4 RID: 85684 RVA: 0x006D4FC4 File Offset: 0x006D31C4
         private void _SelectPhotoResult(string strData)
         {
-            global::CreateMasterPanel component = this._cachedTransform.Find("Animaion").GetComponent<global::CreateMasterPanel>();
+            CreateMasterPanel component = this._cachedTransform.Find("Animaion").GetComponent<CreateMasterPanel>();
             if (null != component)
             {
                 // The string passed in is not forwarded; the child panel always receives null.

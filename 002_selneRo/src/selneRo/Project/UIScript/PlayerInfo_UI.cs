@@ -32,7 +32,7 @@ namespace selneRo.Project.UIScript
             }
             if (userReputation != null)
             {
-                userReputation.text = TSingleton<UserData>.GetInstance().charReputation.ToString();
+                userReputation.text = TSingleton<UserData>.GetInstance().charCreditValue.ToString();
             }
         }
 

@@ -107,10 +107,10 @@ namespace selneRo.Project.UIScript
         /// </summary>
         void OnRcmdDiamondEquipment(object param)
         {
-            RecommendEquipController.DiamondRcmdArg arg;
+            DiamondRcmdArg arg;
             try
             {
-                arg = (RecommendEquipController.DiamondRcmdArg)param;
+                arg = (DiamondRcmdArg)param;
             }
             catch (System.Exception exe)
             {
@@ -145,7 +145,7 @@ namespace selneRo.Project.UIScript
             LevelInfoManager.GetInstance().CurrentIsRecommendingDiamondItem = false;
         }
 
-        void ShowRcmdItemInfo(RecommendEquipController.DiamondRcmdArg rcmdArg)
+        void ShowRcmdItemInfo(DiamondRcmdArg rcmdArg)
         {
             // Stored before the lookups, so OK can still buy this ID even if the lookups below
             // fail and the icon and price stay stale.

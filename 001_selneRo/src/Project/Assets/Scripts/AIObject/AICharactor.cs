@@ -322,7 +322,7 @@ namespace selneRo.Project.Assets.Scripts.AIObject
                 fog.IgnoreHeight = true;
                 if (LevelInfoManager.IsFriend(m_context.TeamID,TSingleton<LevelInfoManager>.GetInstance().CurrentTeamID) == true)
                 {
-                    fog.Radius = staticData.FogRange;
+                    fog.Radius = (int)staticData.FogRange;
                     if (TSingleton<LevelInfoManager>.GetInstance().m_bObserverMode == false)
                     {
                         IsOpenFog = true;

@@ -35,6 +35,11 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Combat
 
         public int MainUserTeamId = 0;
 
+        /// <summary>
+        /// The hero the local player picked, recorded when a join-combat request goes out.
+        /// </summary>
+        public int CurHeroId { get; set; }
+
         public bool BReStartConnect = true;
         public bool ArmyIsPause = false;
         private bool _combatUILoadComplete = false;

@@ -139,7 +139,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy
 
             ItemUnitMgr.GetInstance().Update(Time.time, Time.deltaTime, false);
 
-            SceneMgr.SceneMgr.GetInstance().Update(Time.time, Time.deltaTime);
+            selneRo.GameLogic.Others.SceneMgr.SceneMgr.GetInstance().Update(Time.time, Time.deltaTime);
         }
 
         private void FixedUpdate()

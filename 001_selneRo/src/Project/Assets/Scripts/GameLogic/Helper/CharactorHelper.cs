@@ -377,7 +377,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Helper
             return m_sfTempValue;
         }
 
-        public static bool ActorCanAttack(DynamicCharactor actor)
+        public static bool ActorCanAttack(this DynamicCharactor actor)
         {
             return ActorCanAttack(actor, TSingleton<GameConfigMgr>.GetInstance().ClientAttributeModifyRate);
         }

@@ -39,7 +39,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.EffectCont
                 if (bFriend)
                 {
                     parma.Player = true;
-                    parma.Radius = m_context.staticData.FogRange;
+                    parma.Radius = (int)m_context.staticData.FogRange;
                     // SendMessage reaches the fog client component added in the Context setter, so
                     // that component must exist before this call.
                     m_context.gameObject.SendMessage("InitFog", parma);
@@ -49,7 +49,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.EffectCont
                 else
                 {
                     parma.Player = false;
-                    parma.Radius = m_context.staticData.FogRange;
+                    parma.Radius = (int)m_context.staticData.FogRange;
                     m_context.gameObject.SendMessage("InitFog", parma);
                     // Traps never get bit 4 set here, so they stay visible to enemies.
                     if (m_context.staticData.RoleType != xGameData.Charactor.CharactorDataDefine.EACTORROLETYPE.TRAP)

@@ -26,5 +26,12 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
         /// 作用目标 -1为默认值 0为 同伴 
         /// </summary>
         public int IsTartget = -1;
+
+        /// <summary>
+        /// The third effect parameter of the sprint (an effect id, or the closest distance to the
+        /// target) and the instance id of the caster.
+        /// </summary>
+        public int Value3;
+        public int Value4;
     }
 }

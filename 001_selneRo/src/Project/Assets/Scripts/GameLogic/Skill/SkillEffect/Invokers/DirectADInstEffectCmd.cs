@@ -176,7 +176,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
             base_param.addvalue = info.iappendattributevalue;
             // The first pass turns the skill AD and penetration into raw AD damage, and the total
             // pass below then applies critical.
-            if (!TSingleton<CombatStrategy>.GetInstance().ProcessCombat((int)pAttacker.staticData.RoleType, (int)pDefencer.staticData.RoleType, CombatProcesserType.CombatADProcesser, (object)base_param, out ADDamage))
+            if (!TSingleton<CombatStrategy>.GetInstance().ProcessCombat((int)pAttacker.staticData.RoleType, (int)pDefencer.staticData.RoleType, CombatProcesserType.CombatADProcesser, base_param, out ADDamage))
             {
                 return false;
             }
@@ -247,7 +247,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
             total_param.SkillCriticalTimes = 0;
             total_param.AD = ADDamage;
             total_param.AP = 0;
-            if (!TSingleton<CombatStrategy>.GetInstance().ProcessCombat((int)pAttacker.staticData.RoleType, (int)pDefencer.staticData.RoleType, CombatProcesserType.CombatTotalProcesser, (object)total_param, out iDamage))
+            if (!TSingleton<CombatStrategy>.GetInstance().ProcessCombat((int)pAttacker.staticData.RoleType, (int)pDefencer.staticData.RoleType, CombatProcesserType.CombatTotalProcesser, total_param, out iDamage))
             {
                 DevDebug.LogError(string.Format("Calculate {0} failed", "total damage"));
                 return false;

@@ -175,7 +175,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
             base_param.DistanceWithDefencer = xGameObjectUtility.DistanceWithBound(pAttacker.transform.position, pAttacker.colliderRaidus, pDefencer.transform.position, pDefencer.colliderRaidus);
             base_param.addProperites = info.iappendattribute;
             base_param.addvalue = info.iappendattributevalue;
-            if (!TSingleton<CombatStrategy>.GetInstance().ProcessCombat((int)pAttacker.staticData.RoleType, (int)pDefencer.staticData.RoleType, CombatProcesserType.CombatAPProcesser, (object)base_param, out iCombatValue))
+            if (!TSingleton<CombatStrategy>.GetInstance().ProcessCombat((int)pAttacker.staticData.RoleType, (int)pDefencer.staticData.RoleType, CombatProcesserType.CombatAPProcesser, base_param, out iCombatValue))
             {
                 return false;
             }
@@ -236,7 +236,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
             total_param.SkillCriticalTimes = criticalTimes;
             total_param.AD = 0;
             total_param.AP = iCombatValue;
-            if (!TSingleton<CombatStrategy>.GetInstance().ProcessCombat((int)pAttacker.staticData.RoleType, (int)pDefencer.staticData.RoleType, CombatProcesserType.CombatTotalProcesser, (object)total_param, out iDamage))
+            if (!TSingleton<CombatStrategy>.GetInstance().ProcessCombat((int)pAttacker.staticData.RoleType, (int)pDefencer.staticData.RoleType, CombatProcesserType.CombatTotalProcesser, total_param, out iDamage))
             {
                 DevDebug.LogError(string.Format("Calculate {0} failed", "total damage"));
                 return false;
