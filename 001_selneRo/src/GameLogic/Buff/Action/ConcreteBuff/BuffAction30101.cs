@@ -12,6 +12,7 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.SkillEffect;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
+using selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff;
 
 
 using xGameData.Charactor;

@@ -14,6 +14,7 @@ using xGameEngine.FX;
 using xGameUtility;
 using selneRo.Project.Assets.Scripts.DataManager.SkillEffect;
 using selneRo.GameLogic.CharactorTriggerTag;
+using selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff;
 using LevelUtility = selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
