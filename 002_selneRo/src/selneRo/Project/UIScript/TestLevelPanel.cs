@@ -2,10 +2,8 @@ using UnityEngine;
 using xGameUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using selneRo.GameGlobal;
 using System.Reflection;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Project.Assets.Scripts.DataManager.DataDefine;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Camera;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy;
@@ -239,7 +237,7 @@ namespace selneRo.Project.UIScript
 
             TeamStatics staticsItem = null;
             GameObject gObject = null;
-            if (!TSingleton<LevelInfoManager>.GetInstance().GetSpawnObject(spawnID, ref gObject))
+            if (!TSingleton<LevelInfoManager>.GetInstance().GetSpawnObject(spawnID, out gObject))
             {
                 Debug.LogError("Get dest point falied " + spawnID);
             }

@@ -5,8 +5,6 @@ using xGameUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.GameGlobal;
-using selneRo.Project.Assets.Scripts.DataManager.DataDefine;
 using System.Reflection;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Camera;
@@ -408,7 +406,7 @@ namespace selneRo.Project.UIScript
 
             TeamStatics staticsItem = null;
             GameObject gObject = null;
-            if (!TSingleton<LevelInfoManager>.GetInstance().GetSpawnObject(spawnID, ref gObject))
+            if (!TSingleton<LevelInfoManager>.GetInstance().GetSpawnObject(spawnID, out gObject))
             {
                 Debug.LogError("Get dest point falied " + spawnID);
             }
