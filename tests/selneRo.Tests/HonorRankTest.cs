@@ -11,8 +11,8 @@ namespace selneRo.Tests
         [Fact]
         public void RankMedalIsLoadedFromTheHonorIconTable()
         {
-            HonorImageData data;
-            Assert.True(TSingleton<HonorDataImageManager>.GetInstance().GetImageDateByID(3, out data));
+            HonorImageData data = default(HonorImageData);
+            Assert.True(TSingleton<HonorDataImageManager>.GetInstance().GetImageDateByID(3, ref data));
             Assert.Equal("medal_gold", data.MedalImageName);
 
             Texture2D medal = HonorImageManager.Instance.GetHonorMedelTexture(data.MedalImageName);
