@@ -989,7 +989,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
 			return true;
 		}
 
-		public bool SetState(int type, bool state)
+		public bool SetState(int type, bool state = true)
 		{
 			TSimpleNotifier<bool> notifier = _FindStateController(type);
 			if (null == notifier)
@@ -997,6 +997,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
 			notifier.Value = state;
 			return true;
 		}
+
+		public bool GetState(uint type, out bool result) { return GetState((int)type, out result); }
+
 
 		public bool AddStateChangeListener(int type, UnityAction<bool, bool> listener)
 		{
@@ -1052,7 +1055,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
 		}
 
 		//主动设置
-		public bool ChangeCurrentEnemy(DynamicCharactor charactor,bool bFource,bool changetarget = false)
+		public bool ChangeCurrentEnemy(DynamicCharactor charactor,bool bFource = true,bool changetarget = false)
 		{
 			bool bIsActive = false;
 
