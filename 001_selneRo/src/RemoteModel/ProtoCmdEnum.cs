@@ -1,7 +1,7 @@
 namespace selneRo.RemoteModel
 {
     /// <summary>
-    /// Sub-commands sent by ChallengeSystem (rank 24, match 19) and ChargeSystem (main 1, combat 50).
+    /// Sub-commands sent by ChallengeSystem (rank 24, match 19), ChargeSystem (main 1, combat 50) and CapitulateSystem (combat 50).
     /// </summary>
     enum ProtoCmdEnum
     {
@@ -14,5 +14,7 @@ namespace selneRo.RemoteModel
         CMD_CHARGE_BYMONEY = (int)selneRo.Project.Assets.Scripts.RemoteScript.EPlayerSubProtcol.USER_CHARGE_BY_MONEY,
         // combat channel
         CMD_BUY_RELIVE = (int)selneRo.Project.Assets.Scripts.RemoteScript.EPvpSubProtcol.PVP_SUB_BUYRELIVE,
+        CMD_PROPOSE_CAPITULATE = (int)selneRo.Project.Assets.Scripts.RemoteScript.EPvpSubProtcol.PVP_SUB_PROPOSE_CAPITULATE,
+        CMD_SEND_CAPITULATE_VOTERESULT = (int)selneRo.Project.Assets.Scripts.RemoteScript.EPvpSubProtcol.PVP_SUB_CAPITULATE_CHOICE,
     }
 }
