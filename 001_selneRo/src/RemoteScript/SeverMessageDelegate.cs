@@ -247,7 +247,7 @@ namespace selneRo.RemoteScript
             // join request, so it is set even if the join fails.
             TSingleton<CombatDataRemoteManager>.GetInstance().CurHeroId = TSingleton<SelectHeroSystem>.GetInstance().PlayerSelectMgr.GetUserSelectHeroId();
             TSingleton<NetManager>.GetInstance().SendToServerReqCombatProtcol(SocketCombatCmd.COMBAT_JOIN_COMBATE,
-                                                                                 new Object[] { (byte)TSingleton<CombatDataRemoteManager>.GetInstance().RemoteMode,
+                                                                                 new Object[] { (int)TSingleton<CombatDataRemoteManager>.GetInstance().RemoteMode,
                                                                                                     TSingleton<CombatDataRemoteManager>.GetInstance().mapId,
                                                                                                     (byte)TSingleton<CombatDataRemoteManager>.GetInstance().PlayerNumberMode });
         }

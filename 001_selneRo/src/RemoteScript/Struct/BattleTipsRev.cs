@@ -31,7 +31,7 @@ namespace selneRo.RemoteScript.Struct
 
         public void Invoke()
         {
-            TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.UILogicEvent_NotifyBattleTips, new BattleTipsParam(BattleTipsType.Default, type));
+            TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.UILogicEvent_NotifyBattleTips, type);
        }
 
         public bool ShouldInvoke()

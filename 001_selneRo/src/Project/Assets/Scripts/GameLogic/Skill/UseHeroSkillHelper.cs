@@ -358,12 +358,11 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill
             }
           
             // The position sync is sent before the attack request so the server resolves the skill
-            // from the current position. Only x, z and yaw are sent, and the id is narrowed to
-            // short.
+            // from the current position. Only x, z and yaw are sent.
             TSingleton<NetManager>.GetInstance().
                 SendToServerCombatProtcol((short)ePvpProtocol.SynPos, new object[]
                 {
-                    (short)param.raiser.InstanceID,
+                    (int)param.raiser.InstanceID,
                     param.raiser.transform.position.x,
                     param.raiser.transform.position.z,//对战中y=0，不用位置和角度发给服务器
                     param.raiser.CRotation.eulerAngles.y,

@@ -49,7 +49,7 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.ReqCombatRev
                 if (TSingleton<GameStateMgr>.GetInstance().CurrentState != GameState.GameState_Battle &&
                     TSingleton<GameStateMgr>.GetInstance().CurrentState != GameState.GameState_LoadingLevel)
                  {
-                    TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(EUILogicEvent.UILogicEvent_NotifyRequestCombatResult, null);
+                    TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(EUILogicEvent.UILogicEvent_NotifyRequestCombatResult, _mode + "," + _waitTime);
                     TSingleton<UserData>.GetInstance().IsMatchingGame = true;
                     TSingleton<GameStateMgr>.GetInstance().ChangeState(GameState.GameState_Hall);
                     //清除英雄选择界面
