@@ -78,7 +78,7 @@ public class HonorIcon : MonoBehaviour {
         if (int.TryParse(strIconId, out iIconID))
         {
             HonorImageData data = null;
-            if (TSingleton<HonorDataImageManager>.GetInstance().GetImageDateByID(iIconID, out data))
+            if (TSingleton<HonorDataImageManager>.GetInstance().GetImageDateByID(iIconID, ref data))
             {
                 strMedalImgName = data.MedalImageName;
                 strStarImgName = data.StarImageName;

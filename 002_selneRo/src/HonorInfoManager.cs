@@ -145,7 +145,7 @@ public class HonorInfoManager : MonoBehaviour {
         if (int.TryParse(strIconId, out iIconID))
         {
             HonorImageData data = null;
-            if (TSingleton<HonorDataImageManager>.GetInstance().GetImageDateByID(iIconID, out data))
+            if (TSingleton<HonorDataImageManager>.GetInstance().GetImageDateByID(iIconID, ref data))
             {
                 strMedalImgName = data.MedalImageName;
                 strStarImgName = data.StarImageName;

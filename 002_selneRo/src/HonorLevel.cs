@@ -61,7 +61,7 @@ public class HonorLevel : MonoBehaviour
 		{
 			HonorImageData honorImageData = null;
 			// If no image data is found, the sprite keeps its previous name.
-			if (TSingleton<HonorDataImageManager>.GetInstance().GetImageDateByID(IconId, out honorImageData))
+			if (TSingleton<HonorDataImageManager>.GetInstance().GetImageDateByID(IconId, ref honorImageData))
 			{
 				this._spHonorTitle.spriteName = honorImageData.RankDesc;
 			}

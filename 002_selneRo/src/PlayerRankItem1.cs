@@ -69,7 +69,7 @@ public class PlayerRankItem1 : MonoBehaviour
         string starName = string.Empty;
         HonorImageData iamgeData = null;
 
-        if(TSingleton<HonorDataImageManager>.GetInstance().GetImageDateByID(currentIconId, out iamgeData))
+        if(TSingleton<HonorDataImageManager>.GetInstance().GetImageDateByID(currentIconId,ref iamgeData))
         {
             medalName = iamgeData.MedalImageName;
             starName = iamgeData.StarImageName;

@@ -42,7 +42,7 @@ namespace selneRo.DataManager.HonorData
             _Init();
         }
 
-        public bool GetImageDateByID(int iID, out HonorImageData data)
+        public bool GetImageDateByID(int iID, ref HonorImageData data)
         {
             return m_dicImageData.TryGetValue(iID, out data);
         }

@@ -476,7 +476,7 @@ namespace selneRo.Project.UIScript
                 if (int.TryParse(GetPlayerHonorData().Icon, out iconId))
                 {
                     HonorImageData HonorData = null;
-                    if(HonorDataImageManager.GetInstance().GetImageDateByID(iconId, out HonorData))
+                    if(HonorDataImageManager.GetInstance().GetImageDateByID(iconId, ref HonorData))
                     {
                         MedalIconName = HonorData.MedalImageName;
                         StarIconName = HonorData.StarImageName;
@@ -501,7 +501,7 @@ namespace selneRo.Project.UIScript
                 if (int.TryParse(GetPlayerGodData().Icon, out iconId))
                 {
                     HonorImageData HonorData = null;
-                    if(HonorDataImageManager.GetInstance().GetImageDateByID(iconId, out HonorData))
+                    if(HonorDataImageManager.GetInstance().GetImageDateByID(iconId, ref HonorData))
                     {
                         MedalIconName = HonorData.MedalImageName;
                         StarIconName = HonorData.StarImageName;
@@ -763,7 +763,7 @@ namespace selneRo.Project.UIScript
         {
             string MedalIconName = string.Empty;
             HonorImageData HonorData = null;
-            if (HonorDataImageManager.GetInstance().GetImageDateByID(iconId, out HonorData))
+            if (HonorDataImageManager.GetInstance().GetImageDateByID(iconId, ref HonorData))
             {
                 MedalIconName = HonorData.MedalImageName;
             }
@@ -877,7 +877,7 @@ public class PlayerRankType: MonoBehaviour
                 string medalIconName = string.Empty;
                 string starIconName = string.Empty;
                 HonorImageData honorData2 = null;
-                if (HonorDataImageManager.GetInstance().GetImageDateByID(mIconID, out honorData2))
+                if (HonorDataImageManager.GetInstance().GetImageDateByID(mIconID, ref honorData2))
                 {
                     medalIconName = honorData2.MedalImageName;
                     starIconName = honorData2.StarImageName;
@@ -923,7 +923,7 @@ public class PlayerRankType: MonoBehaviour
                 string medalIconName = string.Empty;
                 string starIconName = string.Empty;
                 HonorImageData honorData2 = null;
-                if (HonorDataImageManager.GetInstance().GetImageDateByID(mIconID, out honorData2))
+                if (HonorDataImageManager.GetInstance().GetImageDateByID(mIconID, ref honorData2))
                 {
                     medalIconName = honorData2.MedalImageName;
                     starIconName = honorData2.StarImageName;
