@@ -58,7 +58,7 @@ namespace GameServer.State
         /// <summary>Gems (configs/Item): level-1 gem ids; a fused or upgraded gem is the id + 1, up to level 5.</summary>
         public static readonly int[] StarterGems = { 50001, 50011, 50021 };
         public const int GemMaxLevel = 5;
-        public const int GemPageSlots = 6;
+        public const int GemPageSlots = 10;     // GemPageInfo.SLOT_COUT: three for each gem type 1-3, one purple
         public const int GemSlotOpenGold = 2000;
         public const int GemPagePrice = 500;    // gold (or 50 diamonds) for a new page
         public const int TalentGold = 500;      // gold (or 5 diamonds) to light a talent

@@ -173,13 +173,6 @@ namespace selneRo.DataManager.Others
         Spell,                  //技能映射表
         UIMenu,                 //各个界面对应的uimenu数据
         Max,
-        /// <summary>
-        /// The spellings the sign-in, hero and share screens use.
-        /// </summary>
-        AccumulateLogin = TotalLoginRewards,
-        AccumulateAward = TotalLoginRewards,
-        SkillDesc = HeroSkillDesc,
-        WeChatShareFile = WeChatShare,
     }
 
 

@@ -99,7 +99,7 @@ namespace selneRo.Project.UIScript
 
 		private void UpdateItemList()
 		{
-			List<AccumulateAwardData> awardList = TSingleton<XmlDataManager>.GetInstance().GetDataListByFunc(XmlFileName.AccumulateAward, (AccumulateAwardData data) => 
+			List<AccumulateAwardData> awardList = TSingleton<XmlDataManager>.GetInstance().GetDataListByFunc(XmlFileName.TotalLoginRewards, (AccumulateAwardData data) => 
 			{
 				return true;
 			});

@@ -521,7 +521,7 @@ namespace selneRo.Project.UIScript
             descParam.add1_Name = string.Empty;
             descParam.add2_Name = string.Empty;
 
-            SkillDescData skillDescData = TSingleton<XmlDataManager>.GetInstance().GetXmlData<SkillDescData>(XmlFileName.SkillDesc, skillID);
+            SkillDescData skillDescData = TSingleton<XmlDataManager>.GetInstance().GetXmlData<SkillDescData>(XmlFileName.HeroSkillDesc, skillID);
 
             if (null == skillDescData)
                 return;

@@ -103,7 +103,7 @@ namespace selneRo.Project.UIScript
             {
                 return;
             }
-            var dataList = TSingleton<XmlDataManager>.GetInstance().GetDataListByFunc<WeChatShareData>(XmlFileName.WeChatShareFile, (WeChatShareData data) => 
+            var dataList = TSingleton<XmlDataManager>.GetInstance().GetDataListByFunc<WeChatShareData>(XmlFileName.WeChatShare, (WeChatShareData data) => 
             {
                 return data.HeroID == heroRoleId;
             });
