@@ -179,6 +179,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy {
             if (null != gameRootCmramAnchor && null != level) {
                 xGameUtility.Helper.xGameObjectUtility.xGameAddChild(gameRootCmramAnchor, level);
             }
+            TSingleton<CombatDataRemoteManager>.GetInstance().CombatUILoadComplete = true;
 
             UnityEngine.GameObject gameCtrl = UnityEngine.GameObject.FindGameObjectWithTag("GameController");
 
