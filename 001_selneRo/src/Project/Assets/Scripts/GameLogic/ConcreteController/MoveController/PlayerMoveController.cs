@@ -204,6 +204,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveContro
                         m_pathCollision.enabled = true;
                     }
                     m_context.DynamicData.AddDataChangeListener((int)EDynDataType.AbilityMasterMoveSpeed, _OnMasterMoveSpeedChanged);
+                    int iSpeed;
+                    m_context.DynamicData.GetValue((int)EDynDataType.AbilityMasterMoveSpeed, out iSpeed);
+                    _OnMasterMoveSpeedChanged(iSpeed, iSpeed);
                     m_context.MoveControl.AddListener(_OnMoveChange);
                     m_context.Alive.AddListener(_OnAliveChange);
                     m_context.AnimationIndex.AddListener(_OnAnimationChange);
