@@ -15,7 +15,7 @@
 //     load LEVEL            load a level by name
 //     quit                  stop
 //   PATH is an object's name, or a slash path from a root object ("UI Root (2D)/Camera/Anchor/LoginPanel/BtnLogin");
-//   a bare name is searched among all active objects.
+//   a bare name is searched among all active objects; PATH#N picks the Nth active object of that path or name.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -247,31 +247,43 @@ namespace Player
             if (!done) Console.WriteLine("Player: nothing took the input: " + line);
         }
 
-        // An object by slash path from a root object, or by name among the active objects.
+        // An object by slash path from a root object, or by name among the active objects;
+        // "PATH#N" is the Nth (from 1) active object of that path or name, as rows of a list share one name.
         static GameObject Find(string path)
         {
             if (path == null) return null;
-            GameObject go = GameObject.Find(path);
+            int nth = 1;
+            int hash = path.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(path.Substring(hash + 1), out nth)) path = path.Substring(0, hash);
+            else nth = 1;
+            GameObject go = nth == 1 ? GameObject.Find(path) : null;
             if (go != null) return go;
-            foreach (GameObject root in EngineLoop.GetRootGameObjects())
+            int slash = path.LastIndexOf('/');
+            GameObject parent = slash > 0 ? GameObject.Find(path.Substring(0, slash)) : null;
+            string name = parent != null ? path.Substring(slash + 1) : path;
+            List<Transform> found = new List<Transform>();
+            if (parent != null)
             {
-                Transform found = FindByName(root.transform, path);
-                if (found != null) return found.gameObject;
+                for (int i = 0; i < parent.transform.childCount; i++)
+                {
+                    Transform child = parent.transform.GetChild(i);
+                    if (child.name == name && child.gameObject.activeInHierarchy) found.Add(child);
+                }
             }
-            Console.WriteLine("Player: no active object " + path);
+            else
+            {
+                foreach (GameObject root in EngineLoop.GetRootGameObjects()) FindByName(root.transform, name, found);
+            }
+            if (nth >= 1 && nth <= found.Count) return found[nth - 1].gameObject;
+            Console.WriteLine("Player: no active object " + path + (nth != 1 ? "#" + nth : ""));
             return null;
         }
 
-        static Transform FindByName(Transform t, string name)
+        static void FindByName(Transform t, string name, List<Transform> found)
         {
-            if (!t.gameObject.activeInHierarchy) return null;
-            if (t.name == name) return t;
-            for (int i = 0; i < t.childCount; i++)
-            {
-                Transform found = FindByName(t.GetChild(i), name);
-                if (found != null) return found;
-            }
-            return null;
+            if (!t.gameObject.activeInHierarchy) return;
+            if (t.name == name) found.Add(t);
+            for (int i = 0; i < t.childCount; i++) FindByName(t.GetChild(i), name, found);
         }
 
         // The screens that are shown: each active object under the UI root that has a label with text.
