@@ -378,13 +378,11 @@ public class GameHallScene : MonoBehaviour
                 Debug.Log("gate3" + gateSplit[1]);
                 TSingleton<ServerInfoManager>.GetInstance().AddGate(gateSplit[0], port);
             }
+            // Channels up to 1001 go on through preGameStart on the main thread too (SDK hooks, SDK
+            // init, then gameStart and the publish connect), now that the gates are known.
             if (ThirdPtfMgr.Instance.GetChannelType() <= 1001)
             {
-                if (null == TSingleton<RemoteManager>.GetInstance().gameSocket ||
-                    !TSingleton<RemoteManager>.GetInstance().gameSocket.Isconnected())
-                {
-                    TSingleton<RemoteManager>.GetInstance().ConnectPublishServer();
-                }
+                UIEventManager.Instance.RaiseAsyncEvent(UIEventDefine.NormalEvent.Http_GetPublishGateSuc, null);
             }
         }
         catch (WebException e)
