@@ -46,6 +46,7 @@ namespace selneRo.Project.UIScript
                 TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.EVENT_login_result, _OnNotifyPublicLoginSuc);
                 TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.EVENT_LINKSERVERERROR, OnDisconnect);
                 TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.EVENT_LINKSERVERTIMEOUT, OnTimeOut);
+                TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.UILogicEvent_NotifyTeachLoadGetUserInfo, _OnNotifyTeachLoadGetUserInfo);
                 if (ThirdPtfMgr.Instance.GetChannelType() == 1001)
                 {
                     _needShowLogin_LY = true;
@@ -64,6 +65,7 @@ namespace selneRo.Project.UIScript
             TSingleton<UILogicManager>.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.EVENT_login_result, _OnNotifyPublicLoginSuc);
             TSingleton<UILogicManager>.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.EVENT_LINKSERVERERROR, OnDisconnect);
             TSingleton<UILogicManager>.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.EVENT_LINKSERVERTIMEOUT, OnTimeOut);
+            TSingleton<UILogicManager>.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.UILogicEvent_NotifyTeachLoadGetUserInfo, _OnNotifyTeachLoadGetUserInfo);
         }
 
         private void BeginLoginProcessFromStart()
@@ -571,6 +573,15 @@ namespace selneRo.Project.UIScript
                     m_Bg.SetActive(true);
                 }
             }
+        }
+
+        /// <summary>
+        /// With the tutorial resources loaded in the login flow (FS.IS_TEACHLOAD), the hero list
+        /// only notifies; the player then goes from login or creation to the hall from here.
+        /// </summary>
+        void _OnNotifyTeachLoadGetUserInfo(object param)
+        {
+            TSingleton<selneRo.Project.Assets.Scripts.GameStates.GameStateMgr>.GetInstance().ChangeState(selneRo.Project.Assets.Scripts.GameStates.GameState.GameState_Hall);
         }
 
         void _OnNotifyPublicLoginSuc(object param)
