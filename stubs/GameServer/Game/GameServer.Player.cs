@@ -216,9 +216,10 @@ namespace GameServer.Game
                     return "refused: frame " + f + " is not owned";
                 }
             }
-            if (head > 0) p.HeadFrame = head;
-            if (rank > 0) p.RankFrame = rank;
-            if (loading > 0) p.LoadingFrame = loading;
+            // the client sends the three frames in use, 0 for none
+            p.HeadFrame = head;
+            p.RankFrame = rank;
+            p.LoadingFrame = loading;
             c.Send(1, 60, new PacketWriter().Int(0).Int(0));
             return "frames: head " + p.HeadFrame + ", rank " + p.RankFrame + ", loading " + p.LoadingFrame;
         }

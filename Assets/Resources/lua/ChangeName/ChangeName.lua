@@ -1,4 +1,4 @@
--- coin and diamond cost of a name change
+-- diamond cost of a name change (the game server takes 100 diamonds when no rename card is owned)
 function ChangeNameCost(times, num)
-    return 0, 0
+    return 100
 end
