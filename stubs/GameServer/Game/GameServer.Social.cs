@@ -108,7 +108,8 @@ namespace GameServer.Game
             foreach (Player o in W.Players.Values)
             {
                 if (o == p || found.Count >= 10) continue;
-                if ((int.TryParse(key, out id) && o.CharId == id) || (key.Length > 0 && o.Name.IndexOf(key, System.StringComparison.OrdinalIgnoreCase) >= 0))
+                // the client searches by the id it shows: char id then the server id in three digits (10001001)
+                if ((int.TryParse(key, out id) && o.CharId == id) || key == o.CharId + o.ServerId.ToString("000") || (key.Length > 0 && o.Name.IndexOf(key, System.StringComparison.OrdinalIgnoreCase) >= 0))
                 {
                     found.Add(o);
                 }

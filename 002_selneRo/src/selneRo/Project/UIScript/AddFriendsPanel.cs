@@ -45,7 +45,7 @@ namespace selneRo.Project.UIScript
 
         UITexture TextureCode = null;
 
-        private PanelUIState CurrentUIState = PanelUIState.SearchType;
+        private PanelUIState CurrentUIState = PanelUIState.None;
         private GameObject _objSearchTypePanel = null;
         private GameObject _objInputAccountPanel = null;
         private GameObject _objAddPanel = null;
@@ -272,9 +272,8 @@ namespace selneRo.Project.UIScript
         {
             PanelUIState nextState = type;
             // Re-entering the current state does nothing, so a panel is never shown or hidden
-            // twice. Because CurrentUIState starts at SearchType, the first SetState(SearchType)
-            // in _InitWhenShow returns early, and _InitComponent must have left that panel
-            // inactive.
+            // twice. CurrentUIState starts at None, so the first SetState(SearchType) in
+            // _InitWhenShow shows the panel _InitComponent left inactive.
             if (CurrentUIState == nextState)
             {
                 return;
