@@ -62,14 +62,17 @@ public class Pathfinder
         get { return m_terrain != null ? m_terrain.Tilesize : 1.0f; }
     }
 
-    public Vector3 MapStartPosition
+    /// <summary>
+    /// The corners of the map on the ground plane (x, z), as the scene grid lays its cells.
+    /// </summary>
+    public Vector2 MapStartPosition
     {
-        get { return m_terrain != null ? m_terrain.Origin : Vector3.zero; }
+        get { return m_terrain != null ? new Vector2(m_terrain.Origin.x, m_terrain.Origin.z) : Vector2.zero; }
     }
 
-    public Vector3 MapEndPosition
+    public Vector2 MapEndPosition
     {
-        get { return m_terrain != null ? m_terrain.EndPosition : Vector3.zero; }
+        get { return m_terrain != null ? new Vector2(m_terrain.EndPosition.x, m_terrain.EndPosition.z) : Vector2.zero; }
     }
 
     public static bool isTooLong(Vector3 start, Vector3 end)

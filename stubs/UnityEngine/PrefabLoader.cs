@@ -22,6 +22,8 @@
 //       descendant; a Component member gets that type's component on the object at the path; "" = null);
 //     other engine assets (Texture2D, Material, Shader, AnimationClip, TextAsset ...): a Resources path;
 //     arrays and List<T>: items of the above separated by ';'.
+//   A child element of a component, named after a member, holds a value as in a data asset (see ScriptableLoader),
+//   such as a list of plain objects: <BasicAnimationController><m_listKeys><AnimationKeyInfo .../></m_listKeys></...>.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -50,6 +52,7 @@ namespace UnityEngine
             foreach (KeyValuePair<Component, XElement> c in components)
             {
                 foreach (XAttribute a in c.Value.Attributes()) SetMember(c.Key, a.Name.LocalName, a.Value, root, file);
+                foreach (XElement m in c.Value.Elements()) ScriptableLoader.SetElement(c.Key, m, file);
             }
             return root;
         }

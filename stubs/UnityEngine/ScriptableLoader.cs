@@ -83,6 +83,12 @@ namespace UnityEngine
             return null;
         }
 
+        // a member of target given as the child element e (a view's component uses the same rule)
+        internal static void SetElement(object target, XElement e, string file)
+        {
+            Set(target, e.Name.LocalName, file, t => Value(e, t, file));
+        }
+
         static void Set(object target, string name, string file, Func<Type, object> value)
         {
             for (Type t = target.GetType(); t != null && t != typeof(Object); t = t.BaseType)

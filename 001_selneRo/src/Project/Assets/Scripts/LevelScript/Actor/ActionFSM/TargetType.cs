@@ -17,9 +17,10 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM
         TT_SODILER,
         TT_AUTO,
         /// <summary>
-        /// The spellings the attack button and the target controller use.
+        /// The spellings the attack button (which has the target controller find a target by
+        /// itself) and the target controller use.
         /// </summary>
-        NORMAL_ATTACK = TT_DEFAULT,
+        NORMAL_ATTACK = TT_AUTO,
         TT_CANCEL = TT_NONE,
     }
 }
