@@ -1,8 +1,11 @@
-// Stand-in for Unity's AnimationClip (UnityEngine): a blank, named clip of length 0; no keys are played.
+// Stand-in for Unity's AnimationClip (UnityEngine): a blank, named clip (no keys are played) of length 0, or of the length
+// its clip file gives (<path>.anim under Resources: <AnimationClip length="0.8" />).
 namespace UnityEngine
 {
     public class AnimationClip : Object
     {
-        public float length { get { return 0f; } }
+        internal float m_Length;
+
+        public float length { get { return m_Length; } }
     }
 }

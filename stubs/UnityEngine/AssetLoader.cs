@@ -2,7 +2,8 @@
 // <path>.prefab is a view (see PrefabLoader) loaded as a template GameObject; <path>.xml/.txt/.bytes/.json/.lua is a
 // TextAsset; <path>.png/.jpg is a Texture2D of the image's size. Asked by type, textures, materials, shaders and
 // animation clips are blank placeholders named after the path, made without a file. <path>.asset is a data asset
-// (a ScriptableObject, see ScriptableLoader). Otherwise: null.
+// (a ScriptableObject, see ScriptableLoader). An animation clip takes its length from <path>.anim when there is one
+// (<AnimationClip length="0.8" />). Otherwise: null.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,6 +16,7 @@ namespace UnityEngine
         static readonly string[] s_TextExt = { ".xml", ".txt", ".bytes", ".json", ".lua" };
         static readonly string[] s_ImageExt = { ".png", ".jpg", ".jpeg" };
         static readonly string[] s_AssetExt = { ".asset" };
+        static readonly string[] s_ClipExt = { ".anim" };
         static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
 
         internal static Object Load(string folder, string path, Type type)
@@ -58,8 +60,19 @@ namespace UnityEngine
                 return Cached(key, () => new Texture2D(2, 2) { m_Name = name });
             if (want == typeof(Material)) return Cached(key, () => new Material(Shader.Find("Diffuse")) { m_Name = name });
             if (want == typeof(Shader)) return Shader.Find(path);
-            if (want == typeof(AnimationClip)) return Cached(key, () => new AnimationClip { m_Name = name });
+            if (want == typeof(AnimationClip))
+            {
+                file = Find(basePath, s_ClipExt);
+                return Cached(key, () => new AnimationClip { m_Name = name, m_Length = file != null ? ClipLength(file) : 0f });
+            }
             return null;
+        }
+
+        // the length of a clip file: <AnimationClip length="seconds" />
+        static float ClipLength(string file)
+        {
+            System.Xml.Linq.XAttribute a = System.Xml.Linq.XDocument.Load(file).Root.Attribute("length");
+            return a != null ? (float)TextValue.Parse(a.Value, typeof(float), null) : 0f;
         }
 
         // the file itself when it has one of the extensions, else the path with one of them added

@@ -26,13 +26,13 @@ namespace xGameEngine.MemCache.GameObjectCachePool
         }
 
         /// <summary>
-        /// A given-back copy when there is one, else a new copy of the template; null when the
-        /// view could not be loaded.
+        /// A given-back copy when there is one and bReuse allows it, else a new copy of the
+        /// template, active at pos; null when the view could not be loaded.
         /// </summary>
-        public GameObject GetObject(Vector3 pos, bool bActive)
+        public GameObject GetObject(Vector3 pos, bool bReuse)
         {
             GameObject obj = null;
-            while (obj == null && m_idle.Count > 0)
+            while (bReuse && obj == null && m_idle.Count > 0)
             {
                 obj = m_idle.Pop();
             }
@@ -50,7 +50,7 @@ namespace xGameEngine.MemCache.GameObjectCachePool
             }
             obj.transform.parent = null;
             obj.transform.position = pos;
-            obj.SetActive(bActive);
+            obj.SetActive(true);
             return obj;
         }
 

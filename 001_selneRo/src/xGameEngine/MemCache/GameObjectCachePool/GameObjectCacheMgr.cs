@@ -26,15 +26,15 @@ namespace xGameEngine.MemCache.GameObjectCachePool
             m_dicOwners.Clear();
         }
 
-        public Object GetObject(string path, Vector3 pos, bool bActive = true)
+        public Object GetObject(string path, Vector3 pos, bool bReuse = true)
         {
             GameObjectCachPool pool;
-            return GetPoolObject(path, pos, out pool, bActive);
+            return GetPoolObject(path, pos, out pool, bReuse);
         }
 
-        public Object GetObjectUI(string path, Vector3 pos, bool bActive = true)
+        public Object GetObjectUI(string path, Vector3 pos, bool bReuse = true)
         {
-            return GetObject(path, pos, bActive);
+            return GetObject(path, pos, bReuse);
         }
 
         public Object GetPoolAIObject(string path, Vector3 pos, out GameObjectCachPool pool)
@@ -44,16 +44,17 @@ namespace xGameEngine.MemCache.GameObjectCachePool
 
         /// <summary>
         /// A copy of the view at path, with the pool it belongs to; null (and a null pool) when
-        /// the view cannot be loaded.
+        /// the view cannot be loaded. Without bReuse a new copy is made even when a given-back one
+        /// waits (a hero starts from a fresh model).
         /// </summary>
-        public Object GetPoolObject(string path, Vector3 pos, out GameObjectCachPool pool, bool bActive = true)
+        public Object GetPoolObject(string path, Vector3 pos, out GameObjectCachPool pool, bool bReuse = true)
         {
             pool = _GetPool(path);
             if (pool == null)
             {
                 return null;
             }
-            GameObject obj = pool.GetObject(pos, bActive);
+            GameObject obj = pool.GetObject(pos, bReuse);
             if (obj == null)
             {
                 pool = null;
