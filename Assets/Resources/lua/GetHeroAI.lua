@@ -1,5 +1,8 @@
--- The behaviour tree of a role the client drives (AbastructCharactorCreator._GetAIBehaviourName):
--- the tree behaviour/hero/hero_<name>; a role with no tree of its own falls back to behaviour/sample.
+-- The behaviour tree of a role the client drives (AbastructCharactorCreator._GetAIBehaviourName): the tree
+-- behaviour/hero/hero_<name>; a role with no tree of its own falls back to behaviour/sample. The towers share
+-- the tower tree.
+AI_NAMES = { [14000] = "tower", [15000] = "tower" }
+
 function GetHeroAI(roleId, combatModel, remoteMode, rank)
-    return tostring(roleId)
+    return AI_NAMES[roleId] or tostring(roleId)
 end

@@ -70,11 +70,12 @@ namespace xGameData.Charactor.ConcreteCharactor.DynamicCharactor
             m_dicData[(int)type] = value;
         }
 
-        // A skin or weapon replaces a skill only when it names one (not 0, not empty).
+        // A skin or weapon replaces a skill only when it names one (an id above 0; a weapon without a
+        // common attack gives -1), or a non-empty list.
         public void ModifyAttackSkill(int iSkillID)
         {
             _SaveBase();
-            if (iSkillID != 0)
+            if (iSkillID > 0)
             {
                 AttackSkillID = iSkillID;
             }
@@ -83,7 +84,7 @@ namespace xGameData.Charactor.ConcreteCharactor.DynamicCharactor
         public void ModifyPositiveSkill(int iSkillID)
         {
             _SaveBase();
-            if (iSkillID != 0)
+            if (iSkillID > 0)
             {
                 PositiveSkill = iSkillID;
             }
@@ -92,7 +93,7 @@ namespace xGameData.Charactor.ConcreteCharactor.DynamicCharactor
         public void ModifyDeadSkill(int iSkillID)
         {
             _SaveBase();
-            if (iSkillID != 0)
+            if (iSkillID > 0)
             {
                 DeadSkillID = iSkillID;
             }
