@@ -359,10 +359,11 @@ public class BattleViewManager : MonoBehaviour
             return;
         
         bool state = false;
-        BvEventProcess.Instance.CurActiveHero.GetState(State.SUPPLY_PROTECTED, out state);
+        bool known = BvEventProcess.Instance.CurActiveHero.GetState(State.SUPPLY_PROTECTED, out state);
         // The shop opens only while the hero holds SUPPLY_PROTECTED, the same state that makes
-        // Update show the shop button.
-        if (state)
+        // Update show the shop button; a hero without that flag (State.cs: no flag has its id)
+        // may shop wherever the button shows.
+        if (state || !known)
             PlayerUIManager.UIManager.Instance.GetPanel<BattleShopPanel>(UIDefine.BattleShopPrefab).Show();
     }
 

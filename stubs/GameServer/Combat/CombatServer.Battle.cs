@@ -7,10 +7,10 @@ namespace GameServer.Combat
 {
     public partial class CombatServer
     {
-        public const int RELIVE_COST = 20;          // diamonds for an instant revive
         public const int BAG_SLOTS = 6;
         public const int ATTR_HP = 2101;            // EACTORDATA ACTOR_DATA_HP
         public const int ATTR_MAXHP = 2105;
+        public const int ATTR_REVIVE_TIME = 2551;   // ACTORDATA2551, seconds to revive
 
         private int mNextItemInstance = 1;
 
@@ -57,7 +57,7 @@ namespace GameServer.Combat
             On(50, 86, "PvpSyncBing", (c, r) => "resync asked: the client state stands");
             On(50, 146, "PvpOpenRoleMove", (c, r) => "role moves open");
             On(50, 35, "PvpDeh", (c, r) => "progress check " + r.Int() + " type " + r.Byte());
-            On(50, 25, "PvpGmCommand", (c, r) => "GM command '" + r.Fixed(r.Short()) + "' ignored in battle");
+            On(50, 25, "PvpGmCommand", GmCommand);
             On(50, 59, "CombatBuyWeapon", (c, r) => { int id = r.Int(); int n = r.Int(); return Answer(c, 59, new PacketWriter().Int(Game.GameServer.ERR_NOT_FOUND).Int(id).Int(n), "refused: weapon " + id + " is not sold"); });
             // The ban/swap picks belong to the 5v5 ban modes; this one-player battle has no ban phase.
             On(50, 137, "SelectBan", (c, r) => { int h = r.Short(); return Answer(c, 137, new PacketWriter().Int(Game.GameServer.ERR_STATE).Short(h), "refused: no ban phase"); });
@@ -92,6 +92,34 @@ namespace GameServer.Combat
             });
         }
 
+        /// <summary>
+        /// 50/25: a GM command of the battle (PvpGmCommandSend adds the main hero's id). "$sethp
+        /// ACTOR HP" puts an actor's HP at a value (50/85 attribute 2101 to the client); at 0 the
+        /// actor falls as if the hero (or, for the player's side, nobody) had struck it.
+        /// </summary>
+        private string GmCommand(Connection c, PacketReader r)
+        {
+            string text = r.Fixed(r.Short());
+            CombatMatch m = M(c);
+            if (m == null || m.State != CombatMatch.Phase.Fighting) return "refused: no battle";
+            string[] args = text.Split(new[] { ' ' }, System.StringSplitOptions.RemoveEmptyEntries);
+            int id;
+            int value;
+            if (args.Length >= 3 && args[0] == "$sethp" && int.TryParse(args[1], out id) && int.TryParse(args[2], out value))
+            {
+                CombatActor a = m.Actor(id);
+                int[] hp;
+                if (a == null || a.Dead || !m.Hp.TryGetValue(id, out hp)) return "GM " + text + ": no living actor " + id;
+                hp[0] = System.Math.Max(0, System.Math.Min(value, hp[1]));
+                c.Send(50, 85, new PacketWriter().Int(id).Int(ATTR_HP).Int(hp[0]));
+                if (hp[0] > 0) return "GM: actor " + id + " HP " + hp[0];
+                CombatActor hero = HeroOf(m);
+                bool byHero = a.TeamId != hero.TeamId;
+                return "GM: actor " + id + " HP 0; " + Kill(m, byHero ? hero.ActorId : 0, byHero ? hero.TeamId : 0, id, 0, EDST_SKILL, 0);
+            }
+            return "GM command '" + text + "' not known in battle (known: $sethp ACTOR HP)";
+        }
+
         private CombatActor HeroOf(CombatMatch m)
         {
             return m.Actors.Count > 0 ? m.Actors[0] : null;
@@ -104,14 +132,27 @@ namespace GameServer.Combat
             byte[] body = r.Bytes(r.Left);
             PacketReader b = new PacketReader(body);
             int actor = b.Short();
-            b.Short(); b.Short(); b.Short(); b.Byte();
+            float x = b.Short() / 100f;
+            float z = b.Short() / 100f;
+            b.Short(); b.Byte();
             CombatActor a = m.Actor(actor);
-            if (a != null && !a.Seen && b.Has(4))
+            if (a != null && b.Has(4))
             {
-                // The first place an actor is seen is its spawn point: revives put it back there.
-                a.X = b.Short() / 100f;
-                a.Z = b.Short() / 100f;
-                a.Seen = true;
+                // The position the client puts the actor at (else the point it heads for).
+                x = b.Short() / 100f;
+                z = b.Short() / 100f;
+            }
+            if (a != null)
+            {
+                if (!a.Seen)
+                {
+                    // The first place an actor is seen is its spawn point: revives put it back there.
+                    a.X = x;
+                    a.Z = z;
+                    a.Seen = true;
+                }
+                a.PosX = x;
+                a.PosZ = z;
             }
             c.Send(50, 76, new PacketWriter().Bytes(body));
             return null;
@@ -147,6 +188,12 @@ namespace GameServer.Combat
             float z = r.Float();
             r.Float();
             int state = r.Byte();
+            CombatActor a = m.Actor(actor);
+            if (a != null)
+            {
+                a.PosX = x;
+                a.PosZ = z;
+            }
             c.Send(50, 9, new PacketWriter().Int(actor).Float(x).Float(0).Float(z).Byte(state));
             return null;
         }
@@ -180,8 +227,10 @@ namespace GameServer.Combat
             int actor = r.Int();
             int skill = r.Int();
             long k = (long)actor << 32 | (uint)skill;
+            // A skill starts at its basic level (the data's); each upgrade raises it by one.
             int level;
-            m.SkillLevels.TryGetValue(k, out level);
+            SkillInfo info;
+            if (!m.SkillLevels.TryGetValue(k, out level) && CombatData.Skills.TryGetValue(skill, out info)) level = info.BasicLevel;
             m.SkillLevels[k] = ++level;
             c.Send(50, 52, new PacketWriter().Int(actor).Int(skill).Byte(level));
             return "actor " + actor + " skill " + skill + " to level " + level;
@@ -245,9 +294,17 @@ namespace GameServer.Combat
             CombatMatch m = M(c);
             if (m == null || m.State != CombatMatch.Phase.Fighting) return "refused: no battle";
             int skill = r.Int();
+            int target = r.Has(2) ? r.Short() : 0;
+            int state = r.Has(1) ? r.Byte() : 2;
             CombatActor hero = HeroOf(m);
+            if (state == 1)
+            {
+                // A hit key of the hero's attack or skill: the server resolves the effects.
+                return SkillHit(m, hero, skill, target);
+            }
+            // The skill's cooldown point (state 2): confirmed, the client then spends its cost and starts its cooldown.
             c.Send(50, 115, new PacketWriter().Short(hero.ActorId).Int(skill));
-            return null;
+            return "actor " + hero.ActorId + " skill " + skill + " used";
         }
 
         private Dictionary<int, int[]> BagOf(CombatMatch m, int actorId)
@@ -323,6 +380,16 @@ namespace GameServer.Combat
             int source = r.Int();
             int damageType = r.Byte();
             int skill = r.Int();
+            return Kill(m, killer, killerTeam, deadId, source, damageType, skill);
+        }
+
+        /// <summary>
+        /// An actor falls (its HP reached 0 on the server, or a near-field host reported it): 50/14
+        /// PvpRoleDieRev with the dead role's gold and experience for the killer's side, the
+        /// hero's revive timer, and the end when a base falls.
+        /// </summary>
+        private string Kill(CombatMatch m, int killer, int killerTeam, int deadId, int source, int damageType, int skill)
+        {
             CombatActor dead = m.Actor(deadId);
             if (dead == null || dead.Dead)
             {
@@ -337,11 +404,19 @@ namespace GameServer.Combat
             {
                 m.BuildingsLost[dead.TeamId]++;
             }
+            int[] hp;
+            if (m.Hp.TryGetValue(deadId, out hp)) hp[0] = 0;
+            RoleLevel deadStats = Stats(dead);
             if (dead == hero)
             {
                 m.Deaths++;
-                what = "the player's hero fell, revive in " + REVIVE_SECONDS + " s";
-                Scheduler.After(REVIVE_SECONDS, c.ToString(), () => Revive(m, hero));
+                int revive = deadStats.ReviveTime > 0 ? deadStats.ReviveTime : REVIVE_SECONDS;
+                what = "the player's hero fell, revive in " + revive + " s";
+                // The revive time first (50/85 attribute 2551): the client's dead state counts it down.
+                if (m.Combat != null) m.Combat.Send(50, 85, new PacketWriter().Int(hero.ActorId).Int(ATTR_REVIVE_TIME).Int(revive));
+                long at = World.NowMs() + revive * 1000L;
+                hero.ReviveAt = at;
+                Scheduler.After(revive, Name, () => hero.ReviveAt == at ? Revive(m, hero) : null);
             }
             else if (dead.TeamId == CombatMatch.PlayerTeam)
             {
@@ -349,16 +424,19 @@ namespace GameServer.Combat
             }
             else
             {
-                if (dead.RoleId == ROLE_TOWER_2) { money = 150; exp = 100; }
-                else if (System.Array.IndexOf(NeutralRoles, dead.RoleId) >= 0) { money = 60; exp = 80; }
-                else if (dead.RoleId != ROLE_BASE_2) { money = 25; exp = 30; m.SoldierKills++; }
+                // The dead role's gold and experience (its level's DeadMoney, DeadExp).
+                money = deadStats.DeadMoney;
+                exp = deadStats.DeadExp;
+                if (dead.RoleId != ROLE_TOWER_2 && dead.RoleId != ROLE_BASE_2 && System.Array.IndexOf(NeutralRoles, dead.RoleId) < 0) m.SoldierKills++;
+                string up = string.Empty;
                 if (killerTeam == CombatMatch.PlayerTeam)
                 {
                     m.BattleMoney += money;
+                    up = GiveExp(m, hero, exp);
                 }
-                what = "role " + dead.RoleId + " fell: " + money + " gold, " + exp + " exp";
+                what = "role " + dead.RoleId + " fell: " + money + " gold, " + exp + " exp" + up;
             }
-            c.Send(50, 14, new PacketWriter().Int(killer).Int(deadId).Int(source).Byte(damageType).Int(skill).Short(money).Short(exp).Byte(0).Short(0));
+            if (m.Combat != null) m.Combat.Send(50, 14, new PacketWriter().Int(killer).Int(deadId).Int(source).Byte(damageType).Int(skill).Short(money).Short(exp).Byte(0).Short(0));
             if (dead.RoleId == ROLE_BASE_2)
             {
                 return what + "; " + EndBattle(m, CombatMatch.PlayerTeam, 1, "enemy base destroyed");
@@ -376,6 +454,8 @@ namespace GameServer.Combat
             a.Dead = false;
             int[] hp;
             if (m.Hp.TryGetValue(a.ActorId, out hp)) hp[0] = hp[1];
+            a.PosX = a.X;
+            a.PosZ = a.Z;
             m.Combat.Send(50, 21, new PacketWriter().Short(a.ActorId).Short((int)a.X).Short(0).Short((int)a.Z));
             return "50/21 CombatHeroRevive: actor " + a.ActorId + " back at (" + (int)a.X + ", " + (int)a.Z + ")";
         }
@@ -390,14 +470,16 @@ namespace GameServer.Combat
             {
                 return "refused: hero is alive";
             }
-            if (p.Credit < RELIVE_COST)
+            // One diamond a second still to wait (lua/BattleEnd.lua Battle_Relive_Consume, the price the revive panel shows).
+            int cost = (int)System.Math.Max(1, (hero.ReviveAt - World.NowMs() + 999) / 1000);
+            if (p.Credit < cost)
             {
                 c.Send(50, 107, new PacketWriter().Int(Game.GameServer.ERR_NO_MONEY));
-                return "refused: " + p.Credit + " diamonds, " + RELIVE_COST + " needed";
+                return "refused: " + p.Credit + " diamonds, " + cost + " needed";
             }
-            p.Credit -= RELIVE_COST;
+            p.Credit -= cost;
             Game.GameServer.SendCredit(p);
-            return "bought a revive for " + RELIVE_COST + " diamonds; " + Revive(m, hero);
+            return "bought a revive for " + cost + " diamonds; " + Revive(m, hero);
         }
 
         private string ProposeCapitulate(Connection c, PacketReader r)

@@ -49,7 +49,7 @@ namespace GameServer.Combat
             On(50, 65, "SetHeroWeapon", (c, r) => Answer(c, 65, new PacketWriter().Int(0), "weapon " + r.Int() + " set"));
             On(50, 166, "PvpPreBattleTeamList", PreBattleTeamList);
             On(50, 167, "PvpPreBattlePrepare", (c, r) => { CombatMatch m = M(c); return m == null ? "refused: no combat" : Answer(c, 167, new PacketWriter().Int(m.CharId), "ready"); });
-            On(50, 171, "ReqCombatCheckStart", (c, r) => M(c) == null ? "refused: no combat" : Answer(c, 171, null, "combat running"));
+            On(50, 171, "ReqCombatCheckStart", CheckStart);
             On(50, 27, "PvpLoadProgress", LoadProgress);
             On(50, 32, "CombatInit", CombatInit);
             RegisterBattle();
@@ -246,6 +246,7 @@ namespace GameServer.Combat
                 m.Actors.Add(new CombatActor { ActorId = id++, RoleId = role, TeamId = 3, SpawnId = spawn, RespawnId = spawn });
                 spawn += spawn == 26 ? 2 : 1;
             }
+            InitFight(m);
             m.Combat.Send(50, 67, HeroInfo(m, p));
             m.Combat.Send(50, 109, RoleInit(m, false));
             return "combat " + m.Id + ": roster of " + m.Actors.Count + " actors sent, loading";
@@ -300,6 +301,19 @@ namespace GameServer.Combat
             return progress == 100 ? "loaded 100%" : null;
         }
 
+        /// <summary>
+        /// 50/171: the client has loaded the battle (it sends this after its 100% progress). The
+        /// one player is everybody, so the battle starts (50/6 with the clock); once running, the
+        /// check is answered as it is.
+        /// </summary>
+        private string CheckStart(Connection c, PacketReader r)
+        {
+            CombatMatch m = M(c);
+            if (m == null) return "refused: no combat";
+            if (m.State == CombatMatch.Phase.Loading) return CombatInit(c, r);
+            return Answer(c, 171, null, "combat running");
+        }
+
         private string CombatInit(Connection c, PacketReader r)
         {
             CombatMatch m = M(c);
@@ -310,6 +324,7 @@ namespace GameServer.Combat
             c.Send(50, 32);
             c.Send(50, 6, new PacketWriter().Int(ms).Long(World.NowMs() + ms));
             int combatId = m.Id;
+            StartTowers(m);
             Scheduler.After(mCfg.BattleSeconds, c.ToString(), () =>
             {
                 if (m.State != CombatMatch.Phase.Fighting) return null;

@@ -18,6 +18,15 @@ namespace GameServer.State
         public bool Seen;
         public float X;
         public float Z;
+        /// <summary>Where the actor is now (its spawn point, then the client's moves), for ranges.</summary>
+        public float PosX;
+        public float PosZ;
+        public int Level = 1;
+        public int Exp;
+        /// <summary>When a fallen hero comes back (ms clock); a bought revive comes sooner.</summary>
+        public long ReviveAt;
+        /// <summary>The actor's current enemy (towers), 0 for none.</summary>
+        public int Target;
     }
 
     public class CombatMatch
@@ -55,8 +64,10 @@ namespace GameServer.State
         public Dictionary<int, int[]> Effects = new Dictionary<int, int[]>();
         /// <summary>Battle bags by actor id: slot to (item instance id, item model).</summary>
         public Dictionary<int, Dictionary<int, int[]>> Bags = new Dictionary<int, Dictionary<int, int[]>>();
-        /// <summary>Known HP and max HP by actor id, from the client's attribute syncs.</summary>
+        /// <summary>HP and max HP by actor id: the role's numbers at the start, then the damage, heals and attribute syncs.</summary>
         public Dictionary<int, int[]> Hp = new Dictionary<int, int[]>();
+        /// <summary>When each attacker (tower) may attack next, by actor id (ms clock).</summary>
+        public Dictionary<int, long> NextAttack = new Dictionary<int, long>();
         /// <summary>Buildings (towers and bases) each team lost.</summary>
         public int[] BuildingsLost = new int[4];
 
