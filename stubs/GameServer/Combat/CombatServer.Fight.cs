@@ -156,6 +156,13 @@ namespace GameServer.Combat
         private void Apply(CombatMatch m, CombatActor attacker, CombatActor target, EffectInfo e, int skillId)
         {
             if (m.Combat == null) return;
+            if (e.Buff == "eGiddyHero")
+            {
+                // A stunned actor (a tower the server runs) cannot attack until the stun ends.
+                long until = World.NowMs() + (long)(e.Seconds * 1000);
+                long next;
+                if (!m.NextAttack.TryGetValue(target.ActorId, out next) || next < until) m.NextAttack[target.ActorId] = until;
+            }
             int instance = m.NextEffect++;
             m.Effects[instance] = new[] { target.ActorId, e.Id, attacker.ActorId, 0 };
             m.Combat.Send(50, 60, new PacketWriter().Int(instance).Short(attacker.ActorId).Short(target.ActorId).Int(e.Id).Int(0)

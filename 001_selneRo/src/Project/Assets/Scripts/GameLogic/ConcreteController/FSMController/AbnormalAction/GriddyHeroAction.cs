@@ -143,7 +143,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
             {
                 m_rigidBody.constraints = RigidbodyConstraints.FreezeAll;
             }
-            if (Context.animation != null)
+            // An actor without a state machine (a PVP building: the server runs it) has no action to break off.
+            if (Context.animation != null && Context.GetController<TCharactorFSMController<DynamicCharactor>>() != null)
             {
                 if (xGameUtility.TSingleton<AbnormalManager>.GetInstance().GetAbnormalSkillIsInterrupt(Context.staticData.RoleID, Context.GetController<TCharactorFSMController<DynamicCharactor>>().CurrentState, 1))
                 {
