@@ -34,15 +34,10 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Combat
         CCM_TEACHING,
         CCM_ZHANQU,
         CHALLENGE,
-        CMM_1V1,
-        CMM_2V2,
-        CMM_3V3,
-        CMM_3V3_1v1v1,
-        CMM_3V3_ARAM,
+        CMM_3V3_ARAM = 30,
         CMM_3V3_ICE1v1v1,
         CMM_3V3_ICE_MAP,
-        CMM_4V4,
-        CMM_5V5_BLOOD,
+        CMM_5V5_BLOOD = 34,
         CMM_5V5_DEFENCE,
         CMM_5V5_FROSTMAP,
         CMM_5V5_MAGIC,
@@ -59,8 +54,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Combat
         CMM_HeroContend77,
         CMM_LADDER,
         CMM_LADDER_5V5,
-        CMM_PVE,
-        CMM_PVP,
+        CMM_PVP = 52,
         CMM_TOWERDEFENCE2,
         CMM_TOWERDEFENCE3,
         CMM_TOWERDEFENCE4,
@@ -172,5 +166,14 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Combat
         Pve = PVE,
         CombatMapMode_PVP = PVP,
         MapMode_Pvp = PVP,
+        // The mode panel's names of the match types that GetRemoteMode and SetRemoteMode turn into
+        // the server's modes and back (the player counts agree: one, two, three, three); the
+        // loading state finds the 3v3 match's map under CMM_3V3_1v1v1.
+        CMM_PVE = PVE,
+        CMM_1V1 = PVP,
+        CMM_2V2 = LEAGUE,
+        CMM_3V3 = MIRROR,
+        CMM_3V3_1v1v1 = MIRROR,
+        CMM_4V4 = GOD_MIRROR,
     }
 }

@@ -22,15 +22,13 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Combat
         FREE,
         CORPS_FORMATION,
         CTM_2,
-        CTM_3V3,
-        CTM_Custom,
+        CTM_Custom = 15,
         CTM_Friend,
         CTM_MOREVSMORE,
         CTM_ONEVSMORE,
         CTM_OneVsOne,
         CTM_RANDOM_TEST,
-        CTM_ROOM,
-        CTM_THREE,
+        CTM_THREE = 22,
         CombatTeamMode_1v1_NO,
         ModePVP_1V1,
         ModePVP_1V1_PVE,
@@ -42,5 +40,8 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Combat
         Single,
         Team,
         CTM_AdvancedMatch_3V3,
+        // The mode panel's names of the team modes GetRemoteMode reads: a match alone, a room.
+        CTM_3V3 = DEFAULT,
+        CTM_ROOM = ROOM,
     }
 }
