@@ -57,6 +57,9 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.ReqCombatRev
         public void Invoke()
         {
             TSingleton<CombatDataRemoteManager>.GetInstance().comBatModel = CombatModel.PVP;
+            // The match is found: the player leaves the queue JoinCombatReqRev put him in, so the
+            // team info of this combat opens the hero select.
+            TSingleton<selneRo.Project.Assets.Scripts.DataManager.UserData>.GetInstance().IsMatchingGame = false;
             TSingleton<RemoteDataMgr>.GetInstance().CombatLoginSign = combatLoginSign;
             TSingleton<RemoteDataMgr>.GetInstance().CombatServerIp = serverIp;
             TSingleton<RemoteDataMgr>.GetInstance().CombatServerPort = serverPort;
