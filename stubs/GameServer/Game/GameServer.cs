@@ -165,6 +165,8 @@ namespace GameServer.Game
             c.Send(1, 114, new PacketWriter().Byte(a.NeedsActivation ? 1 : 0));
             if (p != null)
             {
+                // The client never asks for its gem (inscription) pages; they come with the login.
+                c.Send(1, 37, PageList(p));
                 PlayerEntered(p);
             }
             return "account " + a.Name + (back != 0 ? " (back)" : string.Empty) + (p != null ? ", character " + p.Name + " (" + p.CharId + ")" : ", no character yet")
@@ -306,6 +308,7 @@ namespace GameServer.Game
             // The client asked for its bag and bought counts before it had a character.
             DepotInfos(c, r);
             StoreBuyCounts(c, r);
+            c.Send(1, 37, PageList(p));
             PlayerEntered(p);
             return "character " + name + " (" + p.CharId + ") created, char info, bag and bought counts sent";
         }
