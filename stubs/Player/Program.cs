@@ -10,7 +10,7 @@
 //     key KEYCODE           a key press (Input.GetKeyDown on the next frame)
 //     joy NAME X Y          move the EasyTouch joystick NAME; "joy NAME 0 0" releases it
 //     wait SECONDS          run frames for that long before the next input
-//     show                  print the screens that are shown: the active objects under the UI root with their labels
+//     show                  print the screens that are shown: the active objects under the UI roots with their labels
 //     tree [PATH]           print the active object tree (of PATH, or of every root object)
 //     load LEVEL            load a level by name
 //     quit                  stop
@@ -39,6 +39,11 @@ namespace Player
         // the levels in build order, and which start objects each creates
         static readonly string[] HallLevels = { "GameHallScene", "OffLineHallScene" };
         static readonly string[] BattleLevels = { "FIRE", "ICE", "3v3new_caodi", "3v3_ice", "3v3Pro", "5v5_01", "Despair_Canyon", "5v5_01_ice", "Tutorial", "3v3Teach", "TeachAdvance", "Teaching" };
+        // the loading scenes LevelLoader shows before a level; those before the battle maps hold a UI root of their own
+        // with the battle loading screen
+        static readonly string[] LoadingLevels = { "LoadingScene", "LoadingScene2", "LoadingScene3" };
+        static readonly string[] BattleLoadingLevels = { "LoadingScene2", "LoadingScene3" };
+        const string LoadingView = "UIPrefab/LoadingScene/BattleLoading";
 
         static Assembly s_Game;
         static readonly ConcurrentQueue<string> s_Input = new ConcurrentQueue<string>();
@@ -68,6 +73,7 @@ namespace Player
 
             List<string> levels = new List<string>(HallLevels);
             levels.AddRange(BattleLevels);
+            levels.AddRange(LoadingLevels);
             EngineLoop.LevelNames = levels.ToArray();
             EngineLoop.SetLevelLoader(CreateLevel);
 
@@ -167,12 +173,29 @@ namespace Player
                     new GameObject(list).transform.parent = ctrl.transform;
                 }
                 GameObject root = new GameObject("camera_root");
+                root.tag = "CameraRoot";
                 AddComponent(root, "GameLogicMain");
             }
-            else
+            else if (Array.IndexOf(BattleLoadingLevels, level) >= 0)
+            {
+                GameObject loadingRoot = new GameObject("LoadingRoot");
+                AddComponent(loadingRoot, "UIRoot");
+                AddComponent(loadingRoot, "DontDestoryedOnLoad");
+                GameObject loadingCamera = new GameObject("Camera");
+                loadingCamera.transform.parent = loadingRoot.transform;
+                loadingCamera.AddComponent<Camera>();
+                AddComponent(loadingCamera, "UICamera");
+                GameObject view = Resources.Load(LoadingView, typeof(GameObject)) as GameObject;
+                if (view != null) ((GameObject)UnityEngine.Object.Instantiate(view)).transform.parent = loadingCamera.transform;
+            }
+            else if (Array.IndexOf(LoadingLevels, level) < 0)
             {
                 Console.WriteLine("Player: no start objects are known for level " + level);
             }
+
+            // the level's own scene objects (spawn points, way points ...), when its data ships them
+            GameObject scene = Resources.Load("maps/" + level, typeof(GameObject)) as GameObject;
+            if (scene != null) UnityEngine.Object.Instantiate(scene).name = level;
         }
 
         static bool Execute(string line, out float wait)
@@ -286,18 +309,15 @@ namespace Player
             for (int i = 0; i < t.childCount; i++) FindByName(t.GetChild(i), name, found);
         }
 
-        // The screens that are shown: each active object under the UI root that has a label with text.
+        // The screens that are shown: each active object under a UI root that has a label with text.
         static void Show()
         {
-            GameObject root = GameObject.Find(UIRootName);
-            if (root == null)
-            {
-                Console.WriteLine("Player: no UI root");
-                return;
-            }
             StringBuilder sb = new StringBuilder();
-            ShowLabels(root.transform, root.name, sb);
-            Console.Write(sb.ToString());
+            foreach (GameObject root in EngineLoop.GetRootGameObjects())
+            {
+                if (root.GetComponent<UIRoot>() != null) ShowLabels(root.transform, root.name, sb);
+            }
+            Console.Write(sb.Length > 0 ? sb.ToString() : "Player: no UI root\n");
         }
 
         static void ShowLabels(Transform t, string path, StringBuilder sb)
