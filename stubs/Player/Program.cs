@@ -138,6 +138,8 @@ namespace Player
             AddComponent(uiCamera, "UICamera");
             GameObject anchor = new GameObject("Anchor");
             anchor.transform.parent = uiCamera.transform;
+            // the login background that LoginProcessController shows and hides
+            new GameObject("LoginBg").transform.parent = anchor.transform;
             UnityEngine.Object.DontDestroyOnLoad(uiRoot);
 
             GameObject sdk = new GameObject("ThirdPtfMgr");
