@@ -48,6 +48,7 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.InscriptionRev
             if (result == 0)
             {
                 TSingleton<GemSystem>.GetInstance().pageMgr.OnServerNotifyModifyGemPageNameResult(pageID);
+                TSingleton<selneRo.GameLogic.Others.InscriptionSystem.InscriptionSystem>.GetInstance().OnServerNotifyModifyInscriptionPageName(pageID);
             }
             else
             {
