@@ -349,7 +349,8 @@ namespace GameServer.Game
             return w;
         }
 
-        /// <summary>A talent id is its hero id * 100 + its number; lighting one costs gold or diamonds.</summary>
+        /// <summary>A talent id is its hero id * 100 + its number (configs/Ability); lighting one costs
+        /// that hero's talent stones (60000 + hero id, the stone's UserHero): 1 for talents 1-2, 2 for 3-4.</summary>
         private string ActiveTalent(Connection c, PacketReader r)
         {
             int talent = r.Int();
@@ -357,17 +358,20 @@ namespace GameServer.Game
             Player p = P(c);
             if (p == null) return "refused: no character";
             OwnedHero h = p.FindHero(talent / 100);
-            int currency = cost == 2 ? Catalogue.CREDIT : Catalogue.GOLD;
-            int price = currency == Catalogue.GOLD ? Catalogue.TalentGold : Catalogue.TalentGold / 100;
+            int stone = Catalogue.TalentStoneOf(talent / 100);
+            int need = Catalogue.TalentStoneCost(talent);
+            int have;
+            p.TalentStones.TryGetValue(stone, out have);
             int result = 0;
             if (h == null) result = ERR_NOT_FOUND;
             else if (h.Talents.Contains(talent)) result = ERR_OWNED;
-            else if (Balance(p, currency) < price) result = ERR_NO_MONEY;
+            else if (cost != 0 || have < need) result = ERR_NO_MONEY;    // talent chips: none are held
             c.Send(1, 65, new PacketWriter().Int(result));
             if (result != 0) return "refused: talent " + talent + " (" + result + ")";
-            Pay(p, currency, price);
+            p.TalentStones[stone] = have - need;
             h.Talents.Add(talent);
-            return "talent " + talent + " lit on hero " + h.HeroId + " for " + price;
+            c.Send(1, 64, new PacketWriter().Short(1).Int(stone).Int(have - need));
+            return "talent " + talent + " lit on hero " + h.HeroId + " for " + need + " stones, " + (have - need) + " left";
         }
 
         private string ResetTalent(Connection c, PacketReader r, int sub)

@@ -61,7 +61,19 @@ namespace GameServer.State
         public const int GemPageSlots = 10;     // GemPageInfo.SLOT_COUT: three for each gem type 1-3, one purple
         public const int GemSlotOpenGold = 2000;
         public const int GemPagePrice = 500;    // gold (or 50 diamonds) for a new page
-        public const int TalentGold = 500;      // gold (or 5 diamonds) to light a talent
+        public const int StarterTalentStones = 3;  // of each starter hero's stone
+
+        /// <summary>A hero's talent stone (configs/Item, UserHero).</summary>
+        public static int TalentStoneOf(int heroId)
+        {
+            return 60000 + heroId;
+        }
+
+        /// <summary>Stones a talent costs (configs/Ability DepleteCount): talents 1-2 of a hero 1, 3-4 2.</summary>
+        public static int TalentStoneCost(int talentId)
+        {
+            return talentId % 100 <= 2 ? 1 : 2;
+        }
         /// <summary>Weapons (configs/Weapons) a new character owns, and the cost of one attribute level.</summary>
         public static readonly int[] StarterWeapons = { 2110 };
         public const int WeaponLevelGold = 1000;
@@ -87,8 +99,11 @@ namespace GameServer.State
         public static List<StoreRow> Store()
         {
             List<StoreRow> rows = new List<StoreRow>();
+            // Every hero is on sale, owned ones too: the talent and hero lists show the store's heroes.
+            rows.Add(new StoreRow { Id = 104, ItemId = 211, Belonging = 1, PriceType1 = GOLD, Price1 = 3150, PriceType2 = CREDIT, Price2 = 40, Name = "hero 211" });
             rows.Add(new StoreRow { Id = 101, ItemId = 212, Belonging = 1, PriceType1 = GOLD, Price1 = 4800, PriceType2 = CREDIT, Price2 = 60, Name = "hero 212" });
             rows.Add(new StoreRow { Id = 102, ItemId = 213, Belonging = 1, PriceType1 = GOLD, Price1 = 6300, PriceType2 = CREDIT, Price2 = 80, Name = "hero 213" });
+            rows.Add(new StoreRow { Id = 105, ItemId = 214, Belonging = 1, PriceType1 = GOLD, Price1 = 6300, PriceType2 = CREDIT, Price2 = 80, Name = "hero 214" });
             rows.Add(new StoreRow { Id = 103, ItemId = 215, Belonging = 1, PriceType1 = GOLD, Price1 = 7800, PriceType2 = CREDIT, Price2 = 100, Name = "hero 215" });
             rows.Add(new StoreRow { Id = 201, ItemId = 21101, Belonging = 5, PriceType1 = CREDIT, Price1 = 120, Name = "skin 21101" });
             rows.Add(new StoreRow { Id = 202, ItemId = 21201, Belonging = 5, PriceType1 = CREDIT, Price1 = 150, Name = "skin 21201" });

@@ -132,6 +132,7 @@ namespace GameServer.State
             foreach (int heroId in Catalogue.StarterHeroes)
             {
                 GiveHero(p, heroId);
+                p.TalentStones[Catalogue.TalentStoneOf(heroId)] = Catalogue.StarterTalentStones;
             }
             p.Frames.AddRange(Catalogue.StarterFrames);
             p.HeadFrame = Catalogue.StarterFrames[0];
