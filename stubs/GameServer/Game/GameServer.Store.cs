@@ -14,7 +14,7 @@ namespace GameServer.Game
             public string Product;
             public int ChargeType;  // 1 diamonds, 2 power card, 3 double award card, 24 win double card
             public int PriceType;   // 1 real money, 2 diamonds, 3 gold
-            public int Price;
+            public int Price;       // real money in hundredths (ChargeItem_UI shows RmbPrice / 100), else diamonds or gold
             public int Credit;
             public int AddCredit;
             public int Days;
@@ -22,9 +22,9 @@ namespace GameServer.Game
 
         private static readonly ChargeRow[] ChargeRows =
         {
-            new ChargeRow { Id = 1, Product = "selnero.diamond.60", ChargeType = 1, PriceType = 1, Price = 6, Credit = 60 },
-            new ChargeRow { Id = 2, Product = "selnero.diamond.300", ChargeType = 1, PriceType = 1, Price = 30, Credit = 300, AddCredit = 30 },
-            new ChargeRow { Id = 3, Product = "selnero.powercard", ChargeType = 2, PriceType = 1, Price = 30, Days = 30 },
+            new ChargeRow { Id = 1, Product = "selnero.diamond.60", ChargeType = 1, PriceType = 1, Price = 600, Credit = 60 },
+            new ChargeRow { Id = 2, Product = "selnero.diamond.300", ChargeType = 1, PriceType = 1, Price = 3000, Credit = 300, AddCredit = 30 },
+            new ChargeRow { Id = 3, Product = "selnero.powercard", ChargeType = 2, PriceType = 1, Price = 3000, Days = 30 },
             new ChargeRow { Id = 4, Product = "selnero.doubleaward", ChargeType = 3, PriceType = 2, Price = 50, Days = 7 },
             new ChargeRow { Id = 5, Product = "selnero.windouble", ChargeType = 24, PriceType = 3, Price = 2000 },
         };

@@ -137,6 +137,7 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataRev
             TSingleton<MailSystem>.GetInstance().RequestUpdateMailList(MailType.Default);
             TSingleton<CorpsSystem>.GetInstance().RequestJoinCorpsApplyList();
             TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol(79, null);
+            TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol(77, null);
             TSingleton<InscriptionSystem>.GetInstance().polishMgr.RequestPolishPriceConfig();
             TSingleton<PackageSystem>.GetInstance().everydayTaskMgr.RequestEverydayTaskAwardConfig();
             TSingleton<RecruitTaskSystem>.GetInstance().recruitTaskMgr.RequestUpdateTaskConfig();
