@@ -200,6 +200,10 @@ namespace GameServer.Game
             {
                 OwnedHero h = w.GiveHero(p, itemId);
                 SendHero(p, h, 1);
+                if (p.Online)
+                {
+                    p.Game.Send(1, 56, new PacketWriter().Short(1).Int(Catalogue.DefaultSkin(itemId)).Int(0));
+                }
             }
             else if (belonging == 5)
             {

@@ -114,6 +114,12 @@ namespace GameServer.State
             return rows;
         }
 
+        /// <summary>A hero's default skin (configs/Skins SkinType 1): hero id * 100.</summary>
+        public static int DefaultSkin(int heroId)
+        {
+            return heroId * 100;
+        }
+
         public static int SkinHero(int skinId)
         {
             foreach (int[] s in Skins)

@@ -159,6 +159,11 @@ namespace GameServer.State
                 h = new OwnedHero { InstanceId = p.NextInstance++, HeroId = heroId };
                 p.Heroes.Add(h);
             }
+            if (!p.HasSkin(Catalogue.DefaultSkin(heroId)))
+            {
+                // A hero comes with its default skin (configs/Skins SkinType 1), which the skin pages show as owned.
+                p.Skins.Add(new OwnedSkin { SkinId = Catalogue.DefaultSkin(heroId), CreateTime = Now() });
+            }
             h.TryoutEnd = 0;
             h.UseType = 1;
             return h;
