@@ -453,8 +453,11 @@ namespace GameServer.Game
 
         private string WeekFree(Connection c, PacketReader r)
         {
+            // RequestWeekFreeRev: the end of the free week (unix seconds, next Monday 0:00 UTC), then the heroes.
+            System.DateTime today = System.DateTime.UtcNow.Date;
+            System.DateTime monday = today.AddDays(((int)System.DayOfWeek.Monday - (int)today.DayOfWeek + 7) % 7 == 0 ? 7 : ((int)System.DayOfWeek.Monday - (int)today.DayOfWeek + 7) % 7);
             PacketWriter w = new PacketWriter();
-            w.Int(Catalogue.WeekFreeHeroes.Length).Short(Catalogue.WeekFreeHeroes.Length);
+            w.Int((int)new System.DateTimeOffset(monday).ToUnixTimeSeconds()).Short(Catalogue.WeekFreeHeroes.Length);
             foreach (int h in Catalogue.WeekFreeHeroes)
             {
                 w.Int(h);
