@@ -62,6 +62,8 @@ namespace selneRo.RemoteScript.Struct
                 // The same +1 is pushed as the new day count because CurGotDays is not updated
                 // here.
                 TSingleton<PackageSystem>.GetInstance().signMgr.OnNotifyAccumulateAwardDays(TSingleton<PackageSystem>.GetInstance().signMgr.CurGotDays.Value + 1);//Refresh interface
+                TSingleton<selneRo.GameLogic.Others.PackageAwardSystem>.GetInstance().OnNotifyAccumulateAwardCanGet(false);
+                TSingleton<selneRo.GameLogic.Others.PackageAwardSystem>.GetInstance().OnNotifyAccumulateAwardDays(TSingleton<PackageSystem>.GetInstance().signMgr.CurGotDays.Value);
                 TSingleton<UILogicManager>.GetInstance().NotifyAcquireProp();//Refresh item package
             }
             else

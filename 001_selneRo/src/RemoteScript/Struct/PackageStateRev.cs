@@ -70,6 +70,8 @@ namespace selneRo.RemoteScript.Struct
             TSingleton<PackageSystem>.GetInstance().signMgr.OnNotifyAccumulateAwardCanGet(this.mAccumulateAwardState);
             //4、领取数量
             TSingleton<PackageSystem>.GetInstance().signMgr.OnNotifyAccumulateAwardDays(this.mAccumulateGotDays);
+            TSingleton<selneRo.GameLogic.Others.PackageAwardSystem>.GetInstance().OnNotifyAccumulateAwardCanGet(this.mAccumulateAwardState);
+            TSingleton<selneRo.GameLogic.Others.PackageAwardSystem>.GetInstance().OnNotifyAccumulateAwardDays(this.mAccumulateGotDays);
 
             //5、首充和累计充值
             TSingleton<PackageSystem>.GetInstance().chargeMgr.OnNotifyChargeAwardState(bGotChargeAwardOfFirst,bGotChargeAwardOfAccumulate);
