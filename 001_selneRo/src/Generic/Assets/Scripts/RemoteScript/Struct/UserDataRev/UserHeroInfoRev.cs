@@ -133,9 +133,11 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataRev
             TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol(61, null);
             TSingleton<GemSystem>.GetInstance().itemMgr.RequestOwnGem();
             TSingleton<GemSystem>.GetInstance().pageMgr.RequestGemPageList();
+            TSingleton<InscriptionSystem>.GetInstance().ReqPlayerInscriptionPage();
             TSingleton<MailSystem>.GetInstance().RequestUpdateMailList(MailType.Default);
             TSingleton<CorpsSystem>.GetInstance().RequestJoinCorpsApplyList();
             TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol(79, null);
+            TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol(77, null);
             TSingleton<InscriptionSystem>.GetInstance().polishMgr.RequestPolishPriceConfig();
             TSingleton<PackageSystem>.GetInstance().everydayTaskMgr.RequestEverydayTaskAwardConfig();
             TSingleton<RecruitTaskSystem>.GetInstance().recruitTaskMgr.RequestUpdateTaskConfig();
