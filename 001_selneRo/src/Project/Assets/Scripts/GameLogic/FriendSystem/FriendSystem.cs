@@ -218,6 +218,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.FriendSystem
             {
                 m_iApplyCount.Value = m_listApply.Count;
                 TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.UILogicEvent_NotifyRemoveApply, charId);
+                // the screens that list the requests redraw on the list's update
+                TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.UILogicEvent_NotifyApplyListUpdated, null);
             }
         }
 
