@@ -34,14 +34,25 @@ namespace GameServer.Game
             }
         }
 
-        /// <summary>34/10 NotifyInTeamPlayerInfo of every member, to every member.</summary>
-        private void SendGroupMembers(Group g)
+        /// <summary>
+        /// 34/10 NotifyInTeamPlayerInfo: the client places each one in a new slot of its team view, where the
+        /// leader fills the slots of those who accept from 34/3 and a member puts the leader (who invited it)
+        /// in slot 0; so a member hears of the other members and they of it, never the leader, never oneself.
+        /// With joined null every member hears of every other member.
+        /// </summary>
+        private void SendGroupMembers(Group g, Player joined)
         {
-            foreach (int id in g.Members)
+            foreach (int to in g.Members)
             {
-                Player m = W.GetPlayer(id);
-                ToGroup(g, 10, new PacketWriter().Int(m.CharId).Short(m.ServerId).Int(m.Honor).Int(g.CombatType).BString(m.Name).Int(m.Head)
-                    .Byte(g.Ready.Contains(id) ? 1 : 0).Int(m.HeadFrame).Int(0).Short(0).Int(m.Country));
+                Player t = W.GetPlayer(to);
+                if (to == g.LeaderId || t == null || !t.Online) continue;
+                foreach (int id in g.Members)
+                {
+                    if (id == to || id == g.LeaderId || (joined != null && to != joined.CharId && id != joined.CharId)) continue;
+                    Player m = W.GetPlayer(id);
+                    t.Game.Send(34, 10, new PacketWriter().Int(m.CharId).Short(m.ServerId).Int(m.Honor).Int(g.CombatType).BString(m.Name).Int(m.Head)
+                        .Byte(g.Ready.Contains(id) ? 1 : 0).Int(m.HeadFrame).Int(0).Short(0).Int(m.Country));
+                }
             }
         }
 
@@ -96,7 +107,7 @@ namespace GameServer.Game
             }
             g.Members.Add(p.CharId);
             p.GroupId = g.Id;
-            SendGroupMembers(g);
+            SendGroupMembers(g, p);
             return p.Name + " joins team " + g.Id + " (" + g.Members.Count + " members)";
         }
 
@@ -128,7 +139,7 @@ namespace GameServer.Game
             {
                 g.LeaderId = g.Members[0];
                 g.Ready.Add(g.LeaderId);
-                SendGroupMembers(g);
+                SendGroupMembers(g, null);
             }
             return done;
         }
@@ -147,7 +158,6 @@ namespace GameServer.Game
             bool ready = !g.Ready.Remove(p.CharId);
             if (ready) g.Ready.Add(p.CharId);
             ToGroup(g, 5, new PacketWriter().Byte(1).Int(p.CharId));
-            SendGroupMembers(g);
             return p.Name + (ready ? " is ready" : " is not ready");
         }
 

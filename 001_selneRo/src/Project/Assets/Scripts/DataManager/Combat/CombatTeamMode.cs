@@ -30,7 +30,6 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Combat
         CTM_OneVsOne,
         CTM_RANDOM_TEST,
         CTM_ROOM,
-        CTM_THREE,
         CombatTeamMode_1v1_NO,
         ModePVP_1V1,
         ModePVP_1V1_PVE,
@@ -38,9 +37,11 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Combat
         ModePVP_3V3,
         RaceTmp,
         RoomModeTeam,
-        SendAndWait,
         Single,
         Team,
         CTM_AdvancedMatch_3V3,
+        // the team-up screens' name of a team formed by invitation
+        SendAndWait = FORMATION,
+        CTM_THREE = FORMATION,
     }
 }
