@@ -9,7 +9,7 @@ namespace selneRo.RemoteScript.Struct.UserDataRev
     /// Handles the reply to a language change. The language byte is present only when errorID is
     /// zero.
     /// </summary>
-    internal class LanguageTypeRev : AutoIReceriver<CountryFlagRev>
+    internal class LanguageTypeRev : AutoIReceriver<LanguageTypeRev>
     {
         private int errorID;
         private byte languageType;
