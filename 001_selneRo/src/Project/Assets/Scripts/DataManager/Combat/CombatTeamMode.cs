@@ -28,20 +28,21 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Combat
         CTM_ONEVSMORE,
         CTM_OneVsOne,
         CTM_RANDOM_TEST,
-        CTM_THREE = 22,
-        CombatTeamMode_1v1_NO,
+        CombatTeamMode_1v1_NO = 23,
         ModePVP_1V1,
         ModePVP_1V1_PVE,
         ModePVP_2V2_PVE,
         ModePVP_3V3,
         RaceTmp,
         RoomModeTeam,
-        SendAndWait,
-        Single,
+        Single = 31,
         Team,
         CTM_AdvancedMatch_3V3,
         // The mode panel's names of the team modes GetRemoteMode reads: a match alone, a room.
         CTM_3V3 = DEFAULT,
         CTM_ROOM = ROOM,
+        // the team-up screens' name of a team formed by invitation
+        SendAndWait = FORMATION,
+        CTM_THREE = FORMATION,
     }
 }
