@@ -11,7 +11,7 @@ namespace GameServer.Game
         private void RegisterPlayer()
         {
             On(1, 6, "ChooseMap", (c, r) => "map " + r.Int() + " chosen");
-            On(1, 14, "UserEndFristLogin", (c, r) => { Player p = P(c); if (p == null) return "refused: no character"; p.FirstLogin = false; return "first login guide over"; });
+            On(1, 14, "UserEndFristLogin", (c, r) => { Player p = P(c); if (p == null) return "refused: no character"; p.FirstLogin = false; p.JumpTeach = true; return "first login guide over, tutorial skipped"; });
             On(1, 16, "NewPlayerTeach", TeachStep);
             On(1, 26, "GetBattleInfo", BattleInfo);
             On(1, 110, "CharBattleInfoReq", CharBattleInfo);
