@@ -130,7 +130,7 @@ namespace GameServer.Game
             W.Corps[corps.Id] = corps;
             p.CorpsId = corps.Id;
             p.ApplyCorpsId = 0;
-            c.Send(35, 1, new PacketWriter().Int(0).Int(corps.Id).Short(p.ServerId));
+            c.Send(35, 1, new PacketWriter().Int(0).Int(corps.Id).Short(p.ServerId).Int(corps.Icon));   // CreateCorpsRev reads a last int as on a refusal
             return p.Name + " founds corps " + corps.Id + " '" + name + "' for " + price + (currency == Catalogue.GOLD ? " gold" : " diamonds");
         }
 
