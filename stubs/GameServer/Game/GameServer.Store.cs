@@ -14,7 +14,7 @@ namespace GameServer.Game
             public string Product;
             public int ChargeType;  // 1 diamonds, 2 power card, 3 double award card, 24 win double card
             public int PriceType;   // 1 real money, 2 diamonds, 3 gold
-            public int Price;
+            public int Price;       // real money in hundredths (ChargeItem_UI shows RmbPrice / 100), else diamonds or gold
             public int Credit;
             public int AddCredit;
             public int Days;
@@ -22,9 +22,9 @@ namespace GameServer.Game
 
         private static readonly ChargeRow[] ChargeRows =
         {
-            new ChargeRow { Id = 1, Product = "selnero.diamond.60", ChargeType = 1, PriceType = 1, Price = 6, Credit = 60 },
-            new ChargeRow { Id = 2, Product = "selnero.diamond.300", ChargeType = 1, PriceType = 1, Price = 30, Credit = 300, AddCredit = 30 },
-            new ChargeRow { Id = 3, Product = "selnero.powercard", ChargeType = 2, PriceType = 1, Price = 30, Days = 30 },
+            new ChargeRow { Id = 1, Product = "selnero.diamond.60", ChargeType = 1, PriceType = 1, Price = 600, Credit = 60 },
+            new ChargeRow { Id = 2, Product = "selnero.diamond.300", ChargeType = 1, PriceType = 1, Price = 3000, Credit = 300, AddCredit = 30 },
+            new ChargeRow { Id = 3, Product = "selnero.powercard", ChargeType = 2, PriceType = 1, Price = 3000, Days = 30 },
             new ChargeRow { Id = 4, Product = "selnero.doubleaward", ChargeType = 3, PriceType = 2, Price = 50, Days = 7 },
             new ChargeRow { Id = 5, Product = "selnero.windouble", ChargeType = 24, PriceType = 3, Price = 2000 },
         };
@@ -200,6 +200,10 @@ namespace GameServer.Game
             {
                 OwnedHero h = w.GiveHero(p, itemId);
                 SendHero(p, h, 1);
+                if (p.Online)
+                {
+                    p.Game.Send(1, 56, new PacketWriter().Short(1).Int(Catalogue.DefaultSkin(itemId)).Int(0));
+                }
             }
             else if (belonging == 5)
             {
@@ -449,8 +453,11 @@ namespace GameServer.Game
 
         private string WeekFree(Connection c, PacketReader r)
         {
+            // RequestWeekFreeRev: the end of the free week (unix seconds, next Monday 0:00 UTC), then the heroes.
+            System.DateTime today = System.DateTime.UtcNow.Date;
+            System.DateTime monday = today.AddDays(((int)System.DayOfWeek.Monday - (int)today.DayOfWeek + 7) % 7 == 0 ? 7 : ((int)System.DayOfWeek.Monday - (int)today.DayOfWeek + 7) % 7);
             PacketWriter w = new PacketWriter();
-            w.Int(Catalogue.WeekFreeHeroes.Length).Short(Catalogue.WeekFreeHeroes.Length);
+            w.Int((int)new System.DateTimeOffset(monday).ToUnixTimeSeconds()).Short(Catalogue.WeekFreeHeroes.Length);
             foreach (int h in Catalogue.WeekFreeHeroes)
             {
                 w.Int(h);
