@@ -198,9 +198,9 @@ namespace GameServer.Game
             PacketWriter w = new PacketWriter().Short(0).Byte(0).Byte(0).Int(p.TotalCharge).Byte(Catalogue.DailyTasks.Length);
             foreach (int[] t in Catalogue.DailyTasks)
             {
+                // task id, times done today, 1 when its award is taken (EverydayTaskMgr: claimable when done >= goal)
                 bool taken = p.TasksTaken.Contains(Today() * 100 + t[0]);
-                int state = taken ? 2 : TaskProgress(p, t[0]) >= t[1] ? 1 : 0;
-                w.Int(t[0]).Int(t[0]).Byte(state);
+                w.Int(t[0]).Int(TaskProgress(p, t[0])).Byte(taken ? 1 : 0);
             }
             c.Send(18, 14, w);
             return Catalogue.DailyTasks.Length + " everyday task states";

@@ -140,6 +140,7 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataRev
             TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol(77, null);
             TSingleton<InscriptionSystem>.GetInstance().polishMgr.RequestPolishPriceConfig();
             TSingleton<PackageSystem>.GetInstance().everydayTaskMgr.RequestEverydayTaskAwardConfig();
+            TSingleton<selneRo.GameLogic.ConfigFile.ServerConfigFileManager>.GetInstance().everydayTaskConfigMgr.RequestTaskConfig();
             TSingleton<RecruitTaskSystem>.GetInstance().recruitTaskMgr.RequestUpdateTaskConfig();
             TSingleton<LeagueSystem>.GetInstance().userDate.RequestTicketList();
             mHeroList = null;
