@@ -1,0 +1,46 @@
+using selneRo.GameLogic.Others.GemSystem;
+using selneRo.GameLogic.Others.InscriptionSystem;
+using xGameUtility;
+using Xunit;
+
+namespace selneRo.Tests
+{
+    public class GemsJobTest
+    {
+        // The gem screen lists the inscription pages the server sends (1/37); renaming one (the page item's
+        // input, then 1/117 with the page id) shows the new name, and a refused rename keeps the old one.
+        [Fact]
+        public void PageListAndRenameReachTheGemScreen()
+        {
+            HallWire.Receive(1, 37, s =>
+            {
+                s.WriteShort(1);
+                s.WriteInt(7); s.WriteBString("Page 7"); s.WriteShort(0); s.WriteByte(0);
+            });
+            InscriptionSystem gems = TSingleton<InscriptionSystem>.GetInstance();
+            Assert.Equal("Page 7", gems.GetInscriptionPageByID(7).Name);
+
+            gems.ReqModifyInscriptionPageName(7, "Sniper");
+            HallWire.Receive(1, 117, s => { s.WriteInt(0); s.WriteInt(7); });
+            Assert.Equal("Sniper", gems.GetInscriptionPageByID(7).Name);
+
+            gems.ReqModifyInscriptionPageName(7, "Bad");
+            HallWire.Receive(1, 117, s => s.WriteInt(1009));
+            Assert.Equal("Sniper", gems.GetInscriptionPageByID(7).Name);
+        }
+
+        // A page has three slots for each of the red, blue and green gems, in that order, and one for purple.
+        [Fact]
+        public void EachGemTypeHasItsOwnSlots()
+        {
+            GemPageInfo page = new GemPageInfo(1);
+
+            Assert.Equal(GemPageInfo.SLOT_COUT, page.slotArray.Length);
+            Assert.Equal(0, page.StartSlotIndex(GemItemInfo.GemType.Red));
+            Assert.Equal(3, page.StartSlotIndex(GemItemInfo.GemType.Blue));
+            Assert.Equal(3, page.SlotCount(GemItemInfo.GemType.Green));
+            Assert.Equal(9, page.StartSlotIndex(GemItemInfo.GemType.Purple));
+            Assert.Equal(1, page.SlotCount(GemItemInfo.GemType.Purple));
+        }
+    }
+}
