@@ -1,0 +1,48 @@
+using selneRo.GameLogic.Others;
+using xGameUtility;
+using Xunit;
+
+namespace selneRo.Tests
+{
+    public class ActivityJobTest
+    {
+        // the package state (18/5): daily award shown and claimable, sign-in shown and claimable, days signed,
+        // first and accumulated charge awards taken, month sign taken, month days, make-up days
+        static void PackageState(bool canSign, short days)
+        {
+            HallWire.Receive(18, 5, s =>
+            {
+                s.WriteByte(1); s.WriteByte(1); s.WriteByte(1); s.WriteByte((byte)(canSign ? 1 : 0)); s.WriteShort(days);
+                s.WriteByte(0); s.WriteByte(0); s.WriteByte(0); s.WriteByte(0); s.WriteByte(0);
+            });
+        }
+
+        // The sign-in page shows its claim button while the server says today's reward can be taken (18/5);
+        // a claim the server grants (18/7 result 0) counts the day and puts the button away.
+        [Fact]
+        public void SignInClaimIsShownAndThenTaken()
+        {
+            PackageState(true, 2);
+            PackageAwardSystem awards = TSingleton<PackageAwardSystem>.GetInstance();
+            Assert.True(awards.AccumulateAwardCanGet.Value);
+            Assert.Equal(2, awards.CurGotDays.Value);
+            Assert.True(awards.AllAwardCanGet.Value);
+
+            HallWire.Receive(18, 7, s => s.WriteInt(0));
+
+            Assert.False(awards.AccumulateAwardCanGet.Value);
+            Assert.Equal(3, awards.CurGotDays.Value);
+        }
+
+        // A refused claim (18/7 with an error) changes nothing.
+        [Fact]
+        public void RefusedSignInClaimChangesNothing()
+        {
+            PackageState(true, 4);
+            HallWire.Receive(18, 7, s => s.WriteInt(1017));
+
+            Assert.True(TSingleton<PackageAwardSystem>.GetInstance().AccumulateAwardCanGet.Value);
+            Assert.Equal(4, TSingleton<PackageAwardSystem>.GetInstance().CurGotDays.Value);
+        }
+    }
+}
