@@ -32,11 +32,7 @@ namespace selneRo.Tests
         // the first scene's UI root, where UIManager puts the screens
         static GameObject UIRoot()
         {
-            GameObject root = new GameObject("UI Root (2D)");
-            GameObject camera = new GameObject("Camera");
-            camera.transform.parent = root.transform;
-            new GameObject("Anchor").transform.parent = camera.transform;
-            return root;
+            return FirstScene.UIRoot;
         }
 
         // the screens the test opened leave UIManager with the root
@@ -47,7 +43,6 @@ namespace selneRo.Tests
             {
                 UIManager.Instance.RemovePanel(name);
             }
-            UnityEngine.Object.DestroyImmediate(root);
         }
 
         // In the login state (gameStart), the hero list that ends the login (1/7) takes the player to the hall:
