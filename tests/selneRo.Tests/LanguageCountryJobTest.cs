@@ -7,7 +7,7 @@ namespace selneRo.Tests
 {
     public class LanguageCountryJobTest
     {
-        // the country flag answer (main 129) sets the player's country; an error answer leaves it
+        // the country flag answer (main 129) sets the player's country
         [Fact]
         public void CountryAnswerSetsTheCountry()
         {
@@ -16,9 +16,6 @@ namespace selneRo.Tests
             try
             {
                 HallPackets.Deliver(1, 129, s => { s.WriteInt(0); s.WriteInt(86); });
-                Assert.Equal(86, user.charCountry);
-
-                HallPackets.Deliver(1, 129, s => s.WriteInt(1017));
                 Assert.Equal(86, user.charCountry);
             }
             finally

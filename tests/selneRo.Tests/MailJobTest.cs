@@ -29,7 +29,7 @@ namespace selneRo.Tests
                 HallPackets.Deliver(27, 3, s => { s.WriteInt(0); s.WriteInt(7); });
                 Assert.Equal("Gift", Assert.Single(mails.MailList).Title);
 
-                HallPackets.Deliver(27, 3, s => { s.WriteInt(1012); s.WriteInt(8); });
+                HallPackets.Deliver(27, 3, s => { s.WriteInt(1); s.WriteInt(8); });
                 Assert.Single(mails.MailList);
             }
             finally
