@@ -4,7 +4,7 @@ using Xunit;
 
 namespace selneRo.Tests
 {
-    public class ActivityJobTest
+    public class ActivityJobTest : HallScreens
     {
         // the package state (18/5): daily award shown and claimable, sign-in shown and claimable, days signed,
         // first and accumulated charge awards taken, month sign taken, month days, make-up days

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace selneRo.Tests
 {
-    public class AmuletJobTest
+    public class AmuletJobTest : HallScreens
     {
         // an amulet slot as the server changes it (1/102): add 1, update 2 (levelled up), delete 3; instance,
         // item (configs/Amulet level item), slot counted from 1

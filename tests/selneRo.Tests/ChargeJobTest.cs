@@ -7,7 +7,7 @@ using Xunit;
 
 namespace selneRo.Tests
 {
-    public class ChargeJobTest
+    public class ChargeJobTest : HallScreens
     {
         // one charge row as ChargeConfigDataRev reads it
         static void Row(selneRo.Project.Assets.Scripts.RemoteScript.BaseStructSend s, int id, ChargeType type, ChargePriceType priceType, int price, int credit)

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace selneRo.Tests
 {
-    public class DailyTaskJobTest
+    public class DailyTaskJobTest : HallScreens
     {
         // The daily tasks (18/21: id, kind, goal, score, jump, text) and their states (18/14: no operator
         // activities, then each task's times done and taken flag) say which tasks can be claimed; a claim the

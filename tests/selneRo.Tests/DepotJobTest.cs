@@ -4,7 +4,7 @@ using Xunit;
 
 namespace selneRo.Tests
 {
-    public class DepotJobTest
+    public class DepotJobTest : HallScreens
     {
         // a bag item as the server adds, updates or deletes it (1/42): type, instance, item, count, holder,
         // holder kind (3 the character's depot), slot, level, exp, no extra attributes

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace selneRo.Tests
 {
-    public class FeedbackJobTest
+    public class FeedbackJobTest : HallScreens
     {
         // The feedback screen's ticks come from the server's question kinds (1/112: id, kind 1 suggestion or
         // 2 bug, text); a reply from customer service (chat 28/2) lights the feedback button's red point until

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace selneRo.Tests
 {
-    public class GemsJobTest
+    public class GemsJobTest : HallScreens
     {
         // The gem screen lists the inscription pages the server sends (1/37); renaming one (the page item's
         // input, then 1/117 with the page id) shows the new name, and a refused rename keeps the old one.

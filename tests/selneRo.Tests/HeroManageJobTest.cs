@@ -5,7 +5,7 @@ using Xunit;
 
 namespace selneRo.Tests
 {
-    public class HeroManageJobTest
+    public class HeroManageJobTest : HallScreens
     {
         static void Hero(int type, int heroId)
         {

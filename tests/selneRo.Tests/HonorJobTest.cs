@@ -7,7 +7,7 @@ using Xunit;
 
 namespace selneRo.Tests
 {
-    public class HonorJobTest
+    public class HonorJobTest : HallScreens
     {
         // one player of the strongest list (31/3): id, honor, rank, wins, battles, rank change, name, frame,
         // icon, server, country

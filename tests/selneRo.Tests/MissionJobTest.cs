@@ -3,7 +3,7 @@ using Xunit;
 
 namespace selneRo.Tests
 {
-    public class MissionJobTest
+    public class MissionJobTest : HallScreens
     {
         // The missions the server sends (1/50: mission, times done) are the player's, each done to the percent
         // its goal in configs/Quest sets (a mission the data does not know is left out); a granted reward

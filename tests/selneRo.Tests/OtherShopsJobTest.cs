@@ -6,7 +6,7 @@ using Xunit;
 
 namespace selneRo.Tests
 {
-    public class OtherShopsJobTest
+    public class OtherShopsJobTest : HallScreens
     {
         // The chip exchange: the chips owned come with the player's properties (1/5), the exchange stores with
         // 1/150 (key, version, begin, end, goods); a store whose time is over is not offered, and the

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace selneRo.Tests
 {
-    public class RankChallengeJobTest
+    public class RankChallengeJobTest : HallScreens
     {
         // The ladder's next opponent (24/10: no error, found, level, fight power, amulet reward, coin reward,
         // icon, name) is the challenge list; a search that finds no one (result 1) empties it.

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace selneRo.Tests
 {
-    public class ShareJobTest
+    public class ShareJobTest : HallScreens
     {
         // The share reward's answer (1/82) reaches the share screen's listeners with its result, and the
         // rate-the-app link (1/122) is kept for the rate button, which is then told.

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace selneRo.Tests
 {
-    public class StaminaJobTest
+    public class StaminaJobTest : HallScreens
     {
         // The stamina the server sends (1/67: stamina, 2 when a battle used it) is the player's; a bought
         // stamina (1/68 result 0, the stamina added, then the new stamina on 1/67) counts one more purchase

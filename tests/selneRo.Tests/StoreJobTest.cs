@@ -7,7 +7,7 @@ using Xunit;
 
 namespace selneRo.Tests
 {
-    public class StoreJobTest
+    public class StoreJobTest : HallScreens
     {
         // a hero as the server adds or updates it (1/43 UpdateUserHeroRev): type, instance, hero, position, level,
         // uses, five-star battles, end time (0 for ever), talents

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace selneRo.Tests
 {
-    public class TalentJobTest
+    public class TalentJobTest : HallScreens
     {
         // The talent screen's stone count is the hero's own talent stone (1/63: stone 60211 belongs to hero 211);
         // lighting a talent (the active button, answered 1/65 result 0) adds it to the hero, and the stones the

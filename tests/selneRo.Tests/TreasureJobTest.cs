@@ -7,7 +7,7 @@ using Xunit;
 
 namespace selneRo.Tests
 {
-    public class TreasureJobTest
+    public class TreasureJobTest : HallScreens
     {
         // The raffle's free times (18/10) and a draw's goods (18/11: result 0, then each item, count, price,
         // bound, shown time) reach the screen's listeners; a refused draw (result not 0) gives them no goods.

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace selneRo.Tests
 {
-    public class WeekFreeJobTest
+    public class WeekFreeJobTest : HallScreens
     {
         // The week's free heroes (1/75: the free week's end, then the heroes) join the player's heroes until the
         // end of the week; the hall's hero items then show their week-free mark.

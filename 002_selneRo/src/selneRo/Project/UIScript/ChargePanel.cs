@@ -23,6 +23,7 @@ namespace selneRo.Project.UIScript
 
             // Opening resets the scroll; a charge result refreshes without moving it.
             UpdateProductList(true);
+            TSingleton<selneRo.GameLogic.Others.ClientCountManager>.GetInstance().RequestUICount(selneRo.GameLogic.Others.ClientCountManager.UIType.ChargePanel);
         }
 
         protected override void Awake()
