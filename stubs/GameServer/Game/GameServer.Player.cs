@@ -11,7 +11,7 @@ namespace GameServer.Game
         private void RegisterPlayer()
         {
             On(1, 6, "ChooseMap", (c, r) => "map " + r.Int() + " chosen");
-            On(1, 14, "UserEndFristLogin", (c, r) => { Player p = P(c); if (p == null) return "refused: no character"; p.FirstLogin = false; return "first login guide over"; });
+            On(1, 14, "UserEndFristLogin", (c, r) => { Player p = P(c); if (p == null) return "refused: no character"; p.FirstLogin = false; p.JumpTeach = true; return "first login guide over, tutorial skipped"; });
             On(1, 16, "NewPlayerTeach", TeachStep);
             On(1, 26, "GetBattleInfo", BattleInfo);
             On(1, 110, "CharBattleInfoReq", CharBattleInfo);
@@ -216,9 +216,10 @@ namespace GameServer.Game
                     return "refused: frame " + f + " is not owned";
                 }
             }
-            if (head > 0) p.HeadFrame = head;
-            if (rank > 0) p.RankFrame = rank;
-            if (loading > 0) p.LoadingFrame = loading;
+            // the client sends the three frames in use, 0 for none
+            p.HeadFrame = head;
+            p.RankFrame = rank;
+            p.LoadingFrame = loading;
             c.Send(1, 60, new PacketWriter().Int(0).Int(0));
             return "frames: head " + p.HeadFrame + ", rank " + p.RankFrame + ", loading " + p.LoadingFrame;
         }
