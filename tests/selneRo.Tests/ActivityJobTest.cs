@@ -4,13 +4,13 @@ using Xunit;
 
 namespace selneRo.Tests
 {
-    public class ActivityJobTest : HallScreens
+    public class ActivityJobTest
     {
         // the package state (18/5): daily award shown and claimable, sign-in shown and claimable, days signed,
         // first and accumulated charge awards taken, month sign taken, month days, make-up days
         static void PackageState(bool canSign, short days)
         {
-            HallWire.Receive(18, 5, s =>
+            HallPackets.Deliver(18, 5, s =>
             {
                 s.WriteByte(1); s.WriteByte(1); s.WriteByte(1); s.WriteByte((byte)(canSign ? 1 : 0)); s.WriteShort(days);
                 s.WriteByte(0); s.WriteByte(0); s.WriteByte(0); s.WriteByte(0); s.WriteByte(0);
@@ -28,7 +28,7 @@ namespace selneRo.Tests
             Assert.Equal(2, awards.CurGotDays.Value);
             Assert.True(awards.AllAwardCanGet.Value);
 
-            HallWire.Receive(18, 7, s => s.WriteInt(0));
+            HallPackets.Deliver(18, 7, s => s.WriteInt(0));
 
             Assert.False(awards.AccumulateAwardCanGet.Value);
             Assert.Equal(3, awards.CurGotDays.Value);
@@ -39,7 +39,7 @@ namespace selneRo.Tests
         public void RefusedSignInClaimChangesNothing()
         {
             PackageState(true, 4);
-            HallWire.Receive(18, 7, s => s.WriteInt(1017));
+            HallPackets.Deliver(18, 7, s => s.WriteInt(1017));
 
             Assert.True(TSingleton<PackageAwardSystem>.GetInstance().AccumulateAwardCanGet.Value);
             Assert.Equal(4, TSingleton<PackageAwardSystem>.GetInstance().CurGotDays.Value);

@@ -4,13 +4,13 @@ using Xunit;
 
 namespace selneRo.Tests
 {
-    public class AmuletJobTest : HallScreens
+    public class AmuletJobTest
     {
         // an amulet slot as the server changes it (1/102): add 1, update 2 (levelled up), delete 3; instance,
         // item (configs/Amulet level item), slot counted from 1
         static void Slot(byte type, int item, byte slot)
         {
-            HallWire.Receive(1, 102, s => { s.WriteByte(type); s.WriteInt(77001); s.WriteInt(item); s.WriteByte(slot); });
+            HallPackets.Deliver(1, 102, s => { s.WriteByte(type); s.WriteInt(77001); s.WriteInt(item); s.WriteByte(slot); });
         }
 
         // An equipped amulet sits in the slot the server names, levels up in place and goes when removed; an

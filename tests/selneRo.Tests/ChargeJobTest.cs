@@ -7,7 +7,7 @@ using Xunit;
 
 namespace selneRo.Tests
 {
-    public class ChargeJobTest : HallScreens
+    public class ChargeJobTest
     {
         // one charge row as ChargeConfigDataRev reads it
         static void Row(selneRo.Project.Assets.Scripts.RemoteScript.BaseStructSend s, int id, ChargeType type, ChargePriceType priceType, int price, int credit)
@@ -21,7 +21,7 @@ namespace selneRo.Tests
 
         static void Config()
         {
-            HallWire.Receive(1, 77, s =>
+            HallPackets.Deliver(1, 77, s =>
             {
                 s.WriteShort(2);
                 Row(s, 901, ChargeType.Diamond, ChargePriceType.RMB, 600, 60);
@@ -51,9 +51,9 @@ namespace selneRo.Tests
             MethodInfo check = typeof(ChargeSystem).GetMethod("CheckCanBuy", BindingFlags.Instance | BindingFlags.NonPublic);
             ChargeSystem charge = TSingleton<ChargeSystem>.GetInstance();
 
-            HallWire.Receive(1, 5, s => { s.WriteInt((int)UserData.USERDATETYPE.CHAR_CREDIT); s.WriteInt(49); });
+            HallPackets.Deliver(1, 5, s => { s.WriteInt((int)UserData.USERDATETYPE.CHAR_CREDIT); s.WriteInt(49); });
             Assert.False((bool)check.Invoke(charge, new object[] { 904, ChargePriceType.Diamond }));
-            HallWire.Receive(1, 5, s => { s.WriteInt((int)UserData.USERDATETYPE.CHAR_CREDIT); s.WriteInt(50); });
+            HallPackets.Deliver(1, 5, s => { s.WriteInt((int)UserData.USERDATETYPE.CHAR_CREDIT); s.WriteInt(50); });
             Assert.True((bool)check.Invoke(charge, new object[] { 904, ChargePriceType.Diamond }));
             Assert.False((bool)check.Invoke(charge, new object[] { 901, ChargePriceType.RMB }));
             Assert.False((bool)check.Invoke(charge, new object[] { 999, ChargePriceType.Diamond }));

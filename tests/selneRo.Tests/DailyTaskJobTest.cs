@@ -7,7 +7,7 @@ using Xunit;
 
 namespace selneRo.Tests
 {
-    public class DailyTaskJobTest : HallScreens
+    public class DailyTaskJobTest
     {
         // The daily tasks (18/21: id, kind, goal, score, jump, text) and their states (18/14: no operator
         // activities, then each task's times done and taken flag) say which tasks can be claimed; a claim the
@@ -15,13 +15,13 @@ namespace selneRo.Tests
         [Fact]
         public void TaskStatesAndClaimsReachThePlayer()
         {
-            HallWire.Receive(18, 21, s =>
+            HallPackets.Deliver(18, 21, s =>
             {
                 s.WriteByte(2);
                 s.WriteInt(11); s.WriteInt(11); s.WriteInt(2); s.WriteInt(10); s.WriteInt(0); s.WriteBString("Win twice");
                 s.WriteInt(12); s.WriteInt(12); s.WriteInt(1); s.WriteInt(20); s.WriteInt(0); s.WriteBString("Buy once");
             });
-            HallWire.Receive(18, 14, s =>
+            HallPackets.Deliver(18, 14, s =>
             {
                 s.WriteShort(0); s.WriteByte(0); s.WriteByte(0); s.WriteInt(0);
                 s.WriteByte(2); s.WriteInt(11); s.WriteInt(1); s.WriteByte(0); s.WriteInt(12); s.WriteInt(1); s.WriteByte(0);
@@ -30,7 +30,7 @@ namespace selneRo.Tests
             Assert.False(tasks.GetItemInfoByID(11).isCanGet);
             Assert.True(tasks.GetItemInfoByID(12).isCanGet);
 
-            HallWire.Receive(18, 26, s => { s.WriteInt(0); s.WriteInt(12); });
+            HallPackets.Deliver(18, 26, s => { s.WriteInt(0); s.WriteInt(12); });
             Assert.True(tasks.GetItemInfoByID(12).isGotAward);
             Assert.False(tasks.GetItemInfoByID(12).isCanGet);
         }

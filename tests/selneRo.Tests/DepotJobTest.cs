@@ -4,13 +4,13 @@ using Xunit;
 
 namespace selneRo.Tests
 {
-    public class DepotJobTest : HallScreens
+    public class DepotJobTest
     {
         // a bag item as the server adds, updates or deletes it (1/42): type, instance, item, count, holder,
         // holder kind (3 the character's depot), slot, level, exp, no extra attributes
         static void Item(int type, int count)
         {
-            HallWire.Receive(1, 42, s =>
+            HallPackets.Deliver(1, 42, s =>
             {
                 s.WriteInt(type); s.WriteInt(100901); s.WriteInt(30001); s.WriteInt(count); s.WriteInt(0); s.WriteInt(3);
                 s.WriteInt(0); s.WriteInt(0); s.WriteInt(0); s.WriteByte(0);

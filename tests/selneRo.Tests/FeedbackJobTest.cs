@@ -6,7 +6,7 @@ using Xunit;
 
 namespace selneRo.Tests
 {
-    public class FeedbackJobTest : HallScreens
+    public class FeedbackJobTest
     {
         // The feedback screen's ticks come from the server's question kinds (1/112: id, kind 1 suggestion or
         // 2 bug, text); a reply from customer service (chat 28/2) lights the feedback button's red point until
@@ -14,7 +14,7 @@ namespace selneRo.Tests
         [Fact]
         public void QuestionKindsAndRepliesReachTheFeedbackScreen()
         {
-            HallWire.Receive(1, 112, s =>
+            HallPackets.Deliver(1, 112, s =>
             {
                 s.WriteUnshort(2);
                 s.WriteInt(701); s.WriteByte(1); s.WriteBString("I have an idea");
@@ -24,7 +24,7 @@ namespace selneRo.Tests
             Assert.Contains(feedback.GetSuggestList(SuggestType.Bug), d => d.ID == 702 && d.Content == "The game froze");
             Assert.DoesNotContain(feedback.GetSuggestList(SuggestType.Bug), d => d.ID == 701);
 
-            HallWire.Receive(28, 2, s =>
+            HallPackets.Deliver(28, 2, s =>
             {
                 s.WriteShort(1); s.WriteInt(1); s.WriteBString("The game froze"); s.WriteInt(1700000000); s.WriteBString("Fixed, thank you");
             });

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace selneRo.Tests
 {
-    public class GMJobTest : HallScreens
+    public class GMJobTest
     {
         // A GM command typed in the console ("$addgold 500", a command of configs/GM_Command) becomes the GM
         // request the server is sent (main 99, through UILogicEvent_GMRequest) and is listed with its result;

@@ -5,14 +5,14 @@ using Xunit;
 
 namespace selneRo.Tests
 {
-    public class GemsJobTest : HallScreens
+    public class GemsJobTest
     {
         // The gem screen lists the inscription pages the server sends (1/37); renaming one (the page item's
         // input, then 1/117 with the page id) shows the new name, and a refused rename keeps the old one.
         [Fact]
         public void PageListAndRenameReachTheGemScreen()
         {
-            HallWire.Receive(1, 37, s =>
+            HallPackets.Deliver(1, 37, s =>
             {
                 s.WriteShort(1);
                 s.WriteInt(7); s.WriteBString("Page 7"); s.WriteShort(0); s.WriteByte(0);
@@ -21,11 +21,11 @@ namespace selneRo.Tests
             Assert.Equal("Page 7", gems.GetInscriptionPageByID(7).Name);
 
             gems.ReqModifyInscriptionPageName(7, "Sniper");
-            HallWire.Receive(1, 117, s => { s.WriteInt(0); s.WriteInt(7); });
+            HallPackets.Deliver(1, 117, s => { s.WriteInt(0); s.WriteInt(7); });
             Assert.Equal("Sniper", gems.GetInscriptionPageByID(7).Name);
 
             gems.ReqModifyInscriptionPageName(7, "Bad");
-            HallWire.Receive(1, 117, s => s.WriteInt(1009));
+            HallPackets.Deliver(1, 117, s => s.WriteInt(1009));
             Assert.Equal("Sniper", gems.GetInscriptionPageByID(7).Name);
         }
 

@@ -5,11 +5,11 @@ using Xunit;
 
 namespace selneRo.Tests
 {
-    public class HeroManageJobTest : HallScreens
+    public class HeroManageJobTest
     {
         static void Hero(int type, int heroId)
         {
-            HallWire.Receive(1, 43, s =>
+            HallPackets.Deliver(1, 43, s =>
             {
                 s.WriteInt(type); s.WriteInt(8000 + heroId); s.WriteInt(heroId); s.WriteInt(0); s.WriteByte(0);
                 s.WriteInt(0); s.WriteInt(0); s.WriteInt(0); s.WriteShort(0);
@@ -21,7 +21,7 @@ namespace selneRo.Tests
         [Fact]
         public void BoughtSkinIsOwned()
         {
-            HallWire.Receive(1, 56, s => { s.WriteShort(1); s.WriteInt(21401); s.WriteInt(0); });
+            HallPackets.Deliver(1, 56, s => { s.WriteShort(1); s.WriteInt(21401); s.WriteInt(0); });
 
             Assert.True(UserItemOwnStateMgr.GetInstance().GetItemOwnState(StoreItem.BelongingType.Skin, 21401));
             Assert.True(TSingleton<TimeLimitItemMgr>.GetInstance().IsPermanentItem(StoreItem.BelongingType.Skin, 21401));

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace selneRo.Tests
 {
-    public class HonorJobTest : HallScreens
+    public class HonorJobTest
     {
         // one player of the strongest list (31/3): id, honor, rank, wins, battles, rank change, name, frame,
         // icon, server, country
@@ -29,13 +29,13 @@ namespace selneRo.Tests
             try
             {
                 honor.RequestStrongestHonorLevelPlayer(true);
-                HallWire.Receive(31, 3, s => { s.WriteShort(2); Player(s, 10002, 340, 4, 6, "Buddy"); Player(s, 10001, 120, 3, 5, "Tester"); });
+                HallPackets.Deliver(31, 3, s => { s.WriteShort(2); Player(s, 10002, 340, 4, 6, "Buddy"); Player(s, 10001, 120, 3, 5, "Tester"); });
                 Assert.Equal(2, shown.Count);
                 Assert.Equal("Buddy", shown[0].PlayerName);
                 Assert.Equal(2, shown[1].LoseTimes);
 
                 honor.RequestStrongestHonorLevelPlayer();
-                HallWire.Receive(31, 3, s => { s.WriteShort(2); Player(s, 10001, 120, 3, 5, "Tester"); Player(s, 10003, 80, 0, 1, "Carol"); });
+                HallPackets.Deliver(31, 3, s => { s.WriteShort(2); Player(s, 10001, 120, 3, 5, "Tester"); Player(s, 10003, 80, 0, 1, "Carol"); });
                 Assert.Equal(3, shown.Count);
                 Assert.Equal("Carol", shown[2].PlayerName);
             }

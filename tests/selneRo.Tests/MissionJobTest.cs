@@ -3,7 +3,7 @@ using Xunit;
 
 namespace selneRo.Tests
 {
-    public class MissionJobTest : HallScreens
+    public class MissionJobTest
     {
         // The missions the server sends (1/50: mission, times done) are the player's, each done to the percent
         // its goal in configs/Quest sets (a mission the data does not know is left out); a granted reward
@@ -11,7 +11,7 @@ namespace selneRo.Tests
         [Fact]
         public void MissionProgressAndRewardsReachThePlayer()
         {
-            HallWire.Receive(1, 50, s =>
+            HallPackets.Deliver(1, 50, s =>
             {
                 s.WriteInt(3);
                 s.WriteInt(1001); s.WriteInt(1);
@@ -24,9 +24,9 @@ namespace selneRo.Tests
             Assert.Equal(100, missions.GetMissions()[0].Percent);
             Assert.Equal(0, missions.GetMissions()[1].Percent);
 
-            HallWire.Receive(1, 51, s => { s.WriteInt(1017); s.WriteInt(1002); });
+            HallPackets.Deliver(1, 51, s => { s.WriteInt(1017); s.WriteInt(1002); });
             Assert.Equal(2, missions.GetMissions().Count);
-            HallWire.Receive(1, 51, s => { s.WriteInt(0); s.WriteInt(1001); });
+            HallPackets.Deliver(1, 51, s => { s.WriteInt(0); s.WriteInt(1001); });
             Assert.Single(missions.GetMissions());
             Assert.Equal(1002, missions.GetMissions()[0].ID);
         }

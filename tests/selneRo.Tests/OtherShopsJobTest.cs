@@ -6,7 +6,7 @@ using Xunit;
 
 namespace selneRo.Tests
 {
-    public class OtherShopsJobTest : HallScreens
+    public class OtherShopsJobTest
     {
         // The chip exchange: the chips owned come with the player's properties (1/5), the exchange stores with
         // 1/150 (key, version, begin, end, goods); a store whose time is over is not offered, and the
@@ -14,9 +14,9 @@ namespace selneRo.Tests
         [Fact]
         public void ChipCountsAndOpenStoresReachTheExchange()
         {
-            HallWire.Receive(1, 73, s => s.WriteInt((int)DateTimeOffset.UtcNow.ToUnixTimeSeconds()));
-            HallWire.Receive(1, 5, s => { s.WriteInt((int)UserData.USERDATETYPE.CHAR_HERO_CHIP); s.WriteInt(30); });
-            HallWire.Receive(1, 150, s =>
+            HallPackets.Deliver(1, 73, s => s.WriteInt((int)DateTimeOffset.UtcNow.ToUnixTimeSeconds()));
+            HallPackets.Deliver(1, 5, s => { s.WriteInt((int)UserData.USERDATETYPE.CHAR_HERO_CHIP); s.WriteInt(30); });
+            HallPackets.Deliver(1, 150, s =>
             {
                 s.WriteShort(2);
                 s.WriteInt(1); s.WriteInt(1); s.WriteBString(""); s.WriteBString(""); s.WriteBString("212_20");
@@ -29,7 +29,7 @@ namespace selneRo.Tests
             int answer = -1;
             UnityEngine.Events.UnityAction<int> onResult = r => answer = r;
             chips.onExchangeResult += onResult;
-            HallWire.Receive(1, 151, s => s.WriteInt(0));
+            HallPackets.Deliver(1, 151, s => s.WriteInt(0));
             chips.onExchangeResult -= onResult;
             Assert.Equal(0, answer);
         }

@@ -4,14 +4,14 @@ using Xunit;
 
 namespace selneRo.Tests
 {
-    public class RankChallengeJobTest : HallScreens
+    public class RankChallengeJobTest
     {
         // The ladder's next opponent (24/10: no error, found, level, fight power, amulet reward, coin reward,
         // icon, name) is the challenge list; a search that finds no one (result 1) empties it.
         [Fact]
         public void FoundOpponentIsTheChallengeList()
         {
-            HallWire.Receive(24, 10, s =>
+            HallPackets.Deliver(24, 10, s =>
             {
                 s.WriteInt(0); s.WriteByte(0); s.WriteInt(1); s.WriteInt(100); s.WriteInt(50); s.WriteInt(5); s.WriteByte(2); s.WriteBString("Buddy");
             });
@@ -21,7 +21,7 @@ namespace selneRo.Tests
             Assert.Equal(50, challenge.ChallengePlayerList[0].RewardAmulet);
             Assert.Equal(5, challenge.ChallengePlayerList[0].RewardCoin);
 
-            HallWire.Receive(24, 10, s => { s.WriteInt(0); s.WriteByte(1); });
+            HallPackets.Deliver(24, 10, s => { s.WriteInt(0); s.WriteByte(1); });
             Assert.Empty(challenge.ChallengePlayerList);
         }
     }

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace selneRo.Tests
 {
-    public class ShareJobTest : HallScreens
+    public class ShareJobTest
     {
         // The share reward's answer (1/82) reaches the share screen's listeners with its result, and the
         // rate-the-app link (1/122) is kept for the rate button, which is then told.
@@ -22,8 +22,8 @@ namespace selneRo.Tests
             ui.AddEventListener(UILogicEventDefine.EUILogicEvent.UILogicEvent_AppStar, onRate);
             try
             {
-                HallWire.Receive(1, 82, s => s.WriteInt(0));
-                HallWire.Receive(1, 122, s => s.WriteBString("http://127.0.0.1/rate"));
+                HallPackets.Deliver(1, 82, s => s.WriteInt(0));
+                HallPackets.Deliver(1, 122, s => s.WriteBString("http://127.0.0.1/rate"));
 
                 Assert.Equal(0, shared);
                 Assert.True(rateShown);

@@ -7,13 +7,13 @@ using Xunit;
 
 namespace selneRo.Tests
 {
-    public class StoreJobTest : HallScreens
+    public class StoreJobTest
     {
         // a hero as the server adds or updates it (1/43 UpdateUserHeroRev): type, instance, hero, position, level,
         // uses, five-star battles, end time (0 for ever), talents
         static void HeroUpdate(int heroId, int endTime)
         {
-            HallWire.Receive(1, 43, s =>
+            HallPackets.Deliver(1, 43, s =>
             {
                 s.WriteInt(1); s.WriteInt(9000 + heroId); s.WriteInt(heroId); s.WriteInt(0); s.WriteByte(0);
                 s.WriteInt(0); s.WriteInt(0); s.WriteInt(endTime); s.WriteShort(0);
@@ -25,7 +25,7 @@ namespace selneRo.Tests
         [Fact]
         public void BoughtHeroIsOwnedAndGoldIsLower()
         {
-            HallWire.Receive(1, 5, s => { s.WriteInt((int)UserData.USERDATETYPE.CHAR_GOLD); s.WriteInt(5200); });
+            HallPackets.Deliver(1, 5, s => { s.WriteInt((int)UserData.USERDATETYPE.CHAR_GOLD); s.WriteInt(5200); });
             HeroUpdate(213, 0);
 
             Assert.Equal(5200, TSingleton<UserData>.GetInstance().charGold);
@@ -39,7 +39,7 @@ namespace selneRo.Tests
         public void TimeLimitedHeroIsUsableOnlyUntilItsEnd()
         {
             int now = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-            HallWire.Receive(1, 73, s => s.WriteInt(now));
+            HallPackets.Deliver(1, 73, s => s.WriteInt(now));
             HeroUpdate(212, now + 3600);
             HeroUpdate(215, now - 3600);
             TimeLimitItemMgr limits = TSingleton<TimeLimitItemMgr>.GetInstance();

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace selneRo.Tests
 {
-    public class TalentJobTest : HallScreens
+    public class TalentJobTest
     {
         // The talent screen's stone count is the hero's own talent stone (1/63: stone 60211 belongs to hero 211);
         // lighting a talent (the active button, answered 1/65 result 0) adds it to the hero, and the stones the
@@ -12,13 +12,13 @@ namespace selneRo.Tests
         [Fact]
         public void LitTalentAndStonesReachTheTalentScreen()
         {
-            HallWire.Receive(1, 63, s => { s.WriteShort(1); s.WriteInt(60211); s.WriteInt(3); });
+            HallPackets.Deliver(1, 63, s => { s.WriteShort(1); s.WriteInt(60211); s.WriteInt(3); });
             TalentSystem talents = TSingleton<TalentSystem>.GetInstance();
             Assert.Equal(3, talents.GetTalentInfoByHeroID(211).TalentStoneTotalCount);
 
             talents.RequestActiveTalent(211, 21101);
-            HallWire.Receive(1, 65, s => s.WriteInt(0));
-            HallWire.Receive(1, 64, s => { s.WriteShort(1); s.WriteInt(60211); s.WriteInt(2); });
+            HallPackets.Deliver(1, 65, s => s.WriteInt(0));
+            HallPackets.Deliver(1, 64, s => { s.WriteShort(1); s.WriteInt(60211); s.WriteInt(2); });
 
             Assert.Contains(21101, talents.GetTalentInfoByHeroID(211).ActivedTalentList);
             Assert.Equal(2, talents.GetTalentInfoByHeroID(211).TalentStoneTotalCount);
@@ -28,12 +28,12 @@ namespace selneRo.Tests
         [Fact]
         public void TalentTiersOpenInTurn()
         {
-            HallWire.Receive(1, 63, s => { s.WriteShort(1); s.WriteInt(60212); s.WriteInt(3); });
+            HallPackets.Deliver(1, 63, s => { s.WriteShort(1); s.WriteInt(60212); s.WriteInt(3); });
             TalentSystem talents = TSingleton<TalentSystem>.GetInstance();
             HeroTalentInfo hero = talents.GetTalentInfoByHeroID(212);
 
             talents.RequestActiveTalent(212, 21201);
-            HallWire.Receive(1, 65, s => s.WriteInt(1011));
+            HallPackets.Deliver(1, 65, s => s.WriteInt(1011));
             Assert.DoesNotContain(21201, hero.ActivedTalentList);
             Assert.Equal(1, hero.GetCanActivedRank());
 

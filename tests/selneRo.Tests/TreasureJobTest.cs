@@ -7,7 +7,7 @@ using Xunit;
 
 namespace selneRo.Tests
 {
-    public class TreasureJobTest : HallScreens
+    public class TreasureJobTest
     {
         // The raffle's free times (18/10) and a draw's goods (18/11: result 0, then each item, count, price,
         // bound, shown time) reach the screen's listeners; a refused draw (result not 0) gives them no goods.
@@ -23,10 +23,10 @@ namespace selneRo.Tests
             ui.AddEventListener(UILogicEventDefine.EUILogicEvent.UILogicEvent_NotifyTreasureRaffleResult, onGoods);
             try
             {
-                HallWire.Receive(18, 10, s => { s.WriteInt(3600); s.WriteInt(0); });
+                HallPackets.Deliver(18, 10, s => { s.WriteInt(3600); s.WriteInt(0); });
                 Assert.Equal(3600, ((FreeTime)times).CoinTime);
 
-                HallWire.Receive(18, 11, s =>
+                HallPackets.Deliver(18, 11, s =>
                 {
                     s.WriteInt(0); s.WriteShort(2);
                     s.WriteInt(30001); s.WriteShort(1); s.WriteInt(300); s.WriteByte(0); s.WriteShort(0);
@@ -34,7 +34,7 @@ namespace selneRo.Tests
                 });
                 Assert.Equal(new[] { "30001x1", "40001x2" }, drawn);
 
-                HallWire.Receive(18, 11, s => s.WriteInt(1011));
+                HallPackets.Deliver(18, 11, s => s.WriteInt(1011));
                 Assert.Null(drawn);
             }
             finally

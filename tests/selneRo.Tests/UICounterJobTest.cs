@@ -6,7 +6,7 @@ using Xunit;
 
 namespace selneRo.Tests
 {
-    public class UICounterJobTest : HallScreens
+    public class UICounterJobTest
     {
         // Opening the charge panel (the store's diamond button) counts a view: the game server is sent the UI
         // counter request (1/152) with the panel's type, 0.

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace selneRo.Tests
 {
-    public class WeekFreeJobTest : HallScreens
+    public class WeekFreeJobTest
     {
         // The week's free heroes (1/75: the free week's end, then the heroes) join the player's heroes until the
         // end of the week; the hall's hero items then show their week-free mark.
@@ -16,8 +16,8 @@ namespace selneRo.Tests
         public void FreeHeroIsPlayableUntilTheWeekEnds()
         {
             int now = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-            HallWire.Receive(1, 73, s => s.WriteInt(now));
-            HallWire.Receive(1, 75, s => { s.WriteInt(now + 86400); s.WriteShort(1); s.WriteInt(214); });
+            HallPackets.Deliver(1, 73, s => s.WriteInt(now));
+            HallPackets.Deliver(1, 75, s => { s.WriteInt(now + 86400); s.WriteShort(1); s.WriteInt(214); });
 
             Assert.True(TSingleton<WeekFreeHeroManager>.GetInstance().IsWeekFreeHero(214));
             Assert.NotNull(TSingleton<UserData>.GetInstance().GetHeroByHeroID(214));

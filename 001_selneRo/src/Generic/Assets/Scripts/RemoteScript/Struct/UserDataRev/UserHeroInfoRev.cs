@@ -133,7 +133,6 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataRev
             TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol(61, null);
             TSingleton<GemSystem>.GetInstance().itemMgr.RequestOwnGem();
             TSingleton<GemSystem>.GetInstance().pageMgr.RequestGemPageList();
-            TSingleton<InscriptionSystem>.GetInstance().ReqPlayerInscriptionPage();
             TSingleton<MailSystem>.GetInstance().RequestUpdateMailList(MailType.Default);
             TSingleton<CorpsSystem>.GetInstance().RequestJoinCorpsApplyList();
             TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol(79, null);
