@@ -351,10 +351,11 @@ namespace GameServer.Game
         private string SuggestConfig(Connection c, PacketReader r)
         {
             PacketWriter w = new PacketWriter();
+            // id, kind (ReqSuggestConfigRev: 1 suggestion page, 2 bug page), text
             w.Short(3);
-            w.Int(1).Byte(1).BString("Game problem");
-            w.Int(2).Byte(2).BString("Suggestion");
-            w.Int(3).Byte(3).BString("Other");
+            w.Int(1).Byte(1).BString("Suggestion");
+            w.Int(2).Byte(2).BString("Game problem");
+            w.Int(3).Byte(2).BString("Other");
             c.Send(1, 112, w);
             return "3 feedback kinds";
         }
