@@ -1,6 +1,5 @@
-using System;
-using System.Globalization;
 using System.Xml;
+using xGameUtility.Helper;
 
 namespace xGameEngine.DataComponet
 {
@@ -73,34 +72,16 @@ namespace xGameEngine.DataComponet
         public bool LoadFromXMLNode(XmlNode node)
         {
             int id;
-            if (node == null || node.Attributes == null || !int.TryParse(_Attr(node, "ID"), out id))
+            if (!int.TryParse(XMLDataHelper.Parse<string>(node, "ID", null), out id))
             {
                 return false;
             }
             ID = id;
-            EffectType = (MODIFIER_BASICEFFECT_TYPE)_ParseInt(node, "EffectType");
-            EffectTypeValue = _ParseFloat(node, "EffectTypeValue");
-            ModifyType = (MODIFIER_MODIFY_TYPE)_ParseInt(node, "ModifyType");
-            ModifyTypeValue = _ParseInt(node, "ModifyTypeValue");
+            EffectType = (MODIFIER_BASICEFFECT_TYPE)XMLDataHelper.Parse(node, "EffectType", 0);
+            EffectTypeValue = XMLDataHelper.Parse(node, "EffectTypeValue", 0f);
+            ModifyType = (MODIFIER_MODIFY_TYPE)XMLDataHelper.Parse(node, "ModifyType", 0);
+            ModifyTypeValue = XMLDataHelper.Parse(node, "ModifyTypeValue", 0);
             return true;
-        }
-
-        private static string _Attr(XmlNode node, string name)
-        {
-            XmlAttribute attr = node.Attributes[name];
-            return attr != null ? attr.Value : null;
-        }
-
-        private static int _ParseInt(XmlNode node, string name)
-        {
-            int value;
-            return int.TryParse(_Attr(node, name), NumberStyles.Integer, CultureInfo.InvariantCulture, out value) ? value : 0;
-        }
-
-        private static float _ParseFloat(XmlNode node, string name)
-        {
-            float value;
-            return float.TryParse(_Attr(node, name), NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : 0f;
         }
     }
 }
