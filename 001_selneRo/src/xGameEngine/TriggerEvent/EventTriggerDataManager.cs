@@ -1,10 +1,6 @@
-using System;
-using System.Collections.Generic;
-using System.Globalization;
 using System.Xml;
-using selneRo.Generic.Assets.Scripts.Utility;
 using xGameData.TriggerEvent;
-using xGameUtility;
+using xGameUtility.Helper;
 
 namespace xGameEngine.TriggerEvent
 {
@@ -13,87 +9,40 @@ namespace xGameEngine.TriggerEvent
     /// by id. A RECORD carries ID, TriggerEvent and Params ("1;2;3"), with Condition and Action
     /// child elements whose attributes are the fields of TriggerConditionData and TriggerAction.
     /// </summary>
-    public class EventTriggerDataManager : TSingleton<EventTriggerDataManager>, IDisposable
+    public class EventTriggerDataManager : TriggerTableManager<EventTriggerDataManager, TriggerData>
     {
-        private Dictionary<int, TriggerData> m_dicData = new Dictionary<int, TriggerData>();
-        private Dictionary<int, TriggerData> m_dicDataEx = new Dictionary<int, TriggerData>();
-
-        public void Init()
+        public EventTriggerDataManager() : base("EventTrigger")
         {
-            m_dicData.Clear();
-            _Load("configs/EventTrigger", m_dicData);
         }
 
-        public void LoadExData(string strDataFile)
+        protected override TriggerData _Read(XmlNode node)
         {
-            m_dicDataEx.Clear();
-            _Load(string.Format("configs/{0}_EventTrigger", strDataFile), m_dicDataEx);
-        }
-
-        public void RemoveExData()
-        {
-            m_dicDataEx.Clear();
-        }
-
-        public TriggerData GetData(int id)
-        {
-            TriggerData data;
-            if (m_dicDataEx.TryGetValue(id, out data))
+            TriggerData data = new TriggerData();
+            data.ID = XMLDataHelper.Parse(node, "ID", 0);
+            data.TriggerEvent = (TriggerDefine.TriggerEvent)XMLDataHelper.Parse(node, "TriggerEvent", 0);
+            data.Params = _IntList(node, "Params");
+            foreach (XmlNode child in node.ChildNodes)
             {
-                return data;
+                if (child.Name == "Condition")
+                {
+                    TriggerConditionData condition = new TriggerConditionData();
+                    condition.SourceType = (TriggerConditionSourceType)XMLDataHelper.Parse(child, "SourceType", 0);
+                    condition.SourceValue = XMLDataHelper.Parse(child, "SourceValue", 0);
+                    condition.CompareType = (TriggerDefine.TriggerConditionCompareType)XMLDataHelper.Parse(child, "CompareType", 0);
+                    condition.TargetType = (TriggerDefine.TriggerConditionTargetType)XMLDataHelper.Parse(child, "TargetType", 0);
+                    condition.TargetValue = XMLDataHelper.Parse(child, "TargetValue", 0);
+                    data.Conditions.Add(condition);
+                }
+                else if (child.Name == "Action")
+                {
+                    TriggerAction action = new TriggerAction();
+                    action.ActionType = (TriggerDefine.TriggerActionType)XMLDataHelper.Parse(child, "ActionType", 0);
+                    action.TargetType = (TriggerDefine.TriggerActionTargetType)XMLDataHelper.Parse(child, "TargetType", 0);
+                    action.ActionParam = XMLDataHelper.Parse(child, "ActionParam", 0);
+                    data.Actions.Add(action);
+                }
             }
-            m_dicData.TryGetValue(id, out data);
             return data;
-        }
-
-        public void Dispose()
-        {
-            m_dicData.Clear();
-            m_dicDataEx.Clear();
-        }
-
-        private static void _Load(string path, Dictionary<int, TriggerData> map)
-        {
-            XmlNodeList list = AssetFileReader.LoadConfigXmlNodeList(path, "xml");
-            if (list == null)
-            {
-                return;
-            }
-            XmlNodeList records = list[0].ChildNodes;
-            for (int i = 0; i < records.Count; i++)
-            {
-                XmlNode node = records[i];
-                if (node.NodeType != XmlNodeType.Element || node.Attributes["ID"] == null)
-                {
-                    continue;
-                }
-                TriggerData data = new TriggerData();
-                data.ID = XmlValue.Int(node, "ID");
-                data.TriggerEvent = (TriggerDefine.TriggerEvent)XmlValue.Int(node, "TriggerEvent");
-                data.Params = XmlValue.IntList(node, "Params");
-                foreach (XmlNode child in node.ChildNodes)
-                {
-                    if (child.Name == "Condition")
-                    {
-                        TriggerConditionData condition = new TriggerConditionData();
-                        condition.SourceType = (TriggerConditionSourceType)XmlValue.Int(child, "SourceType");
-                        condition.SourceValue = XmlValue.Int(child, "SourceValue");
-                        condition.CompareType = (TriggerDefine.TriggerConditionCompareType)XmlValue.Int(child, "CompareType");
-                        condition.TargetType = (TriggerDefine.TriggerConditionTargetType)XmlValue.Int(child, "TargetType");
-                        condition.TargetValue = XmlValue.Int(child, "TargetValue");
-                        data.Conditions.Add(condition);
-                    }
-                    else if (child.Name == "Action")
-                    {
-                        TriggerAction action = new TriggerAction();
-                        action.ActionType = (TriggerDefine.TriggerActionType)XmlValue.Int(child, "ActionType");
-                        action.TargetType = (TriggerDefine.TriggerActionTargetType)XmlValue.Int(child, "TargetType");
-                        action.ActionParam = XmlValue.Int(child, "ActionParam");
-                        data.Actions.Add(action);
-                    }
-                }
-                map[data.ID] = data;
-            }
         }
     }
 }
