@@ -7,42 +7,22 @@ using UnityEngine;
 /// </summary>
 public static class DevDebug
 {
-    public static void Log(object message)
+    public static void Log(object message, UnityEngine.Object context = null)
     {
         Debug.Log(message);
     }
 
-    public static void Log(object message, UnityEngine.Object context)
-    {
-        Debug.Log(message);
-    }
-
-    public static void LogWarning(object message)
+    public static void LogWarning(object message, UnityEngine.Object context = null)
     {
         Debug.LogWarning(message);
     }
 
-    public static void LogWarning(object message, UnityEngine.Object context)
-    {
-        Debug.LogWarning(message);
-    }
-
-    public static void LogError(object message)
+    public static void LogError(object message, UnityEngine.Object context = null)
     {
         Debug.LogError(message);
     }
 
-    public static void LogError(object message, UnityEngine.Object context)
-    {
-        Debug.LogError(message);
-    }
-
-    public static void LogException(Exception exception)
-    {
-        Debug.LogException(exception);
-    }
-
-    public static void LogException(Exception exception, UnityEngine.Object context)
+    public static void LogException(Exception exception, UnityEngine.Object context = null)
     {
         Debug.LogException(exception);
     }
