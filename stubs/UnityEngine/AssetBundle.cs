@@ -24,14 +24,10 @@ namespace UnityEngine
             return bundle;
         }
 
-        public bool Contains(string name) { return Locate(name) != null; }
-
         public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
 
         // the older name of LoadAsset
         public Object Load(string name) { return LoadAsset(name); }
-
-        public T LoadAsset<T>(string name) where T : Object { return LoadAsset(name, typeof(T)) as T; }
 
         public Object LoadAsset(string name, Type type)
         {

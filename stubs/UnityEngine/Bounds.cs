@@ -12,12 +12,6 @@ namespace UnityEngine
             m_Extents = size * 0.5f;
         }
 
-        public Vector3 center
-        {
-            get { return m_Center; }
-            set { m_Center = value; }
-        }
-
         public Vector3 size { get { return m_Extents * 2f; } }
 
         public Vector3 extents

@@ -1,5 +1,5 @@
 // Stand-in for Unity's Camera (UnityEngine): no rendering; holds its settings and maps screen/viewport points to rays and
-// world points with plain perspective or orthographic math from its transform and the Screen size.
+// world points with plain perspective math from its transform and the Screen size.
 using System;
 using System.Collections.Generic;
 
@@ -11,8 +11,6 @@ namespace UnityEngine
 
         float m_FieldOfView = 60f;
         float m_NearClipPlane = 0.3f;
-        bool m_Orthographic;
-        float m_OrthographicSize = 5f;
         int m_CullingMask = -1;
         RenderTexture m_TargetTexture;
 
@@ -53,18 +51,6 @@ namespace UnityEngine
             internal set { m_NearClipPlane = value; }
         }
 
-        internal bool orthographic
-        {
-            get { return m_Orthographic; }
-            set { m_Orthographic = value; }
-        }
-
-        internal float orthographicSize
-        {
-            get { return m_OrthographicSize; }
-            set { m_OrthographicSize = value; }
-        }
-
         public int cullingMask
         {
             get { return m_CullingMask; }
@@ -85,7 +71,7 @@ namespace UnityEngine
         // a viewport point (0..1) as a point on the plane at distance z in front of the camera, in camera space
         Vector3 ViewportToCameraSpace(float vx, float vy, float z)
         {
-            float halfH = m_Orthographic ? m_OrthographicSize : z * (float)Math.Tan(m_FieldOfView * 0.5f * Mathf.Deg2Rad);
+            float halfH = z * (float)Math.Tan(m_FieldOfView * 0.5f * Mathf.Deg2Rad);
             return new Vector3((vx * 2f - 1f) * halfH * Aspect, (vy * 2f - 1f) * halfH, z);
         }
 
@@ -94,7 +80,7 @@ namespace UnityEngine
         public Ray ViewportPointToRay(Vector3 position)
         {
             Vector3 near = CameraToWorld(ViewportToCameraSpace(position.x, position.y, m_NearClipPlane));
-            Vector3 dir = m_Orthographic ? transform.forward : near - transform.position;
+            Vector3 dir = near - transform.position;
             return new Ray(near, dir);
         }
 
@@ -111,7 +97,7 @@ namespace UnityEngine
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             Vector3 c = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-            float halfH = m_Orthographic ? m_OrthographicSize : c.z * (float)Math.Tan(m_FieldOfView * 0.5f * Mathf.Deg2Rad);
+            float halfH = c.z * (float)Math.Tan(m_FieldOfView * 0.5f * Mathf.Deg2Rad);
             if (halfH == 0f) return new Vector3(0f, 0f, c.z);
             float vx = (c.x / (halfH * Aspect) + 1f) * 0.5f;
             float vy = (c.y / halfH + 1f) * 0.5f;

@@ -1,6 +1,4 @@
-// Stand-in for Unity's Color32 (UnityEngine): an RGBA colour of bytes, convertible to and from Color.
-using System;
-
+// Stand-in for Unity's Color32 (UnityEngine): an RGBA colour of bytes, convertible to Color.
 namespace UnityEngine
 {
     public struct Color32
@@ -13,13 +11,6 @@ namespace UnityEngine
         public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 
         public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
-
-        public static implicit operator Color32(Color c)
-        {
-            return new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
-        }
-
-        static byte ToByte(float f) { return (byte)Math.Round(Mathf.Clamp(f, 0f, 1f) * 255f); }
 
         public override string ToString() { return string.Format("RGBA({0}, {1}, {2}, {3})", r, g, b, a); }
     }

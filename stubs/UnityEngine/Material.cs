@@ -1,4 +1,4 @@
-// Stand-in for Unity's Material (UnityEngine): a shader, a main texture and named colour/float/texture-transform properties, held as data.
+// Stand-in for Unity's Material (UnityEngine): a shader and named colour/float/texture-transform properties, held as data.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -6,7 +6,6 @@ namespace UnityEngine
     public class Material : Object
     {
         Shader m_Shader;
-        Texture m_MainTexture;
         Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
         Dictionary<string, float> m_Floats = new Dictionary<string, float>();
         Dictionary<string, Vector2> m_Vectors = new Dictionary<string, Vector2>();
@@ -23,7 +22,6 @@ namespace UnityEngine
         public Material(Material source)
         {
             m_Shader = source.m_Shader;
-            m_MainTexture = source.m_MainTexture;
             m_Name = source.m_Name;
             m_Colors = new Dictionary<string, Color>(source.m_Colors);
             m_Floats = new Dictionary<string, float>(source.m_Floats);
@@ -34,12 +32,6 @@ namespace UnityEngine
         {
             get { return m_Shader; }
             set { m_Shader = value; }
-        }
-
-        public Texture mainTexture
-        {
-            get { return m_MainTexture; }
-            set { m_MainTexture = value; }
         }
 
         // the main colour (_Color)

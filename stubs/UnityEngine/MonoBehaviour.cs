@@ -45,10 +45,6 @@ namespace UnityEngine
 
         public void StopCoroutine(string methodName) { Coroutine.Stop(this, c => c.m_MethodName == methodName); }
 
-        public void StopCoroutine(IEnumerator routine) { Coroutine.Stop(this, c => c.m_Routine == routine); }
-
-        public void StopCoroutine(Coroutine routine) { Coroutine.Stop(this, c => c == routine); }
-
         public void StopAllCoroutines() { Coroutine.Stop(this, c => true); }
 
         // calls the named method after time seconds

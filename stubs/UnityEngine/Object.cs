@@ -22,8 +22,6 @@ namespace UnityEngine
 
         public int GetInstanceID() { return m_InstanceId; }
 
-        internal void NewInstanceId() { m_InstanceId = ++s_NextInstanceId; }
-
         // a destroyed object compares equal to null, as in Unity
         public static bool operator ==(Object x, Object y)
         {
