@@ -15,14 +15,12 @@
 //                                                  (fixed steps of Time.fixedDeltaTime), Start, Update, coroutines and Invoke
 //                                                  calls that are due, LateUpdate, WaitForEndOfFrame coroutines, the
 //                                                  destroys that are due, then a LoadLevel asked for during the frame.
-//   KeyDown(KeyCode key) / KeyUp(KeyCode key)      input seen by Input.GetKeyDown / GetKeyUp during the next frame only.
-//   MouseButtonDown(int button)                    seen by Input.GetMouseButtonDown during the next frame only.
-//   Touch(TouchPhase phase)                        a touch seen by Input.touchCount / GetTouch during the next frame only.
+//   KeyDown(KeyCode key)                           a key press: Input.GetKeyDown sees it during the next frame only, and
+//                                                  Input.GetKeyUp during the frame after.
 //   QuitRequested                                  true once the game called Application.Quit; the host then stops.
 //   Shutdown()                                     sends OnApplicationQuit to the live scripts, destroys every object and
 //                                                  saves PlayerPrefs.
 //   GetRootGameObjects()                           the scene's root objects (templates loaded by Resources are not in it).
-//   FrameCount                                     the number of frames run.
 using System;
 using System.Collections.Generic;
 
@@ -50,17 +48,9 @@ namespace UnityEngine
 
         public static bool QuitRequested { get { return s_QuitRequested; } }
 
-        public static int FrameCount { get { return Time.s_FrameCount; } }
-
         public static GameObject[] GetRootGameObjects() { return Scene.Roots(); }
 
-        public static void KeyDown(KeyCode key) { Input.FeedKey(key, true); }
-
-        public static void KeyUp(KeyCode key) { Input.FeedKey(key, false); }
-
-        public static void MouseButtonDown(int button) { Input.FeedMouseButtonDown(button); }
-
-        public static void Touch(TouchPhase phase) { Input.FeedTouch(phase); }
+        public static void KeyDown(KeyCode key) { Input.FeedKey(key); }
 
         public static void LoadLevel(string name)
         {

@@ -3,8 +3,6 @@ namespace UnityEngine
 {
     public struct Touch
     {
-        internal TouchPhase m_Phase;
-
-        public TouchPhase phase { get { return m_Phase; } }
+        public TouchPhase phase { get; }
     }
 }
