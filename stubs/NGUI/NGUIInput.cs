@@ -1,4 +1,4 @@
-// Stand-in for NGUI's touch dispatch (what UICamera does with a real touch), as the host runner's entry to click, press, drag and type.
+// Stand-in for NGUI's touch dispatch (what UICamera does with a real touch), as the host runner's entry to click, press and type.
 using UnityEngine;
 
 /// <summary>
@@ -6,12 +6,10 @@ using UnityEngine;
 /// Each returns false when the object cannot take the input (null, inactive, a disabled
 /// UIButton, or no UIInput for Type/Submit). The messages go to every script of the object, as
 /// NGUI sends them: UIEventListener hands them to its onClick/onPress delegates, and scripts'
-/// own OnClick()/OnPress(bool)/OnDrag(Vector2) methods get them too.
+/// own OnClick()/OnPress(bool) methods get them too.
 ///
 ///   NGUIInput.Click(go)          OnPress(true), OnPress(false), OnClick()
 ///   NGUIInput.Press(go, down)    OnPress(down) (a long press is Press(go, true) ... Press(go, false))
-///   NGUIInput.Drag(go, delta)    OnPress(true), OnDragStart(), OnDrag(delta), OnDragEnd(), OnPress(false);
-///                                a UIScrollView above go scrolls by delta (in UI units)
 ///   NGUIInput.Type(go, text)     focuses the UIInput of go (or of a child) and types text into it:
 ///                                each character goes through its validation and characterLimit,
 ///                                then its value changes and onChange runs
@@ -41,32 +39,6 @@ public static class NGUIInput
         }
         Begin(go);
         Notify(go, "OnPress", pressed);
-        End();
-        return true;
-    }
-
-    public static bool Drag(GameObject go, Vector2 delta)
-    {
-        if (!Reachable(go))
-        {
-            return false;
-        }
-        Begin(go);
-        UICamera.UsedDrag = true;
-        Notify(go, "OnPress", true);
-        Notify(go, "OnDragStart", null);
-        Notify(go, "OnDrag", delta);
-        UIScrollView scrollView = NGUITools.FindInParents<UIScrollView>(go);
-        if (scrollView != null)
-        {
-            scrollView.Drag(delta);
-        }
-        Notify(go, "OnDragEnd", null);
-        Notify(go, "OnPress", false);
-        if (scrollView != null)
-        {
-            scrollView.EndDrag();
-        }
         End();
         return true;
     }

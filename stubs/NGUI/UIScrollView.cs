@@ -84,21 +84,6 @@ public class UIScrollView : MonoBehaviour
         return false;
     }
 
-    /// <summary>The content follows a drag of delta (UI units) along the scroll axis.</summary>
-    internal void Drag(Vector2 delta)
-    {
-        MoveRelative(movement == Movement.Vertical ? new Vector3(0f, delta.y, 0f) : new Vector3(delta.x, 0f, 0f));
-    }
-
-    internal void EndDrag()
-    {
-        RestrictWithinBounds(false);
-        if (onDragFinished != null)
-        {
-            onDragFinished();
-        }
-    }
-
     // the content moves while the clipped area stays where it is on screen
     void MoveRelative(Vector3 relative)
     {
