@@ -1,17 +1,14 @@
-// Stand-in for EasyTouch's EasyTouch: the touch-gesture events scripts subscribe to, raised from the host's touches (EasyTouchInput).
+// Stand-in for EasyTouch's EasyTouch: the touch-gesture events scripts subscribe to (the host feeds no touches, so none is raised).
 using UnityEngine;
 
 /// <summary>
-/// The events are static; EasyTouchInput raises them as a finger acts. instance is made on first
-/// use when the scene holds no EasyTouch.
+/// The events are static. instance is made on first use when the scene holds no EasyTouch.
 /// </summary>
 public class EasyTouch : MonoBehaviour
 {
     public enum SwipeType
     {
         None,
-        Left,
-        Right,
         Up,
         Down,
     }
@@ -29,21 +26,19 @@ public class EasyTouch : MonoBehaviour
     public delegate void TouchDown2FingersHandler(Gesture gesture);
     public delegate void TouchUp2FingersHandler(Gesture gesture);
 
-    /// <summary>A finger is on the screen (raised as it comes down and while it moves).</summary>
-    public static event TouchDownHandler On_TouchDown;
-    public static event TouchUpHandler On_TouchUp;
-    public static event SimpleTapHandler On_SimpleTap;
-    public static event DoubleTapHandler On_DoubleTap;
-    /// <summary>A finger that came down on a pickable object moves.</summary>
-    public static event DragHandler On_Drag;
-    public static event DragEndHandler On_DragEnd;
-    /// <summary>A finger that came down on no pickable object moves.</summary>
-    public static event SwipeStartHandler On_SwipeStart;
-    public static event SwipeHandler On_Swipe;
-    public static event SwipeEndHandler On_SwipeEnd;
-    public static event TouchStart2FingersHandler On_TouchStart2Fingers;
-    public static event TouchDown2FingersHandler On_TouchDown2Fingers;
-    public static event TouchUp2FingersHandler On_TouchUp2Fingers;
+    // The host feeds no touches, so no gesture is raised and no handler is kept.
+    public static event TouchDownHandler On_TouchDown { add { } remove { } }
+    public static event TouchUpHandler On_TouchUp { add { } remove { } }
+    public static event SimpleTapHandler On_SimpleTap { add { } remove { } }
+    public static event DoubleTapHandler On_DoubleTap { add { } remove { } }
+    public static event DragHandler On_Drag { add { } remove { } }
+    public static event DragEndHandler On_DragEnd { add { } remove { } }
+    public static event SwipeStartHandler On_SwipeStart { add { } remove { } }
+    public static event SwipeHandler On_Swipe { add { } remove { } }
+    public static event SwipeEndHandler On_SwipeEnd { add { } remove { } }
+    public static event TouchStart2FingersHandler On_TouchStart2Fingers { add { } remove { } }
+    public static event TouchDown2FingersHandler On_TouchDown2Fingers { add { } remove { } }
+    public static event TouchUp2FingersHandler On_TouchUp2Fingers { add { } remove { } }
 
     static EasyTouch s_instance;
 
@@ -77,33 +72,8 @@ public class EasyTouch : MonoBehaviour
         }
     }
 
-    /// <summary>Removes every handler of every event.</summary>
+    /// <summary>Removes every handler of every event (none is kept).</summary>
     public static void ClearEvent()
     {
-        On_TouchDown = null;
-        On_TouchUp = null;
-        On_SimpleTap = null;
-        On_DoubleTap = null;
-        On_Drag = null;
-        On_DragEnd = null;
-        On_SwipeStart = null;
-        On_Swipe = null;
-        On_SwipeEnd = null;
-        On_TouchStart2Fingers = null;
-        On_TouchDown2Fingers = null;
-        On_TouchUp2Fingers = null;
     }
-
-    internal static void RaiseTouchDown(Gesture g) { if (On_TouchDown != null) On_TouchDown(g); }
-    internal static void RaiseTouchUp(Gesture g) { if (On_TouchUp != null) On_TouchUp(g); }
-    internal static void RaiseSimpleTap(Gesture g) { if (On_SimpleTap != null) On_SimpleTap(g); }
-    internal static void RaiseDoubleTap(Gesture g) { if (On_DoubleTap != null) On_DoubleTap(g); }
-    internal static void RaiseDrag(Gesture g) { if (On_Drag != null) On_Drag(g); }
-    internal static void RaiseDragEnd(Gesture g) { if (On_DragEnd != null) On_DragEnd(g); }
-    internal static void RaiseSwipeStart(Gesture g) { if (On_SwipeStart != null) On_SwipeStart(g); }
-    internal static void RaiseSwipe(Gesture g) { if (On_Swipe != null) On_Swipe(g); }
-    internal static void RaiseSwipeEnd(Gesture g) { if (On_SwipeEnd != null) On_SwipeEnd(g); }
-    internal static void RaiseTouchStart2Fingers(Gesture g) { if (On_TouchStart2Fingers != null) On_TouchStart2Fingers(g); }
-    internal static void RaiseTouchDown2Fingers(Gesture g) { if (On_TouchDown2Fingers != null) On_TouchDown2Fingers(g); }
-    internal static void RaiseTouchUp2Fingers(Gesture g) { if (On_TouchUp2Fingers != null) On_TouchUp2Fingers(g); }
 }
