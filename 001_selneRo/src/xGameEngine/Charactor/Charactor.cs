@@ -36,11 +36,6 @@ namespace xGameEngine.Charactor
         {
         }
 
-        public Charactor(CharactorData staticData, GameObject gameObject)
-        {
-            setParam(staticData, gameObject, gameObject, null);
-        }
-
         /// <summary>
         /// Binds the static data and the objects. The model and the collision object may be the
         /// same object; the pool, when given, takes the model back on Dispose.
@@ -96,11 +91,6 @@ namespace xGameEngine.Charactor
         public AudioSource audio
         {
             get { return m_graphic != null ? m_graphic.audio : null; }
-        }
-
-        public GameObjectCachPool gameObjectPool
-        {
-            get { return m_gameObjectPool; }
         }
 
         /// <summary>

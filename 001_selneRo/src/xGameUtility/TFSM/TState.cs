@@ -19,7 +19,5 @@ namespace xGameUtility.TFSM
 
         int Update(float fElapseTime);
         void FixedUpdate(float fElapseTime);
-
-        void Reset();
     }
 }
