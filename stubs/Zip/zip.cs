@@ -1,4 +1,4 @@
-// Stand-in for the native zlib plug-in "zip": zlib-format compress/uncompress of byte buffers (System.IO.Compression).
+// Stand-in for the native zlib plug-in "zip": zlib-format uncompress of byte buffers (System.IO.Compression).
 using System.IO;
 using System.IO.Compression;
 
@@ -12,21 +12,6 @@ public class zip
 {
     private const int Z_DATA_ERROR = -3;
     private const int Z_BUF_ERROR = -5;
-
-    public static int compress(byte[] source, int sourceLen, byte[] dest, int destLen)
-    {
-        MemoryStream packed = new MemoryStream();
-        using (ZLibStream z = new ZLibStream(packed, CompressionLevel.Optimal, true))
-        {
-            z.Write(source, 0, sourceLen);
-        }
-        if (packed.Length > destLen)
-        {
-            return Z_BUF_ERROR;
-        }
-        packed.Position = 0;
-        return packed.Read(dest, 0, (int)packed.Length);
-    }
 
     public static int uncompress(byte[] source, int sourceLen, byte[] dest, int destLen)
     {
