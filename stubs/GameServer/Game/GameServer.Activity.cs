@@ -29,7 +29,7 @@ namespace GameServer.Game
             On(18, 18, "RequestActivityConfig", (c, r) => { r.Int(); c.Send(18, 18, new PacketWriter().Byte(0)); return "no operator activities"; });
             On(18, 20, "ReqOpenUrl", (c, r) => Answer18(c, 20, new PacketWriter().Int(0), "url opened"));
             On(18, 21, "RequestEverydayTaskConfig", DailyTaskConfig);
-            On(18, 22, "GetEverydayTaskAward", (c, r) => DailyTaskAward(c, r.Int(), 22));
+            On(18, 22, "GetEverydayTaskAward", DailyScoreAward);
             On(18, 26, "ReqGetEverydayTaskAward", (c, r) => DailyTaskAward(c, r.Int(), 26));
             On(18, 27, "GetEverydayTaskWeekAward", WeekAward);
             On(18, 23, "RequestRecruitTaskConfig", (c, r) => { c.Send(18, 23, new PacketWriter().Short(0)); return "no recruit tasks"; });
@@ -243,8 +243,8 @@ namespace GameServer.Game
             int id = r.Int();
             Player p = P(c);
             if (p == null) return "refused: no character";
-            int need = id * 50;
-            if (p.TaskScore < need || (p.WeekAwardTaken & (1 << id)) != 0)
+            int need = id * Catalogue.WeekAwardScore;
+            if (id < 1 || id > Catalogue.WeekAwards || p.TaskScore < need || (p.WeekAwardTaken & (1 << id)) != 0)
             {
                 c.Send(18, 27, new PacketWriter().Int(ERR_LIMIT));
                 return "refused: week award " + id + " needs " + need + " task score (" + p.TaskScore + ")";

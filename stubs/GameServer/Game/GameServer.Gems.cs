@@ -297,18 +297,18 @@ namespace GameServer.Game
             Player p = P(c);
             if (p == null) return "refused: no character";
             int item;
-            if (!p.Gems.TryGetValue(ins, out item) || p.Gold < 200)
+            if (!p.Gems.TryGetValue(ins, out item) || p.Gold < Catalogue.GemPolishGold)
             {
                 c.Send(1, 35, new PacketWriter().Int(item == 0 ? ERR_NOT_FOUND : ERR_NO_MONEY));
                 return "refused: gem " + ins;
             }
-            Pay(p, Catalogue.GOLD, 200);
+            Pay(p, Catalogue.GOLD, Catalogue.GemPolishGold);
             // Polishing turns the gem into the next kind of its level.
             int next = item / 10 % 10 < 2 ? item + 10 : item - 20;
             RemoveGems(p, new[] { ins });
             int nins = NewGem(p, next);
             c.Send(1, 35, new PacketWriter().Int(0).Int(nins).Int(next).Int(0).Short(0));
-            return "gem " + item + " polished into " + next + " for 200 gold";
+            return "gem " + item + " polished into " + next + " for " + Catalogue.GemPolishGold + " gold";
         }
 
         private string Repair(Connection c, PacketReader r)

@@ -23,8 +23,8 @@ namespace GameServer.Game
             On(1, 105, "ReqUpdateSummoner", UpdateSummoner);
             On(1, 129, "CountryFlag", Country);
             On(1, 131, "LanguageType", Language);
-            On(1, 132, "ReqConfig", (c, r) => { r.Byte(); Player p = P(c); if (p == null) return "refused: no character"; c.Send(1, 132, new PacketWriter().BString(p.Config)); return "user config (" + p.Config.Length + " chars)"; });
-            On(1, 165, "ReqUserConfig2", (c, r) => { int t = r.Int(); Player p = P(c); if (p == null) return "refused: no character"; string v; p.Config2.TryGetValue(t, out v); c.Send(1, 165, new PacketWriter().BString(v ?? string.Empty)); return "user config " + t; });
+            On(1, 132, "ReqConfig", Config);
+            On(1, 165, "ReqUserConfig2", Config2);
             On(1, 167, "ReqUserSetting", (c, r) => { int f = r.Byte(); int q = r.Byte(); Player p = P(c); if (p == null) return "refused: no character"; p.Settings[1] = f; p.Settings[2] = q; return "settings kept: 30-frame limit " + f + ", quality " + q; });
             On(1, 136, "ReqUserTagsInfo", Tags);
             On(1, 50, "UpdateUserMission", Missions);

@@ -61,6 +61,9 @@ namespace GameServer.State
         public const int GemPageSlots = 10;     // GemPageInfo.SLOT_COUT: three for each gem type 1-3, one purple
         public const int GemSlotOpenGold = 2000;
         public const int GemPagePrice = 500;    // gold (or 50 diamonds) for a new page
+        public const int GemPolishGold = 200;   // gold for one polish, at every gem level
+        /// <summary>The attribute of the red, blue and green gem kinds (configs/AttributeModifier ModifyTypeValue of 101, 111, 121).</summary>
+        public static readonly int[] GemKindAttributes = { 2105, 2401, 2421 };
         public const int StarterTalentStones = 3;  // of each starter hero's stone
 
         /// <summary>A hero's talent stone (configs/Item, UserHero).</summary>
@@ -90,6 +93,11 @@ namespace GameServer.State
         };
         /// <summary>Everyday tasks: id, goal, award score. 1 fight a battle, 2 win a battle, 3 buy in the shop.</summary>
         public static readonly int[][] DailyTasks = { new[] { 1, 1, 10 }, new[] { 2, 1, 20 }, new[] { 3, 1, 10 } };
+        /// <summary>The everyday score award: id, task score needed, item id, count (once a day).</summary>
+        public static readonly int[] DailyScoreAward = { 1, 40, ItemDoubleCard, 1 };
+        /// <summary>Week awards 1..WeekAwards, award n needing n * WeekAwardScore task score; each is a gold box.</summary>
+        public const int WeekAwards = 3;
+        public const int WeekAwardScore = 50;
         /// <summary>Treasure raffle pool: (item id, count) picked at random; a raffle costs 200 gold or 20 diamonds.</summary>
         public static readonly int[][] TreasurePool = { new[] { ItemDoubleCard, 1 }, new[] { ItemGoldBox, 1 }, new[] { ItemRenameCard, 1 } };
 

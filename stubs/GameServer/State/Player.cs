@@ -121,8 +121,6 @@ namespace GameServer.State
         public Dictionary<int, int> Missions = new Dictionary<int, int>();
         public HashSet<int> MissionsTaken = new HashSet<int>();
         public List<int> Tags = new List<int>();
-        public string Config = string.Empty;
-        public Dictionary<int, string> Config2 = new Dictionary<int, string>();
         public int ShareDay;
         public int RankRewardDay;
         public int DailyAwardDay;
@@ -133,6 +131,8 @@ namespace GameServer.State
         public int TreasureDiamondFree;
         /// <summary>Everyday tasks whose award was taken, by day * 100 + task id.</summary>
         public HashSet<int> TasksTaken = new HashSet<int>();
+        /// <summary>The day the everyday score award was taken.</summary>
+        public int ScoreAwardDay;
         public int WeekAwardTaken;
         public List<int> ShopBuyTimes = new List<int>();
         /// <summary>Where the player stood when they asked for players nearby (GPS), or null.</summary>
