@@ -13,8 +13,6 @@ public class EasyJoystickNGUI : MonoBehaviour
     static readonly Dictionary<string, EasyJoystickNGUI> s_joysticks = new Dictionary<string, EasyJoystickNGUI>();
 
     [SerializeField] string joystickName = "";
-    /// <summary>joystickValue is the axis scaled by this, per axis.</summary>
-    [SerializeField] Vector2 speed = new Vector2(1f, 1f);
 
     /// <summary>The object that gets the joystick's messages.</summary>
     public GameObject receiverGameObject;
@@ -81,9 +79,10 @@ public class EasyJoystickNGUI : MonoBehaviour
         get { return mAxis; }
     }
 
+    /// <summary>The stick's value: its direction (no view scales it).</summary>
     public Vector2 JoystickValue
     {
-        get { return new Vector2(mAxis.x * speed.x, mAxis.y * speed.y); }
+        get { return mAxis; }
     }
 
     /// <summary>

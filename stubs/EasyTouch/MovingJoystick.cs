@@ -7,7 +7,7 @@ public struct MovingJoystick
     public string joystickName;
     /// <summary>Direction of the stick, each axis -1 to 1.</summary>
     public Vector2 joystickAxis;
-    /// <summary>joystickAxis scaled by the joystick's speed.</summary>
+    /// <summary>The joystick's JoystickValue.</summary>
     public Vector2 joystickValue;
     public EasyJoystickNGUI joystick;
 }
