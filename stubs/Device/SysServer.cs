@@ -1,10 +1,8 @@
 // Stand-in for the native system-services plug-in "SysServer": notifications, location and photo picker, none of which a desktop has.
-using System.Collections.Generic;
-
 /// <summary>
 /// A desktop has no GPS, photo picker or push service: a location request gets no answer, the
-/// picker does not open (-1) and the photo path and device token are empty. Local notifications
-/// are kept in a list, as there is no notification centre to hand them to.
+/// picker does not open (-1) and the photo path and device token are empty; with no notification
+/// centre, a local notification is not scheduled. As no answer is ever sent, SetRetMsg keeps nothing.
 /// </summary>
 public class SysServer
 {
@@ -13,17 +11,12 @@ public class SysServer
         Repeat_Day,
     }
 
-    private static string s_retObject = string.Empty;
-    private static string s_retMethod = string.Empty;
     private static long s_latitude;
     private static long s_longitude;
-    private static readonly List<string> s_notifications = new List<string>();
 
     /// <summary>Names the GameObject and method that the plug-in's answers are sent to.</summary>
     public static void SetRetMsg(string objectName, string methodName)
     {
-        s_retObject = objectName;
-        s_retMethod = methodName;
     }
 
     public static void RequestGetLocation()
@@ -71,11 +64,9 @@ public class SysServer
 
     public static void SetLocalNotification(string message, int hour, int minute, int second, RepeatType repeat)
     {
-        s_notifications.Add(string.Format("{0:D2}:{1:D2}:{2:D2} {3} {4}", hour, minute, second, repeat, message));
     }
 
     public static void CancelAllLocalNotifications()
     {
-        s_notifications.Clear();
     }
 }

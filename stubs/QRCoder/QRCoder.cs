@@ -5,9 +5,6 @@
 /// </summary>
 public class QRCoder
 {
-    private static string s_retObject = string.Empty;
-    private static string s_retMethod = string.Empty;
-
     /// <summary>The tag that starts this game's QR texts.</summary>
     public static string GetGameFlag()
     {
@@ -20,11 +17,9 @@ public class QRCoder
         return string.Empty;
     }
 
-    /// <summary>Names the GameObject and method that a scanned text is sent to.</summary>
+    /// <summary>Names the GameObject and method that a scanned text is sent to (none is ever scanned).</summary>
     public static void SetRetMsg(string objectName, string methodName)
     {
-        s_retObject = objectName;
-        s_retMethod = methodName;
     }
 
     /// <summary>Opens the QR scanner; false when there is none.</summary>
