@@ -16,12 +16,6 @@ namespace UnityEngine
             internal set { m_Radius = value; }
         }
 
-        public float height
-        {
-            get { return m_Height; }
-            internal set { m_Height = value; }
-        }
-
         internal override Bounds WorldBounds()
         {
             Vector3 size = new Vector3(m_Radius * 2f, m_Radius * 2f, m_Radius * 2f);

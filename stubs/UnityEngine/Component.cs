@@ -11,12 +11,6 @@ namespace UnityEngine
 
         public Transform transform { get { return m_GameObject.transform; } }
 
-        public string tag
-        {
-            get { return m_GameObject.tag; }
-            set { m_GameObject.tag = value; }
-        }
-
         internal override string GetName() { return (object)m_GameObject != null ? m_GameObject.name : m_Name; }
 
         internal override void SetName(string value)
