@@ -11,34 +11,21 @@ namespace xGameEngine.DataComponet
     {
         private TCalulatorI3 m_calculator = null;
         private int m_iValue = 0;
-        private int m_iType = 0;
 
         public DataValueComponet()
         {
         }
 
         /// <summary>
-        /// iValue is handed to the calculator as its third argument; iType tells decorators apart
-        /// (DataCompentHelper sets it to the modify type it was built for).
+        /// iValue is handed to the calculator as its third argument; iType (the modify type
+        /// DataCompentHelper builds it for) is not needed by the decorator itself.
         /// </summary>
         public static DataValueComponet AutoCreate(TCalulatorI3 calculator, int iValue = 0, int iType = 0)
         {
             DataValueComponet data = TPoolClass<DataValueComponet>.AutoCreate();
             data.m_calculator = calculator;
             data.m_iValue = iValue;
-            data.m_iType = iType;
             return data;
-        }
-
-        public int Value
-        {
-            get { return m_iValue; }
-            set { m_iValue = value; }
-        }
-
-        public int Type
-        {
-            get { return m_iType; }
         }
 
         /// <summary>
@@ -57,7 +44,6 @@ namespace xGameEngine.DataComponet
         {
             m_calculator = null;
             m_iValue = 0;
-            m_iType = 0;
         }
     }
 }
