@@ -223,14 +223,6 @@ public static class UIHelper
     /// </summary>
     public static T FindInParents<T>(Transform trans) where T : Component
     {
-        for (Transform t = trans; t != null; t = t.parent)
-        {
-            T comp = t.GetComponent<T>();
-            if (comp != null)
-            {
-                return comp;
-            }
-        }
-        return null;
+        return trans != null ? NGUITools.FindInParents<T>(trans.gameObject) : null;
     }
 }
