@@ -1,10 +1,9 @@
-using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Xml;
 using selneRo.Generic.Assets.Scripts.Utility;
 using xGameData.FX;
 using xGameUtility;
+using xGameUtility.Helper;
 
 namespace xGameEngine.FX
 {
@@ -31,12 +30,12 @@ namespace xGameEngine.FX
                     continue;
                 }
                 FXData data = new FXData();
-                data.ID = _Int(node, "ID", 0);
-                data.ResPath = _Str(node, "ResPath");
-                data.BindNodeName = _Str(node, "BindNodeName");
-                data.PlayTime = _Float(node, "PlayTime", 0f);
-                data.Scale = _Int(node, "Scale", 100);
-                data.iSCanacel = _Int(node, "iSCanacel", 0) != 0;
+                data.ID = XMLDataHelper.Parse(node, "ID", 0);
+                data.ResPath = XMLDataHelper.Parse(node, "ResPath", string.Empty);
+                data.BindNodeName = XMLDataHelper.Parse(node, "BindNodeName", string.Empty);
+                data.PlayTime = XMLDataHelper.Parse(node, "PlayTime", 0f);
+                data.Scale = XMLDataHelper.Parse(node, "Scale", 100);
+                data.iSCanacel = XMLDataHelper.Parse(node, "iSCanacel", 0) != 0;
                 m_dicData[data.ID] = data;
             }
         }
@@ -46,24 +45,6 @@ namespace xGameEngine.FX
             FXData data;
             m_dicData.TryGetValue(id, out data);
             return data;
-        }
-
-        private static string _Str(XmlNode node, string name)
-        {
-            XmlAttribute attr = node.Attributes[name];
-            return attr != null ? attr.Value : string.Empty;
-        }
-
-        private static int _Int(XmlNode node, string name, int def)
-        {
-            int value;
-            return int.TryParse(_Str(node, name), NumberStyles.Integer, CultureInfo.InvariantCulture, out value) ? value : def;
-        }
-
-        private static float _Float(XmlNode node, string name, float def)
-        {
-            float value;
-            return float.TryParse(_Str(node, name), NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : def;
         }
     }
 }
