@@ -1,38 +1,21 @@
 using System;
-using System.Collections.Generic;
 
 namespace xGameUtility
 {
     /// <summary>
-    /// Event arguments taken from a pool: AutoCreate reuses an argument object given back with
-    /// Recycle (cleared first when it is IClear), or makes a new one.
+    /// Event arguments taken from the TPoolClass pool of T: AutoCreate reuses an argument object
+    /// given back with Recycle (cleared first when it is IClear), or makes a new one.
     /// </summary>
     public class TEventArgs<T> : EventArgs where T : class, new()
     {
-        private static readonly Stack<T> s_pool = new Stack<T>();
-
         public static T AutoCreate()
         {
-            if (s_pool.Count > 0)
-            {
-                return s_pool.Pop();
-            }
-            return new T();
+            return TPoolClass<T>.AutoCreate();
         }
 
         public static void Recycle(T args)
         {
-            if (args == null)
-            {
-                return;
-            }
-
-            IClear clear = args as IClear;
-            if (clear != null)
-            {
-                clear.Clear();
-            }
-            s_pool.Push(args);
+            TPoolClass<T>.Recycle(args);
         }
     }
 }
