@@ -132,6 +132,7 @@ namespace GameServer.State
             foreach (int heroId in Catalogue.StarterHeroes)
             {
                 GiveHero(p, heroId);
+                p.TalentStones[Catalogue.TalentStoneOf(heroId)] = Catalogue.StarterTalentStones;
             }
             p.Frames.AddRange(Catalogue.StarterFrames);
             p.HeadFrame = Catalogue.StarterFrames[0];
@@ -157,6 +158,11 @@ namespace GameServer.State
             {
                 h = new OwnedHero { InstanceId = p.NextInstance++, HeroId = heroId };
                 p.Heroes.Add(h);
+            }
+            if (!p.HasSkin(Catalogue.DefaultSkin(heroId)))
+            {
+                // A hero comes with its default skin (configs/Skins SkinType 1), which the skin pages show as owned.
+                p.Skins.Add(new OwnedSkin { SkinId = Catalogue.DefaultSkin(heroId), CreateTime = Now() });
             }
             h.TryoutEnd = 0;
             h.UseType = 1;

@@ -136,8 +136,10 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataRev
             TSingleton<MailSystem>.GetInstance().RequestUpdateMailList(MailType.Default);
             TSingleton<CorpsSystem>.GetInstance().RequestJoinCorpsApplyList();
             TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol(79, null);
+            TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol(77, null);
             TSingleton<InscriptionSystem>.GetInstance().polishMgr.RequestPolishPriceConfig();
             TSingleton<PackageSystem>.GetInstance().everydayTaskMgr.RequestEverydayTaskAwardConfig();
+            TSingleton<selneRo.GameLogic.ConfigFile.ServerConfigFileManager>.GetInstance().everydayTaskConfigMgr.RequestTaskConfig();
             TSingleton<RecruitTaskSystem>.GetInstance().recruitTaskMgr.RequestUpdateTaskConfig();
             TSingleton<LeagueSystem>.GetInstance().userDate.RequestTicketList();
             mHeroList = null;
