@@ -1,0 +1,248 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using selneRo.GameLogic.GameStrategy;
+using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
+using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.DataManager.Combat;
+using selneRo.Project.Assets.Scripts.DataManager.SkillEffect;
+using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
+using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
+using selneRo.Project.Assets.Scripts.GameLogic.Skill;
+using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
+using UnityEngine;
+using xGameData.Config;
+using selneRo.Projec.Assets.Scripts.GameLogic.GameStrategy;
+using xGameData.SkillEffect;
+using xGameUtility;
+using Xunit;
+
+namespace selneRo.Tests
+{
+    /// <summary>
+    /// Two sides of a battle as a level makes them (CharactorCreator, then DynamicCharactorMgr): the hero 211
+    /// (team 1, attack 170, 600 MP) and the enemy tower 15000 (team 2, armor and magic resist 40, 4000 HP), both at
+    /// level 1, in a battle of the given model; disposing removes them and puts the model back.
+    /// </summary>
+    internal sealed class BattleTestSides : IDisposable
+    {
+        public const int HERO = 901;
+        public const int TOWER = 902;
+        public readonly DynamicCharactor Hero;
+        public readonly DynamicCharactor Tower;
+        private readonly CombatMapMode m_mode;
+        private readonly SystemConfigData.NetSimulateType m_sim;
+
+        public BattleTestSides(CombatMapMode mode)
+        {
+            TSingleton<GameManager>.GetInstance().InitData();
+            m_mode = TSingleton<CombatDataRemoteManager>.GetInstance().MapMode;
+            m_sim = TSingleton<GameConfigMgr>.GetInstance().NetSimulateType;
+            TSingleton<CombatDataRemoteManager>.GetInstance().MapMode = mode;
+            TSingleton<GameConfigMgr>.GetInstance().NetSimulateType = mode == CombatMapMode.PVE
+                ? SystemConfigData.NetSimulateType.STANDALONE : SystemConfigData.NetSimulateType.SERVER_SIMULATE;
+            Hero = Spawn(211, HERO, 1, new Vector3(0, 0, 0));
+            Tower = Spawn(15000, TOWER, 2, new Vector3(1.5f, 0, 0));
+        }
+
+        private static DynamicCharactor Spawn(int role, int id, int team, Vector3 at)
+        {
+            // as CharactorHelper's role spawn does: a hero's skills are loaded before it is made
+            TSingleton<SkillDataManager>.GetInstance().LoadSkillData(role);
+            DynamicCharactor actor = new CharactorCreator().CreateDynamicCharactor(role, id, team, at, Vector3.zero, null);
+            DynamicCharactorMgr.GetInstance().AddCharactor(actor);
+            return actor;
+        }
+
+        public int Value(DynamicCharactor actor, int attribute)
+        {
+            int value;
+            actor.DynamicData.GetValue(attribute, out value);
+            return value;
+        }
+
+        public void SetValue(DynamicCharactor actor, int attribute, int value)
+        {
+            actor.DynamicData.ModifyCurrentValue(attribute, v => value);
+        }
+
+        public void Dispose()
+        {
+            // as the manager's frame removes a character: queued, then taken out of the scene and disposed
+            GameObject[] objects = { Hero.gameObject, Tower.gameObject };
+            DynamicCharactorMgr.GetInstance().RemoveCharactor(Hero);
+            DynamicCharactorMgr.GetInstance().RemoveCharactor(Tower);
+            DynamicCharactorMgr.GetInstance().UpdateRemove(0f, 0f);
+            foreach (GameObject go in objects)
+            {
+                UnityEngine.Object.DestroyImmediate(go);
+            }
+            TSingleton<CombatDataRemoteManager>.GetInstance().MapMode = m_mode;
+            TSingleton<GameConfigMgr>.GetInstance().NetSimulateType = m_sim;
+        }
+    }
+
+    public class BattleTestRules
+    {
+        const int HP = 2101, MP = 2201, AD = 2401;
+
+        // The damage stages (CombatStrategy's processers over lua/Damage.lua) with the two sides' numbers: attack
+        // damage 170 plus the skill's 60 against armor 40 is 230*100/140; penetration 20 and 50% leave armor 10; ability
+        // power 0 plus 50 against magic resist 40; a critical total adds its critical damage (5000: half); the final
+        // stage adds the flat damage, raises by the rates (percent) and adds the real damage.
+        [Fact]
+        public void DamageStagesTakeTheAttackAndDefenceNumbers()
+        {
+            using (BattleTestSides b = new BattleTestSides(CombatMapMode.PVE))
+            {
+                CombatStrategy combat = TSingleton<CombatStrategy>.GetInstance();
+                int result;
+                CombatBaseProcesserParam p = CombatBaseProcesserParam.AutoCreate(BattleTestSides.HERO, BattleTestSides.TOWER);
+                p.SkillDamage = 60;
+                Assert.True(combat.ProcessCombat(0, 3, CombatProcesserType.CombatADProcesser, p, out result));
+                Assert.Equal(164, result);
+
+                p = CombatBaseProcesserParam.AutoCreate(BattleTestSides.HERO, BattleTestSides.TOWER);
+                p.SkillDamage = 60;
+                p.SkillEffectPentr = 20;
+                p.SkillEffectPentrRate = 50;
+                Assert.True(combat.ProcessCombat(0, 3, CombatProcesserType.CombatADProcesser, p, out result));
+                Assert.Equal(209, result);
+
+                p = CombatBaseProcesserParam.AutoCreate(BattleTestSides.HERO, BattleTestSides.TOWER);
+                p.SkillDamage = 50;
+                Assert.True(combat.ProcessCombat(0, 3, CombatProcesserType.CombatAPProcesser, p, out result));
+                Assert.Equal(35, result);
+
+                CombatTotalProcesserParam total = new CombatTotalProcesserParam { AD = 164, AP = 35, Critical = 1, CriticalTimes = 5000 };
+                Assert.True(combat.ProcessCombat(0, 3, CombatProcesserType.CombatTotalProcesser, total, out result));
+                Assert.Equal(298, result);
+
+                CombatFinalProcesserParam final = new CombatFinalProcesserParam { TotalDamage = 298, TotalDamageAdded = 10, TotalDamageRate = 20, RealDamage = 5 };
+                Assert.True(combat.ProcessCombat(0, 3, CombatProcesserType.CombatFinalProcesser, final, out result));
+                Assert.Equal(374, result);
+            }
+        }
+
+        // A skill's hit in a level (PVE): the damage request runs the effect's damage (211111: physical, 60) and takes
+        // it off the HP; the tower with 100 HP left is brought to 0 and its death is raised (by the hero, by that skill).
+        [Fact]
+        public void DamageTakesHpAndAnActorFallsAtZero()
+        {
+            using (BattleTestSides b = new BattleTestSides(CombatMapMode.PVE))
+            {
+                int deaths = 0;
+                EventHandler<EventArgs> dead = (s, e) =>
+                {
+                    DeadEventArgs d = e as DeadEventArgs;
+                    if (d != null && d.iDeadActorID == BattleTestSides.TOWER && d.iAttackActorID == BattleTestSides.HERO && d.iSourceSkillID == 21111) deaths++;
+                };
+                TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.ELE_ACTOR_NOTIFYDEAD, dead);
+                try
+                {
+                    DamageInfo hit = Hit(b, 211111);
+                    TSingleton<CombatStrategy>.GetInstance().RequestDamage(hit);
+                    int left = b.Value(b.Tower, HP);
+                    Assert.True(left == 4000 - 164 || left == 4000 - 246, "HP " + left);
+                    Assert.True(b.Tower.Alive.Value);
+
+                    b.SetValue(b.Tower, HP, 100);
+                    TSingleton<CombatStrategy>.GetInstance().RequestDamage(Hit(b, 211111));
+                    Assert.Equal(0, b.Value(b.Tower, HP));
+                    Assert.Equal(1, deaths);
+                }
+                finally
+                {
+                    TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.ELE_ACTOR_NOTIFYDEAD, dead);
+                }
+            }
+        }
+
+        static DamageInfo Hit(BattleTestSides b, int effect)
+        {
+            DamageInfo info = TEventArgs<DamageInfo>.AutoCreate();
+            info.iAttackID = BattleTestSides.HERO;
+            info.iAttackTeamID = 1;
+            info.eAttackerType = 0;
+            info.iDefencerID = BattleTestSides.TOWER;
+            info.iDefencerTeamID = 2;
+            info.eDefencerType = 3;
+            info.eSourceType = EDamageSourceType.EDST_SKILL;
+            info.iSourceID = effect;
+            info.iSourceSkillID = 21111;
+            return info;
+        }
+
+        // A stat buff (eAlterHeroAttribute, BuffBaseAction5: attribute, method 1 adds, value) raises the hero's attack
+        // damage by 30 while it lasts (2 s) and the attack falls back when it runs out.
+        [Fact]
+        public void AttributeBuffRaisesTheValueUntilItExpires()
+        {
+            using (BattleTestSides b = new BattleTestSides(CombatMapMode.PVE))
+            {
+                // the battle data ships no stat buff: this test's record goes into the effect table for the test
+                SkillEffectData data = new SkillEffectData { ID = 990001, BuffType = SkillEffectDataDefine.EBuffEffectType.eAlterHeroAttribute, ConsistTime = 2f, MaxCounter = 1 };
+                data.Params[0] = AD;
+                data.Params[1] = 1;
+                data.Params[2] = 30;
+                Dictionary<int, SkillEffectData> table = (Dictionary<int, SkillEffectData>)typeof(SkillEffectDataManager)
+                    .GetField("m_effectdata", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(TSingleton<SkillEffectDataManager>.GetInstance());
+                table[data.ID] = data;
+                try
+                {
+                    CharactorBuffActionMgr buffs = TSingleton<CharactorBuffActionMgr>.GetInstance();
+                    Assert.True(buffs.AddBuff(data.ID, b.Hero.staticData.RoleType, 1, new BaseBuffParam(data, 0, BattleTestSides.HERO, BattleTestSides.HERO)));
+                    Assert.Equal(200, b.Value(b.Hero, AD));
+
+                    // the hero's frames (DynamicCharactor.Update ticks its buffs)
+                    b.Hero.Update(1f, 1f);
+                    Assert.Equal(200, b.Value(b.Hero, AD));
+                    b.Hero.Update(2f, 1f);
+                    b.Hero.Update(2.1f, 0.1f);
+                    Assert.Equal(170, b.Value(b.Hero, AD));
+                    Assert.False(buffs.HasBuff(BattleTestSides.HERO, data.ID, BattleTestSides.HERO));
+                }
+                finally
+                {
+                    table.Remove(data.ID);
+                }
+            }
+        }
+
+        // A skill (21111, at its basic level 1: 45 MP, 8 s cooldown) spends its cost and starts its cooldown when
+        // used, which the hero's frames run down; its next level needs a skill point and the hero level the
+        // level asks (3), and then costs 50 and cools 7.5 s.
+        [Fact]
+        public void SkillLevelsByHeroLevelAndCoolsDownAfterUse()
+        {
+            using (BattleTestSides b = new BattleTestSides(CombatMapMode.PVE))
+            {
+                HeroSkillModel skill = b.Hero.GetSkillModelBySkillID(21111);
+                b.SetValue(b.Hero, MP, 600);
+                Assert.Equal(1, skill.level.Value);
+                Assert.Equal(0f, skill.cdTime);
+                Assert.True(UseHeroSkillHelper.CmplAfterUseSkill(21111, b.Hero));
+                Assert.Equal(555, b.Value(b.Hero, MP));
+                Assert.Equal(8f, skill.cdTime, 2);
+                // the hero's frames run the cooldown down
+                b.Hero.Update(3f, 3f);
+                Assert.Equal(5f, skill.cdTime, 2);
+                b.Hero.Update(8f, 5f);
+                Assert.Equal(0f, skill.cdTime);
+
+                b.Hero.SkillPoint.Value = 1;
+                Assert.False(UseHeroSkillHelper.RequestLevelSkill(21111, b.Hero));
+                b.SetValue(b.Hero, 2004, 3);
+                System.Console.WriteLine("DBG lvl " + b.Value(b.Hero, 2004) + " cd " + b.Hero.CombateData.Level);
+                Assert.True(UseHeroSkillHelper.RequestLevelSkill(21111, b.Hero));
+                Assert.Equal(2, skill.level.Value);
+                Assert.Equal(0, b.Hero.SkillPoint.Value);
+                int mp = b.Value(b.Hero, MP);
+                Assert.True(UseHeroSkillHelper.CmplAfterUseSkill(21111, b.Hero));
+                Assert.Equal(mp - 50, b.Value(b.Hero, MP));
+                Assert.Equal(7.5f, skill.cdTime, 2);
+            }
+        }
+    }
+}
