@@ -133,9 +133,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy {
             SelectTargetHelper.init();
 
             TSingleton<FXConfig>.GetInstance().Init();
-            // The scene manager from any previous battle is released before InitWayPoint fills it
-            // again further down, and only in PVE.
-            TSingleton<SceneMgr>.GetInstance().Release();
+            // The scene grid of any previous battle is released and built again for this level
+            // (the attack button's target search reads it); InitWayPoint fills it further down, only in PVE.
+            TSingleton<SceneMgr>.GetInstance().BeginStart();
             TSingleton<FxDataManager>.GetInstance();
             EnableFX = true;
             // Effects are always turned on at startup; the EnableFX setter is not consulted first.
