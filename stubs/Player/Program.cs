@@ -168,6 +168,9 @@ namespace Player
             }
             else if (Array.IndexOf(BattleLevels, level) >= 0)
             {
+                // a battle level's camera carries its camera moves (CameraStrategyPVE plays them on focus and at the end)
+                Animation cameraMoves = mainCamera.AddComponent<Animation>();
+                foreach (string clip in new[] { "camera_up1", "camera_up2", "camera_ob", "camera_end" }) cameraMoves.AddClip(new AnimationClip { name = clip }, clip);
                 GameObject ctrl = new GameObject("GameController");
                 ctrl.tag = "GameController";
                 foreach (string list in new[] { "herolist", "soliderlist", "buildlist", "otherlist" })
