@@ -109,8 +109,13 @@ public class NGUIBasePanel : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// A destroyed panel leaves UIManager's cache (e.g. the hall panels the battle end screen
+    /// destroys), so the next GetPanel loads it again.
+    /// </summary>
     protected virtual void OnDestroy()
     {
+        PlayerUIManager.UIManager.Instance.RemovePanel(GetType().ToString());
     }
 
     /// <summary>
