@@ -179,6 +179,9 @@ namespace Player
                 }
                 GameObject root = new GameObject("camera_root");
                 root.tag = "CameraRoot";
+                // the level's opening camera move, by the player's side (CameraStrategyPVE starts the battle after it)
+                Animation openingMoves = root.AddComponent<Animation>();
+                foreach (string clip in new[] { "cameraroot_0", "cameraroot_1" }) openingMoves.AddClip(new AnimationClip { name = clip }, clip);
                 AddComponent(root, "GameLogicMain");
             }
             else if (Array.IndexOf(BattleLoadingLevels, level) >= 0)
