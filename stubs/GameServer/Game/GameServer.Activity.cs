@@ -244,12 +244,12 @@ namespace GameServer.Game
             Player p = P(c);
             if (p == null) return "refused: no character";
             int need = id * Catalogue.WeekAwardScore;
-            if (id < 1 || id > Catalogue.WeekAwards || p.TaskScore < need || (p.WeekAwardTaken & (1 << id)) != 0)
+            if (id < 1 || id > Catalogue.WeekAwards || p.TaskScore < need || (p.WeekAwardTaken & (1 << (id - 1))) != 0)
             {
                 c.Send(18, 27, new PacketWriter().Int(ERR_LIMIT));
                 return "refused: week award " + id + " needs " + need + " task score (" + p.TaskScore + ")";
             }
-            p.WeekAwardTaken |= 1 << id;
+            p.WeekAwardTaken |= 1 << (id - 1);
             Deliver(p, 4, Catalogue.ItemGoldBox, 1);
             c.Send(18, 27, new PacketWriter().Int(0).Byte(id).Short(1).Int(Catalogue.ItemGoldBox).Int(1).Int(0));
             return "week award " + id + ": a gold box";

@@ -264,7 +264,7 @@ namespace GameServer.Game
             w.Short(0).Short(0);                                    // polish counts
             w.Int(p.HeroChip).Int(p.SkinChip).Int(0).Int(0);        // hero, skin, weapon, talent chips
             w.Int(p.TaskScore).Int(0).Int(0).Int(0).Int(0);         // task score, sign-up, commission, employer, week score
-            w.Byte(0).Int(p.GemStone).Int(0).Byte(0).Byte(0);       // week award, gem stone, cloud buys, 5v5 played, video hall off
+            w.Byte(p.WeekAwardTaken).Int(p.GemStone).Int(0).Byte(0).Byte(0); // week award, gem stone, cloud buys, 5v5 played, video hall off
             return w;
         }
 
