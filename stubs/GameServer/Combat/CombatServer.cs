@@ -104,6 +104,7 @@ namespace GameServer.Combat
             r.Byte();
             int back = r.Byte();
             CombatMatch m;
+            if (W.Combats.TryGetValue(combatId, out m) && m.State != CombatMatch.Phase.Ended && m.Mates.Exists(x => x.Sign == sign)) return MateLogin(c, m, m.Mates.Find(x => x.Sign == sign), back);
             if (!W.Combats.TryGetValue(combatId, out m) || m.Sign != sign || m.State == CombatMatch.Phase.Ended)
             {
                 c.Send(50, 107, new PacketWriter().Int(ERR_BAD_LOGIN));
@@ -132,9 +133,8 @@ namespace GameServer.Combat
         {
             PacketWriter w = new PacketWriter();
             w.Int(m.Id).Int(m.MapId).Byte(2);
-            w.Byte(CombatMatch.PlayerTeam).Int(p.CharId).Byte(1);
-            w.Int(p.CharId).Short(p.ServerId).Int(p.Head).Int(p.HeadFrame).Int(p.Country).Fixed(p.Name, 32).Int(p.LadderHonor);
-            w.Byte(CombatMatch.EnemyTeam).Int(0).Byte(0);
+            TeamOf(w, m, CombatMatch.PlayerTeam);
+            TeamOf(w, m, CombatMatch.EnemyTeam);
             w.Int(p.CharId);
             w.Short(0);
             w.Byte(reconnect ? 1 : 0);
@@ -156,6 +156,7 @@ namespace GameServer.Combat
             int charId = r.Int();
             CombatMatch m = M(c);
             if (m == null || m.State != CombatMatch.Phase.Selecting) return "refused: not selecting";
+            if (MateOf(m, c) != null) return MateSelect(c, m, MateOf(m, c), heroId, pos);
             Player p = W.GetPlayer(m.CharId);
             OwnedHero h = p.FindHero(heroId);
             bool free = System.Array.IndexOf(Catalogue.WeekFreeHeroes, heroId) >= 0;
@@ -165,7 +166,7 @@ namespace GameServer.Combat
             }
             m.HeroId = heroId;
             m.HeroInstance = h != null ? h.InstanceId : 0;
-            c.Send(50, 44, new PacketWriter().Int(heroId).Int(pos).Int(p.CharId).Int(m.HeroInstance));
+            ToAll(m, 44, new PacketWriter().Int(heroId).Int(pos).Int(p.CharId).Int(m.HeroInstance));
             return p.Name + " picks hero " + heroId + (h == null ? " (free this week)" : string.Empty);
         }
 
@@ -174,6 +175,7 @@ namespace GameServer.Combat
             int giveUp = r.Int();
             CombatMatch m = M(c);
             if (m == null || m.State != CombatMatch.Phase.Selecting) return "refused: not selecting";
+            if (MateOf(m, c) != null && giveUp == 0) return MateConfirm(c, m, MateOf(m, c));
             Player p = W.GetPlayer(m.CharId);
             if (giveUp != 0)
             {
@@ -186,14 +188,11 @@ namespace GameServer.Combat
                 // Nothing picked: the first owned hero is taken.
                 m.HeroId = p.Heroes[0].HeroId;
                 m.HeroInstance = p.Heroes[0].InstanceId;
-                c.Send(50, 44, new PacketWriter().Int(m.HeroId).Int(0).Int(p.CharId).Int(m.HeroInstance));
+                ToAll(m, 44, new PacketWriter().Int(m.HeroId).Int(0).Int(p.CharId).Int(m.HeroInstance));
             }
             m.Confirmed = true;
             c.Send(50, 73);
-            // Everyone (the one player) has confirmed: the countdown, then the battle roster.
-            c.Send(50, 72, new PacketWriter().Int(SELECT_COUNTDOWN));
-            Scheduler.After(SELECT_COUNTDOWN, c.ToString(), () => StartLoading(m));
-            return p.Name + " confirms hero " + m.HeroId + ", battle in " + SELECT_COUNTDOWN + " s";
+            return p.Name + " confirms hero " + m.HeroId + StartWhenAllConfirmed(m);
         }
 
         private string ResetSelect(Connection c, PacketReader r)
@@ -234,6 +233,7 @@ namespace GameServer.Combat
             m.Actors.Clear();
             int id = 1;
             m.Actors.Add(new CombatActor { ActorId = id++, RoleId = m.HeroId, TeamId = CombatMatch.PlayerTeam, SpawnId = 1, RespawnId = 3, DepotRoleId = m.HeroInstance });
+            AddMateHeroes(m, ref id);
             m.Actors.Add(new CombatActor { ActorId = id++, RoleId = ROLE_SOLDIER_1, TeamId = 1, SpawnId = 29, RespawnId = 29 });
             m.Actors.Add(new CombatActor { ActorId = id++, RoleId = ROLE_SOLDIER_2, TeamId = 2, SpawnId = 30, RespawnId = 30 });
             m.Actors.Add(new CombatActor { ActorId = id++, RoleId = ROLE_BASE_1, TeamId = 1, SpawnId = 9, RespawnId = 9 });
@@ -247,8 +247,8 @@ namespace GameServer.Combat
                 spawn += spawn == 26 ? 2 : 1;
             }
             InitFight(m);
-            m.Combat.Send(50, 67, HeroInfo(m, p));
-            m.Combat.Send(50, 109, RoleInit(m, false));
+            ToAll(m, 67, HeroInfo(m, p));
+            ToAll(m, 109, RoleInit(m, false));
             return "combat " + m.Id + ": roster of " + m.Actors.Count + " actors sent, loading";
         }
 
@@ -262,7 +262,7 @@ namespace GameServer.Combat
                 if (Catalogue.SkinHero(s.SkinId) == m.HeroId && s.SkinId == p.CurrentSkin) skin = s.SkinId;
             }
             PacketWriter w = new PacketWriter();
-            w.Byte(1);
+            w.Byte(1 + m.Mates.Count);
             w.Int(m.HeroInstance).Int(m.HeroId).Int(p.CharId);
             w.Int(0);                                   // equipment count
             w.Int(skin).Int(h != null ? h.WeaponId : 0).Int(0);
@@ -274,6 +274,7 @@ namespace GameServer.Combat
             }
             w.Short(0).Short(0);                        // inscription page, inscriptions
             w.Int(0).BString(string.Empty);             // effect, corps name
+            foreach (CombatMate x in m.Mates) MateHeroInfo(w, x);
             return w;
         }
 
@@ -310,7 +311,7 @@ namespace GameServer.Combat
         {
             CombatMatch m = M(c);
             if (m == null) return "refused: no combat";
-            if (m.State == CombatMatch.Phase.Loading) return CombatInit(c, r);
+            if (m.State == CombatMatch.Phase.Loading) return AllLoaded(m, c) ? CombatInit(c, r) : "loaded, waiting for the others";
             return Answer(c, 171, null, "combat running");
         }
 
@@ -321,8 +322,8 @@ namespace GameServer.Combat
             m.State = CombatMatch.Phase.Fighting;
             m.StartTime = World.Now();
             int ms = mCfg.BattleSeconds * 1000;
-            c.Send(50, 32);
-            c.Send(50, 6, new PacketWriter().Int(ms).Long(World.NowMs() + ms));
+            ToAll(m, 32, null);
+            ToAll(m, 6, new PacketWriter().Int(ms).Long(World.NowMs() + ms));
             int combatId = m.Id;
             StartTowers(m);
             Scheduler.After(mCfg.BattleSeconds, c.ToString(), () =>

@@ -1,4 +1,5 @@
 // Stand-in for the game's server: teaming up in the hall (pvp-group 34).
+using System.Collections.Generic;
 using GameServer.Net;
 using GameServer.State;
 
@@ -175,12 +176,14 @@ namespace GameServer.Game
                 return "refused: " + (result == ERR_STATE ? "only the team leader starts" : "not everyone is ready");
             }
             ToGroup(g, 6, new PacketWriter().Int(0).Int((int)MATCH_SECONDS));
+            List<Player> members = new List<Player>();
+            List<int> teams = new List<int>();
             foreach (int id in g.Members)
             {
-                Player m = W.GetPlayer(id);
-                if (m.Online) JoinAs(m.Game, g.CombatType, 1, g.Members.Count, "team " + g.Id);
+                members.Add(W.GetPlayer(id));
+                teams.Add(CombatMatch.PlayerTeam);
             }
-            return "team " + g.Id + " of " + g.Members.Count + " starts matching";
+            return "team " + g.Id + " of " + g.Members.Count + " starts matching: " + JoinTogether(members, teams, g.CombatType, 1, g.Members.Count, "team " + g.Id);
         }
 
         private string GroupKick(Connection c, PacketReader r)

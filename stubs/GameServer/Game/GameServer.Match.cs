@@ -1,4 +1,5 @@
 // Stand-in for the game's server: match making (main 19) and the battle result on the game server.
+using System.Collections.Generic;
 using GameServer.Net;
 using GameServer.State;
 
@@ -66,6 +67,28 @@ namespace GameServer.Game
             return what + " mode " + combatMod + " map " + mapId + " players " + mode + ": queued as combat " + m.Id;
         }
 
+        /// <summary>
+        /// A team (or a room) queues as one: one combat for all of them, opened for the first member;
+        /// each other member gets its own login sign and its team (a room's second team plays against it).
+        /// </summary>
+        private string JoinTogether(List<Player> members, List<int> teams, int combatMod, int mapId, int mode, string what)
+        {
+            Player first = members[0];
+            string done = JoinAs(first.Game, combatMod, mapId, mode, what);
+            CombatMatch m;
+            if (!W.Combats.TryGetValue(first.CombatId, out m) || m.CharId != first.CharId || m.State != CombatMatch.Phase.Matching) return done;
+            for (int i = 1; i < members.Count; i++)
+            {
+                Player p = members[i];
+                if (!p.Online || p.CombatId != 0) continue;
+                m.Mates.Add(new CombatMate { CharId = p.CharId, Sign = W.Rand.Next(100000, 999999), TeamId = teams[i] });
+                p.CombatId = m.Id;
+                p.Game.Send(19, 1, new PacketWriter().Byte(combatMod).Int((int)MATCH_SECONDS));
+                done += ", " + p.Name + " with them";
+            }
+            return done;
+        }
+
         private string MatchFound(CombatMatch m)
         {
             Player p = W.GetPlayer(m.CharId);
@@ -82,6 +105,19 @@ namespace GameServer.Game
             PacketWriter w = new PacketWriter();
             w.Fixed("127.0.0.1", 32).Int(mCfg.CombatPort).Int(m.Sign).Byte(0).Int(m.Id);
             p.Game.Send(19, 72, w);
+            foreach (CombatMate x in m.Mates)
+            {
+                Player mp = W.GetPlayer(x.CharId);
+                if (mp.Online) mp.Game.Send(19, 72, new PacketWriter().Fixed("127.0.0.1", 32).Int(mCfg.CombatPort).Int(x.Sign).Byte(0).Int(m.Id));
+            }
+            // The team goes into its combat: the client forgot the team when its match began
+            // (GroupInvitePanel hides and clears it), so the team ends here with no notice.
+            Group g = GroupOf(p);
+            if (g != null && m.Mates.Count > 0)
+            {
+                foreach (int id in g.Members) W.GetPlayer(id).GroupId = 0;
+                W.Groups.Remove(g.Id);
+            }
             return "19/72 CombatServerInfo: combat " + m.Id + " found for " + p.Name + ", combat server 127.0.0.1:" + mCfg.CombatPort + " sign " + m.Sign;
         }
 
@@ -108,6 +144,11 @@ namespace GameServer.Game
             if (p != null && p.CombatId == m.Id)
             {
                 p.CombatId = 0;
+            }
+            foreach (CombatMate x in m.Mates)
+            {
+                Player mp = W.GetPlayer(x.CharId);
+                if (mp != null && mp.CombatId == m.Id) mp.CombatId = 0;
             }
         }
 

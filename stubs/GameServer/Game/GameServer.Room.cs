@@ -361,12 +361,19 @@ namespace GameServer.Game
                 }
             }
             ToRoom(room, 29, sub, null, -1);
+            // The host first: the room's one combat is opened for them; each member plays on its room team.
+            members.Remove(p.CharId);
+            members.Insert(0, p.CharId);
+            List<Player> players = new List<Player>();
+            List<int> teams = new List<int>();
             foreach (int id in members)
             {
-                Player m = W.GetPlayer(id);
-                if (m.Online) JoinAs(m.Game, 8, 1, room.Mode, "room " + room.Id);
+                int team, code;
+                room.SeatOf(id, out team, out code);
+                players.Add(W.GetPlayer(id));
+                teams.Add(team);
             }
-            return "room " + room.Id + " starts with " + members.Count + " players";
+            return "room " + room.Id + " starts with " + members.Count + " players: " + JoinTogether(players, teams, 8, 1, room.Mode, "room " + room.Id);
         }
     }
 }

@@ -29,6 +29,24 @@ namespace GameServer.State
         public int Target;
     }
 
+    /// <summary>
+    /// Another player of a team (or room) that plays one combat together: the combat is opened for
+    /// the first member (CombatMatch.CharId); each other one logs in with its own sign and picks its own hero.
+    /// </summary>
+    public class CombatMate
+    {
+        public int CharId;
+        public int Sign;
+        public int TeamId = CombatMatch.PlayerTeam;
+        public Connection Combat;
+        /// <summary>The other players of the team or room in this combat.</summary>
+        public List<CombatMate> Mates = new List<CombatMate>();
+        public int HeroId;
+        public int HeroInstance;
+        public bool Confirmed;
+        public bool Loaded;
+    }
+
     public class CombatMatch
     {
         public enum Phase { Matching, Selecting, Loading, Fighting, Ended }
@@ -43,9 +61,12 @@ namespace GameServer.State
         public bool Pve;
         public Phase State = Phase.Matching;
         public Connection Combat;
+        /// <summary>The other players of the team or room in this combat.</summary>
+        public List<CombatMate> Mates = new List<CombatMate>();
         public int HeroId;
         public int HeroInstance;
         public bool Confirmed;
+        public bool Loaded;
         public int StartTime;
         public int EndTime;
         public int WinTeam;

@@ -1,0 +1,120 @@
+// Stand-in for the game's server: the combat server's side of a team (or a room) that plays one combat together.
+using GameServer.Net;
+using GameServer.State;
+
+namespace GameServer.Combat
+{
+    public partial class CombatServer
+    {
+        /// <summary>50/3 of a team member the combat was not opened for: known by its own sign.</summary>
+        private string MateLogin(Connection c, CombatMatch m, CombatMate mate, int back)
+        {
+            if (mate.Combat != null && mate.Combat != c)
+            {
+                mate.Combat.Tag = null;
+                mate.Combat.Close();
+            }
+            mate.Combat = c;
+            c.Tag = m;
+            c.Send(50, 11, TeamInfo(m, W.GetPlayer(m.CharId), back != 0 && m.State != CombatMatch.Phase.Selecting));
+            return "combat " + m.Id + ": " + W.GetPlayer(mate.CharId).Name + " logged in with the team, team info sent";
+        }
+
+        private static CombatMate MateOf(CombatMatch m, Connection c)
+        {
+            return m == null ? null : m.Mates.Find(x => x.Combat == c);
+        }
+
+        /// <summary>Sends to every player of the combat.</summary>
+        private static void ToAll(CombatMatch m, int sub, PacketWriter w)
+        {
+            if (m.Combat != null) m.Combat.Send(50, sub, w);
+            foreach (CombatMate x in m.Mates)
+            {
+                if (x.Combat != null) x.Combat.Send(50, sub, w);
+            }
+        }
+
+        /// <summary>One team of CombatTeamInfoRev: its players (the one the combat was opened for first, on team 1).</summary>
+        private void TeamOf(PacketWriter w, CombatMatch m, int team)
+        {
+            System.Collections.Generic.List<int> ids = new System.Collections.Generic.List<int>();
+            if (team == CombatMatch.PlayerTeam) ids.Add(m.CharId);
+            foreach (CombatMate x in m.Mates)
+            {
+                if (x.TeamId == team) ids.Add(x.CharId);
+            }
+            w.Byte(team).Int(ids.Count > 0 ? ids[0] : 0).Byte(ids.Count);
+            foreach (int id in ids)
+            {
+                Player p = W.GetPlayer(id);
+                w.Int(p.CharId).Short(p.ServerId).Int(p.Head).Int(p.HeadFrame).Int(p.Country).Fixed(p.Name, 32).Int(p.LadderHonor);
+            }
+        }
+
+        private string MateSelect(Connection c, CombatMatch m, CombatMate mate, int heroId, int pos)
+        {
+            Player p = W.GetPlayer(mate.CharId);
+            OwnedHero h = p.FindHero(heroId);
+            if (h == null && System.Array.IndexOf(Catalogue.WeekFreeHeroes, heroId) < 0) return "refused: hero " + heroId + " is not owned";
+            mate.HeroId = heroId;
+            mate.HeroInstance = h != null ? h.InstanceId : 0;
+            ToAll(m, 44, new PacketWriter().Int(heroId).Int(pos).Int(p.CharId).Int(mate.HeroInstance));
+            return p.Name + " picks hero " + heroId;
+        }
+
+        private string MateConfirm(Connection c, CombatMatch m, CombatMate mate)
+        {
+            Player p = W.GetPlayer(mate.CharId);
+            if (mate.HeroId == 0)
+            {
+                mate.HeroId = p.Heroes[0].HeroId;
+                mate.HeroInstance = p.Heroes[0].InstanceId;
+                ToAll(m, 44, new PacketWriter().Int(mate.HeroId).Int(0).Int(p.CharId).Int(mate.HeroInstance));
+            }
+            mate.Confirmed = true;
+            c.Send(50, 73);
+            return p.Name + " confirms hero " + mate.HeroId + StartWhenAllConfirmed(m);
+        }
+
+        /// <summary>Once every player confirmed: the countdown, then the battle roster.</summary>
+        private string StartWhenAllConfirmed(CombatMatch m)
+        {
+            if (!m.Confirmed || m.Mates.Exists(x => !x.Confirmed)) return ", waiting for the others";
+            ToAll(m, 72, new PacketWriter().Int(SELECT_COUNTDOWN));
+            Scheduler.After(SELECT_COUNTDOWN, Name, () => StartLoading(m));
+            return ", battle in " + SELECT_COUNTDOWN + " s";
+        }
+
+        /// <summary>The mates' heroes in the roster, each at its team's hero spawn.</summary>
+        private void AddMateHeroes(CombatMatch m, ref int id)
+        {
+            foreach (CombatMate x in m.Mates)
+            {
+                int spawn = x.TeamId == CombatMatch.PlayerTeam ? 1 : 2;
+                m.Actors.Add(new CombatActor { ActorId = id++, RoleId = x.HeroId, TeamId = x.TeamId, SpawnId = spawn, RespawnId = spawn + 2, DepotRoleId = x.HeroInstance });
+            }
+        }
+
+        /// <summary>A mate's hero in CombatHeroInfoRev: no equipment, skin or inscriptions, its talents.</summary>
+        private void MateHeroInfo(PacketWriter w, CombatMate x)
+        {
+            Player p = W.GetPlayer(x.CharId);
+            OwnedHero h = p.FindHero(x.HeroId);
+            w.Int(x.HeroInstance).Int(x.HeroId).Int(p.CharId).Int(0);
+            w.Int(0).Int(h != null ? h.WeaponId : 0).Int(0);
+            w.Short(h != null ? h.Talents.Count : 0);
+            if (h != null) foreach (int t in h.Talents) w.Int(t);
+            w.Short(0).Short(0).Int(0).BString(string.Empty);
+        }
+
+        /// <summary>The battle starts when every player has loaded.</summary>
+        private bool AllLoaded(CombatMatch m, Connection c)
+        {
+            CombatMate mate = MateOf(m, c);
+            if (mate != null) mate.Loaded = true;
+            else m.Loaded = true;
+            return m.Loaded && !m.Mates.Exists(x => !x.Loaded);
+        }
+    }
+}
