@@ -361,17 +361,16 @@ namespace GameServer.Game
                 }
             }
             ToRoom(room, 29, sub, null, -1);
-            // The host first: the room's one combat is opened for them; each member plays on its room team.
-            members.Remove(p.CharId);
-            members.Insert(0, p.CharId);
+            // Each member plays on its room team; the room's one combat is opened for a member of team 1 (listed first).
             List<Player> players = new List<Player>();
             List<int> teams = new List<int>();
             foreach (int id in members)
             {
                 int team, code;
                 room.SeatOf(id, out team, out code);
-                players.Add(W.GetPlayer(id));
-                teams.Add(team);
+                int at = team == CombatMatch.PlayerTeam ? 0 : players.Count;
+                players.Insert(at, W.GetPlayer(id));
+                teams.Insert(at, team);
             }
             return "room " + room.Id + " starts with " + members.Count + " players: " + JoinTogether(players, teams, 8, 1, room.Mode, "room " + room.Id);
         }

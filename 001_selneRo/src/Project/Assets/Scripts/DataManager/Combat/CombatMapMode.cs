@@ -117,8 +117,9 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Combat
         PRO_MIN3V3,
         PVE4,
         PVEHEAD,
-        RANK_3v3,
-        RANK_5v5,
+        // A custom room of mode 1 (CustomRoom) plays the 3v3 match's map; the members after it keep their numbers.
+        RANK_3v3 = MIRROR,
+        RANK_5v5 = 126,
         RESIST,
         Race,
         Ranking,
