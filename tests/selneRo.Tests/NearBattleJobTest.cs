@@ -1,0 +1,92 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
+using selneRo.Project.Assets.Scripts.DataManager.Combat;
+using selneRo.Project.Assets.Scripts.RemoteScript;
+using xGameUtility;
+using Xunit;
+
+namespace selneRo.Tests
+{
+    public class NearBattleJobTest
+    {
+        // On a LAN battle each peer announces itself (near 1: peer id, char, name, head), the host is named (near 2)
+        // and each peer says it is ready (near 3); once all are, the host's start hands out the teams (1, 2 in the
+        // order the peers came) and sends the team list (combat 11) to its combat link; while one is not ready, or
+        // with only one player, it sends nothing.
+        [Fact]
+        public void HostStartsTheBattleOnceEveryPeerIsReady()
+        {
+            NearFieldServer host = TSingleton<NearFieldServer>.GetInstance();
+            CombatDataRemoteManager modes = TSingleton<CombatDataRemoteManager>.GetInstance();
+            CombatModel model = modes.comBatModel;
+            try
+            {
+                modes.comBatModel = CombatModel.PVP;
+                Peer("peer-a", 10001, "Tester");
+                HallPackets.Deliver(25, 2, s => s.WriteInt(10001));
+                HallPackets.Deliver(25, 3, s => { s.WriteInt(10001); s.WriteByte(1); });
+                Assert.Equal(10001, host.GetProxyCharId());
+                Assert.Empty(CombatSent(() => host.StartGame()));
+
+                Peer("peer-b", 10002, "Buddy");
+                Assert.Equal("peer-b", host.GetNearCharInfo(10002).peerId);
+                Assert.Empty(CombatSent(() => host.StartGame()));
+
+                HallPackets.Deliver(25, 3, s => { s.WriteInt(10002); s.WriteByte(1); });
+                List<BaseStructRev> sent = CombatSent(() => host.StartGame());
+                Assert.Equal((50, 11), (sent[0].mCommand, sent[0].mSubCommand));
+                Assert.Equal((1, 2), (host.GetNearCharInfo(10001).teamId, host.GetNearCharInfo(10002).teamId));
+            }
+            finally
+            {
+                host.Dispose();
+                modes.comBatModel = model;
+            }
+        }
+
+        private static void Peer(string peerId, int charId, string name)
+        {
+            HallPackets.Deliver(25, 1, s => { s.WriteFixedString(peerId, 32); s.WriteInt(charId); s.WriteFixedString(name, 32); s.WriteInt(1); });
+        }
+
+        // what the game sends on its combat link while the action runs, caught on a socket of this machine
+        private static List<BaseStructRev> CombatSent(Action action)
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            RemoteManager remote = TSingleton<RemoteManager>.GetInstance();
+            try
+            {
+                remote.ConnectCombatServer("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port, true);
+                using (TcpClient server = listener.AcceptTcpClient())
+                {
+                    Stopwatch clock = Stopwatch.StartNew();
+                    while (!remote.combatSocket.Isconnected() && clock.ElapsedMilliseconds < 2000) System.Threading.Thread.Sleep(5);
+                    action();
+                    List<byte> bytes = new List<byte>();
+                    byte[] buffer = new byte[4096];
+                    server.ReceiveTimeout = 300;
+                    try
+                    {
+                        for (int n; (n = server.GetStream().Read(buffer, 0, buffer.Length)) > 0; ) bytes.AddRange(buffer[..n]);
+                    }
+                    catch (System.IO.IOException)
+                    {
+                        // nothing more arrived in time: all that was sent is read
+                    }
+                    List<BaseStructRev> got = new List<BaseStructRev>();
+                    RemoteManager.SplitPackage(bytes.ToArray(), 0, bytes.Count, null, got);
+                    return got;
+                }
+            }
+            finally
+            {
+                remote.DisposeCombatServer();
+                listener.Stop();
+            }
+        }
+    }
+}
