@@ -584,6 +584,7 @@ namespace GameServer.Combat
             {
                 p.PendingResult = w;
             }
+            MatesEnd(m, winTeam, reason, exp, seconds);
             Game.GameServer.Instance.EndMatch(m);
             return "combat " + m.Id + " over (" + why + "): " + (win ? "won" : "lost") + ", +" + gold + " gold, +" + honor + " honor, " + m.Kills + "/" + m.Deaths;
         }

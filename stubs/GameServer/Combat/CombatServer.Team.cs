@@ -116,5 +116,45 @@ namespace GameServer.Combat
             else m.Loaded = true;
             return m.Loaded && !m.Mates.Exists(x => !x.Loaded);
         }
+
+        /// <summary>
+        /// The battle's end for the other players: each is paid as its team fared (no kills are
+        /// counted for them) and gets 50/39 and its own 50/62, or the result waits for main 78.
+        /// </summary>
+        private void MatesEnd(CombatMatch m, int winTeam, int reason, int exp, int seconds)
+        {
+            foreach (CombatMate x in m.Mates)
+            {
+                Player p = W.GetPlayer(x.CharId);
+                bool win = x.TeamId == winTeam;
+                int gold = win ? 150 : 50;
+                int honor = win ? 10 : 2;
+                p.Gold += gold;
+                p.Honor += honor;
+                p.BattleTimes++;
+                if (win) p.Wins++;
+                p.History.Add(new BattleRecord { CombatId = m.Id, HeroId = x.HeroId, Win = win, Mode = m.CombatMod, Time = m.StartTime, Seconds = seconds });
+                Game.GameServer.SendGold(p);
+                Game.GameServer.SendProperty(p, Catalogue.HONOR, p.Honor);
+                Game.GameServer.SendProperty(p, Catalogue.BATTLE_TIME, p.BattleTimes);
+                PacketWriter w = new PacketWriter();
+                w.Int(m.Id).Int(exp).Int(gold).Int(0).Int(win ? 1 : 2).Byte(reason).Short(1);
+                w.Int(0).Int(0).Int(honor).Int(0).Int(0).Int(0);
+                w.Short(0);
+                w.Short(1).Int(p.CharId).Int(0).Short(0).Short(0).Short(0).Short(0);
+                w.Byte(0).Byte(0).Int(0).Int(0).Int(0).Int(0).Int(0).Int(seconds).Int(0);
+                w.Byte(0).Int(0).Float(1f).Byte(0).Float(1f);
+                w.Int(0).Int(win ? p.CharId : 0).Int(0).Int(win ? 0 : p.CharId).Int(exp).Byte(0);
+                if (x.Combat != null && !x.Combat.Closed)
+                {
+                    x.Combat.Send(50, 39, new PacketWriter().Byte(winTeam));
+                    x.Combat.Send(50, 62, w);
+                }
+                else
+                {
+                    p.PendingResult = w;
+                }
+            }
+        }
     }
 }

@@ -73,6 +73,14 @@ namespace GameServer.Game
         /// </summary>
         private string JoinTogether(List<Player> members, List<int> teams, int combatMod, int mapId, int mode, string what)
         {
+            for (int i = members.Count - 1; i >= 0; i--)
+            {
+                if (!members[i].Online)
+                {
+                    members.RemoveAt(i);
+                    teams.RemoveAt(i);
+                }
+            }
             Player first = members[0];
             string done = JoinAs(first.Game, combatMod, mapId, mode, what);
             CombatMatch m;
@@ -80,7 +88,7 @@ namespace GameServer.Game
             for (int i = 1; i < members.Count; i++)
             {
                 Player p = members[i];
-                if (!p.Online || p.CombatId != 0) continue;
+                if (p.CombatId != 0) continue;
                 m.Mates.Add(new CombatMate { CharId = p.CharId, Sign = W.Rand.Next(100000, 999999), TeamId = teams[i] });
                 p.CombatId = m.Id;
                 p.Game.Send(19, 1, new PacketWriter().Byte(combatMod).Int((int)MATCH_SECONDS));
