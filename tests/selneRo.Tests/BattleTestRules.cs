@@ -4,6 +4,7 @@ using System.Reflection;
 using selneRo.GameLogic.GameStrategy;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.DataManager.Actor;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager.SkillEffect;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
@@ -48,7 +49,8 @@ namespace selneRo.Tests
 
         private static DynamicCharactor Spawn(int role, int id, int team, Vector3 at)
         {
-            // as CharactorHelper's role spawn does: a hero's skills are loaded before it is made
+            // as a level's player spawn does (AddPlayerAction): a hero's level table and skills are loaded before it is made
+            TSingleton<ActorLevelDataManager>.GetInstance().LoadHerolLevel(role, false);
             TSingleton<SkillDataManager>.GetInstance().LoadSkillData(role);
             DynamicCharactor actor = new CharactorCreator().CreateDynamicCharactor(role, id, team, at, Vector3.zero, null);
             DynamicCharactorMgr.GetInstance().AddCharactor(actor);
@@ -212,7 +214,7 @@ namespace selneRo.Tests
 
         // A skill (21111, at its basic level 1: 45 MP, 8 s cooldown) spends its cost and starts its cooldown when
         // used, which the hero's frames run down; its next level needs a skill point and the hero level the
-        // level asks (3), and then costs 50 and cools 7.5 s.
+        // level asks (3); the hero's level-up gives points, and the skill's level 2 then costs 50 and cools 7.5 s.
         [Fact]
         public void SkillLevelsByHeroLevelAndCoolsDownAfterUse()
         {
@@ -234,10 +236,10 @@ namespace selneRo.Tests
                 b.Hero.SkillPoint.Value = 1;
                 Assert.False(UseHeroSkillHelper.RequestLevelSkill(21111, b.Hero));
                 b.SetValue(b.Hero, 2004, 3);
-                System.Console.WriteLine("DBG lvl " + b.Value(b.Hero, 2004) + " cd " + b.Hero.CombateData.Level);
                 Assert.True(UseHeroSkillHelper.RequestLevelSkill(21111, b.Hero));
                 Assert.Equal(2, skill.level.Value);
-                Assert.Equal(0, b.Hero.SkillPoint.Value);
+                // the two levels gained gave a point each (the level table's SkillPoint 1), the level-up took one
+                Assert.Equal(2, b.Hero.SkillPoint.Value);
                 int mp = b.Value(b.Hero, MP);
                 Assert.True(UseHeroSkillHelper.CmplAfterUseSkill(21111, b.Hero));
                 Assert.Equal(mp - 50, b.Value(b.Hero, MP));
