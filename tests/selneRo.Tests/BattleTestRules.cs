@@ -161,6 +161,43 @@ namespace selneRo.Tests
             }
         }
 
+        // A normal attack in a level (PVE): the attacker must be free to attack (state 3003) and the hit roll falls
+        // under its hit chance (every actor starts at 10000, a sure hit); attack damage 170 against armor 40 makes a
+        // hit of 121 (requested, for the server and the damage buffs: the level takes no HP for a normal attack),
+        // and with the critical rate at 10000 the hit is critical and adds half (critical damage 5000).
+        [Fact]
+        public void NormalAttackLandsAndCritsByTheCriticalRate()
+        {
+            using (BattleTestSides b = new BattleTestSides(CombatMapMode.PVE))
+            {
+                const int CRIT_RATE = 2501;
+                List<string> hits = new List<string>();
+                EventHandler<EventArgs> requested = (s, e) =>
+                {
+                    DamageInfo d = e as DamageInfo;
+                    if (d != null && d.iDefencerID == BattleTestSides.TOWER) hits.Add(d.iDamage + (d.bCritical ? " critical" : ""));
+                };
+                TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.ELE_ACTOR_EVENT_REQUESTDAMAGE, requested);
+                try
+                {
+                    b.SetValue(b.Hero, CRIT_RATE, 0);
+                    DamageInfo hit = Hit(b, 0);
+                    hit.eSourceType = EDamageSourceType.EDST_ATTACK;
+                    TSingleton<CombatStrategy>.GetInstance().RequestDamage(hit);
+
+                    b.SetValue(b.Hero, CRIT_RATE, 10000);
+                    hit = Hit(b, 0);
+                    hit.eSourceType = EDamageSourceType.EDST_ATTACK;
+                    TSingleton<CombatStrategy>.GetInstance().RequestDamage(hit);
+                    Assert.Equal(new[] { "121", "181 critical" }, hits);
+                }
+                finally
+                {
+                    TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.ELE_ACTOR_EVENT_REQUESTDAMAGE, requested);
+                }
+            }
+        }
+
         static DamageInfo Hit(BattleTestSides b, int effect)
         {
             DamageInfo info = TEventArgs<DamageInfo>.AutoCreate();

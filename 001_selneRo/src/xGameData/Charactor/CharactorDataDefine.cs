@@ -400,7 +400,6 @@ namespace xGameData.Charactor
             EATTR_DOUBLE = ACTORDATA2511,
             EACTORDATA_PLR_PHY_CRIT_EFF_PERC = ACTORDATA2511,
             EA_PHY_DEF_PIERCE = ACTORDATA2521,
-            ACTOR_DATA_AD_PENETRATION = ACTORDATA2521,
             DYNAMIC_PHYSICS_PENETRATION = ACTORDATA2521,
             EDT_PierceValue = ACTORDATA2521,
             EA_PHY_DEF_PIERCE_RATIO = ACTORDATA2524,
@@ -415,6 +414,8 @@ namespace xGameData.Charactor
             EA_DAMAGE_RATIO = ACTORDATA2572,
             ACTOR_DATA_DAMAGE_RATE = ACTORDATA2572,
             EATTR_base_addmagicdamage = ACTORDATA2572,
+            // the hit chance of a normal attack (1/10000; every actor starts at 10000)
+            ACTOR_DATA_AD_PENETRATION = ACTORDATA2581,
             ACTOR_DATA_HEALRATIO = ACTORDATA2581,
             ACTOR_DATA_FINALHEALRATIO = ACTORDATA2581,
             ACTOR_DATA_SKILL_CRITICAL_RATE = ACTORDATA2621,
