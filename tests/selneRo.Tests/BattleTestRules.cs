@@ -8,8 +8,12 @@ using selneRo.Project.Assets.Scripts.DataManager.Actor;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager.SkillEffect;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
+using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.AbnormalAction;
+using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag;
+using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;
+using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using UnityEngine;
@@ -85,9 +89,52 @@ namespace selneRo.Tests
         }
     }
 
+    /// <summary>
+    /// Skill effect records put into the effect table for a test (the battle data ships no stat buff) and taken out
+    /// again on disposing.
+    /// </summary>
+    internal sealed class TestEffects : IDisposable
+    {
+        private readonly Dictionary<int, SkillEffectData> m_table = (Dictionary<int, SkillEffectData>)typeof(SkillEffectDataManager)
+            .GetField("m_effectdata", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(TSingleton<SkillEffectDataManager>.GetInstance());
+        private readonly SkillEffectData[] m_records;
+
+        public TestEffects(params SkillEffectData[] records)
+        {
+            m_records = records;
+            foreach (SkillEffectData data in records)
+            {
+                m_table[data.ID] = data;
+            }
+        }
+
+        public SkillEffectData this[int id]
+        {
+            get { return m_table[id]; }
+        }
+
+        public void Dispose()
+        {
+            foreach (SkillEffectData data in m_records)
+            {
+                m_table.Remove(data.ID);
+            }
+        }
+    }
+
     public class BattleTestRules
     {
-        const int HP = 2101, MP = 2201, AD = 2401;
+        const int LEVEL = 2004, HP = 2101, HP_LIMIT = 2105, MP = 2201, AD = 2401, ARMOR = 2421;
+
+        // a stat buff record (eAlterHeroAttribute) of 2 s: attribute, method, value
+        static SkillEffectData StatBuff(int id, int attribute, int method, int value)
+        {
+            SkillEffectData data = new SkillEffectData { ID = id, BuffType = SkillEffectDataDefine.EBuffEffectType.eAlterHeroAttribute, ConsistTime = 2f, MaxCounter = 1 };
+            data.Params[0] = attribute;
+            data.Params[1] = method;
+            data.Params[2] = value;
+            return data;
+        }
 
         // The damage stages (CombatStrategy's processers over lua/Damage.lua) with the two sides' numbers: attack
         // damage 170 plus the skill's 60 against armor 40 is 230*100/140; penetration 20 and 50% leave armor 10; ability
@@ -213,39 +260,142 @@ namespace selneRo.Tests
             return info;
         }
 
-        // A stat buff (eAlterHeroAttribute, BuffBaseAction5: attribute, method 1 adds, value) raises the hero's attack
-        // damage by 30 while it lasts (2 s) and the attack falls back when it runs out.
+        // Stat buffs (eAlterHeroAttribute, BuffBaseAction5: attribute, method, value): method 1 adds its value to the
+        // hero's attack damage (170 + 30), method 2 adds its percent of the base to the armor (120 + 50%); both hold
+        // while they last (2 s) and the values fall back when they run out.
         [Fact]
-        public void AttributeBuffRaisesTheValueUntilItExpires()
+        public void AttributeBuffsAddValueAndPercentUntilTheyExpire()
+        {
+            using (BattleTestSides b = new BattleTestSides(CombatMapMode.PVE))
+            using (TestEffects effects = new TestEffects(StatBuff(990001, AD, 1, 30), StatBuff(990002, ARMOR, 2, 50)))
+            {
+                CharactorBuffActionMgr buffs = TSingleton<CharactorBuffActionMgr>.GetInstance();
+                Assert.True(buffs.AddBuff(990001, b.Hero.staticData.RoleType, 1, new BaseBuffParam(effects[990001], 0, BattleTestSides.HERO, BattleTestSides.HERO)));
+                Assert.True(buffs.AddBuff(990002, b.Hero.staticData.RoleType, 1, new BaseBuffParam(effects[990002], 0, BattleTestSides.HERO, BattleTestSides.HERO)));
+                Assert.Equal(200, b.Value(b.Hero, AD));
+                Assert.Equal(180, b.Value(b.Hero, ARMOR));
+
+                // the hero's frames (DynamicCharactor.Update ticks its buffs)
+                b.Hero.Update(1f, 1f);
+                Assert.Equal(200, b.Value(b.Hero, AD));
+                b.Hero.Update(2f, 1f);
+                b.Hero.Update(2.1f, 0.1f);
+                Assert.Equal(170, b.Value(b.Hero, AD));
+                Assert.Equal(120, b.Value(b.Hero, ARMOR));
+                Assert.False(buffs.HasBuff(BattleTestSides.HERO, 990001, BattleTestSides.HERO));
+            }
+        }
+
+        // An item's modifiers (10003: attack damage +20, HP limit +200) go onto the hero when it is worn and stay on top
+        // of the level table when the hero levels up (level 3: 190 and 3500, with the passive skill 21114 the level-up
+        // learns: armor 128 + 20); taking the item off takes them away.
+        [Fact]
+        public void ItemModifiersHoldOverALevelUpUntilTheItemGoes()
         {
             using (BattleTestSides b = new BattleTestSides(CombatMapMode.PVE))
             {
-                // the battle data ships no stat buff: this test's record goes into the effect table for the test
-                SkillEffectData data = new SkillEffectData { ID = 990001, BuffType = SkillEffectDataDefine.EBuffEffectType.eAlterHeroAttribute, ConsistTime = 2f, MaxCounter = 1 };
-                data.Params[0] = AD;
-                data.Params[1] = 1;
-                data.Params[2] = 30;
-                Dictionary<int, SkillEffectData> table = (Dictionary<int, SkillEffectData>)typeof(SkillEffectDataManager)
-                    .GetField("m_effectdata", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(TSingleton<SkillEffectDataManager>.GetInstance());
-                table[data.ID] = data;
+                PlayerBagSlot slot = TSingleton<BattlePlayerBagManager>.GetInstance().GetPlayerBag(BattleTestSides.HERO, BattleBagType.BattleEquipBag).getSlot(0);
+                Assert.True(slot.AddProp(10003, 1));
                 try
                 {
-                    CharactorBuffActionMgr buffs = TSingleton<CharactorBuffActionMgr>.GetInstance();
-                    Assert.True(buffs.AddBuff(data.ID, b.Hero.staticData.RoleType, 1, new BaseBuffParam(data, 0, BattleTestSides.HERO, BattleTestSides.HERO)));
-                    Assert.Equal(200, b.Value(b.Hero, AD));
+                    Assert.True(slot.EquipProp(b.Hero, slot));
+                    Assert.Equal(190, b.Value(b.Hero, AD));
+                    Assert.Equal(3400, b.Value(b.Hero, HP_LIMIT));
 
-                    // the hero's frames (DynamicCharactor.Update ticks its buffs)
-                    b.Hero.Update(1f, 1f);
-                    Assert.Equal(200, b.Value(b.Hero, AD));
-                    b.Hero.Update(2f, 1f);
-                    b.Hero.Update(2.1f, 0.1f);
-                    Assert.Equal(170, b.Value(b.Hero, AD));
-                    Assert.False(buffs.HasBuff(BattleTestSides.HERO, data.ID, BattleTestSides.HERO));
+                    b.SetValue(b.Hero, LEVEL, 3);
+                    Assert.Equal(210, b.Value(b.Hero, AD));
+                    Assert.Equal(3700, b.Value(b.Hero, HP_LIMIT));
+                    Assert.Equal(148, b.Value(b.Hero, ARMOR));
                 }
                 finally
                 {
-                    table.Remove(data.ID);
+                    slot.DeleteProp();
+                    slot.UnEquipProp();
                 }
+                Assert.Equal(190, b.Value(b.Hero, AD));
+                Assert.Equal(3500, b.Value(b.Hero, HP_LIMIT));
+            }
+        }
+
+        // A buff that stacks (EBBT_ADDOVERLAY) adds a layer each time the same creator adds it again, up to its
+        // MaxOverly (2): three adds of +30 attack damage give +60; the layers go with the buff when it runs out.
+        [Fact]
+        public void StackingBuffAddsLayersUpToItsMaximum()
+        {
+            using (BattleTestSides b = new BattleTestSides(CombatMapMode.PVE))
+            using (TestEffects effects = new TestEffects(StatBuff(990003, AD, 1, 30)))
+            {
+                effects[990003].CheckType = SkillEffectDataDefine.EBuffBlendType.EBBT_ADDOVERLAY;
+                effects[990003].MaxOverly = 2;
+                CharactorBuffActionMgr buffs = TSingleton<CharactorBuffActionMgr>.GetInstance();
+                for (int i = 0; i < 3; i++)
+                {
+                    Assert.True(buffs.AddBuff(990003, b.Hero.staticData.RoleType, 1, new BaseBuffParam(effects[990003], 0, BattleTestSides.HERO, BattleTestSides.HERO)));
+                    // the buffs added in a frame join the hero's list at its next frame
+                    b.Hero.Update(0.1f * (i + 1), 0.1f);
+                }
+                Assert.Equal(230, b.Value(b.Hero, AD));
+                b.Hero.Update(2.5f, 2.2f);
+                Assert.Equal(170, b.Value(b.Hero, AD));
+            }
+        }
+
+        // A stun (211125, eGiddyHero: the dizzy abnormal for 1 s) keeps the hero from using a skill it could use
+        // before; when the abnormal frames (as the level's strategy runs them) have run it out, the skill is usable again.
+        [Fact]
+        public void StunBlocksSkillsUntilItEnds()
+        {
+            using (BattleTestSides b = new BattleTestSides(CombatMapMode.PVE))
+            {
+                b.Hero.ChangeCurrentEnemy(b.Tower);
+                b.Hero.Update(0.1f, 0.1f);
+                Assert.Equal(UseHeroSkillHelper.UseSkillCheck.CanUse, UseHeroSkillHelper.CheckCanUseSkill(21111, b.Hero, false));
+
+                SkillParam stun = SkillParam.AutoCreate();
+                stun.raiser = b.Tower;
+                stun.listTarget.Add(b.Hero);
+                Assert.True(TSingleton<SkillEffectInvoker>.GetInstance().InvokeEffect(211125, stun));
+                AbnormalFrame(0.5f);
+                Assert.NotEqual(UseHeroSkillHelper.UseSkillCheck.CanUse, UseHeroSkillHelper.CheckCanUseSkill(21111, b.Hero, false));
+                AbnormalFrame(0.6f);
+                Assert.Equal(UseHeroSkillHelper.UseSkillCheck.CanUse, UseHeroSkillHelper.CheckCanUseSkill(21111, b.Hero, false));
+            }
+        }
+
+        static void AbnormalFrame(float elapsed)
+        {
+            AbnormalManager.GetInstance().FixedUpdate(elapsed);
+            AbnormalManager.GetInstance().Update(elapsed);
+        }
+
+        // A skill's use check (21111: 45 MP, reach 5, a locked target): usable on the tower 1.5 away once the hero's
+        // first frame has given it its charge; refused without the MP, with no target, with the target out of reach,
+        // and while it cools down after a use.
+        [Fact]
+        public void SkillUseNeedsItsCostATargetInReachAndNoCooldown()
+        {
+            using (BattleTestSides b = new BattleTestSides(CombatMapMode.PVE))
+            {
+                b.Hero.ChangeCurrentEnemy(b.Tower);
+                b.Hero.Update(0.1f, 0.1f);
+                Assert.Equal(UseHeroSkillHelper.UseSkillCheck.CanUse, UseHeroSkillHelper.CheckCanUseSkill(21111, b.Hero, false));
+
+                b.SetValue(b.Hero, MP, 40);
+                Assert.NotEqual(UseHeroSkillHelper.UseSkillCheck.CanUse, UseHeroSkillHelper.CheckCanUseSkill(21111, b.Hero, false));
+                b.SetValue(b.Hero, MP, 600);
+
+                b.Hero.ChangeCurrentEnemy(null);
+                Assert.Equal(UseHeroSkillHelper.UseSkillCheck.NoTarget, UseHeroSkillHelper.CheckCanUseSkill(21111, b.Hero, false));
+                b.Hero.ChangeCurrentEnemy(b.Tower);
+                b.Tower.transform.position = new Vector3(10f, 0, 0);
+                Assert.Equal(UseHeroSkillHelper.UseSkillCheck.DistanceNotEnough, UseHeroSkillHelper.CheckCanUseSkill(21111, b.Hero, false));
+                b.Tower.transform.position = new Vector3(1.5f, 0, 0);
+
+                Assert.True(UseHeroSkillHelper.CmplAfterUseSkill(21111, b.Hero));
+                Assert.NotEqual(UseHeroSkillHelper.UseSkillCheck.CanUse, UseHeroSkillHelper.CheckCanUseSkill(21111, b.Hero, false));
+                b.Hero.Update(8.2f, 8f);
+                b.Hero.transform.position = Vector3.zero;
+                Assert.Equal(UseHeroSkillHelper.UseSkillCheck.CanUse, UseHeroSkillHelper.CheckCanUseSkill(21111, b.Hero, false));
             }
         }
 
