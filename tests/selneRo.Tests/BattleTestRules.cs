@@ -245,6 +245,29 @@ namespace selneRo.Tests
             }
         }
 
+        // A heal in a level (PVE; eAttrHPPercent, HealInstEffectCmd: HP, a fixed value, its cap) gives the ally its
+        // value (100) with the actors' own heal rates (added 0%, final 100%), within the cap (1000): HP 1000 goes to 1100.
+        [Fact]
+        public void HealGivesItsValueWithinItsCap()
+        {
+            SkillEffectData heal = new SkillEffectData { ID = 990004, InstantType = SkillEffectDataDefine.EInstEffectType.eAttrHPPercent, TeamTargetMask = 1, TeamTargetCount = 1, MaxCounter = 1, InvokeVisibleMask = 255 };
+            heal.Params[0] = 1;
+            heal.Params[1] = 1;
+            heal.Params[2] = 100;
+            heal.Params[3] = 1000;
+            heal.Params[6] = 1;
+            using (BattleTestSides b = new BattleTestSides(CombatMapMode.PVE))
+            using (new TestEffects(heal))
+            {
+                b.SetValue(b.Hero, HP, 1000);
+                SkillParam param = SkillParam.AutoCreate();
+                param.raiser = b.Hero;
+                param.listTarget.Add(b.Hero);
+                Assert.True(TSingleton<SkillEffectInvoker>.GetInstance().InvokeEffect(heal.ID, param));
+                Assert.Equal(1100, b.Value(b.Hero, HP));
+            }
+        }
+
         static DamageInfo Hit(BattleTestSides b, int effect)
         {
             DamageInfo info = TEventArgs<DamageInfo>.AutoCreate();

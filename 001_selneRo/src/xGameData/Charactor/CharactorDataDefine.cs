@@ -293,7 +293,7 @@ namespace xGameData.Charactor
             ACTORDATA2554 = 2554, //revive time ratio
             ACTORDATA2571 = 2571, //total damage added
             ACTORDATA2572 = 2572, //total damage ratio
-            ACTORDATA2581 = 2581, //heal effect (1/10000)
+            ACTORDATA2581 = 2581, //hit chance (1/10000)
             ACTORDATA2591 = 2591, //shield
             ACTORDATA2621 = 2621, //spell critical rate
             ACTORDATA2631 = 2631, //spell critical damage
@@ -416,8 +416,9 @@ namespace xGameData.Charactor
             EATTR_base_addmagicdamage = ACTORDATA2572,
             // the hit chance of a normal attack (1/10000; every actor starts at 10000)
             ACTOR_DATA_AD_PENETRATION = ACTORDATA2581,
-            ACTOR_DATA_HEALRATIO = ACTORDATA2581,
-            ACTOR_DATA_FINALHEALRATIO = ACTORDATA2581,
+            // the heal rates: added (percent, every actor starts at 0) and final (percent, every actor starts at 100)
+            ACTOR_DATA_HEALRATIO = ACTORDATA2714,
+            ACTOR_DATA_FINALHEALRATIO = ACTORDATA2716,
             ACTOR_DATA_SKILL_CRITICAL_RATE = ACTORDATA2621,
             EDT_SkillCriticalRate = ACTORDATA2621,
             EACTORDATA_SKILLCRITPERCENT = ACTORDATA2621,
