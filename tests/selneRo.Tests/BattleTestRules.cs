@@ -12,6 +12,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
+using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
@@ -242,6 +243,24 @@ namespace selneRo.Tests
                 {
                     TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.ELE_ACTOR_EVENT_REQUESTDAMAGE, requested);
                 }
+            }
+        }
+
+        // Whether an actor may start a normal attack (CharactorHelper.ActorCanAttack): the hero (attack range 2) may
+        // attack the live enemy tower 1.5 away while it is acting (3027) and not forbidden to attack (3020); not the
+        // tower 6 away, nor while forbidden.
+        [Fact]
+        public void ActorAttacksAnEnemyWithinItsAttackRange()
+        {
+            using (BattleTestSides b = new BattleTestSides(CombatMapMode.PVE))
+            {
+                b.Hero.ChangeCurrentEnemy(b.Tower);
+                Assert.True(CharactorHelper.ActorCanAttack(b.Hero, 1f));
+                b.Tower.transform.position = new Vector3(6f, 0, 0);
+                Assert.False(CharactorHelper.ActorCanAttack(b.Hero, 1f));
+                b.Tower.transform.position = new Vector3(1.5f, 0, 0);
+                b.Hero.SetState(3020, true);
+                Assert.False(CharactorHelper.ActorCanAttack(b.Hero, 1f));
             }
         }
 
