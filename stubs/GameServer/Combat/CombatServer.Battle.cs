@@ -437,6 +437,7 @@ namespace GameServer.Combat
                 what = "role " + dead.RoleId + " fell: " + money + " gold, " + exp + " exp" + up;
             }
             if (m.Combat != null) m.Combat.Send(50, 14, new PacketWriter().Int(killer).Int(deadId).Int(source).Byte(damageType).Int(skill).Short(money).Short(exp).Byte(0).Short(0));
+            KillNotice(m, killer, killerTeam, dead);
             if (dead.RoleId == ROLE_BASE_2)
             {
                 return what + "; " + EndBattle(m, CombatMatch.PlayerTeam, 1, "enemy base destroyed");

@@ -53,6 +53,7 @@ namespace GameServer.Combat
             On(50, 27, "PvpLoadProgress", LoadProgress);
             On(50, 32, "CombatInit", CombatInit);
             RegisterBattle();
+            RegisterShop();
         }
 
         protected CombatMatch M(Connection c)
@@ -325,6 +326,7 @@ namespace GameServer.Combat
             c.Send(50, 6, new PacketWriter().Int(ms).Long(World.NowMs() + ms));
             int combatId = m.Id;
             StartTowers(m);
+            StartGold(m);
             Scheduler.After(mCfg.BattleSeconds, c.ToString(), () =>
             {
                 if (m.State != CombatMatch.Phase.Fighting) return null;

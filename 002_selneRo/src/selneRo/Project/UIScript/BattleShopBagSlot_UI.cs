@@ -75,6 +75,8 @@ namespace selneRo.Project.UIScript
             // Binding to the bag waits for the battle start, when the bag and active hero are
             // queried.
             TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.AddListener(this._OnBattleStartStateChanged);
+            // A shop first opened in a running battle binds at once (the notifier calls only on a change).
+            this._OnBattleStartStateChanged(TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.Value, false);
         }
 
         private void OnDestroy()

@@ -108,6 +108,8 @@ namespace selneRo.Project.UIScript
             // The bag listeners are attached only once the battle starts, when the active hero is
             // known.
             TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.AddListener(this._OnBattleStartStateChanged);
+            // A shop first opened in a running battle binds at once (the notifier calls only on a change).
+            this._OnBattleStartStateChanged(TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.Value, false);
             TSingleton<LevelInfoManager>.GetInstance().WinTeam.AddListener(this.updateWinTeam);
         }
 
