@@ -158,6 +158,7 @@ namespace Player
             GameObject mainCamera = new GameObject("Main Camera");
             mainCamera.tag = "MainCamera";
             mainCamera.AddComponent<Camera>();
+            mainCamera.AddComponent<Animation>();
             GameObject sound = new GameObject("SoundController");
             sound.tag = "SoundController";
 

@@ -1,0 +1,57 @@
+using selneRo.GameLogic.Others.BattleNoticeSystem;
+using selneRo.Project.Assets.Scripts.RemoteScript;
+using xGameUtility;
+using Xunit;
+
+namespace selneRo.Tests
+{
+    /// <summary>
+    /// Job 32, battle notices: the combat server's kill notice (50/75: killer, its team, the dead, its team, the
+    /// kind) and boss/surrender notice (50/34) queue the client's notices.
+    /// </summary>
+    public class BattleNoticeJobTest : System.IDisposable
+    {
+        public void Dispose()
+        {
+            TSingleton<BattleNoticeMgr>.GetInstance().ClearNoticeQueue();
+        }
+
+        private static BattleNoticeContent Kill(int kind)
+        {
+            HallPackets.Deliver((short)EMainProtcol.PVP_MAIN_COMMAND, 75, s =>
+            {
+                s.WriteInt(7); s.WriteInt(2); s.WriteInt(1); s.WriteInt(1); s.WriteByte((byte)kind);
+            });
+            return TSingleton<BattleNoticeMgr>.GetInstance().GetNotice();
+        }
+
+        [Fact]
+        public void FirstBloodNoticeNamesKillerAndDead()
+        {
+            BattleNoticeContent notice = Kill(0);
+            Assert.Equal((int)BattleNoticeDefine.NoticeID.FirstBlood, notice.noticeID);
+            Assert.Equal(new[] { 7, 2, 1 }, new[] { notice.attackID, notice.attackTeamID, notice.defendID });
+        }
+
+        [Fact]
+        public void NoticeKindsRunsShutDownSurrenderAndUnknown()
+        {
+            // a killing run names only the killer; a shut-down names the dead too
+            BattleNoticeContent run = Kill(6);
+            Assert.Equal((int)BattleNoticeDefine.NoticeID.Kill_Spree, run.noticeID);
+            Assert.Equal(0, run.defendID);
+            BattleNoticeContent shutDown = Kill(14);
+            Assert.Equal((int)BattleNoticeDefine.NoticeID.EndKill, shutDown.noticeID);
+            Assert.Equal(1, shutDown.defendID);
+
+            // a kind past the kill kinds queues nothing
+            Assert.Null(Kill(100));
+
+            // the surrender notice (50/34 kind 9) drops what waits and is told alone
+            Kill(1);
+            HallPackets.Deliver((short)EMainProtcol.PVP_MAIN_COMMAND, 34, s => { s.WriteShort(1); s.WriteByte(9); });
+            Assert.Equal((int)BattleNoticeDefine.NoticeID.CapitulateNotice, TSingleton<BattleNoticeMgr>.GetInstance().GetNotice().noticeID);
+            Assert.Null(TSingleton<BattleNoticeMgr>.GetInstance().GetNotice());
+        }
+    }
+}

@@ -1,0 +1,154 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
+using selneRo.GameLogic.Store.BattleShop;
+using selneRo.Project.Assets.Scripts.DataManager.Combat;
+using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat.EventProcesser;
+using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
+using selneRo.Project.Assets.Scripts.RemoteScript;
+using xGameUtility;
+using Xunit;
+
+namespace selneRo.Tests
+{
+    /// <summary>
+    /// Job 28, the battle shop: the player's hero (the main hero of team 1) in a PVP battle on map 1 with its
+    /// bags; the combat server's answers go through NetManager, the shop's requests are caught off the combat socket.
+    /// </summary>
+    public class BattleShopJobTest : IDisposable
+    {
+        private const int GOLD = 2541;          // battle gold (ACTORDATA2541)
+        private const int MOVE_SPEED = 2451;    // what Swift Boots (10001, modifier 8) raise by 40
+        private readonly BattleTestSides m_sides;
+        private readonly int m_team;
+
+        public BattleShopJobTest()
+        {
+            m_sides = new BattleTestSides(CombatMapMode.PVP);
+            LevelInfoManager level = TSingleton<LevelInfoManager>.GetInstance();
+            m_team = level.PlayerTeamID;
+            level.PlayerTeamID = 1;
+            level.SetTeamActiveHeroID(1, BattleTestSides.HERO);
+            level.ChangeCurrentLevel(1, null);
+            TSingleton<BattlePlayerBagManager>.GetInstance().AddPlayerBag(m_sides.Hero);
+        }
+
+        public void Dispose()
+        {
+            TSingleton<BattlePlayerBagManager>.GetInstance().Dispose();
+            TSingleton<LevelInfoManager>.GetInstance().SetTeamActiveHeroID(1, 0);
+            TSingleton<LevelInfoManager>.GetInstance().PlayerTeamID = m_team;
+            m_sides.Dispose();
+        }
+
+        private static void Combat(short sub, Action<BaseStructSend> body)
+        {
+            HallPackets.Deliver((short)EMainProtcol.PVP_MAIN_COMMAND, sub, body);
+        }
+
+        // 50/31 UpdateBackPackItemRev: the hero's equipment bag slot as the server holds it
+        private static void Slot(int index, int update, int model, int stack)
+        {
+            Combat(31, s =>
+            {
+                s.WriteInt(2); s.WriteInt(BattleTestSides.HERO); s.WriteInt(update); s.WriteInt(index);
+                s.WriteInt(model); s.WriteInt(stack); s.WriteInt(7); s.WriteShort(0);
+            });
+        }
+
+        // what the action sends on the combat socket (the combat server's side of a socket of this machine)
+        internal static List<BaseStructRev> CombatSent(Action action)
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            RemoteManager remote = TSingleton<RemoteManager>.GetInstance();
+            try
+            {
+                remote.ConnectCombatServer("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port, true);
+                using (TcpClient server = listener.AcceptTcpClient())
+                {
+                    Stopwatch clock = Stopwatch.StartNew();
+                    while (!remote.combatSocket.Isconnected() && clock.ElapsedMilliseconds < 2000) System.Threading.Thread.Sleep(5);
+                    action();
+                    List<byte> bytes = new List<byte>();
+                    byte[] buffer = new byte[4096];
+                    server.ReceiveTimeout = 300;
+                    try
+                    {
+                        for (int n; (n = server.GetStream().Read(buffer, 0, buffer.Length)) > 0; ) bytes.AddRange(buffer[..n]);
+                    }
+                    catch (System.IO.IOException)
+                    {
+                        // nothing more arrived in time
+                    }
+                    List<BaseStructRev> got = new List<BaseStructRev>();
+                    RemoteManager.SplitPackage(bytes.ToArray(), 0, bytes.Count, null, got);
+                    return got;
+                }
+            }
+            finally
+            {
+                remote.DisposeCombatServer();
+                listener.Stop();
+            }
+        }
+
+        private bool Buy(int item)
+        {
+            return new PVPEventProcesser().RequestBuyBattleShopItem(m_sides.Hero, item);
+        }
+
+        [Fact]
+        public void BuyAnswerFillsTheBagSlotEquipsTheItemAndTakesTheGold()
+        {
+            int speed = m_sides.Value(m_sides.Hero, MOVE_SPEED);
+            Combat(81, s => { s.WriteInt(0); s.WriteInt(2); s.WriteInt(BattleTestSides.HERO); s.WriteInt(0); s.WriteInt(7); s.WriteInt(10001); s.WriteInt(1); });
+            Slot(0, 1, 10001, 1);
+            Combat(85, s => { s.WriteInt(BattleTestSides.HERO); s.WriteInt(GOLD); s.WriteInt(16); });
+
+            var slot = TSingleton<BattlePlayerBagManager>.GetInstance().GetPlayerBag(BattleTestSides.HERO, BattleBagType.BattleEquipBag).getSlot(0);
+            Assert.Equal(10001, slot.PropItem.ID);
+            Assert.Equal(speed + 40, m_sides.Value(m_sides.Hero, MOVE_SPEED));
+            Assert.Equal(16, m_sides.Value(m_sides.Hero, GOLD));
+
+            // sold: the server empties the slot and the boots' speed goes
+            Combat(105, s => { s.WriteInt(0); s.WriteInt(2); s.WriteInt(BattleTestSides.HERO); s.WriteInt(0); });
+            Slot(0, 2, 0, 0);
+            Assert.Null(slot.PropItem);
+            Assert.Equal(speed, m_sides.Value(m_sides.Hero, MOVE_SPEED));
+        }
+
+        [Fact]
+        public void BuyClickSendsTheItemForTheHerosEquipmentBag()
+        {
+            m_sides.SetValue(m_sides.Hero, GOLD, 300);
+            List<BaseStructRev> sent = CombatSent(() => Assert.True(Buy(10001)));
+
+            BaseStructRev buy = Assert.Single(sent);
+            Assert.Equal(81, buy.mSubCommand);
+            Assert.Equal(new[] { 2, BattleTestSides.HERO, 10001, 2 }, new[] { buy.ReadInt(), buy.ReadInt(), buy.ReadInt(), buy.ReadInt() });
+        }
+
+        [Fact]
+        public void ShopRulesOnGoldBagAndParts()
+        {
+            // short of the price: nothing is asked
+            m_sides.SetValue(m_sides.Hero, GOLD, 299);
+            Assert.Empty(CombatSent(() => Assert.False(Buy(10001))));
+
+            // a part in the bag comes off the price (Great Sword 10003 is built from Iron Sword 10002) and is taken back
+            Slot(0, 1, 10002, 1);
+            List<int> recycle = new List<int>();
+            Assert.Equal(1200 - 400, TSingleton<BattleShopManager>.GetInstance().GetItemSellPrice(10003, BattleTestSides.HERO, recycle).GoldPrice);
+            Assert.Equal(new[] { 10002 }, recycle);
+
+            // a full bag takes no other item, though there is gold enough
+            for (int i = 1; i < 6; i++) Slot(i, 1, 10001, 1);
+            m_sides.SetValue(m_sides.Hero, GOLD, 5000);
+            Assert.Empty(CombatSent(() => Assert.False(Buy(10004))));
+        }
+    }
+}
