@@ -55,6 +55,8 @@ namespace selneRo.Project.UIScript
 
             
             TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.AddListener(_OnBattleStartStateChanged);
+            // A view first made in a running battle (the shop's bag) binds at once (the notifier calls only on a change).
+            _OnBattleStartStateChanged(TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.Value, false);
         }
 
         void OnDestroy()
