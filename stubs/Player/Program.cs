@@ -158,7 +158,6 @@ namespace Player
             GameObject mainCamera = new GameObject("Main Camera");
             mainCamera.tag = "MainCamera";
             mainCamera.AddComponent<Camera>();
-            mainCamera.AddComponent<Animation>();
             GameObject sound = new GameObject("SoundController");
             sound.tag = "SoundController";
 
