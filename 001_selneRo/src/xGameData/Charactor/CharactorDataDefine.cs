@@ -293,7 +293,7 @@ namespace xGameData.Charactor
             ACTORDATA2554 = 2554, //revive time ratio
             ACTORDATA2571 = 2571, //total damage added
             ACTORDATA2572 = 2572, //total damage ratio
-            ACTORDATA2581 = 2581, //heal effect (1/10000)
+            ACTORDATA2581 = 2581, //hit chance (1/10000)
             ACTORDATA2591 = 2591, //shield
             ACTORDATA2621 = 2621, //spell critical rate
             ACTORDATA2631 = 2631, //spell critical damage
@@ -400,7 +400,6 @@ namespace xGameData.Charactor
             EATTR_DOUBLE = ACTORDATA2511,
             EACTORDATA_PLR_PHY_CRIT_EFF_PERC = ACTORDATA2511,
             EA_PHY_DEF_PIERCE = ACTORDATA2521,
-            ACTOR_DATA_AD_PENETRATION = ACTORDATA2521,
             DYNAMIC_PHYSICS_PENETRATION = ACTORDATA2521,
             EDT_PierceValue = ACTORDATA2521,
             EA_PHY_DEF_PIERCE_RATIO = ACTORDATA2524,
@@ -415,8 +414,11 @@ namespace xGameData.Charactor
             EA_DAMAGE_RATIO = ACTORDATA2572,
             ACTOR_DATA_DAMAGE_RATE = ACTORDATA2572,
             EATTR_base_addmagicdamage = ACTORDATA2572,
-            ACTOR_DATA_HEALRATIO = ACTORDATA2581,
-            ACTOR_DATA_FINALHEALRATIO = ACTORDATA2581,
+            // the hit chance of a normal attack (1/10000; every actor starts at 10000)
+            ACTOR_DATA_AD_PENETRATION = ACTORDATA2581,
+            // the heal rates: added (percent, every actor starts at 0) and final (percent, every actor starts at 100)
+            ACTOR_DATA_HEALRATIO = ACTORDATA2714,
+            ACTOR_DATA_FINALHEALRATIO = ACTORDATA2716,
             ACTOR_DATA_SKILL_CRITICAL_RATE = ACTORDATA2621,
             EDT_SkillCriticalRate = ACTORDATA2621,
             EACTORDATA_SKILLCRITPERCENT = ACTORDATA2621,
