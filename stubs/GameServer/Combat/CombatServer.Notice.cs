@@ -6,7 +6,7 @@ using GameServer.State;
 namespace GameServer.Combat
 {
     /// <summary>
-    /// A hero's death is told to the battle (50/75 PVPBattleNoticeRev: killer, its team, the dead,
+    /// A hero's death is told to every player (50/75 PVPBattleNoticeRev: killer, its team, the dead,
     /// its team, the kind): the battle's first is the first blood, a hero that kills again before
     /// it dies counts its kills (2 double, 3 triple, 4 ultra, 5 and on rampage), and killing a
     /// hero on such a run shuts it down. Towers falling are told by the client itself.
@@ -48,7 +48,7 @@ namespace GameServer.Combat
                 mRuns[m] = runs;
             }
             int kind = KillKind(runs, first, killer, dead.ActorId).Value;
-            m.Combat.Send(50, 75, new PacketWriter().Int(killer).Int(killerTeam).Int(dead.ActorId).Int(dead.TeamId).Byte(kind));
+            ToAll(m, 75, new PacketWriter().Int(killer).Int(killerTeam).Int(dead.ActorId).Int(dead.TeamId).Byte(kind));
             Log.Line(Name, "50/75 PVPBattleNotice: actor " + killer + " killed hero " + dead.ActorId + ", kind " + kind);
         }
     }

@@ -19,10 +19,11 @@ namespace GameServer.Combat
     }
 
     /// <summary>
-    /// The hero's battle gold is the map's starting gold, its income (AutoMoney every AutoTime
-    /// seconds, MapConfig.xml), the gold of what the hero's side killed, less what the shop took
-    /// and plus what it paid back. The client shows what 50/85 attribute 2541 tells it; a bag slot
-    /// changes by 50/31 UpdateBackPackItemRev.
+    /// A player's hero's battle gold is the map's starting gold, its income (AutoMoney every
+    /// AutoTime seconds, MapConfig.xml), for the player the combat was opened for the gold of what
+    /// his side killed (CombatMatch.BattleMoney), less what the shop took and plus what it paid
+    /// back. Every client is told each hero's gold by 50/85 attribute 2541; a bag slot changes by
+    /// 50/31 UpdateBackPackItemRev.
     /// </summary>
     public partial class CombatServer
     {
@@ -35,9 +36,9 @@ namespace GameServer.Combat
         public static int MoneyTime;
         public static int MoneyAdd;
 
-        /// <summary>Gold spent in the shop (less what it paid back), by combat.</summary>
-        private readonly Dictionary<CombatMatch, int> mSpent = new Dictionary<CombatMatch, int>();
-        private readonly Dictionary<CombatMatch, int> mGoldSent = new Dictionary<CombatMatch, int>();
+        /// <summary>Gold spent in the shop (less what it paid back) and the gold last told, by combat and hero.</summary>
+        private readonly Dictionary<CombatMatch, Dictionary<int, int>> mSpent = new Dictionary<CombatMatch, Dictionary<int, int>>();
+        private readonly Dictionary<CombatMatch, Dictionary<int, int>> mGoldSent = new Dictionary<CombatMatch, Dictionary<int, int>>();
 
         private void RegisterShop()
         {
@@ -82,13 +83,27 @@ namespace GameServer.Combat
             return int.TryParse((string)e.Attribute(name), out v) ? v : 0;
         }
 
-        /// <summary>The hero's gold now.</summary>
-        public int Gold(CombatMatch m)
+        /// <summary>The players' heroes: the hero of the player the combat was opened for, then each mate's.</summary>
+        private static List<CombatActor> PlayerHeroes(CombatMatch m)
+        {
+            return m.Actors.GetRange(0, System.Math.Min(m.Actors.Count, 1 + m.Mates.Count));
+        }
+
+        /// <summary>The hero of the player on the connection.</summary>
+        private static CombatActor HeroOf(CombatMatch m, Connection c)
+        {
+            CombatMate mate = MateOf(m, c);
+            int i = mate == null ? 0 : 1 + m.Mates.IndexOf(mate);
+            return i < m.Actors.Count ? m.Actors[i] : null;
+        }
+
+        /// <summary>A hero's gold now.</summary>
+        public int Gold(CombatMatch m, int heroId)
         {
             int spent;
-            mSpent.TryGetValue(m, out spent);
+            mSpent[m].TryGetValue(heroId, out spent);
             int income = MoneyTime > 0 ? (World.Now() - m.StartTime) / MoneyTime * MoneyAdd : 0;
-            return InitialMoney + income + m.BattleMoney - spent;
+            return InitialMoney + income + (heroId == HeroOf(m).ActorId ? m.BattleMoney : 0) - spent;
         }
 
         /// <summary>At the battle's start: the surrender opens; the starting gold, then the gold again whenever it changed.</summary>
@@ -97,8 +112,8 @@ namespace GameServer.Combat
             StartCapitulate(m);
             mRuns.Remove(m);
             LoadShop();
-            mSpent[m] = 0;
-            mGoldSent.Remove(m);
+            mSpent[m] = new Dictionary<int, int>();
+            mGoldSent[m] = new Dictionary<int, int>();
             GoldTick(m);
         }
 
@@ -120,11 +135,21 @@ namespace GameServer.Combat
 
         private void SendGold(CombatMatch m)
         {
-            int gold = Gold(m);
-            int sent;
-            if (mGoldSent.TryGetValue(m, out sent) && sent == gold) return;
-            mGoldSent[m] = gold;
-            m.Combat.Send(50, 85, new PacketWriter().Int(HeroOf(m).ActorId).Int(ATTR_GOLD).Int(gold));
+            foreach (CombatActor hero in PlayerHeroes(m))
+            {
+                int gold = Gold(m, hero.ActorId);
+                int sent;
+                if (mGoldSent[m].TryGetValue(hero.ActorId, out sent) && sent == gold) continue;
+                mGoldSent[m][hero.ActorId] = gold;
+                ToAll(m, 85, new PacketWriter().Int(hero.ActorId).Int(ATTR_GOLD).Int(gold));
+            }
+        }
+
+        private void Spend(CombatMatch m, int heroId, int gold)
+        {
+            int spent;
+            mSpent[m].TryGetValue(heroId, out spent);
+            mSpent[m][heroId] = spent + gold;
         }
 
         /// <summary>
@@ -184,7 +209,7 @@ namespace GameServer.Combat
         {
             int[] s;
             bool full = bag.TryGetValue(slot, out s);
-            m.Combat.Send(50, 31, new PacketWriter().Int(packType).Int(packId).Int(full ? UPDATE_SLOT : UPDATE_DROP).Int(slot)
+            ToAll(m, 31, new PacketWriter().Int(packType).Int(packId).Int(full ? UPDATE_SLOT : UPDATE_DROP).Int(slot)
                 .Int(full ? s[1] : 0).Int(full ? s[2] : 0).Int(full ? s[0] : 0).Short(0));
         }
 
@@ -207,7 +232,7 @@ namespace GameServer.Combat
             Dictionary<int, int[]> bag = BagOf(m, packId);
             List<int> recycle = new List<int>();
             int price = Price(item, bag, recycle);
-            int gold = Gold(m);
+            int gold = Gold(m, packId);
             if (price > gold)
             {
                 c.Send(50, 81, new PacketWriter().Int(Game.GameServer.ERR_NO_MONEY));
@@ -233,7 +258,7 @@ namespace GameServer.Combat
                 held = new[] { mNextItemInstance++, model, 1 };
                 bag[slot] = held;
             }
-            mSpent[m] += price;
+            Spend(m, packId, price);
             c.Send(50, 81, new PacketWriter().Int(0).Int(packType).Int(packId).Int(slot).Int(held[0]).Int(model).Int(held[2]));
             foreach (int s in recycle)
             {
@@ -242,7 +267,7 @@ namespace GameServer.Combat
             SendSlot(m, packType, packId, slot, bag);
             SendGold(m);
             return "actor " + packId + " bought item " + model + " for " + price + " gold into slot " + slot
-                + (recycle.Count > 0 ? " (parts taken from slots " + string.Join(",", recycle) + ")" : string.Empty) + ", gold " + Gold(m);
+                + (recycle.Count > 0 ? " (parts taken from slots " + string.Join(",", recycle) + ")" : string.Empty) + ", gold " + Gold(m, packId);
         }
 
         /// <summary>50/105 PvpSellHeroPropSend: pack type, pack id, slot; the slot's items are paid back at their sell price.</summary>
@@ -264,11 +289,11 @@ namespace GameServer.Combat
             ShopItem item;
             int back = ShopItems.TryGetValue(held[1], out item) ? item.Sell * held[2] : 0;
             bag.Remove(index);
-            mSpent[m] -= back;
+            Spend(m, packId, -back);
             c.Send(50, 105, new PacketWriter().Int(0).Int(packType).Int(packId).Int(index));
             SendSlot(m, packType, packId, index, bag);
             SendGold(m);
-            return "actor " + packId + " sold item " + held[1] + " from slot " + index + " for " + back + " gold, gold " + Gold(m);
+            return "actor " + packId + " sold item " + held[1] + " from slot " + index + " for " + back + " gold, gold " + Gold(m, packId);
         }
 
         /// <summary>
@@ -285,7 +310,7 @@ namespace GameServer.Combat
             Dictionary<int, int[]> bag = BagOf(m, packId);
             int[] held;
             if (!bag.TryGetValue(index, out held)) return "refused: slot " + index + " is empty";
-            c.Send(50, 104, new PacketWriter().Int(packType).Int(packId).Byte(index).Int(packId));
+            ToAll(m, 104, new PacketWriter().Int(packType).Int(packId).Byte(index).Int(packId));
             if (--held[2] <= 0) bag.Remove(index);
             SendSlot(m, packType, packId, index, bag);
             return "actor " + packId + " used item " + held[1] + " of slot " + index + ", " + held[2] + " left";
