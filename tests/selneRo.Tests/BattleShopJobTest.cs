@@ -133,7 +133,7 @@ namespace selneRo.Tests
         }
 
         [Fact]
-        public void ShopRulesOnGoldBagAndParts()
+        public void ShopRulesOnGoldBagPartsAndSelling()
         {
             // short of the price: nothing is asked
             m_sides.SetValue(m_sides.Hero, GOLD, 299);
@@ -149,6 +149,18 @@ namespace selneRo.Tests
             for (int i = 1; i < 6; i++) Slot(i, 1, 10001, 1);
             m_sides.SetValue(m_sides.Hero, GOLD, 5000);
             Assert.Empty(CombatSent(() => Assert.False(Buy(10004))));
+
+            // selling asks for the slot the item is in; an empty slot is not asked for
+            Slot(5, 2, 0, 0);
+            PVPEventProcesser shop = new PVPEventProcesser();
+            List<BaseStructRev> sold = CombatSent(() =>
+            {
+                Assert.False(shop.RequestSellBattleShopItem(m_sides.Hero, 5));
+                Assert.True(shop.RequestSellBattleShopItem(m_sides.Hero, 0));
+            });
+            BaseStructRev sell = Assert.Single(sold);
+            Assert.Equal(105, sell.mSubCommand);
+            Assert.Equal(new[] { 2, BattleTestSides.HERO, 0 }, new[] { sell.ReadInt(), sell.ReadInt(), sell.ReadInt() });
         }
     }
 }
