@@ -10,6 +10,8 @@ namespace GameServer.Game
         public const double MATCH_SECONDS = 2;
         /// <summary>Stamina a level against the computer costs.</summary>
         public const int PVE_POWER = 6;
+        /// <summary>The match type of a level against the computer (RemoteCombatMode.PVEMATCH): the client runs it.</summary>
+        public const int PVE_MATCH = 3;
 
         private void RegisterMatch()
         {
@@ -28,6 +30,7 @@ namespace GameServer.Game
         private string JoinCombat(Connection c, PacketReader r)
         {
             int combatMod = r.Int();
+            if (combatMod == PVE_MATCH) return PveStart(c, r);
             int mapId = r.Int();
             int mode = r.Byte();
             return JoinAs(c, combatMod, mapId, mode, "match");
@@ -136,8 +139,9 @@ namespace GameServer.Game
             W.Combats[m.Id] = m;
             p.CombatId = m.Id;
             c.Send(19, 42);
-            PacketWriter w = new PacketWriter().Int(m.Id).Int(map).Byte(1).Byte(1).Byte(1);
+            PacketWriter w = new PacketWriter().Int(m.Id).Int(map).Byte(2).Byte(1).Byte(1);
             w.Int(p.CharId).Short(p.ServerId).Int(p.Head).Fixed(p.Name, 32).Int(HonorRank(p));
+            w.Byte(2).Byte(1).Int(COMPUTER_CHAR).Short(p.ServerId).Int(0).Fixed(COMPUTER_NAME, 32).Int(0);
             c.Send(19, 75, w);
             return "level " + map + " against the computer: combat " + m.Id + ", picking a hero";
         }
@@ -177,7 +181,8 @@ namespace GameServer.Game
             m.State = CombatMatch.Phase.Fighting;
             m.StartTime = World.Now();
             c.Send(19, 74);
-            PacketWriter w = new PacketWriter().Byte(1).Int(1).Int(m.HeroId).Int(p.CharId).Int(m.HeroInstance).Int(0).Float(1f);
+            PacketWriter w = new PacketWriter().Byte(2).Int(1).Int(m.HeroId).Int(p.CharId).Int(m.HeroInstance).Int(0);
+            w.Int(1).Int(COMPUTER_HERO).Int(COMPUTER_CHAR).Int(0).Int(0).Float(1f);
             c.Send(19, 76, w);
             return p.Name + " starts level " + m.MapId + " with hero " + m.HeroId;
         }

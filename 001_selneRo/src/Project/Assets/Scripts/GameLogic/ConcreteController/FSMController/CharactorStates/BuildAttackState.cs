@@ -265,6 +265,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
 
             //fire
             m_OnTarget = m_context.CurrentEnemy;
+            DynamicCharactor target = m_OnTarget;
          
 
             if (m_OnTarget != null)
@@ -277,7 +278,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
           
            // Each shot restarts the three second window that keeps the ramp alive.
            m_AttackUpdateTime=3.0f;
-            if (m_LastEnmy != m_context.CurrentEnemy.InstanceID)
+            if (m_LastEnmy != target.InstanceID)
             {
                 m_Attack = 1;
                 m_Attack_Num = 0;
@@ -287,7 +288,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
             {
                 m_Start = true;
             }
-            m_LastEnmy = m_context.CurrentEnemy.InstanceID;
+            m_LastEnmy = target.InstanceID;
             m_OnTarget = null;
         }
 
