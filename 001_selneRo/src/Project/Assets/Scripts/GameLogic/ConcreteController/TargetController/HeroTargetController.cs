@@ -829,7 +829,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.TargetCont
             if (m_ActorFunAuto == null)
                 m_ActorFunAuto = new SceneMgr.TActorFilterFun(ChooseAuto);
             TSingleton<SceneMgr>.GetInstance().ProcessNearObj(Context.transform.position, targeListNode, fRange, m_ActorFunAuto);
-            if (Context.staticData.RoleType == EACTORROLETYPE.HERO && targeListNode.Count < 0)
+            if (Context.staticData.RoleType == EACTORROLETYPE.HERO && targeListNode.Count == 0)
             {
                 fRange = (Context.staticData as CharactorData).SelectTargetRange;
                 TSingleton<SceneMgr>.GetInstance().ProcessNearObj(Context.transform.position, targeListNode, fRange, m_ActorFunAuto);
