@@ -1,12 +1,18 @@
+using System;
 using System.Collections.Generic;
+using System.Reflection;
+using PlayerUIManager;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
+using selneRo.Project.Assets.Scripts.LevelScript;
 using selneRo.Project.Assets.Scripts.RemoteScript;
+using selneRo.Project.UIScript;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using xGameUtility;
 using Xunit;
 
@@ -29,6 +35,33 @@ namespace selneRo.Tests
             });
         }
 
+        // The level start opens the hero select screen; afterwards the screens, the states and the hall level it
+        // asks for are put back.
+        static void WithLevelOpen(Action test)
+        {
+            GameObject sdk = new GameObject("ThirdPtfMgr");
+            sdk.AddComponent<ThirdPtfMgr>();
+            try
+            {
+                test();
+            }
+            finally
+            {
+                TSingleton<LevelLoader>.GetInstance().LoadASOP.allowSceneActivation = false;
+                TSingleton<LevelLoader>.GetInstance().Dispose();
+                Object.DestroyImmediate(sdk);
+                ThirdPtfMgr.Instance = null;
+                TSingleton<GameStateManager>.GetInstance().Dispose();
+                TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.OnGameStateChanged,
+                    new GameStateChangeParam { lastStateType = GameState.GameState_SeleteHero, nextStateType = GameState.GameState_Default });
+                FieldInfo panels = typeof(UIManager).GetField("_panelDicts", BindingFlags.Instance | BindingFlags.NonPublic);
+                foreach (string name in new List<string>(((Dictionary<string, NGUIBasePanel>)panels.GetValue(UIManager.Instance)).Keys))
+                {
+                    UIManager.Instance.RemovePanel(name);
+                }
+            }
+        }
+
         // The hall's "Versus the computer" mode is a PVE battle; the server's level start (19/75) sets the combat,
         // puts the player in team 1 and the computer in team 2, and opens the hero select.
         [Fact]
@@ -39,14 +72,18 @@ namespace selneRo.Tests
             Assert.Equal(CombatModel.PVE, combat.comBatModel);
             Assert.Equal(RemoteCombatMode.PVEMATCH, combat.RemoteMode);
 
-            List<object> states = HallPackets.Raised(UILogicEventDefine.EUILogicEvent.GameState_ChangeState, LevelOpens);
+            WithLevelOpen(() =>
+            {
+                List<object> states = HallPackets.Raised(UILogicEventDefine.EUILogicEvent.GameState_ChangeState, LevelOpens);
 
-            Assert.Contains((object)GameState.GameState_SeleteHero, states);
-            Assert.Equal(Combat, combat.combatId);
-            Assert.Equal(1, TSingleton<LevelInfoManager>.GetInstance().PlayerTeamID);
-            CombatTeamInfo computer;
-            Assert.True(combat.GetTeamInfo(2, out computer));
-            Assert.Equal(-1, computer.teamCharList[0].charId);
+                Assert.Contains((object)GameState.GameState_SeleteHero, states);
+                Assert.Equal(Combat, combat.combatId);
+                Assert.Equal(1, TSingleton<LevelInfoManager>.GetInstance().PlayerTeamID);
+                CombatTeamInfo computer;
+                Assert.True(combat.GetTeamInfo(2, out computer));
+                Assert.Equal(-1, computer.teamCharList[0].charId);
+                Assert.True(UIManager.Instance.GetPanelWithType<SelectHeroPanel>().IsActive);
+            });
         }
 
         // The level's clock: when it runs out the team with the higher score wins and the client reports the level
@@ -55,7 +92,7 @@ namespace selneRo.Tests
         public void TimeOutGivesTheLevelToTheHigherScore()
         {
             TSingleton<CombatDataRemoteManager>.GetInstance().MapMode = CombatMapMode.CMM_PVE;
-            LevelOpens();
+            WithLevelOpen(LevelOpens);
             LevelInfoManager level = TSingleton<LevelInfoManager>.GetInstance();
             TeamStatics player, computer;
             level.GetTeamStatics(1, out player);
