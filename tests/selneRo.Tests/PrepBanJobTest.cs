@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using selneRo.GameLogic.GameHallLogic.SelectHero;
 using selneRo.GameLogic.UILogic;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.UIScript;
 using xGameUtility;
 using Xunit;
@@ -33,6 +35,26 @@ namespace selneRo.Tests
 
             HallPackets.Deliver(1, 157, s => { s.WriteInt(0); s.WriteByte(3); s.WriteInt(211); Items(s, 30001); });
             Assert.Null(prep.GetBattleRecommendEquipmentByTypeAndHeroId(PrepareBattleRecomendType.match3v3Pro, 211));
+        }
+
+        // 50/147: the ban snapshot (per camp: the players' picks and the banned heroes; the phase, the operators)
+        // puts each camp's bans in its team's slots: the player's camp is the friend team, the other the enemy.
+        [Fact]
+        public void BanSnapshotFillsEachTeamsBanSlots()
+        {
+            TSingleton<LevelInfoManager>.GetInstance().PlayerTeamID = 1;
+            HallPackets.Deliver(50, 147, s =>
+            {
+                s.WriteShort(2);
+                s.WriteShort(1); s.WriteShort(1); s.WriteInt(1001); s.WriteShort(211); s.WriteByte(0); s.WriteShort(1); s.WriteShort(213);
+                s.WriteShort(2); s.WriteShort(1); s.WriteInt(1002); s.WriteShort(0); s.WriteByte(0); s.WriteShort(1); s.WriteShort(214);
+                s.WriteByte(0); s.WriteShort(0); s.WriteShort(30);
+            });
+
+            BanSelHeroSystem ban = TSingleton<BanSelHeroSystem>.GetInstance();
+            Assert.Equal(213, ban.GetBanTeamInfo(TeamType.FriendTeam)[0].SelectHeroID);
+            Assert.True(ban.GetBanTeamInfo(TeamType.FriendTeam)[0].IsConfirmed);
+            Assert.Equal(214, ban.GetBanTeamInfo(TeamType.EnemyTeam)[0].SelectHeroID);
         }
     }
 }
