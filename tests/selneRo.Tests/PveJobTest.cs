@@ -4,7 +4,13 @@ using System.Reflection;
 using PlayerUIManager;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.GameLogic.GameStrategy;
+using selneRo.Project.Assets.Scripts.DataManager.Actor;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
+using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
+using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
+using selneRo.Project.Assets.Scripts.GameLogic.Skill;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
@@ -47,7 +53,7 @@ namespace selneRo.Tests
             }
             finally
             {
-                TSingleton<LevelLoader>.GetInstance().LoadASOP.allowSceneActivation = false;
+                if (TSingleton<LevelLoader>.GetInstance().LoadASOP != null) TSingleton<LevelLoader>.GetInstance().LoadASOP.allowSceneActivation = false;
                 TSingleton<LevelLoader>.GetInstance().Dispose();
                 Object.DestroyImmediate(sdk);
                 ThirdPtfMgr.Instance = null;
@@ -109,6 +115,64 @@ namespace selneRo.Tests
             computer.m_Srore.Value = 0;
             level.WinTeam.Value = 0;
             level.m_BattleTime.ValueInt = 300;
+        }
+
+        // The enemy base falls to the hero's skill (the client computes the hit: CombatStrategy): the level is the
+        // player's, and the client reports it won (19/23 flag 1).
+        [Fact]
+        public void EnemyBaseFallingWinsTheLevel()
+        {
+            TSingleton<GameManager>.GetInstance().InitData();
+            TSingleton<CombatDataRemoteManager>.GetInstance().MapMode = CombatMapMode.CMM_PVE;
+            WithLevelOpen(LevelOpens);
+            // the level's roles only (no player's hero info, so no team depot)
+            TSingleton<CombatDataRemoteManager>.GetInstance().UpdatePveTeamMsg(new List<CombatTeamInfo>());
+            LevelInfoManager level = TSingleton<LevelInfoManager>.GetInstance();
+            DynamicCharactor hero = Spawn(211, 921, 1);
+            DynamicCharactor home = Spawn(11000, 922, 2);
+            GameObject go = new GameObject("GameController");
+            go.AddComponent<GameStrategyPVE>();
+            try
+            {
+                level.m_BattleStarted.Value = true;
+                home.DynamicData.ModifyCurrentValue(2101, v => 50);
+                DamageInfo hit = TEventArgs<DamageInfo>.AutoCreate();
+                hit.iAttackID = 921; hit.iAttackTeamID = 1; hit.eAttackerType = 0;
+                hit.iDefencerID = 922; hit.iDefencerTeamID = 2; hit.eDefencerType = (int)home.staticData.RoleType;
+                hit.eSourceType = EDamageSourceType.EDST_SKILL; hit.iSourceID = 211111; hit.iSourceSkillID = 21111;
+
+                List<BaseStructRev> sent = HallWire.Sent(() => TSingleton<CombatStrategy>.GetInstance().RequestDamage(hit));
+
+                int hp;
+                home.DynamicData.GetValue(2101, out hp);
+                Assert.Equal(0, hp);
+                Assert.Equal(1, level.WinTeam.Value);
+                BaseStructRev end = sent.Find(p => p.mCommand == 19 && p.mSubCommand == 23);
+                Assert.NotNull(end);
+                Assert.Equal(Combat, end.ReadInt());
+                Assert.Equal(1, end.ReadInt());
+            }
+            finally
+            {
+                Object.DestroyImmediate(go);
+                GameObject[] objects = { hero.gameObject, home.gameObject };
+                DynamicCharactorMgr.GetInstance().RemoveCharactor(hero);
+                DynamicCharactorMgr.GetInstance().RemoveCharactor(home);
+                DynamicCharactorMgr.GetInstance().UpdateRemove(0f, 0f);
+                foreach (GameObject o in objects) Object.DestroyImmediate(o);
+                level.m_BattleStarted.Value = false;
+                level.WinTeam.Value = 0;
+            }
+        }
+
+        // a role as a level makes it (AddPlayerAction: a hero's level table and skills first)
+        static DynamicCharactor Spawn(int role, int id, int team)
+        {
+            TSingleton<ActorLevelDataManager>.GetInstance().LoadHerolLevel(role, false);
+            TSingleton<SkillDataManager>.GetInstance().LoadSkillData(role);
+            DynamicCharactor actor = new CharactorCreator().CreateDynamicCharactor(role, id, team, Vector3.zero, Vector3.zero, null);
+            DynamicCharactorMgr.GetInstance().AddCharactor(actor);
+            return actor;
         }
 
         // the win flag the client reports when the level's clock runs out with these scores
