@@ -7,7 +7,9 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.GameLogic.GameStrategy;
 using selneRo.Project.Assets.Scripts.DataManager.Actor;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
+using selneRo.GameLogic.Others.SceneMgr;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
+using selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
@@ -162,6 +164,48 @@ namespace selneRo.Tests
                 foreach (GameObject o in objects) Object.DestroyImmediate(o);
                 level.m_BattleStarted.Value = false;
                 level.WinTeam.Value = 0;
+            }
+        }
+
+        // The attack button's target (HeroTargetController, TT_AUTO): the nearest enemy within the hero's target range
+        // (8), even beyond its attack range (2); an ally is never taken, and with no enemy in range none is.
+        [Fact]
+        public void AttackButtonTakesTheNearestEnemyWithinTargetRange()
+        {
+            TSingleton<GameManager>.GetInstance().InitData();
+            TSingleton<CombatDataRemoteManager>.GetInstance().MapMode = CombatMapMode.CMM_PVE;
+            TSingleton<CombatDataRemoteManager>.GetInstance().UpdatePveTeamMsg(new List<CombatTeamInfo>());
+            SceneMgr scene = TSingleton<SceneMgr>.GetInstance();
+            scene.CreateData(1f, new Vector2(-32, -12), new Vector2(64, 24));
+            DynamicCharactor hero = Spawn(211, 931, 1);
+            DynamicCharactor ally = Spawn(214, 932, 1);
+            DynamicCharactor far = Spawn(212, 933, 2);
+            DynamicCharactor near = Spawn(213, 934, 2);
+            DynamicCharactor[] all = { hero, ally, far, near };
+            ally.transform.position = new Vector3(1, 0, 0);
+            far.transform.position = new Vector3(6, 0, 0);
+            near.transform.position = new Vector3(4, 0, 1);
+            try
+            {
+                foreach (DynamicCharactor a in all) a.CaculatePriority(0f, 0f);
+                CharactorTargetArg auto = new CharactorTargetArg { targetType = TargetType.TT_AUTO };
+
+                TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.ELE_ACTOR_EVENT_REQ_CHANGE_TARGET, hero, auto);
+                Assert.Same(near, hero.CurrentEnemy);
+
+                hero.ChangeCurrentEnemy(null, false, false);
+                near.transform.position = new Vector3(20, 0, 0);
+                far.transform.position = new Vector3(20, 0, 2);
+                foreach (DynamicCharactor a in all) a.CaculatePriority(0f, 0f);
+                TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.ELE_ACTOR_EVENT_REQ_CHANGE_TARGET, hero, auto);
+                Assert.Null(hero.CurrentEnemy);
+            }
+            finally
+            {
+                foreach (DynamicCharactor a in all) DynamicCharactorMgr.GetInstance().RemoveCharactor(a);
+                DynamicCharactorMgr.GetInstance().UpdateRemove(0f, 0f);
+                foreach (DynamicCharactor a in all) Object.DestroyImmediate(a.gameObject);
+                scene.Release();
             }
         }
 
