@@ -59,6 +59,8 @@ namespace selneRo.Tests
                 TSingleton<LevelLoader>.GetInstance().Dispose();
                 Object.DestroyImmediate(sdk);
                 ThirdPtfMgr.Instance = null;
+                // the level's teams go with it (a team without its hero info would give later roles no bag)
+                TSingleton<CombatDataRemoteManager>.GetInstance().UpdatePveTeamMsg(new List<CombatTeamInfo>());
                 TSingleton<GameStateManager>.GetInstance().Dispose();
                 TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.OnGameStateChanged,
                     new GameStateChangeParam { lastStateType = GameState.GameState_SeleteHero, nextStateType = GameState.GameState_Default });
@@ -127,8 +129,6 @@ namespace selneRo.Tests
             TSingleton<GameManager>.GetInstance().InitData();
             TSingleton<CombatDataRemoteManager>.GetInstance().MapMode = CombatMapMode.CMM_PVE;
             WithLevelOpen(LevelOpens);
-            // the level's roles only (no player's hero info, so no team depot)
-            TSingleton<CombatDataRemoteManager>.GetInstance().UpdatePveTeamMsg(new List<CombatTeamInfo>());
             LevelInfoManager level = TSingleton<LevelInfoManager>.GetInstance();
             DynamicCharactor hero = Spawn(211, 921, 1);
             DynamicCharactor home = Spawn(11000, 922, 2);
@@ -174,7 +174,6 @@ namespace selneRo.Tests
         {
             TSingleton<GameManager>.GetInstance().InitData();
             TSingleton<CombatDataRemoteManager>.GetInstance().MapMode = CombatMapMode.CMM_PVE;
-            TSingleton<CombatDataRemoteManager>.GetInstance().UpdatePveTeamMsg(new List<CombatTeamInfo>());
             SceneMgr scene = TSingleton<SceneMgr>.GetInstance();
             scene.CreateData(1f, new Vector2(-32, -12), new Vector2(64, 24));
             DynamicCharactor hero = Spawn(211, 931, 1);
