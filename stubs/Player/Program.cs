@@ -39,8 +39,6 @@ namespace Player
         // the levels in build order, and which start objects each creates
         static readonly string[] HallLevels = { "GameHallScene", "OffLineHallScene" };
         static readonly string[] BattleLevels = { "FIRE", "ICE", "3v3new_caodi", "3v3_ice", "3v3Pro", "5v5_01", "Despair_Canyon", "5v5_01_ice", "Tutorial", "3v3Teach", "TeachAdvance", "Teaching" };
-        // the levels the client runs itself, whose camera root holds the opening camera animation (CameraStrategyPVE)
-        static readonly string[] ClientRunLevels = { "FIRE", "Tutorial" };
         // the loading scenes LevelLoader shows before a level; those before the battle maps hold a UI root of their own
         // with the battle loading screen
         static readonly string[] LoadingLevels = { "LoadingScene", "LoadingScene2", "LoadingScene3" };
