@@ -1,4 +1,5 @@
 // Stand-in for the game's server: match making (main 19) and the battle result on the game server.
+using System.Collections.Generic;
 using GameServer.Net;
 using GameServer.State;
 
@@ -10,6 +11,8 @@ namespace GameServer.Game
         public const double MATCH_SECONDS = 2;
         /// <summary>Stamina a level against the computer costs.</summary>
         public const int PVE_POWER = 6;
+        /// <summary>The match type of a level against the computer (RemoteCombatMode.PVEMATCH): the client runs it.</summary>
+        public const int PVE_MATCH = 3;
 
         private void RegisterMatch()
         {
@@ -28,6 +31,7 @@ namespace GameServer.Game
         private string JoinCombat(Connection c, PacketReader r)
         {
             int combatMod = r.Int();
+            if (combatMod == PVE_MATCH) return PveStart(c, r);
             int mapId = r.Int();
             int mode = r.Byte();
             return JoinAs(c, combatMod, mapId, mode, "match");
@@ -66,6 +70,36 @@ namespace GameServer.Game
             return what + " mode " + combatMod + " map " + mapId + " players " + mode + ": queued as combat " + m.Id;
         }
 
+        /// <summary>
+        /// A team (or a room) queues as one: one combat for all of them, opened for the first member;
+        /// each other member gets its own login sign and its team (a room's second team plays against it).
+        /// </summary>
+        private string JoinTogether(List<Player> members, List<int> teams, int combatMod, int mapId, int mode, string what)
+        {
+            for (int i = members.Count - 1; i >= 0; i--)
+            {
+                if (!members[i].Online)
+                {
+                    members.RemoveAt(i);
+                    teams.RemoveAt(i);
+                }
+            }
+            Player first = members[0];
+            string done = JoinAs(first.Game, combatMod, mapId, mode, what);
+            CombatMatch m;
+            if (!W.Combats.TryGetValue(first.CombatId, out m) || m.CharId != first.CharId || m.State != CombatMatch.Phase.Matching) return done;
+            for (int i = 1; i < members.Count; i++)
+            {
+                Player p = members[i];
+                if (p.CombatId != 0) continue;
+                m.Mates.Add(new CombatMate { CharId = p.CharId, Sign = W.Rand.Next(100000, 999999), TeamId = teams[i] });
+                p.CombatId = m.Id;
+                p.Game.Send(19, 1, new PacketWriter().Byte(combatMod).Int((int)MATCH_SECONDS));
+                done += ", " + p.Name + " with them";
+            }
+            return done;
+        }
+
         private string MatchFound(CombatMatch m)
         {
             Player p = W.GetPlayer(m.CharId);
@@ -82,6 +116,19 @@ namespace GameServer.Game
             PacketWriter w = new PacketWriter();
             w.Fixed("127.0.0.1", 32).Int(mCfg.CombatPort).Int(m.Sign).Byte(0).Int(m.Id);
             p.Game.Send(19, 72, w);
+            foreach (CombatMate x in m.Mates)
+            {
+                Player mp = W.GetPlayer(x.CharId);
+                if (mp.Online) mp.Game.Send(19, 72, new PacketWriter().Fixed("127.0.0.1", 32).Int(mCfg.CombatPort).Int(x.Sign).Byte(0).Int(m.Id));
+            }
+            // The team goes into its combat: the client forgot the team when its match began
+            // (GroupInvitePanel hides and clears it), so the team ends here with no notice.
+            Group g = GroupOf(p);
+            if (g != null && m.Mates.Count > 0)
+            {
+                foreach (int id in g.Members) W.GetPlayer(id).GroupId = 0;
+                W.Groups.Remove(g.Id);
+            }
             return "19/72 CombatServerInfo: combat " + m.Id + " found for " + p.Name + ", combat server 127.0.0.1:" + mCfg.CombatPort + " sign " + m.Sign;
         }
 
@@ -108,6 +155,11 @@ namespace GameServer.Game
             if (p != null && p.CombatId == m.Id)
             {
                 p.CombatId = 0;
+            }
+            foreach (CombatMate x in m.Mates)
+            {
+                Player mp = W.GetPlayer(x.CharId);
+                if (mp != null && mp.CombatId == m.Id) mp.CombatId = 0;
             }
         }
 
@@ -136,8 +188,9 @@ namespace GameServer.Game
             W.Combats[m.Id] = m;
             p.CombatId = m.Id;
             c.Send(19, 42);
-            PacketWriter w = new PacketWriter().Int(m.Id).Int(map).Byte(1).Byte(1).Byte(1);
+            PacketWriter w = new PacketWriter().Int(m.Id).Int(map).Byte(2).Byte(1).Byte(1);
             w.Int(p.CharId).Short(p.ServerId).Int(p.Head).Fixed(p.Name, 32).Int(HonorRank(p));
+            w.Byte(2).Byte(1).Int(COMPUTER_CHAR).Short(p.ServerId).Int(0).Fixed(COMPUTER_NAME, 32).Int(0);
             c.Send(19, 75, w);
             return "level " + map + " against the computer: combat " + m.Id + ", picking a hero";
         }
@@ -177,7 +230,8 @@ namespace GameServer.Game
             m.State = CombatMatch.Phase.Fighting;
             m.StartTime = World.Now();
             c.Send(19, 74);
-            PacketWriter w = new PacketWriter().Byte(1).Int(1).Int(m.HeroId).Int(p.CharId).Int(m.HeroInstance).Int(0).Float(1f);
+            PacketWriter w = new PacketWriter().Byte(2).Int(1).Int(m.HeroId).Int(p.CharId).Int(m.HeroInstance).Int(0);
+            w.Int(1).Int(COMPUTER_HERO).Int(COMPUTER_CHAR).Int(0).Int(0).Float(1f);
             c.Send(19, 76, w);
             return p.Name + " starts level " + m.MapId + " with hero " + m.HeroId;
         }

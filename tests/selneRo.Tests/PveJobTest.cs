@@ -1,0 +1,245 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using PlayerUIManager;
+using selneRo.GameLogic.UILogic;
+using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.GameLogic.GameStrategy;
+using selneRo.Project.Assets.Scripts.DataManager.Actor;
+using selneRo.Project.Assets.Scripts.DataManager.Combat;
+using selneRo.GameLogic.Others.SceneMgr;
+using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
+using selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM;
+using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
+using selneRo.Project.Assets.Scripts.GameLogic.Skill;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
+using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy;
+using selneRo.Project.Assets.Scripts.GameStates;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
+using selneRo.Project.Assets.Scripts.LevelScript;
+using selneRo.Project.Assets.Scripts.RemoteScript;
+using selneRo.Project.UIScript;
+using UnityEngine;
+using Object = UnityEngine.Object;
+using xGameUtility;
+using Xunit;
+
+namespace selneRo.Tests
+{
+    public class PveJobTest
+    {
+        const int Combat = 77;
+
+        // 19/75: a level against the computer (combat id, map, two teams: the player in team 1, the computer in team 2)
+        static void LevelOpens()
+        {
+            HallPackets.Deliver(19, 75, s =>
+            {
+                s.WriteInt(Combat); s.WriteInt(1); s.WriteByte(2);
+                s.WriteByte(1); s.WriteByte(1);
+                s.WriteInt(TSingleton<UserData>.GetInstance().charId); s.WriteShort(1); s.WriteInt(0); s.WriteFixedString("Pveplayer", 32); s.WriteInt(0);
+                s.WriteByte(2); s.WriteByte(1);
+                s.WriteInt(-1); s.WriteShort(1); s.WriteInt(0); s.WriteFixedString("Computer", 32); s.WriteInt(0);
+            });
+        }
+
+        // The level start opens the hero select screen; afterwards the screens, the states and the hall level it
+        // asks for are put back.
+        static void WithLevelOpen(Action test)
+        {
+            GameObject sdk = new GameObject("ThirdPtfMgr");
+            sdk.AddComponent<ThirdPtfMgr>();
+            try
+            {
+                test();
+            }
+            finally
+            {
+                if (TSingleton<LevelLoader>.GetInstance().LoadASOP != null) TSingleton<LevelLoader>.GetInstance().LoadASOP.allowSceneActivation = false;
+                TSingleton<LevelLoader>.GetInstance().Dispose();
+                Object.DestroyImmediate(sdk);
+                ThirdPtfMgr.Instance = null;
+                // the level's teams go with it (a team without its hero info would give later roles no bag)
+                TSingleton<CombatDataRemoteManager>.GetInstance().UpdatePveTeamMsg(new List<CombatTeamInfo>());
+                TSingleton<GameStateManager>.GetInstance().Dispose();
+                TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.OnGameStateChanged,
+                    new GameStateChangeParam { lastStateType = GameState.GameState_SeleteHero, nextStateType = GameState.GameState_Default });
+                FieldInfo panels = typeof(UIManager).GetField("_panelDicts", BindingFlags.Instance | BindingFlags.NonPublic);
+                foreach (string name in new List<string>(((Dictionary<string, NGUIBasePanel>)panels.GetValue(UIManager.Instance)).Keys))
+                {
+                    UIManager.Instance.RemovePanel(name);
+                }
+            }
+        }
+
+        // The hall's "Versus the computer" mode is a PVE battle; the server's level start (19/75) sets the combat,
+        // puts the player in team 1 and the computer in team 2, and opens the hero select.
+        [Fact]
+        public void LevelStartOpensTheHeroSelectWithTheComputerAsEnemy()
+        {
+            CombatDataRemoteManager combat = TSingleton<CombatDataRemoteManager>.GetInstance();
+            combat.MapMode = CombatMapMode.CMM_PVE;
+            Assert.Equal(CombatModel.PVE, combat.comBatModel);
+            Assert.Equal(RemoteCombatMode.PVEMATCH, combat.RemoteMode);
+
+            WithLevelOpen(() =>
+            {
+                List<object> states = HallPackets.Raised(UILogicEventDefine.EUILogicEvent.GameState_ChangeState, LevelOpens);
+
+                Assert.Contains((object)GameState.GameState_SeleteHero, states);
+                Assert.Equal(Combat, combat.combatId);
+                Assert.Equal(1, TSingleton<LevelInfoManager>.GetInstance().PlayerTeamID);
+                CombatTeamInfo computer;
+                Assert.True(combat.GetTeamInfo(2, out computer));
+                Assert.Equal(-1, computer.teamCharList[0].charId);
+                Assert.True(UIManager.Instance.GetPanelWithType<SelectHeroPanel>().IsActive);
+            });
+        }
+
+        // The level's clock: when it runs out the team with the higher score wins and the client reports the level
+        // (19/23: combat id, 1 won / 2 lost); an even score has no winner and is reported lost.
+        [Fact]
+        public void TimeOutGivesTheLevelToTheHigherScore()
+        {
+            TSingleton<CombatDataRemoteManager>.GetInstance().MapMode = CombatMapMode.CMM_PVE;
+            WithLevelOpen(LevelOpens);
+            LevelInfoManager level = TSingleton<LevelInfoManager>.GetInstance();
+            TeamStatics player, computer;
+            level.GetTeamStatics(1, out player);
+            level.GetTeamStatics(2, out computer);
+
+            Assert.Equal(1, TimeOut(player, 300, computer, 100));
+            Assert.Equal(1, level.WinTeam.Value);
+            Assert.Equal(2, TimeOut(player, 100, computer, 100));
+            Assert.Equal(0, level.WinTeam.Value);
+            Assert.Equal(2, TimeOut(player, 0, computer, 300));
+            Assert.Equal(2, level.WinTeam.Value);
+
+            player.m_Srore.Value = 0;
+            computer.m_Srore.Value = 0;
+            level.WinTeam.Value = 0;
+            level.m_BattleTime.ValueInt = 300;
+        }
+
+        // The enemy base falls to the hero's skill (the client computes the hit: CombatStrategy): the level is the
+        // player's, and the client reports it won (19/23 flag 1).
+        [Fact]
+        public void EnemyBaseFallingWinsTheLevel()
+        {
+            TSingleton<GameManager>.GetInstance().InitData();
+            TSingleton<CombatDataRemoteManager>.GetInstance().MapMode = CombatMapMode.CMM_PVE;
+            WithLevelOpen(LevelOpens);
+            LevelInfoManager level = TSingleton<LevelInfoManager>.GetInstance();
+            DynamicCharactor hero = Spawn(211, 921, 1);
+            DynamicCharactor home = Spawn(11000, 922, 2);
+            GameObject go = new GameObject("GameController");
+            go.AddComponent<GameStrategyPVE>();
+            try
+            {
+                level.m_BattleStarted.Value = true;
+                home.DynamicData.ModifyCurrentValue(2101, v => 50);
+                DamageInfo hit = TEventArgs<DamageInfo>.AutoCreate();
+                hit.iAttackID = 921; hit.iAttackTeamID = 1; hit.eAttackerType = 0;
+                hit.iDefencerID = 922; hit.iDefencerTeamID = 2; hit.eDefencerType = (int)home.staticData.RoleType;
+                hit.eSourceType = EDamageSourceType.EDST_SKILL; hit.iSourceID = 211111; hit.iSourceSkillID = 21111;
+
+                List<BaseStructRev> sent = HallWire.Sent(() => TSingleton<CombatStrategy>.GetInstance().RequestDamage(hit));
+
+                int hp;
+                home.DynamicData.GetValue(2101, out hp);
+                Assert.Equal(0, hp);
+                Assert.Equal(1, level.WinTeam.Value);
+                BaseStructRev end = sent.Find(p => p.mCommand == 19 && p.mSubCommand == 23);
+                Assert.NotNull(end);
+                Assert.Equal(Combat, end.ReadInt());
+                Assert.Equal(1, end.ReadInt());
+            }
+            finally
+            {
+                Object.DestroyImmediate(go);
+                GameObject[] objects = { hero.gameObject, home.gameObject };
+                DynamicCharactorMgr.GetInstance().RemoveCharactor(hero);
+                DynamicCharactorMgr.GetInstance().RemoveCharactor(home);
+                DynamicCharactorMgr.GetInstance().UpdateRemove(0f, 0f);
+                foreach (GameObject o in objects) Object.DestroyImmediate(o);
+                level.m_BattleStarted.Value = false;
+                level.WinTeam.Value = 0;
+            }
+        }
+
+        // The attack button's target (HeroTargetController, TT_AUTO): the nearest enemy within the hero's target range
+        // (8), even beyond its attack range (2); an ally is never taken, and with no enemy in range none is.
+        [Fact]
+        public void AttackButtonTakesTheNearestEnemyWithinTargetRange()
+        {
+            TSingleton<GameManager>.GetInstance().InitData();
+            TSingleton<CombatDataRemoteManager>.GetInstance().MapMode = CombatMapMode.CMM_PVE;
+            SceneMgr scene = TSingleton<SceneMgr>.GetInstance();
+            scene.CreateData(1f, new Vector2(-32, -12), new Vector2(64, 24));
+            DynamicCharactor hero = Spawn(211, 931, 1);
+            DynamicCharactor ally = Spawn(214, 932, 1);
+            DynamicCharactor far = Spawn(212, 933, 2);
+            DynamicCharactor near = Spawn(213, 934, 2);
+            DynamicCharactor[] all = { hero, ally, far, near };
+            ally.transform.position = new Vector3(1, 0, 0);
+            far.transform.position = new Vector3(6, 0, 0);
+            near.transform.position = new Vector3(4, 0, 1);
+            try
+            {
+                foreach (DynamicCharactor a in all) a.CaculatePriority(0f, 0f);
+                CharactorTargetArg auto = new CharactorTargetArg { targetType = TargetType.TT_AUTO };
+
+                TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.ELE_ACTOR_EVENT_REQ_CHANGE_TARGET, hero, auto);
+                Assert.Same(near, hero.CurrentEnemy);
+
+                hero.ChangeCurrentEnemy(null, false, false);
+                near.transform.position = new Vector3(20, 0, 0);
+                far.transform.position = new Vector3(20, 0, 2);
+                foreach (DynamicCharactor a in all) a.CaculatePriority(0f, 0f);
+                TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.ELE_ACTOR_EVENT_REQ_CHANGE_TARGET, hero, auto);
+                Assert.Null(hero.CurrentEnemy);
+            }
+            finally
+            {
+                foreach (DynamicCharactor a in all) DynamicCharactorMgr.GetInstance().RemoveCharactor(a);
+                DynamicCharactorMgr.GetInstance().UpdateRemove(0f, 0f);
+                foreach (DynamicCharactor a in all) Object.DestroyImmediate(a.gameObject);
+                scene.Release();
+            }
+        }
+
+        // a role as a level makes it (AddPlayerAction: a hero's level table and skills first)
+        static DynamicCharactor Spawn(int role, int id, int team)
+        {
+            TSingleton<ActorLevelDataManager>.GetInstance().LoadHerolLevel(role, false);
+            TSingleton<SkillDataManager>.GetInstance().LoadSkillData(role);
+            DynamicCharactor actor = new CharactorCreator().CreateDynamicCharactor(role, id, team, Vector3.zero, Vector3.zero, null);
+            DynamicCharactorMgr.GetInstance().AddCharactor(actor);
+            return actor;
+        }
+
+        // the win flag the client reports when the level's clock runs out with these scores
+        static int TimeOut(TeamStatics player, int playerScore, TeamStatics computer, int computerScore)
+        {
+            LevelInfoManager level = TSingleton<LevelInfoManager>.GetInstance();
+            player.m_Srore.Value = playerScore;
+            computer.m_Srore.Value = computerScore;
+            level.m_BattleTime.ValueInt = 10;
+            GameObject go = new GameObject("GameController");
+            go.AddComponent<GameStrategyPVE>();
+            try
+            {
+                List<BaseStructRev> sent = HallWire.Sent(() => level.m_BattleTime.ValueInt = -1);
+                BaseStructRev end = sent.Find(p => p.mCommand == 19 && p.mSubCommand == 23);
+                Assert.NotNull(end);
+                Assert.Equal(Combat, end.ReadInt());
+                return end.ReadInt();
+            }
+            finally
+            {
+                Object.DestroyImmediate(go);
+                level.m_BattleStarted.Value = false;
+            }
+        }
+    }
+}
