@@ -85,9 +85,12 @@ namespace GameServer.Combat
                     int[] hp;
                     if (m.Hp.TryGetValue(defender, out hp)) hp[0] -= damage;
                     CombatActor a = m.Actor(defender);
-                    if (a != null && a.TeamId != CombatMatch.PlayerTeam) m.Damage += damage;
+                    CombatActor by = m.Actor(body[0] | body[1] << 8);
+                    if (a != null && by != null && a.TeamId != by.TeamId) by.Damage += damage;
                 }
-                c.Send(50, sub, new PacketWriter().Bytes(body));
+                // A minimap ping is for the sender's team (PvpMiniMapWarnPosRev); the rest is about an actor every player sees.
+                if (sub == 114) ToTeam(m, HeroOf(m, c).TeamId, sub, new PacketWriter().Bytes(body));
+                else ToAll(m, sub, new PacketWriter().Bytes(body));
                 return null;
             });
         }
@@ -111,9 +114,9 @@ namespace GameServer.Combat
                 int[] hp;
                 if (a == null || a.Dead || !m.Hp.TryGetValue(id, out hp)) return "GM " + text + ": no living actor " + id;
                 hp[0] = System.Math.Max(0, System.Math.Min(value, hp[1]));
-                c.Send(50, 85, new PacketWriter().Int(id).Int(ATTR_HP).Int(hp[0]));
+                ToAll(m, 85, new PacketWriter().Int(id).Int(ATTR_HP).Int(hp[0]));
                 if (hp[0] > 0) return "GM: actor " + id + " HP " + hp[0];
-                CombatActor hero = HeroOf(m);
+                CombatActor hero = HeroOf(m, c);
                 bool byHero = a.TeamId != hero.TeamId;
                 return "GM: actor " + id + " HP 0; " + Kill(m, byHero ? hero.ActorId : 0, byHero ? hero.TeamId : 0, id, 0, EDST_SKILL, 0);
             }
@@ -154,8 +157,8 @@ namespace GameServer.Combat
                 a.PosX = x;
                 a.PosZ = z;
             }
-            c.Send(50, 76, new PacketWriter().Bytes(body));
-            return null;
+            ToAll(m, 76, new PacketWriter().Bytes(body));
+            return a != null && m.Mates.Count > 0 && PlayerHeroes(m).Contains(a) ? "hero " + a.ActorId + " of team " + a.TeamId + " at (" + (int)x + ", " + (int)z + "), sent to " + Connected(m) + " players" : null;
         }
 
         private string Attribute(Connection c, PacketReader r)
@@ -175,7 +178,7 @@ namespace GameServer.Combat
                 }
                 hp[attr == ATTR_HP ? 0 : 1] = value;
             }
-            c.Send(50, 85, new PacketWriter().Int(actor).Int(attr).Int(value));
+            ToAll(m, 85, new PacketWriter().Int(actor).Int(attr).Int(value));
             return null;
         }
 
@@ -194,7 +197,7 @@ namespace GameServer.Combat
                 a.PosX = x;
                 a.PosZ = z;
             }
-            c.Send(50, 9, new PacketWriter().Int(actor).Float(x).Float(0).Float(z).Byte(state));
+            ToAll(m, 9, new PacketWriter().Int(actor).Float(x).Float(0).Float(z).Byte(state));
             return null;
         }
 
@@ -216,7 +219,7 @@ namespace GameServer.Combat
                 hp[0] = System.Math.Min(hp[0] + value, hp[1]);
                 cur = System.Math.Min(hp[0], short.MaxValue);
             }
-            c.Send(50, 45, new PacketWriter().Short(raiser).Short(target).Byte(type).Int(value).Int(source).Short(cur));
+            ToAll(m, 45, new PacketWriter().Short(raiser).Short(target).Byte(type).Int(value).Int(source).Short(cur));
             return null;
         }
 
@@ -232,7 +235,7 @@ namespace GameServer.Combat
             SkillInfo info;
             if (!m.SkillLevels.TryGetValue(k, out level) && CombatData.Skills.TryGetValue(skill, out info)) level = info.BasicLevel;
             m.SkillLevels[k] = ++level;
-            c.Send(50, 52, new PacketWriter().Int(actor).Int(skill).Byte(level));
+            ToAll(m, 52, new PacketWriter().Int(actor).Int(skill).Byte(level));
             return "actor " + actor + " skill " + skill + " to level " + level;
         }
 
@@ -250,7 +253,7 @@ namespace GameServer.Combat
             CombatActor old = m.Actor(a.ActorId);
             if (old != null) m.Actors.Remove(old);
             m.Actors.Add(a);
-            c.Send(50, 58, new PacketWriter().Int(a.ActorId).Int(a.RoleId).Byte(a.TeamId).Short(a.SpawnId).Short(a.RespawnId).Int(a.DepotRoleId));
+            ToAll(m, 58, new PacketWriter().Int(a.ActorId).Int(a.RoleId).Byte(a.TeamId).Short(a.SpawnId).Short(a.RespawnId).Int(a.DepotRoleId));
             return null;
         }
 
@@ -267,7 +270,7 @@ namespace GameServer.Combat
             int skill = r.Int();
             int instance = m.NextEffect++;
             m.Effects[instance] = new[] { defender, effect, attacker, param };
-            c.Send(50, 60, new PacketWriter().Int(instance).Short(attacker).Short(defender).Int(effect).Int(param).Float(x).Float(z).Int(skill).Int(0));
+            ToAll(m, 60, new PacketWriter().Int(instance).Short(attacker).Short(defender).Int(effect).Int(param).Float(x).Float(z).Int(skill).Int(0));
             return null;
         }
 
@@ -282,7 +285,7 @@ namespace GameServer.Combat
                 if (e.Value[0] == unit && e.Value[1] == buff)
                 {
                     m.Effects.Remove(e.Key);
-                    c.Send(50, 112, new PacketWriter().Int(e.Key).Short(e.Value[2]).Short(unit).Int(buff).Int(e.Value[3]));
+                    ToAll(m, 112, new PacketWriter().Int(e.Key).Short(e.Value[2]).Short(unit).Int(buff).Int(e.Value[3]));
                     return null;
                 }
             }
@@ -296,14 +299,14 @@ namespace GameServer.Combat
             int skill = r.Int();
             int target = r.Has(2) ? r.Short() : 0;
             int state = r.Has(1) ? r.Byte() : 2;
-            CombatActor hero = HeroOf(m);
+            CombatActor hero = HeroOf(m, c);
             if (state == 1)
             {
                 // A hit key of the hero's attack or skill: the server resolves the effects.
-                return SkillHit(m, hero, skill, target);
+                return SkillHit(m, hero, skill, target) + (m.Mates.Count > 0 ? " (sent to " + Connected(m) + " players)" : string.Empty);
             }
             // The skill's cooldown point (state 2): confirmed, the client then spends its cost and starts its cooldown.
-            c.Send(50, 115, new PacketWriter().Short(hero.ActorId).Int(skill));
+            ToAll(m, 115, new PacketWriter().Short(hero.ActorId).Int(skill));
             return "actor " + hero.ActorId + " skill " + skill + " used";
         }
 
@@ -396,10 +399,10 @@ namespace GameServer.Combat
                 return "actor " + deadId + " is already dead";
             }
             dead.Dead = true;
-            CombatActor hero = HeroOf(m);
+            // The kill's gold and experience go to the killer when it is a player's hero, else to its team's first player's hero.
+            CombatActor hero = PlayerHeroes(m).Find(x => x.ActorId == killer) ?? PlayerHeroes(m).Find(x => x.TeamId == killerTeam);
             int money = 0;
             int exp = 0;
-            string what;
             if (dead.RoleId == ROLE_TOWER_1 || dead.RoleId == ROLE_BASE_1 || dead.RoleId == ROLE_TOWER_2 || dead.RoleId == ROLE_BASE_2)
             {
                 m.BuildingsLost[dead.TeamId]++;
@@ -407,36 +410,34 @@ namespace GameServer.Combat
             int[] hp;
             if (m.Hp.TryGetValue(deadId, out hp)) hp[0] = 0;
             RoleLevel deadStats = Stats(dead);
-            if (dead == hero)
+            string what = string.Empty;
+            if (PlayerHeroes(m).Contains(dead))
             {
-                m.Deaths++;
+                dead.Deaths++;
                 int revive = deadStats.ReviveTime > 0 ? deadStats.ReviveTime : REVIVE_SECONDS;
-                what = "the player's hero fell, revive in " + revive + " s";
+                what = "the hero of a player (actor " + dead.ActorId + ") fell, revive in " + revive + " s; ";
                 // The revive time first (50/85 attribute 2551): the client's dead state counts it down.
-                if (m.Combat != null) m.Combat.Send(50, 85, new PacketWriter().Int(hero.ActorId).Int(ATTR_REVIVE_TIME).Int(revive));
+                ToAll(m, 85, new PacketWriter().Int(dead.ActorId).Int(ATTR_REVIVE_TIME).Int(revive));
                 long at = World.NowMs() + revive * 1000L;
-                hero.ReviveAt = at;
-                Scheduler.After(revive, Name, () => hero.ReviveAt == at ? Revive(m, hero) : null);
+                dead.ReviveAt = at;
+                Scheduler.After(revive, Name, () => dead.ReviveAt == at ? Revive(m, dead) : null);
             }
-            else if (dead.TeamId == CombatMatch.PlayerTeam)
+            if (hero == null || dead.TeamId == hero.TeamId)
             {
-                what = "own role " + dead.RoleId + " fell";
+                what += "role " + dead.RoleId + " of team " + dead.TeamId + " fell";
             }
             else
             {
                 // The dead role's gold and experience (its level's DeadMoney, DeadExp).
                 money = deadStats.DeadMoney;
                 exp = deadStats.DeadExp;
-                if (dead.RoleId != ROLE_TOWER_2 && dead.RoleId != ROLE_BASE_2 && System.Array.IndexOf(NeutralRoles, dead.RoleId) < 0) m.SoldierKills++;
-                string up = string.Empty;
-                if (killerTeam == CombatMatch.PlayerTeam)
-                {
-                    m.BattleMoney += money;
-                    up = GiveExp(m, hero, exp);
-                }
-                what = "role " + dead.RoleId + " fell: " + money + " gold, " + exp + " exp" + up;
+                if (PlayerHeroes(m).Contains(dead)) hero.Kills++;
+                else if (dead.RoleId != ROLE_TOWER_2 && dead.RoleId != ROLE_BASE_2 && dead.RoleId != ROLE_TOWER_1 && dead.RoleId != ROLE_BASE_1 && System.Array.IndexOf(NeutralRoles, dead.RoleId) < 0) hero.SoldierKills++;
+                hero.Money += money;
+                string up = GiveExp(m, hero, exp);
+                what += "role " + dead.RoleId + " fell: " + money + " gold, " + exp + " exp to actor " + hero.ActorId + up;
             }
-            if (m.Combat != null) m.Combat.Send(50, 14, new PacketWriter().Int(killer).Int(deadId).Int(source).Byte(damageType).Int(skill).Short(money).Short(exp).Byte(0).Short(0));
+            ToAll(m, 14, new PacketWriter().Int(killer).Int(deadId).Int(source).Byte(damageType).Int(skill).Short(money).Short(exp).Byte(0).Short(0));
             KillNotice(m, killer, killerTeam, dead);
             if (dead.RoleId == ROLE_BASE_2)
             {
@@ -451,13 +452,13 @@ namespace GameServer.Combat
 
         private string Revive(CombatMatch m, CombatActor a)
         {
-            if (m.State != CombatMatch.Phase.Fighting || !a.Dead || m.Combat == null) return null;
+            if (m.State != CombatMatch.Phase.Fighting || !a.Dead || !AnyPlayer(m)) return null;
             a.Dead = false;
             int[] hp;
             if (m.Hp.TryGetValue(a.ActorId, out hp)) hp[0] = hp[1];
             a.PosX = a.X;
             a.PosZ = a.Z;
-            m.Combat.Send(50, 21, new PacketWriter().Short(a.ActorId).Short((int)a.X).Short(0).Short((int)a.Z));
+            ToAll(m, 21, new PacketWriter().Short(a.ActorId).Short((int)a.X).Short(0).Short((int)a.Z));
             return "50/21 CombatHeroRevive: actor " + a.ActorId + " back at (" + (int)a.X + ", " + (int)a.Z + ")";
         }
 
@@ -465,8 +466,8 @@ namespace GameServer.Combat
         {
             CombatMatch m = M(c);
             if (m == null || m.State != CombatMatch.Phase.Fighting) return "refused: no battle";
-            CombatActor hero = HeroOf(m);
-            Player p = W.GetPlayer(m.CharId);
+            CombatActor hero = HeroOf(m, c);
+            Player p = W.GetPlayer(MateOf(m, c) != null ? MateOf(m, c).CharId : m.CharId);
             if (!hero.Dead)
             {
                 return "refused: hero is alive";
@@ -547,7 +548,8 @@ namespace GameServer.Combat
             m.WinTeam = winTeam;
             Player p = W.GetPlayer(m.CharId);
             bool win = winTeam == CombatMatch.PlayerTeam;
-            int gold = (win ? 150 : 50) + m.Kills * 10 + m.SoldierKills;
+            CombatActor hero = HeroOf(m) ?? new CombatActor();
+            int gold = (win ? 150 : 50) + hero.Kills * 10 + hero.SoldierKills;
             int honor = win ? 10 : 2;
             int exp = win ? 100 : 40;
             int seconds = System.Math.Max(0, World.Now() - m.StartTime);
@@ -559,8 +561,8 @@ namespace GameServer.Combat
             if (used != null) used.UseTimes++;
             p.History.Add(new BattleRecord
             {
-                CombatId = m.Id, HeroId = m.HeroId, Win = win, Mode = m.CombatMod, Kills = m.Kills, Deaths = m.Deaths, Damage = m.Damage,
-                Money = m.BattleMoney, Towers = m.BuildingsLost[CombatMatch.EnemyTeam], Soldiers = m.SoldierKills, Time = m.StartTime, Seconds = seconds,
+                CombatId = m.Id, HeroId = m.HeroId, Win = win, Mode = m.CombatMod, Kills = hero.Kills, Deaths = hero.Deaths, Damage = hero.Damage,
+                Money = hero.Money, Towers = m.BuildingsLost[CombatMatch.EnemyTeam], Soldiers = hero.SoldierKills, Time = m.StartTime, Seconds = seconds,
             });
             Game.GameServer.AdvanceMission(p, 1001);
             if (win) Game.GameServer.AdvanceMission(p, 1002);
@@ -570,10 +572,10 @@ namespace GameServer.Combat
 
             PacketWriter w = new PacketWriter();
             w.Int(m.Id).Int(exp).Int(gold).Int(0).Int(win ? 1 : 2).Byte(reason).Short(1);
-            w.Int(m.Kills).Int(m.Deaths).Int(honor).Int(0).Int(0).Int(0);
+            w.Int(hero.Kills).Int(hero.Deaths).Int(honor).Int(0).Int(0).Int(0);
             w.Short(0);                                            // drops
-            w.Short(1).Int(p.CharId).Int(m.BattleMoney).Short(m.Kills).Short(m.Deaths).Short(0).Short(m.SoldierKills);
-            w.Byte(0).Byte(0).Int(0).Int(0).Int(0).Int(0).Int(m.Damage).Int(seconds).Int(0);
+            w.Short(1).Int(p.CharId).Int(hero.Money).Short(hero.Kills).Short(hero.Deaths).Short(0).Short(hero.SoldierKills);
+            w.Byte(0).Byte(0).Int(0).Int(0).Int(0).Int(0).Int(hero.Damage).Int(seconds).Int(0);
             w.Byte(0).Int(0).Float(1f).Byte(0).Float(1f);
             w.Int(0).Int(win ? p.CharId : 0).Int(0).Int(win ? 0 : p.CharId).Int(exp).Byte(0);
             if (m.Combat != null && !m.Combat.Closed)
@@ -587,7 +589,7 @@ namespace GameServer.Combat
             }
             MatesEnd(m, winTeam, reason, exp, seconds);
             Game.GameServer.Instance.EndMatch(m);
-            return "combat " + m.Id + " over (" + why + "): " + (win ? "won" : "lost") + ", +" + gold + " gold, +" + honor + " honor, " + m.Kills + "/" + m.Deaths;
+            return "combat " + m.Id + " over (" + why + "): " + (win ? "won" : "lost") + ", +" + gold + " gold, +" + honor + " honor, " + hero.Kills + "/" + hero.Deaths;
         }
     }
 }

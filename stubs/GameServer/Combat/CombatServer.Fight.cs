@@ -136,15 +136,15 @@ namespace GameServer.Combat
             bool critical;
             int type;
             int damage = EffectDamage(e, Stats(attacker), Stats(defender), RoleType(defender) != ROLE_TYPE_BASE, s_Roll.Next(1, 10000), out critical, out type);
-            if (damage <= 0 || m.Combat == null) return 0;
+            if (damage <= 0 || !AnyPlayer(m)) return 0;
             int[] hp;
             if (m.Hp.TryGetValue(defender.ActorId, out hp)) hp[0] = Math.Max(0, hp[0] - damage);
-            if (attacker.TeamId == CombatMatch.PlayerTeam) m.Damage += damage;
+            attacker.Damage += damage;
             PacketWriter w = new PacketWriter();
             w.Short(attacker.ActorId).Byte(attacker.TeamId).Byte(Math.Max(0, RoleType(attacker)));
             w.Short(defender.ActorId).Byte(defender.TeamId).Byte(Math.Max(0, RoleType(defender)));
             w.Byte(EDST_SKILL).Int(e.Id).Int(damage).Byte(critical ? 1 : 0).Byte(type).Int(skillId);
-            m.Combat.Send(50, 13, w);
+            ToAll(m, 13, w);
             if (hp != null && hp[0] == 0)
             {
                 Log.Line(Name, Kill(m, attacker.ActorId, attacker.TeamId, defender.ActorId, e.Id, EDST_SKILL, skillId));
@@ -155,7 +155,7 @@ namespace GameServer.Combat
         /// <summary>Puts an effect (a buff and the like) on a target: 50/60, run by the client's effect code.</summary>
         private void Apply(CombatMatch m, CombatActor attacker, CombatActor target, EffectInfo e, int skillId)
         {
-            if (m.Combat == null) return;
+            if (!AnyPlayer(m)) return;
             if (e.Buff == "eGiddyHero")
             {
                 // A stunned actor (a tower the server runs) cannot attack until the stun ends.
@@ -165,7 +165,7 @@ namespace GameServer.Combat
             }
             int instance = m.NextEffect++;
             m.Effects[instance] = new[] { target.ActorId, e.Id, attacker.ActorId, 0 };
-            m.Combat.Send(50, 60, new PacketWriter().Int(instance).Short(attacker.ActorId).Short(target.ActorId).Int(e.Id).Int(0)
+            ToAll(m, 60, new PacketWriter().Int(instance).Short(attacker.ActorId).Short(target.ActorId).Int(e.Id).Int(0)
                 .Float(target.PosX).Float(target.PosZ).Int(skillId).Int(0));
         }
 
@@ -254,7 +254,7 @@ namespace GameServer.Combat
                     int add = role.At(hero.Level).Hp - hp[1];
                     hp[1] += add;
                 }
-                if (m.Combat != null) m.Combat.Send(50, 85, new PacketWriter().Int(hero.ActorId).Int(ATTR_LEVEL).Int(hero.Level));
+                ToAll(m, 85, new PacketWriter().Int(hero.ActorId).Int(ATTR_LEVEL).Int(hero.Level));
             }
             return hero.Level > before ? ", hero to level " + hero.Level : string.Empty;
         }
@@ -272,7 +272,7 @@ namespace GameServer.Combat
         /// </summary>
         private string TowerTick(CombatMatch m)
         {
-            if (m.State != CombatMatch.Phase.Fighting || m.Combat == null) return null;
+            if (m.State != CombatMatch.Phase.Fighting || !AnyPlayer(m)) return null;
             long now = World.NowMs();
             List<string> done = new List<string>();
             foreach (CombatActor tower in m.Actors)
@@ -292,7 +292,7 @@ namespace GameServer.Combat
                     if (id != tower.Target)
                     {
                         tower.Target = id;
-                        m.Combat.Send(50, 92, new PacketWriter().Int(tower.ActorId).Int(id));
+                        ToAll(m, 92, new PacketWriter().Int(tower.ActorId).Int(id));
                         if (!m.NextAttack.ContainsKey(tower.ActorId) || m.NextAttack[tower.ActorId] < now) m.NextAttack[tower.ActorId] = now + 500;
                     }
                     enemy = best;

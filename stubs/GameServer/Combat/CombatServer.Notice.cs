@@ -39,7 +39,7 @@ namespace GameServer.Combat
         /// <summary>Called as an actor falls (Kill).</summary>
         private void KillNotice(CombatMatch m, int killer, int killerTeam, CombatActor dead)
         {
-            if (m.Combat == null || RoleType(dead) != 0) return;
+            if (!AnyPlayer(m) || RoleType(dead) != 0) return;
             Dictionary<int, int> runs;
             bool first = !mRuns.TryGetValue(m, out runs);
             if (first)

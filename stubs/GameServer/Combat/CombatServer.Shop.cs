@@ -103,7 +103,7 @@ namespace GameServer.Combat
             int spent;
             mSpent[m].TryGetValue(heroId, out spent);
             int income = MoneyTime > 0 ? (World.Now() - m.StartTime) / MoneyTime * MoneyAdd : 0;
-            return InitialMoney + income + (heroId == HeroOf(m).ActorId ? m.BattleMoney : 0) - spent;
+            return InitialMoney + income + (m.Actor(heroId) != null ? m.Actor(heroId).Money : 0) - spent;
         }
 
         /// <summary>At the battle's start: the surrender opens; the starting gold, then the gold again whenever it changed.</summary>
@@ -119,7 +119,7 @@ namespace GameServer.Combat
 
         private string GoldTick(CombatMatch m)
         {
-            if (m.State != CombatMatch.Phase.Fighting || m.Combat == null)
+            if (m.State != CombatMatch.Phase.Fighting || !AnyPlayer(m))
             {
                 mSpent.Remove(m);
                 mGoldSent.Remove(m);

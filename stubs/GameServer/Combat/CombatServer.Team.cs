@@ -35,6 +35,28 @@ namespace GameServer.Combat
             }
         }
 
+        /// <summary>Sends to the players of one team.</summary>
+        private static void ToTeam(CombatMatch m, int team, int sub, PacketWriter w)
+        {
+            if (m.Combat != null && team == CombatMatch.PlayerTeam) m.Combat.Send(50, sub, w);
+            foreach (CombatMate x in m.Mates)
+            {
+                if (x.Combat != null && x.TeamId == team) x.Combat.Send(50, sub, w);
+            }
+        }
+
+        /// <summary>Some player of the combat is connected.</summary>
+        private static bool AnyPlayer(CombatMatch m)
+        {
+            return Connected(m) > 0;
+        }
+
+        /// <summary>How many players of the combat are connected.</summary>
+        private static int Connected(CombatMatch m)
+        {
+            return (m.Combat != null ? 1 : 0) + m.Mates.FindAll(x => x.Combat != null).Count;
+        }
+
         /// <summary>One team of CombatTeamInfoRev: its players (the one the combat was opened for first, on team 1).</summary>
         private void TeamOf(PacketWriter w, CombatMatch m, int team)
         {
@@ -118,8 +140,8 @@ namespace GameServer.Combat
         }
 
         /// <summary>
-        /// The battle's end for the other players: each is paid as its team fared (no kills are
-        /// counted for them) and gets 50/39 and its own 50/62, or the result waits for main 78.
+        /// The battle's end for the other players: each is paid as its team fared and its hero
+        /// scored, and gets 50/39 and its own 50/62, or the result waits for main 78.
         /// </summary>
         private void MatesEnd(CombatMatch m, int winTeam, int reason, int exp, int seconds)
         {
@@ -127,22 +149,25 @@ namespace GameServer.Combat
             {
                 Player p = W.GetPlayer(x.CharId);
                 bool win = x.TeamId == winTeam;
-                int gold = win ? 150 : 50;
+                int i = 1 + m.Mates.IndexOf(x);
+                CombatActor hero = i < m.Actors.Count ? m.Actors[i] : new CombatActor();
+                int gold = (win ? 150 : 50) + hero.Kills * 10 + hero.SoldierKills;
                 int honor = win ? 10 : 2;
                 p.Gold += gold;
                 p.Honor += honor;
                 p.BattleTimes++;
                 if (win) p.Wins++;
-                p.History.Add(new BattleRecord { CombatId = m.Id, HeroId = x.HeroId, Win = win, Mode = m.CombatMod, Time = m.StartTime, Seconds = seconds });
+                p.History.Add(new BattleRecord { CombatId = m.Id, HeroId = x.HeroId, Win = win, Mode = m.CombatMod, Kills = hero.Kills, Deaths = hero.Deaths, Damage = hero.Damage,
+                    Money = hero.Money, Soldiers = hero.SoldierKills, Time = m.StartTime, Seconds = seconds });
                 Game.GameServer.SendGold(p);
                 Game.GameServer.SendProperty(p, Catalogue.HONOR, p.Honor);
                 Game.GameServer.SendProperty(p, Catalogue.BATTLE_TIME, p.BattleTimes);
                 PacketWriter w = new PacketWriter();
                 w.Int(m.Id).Int(exp).Int(gold).Int(0).Int(win ? 1 : 2).Byte(reason).Short(1);
-                w.Int(0).Int(0).Int(honor).Int(0).Int(0).Int(0);
+                w.Int(hero.Kills).Int(hero.Deaths).Int(honor).Int(0).Int(0).Int(0);
                 w.Short(0);
-                w.Short(1).Int(p.CharId).Int(0).Short(0).Short(0).Short(0).Short(0);
-                w.Byte(0).Byte(0).Int(0).Int(0).Int(0).Int(0).Int(0).Int(seconds).Int(0);
+                w.Short(1).Int(p.CharId).Int(hero.Money).Short(hero.Kills).Short(hero.Deaths).Short(0).Short(hero.SoldierKills);
+                w.Byte(0).Byte(0).Int(0).Int(0).Int(0).Int(0).Int(hero.Damage).Int(seconds).Int(0);
                 w.Byte(0).Int(0).Float(1f).Byte(0).Float(1f);
                 w.Int(0).Int(win ? p.CharId : 0).Int(0).Int(win ? 0 : p.CharId).Int(exp).Byte(0);
                 if (x.Combat != null && !x.Combat.Closed)

@@ -70,6 +70,7 @@ namespace GameServer.Combat
         protected override void Closed(Connection c)
         {
             CombatMatch m = M(c);
+            if (MateOf(m, c) != null) MateOf(m, c).Combat = null;
             if (m == null || m.Combat != c)
             {
                 return;
@@ -299,7 +300,7 @@ namespace GameServer.Combat
             int charId = r.Int();
             CombatMatch m = M(c);
             if (m == null) return "refused: no combat";
-            c.Send(50, 27, new PacketWriter().Byte(team).Byte(progress).Int(charId));
+            ToAll(m, 27, new PacketWriter().Byte(team).Byte(progress).Int(charId));
             return progress == 100 ? "loaded 100%" : null;
         }
 

@@ -27,6 +27,12 @@ namespace GameServer.State
         public long ReviveAt;
         /// <summary>The actor's current enemy (towers), 0 for none.</summary>
         public int Target;
+        /// <summary>A player's hero's score: heroes killed, deaths, soldiers killed, the gold of its kills, damage dealt.</summary>
+        public int Kills;
+        public int Deaths;
+        public int SoldierKills;
+        public int Money;
+        public int Damage;
     }
 
     /// <summary>
@@ -70,11 +76,6 @@ namespace GameServer.State
         public int StartTime;
         public int EndTime;
         public int WinTeam;
-        public int Kills;
-        public int Deaths;
-        public int SoldierKills;
-        public int BattleMoney;
-        public int Damage;
         public int NextEffect = 1;
         public List<CombatActor> Actors = new List<CombatActor>();
         /// <summary>Skill levels by (actor id &lt;&lt; 16 | skill id), raised by UpgradeHeroSkill.</summary>
