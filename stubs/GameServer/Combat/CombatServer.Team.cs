@@ -6,6 +6,8 @@ namespace GameServer.Combat
 {
     public partial class CombatServer
     {
+        public const int MATE_INSTANCE = 1000000;
+
         /// <summary>50/3 of a team member the combat was not opened for: known by its own sign.</summary>
         private string MateLogin(Connection c, CombatMatch m, CombatMate mate, int back)
         {
@@ -18,6 +20,15 @@ namespace GameServer.Combat
             c.Tag = m;
             c.Send(50, 11, TeamInfo(m, W.GetPlayer(m.CharId), back != 0 && m.State != CombatMatch.Phase.Selecting));
             return "combat " + m.Id + ": " + W.GetPlayer(mate.CharId).Name + " logged in with the team, team info sent";
+        }
+
+        /// <summary>
+        /// The depot id a mate's hero carries in the combat (50/44, 50/67, 50/109), by which each client knows its own
+        /// hero: one of the mate's own, as every account numbers its heroes from 1 and a hero free this week has none.
+        /// </summary>
+        private static int MateInstance(CombatMate mate)
+        {
+            return MATE_INSTANCE + mate.CharId;
         }
 
         private static CombatMate MateOf(CombatMatch m, Connection c)
@@ -80,7 +91,7 @@ namespace GameServer.Combat
             OwnedHero h = p.FindHero(heroId);
             if (h == null && System.Array.IndexOf(Catalogue.WeekFreeHeroes, heroId) < 0) return "refused: hero " + heroId + " is not owned";
             mate.HeroId = heroId;
-            mate.HeroInstance = h != null ? h.InstanceId : 0;
+            mate.HeroInstance = MateInstance(mate);
             ToAll(m, 44, new PacketWriter().Int(heroId).Int(pos).Int(p.CharId).Int(mate.HeroInstance));
             return p.Name + " picks hero " + heroId;
         }
@@ -91,7 +102,7 @@ namespace GameServer.Combat
             if (mate.HeroId == 0)
             {
                 mate.HeroId = p.Heroes[0].HeroId;
-                mate.HeroInstance = p.Heroes[0].InstanceId;
+                mate.HeroInstance = MateInstance(mate);
                 ToAll(m, 44, new PacketWriter().Int(mate.HeroId).Int(0).Int(p.CharId).Int(mate.HeroInstance));
             }
             mate.Confirmed = true;
