@@ -59,8 +59,10 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Combat
         CROSSARENA,
         CUSTOM_ROOM_5v5,
         CUTSCENE,
-        CampaignLevel,
-        CheckPoint,
+        // The loading screen's name of the level the client runs against the computer (it waits
+        // for no other player); the members after it keep their numbers.
+        CampaignLevel = PVE,
+        CheckPoint = 68,
         CmGod,
         CombatMapMode_1v1,
         CombatMapMode_5V5LADDER,
