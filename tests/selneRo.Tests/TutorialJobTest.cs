@@ -2,10 +2,16 @@ using System.Collections.Generic;
 using PlayerUIManager;
 using selneRo.DataManager;
 using selneRo.GameLogic.UILogic.GameHallLogic;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.DataManager.Combat;
+using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.RemoteScript;
 using selneRo.Project.UIScript;
+using UnityEngine;
 using xGameUtility;
 using Xunit;
 
@@ -63,6 +69,41 @@ namespace selneRo.Tests
             finally
             {
                 guide.CurStep = step;
+            }
+        }
+
+        // The teach buttons' map mode (ModePanel: PVE4; the tutorial choice and ModePanel1: None) is the tutorial's:
+        // the teach level runs on the client (GameStrategyPVE), and its end is the player's and closes the teach
+        // level (TeachLevelEnd) without reporting a level to the server (no 19/23).
+        [Fact]
+        public void TeachLevelRunsOnTheClientAndItsEndIsThePlayers()
+        {
+            CombatDataRemoteManager combat = TSingleton<CombatDataRemoteManager>.GetInstance();
+            LevelInfoManager level = TSingleton<LevelInfoManager>.GetInstance();
+            foreach (CombatMapMode teach in new[] { CombatMapMode.PVE4, CombatMapMode.None })
+            {
+                combat.MapMode = teach;
+                Assert.Equal(CombatModel.PVE, combat.comBatModel);
+                GameObject go = new GameObject("GameController");
+                go.AddComponent<GameStrategyPVE>();
+                try
+                {
+                    CombatEndArgs end = TEventArgs<CombatEndArgs>.AutoCreate();
+                    end.WinTeam = 2;
+                    List<object> closed = null;
+                    List<BaseStructRev> sent = HallWire.Sent(() => closed = HallPackets.Raised(UILogicEventDefine.EUILogicEvent.UILogicEvent_TeachLevelEnd,
+                        () => LevelEventManager.GetInstance().RaiseEvent(LevelEventDefine.ELE_COMBAT_END, null, end)));
+
+                    Assert.Single(closed);
+                    Assert.Equal(1, level.WinTeam.Value);
+                    Assert.DoesNotContain(sent, p => p.mCommand == 19 && p.mSubCommand == 23);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(go);
+                    level.WinTeam.Value = 0;
+                    combat.MapMode = CombatMapMode.PVE;
+                }
             }
         }
     }

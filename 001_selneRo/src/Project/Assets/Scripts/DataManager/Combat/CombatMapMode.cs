@@ -109,16 +109,18 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Combat
         Match,
         NEWTESTMAP,
         NORMAL_5V5,
-        None,
-        ONE_BATTLE_ARENA,
+        // The teach buttons' names of the tutorial levels' map mode (None: the tutorial choice and
+        // ModePanel1, PVE4: ModePanel); the members after each keep their numbers.
+        None = TUTORIAL,
+        ONE_BATTLE_ARENA = 116,
         PAOMADENG,
         PERSONAL_ARENA_5v5,
         PHQC_DLD5V5,
         PHQC_MIN3V3,
         PRO_5V5,
         PRO_MIN3V3,
-        PVE4,
-        PVEHEAD,
+        PVE4 = TUTORIAL,
+        PVEHEAD = 124,
         // A custom room of mode 1 (CustomRoom) plays the 3v3 match's map; the members after it keep their numbers.
         RANK_3v3 = MIRROR,
         RANK_5v5 = 126,
