@@ -121,6 +121,38 @@ namespace selneRo.Tests
             level.m_BattleTime.ValueInt = 300;
         }
 
+        // The loading screen of a level against the computer waits for no other player: once the level marks itself
+        // loaded (the level tree's SetBattleInitRateAction 100), all count as loaded and the screen closes a second later.
+        [Fact]
+        public void LevelLoadedClosesTheLoadingScreen()
+        {
+            TSingleton<CombatDataRemoteManager>.GetInstance().MapMode = CombatMapMode.CMM_PVE;
+            LevelInfoManager level = TSingleton<LevelInfoManager>.GetInstance();
+            WithLevelOpen(() =>
+            {
+                LevelOpens();
+                // the hall level the hero select asks for stays unloaded (it would take the loading screen with it)
+                if (TSingleton<LevelLoader>.GetInstance().LoadASOP != null) TSingleton<LevelLoader>.GetInstance().LoadASOP.allowSceneActivation = false;
+                GameObject loading = (GameObject)Object.Instantiate(Resources.Load("UIPrefab/LoadingScene/BattleLoading", typeof(GameObject)));
+                try
+                {
+                    EngineLoop.RunFrame(0.02f);
+                    Assert.False(level.m_AllLoaded.Value);
+
+                    level.m_BattleInitRate.Value = 100;
+                    Assert.True(level.m_AllLoaded.Value);
+                    for (int i = 0; i < 6; i++) EngineLoop.RunFrame(0.25f);
+                    Assert.True(loading == null);
+                }
+                finally
+                {
+                    if (loading != null) Object.DestroyImmediate(loading);
+                    level.m_AllLoaded.Value = false;
+                    level.m_BattleInitRate.Value = 0;
+                }
+            });
+        }
+
         // The enemy base falls to the hero's skill (the client computes the hit: CombatStrategy): the level is the
         // player's, and the client reports it won (19/23 flag 1).
         [Fact]
