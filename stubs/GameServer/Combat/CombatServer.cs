@@ -333,7 +333,7 @@ namespace GameServer.Combat
                 if (m.State != CombatMatch.Phase.Fighting) return null;
                 // At the bell the side that lost fewer buildings wins; even goes to the defenders.
                 int win = m.BuildingsLost[CombatMatch.PlayerTeam] < m.BuildingsLost[CombatMatch.EnemyTeam] ? CombatMatch.PlayerTeam : CombatMatch.EnemyTeam;
-                return EndBattle(m, win, 2, "time is up");
+                return EndBattle(m, win, 5, "time is up");    // BattleEndReason.BattleEnd_OutTime
             });
             return "combat " + combatId + " started, " + mCfg.BattleSeconds + " s on the clock";
         }
