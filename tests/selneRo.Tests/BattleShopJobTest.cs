@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.Net;
-using System.Net.Sockets;
 using selneRo.GameLogic.Store.BattleShop;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat.EventProcesser;
@@ -59,42 +56,6 @@ namespace selneRo.Tests
             });
         }
 
-        // what the action sends on the combat socket (the combat server's side of a socket of this machine)
-        internal static List<BaseStructRev> CombatSent(Action action)
-        {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            RemoteManager remote = TSingleton<RemoteManager>.GetInstance();
-            try
-            {
-                remote.ConnectCombatServer("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port, true);
-                using (TcpClient server = listener.AcceptTcpClient())
-                {
-                    Stopwatch clock = Stopwatch.StartNew();
-                    while (!remote.combatSocket.Isconnected() && clock.ElapsedMilliseconds < 2000) System.Threading.Thread.Sleep(5);
-                    action();
-                    List<byte> bytes = new List<byte>();
-                    byte[] buffer = new byte[4096];
-                    server.ReceiveTimeout = 300;
-                    try
-                    {
-                        for (int n; (n = server.GetStream().Read(buffer, 0, buffer.Length)) > 0; ) bytes.AddRange(buffer[..n]);
-                    }
-                    catch (System.IO.IOException)
-                    {
-                        // nothing more arrived in time
-                    }
-                    List<BaseStructRev> got = new List<BaseStructRev>();
-                    RemoteManager.SplitPackage(bytes.ToArray(), 0, bytes.Count, null, got);
-                    return got;
-                }
-            }
-            finally
-            {
-                remote.DisposeCombatServer();
-                listener.Stop();
-            }
-        }
 
         private bool Buy(int item)
         {
@@ -125,7 +86,7 @@ namespace selneRo.Tests
         public void BuyClickSendsTheItemForTheHerosEquipmentBag()
         {
             m_sides.SetValue(m_sides.Hero, GOLD, 300);
-            List<BaseStructRev> sent = CombatSent(() => Assert.True(Buy(10001)));
+            List<BaseStructRev> sent = HallWire.CombatSent(() => Assert.True(Buy(10001)));
 
             BaseStructRev buy = Assert.Single(sent);
             Assert.Equal(81, buy.mSubCommand);
@@ -137,7 +98,7 @@ namespace selneRo.Tests
         {
             // short of the price: nothing is asked
             m_sides.SetValue(m_sides.Hero, GOLD, 299);
-            Assert.Empty(CombatSent(() => Assert.False(Buy(10001))));
+            Assert.Empty(HallWire.CombatSent(() => Assert.False(Buy(10001))));
 
             // a part in the bag comes off the price (Great Sword 10003 is built from Iron Sword 10002) and is taken back
             Slot(0, 1, 10002, 1);
@@ -148,12 +109,12 @@ namespace selneRo.Tests
             // a full bag takes no other item, though there is gold enough
             for (int i = 1; i < 6; i++) Slot(i, 1, 10001, 1);
             m_sides.SetValue(m_sides.Hero, GOLD, 5000);
-            Assert.Empty(CombatSent(() => Assert.False(Buy(10004))));
+            Assert.Empty(HallWire.CombatSent(() => Assert.False(Buy(10004))));
 
             // selling asks for the slot the item is in; an empty slot is not asked for
             Slot(5, 2, 0, 0);
             PVPEventProcesser shop = new PVPEventProcesser();
-            List<BaseStructRev> sold = CombatSent(() =>
+            List<BaseStructRev> sold = HallWire.CombatSent(() =>
             {
                 Assert.False(shop.RequestSellBattleShopItem(m_sides.Hero, 5));
                 Assert.True(shop.RequestSellBattleShopItem(m_sides.Hero, 0));

@@ -32,7 +32,7 @@ namespace selneRo.Tests
             Assert.True(system.isActived);
             Assert.Equal(30, system.CDTime);
 
-            List<BaseStructRev> sent = BattleShopJobTest.CombatSent(() =>
+            List<BaseStructRev> sent = HallWire.CombatSent(() =>
             {
                 system.ReqProposeCapitulate();
                 system.ReqSendCapitulateVote(CapitulateVoteResultDefine.Capitulate_Vote_Agree);
@@ -56,7 +56,7 @@ namespace selneRo.Tests
             Assert.False(system.isCD);
 
             // the proposer goes into the cooldown on the first vote told; a refusal sends 0
-            List<BaseStructRev> sent = BattleShopJobTest.CombatSent(() =>
+            List<BaseStructRev> sent = HallWire.CombatSent(() =>
             {
                 system.ReqProposeCapitulate();
                 system.ReqSendCapitulateVote(CapitulateVoteResultDefine.Capitulate_Vote_Disagree);

@@ -36,7 +36,7 @@ namespace selneRo.Tests
             Assert.Equal(new[] { 10001, 10002, 10003 }, system.GetRandonmEquipArray());
             Assert.Equal(new[] { 8, 10002, 100 }, new[] { system.getTime, system.equipItemID, system.costMoney });
 
-            List<BaseStructRev> sent = BattleShopJobTest.CombatSent(() =>
+            List<BaseStructRev> sent = HallWire.CombatSent(() =>
             {
                 system.RequestChangedEquip();
                 system.RequestGetEquip();

@@ -9,23 +9,35 @@ using xGameUtility;
 namespace selneRo.Tests
 {
     /// <summary>
-    /// What the game sends to the game server while an action runs, caught on a socket of this machine and
-    /// split into packets as RemoteManager splits what it reads.
+    /// What the game sends to the game server (or on its combat link) while an action runs, caught on a socket
+    /// of this machine and split into packets as RemoteManager splits what it reads.
     /// </summary>
     static class HallWire
     {
         public static List<BaseStructRev> Sent(Action action)
+        {
+            return Caught(action, false);
+        }
+
+        public static List<BaseStructRev> CombatSent(Action action)
+        {
+            return Caught(action, true);
+        }
+
+        private static List<BaseStructRev> Caught(Action action, bool combat)
         {
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             RemoteManager remote = TSingleton<RemoteManager>.GetInstance();
             try
             {
-                remote.ConnectGameServer("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+                int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+                if (combat) remote.ConnectCombatServer("127.0.0.1", port, true);
+                else remote.ConnectGameServer("127.0.0.1", port);
                 using (TcpClient server = listener.AcceptTcpClient())
                 {
                     Stopwatch clock = Stopwatch.StartNew();
-                    while (!remote.gameSocket.Isconnected() && clock.ElapsedMilliseconds < 2000) System.Threading.Thread.Sleep(5);
+                    while (!(combat ? remote.combatSocket.Isconnected() : remote.gameSocket.Isconnected()) && clock.ElapsedMilliseconds < 2000) System.Threading.Thread.Sleep(5);
                     action();
                     List<byte> bytes = new List<byte>();
                     byte[] buffer = new byte[4096];
@@ -45,7 +57,8 @@ namespace selneRo.Tests
             }
             finally
             {
-                remote.DisposeGameServer();
+                if (combat) remote.DisposeCombatServer();
+                else remote.DisposeGameServer();
                 listener.Stop();
             }
         }

@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.Net;
-using System.Net.Sockets;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using xGameUtility;
@@ -29,14 +26,14 @@ namespace selneRo.Tests
                 HallPackets.Deliver(25, 2, s => s.WriteInt(10001));
                 HallPackets.Deliver(25, 3, s => { s.WriteInt(10001); s.WriteByte(1); });
                 Assert.Equal(10001, host.GetProxyCharId());
-                Assert.Empty(CombatSent(() => host.StartGame()));
+                Assert.Empty(HallWire.CombatSent(() => host.StartGame()));
 
                 Peer("peer-b", 10002, "Buddy");
                 Assert.Equal("peer-b", host.GetNearCharInfo(10002).peerId);
-                Assert.Empty(CombatSent(() => host.StartGame()));
+                Assert.Empty(HallWire.CombatSent(() => host.StartGame()));
 
                 HallPackets.Deliver(25, 3, s => { s.WriteInt(10002); s.WriteByte(1); });
-                List<BaseStructRev> sent = CombatSent(() => host.StartGame());
+                List<BaseStructRev> sent = HallWire.CombatSent(() => host.StartGame());
                 Assert.Equal((50, 11), (sent[0].mCommand, sent[0].mSubCommand));
                 Assert.Equal((1, 2), (host.GetNearCharInfo(10001).teamId, host.GetNearCharInfo(10002).teamId));
             }
@@ -52,41 +49,5 @@ namespace selneRo.Tests
             HallPackets.Deliver(25, 1, s => { s.WriteFixedString(peerId, 32); s.WriteInt(charId); s.WriteFixedString(name, 32); s.WriteInt(1); });
         }
 
-        // what the game sends on its combat link while the action runs, caught on a socket of this machine
-        private static List<BaseStructRev> CombatSent(Action action)
-        {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            RemoteManager remote = TSingleton<RemoteManager>.GetInstance();
-            try
-            {
-                remote.ConnectCombatServer("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port, true);
-                using (TcpClient server = listener.AcceptTcpClient())
-                {
-                    Stopwatch clock = Stopwatch.StartNew();
-                    while (!remote.combatSocket.Isconnected() && clock.ElapsedMilliseconds < 2000) System.Threading.Thread.Sleep(5);
-                    action();
-                    List<byte> bytes = new List<byte>();
-                    byte[] buffer = new byte[4096];
-                    server.ReceiveTimeout = 300;
-                    try
-                    {
-                        for (int n; (n = server.GetStream().Read(buffer, 0, buffer.Length)) > 0; ) bytes.AddRange(buffer[..n]);
-                    }
-                    catch (System.IO.IOException)
-                    {
-                        // nothing more arrived in time: all that was sent is read
-                    }
-                    List<BaseStructRev> got = new List<BaseStructRev>();
-                    RemoteManager.SplitPackage(bytes.ToArray(), 0, bytes.Count, null, got);
-                    return got;
-                }
-            }
-            finally
-            {
-                remote.DisposeCombatServer();
-                listener.Stop();
-            }
-        }
     }
 }
