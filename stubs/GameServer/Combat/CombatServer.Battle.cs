@@ -45,7 +45,7 @@ namespace GameServer.Combat
             On(50, 105, "PvpSellHeroProp", SellProp);
             On(50, 104, "PvpUsePropSyn", UseProp);
             On(50, 77, "BuyItemFromStore", (c, r) => M(c) == null ? "refused: no combat" : Game.GameServer.Instance.Buy(c, r.Int(), r.Int(), r.Int(), 77));
-            On(50, 164, "PvpChatMessage", (c, r) => { CombatMatch m = M(c); if (m == null) return "refused: no combat"; int id = r.Int(); return Answer(c, 164, new PacketWriter().Int(m.CharId).Int(id), "quick chat " + id); });
+            On(50, 164, "PvpChatMessage", (c, r) => { CombatMatch m = M(c); if (m == null) return "refused: no combat"; int id = r.Int(); CombatMate x = MateOf(m, c); ToTeam(m, x != null ? x.TeamId : CombatMatch.PlayerTeam, 164, new PacketWriter().Int(x != null ? x.CharId : m.CharId).Int(id)); return "quick chat " + id; });
             On(50, 23, "ProposeCapitulate", ProposeCapitulate);
             On(50, 24, "CapitulateChoice", CapitulateChoice);
             On(50, 36, "PvpByRelive", BuyRelive);

@@ -6,11 +6,13 @@ using GameServer.State;
 namespace GameServer.Combat
 {
     /// <summary>
-    /// Runs one-player battles: the player's team 1 against team 2's buildings and soldiers. It
-    /// answers the select-hero and loading steps, relays the battle sync the client sends (the
-    /// client acts on its own moves, skills and damage only when the server sends them back, as
-    /// in any server-run battle), pays kills, revives the hero, and ends the battle when a base
-    /// falls, the player gives up or quits, or the clock runs out.
+    /// Runs battles: the player's team 1 (with the players of his team or room, CombatMate, on
+    /// their teams) against team 2's buildings and soldiers. It answers the select-hero and loading
+    /// steps, relays the battle sync a client sends to every player of the combat (a client acts on
+    /// its own moves, skills and damage only when the server sends them back, as in any server-run
+    /// battle, and on the other players' heroes by the same packets), pays kills to the killer's
+    /// hero, revives the heroes, and ends the battle when a base falls, the player gives up or
+    /// quits, or the clock runs out.
     /// </summary>
     public partial class CombatServer : TcpService
     {
