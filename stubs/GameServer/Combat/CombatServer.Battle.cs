@@ -41,13 +41,8 @@ namespace GameServer.Combat
             On(50, 60, "PvpAddEffectSyn", AddEffect);
             On(50, 112, "PvpRemoveBuffSyn", RemoveBuff);
             On(50, 115, "PvpSkillStartKey", SkillStartKey);
-            On(50, 81, "PvpBuyHeroProp", BuyProp);
-            On(50, 105, "PvpSellHeroProp", SellProp);
-            On(50, 104, "PvpUsePropSyn", UseProp);
             On(50, 77, "BuyItemFromStore", (c, r) => M(c) == null ? "refused: no combat" : Game.GameServer.Instance.Buy(c, r.Int(), r.Int(), r.Int(), 77));
             On(50, 164, "PvpChatMessage", (c, r) => { CombatMatch m = M(c); if (m == null) return "refused: no combat"; int id = r.Int(); CombatMate x = MateOf(m, c); ToTeam(m, x != null ? x.TeamId : CombatMatch.PlayerTeam, 164, new PacketWriter().Int(x != null ? x.CharId : m.CharId).Int(id)); return "quick chat " + id; });
-            On(50, 23, "ProposeCapitulate", ProposeCapitulate);
-            On(50, 24, "CapitulateChoice", CapitulateChoice);
             On(50, 36, "PvpByRelive", BuyRelive);
             On(50, 82, "PvpQuitPvp", Quit);
             On(50, 201, "PvnCombatEnd", (c, r) => { CombatMatch m = M(c); int win = r.Int(); return m == null || m.State != CombatMatch.Phase.Fighting ? "refused: no battle" : EndBattle(m, win, 1, "the level ended it"); });
@@ -321,57 +316,6 @@ namespace GameServer.Combat
             return bag;
         }
 
-        private string BuyProp(Connection c, PacketReader r)
-        {
-            CombatMatch m = M(c);
-            if (m == null || m.State != CombatMatch.Phase.Fighting) return "refused: no battle";
-            int packType = r.Int();
-            int packId = r.Int();
-            int model = r.Int();
-            r.Int();
-            Dictionary<int, int[]> bag = BagOf(m, packId);
-            int slot = 0;
-            while (slot < BAG_SLOTS && bag.ContainsKey(slot)) slot++;
-            if (slot == BAG_SLOTS)
-            {
-                c.Send(50, 81, new PacketWriter().Int(Game.GameServer.ERR_LIMIT));
-                return "refused: bag of actor " + packId + " is full";
-            }
-            int instance = mNextItemInstance++;
-            bag[slot] = new[] { instance, model };
-            c.Send(50, 81, new PacketWriter().Int(0).Int(packType).Int(packId).Int(slot).Int(instance).Int(model).Int(1));
-            return "actor " + packId + " bought item " + model + " into slot " + slot;
-        }
-
-        private string SellProp(Connection c, PacketReader r)
-        {
-            CombatMatch m = M(c);
-            if (m == null || m.State != CombatMatch.Phase.Fighting) return "refused: no battle";
-            int packType = r.Int();
-            int packId = r.Int();
-            int index = r.Int();
-            Dictionary<int, int[]> bag = BagOf(m, packId);
-            if (!bag.Remove(index))
-            {
-                c.Send(50, 105, new PacketWriter().Int(Game.GameServer.ERR_NOT_FOUND));
-                return "refused: slot " + index + " is empty";
-            }
-            c.Send(50, 105, new PacketWriter().Int(0).Int(packType).Int(packId).Int(index));
-            return "actor " + packId + " sold slot " + index;
-        }
-
-        private string UseProp(Connection c, PacketReader r)
-        {
-            CombatMatch m = M(c);
-            if (m == null || m.State != CombatMatch.Phase.Fighting) return "refused: no battle";
-            int packType = r.Int();
-            int packId = r.Int();
-            int index = r.Byte();
-            int target = r.Short();
-            c.Send(50, 104, new PacketWriter().Int(packType).Int(packId).Byte(index).Int(target));
-            return null;
-        }
-
         private string Die(Connection c, PacketReader r)
         {
             CombatMatch m = M(c);
@@ -441,11 +385,11 @@ namespace GameServer.Combat
             KillNotice(m, killer, killerTeam, dead);
             if (dead.RoleId == ROLE_BASE_2)
             {
-                return what + "; " + EndBattle(m, CombatMatch.PlayerTeam, 1, "enemy base destroyed");
+                return what + "; " + EndBattle(m, CombatMatch.PlayerTeam, 3, "enemy base destroyed");
             }
             if (dead.RoleId == ROLE_BASE_1)
             {
-                return what + "; " + EndBattle(m, CombatMatch.EnemyTeam, 1, "own base destroyed");
+                return what + "; " + EndBattle(m, CombatMatch.EnemyTeam, 3, "own base destroyed");
             }
             return what;
         }
@@ -484,38 +428,13 @@ namespace GameServer.Combat
             return "bought a revive for " + cost + " diamonds; " + Revive(m, hero);
         }
 
-        private string ProposeCapitulate(Connection c, PacketReader r)
-        {
-            CombatMatch m = M(c);
-            if (m == null || m.State != CombatMatch.Phase.Fighting) return "refused: no battle";
-            m.Capitulating = true;
-            c.Send(50, 22, new PacketWriter().Byte(30));
-            c.Send(50, 28, new PacketWriter().Short(HeroOf(m).ActorId).Byte(1));
-            // The player is the whole team, so the vote is carried.
-            return "surrender proposed and carried; " + EndBattle(m, CombatMatch.EnemyTeam, 4, "surrender");
-        }
-
-        private string CapitulateChoice(Connection c, PacketReader r)
-        {
-            int choice = r.Byte();
-            CombatMatch m = M(c);
-            if (m == null || m.State != CombatMatch.Phase.Fighting || !m.Capitulating) return "refused: no vote running";
-            c.Send(50, 28, new PacketWriter().Short(HeroOf(m).ActorId).Byte(choice));
-            if (choice == 1)
-            {
-                return "voted to surrender; " + EndBattle(m, CombatMatch.EnemyTeam, 4, "surrender");
-            }
-            m.Capitulating = false;
-            return "voted to fight on";
-        }
-
         private string Quit(Connection c, PacketReader r)
         {
             CombatMatch m = M(c);
             if (m == null) return "refused: no combat";
             if (m.State == CombatMatch.Phase.Fighting || m.State == CombatMatch.Phase.Loading)
             {
-                return EndBattle(m, CombatMatch.EnemyTeam, 3, "player quit");
+                return EndBattle(m, CombatMatch.EnemyTeam, 4, "player quit");
             }
             Game.GameServer.Instance.EndMatch(m);
             return "left combat " + m.Id;

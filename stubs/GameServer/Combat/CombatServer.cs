@@ -89,7 +89,7 @@ namespace GameServer.Combat
                 Scheduler.After(RECONNECT_SECONDS, Name, () =>
                 {
                     if (m.Combat != null || m.State == CombatMatch.Phase.Ended) return null;
-                    return EndBattle(m, CombatMatch.EnemyTeam, 3, "player left and did not come back");
+                    return EndBattle(m, CombatMatch.EnemyTeam, 4, "player left and did not come back");
                 });
                 Log.Line(Name, "combat " + m.Id + ": player gone, " + RECONNECT_SECONDS + " s to come back");
             }
