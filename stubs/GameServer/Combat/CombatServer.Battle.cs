@@ -489,6 +489,18 @@ namespace GameServer.Combat
             Game.GameServer.SendProperty(p, Catalogue.HONOR, p.Honor);
             Game.GameServer.SendProperty(p, Catalogue.BATTLE_TIME, p.BattleTimes);
 
+            SendResult(m.Combat, m, p, hero, winTeam, win, reason, exp, gold, honor, seconds);
+            MatesEnd(m, winTeam, reason, exp, seconds);
+            Game.GameServer.Instance.EndMatch(m);
+            return "combat " + m.Id + " over (" + why + "): " + (win ? "won" : "lost") + ", +" + gold + " gold, +" + honor + " honor, " + hero.Kills + "/" + hero.Deaths;
+        }
+
+        /// <summary>
+        /// A player's end of the battle: 50/39 (the winning team) and the player's own result 50/62 by its
+        /// hero's numbers, or the result kept for main 78 when the player is not connected.
+        /// </summary>
+        private static void SendResult(Connection combat, CombatMatch m, Player p, CombatActor hero, int winTeam, bool win, int reason, int exp, int gold, int honor, int seconds)
+        {
             PacketWriter w = new PacketWriter();
             w.Int(m.Id).Int(exp).Int(gold).Int(0).Int(win ? 1 : 2).Byte(reason).Short(1);
             w.Int(hero.Kills).Int(hero.Deaths).Int(honor).Int(0).Int(0).Int(0);
@@ -497,18 +509,15 @@ namespace GameServer.Combat
             w.Byte(0).Byte(0).Int(0).Int(0).Int(0).Int(0).Int(hero.Damage).Int(seconds).Int(0);
             w.Byte(0).Int(0).Float(1f).Byte(0).Float(1f);
             w.Int(0).Int(win ? p.CharId : 0).Int(0).Int(win ? 0 : p.CharId).Int(exp).Byte(0);
-            if (m.Combat != null && !m.Combat.Closed)
+            if (combat != null && !combat.Closed)
             {
-                m.Combat.Send(50, 39, new PacketWriter().Byte(winTeam));
-                m.Combat.Send(50, 62, w);
+                combat.Send(50, 39, new PacketWriter().Byte(winTeam));
+                combat.Send(50, 62, w);
             }
             else
             {
                 p.PendingResult = w;
             }
-            MatesEnd(m, winTeam, reason, exp, seconds);
-            Game.GameServer.Instance.EndMatch(m);
-            return "combat " + m.Id + " over (" + why + "): " + (win ? "won" : "lost") + ", +" + gold + " gold, +" + honor + " honor, " + hero.Kills + "/" + hero.Deaths;
         }
     }
 }

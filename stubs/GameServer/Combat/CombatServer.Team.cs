@@ -173,23 +173,7 @@ namespace GameServer.Combat
                 Game.GameServer.SendGold(p);
                 Game.GameServer.SendProperty(p, Catalogue.HONOR, p.Honor);
                 Game.GameServer.SendProperty(p, Catalogue.BATTLE_TIME, p.BattleTimes);
-                PacketWriter w = new PacketWriter();
-                w.Int(m.Id).Int(exp).Int(gold).Int(0).Int(win ? 1 : 2).Byte(reason).Short(1);
-                w.Int(hero.Kills).Int(hero.Deaths).Int(honor).Int(0).Int(0).Int(0);
-                w.Short(0);
-                w.Short(1).Int(p.CharId).Int(hero.Money).Short(hero.Kills).Short(hero.Deaths).Short(0).Short(hero.SoldierKills);
-                w.Byte(0).Byte(0).Int(0).Int(0).Int(0).Int(0).Int(hero.Damage).Int(seconds).Int(0);
-                w.Byte(0).Int(0).Float(1f).Byte(0).Float(1f);
-                w.Int(0).Int(win ? p.CharId : 0).Int(0).Int(win ? 0 : p.CharId).Int(exp).Byte(0);
-                if (x.Combat != null && !x.Combat.Closed)
-                {
-                    x.Combat.Send(50, 39, new PacketWriter().Byte(winTeam));
-                    x.Combat.Send(50, 62, w);
-                }
-                else
-                {
-                    p.PendingResult = w;
-                }
+                SendResult(x.Combat, m, p, hero, winTeam, win, reason, exp, gold, honor, seconds);
             }
         }
     }
