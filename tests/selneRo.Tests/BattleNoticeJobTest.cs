@@ -1,5 +1,4 @@
 using selneRo.GameLogic.Others.BattleNoticeSystem;
-using selneRo.Project.Assets.Scripts.RemoteScript;
 using xGameUtility;
 using Xunit;
 
@@ -18,7 +17,7 @@ namespace selneRo.Tests
 
         private static BattleNoticeContent Kill(int kind)
         {
-            HallPackets.Deliver((short)EMainProtcol.PVP_MAIN_COMMAND, 75, s =>
+            HallPackets.DeliverCombat(75, s =>
             {
                 s.WriteInt(7); s.WriteInt(2); s.WriteInt(1); s.WriteInt(1); s.WriteByte((byte)kind);
             });
@@ -49,7 +48,7 @@ namespace selneRo.Tests
 
             // the surrender notice (50/34 kind 9) drops what waits and is told alone
             Kill(1);
-            HallPackets.Deliver((short)EMainProtcol.PVP_MAIN_COMMAND, 34, s => { s.WriteShort(1); s.WriteByte(9); });
+            HallPackets.DeliverCombat(34, s => { s.WriteShort(1); s.WriteByte(9); });
             Assert.Equal((int)BattleNoticeDefine.NoticeID.CapitulateNotice, TSingleton<BattleNoticeMgr>.GetInstance().GetNotice().noticeID);
             Assert.Null(TSingleton<BattleNoticeMgr>.GetInstance().GetNotice());
         }

@@ -41,15 +41,10 @@ namespace selneRo.Tests
             m_sides.Dispose();
         }
 
-        private static void Combat(short sub, Action<BaseStructSend> body)
-        {
-            HallPackets.Deliver((short)EMainProtcol.PVP_MAIN_COMMAND, sub, body);
-        }
-
         // 50/31 UpdateBackPackItemRev: the hero's equipment bag slot as the server holds it
         private static void Slot(int index, int update, int model, int stack)
         {
-            Combat(31, s =>
+            HallPackets.DeliverCombat(31, s =>
             {
                 s.WriteInt(2); s.WriteInt(BattleTestSides.HERO); s.WriteInt(update); s.WriteInt(index);
                 s.WriteInt(model); s.WriteInt(stack); s.WriteInt(7); s.WriteShort(0);
@@ -66,9 +61,9 @@ namespace selneRo.Tests
         public void BuyAnswerFillsTheBagSlotEquipsTheItemAndTakesTheGold()
         {
             int speed = m_sides.Value(m_sides.Hero, MOVE_SPEED);
-            Combat(81, s => { s.WriteInt(0); s.WriteInt(2); s.WriteInt(BattleTestSides.HERO); s.WriteInt(0); s.WriteInt(7); s.WriteInt(10001); s.WriteInt(1); });
+            HallPackets.DeliverCombat(81, s => { s.WriteInt(0); s.WriteInt(2); s.WriteInt(BattleTestSides.HERO); s.WriteInt(0); s.WriteInt(7); s.WriteInt(10001); s.WriteInt(1); });
             Slot(0, 1, 10001, 1);
-            Combat(85, s => { s.WriteInt(BattleTestSides.HERO); s.WriteInt(GOLD); s.WriteInt(16); });
+            HallPackets.DeliverCombat(85, s => { s.WriteInt(BattleTestSides.HERO); s.WriteInt(GOLD); s.WriteInt(16); });
 
             var slot = TSingleton<BattlePlayerBagManager>.GetInstance().GetPlayerBag(BattleTestSides.HERO, BattleBagType.BattleEquipBag).getSlot(0);
             Assert.Equal(10001, slot.PropItem.ID);
@@ -76,7 +71,7 @@ namespace selneRo.Tests
             Assert.Equal(16, m_sides.Value(m_sides.Hero, GOLD));
 
             // sold: the server empties the slot and the boots' speed goes
-            Combat(105, s => { s.WriteInt(0); s.WriteInt(2); s.WriteInt(BattleTestSides.HERO); s.WriteInt(0); });
+            HallPackets.DeliverCombat(105, s => { s.WriteInt(0); s.WriteInt(2); s.WriteInt(BattleTestSides.HERO); s.WriteInt(0); });
             Slot(0, 2, 0, 0);
             Assert.Null(slot.PropItem);
             Assert.Equal(speed, m_sides.Value(m_sides.Hero, MOVE_SPEED));

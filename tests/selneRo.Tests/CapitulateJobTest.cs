@@ -18,16 +18,11 @@ namespace selneRo.Tests
             TSingleton<CapitulateSystem>.GetInstance().Dispose();
         }
 
-        private static void Combat(short sub, System.Action<BaseStructSend> body)
-        {
-            HallPackets.Deliver((short)EMainProtcol.PVP_MAIN_COMMAND, sub, body);
-        }
-
         [Fact]
         public void ServerOpensTheVoteTheButtonProposesAndTheVoteComesBack()
         {
             CapitulateSystem system = TSingleton<CapitulateSystem>.GetInstance();
-            List<object> opened = HallPackets.Raised(UILogicEventDefine.EUILogicEvent.PROPOSE_CAPITULATE_PANEL, () => Combat(22, s => s.WriteByte(30)));
+            List<object> opened = HallPackets.Raised(UILogicEventDefine.EUILogicEvent.PROPOSE_CAPITULATE_PANEL, () => HallPackets.DeliverCombat(22, s => s.WriteByte(30)));
             Assert.Single(opened);
             Assert.True(system.isActived);
             Assert.Equal(30, system.CDTime);
@@ -40,7 +35,7 @@ namespace selneRo.Tests
             Assert.Equal(new short[] { 23, 24 }, new[] { sent[0].mSubCommand, sent[1].mSubCommand });
             Assert.Equal(1, sent[1].ReadByte());
 
-            List<object> votes = HallPackets.Raised(UILogicEventDefine.EUILogicEvent.EVENT_CAPITULATE_VOTE, () => Combat(28, s => { s.WriteShort(5); s.WriteByte(1); }));
+            List<object> votes = HallPackets.Raised(UILogicEventDefine.EUILogicEvent.EVENT_CAPITULATE_VOTE, () => HallPackets.DeliverCombat(28, s => { s.WriteShort(5); s.WriteByte(1); }));
             CapitulateVoteParam vote = (CapitulateVoteParam)Assert.Single(votes);
             Assert.Equal(5, vote.charInstanceID);
             Assert.True(vote.isAgree);
@@ -51,7 +46,7 @@ namespace selneRo.Tests
         {
             CapitulateSystem system = TSingleton<CapitulateSystem>.GetInstance();
             // a teammate's vote while this player proposed nothing: no cooldown here; any byte but 1 refuses
-            List<object> votes = HallPackets.Raised(UILogicEventDefine.EUILogicEvent.EVENT_CAPITULATE_VOTE, () => Combat(28, s => { s.WriteShort(6); s.WriteByte(2); }));
+            List<object> votes = HallPackets.Raised(UILogicEventDefine.EUILogicEvent.EVENT_CAPITULATE_VOTE, () => HallPackets.DeliverCombat(28, s => { s.WriteShort(6); s.WriteByte(2); }));
             Assert.False(((CapitulateVoteParam)Assert.Single(votes)).isAgree);
             Assert.False(system.isCD);
 
@@ -62,7 +57,7 @@ namespace selneRo.Tests
                 system.ReqSendCapitulateVote(CapitulateVoteResultDefine.Capitulate_Vote_Disagree);
             });
             Assert.Equal(0, sent[1].ReadByte());
-            Combat(28, s => { s.WriteShort(6); s.WriteByte(0); });
+            HallPackets.DeliverCombat(28, s => { s.WriteShort(6); s.WriteByte(0); });
             Assert.True(system.isCD);
         }
     }

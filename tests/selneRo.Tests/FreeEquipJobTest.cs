@@ -18,16 +18,11 @@ namespace selneRo.Tests
             TSingleton<BattleFreeEquipSystem>.GetInstance().ResetGetFreeEquipState();
         }
 
-        private static void Combat(short sub, System.Action<BaseStructSend> body)
-        {
-            HallPackets.Deliver((short)EMainProtcol.PVP_MAIN_COMMAND, sub, body);
-        }
-
         [Fact]
         public void OfferChangeAndPick()
         {
             BattleFreeEquipSystem system = TSingleton<BattleFreeEquipSystem>.GetInstance();
-            List<object> offered = HallPackets.Raised(UILogicEventDefine.EUILogicEvent.FreeEquipReceiveNotice, () => Combat(125, s =>
+            List<object> offered = HallPackets.Raised(UILogicEventDefine.EUILogicEvent.FreeEquipReceiveNotice, () => HallPackets.DeliverCombat(125, s =>
             {
                 s.WriteByte(8); s.WriteShort(3); s.WriteInt(10001); s.WriteInt(10002); s.WriteInt(10003); s.WriteInt(10002); s.WriteInt(100);
             }));
@@ -43,11 +38,11 @@ namespace selneRo.Tests
             });
             Assert.Equal(new short[] { 126, 127 }, new[] { sent[0].mSubCommand, sent[1].mSubCommand });
 
-            List<object> changed = HallPackets.Raised(UILogicEventDefine.EUILogicEvent.FreeEquipChangeNotice, () => Combat(126, s => { s.WriteInt(10003); s.WriteInt(200); }));
+            List<object> changed = HallPackets.Raised(UILogicEventDefine.EUILogicEvent.FreeEquipChangeNotice, () => HallPackets.DeliverCombat(126, s => { s.WriteInt(10003); s.WriteInt(200); }));
             Assert.Equal(10003, Assert.Single(changed));
             Assert.Equal(200, system.costMoney);
 
-            List<object> got = HallPackets.Raised(UILogicEventDefine.EUILogicEvent.FreeEquipGetNotice, () => Combat(127, s => s.WriteByte(1)));
+            List<object> got = HallPackets.Raised(UILogicEventDefine.EUILogicEvent.FreeEquipGetNotice, () => HallPackets.DeliverCombat(127, s => s.WriteByte(1)));
             Assert.Equal(1, Assert.Single(got));
         }
 
@@ -55,8 +50,8 @@ namespace selneRo.Tests
         public void AChangeTheServerRefusedKeepsThePrice()
         {
             BattleFreeEquipSystem system = TSingleton<BattleFreeEquipSystem>.GetInstance();
-            Combat(125, s => { s.WriteByte(8); s.WriteShort(1); s.WriteInt(10001); s.WriteInt(10001); s.WriteInt(100); });
-            List<object> changed = HallPackets.Raised(UILogicEventDefine.EUILogicEvent.FreeEquipChangeNotice, () => Combat(126, s => { s.WriteInt(0); s.WriteInt(0); }));
+            HallPackets.DeliverCombat(125, s => { s.WriteByte(8); s.WriteShort(1); s.WriteInt(10001); s.WriteInt(10001); s.WriteInt(100); });
+            List<object> changed = HallPackets.Raised(UILogicEventDefine.EUILogicEvent.FreeEquipChangeNotice, () => HallPackets.DeliverCombat(126, s => { s.WriteInt(0); s.WriteInt(0); }));
             Assert.Empty(changed);
             Assert.Equal(100, system.costMoney);
         }

@@ -21,6 +21,12 @@ namespace selneRo.Tests
             TSingleton<NetManager>.GetInstance().OnNotifyRemoteEvent(got[0], got[0].mCommand, got[0].mSubCommand);
         }
 
+        // a combat server packet (main command 50), delivered the same way
+        public static void DeliverCombat(short sub, Action<BaseStructSend> body)
+        {
+            Deliver((short)EMainProtcol.PVP_MAIN_COMMAND, sub, body);
+        }
+
         // a string as a short byte count and its UTF-8 bytes (the server's fixed-length text)
         public static void Text(BaseStructSend s, string text)
         {

@@ -45,8 +45,6 @@ namespace GameServer.State
         public int Sign;
         public int TeamId = CombatMatch.PlayerTeam;
         public Connection Combat;
-        /// <summary>The other players of the team or room in this combat.</summary>
-        public List<CombatMate> Mates = new List<CombatMate>();
         public int HeroId;
         public int HeroInstance;
         public bool Confirmed;
