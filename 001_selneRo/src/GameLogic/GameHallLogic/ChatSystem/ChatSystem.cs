@@ -3,6 +3,7 @@ using selneRo.GameLogic.ConfigFile;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
 using selneRo.Project.Assets.Scripts.GameLogic.FriendSystem;
+using selneRo.Project.Assets.Scripts.RemoteScript;
 
 namespace selneRo.GameLogic.GameHallLogic.ChatSystem
 {
@@ -40,6 +41,15 @@ namespace selneRo.GameLogic.GameHallLogic.ChatSystem
         }
 
         /// <summary>
+        /// Sends a line to a friend (chat 1); the server's echo of it, which carries no text, adds it to the chat.
+        /// </summary>
+        public void RequestSendFriendChat(FriendData friend, string msg)
+        {
+            lastSendChatMessage = msg;
+            TSingleton<NetManager>.GetInstance().SendToServerChatProtcal((short)EChatSubProtcol.ChatSubProtcol_Chat, (byte)ChatChannel.FriendChat, friend.CharID, friend.BelongServerID, msg);
+        }
+
+        /// <summary>
         /// targetId is the friend the message belongs to (or the corps id on the corps channel).
         /// A friend's message counts as unread unless his chat is the open one.
         /// </summary>
@@ -60,6 +70,7 @@ namespace selneRo.GameLogic.GameHallLogic.ChatSystem
                 {
                     bool isUnread = chatMsg.chatSource != ChatSourceType.Self && mCurrentChatTarget.Value != targetId;
                     friend.ChatInfoMgr.AddChatRecordHis(chatMsg, isUnread);
+                    friend.ChatInfoMgr.AddChatRecord(chatMsg, isUnread);
                 }
             }
 
