@@ -11,7 +11,7 @@ namespace GameServer
         public int CombatPort = 7003;
         /// <summary>Clients older than this get a forced update and may not play.</summary>
         public string MinVersion = "0.0.0";
-        public string UpdateUrl = "http://127.0.0.1:7000/update";
+        public string UpdateUrl { get { return "http://127.0.0.1:" + HttpPort + "/update"; } }
         /// <summary>When set, new accounts must enter an activation code.</summary>
         public bool ActivateNewAccounts;
         /// <summary>Seconds a one-player battle lasts before the clock ends it.</summary>

@@ -389,10 +389,23 @@ namespace GameServer.Game
                 c.Send(1, sub, new PacketWriter().Int(ERR_NOT_FOUND));
                 return "refused: no hero " + heroId;
             }
-            int removed = h.Talents.RemoveAll(list.Contains);
+            // The client refunds the lit talents' stones, lights its new ones and sends that list: it replaces the old one.
+            int stone = Catalogue.TalentStoneOf(heroId);
+            int have;
+            p.TalentStones.TryGetValue(stone, out have);
+            h.Talents.ForEach(t => have += Catalogue.TalentStoneCost(t));
+            list.ForEach(t => have -= Catalogue.TalentStoneCost(t));
+            if (have < 0 || list.Exists(t => t / 100 != heroId))
+            {
+                c.Send(1, sub, new PacketWriter().Int(ERR_NO_MONEY));
+                return "refused: talents " + string.Join(",", list) + " for hero " + heroId;
+            }
+            h.Talents = list;
+            p.TalentStones[stone] = have;
             c.Send(1, sub, new PacketWriter().Int(0));
+            c.Send(1, 64, new PacketWriter().Short(1).Int(stone).Int(have));
             SendHero(p, h, 2);
-            return removed + " talents of hero " + heroId + " reset";
+            return "talents of hero " + heroId + " reset to " + string.Join(",", list) + ", " + have + " stones left";
         }
 
         private string Weapons(Connection c, PacketReader r)

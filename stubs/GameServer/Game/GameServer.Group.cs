@@ -98,7 +98,8 @@ namespace GameServer.Game
                 c.Send(34, 3, new PacketWriter().Int(agree).Int(p.CharId).Short(p.ServerId).Int(ERR_NOT_FOUND));
                 return "refused: no invitation to team " + teamId;
             }
-            int error = agree == 1 && (p.GroupId != 0 || g.Members.Count >= Group.MAX) ? ERR_STATE : 0;
+            // a team that already matches (its leader started) takes no late member
+            int error = agree == 1 && (p.GroupId != 0 || g.Members.Count >= Group.MAX || W.GetPlayer(g.LeaderId).CombatId != 0) ? ERR_STATE : 0;
             PacketWriter w = new PacketWriter().Int(agree).Int(p.CharId).Short(p.ServerId).Int(error);
             c.Send(34, 3, w);
             ToGroup(g, 3, w);

@@ -49,6 +49,8 @@ namespace GameServer.Game
         /// <summary>The player's socket logged in: friends see them on line, messages left for them arrive.</summary>
         private void PlayerEntered(Player p)
         {
+            // CombatServerPingListRev: the combat servers the client pings (answered on 1/121); this one's own
+            p.Game.Send(1, 121, new PacketWriter().Short(1).Short(1).BString("127.0.0.1"));
             NotifyFriendsOfState(p);
             if (p.Unread.Count > 0)
             {

@@ -274,9 +274,9 @@ namespace GameServer.Game
             Player p = P(c);
             if (p == null) return "refused: no character";
             p.Tags.Clear();
-            if (p.BattleTimes >= 10) p.Tags.Add(1);
-            if (p.Wins >= 10) p.Tags.Add(2);
-            if (p.Friends.Count >= 5) p.Tags.Add(3);
+            // the client's UserTag: 1 New (character made less than 3 days ago), 3 Back (away more than 3 days)
+            if (World.Now() - p.CreateTime < 3 * 86400) p.Tags.Add(1);
+            if (p.LeaveTime != 0 && World.Now() - p.LeaveTime > 3 * 86400) p.Tags.Add(3);
             PacketWriter w = new PacketWriter();
             w.Short(p.Tags.Count);
             foreach (int t in p.Tags)
@@ -284,7 +284,7 @@ namespace GameServer.Game
                 w.Short(t);
             }
             c.Send(1, 136, w);
-            return p.Tags.Count + " tags";
+            return p.Tags.Count + " tags: " + string.Join(",", p.Tags);
         }
 
         /// <summary>Moves a mission on (1001 battles, 1002 wins, 1003 shop buys) and tells the client.</summary>

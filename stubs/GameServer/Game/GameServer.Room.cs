@@ -94,9 +94,14 @@ namespace GameServer.Game
         {
             int id = r.Int();
             Room room;
-            bool found = W.Rooms.TryGetValue(id, out room);
-            c.Send(29, 102, new PacketWriter().Int(found ? id : 0).Byte(found && room.Password.Length > 0 ? 1 : 0));
-            return found ? "room " + id + " found" : "no room " + id;
+            if (!W.Rooms.TryGetValue(id, out room))
+            {
+                // SearchRoomRev has no "not found": the client joins (or asks the password of) any room it names
+                SendError(c, ERR_NOT_FOUND);
+                return "no room " + id;
+            }
+            c.Send(29, 102, new PacketWriter().Int(id).Byte(room.Password.Length > 0 ? 1 : 0));
+            return "room " + id + " found";
         }
 
         private string CreateRoom(Connection c, PacketReader r)

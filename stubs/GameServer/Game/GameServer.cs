@@ -1,5 +1,6 @@
 // Stand-in for the game's server: the game server, main command 1 (login, character, player data).
 using System;
+using System.Collections.Generic;
 using GameServer.Net;
 using GameServer.State;
 
@@ -11,7 +12,8 @@ namespace GameServer.Game
     /// </summary>
     public partial class GameServer : TcpService
     {
-        public const int ERR_BAD_SIGN = 1007;
+        /// <summary>A sign the server does not know (e.g. given before a restart): LoginGameServerRev logs out on 1000.</summary>
+        public const int ERR_BAD_SIGN = 1000;
         public const int ERR_NAME_TAKEN = 1008;
         public const int ERR_BAD_NAME = 1009;
         public const int ERR_BAD_CODE = 1010;
@@ -71,6 +73,7 @@ namespace GameServer.Game
             if (s != null && s.Player != null && s.Player.Game == c)
             {
                 s.Player.Game = null;
+                s.Player.LeaveTime = World.Now();
                 PlayerLeft(s.Player);
             }
         }
@@ -150,7 +153,7 @@ namespace GameServer.Game
             c.Send(1, 2, w);
             if (result != 0)
             {
-                return "refused: bad sign for account " + accountId;
+                return "refused: unknown sign for account " + accountId + ", log in again";
             }
             c.Send(1, 73, new PacketWriter().Int(World.Now()));
             PacketWriter up = new PacketWriter();
@@ -382,14 +385,16 @@ namespace GameServer.Game
         {
             Player p = P(c);
             if (p == null) return "refused: no character";
+            // only rows with a purchase limit (MaxBuy) are counted by the client
+            List<KeyValuePair<int, int>> limited = new List<KeyValuePair<int, int>>(p.StoreBought).FindAll(kv => W.Store.Exists(s => s.Id == kv.Key && s.MaxBuy > 0));
             PacketWriter w = new PacketWriter();
-            w.Int(p.StoreBought.Count);
-            foreach (var kv in p.StoreBought)
+            w.Int(limited.Count);
+            foreach (var kv in limited)
             {
                 w.Int(kv.Key).Int(kv.Value);
             }
             c.Send(1, 52, w);
-            return p.StoreBought.Count + " bought counts";
+            return limited.Count + " bought counts";
         }
     }
 }

@@ -96,6 +96,8 @@ namespace GameServer.State
         public int Country;
         public int Language;
         public int CreateTime;
+        /// <summary>When the player last went off line, 0 if never.</summary>
+        public int LeaveTime;
         public int TeachStep;
         public bool JumpTeach;
         public bool FirstLogin = true;

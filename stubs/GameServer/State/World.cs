@@ -191,7 +191,7 @@ namespace GameServer.State
 
         /// <summary>
         /// The seed: accounts test/buddy/carol with characters on server 1 (test and buddy are
-        /// friends), alice with a password and no character yet, locked who must activate.
+        /// friends; Carol was made 30 days ago and last played 5 days ago), alice with a password and no character yet, locked who must activate.
         /// </summary>
         public void Seed()
         {
@@ -213,6 +213,8 @@ namespace GameServer.State
             pb.TeachStep = 1000;
             Player pc = CreatePlayer(carol, Catalogue.ServerOpenId, "Carol", 3);
             pc.TeachStep = 1000;
+            pc.CreateTime = Now() - 30 * 86400;
+            pc.LeaveTime = Now() - 5 * 86400;
             pt.Friends.Add(pb.CharId);
             pb.Friends.Add(pt.CharId);
             pt.Applies.Add(pc.CharId);
