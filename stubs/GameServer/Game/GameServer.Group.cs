@@ -102,7 +102,7 @@ namespace GameServer.Game
             int error = agree == 1 && (p.GroupId != 0 || g.Members.Count >= Group.MAX || W.GetPlayer(g.LeaderId).CombatId != 0) ? ERR_STATE : 0;
             PacketWriter w = new PacketWriter().Int(agree).Int(p.CharId).Short(p.ServerId).Int(error);
             c.Send(34, 3, w);
-            ToGroup(g, 3, w);
+            if (error == 0) ToGroup(g, 3, w);
             if (agree != 1 || error != 0)
             {
                 return p.Name + (error != 0 ? " cannot join" : " turns down") + " team " + teamId;
