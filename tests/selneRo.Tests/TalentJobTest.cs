@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using selneRo.GameLogic.Others.TalentSystem;
+using selneRo.Project.Assets.Scripts.RemoteScript;
 using xGameUtility;
 using Xunit;
 
@@ -41,6 +43,35 @@ namespace selneRo.Tests
             Assert.Equal(2, hero.GetCanActivedRank());
             hero.AddActivedTalentID(21203);
             Assert.Equal(-1, hero.GetCanActivedRank());
+        }
+
+        // A reset (main 66) as the talent screen makes it: the lit talents' stones come back and the list empties
+        // (PreResetHeroTalent), two others are lit, and that new list is what goes to the server; its answer (66
+        // result 0, the stones on 1/64) leaves the new list and the stones on the hero.
+        [Fact]
+        public void ResetSendsTheNewlyLitTalents()
+        {
+            HallPackets.Deliver(1, 63, s => { s.WriteShort(1); s.WriteInt(60211); s.WriteInt(0); });
+            TalentSystem talents = TSingleton<TalentSystem>.GetInstance();
+            HeroTalentInfo hero = talents.GetTalentInfoByHeroID(211);
+            hero.ClearActivedTalentList();
+            hero.AddActivedTalentID(21101);
+            hero.AddActivedTalentID(21103);
+
+            talents.PreResetHeroTalent(211);
+            Assert.Empty(hero.ActivedTalentList);
+            Assert.Equal(3, hero.TalentStoneTotalCount);
+            hero.AddActivedTalentID(21102);
+            hero.AddActivedTalentID(21104);
+            List<BaseStructRev> sent = HallWire.Sent(() => talents.RequestResetHeroTalent(ResetTalentCostType.ChargeCredit, 211, hero.ActivedTalentList));
+            Assert.Equal((1, 66), (sent[0].mCommand, sent[0].mSubCommand));
+            Assert.Equal(new[] { 2, 211 }, new[] { sent[0].ReadInt(), sent[0].ReadInt() });
+            Assert.Equal(new[] { 2, 21102, 21104 }, new[] { sent[0].ReadShort(), sent[0].ReadInt(), sent[0].ReadInt() });
+
+            HallPackets.Deliver(1, 66, s => s.WriteInt(0));
+            HallPackets.Deliver(1, 64, s => { s.WriteShort(1); s.WriteInt(60211); s.WriteInt(0); });
+            Assert.Equal(new[] { 21102, 21104 }, hero.ActivedTalentList);
+            Assert.Equal(0, hero.TalentStoneTotalCount);
         }
     }
 }
