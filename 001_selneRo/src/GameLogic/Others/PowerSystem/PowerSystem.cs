@@ -116,7 +116,7 @@ namespace selneRo.GameLogic.Others.PowerSystem
 
         internal void OnServerNotifyUpdateUserPower(int buyPowerNum)
         {
-            int power = 0;
+            int power = TSingleton<UserData>.GetInstance().charGodPower + buyPowerNum;
             TSingleton<UserData>.GetInstance().OnServerNotifyUserPower(power);
         }
 

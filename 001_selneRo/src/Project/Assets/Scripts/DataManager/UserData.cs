@@ -1148,7 +1148,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager
         /// <param name="power"></param>
         internal void OnServerNotifyUserPower(int power)
         {
-            UpdateUserProperty(USERDATETYPE.CHAR_WIN_DOUBLE_CARD, power);
+            UpdateUserProperty(USERDATETYPE.CHAR_GOD_POWER, power);
         }
 
         /// <summary>
