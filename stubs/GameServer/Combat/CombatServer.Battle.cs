@@ -457,8 +457,8 @@ namespace GameServer.Combat
 
         /// <summary>
         /// Ends the battle: 50/39 CombatEndRev and 50/62 PvpCombatResultRev when the player is
-        /// still connected (else the result waits for main 78), and the reward paid into the
-        /// player's state.
+        /// still connected (else the result waits for main 78), and the reward's gold kept for the
+        /// player to take (19/5).
         /// </summary>
         public string EndBattle(CombatMatch m, int winTeam, int reason, string why)
         {
@@ -472,7 +472,7 @@ namespace GameServer.Combat
             int honor = win ? 10 : 2;
             int exp = win ? 100 : 40;
             int seconds = System.Math.Max(0, World.Now() - m.StartTime);
-            p.Gold += gold;
+            p.AwardGold += gold;
             p.Honor += honor;
             p.BattleTimes++;
             if (win) p.Wins++;
@@ -503,7 +503,7 @@ namespace GameServer.Combat
         {
             PacketWriter w = new PacketWriter();
             w.Int(m.Id).Int(exp).Int(gold).Int(0).Int(win ? 1 : 2).Byte(reason).Short(1);
-            w.Int(hero.Kills).Int(hero.Deaths).Int(honor).Int(0).Int(0).Int(0);
+            w.Int(hero.Kills).Int(hero.Deaths).Int(honor).Int(Game.GameServer.BATTLE_POWER).Int(gold / 2).Int(0);
             w.Short(0);                                            // drops
             w.Short(1).Int(p.CharId).Int(hero.Money).Short(hero.Kills).Short(hero.Deaths).Short(0).Short(hero.SoldierKills);
             w.Byte(0).Byte(0).Int(0).Int(0).Int(0).Int(0).Int(hero.Damage).Int(seconds).Int(0);

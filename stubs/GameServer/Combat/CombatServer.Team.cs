@@ -164,7 +164,7 @@ namespace GameServer.Combat
                 CombatActor hero = i < m.Actors.Count ? m.Actors[i] : new CombatActor();
                 int gold = (win ? 150 : 50) + hero.Kills * 10 + hero.SoldierKills;
                 int honor = win ? 10 : 2;
-                p.Gold += gold;
+                p.AwardGold += gold;
                 p.Honor += honor;
                 p.BattleTimes++;
                 if (win) p.Wins++;

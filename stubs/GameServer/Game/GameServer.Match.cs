@@ -283,9 +283,22 @@ namespace GameServer.Game
         {
             Player p = P(c);
             if (p == null) return "refused: no character";
-            // The battle reward is paid out with the result; there is nothing more to take.
-            c.Send(19, 5, new PacketWriter().Int(ERR_STATE));
-            return "nothing to take";
+            if (p.AwardGold == 0)
+            {
+                // A level's reward is paid out with its result; there is nothing more to take.
+                c.Send(19, 5, new PacketWriter().Int(ERR_STATE));
+                return "nothing to take";
+            }
+            // A battle's gold is taken with its reward: the whole of it for BATTLE_POWER stamina, half without.
+            bool power = p.Power >= BATTLE_POWER;
+            int gold = power ? p.AwardGold : p.AwardGold / 2;
+            if (power) p.Power -= BATTLE_POWER;
+            p.Gold += gold;
+            p.AwardGold = 0;
+            SendGold(p);
+            c.Send(1, 67, new PacketWriter().Int(p.Power).Int(power ? 2 : 0));
+            c.Send(19, 5, new PacketWriter().Int(0));
+            return "+" + gold + " gold, stamina " + p.Power;
         }
 
         /// <summary>

@@ -31,6 +31,7 @@ namespace GameServer.Game
 
         public const int POWER_MAX = 100;
         public const int POWER_PRICE = 10;  // diamonds for 20 stamina
+        public const int BATTLE_POWER = 20; // stamina a battle's whole reward costs
 
         private void RegisterStore()
         {
@@ -485,7 +486,6 @@ namespace GameServer.Game
             int add = System.Math.Min(20 * System.Math.Max(1, n), POWER_MAX - p.Power);
             p.Power += add;
             c.Send(1, 68, new PacketWriter().Int(0).Int(add));
-            c.Send(1, 67, new PacketWriter().Int(p.Power).Int(0));
             return "+" + add + " stamina for " + cost + " diamonds";
         }
 

@@ -222,6 +222,7 @@ namespace GameServer.Game
                 return "no character: create one";
             }
             c.Send(1, 4, CharInfoOf(s.Player));
+            c.Send(1, 67, new PacketWriter().Int(s.Player.Power).Int(0));
             return "character " + s.Player.Name + " gold " + s.Player.Gold + " diamonds " + s.Player.Credit;
         }
 
@@ -305,6 +306,7 @@ namespace GameServer.Game
             p.Game = c;
             s.Player = p;
             c.Send(1, 4, CharInfoOf(p));
+            c.Send(1, 67, new PacketWriter().Int(p.Power).Int(0));
             // The client asked for its bag and bought counts before it had a character.
             DepotInfos(c, r);
             StoreBuyCounts(c, r);

@@ -172,6 +172,8 @@ namespace GameServer.State
         public int CombatId;
         /// <summary>A battle result not yet shown to the player (answered on main 78).</summary>
         public PacketWriter PendingResult;
+        /// <summary>The gold of a battle's reward, taken with it (19/5).</summary>
+        public int AwardGold;
 
         public bool Online { get { return Game != null && !Game.Closed; } }
 
