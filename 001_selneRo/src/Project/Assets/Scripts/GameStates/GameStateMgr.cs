@@ -338,7 +338,7 @@ namespace selneRo.Project.Assets.Scripts.GameStates
                         {
                             TSingleton<LevelLoader>.GetInstance().Loadlevel("ICE");
                         }
-                        else if (TSingleton<CombatDataRemoteManager>.GetInstance().MapMode == CombatMapMode.CMM_3V3_1v1v1)
+                        else if (TSingleton<CombatDataRemoteManager>.GetInstance().MapMode >= CombatMapMode.CMM_1V1 && TSingleton<CombatDataRemoteManager>.GetInstance().MapMode <= CombatMapMode.CMM_4V4)
                         {
                             TSingleton<LevelLoader>.GetInstance().Loadlevel("3v3new_caodi");
                         }

@@ -99,8 +99,9 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Combat
         MapMode_3v3_5Style_Blue,
         MapMode_3v3_5Style_Red,
         MapMode_5v5DLD,
-        MapMode_Gods,
-        MapMode_Lad,
+        // The battle screen's god map mode (the free equipment, the god end screen) is God 3v3's; the members after it keep their numbers.
+        MapMode_Gods = GOD_MIRROR,
+        MapMode_Lad = 106,
         MapMode_LadMatch,
         MapMode_LadRoom,
         MapMode_NoReward,
@@ -153,13 +154,14 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Combat
         MOBA3V3OBSERVE,
         VersusAI,
         eClient,
+        // The battle screen's result of a level the client runs (ShowPVEResult, CombatEndArgs): no match type sets it.
+        MapMode_Pvp,
         Tutorial = TUTORIAL,
         Pve = PVE,
         CombatMapMode_PVP = PVP,
-        MapMode_Pvp = PVP,
         // The mode panel's names of the match types that GetRemoteMode and SetRemoteMode turn into
         // the server's modes and back (the player counts agree: one, two, three, three); the
-        // loading state finds the 3v3 match's map under CMM_3V3_1v1v1.
+        // loading state loads the 3v3 map for each of them (CMM_1V1 to CMM_4V4, each on team mode CTM_3V3).
         CMM_PVE = PVE,
         CMM_1V1 = PVP,
         CMM_2V2 = LEAGUE,
