@@ -26,7 +26,8 @@ public class ReliveCD : MonoBehaviour
 
     private float m_fSecondElapsed;
 
-    private void Start()
+    // On Awake: the death panel that holds it (DeathFreeEquip) hides itself on its Start and shows on this countdown.
+    private void Awake()
     {
         m_Label = GetComponent<UILabel>();
         LevelEventManager.GetInstance().AddEventListener(LevelEventDefine.ELE_COMBAT_START, _OnCombatStart);

@@ -47,8 +47,7 @@ namespace GameServer.Combat
             On(50, 82, "PvpQuitPvp", Quit);
             On(50, 201, "PvnCombatEnd", (c, r) => { CombatMatch m = M(c); int win = r.Int(); return m == null || m.State != CombatMatch.Phase.Fighting ? "refused: no battle" : EndBattle(m, win, 1, "the level ended it"); });
             On(50, 153, "HeroAttributeAllInfo", (c, r) => { CombatMatch m = M(c); return m == null ? "refused: no combat" : Answer(c, 153, new PacketWriter().Short(1).Short(0), "no extra attributes"); });
-            On(50, 126, "ChangeFreeEquip", (c, r) => Answer(c, 126, new PacketWriter().Int(0).Int(0), "no free equipment in this battle"));
-            On(50, 127, "GetFreeEquip", (c, r) => Answer(c, 127, new PacketWriter().Byte(1), "no free equipment in this battle"));
+            RegisterFreeEquip();
             On(50, 86, "PvpSyncBing", (c, r) => "resync asked: the client state stands");
             On(50, 146, "PvpOpenRoleMove", (c, r) => "role moves open");
             On(50, 35, "PvpDeh", (c, r) => "progress check " + r.Int() + " type " + r.Byte());
@@ -365,6 +364,7 @@ namespace GameServer.Combat
                 long at = World.NowMs() + revive * 1000L;
                 dead.ReviveAt = at;
                 Scheduler.After(revive, Name, () => dead.ReviveAt == at ? Revive(m, dead) : null);
+                OfferFreeEquip(m, dead, revive);
             }
             if (hero == null || dead.TeamId == hero.TeamId)
             {
