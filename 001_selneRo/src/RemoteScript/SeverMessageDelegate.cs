@@ -805,8 +805,8 @@ namespace selneRo.RemoteScript
         private void _OnRequestMiniMapWarn(Object param)
         {
             MiniMapWarnData data = (MiniMapWarnData)param;
-            // Coordinates are truncated to int and the type to byte before sending.
-            TSingleton<NetManager>.GetInstance().SendToServerCombatProtcol(SocketCombatCmd.COMBAT_MINIMAP_WARN, new Object[] { (int)data.x, (int)data.y, (byte)data.type, data.teamID });
+            // The type is cut to byte before sending; PvpMiniMapWarnPosSend takes the coordinates as floats.
+            TSingleton<NetManager>.GetInstance().SendToServerCombatProtcol(SocketCombatCmd.COMBAT_MINIMAP_WARN, new Object[] { data.x, data.y, (byte)data.type, data.teamID });
         }
 
         private void OnBattleReport(Object param)

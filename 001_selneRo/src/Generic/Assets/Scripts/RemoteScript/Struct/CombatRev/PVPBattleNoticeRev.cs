@@ -44,6 +44,7 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev
         {
             // The defender team id is read but not passed on.
             TSingleton<BattleNoticePVP>.GetInstance().OnServerNotifyBattleNotice(_iAttackID, _iDefID, _iAttackTeamID, _byKillType);
+            TSingleton<BattleNoticeManager>.GetInstance().OnServerNotifyBattleNotice(_iAttackID, _iDefID, _iAttackTeamID, _byKillType);
         }
 
         public bool ShouldInvoke()
