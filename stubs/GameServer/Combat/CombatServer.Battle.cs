@@ -83,7 +83,9 @@ namespace GameServer.Combat
                     CombatActor by = m.Actor(body[0] | body[1] << 8);
                     if (a != null && by != null && a.TeamId != by.TeamId) by.Damage += damage;
                 }
-                // A minimap ping is for the sender's team (PvpMiniMapWarnPosRev); the rest is about an actor every player sees.
+                // A minimap ping (x, y, the kind, a team byte the client leaves 0) is for the sender's team, marked with
+                // it (PvpMiniMapWarnPosRev shows no ping of team 0); the rest is about an actor every player sees.
+                if (sub == 114 && body.Length >= 10) body[9] = (byte)HeroOf(m, c).TeamId;
                 if (sub == 114) ToTeam(m, HeroOf(m, c).TeamId, sub, new PacketWriter().Bytes(body));
                 else ToAll(m, sub, new PacketWriter().Bytes(body));
                 return null;
@@ -416,8 +418,9 @@ namespace GameServer.Combat
             {
                 return "refused: hero is alive";
             }
-            // One diamond a second still to wait (lua/BattleEnd.lua Battle_Relive_Consume, the price the revive panel shows).
-            int cost = (int)System.Math.Max(1, (hero.ReviveAt - World.NowMs() + 999) / 1000);
+            // One diamond a whole second still to wait (lua/BattleEnd.lua Battle_Relive_Consume of the dead state's ReliveCD,
+            // the seconds cut down to whole ones: the price the revive panel shows).
+            int cost = (int)System.Math.Max(1, (hero.ReviveAt - World.NowMs()) / 1000);
             if (p.Credit < cost)
             {
                 c.Send(50, 107, new PacketWriter().Int(Game.GameServer.ERR_NO_MONEY));

@@ -21,6 +21,8 @@ namespace GameServer.Combat
 
         /// <summary>Seconds of the select countdown after every player confirmed.</summary>
         public const int SELECT_COUNTDOWN = 3;
+        /// <summary>Seconds of the hero select (the client's SelectHeroTimeMgr runs the same clock).</summary>
+        public const int SELECT_SECONDS = 60;
         public const int REVIVE_SECONDS = 8;
         public const int RECONNECT_SECONDS = 30;
 
@@ -122,6 +124,7 @@ namespace GameServer.Combat
             }
             m.Combat = c;
             c.Tag = m;
+            if (m.State == CombatMatch.Phase.Selecting && !m.Pve) Scheduler.After(SELECT_SECONDS, Name, () => SelectTimeUp(m));
             c.Send(50, 11, TeamInfo(m, p, back != 0 && m.State != CombatMatch.Phase.Selecting));
             if (back != 0 && m.State == CombatMatch.Phase.Fighting)
             {
@@ -197,6 +200,21 @@ namespace GameServer.Combat
             m.Confirmed = true;
             c.Send(50, 73);
             return p.Name + " confirms hero " + m.HeroId + StartWhenAllConfirmed(m);
+        }
+
+        /// <summary>
+        /// The select clock's end (in PVP the client leaves it to the server): each player not yet confirmed confirms
+        /// as by 50/73, with his pick or else his first hero, and the battle loads.
+        /// </summary>
+        private string SelectTimeUp(CombatMatch m)
+        {
+            if (m.State != CombatMatch.Phase.Selecting) return null;
+            List<Connection> open = new List<Connection>();
+            if (!m.Confirmed && m.Combat != null) open.Add(m.Combat);
+            foreach (CombatMate x in m.Mates) if (!x.Confirmed && x.Combat != null) open.Add(x.Combat);
+            string done = "hero select time up";
+            foreach (Connection c in open) done += "; " + ConfirmHero(c, new PacketReader(new byte[4]));
+            return done;
         }
 
         private string ResetSelect(Connection c, PacketReader r)
@@ -327,7 +345,8 @@ namespace GameServer.Combat
             m.StartTime = World.Now();
             int ms = mCfg.BattleSeconds * 1000;
             ToAll(m, 32, null);
-            ToAll(m, 6, new PacketWriter().Int(ms).Long(World.NowMs() + ms));
+            // The client counts the time left of a 7200-second budget down (PvpCombatStartetRev; elapsed = 7200 - left).
+            ToAll(m, 6, new PacketWriter().Int(7200 * 1000).Long(World.NowMs() + ms));
             int combatId = m.Id;
             StartTowers(m);
             StartGold(m);
