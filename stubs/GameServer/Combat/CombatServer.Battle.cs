@@ -88,7 +88,7 @@ namespace GameServer.Combat
                 if (sub == 114 && body.Length >= 10) body[9] = (byte)HeroOf(m, c).TeamId;
                 if (sub == 114) ToTeam(m, HeroOf(m, c).TeamId, sub, new PacketWriter().Bytes(body));
                 else ToAll(m, sub, new PacketWriter().Bytes(body));
-                return null;
+                return sub == 114 ? "minimap ping sent to team " + HeroOf(m, c).TeamId : null;
             });
         }
 

@@ -135,13 +135,15 @@ namespace GameServer.Combat
             return "combat " + m.Id + ": " + p.Name + " logged in, team info sent";
         }
 
-        /// <summary>50/11 CombatTeamInfoRev: team 1 holds the player (its main member runs the AI), team 2 no player.</summary>
+        /// <summary>50/11 CombatTeamInfoRev: team 1 holds the player (its main member runs the AI), team 2 listed only when a player is on it.</summary>
         private PacketWriter TeamInfo(CombatMatch m, Player p, bool reconnect)
         {
+            // A team is listed with its players: the client looks for a listed team's heroes (the score board's names).
+            bool enemies = m.Mates.Exists(x => x.TeamId == CombatMatch.EnemyTeam);
             PacketWriter w = new PacketWriter();
-            w.Int(m.Id).Int(m.MapId).Byte(2);
+            w.Int(m.Id).Int(m.MapId).Byte(enemies ? 2 : 1);
             TeamOf(w, m, CombatMatch.PlayerTeam);
-            TeamOf(w, m, CombatMatch.EnemyTeam);
+            if (enemies) TeamOf(w, m, CombatMatch.EnemyTeam);
             w.Int(p.CharId);
             w.Short(0);
             w.Byte(reconnect ? 1 : 0);
