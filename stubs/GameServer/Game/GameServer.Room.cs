@@ -366,7 +366,8 @@ namespace GameServer.Game
                 }
             }
             ToRoom(room, 29, sub, null, -1);
-            // Each member plays on its room team; the room's one combat is opened for a member of team 1 (listed first).
+            // Each member plays on its room team; the room's one combat is opened for a member of team 1 (listed first),
+            // as the match type of a room of its mode (RemoteCombatMode.PVP_ROOM_1V1, 21, PVP_ROOM_2V2, PVP_ROOM_3V3).
             List<Player> players = new List<Player>();
             List<int> teams = new List<int>();
             foreach (int id in members)
@@ -377,7 +378,7 @@ namespace GameServer.Game
                 players.Insert(at, W.GetPlayer(id));
                 teams.Insert(at, team);
             }
-            return "room " + room.Id + " starts with " + members.Count + " players: " + JoinTogether(players, teams, 8, 1, room.Mode, "room " + room.Id);
+            return "room " + room.Id + " starts with " + members.Count + " players: " + JoinTogether(players, teams, 20 + room.Mode, 1, room.Mode, "room " + room.Id);
         }
     }
 }
