@@ -34,7 +34,7 @@ public class UIPanel : MonoBehaviour
     }
 
     /// <summary>The clipped area now (center and size), or the screen when the panel does not clip.</summary>
-    internal Vector4 finalClipRegion
+    public Vector4 finalClipRegion
     {
         get
         {

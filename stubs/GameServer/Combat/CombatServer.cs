@@ -46,7 +46,7 @@ namespace GameServer.Combat
             On(50, 44, "PvpSelectHero", SelectHero);
             On(50, 73, "PvpConfigHeroSelect", ConfirmHero);
             On(50, 176, "PvpResetSelectHero", ResetSelect);
-            On(50, 12, "SetCurCombatSkin", (c, r) => Answer(c, 12, new PacketWriter().Int(0), "skin " + r.Int() + " set"));
+            On(50, 12, "SetCurCombatSkin", SetSkin);
             On(50, 55, "PvpChooseInscriptionPage", (c, r) => Answer(c, 55, new PacketWriter().Int(0), "inscription page chosen"));
             On(50, 65, "SetHeroWeapon", (c, r) => Answer(c, 65, new PacketWriter().Int(0), "weapon " + r.Int() + " set"));
             On(50, 166, "PvpPreBattleTeamList", PreBattleTeamList);
@@ -172,6 +172,18 @@ namespace GameServer.Combat
             m.HeroInstance = h != null ? h.InstanceId : 0;
             ToAll(m, 44, new PacketWriter().Int(heroId).Int(pos).Int(p.CharId).Int(m.HeroInstance));
             return p.Name + " picks hero " + heroId + (h == null ? " (free this week)" : string.Empty);
+        }
+
+        /// <summary>50/12: the skin the player's hero wears in the battle (HeroInfo), one he owns.</summary>
+        private string SetSkin(Connection c, PacketReader r)
+        {
+            int skin = r.Int();
+            CombatMatch m = M(c);
+            if (m == null) return "refused: no combat";
+            Player p = W.GetPlayer(MateOf(m, c) != null ? MateOf(m, c).CharId : m.CharId);
+            if (!p.HasSkin(skin)) return Answer(c, 12, new PacketWriter().Int(ERR_NOT_OWNED), "refused: skin " + skin + " is not owned");
+            p.CurrentSkin = skin;
+            return Answer(c, 12, new PacketWriter().Int(0), p.Name + " wears skin " + skin);
         }
 
         private string ConfirmHero(Connection c, PacketReader r)

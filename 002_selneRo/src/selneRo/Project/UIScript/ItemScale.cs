@@ -13,15 +13,18 @@ namespace selneRo.Project.UIScript
         public float range = 300f;
 
         /// <summary>
-        /// Distance from the centre of the panel the item is drawn in.
+        /// Distance from the centre of the visible area of the panel the item is drawn in (a drag or UICenterOnClick
+        /// moves the panel one way and its clip offset the other).
         /// </summary>
         public float DistanceToCenter
         {
             get
             {
                 UIPanel panel = UIHelper.FindInParents<UIPanel>(transform);
-                Vector3 center = panel != null ? panel.transform.position : Vector3.zero;
-                return Vector3.Distance(transform.position, center);
+                if (panel == null) return Vector3.Distance(transform.position, Vector3.zero);
+                Vector3 item = panel.transform.InverseTransformPoint(transform.position);
+                Vector4 area = panel.finalClipRegion;
+                return Vector3.Distance(item, new Vector3(area.x, area.y, item.z));
             }
         }
 

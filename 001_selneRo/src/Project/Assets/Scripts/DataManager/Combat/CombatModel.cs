@@ -23,10 +23,13 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Combat
         Room = PVP,
         Remote = PVP,
         Score = PVP,
-        Host = PVP,
         M_Combat = PVP,
         CM_PVE = PVE,
         CombatModel_PVE = PVE,
         CombatTollgate = PVE,
+        /// <summary>
+        /// The client hosts the battle itself (a level against the computer): the skin chosen stays on the client.
+        /// </summary>
+        Host = PVE,
     }
 }
