@@ -204,6 +204,8 @@ public class GemListPanel : NGUIBasePanel
     #region res
     private void _InitWhenShow(int gemPageId = -1)
     {
+        // the colours again: each GemTypeController copies its colour in its own Awake, after this panel's
+        _InitGemTypeDictionary();
         UpdateAllGemTypeList(gemPageId);
     }
 

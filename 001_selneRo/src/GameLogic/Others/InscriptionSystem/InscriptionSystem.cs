@@ -1522,6 +1522,14 @@ namespace selneRo.GameLogic.Others.InscriptionSystem
         public void GetPolishCostInClient(int level,out int coinNum,out int diamondNum)
         {
             _GetPolishCost(level, out coinNum, out diamondNum);
+            // the server's price table (polishMgr, GemPolishPrice2030) holds the price once it has come
+            GemPolishModeInfo mode = polishMgr.GetPolishModeInfo(GemPolishMgr.PolishMode.One, false);
+            GemPolishPriceInfo price = mode == null ? null : mode.GetPriceInfoByGemLevel(level);
+            if (price != null)
+            {
+                coinNum = price.coinPrice;
+                diamondNum = price.diamondPrice;
+            }
         }
 
         /// <summary>

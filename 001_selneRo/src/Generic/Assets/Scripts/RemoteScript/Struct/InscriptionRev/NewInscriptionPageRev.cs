@@ -1,6 +1,7 @@
 using System;
 using selneRo.GameLogic.Others.ChargeSystem;
 using selneRo.GameLogic.Others.GemSystem;
+using selneRo.GameLogic.Others.InscriptionSystem;
 using selneRo.GameLogic.UILogic;
 using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.Project.Assets.Scripts.DataManager.Error;
@@ -46,6 +47,7 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.InscriptionRev
             if (result == 0)
             {
                 TSingleton<GemSystem>.GetInstance().pageMgr.OnServerNotifyCreateGemPageResult(newPageID);
+                TSingleton<InscriptionSystem>.GetInstance().OnServerNotifyNewInscriptionPage(newPageID);
             }
             else
             {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using selneRo.GameLogic.Others.GemSystem;
+using selneRo.GameLogic.Others.InscriptionSystem;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using xGameUtility;
 
@@ -50,6 +51,7 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.InscriptionRev
         public void Invoke()
         {
             TSingleton<GemSystem>.GetInstance().itemMgr.OnServerNotifyOwnGem(mPlayerInsList);
+            TSingleton<InscriptionSystem>.GetInstance().OnServerNotifyGetUserInscriptionList(mPlayerInsList.ConvertAll(g => new InscriptionItem(g.instanceID, g.itemID)));
         }
 
 
