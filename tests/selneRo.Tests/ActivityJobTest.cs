@@ -1,4 +1,6 @@
 using selneRo.GameLogic.Others;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
+using UnityEngine;
 using xGameUtility;
 using Xunit;
 
@@ -43,6 +45,32 @@ namespace selneRo.Tests
 
             Assert.True(TSingleton<PackageAwardSystem>.GetInstance().AccumulateAwardCanGet.Value);
             Assert.Equal(4, TSingleton<PackageAwardSystem>.GetInstance().CurGotDays.Value);
+        }
+
+        // The award panel shows its gift-code tab (Param.lua ACTIVATIONCODE); a code the server grants (18/8)
+        // gives the gift the result page lists.
+        [Fact]
+        public void GiftCodeTabShowsAndAGrantedCodeGivesItsGift()
+        {
+            TSingleton<LevelInfoManager>.GetInstance().Init();
+            GameObject panel = (GameObject)Object.Instantiate(Resources.Load("UIPrefab/MainInterface/PackageAward/PackageAwardPanel"));
+            try
+            {
+                Assert.True(panel.transform.Find("Menu/Menu/5").gameObject.activeSelf);
+            }
+            finally
+            {
+                Object.DestroyImmediate(panel);
+            }
+
+            HallPackets.Deliver(18, 8, s =>
+            {
+                s.WriteInt(0); HallPackets.Text(s, "SELNERO-GIFT-2024"); s.WriteShort(1);
+                s.WriteInt(30001); s.WriteInt(0); s.WriteShort(2);
+            });
+            PackageAwardSystem award = TSingleton<PackageAwardSystem>.GetInstance();
+            Assert.Equal("SELNERO-GIFT-2024", award.ActivationGiftTitle);
+            Assert.Single(award.ActivationGiftList);
         }
     }
 }

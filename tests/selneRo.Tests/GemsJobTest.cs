@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using selneRo.GameLogic.Others.GemSystem;
 using selneRo.GameLogic.Others.InscriptionSystem;
 using xGameUtility;
@@ -27,6 +28,34 @@ namespace selneRo.Tests
             gems.ReqModifyInscriptionPageName(7, "Bad");
             HallPackets.Deliver(1, 117, s => s.WriteInt(1009));
             Assert.Equal("Sniper", gems.GetInscriptionPageByID(7).Name);
+        }
+
+        // The gems the server sends (1/32) are the gem screens' gems, by colour; a new page the server opens (1/39)
+        // joins the page list; the polish price of a gem's level is the server's table (1/132 type 3: 200 gold).
+        [Fact]
+        public void OwnedGemsNewPageAndPolishPriceReachTheGemScreens()
+        {
+            HallPackets.Deliver(1, 32, s =>
+            {
+                s.WriteShort(2);
+                s.WriteInt(200001); s.WriteInt(50001); s.WriteShort(0);
+                s.WriteInt(200002); s.WriteInt(50011); s.WriteShort(1);
+            });
+            InscriptionSystem gems = TSingleton<InscriptionSystem>.GetInstance();
+            Dictionary<int, List<InscriptionItem>> byColour = gems.GetInscriptionListByLevel(1);
+            Assert.Equal(200001, Assert.Single(byColour[(int)GemItemInfo.GemType.Red]).InstanceID);
+            Assert.Equal(200002, Assert.Single(byColour[(int)GemItemInfo.GemType.Blue]).InstanceID);
+
+            gems.ReqNewInscriptionPage("Page 9");
+            HallPackets.Deliver(1, 39, s => { s.WriteInt(0); s.WriteInt(9); });
+            Assert.Equal("Page 9", gems.GetInscriptionPageByID(9).Name);
+
+            Assert.NotNull(gems.polishMgr);
+            HallPackets.Deliver(1, 132, s => HallPackets.Text(s, "3_1_0_200"));
+            int coin, diamond;
+            gems.GetPolishCostInClient(1, out coin, out diamond);
+            Assert.Equal(200, coin);
+            Assert.Equal(0, diamond);
         }
 
         // A page has three slots for each of the red, blue and green gems, in that order, and one for purple.
