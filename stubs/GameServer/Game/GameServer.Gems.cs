@@ -176,7 +176,7 @@ namespace GameServer.Game
             return instance;
         }
 
-        /// <summary>Three gems of one kind and level make one of the next level.</summary>
+        /// <summary>Five gems of one level make one of the next level, of the last one's kind.</summary>
         private string Fuse(Connection c, PacketReader r)
         {
             int n = r.Short();
@@ -185,22 +185,22 @@ namespace GameServer.Game
             Player p = P(c);
             if (p == null) return "refused: no character";
             int item = 0;
-            bool ok = list.Count == 3;
+            bool ok = list.Count == Catalogue.GemFusionCount;
             foreach (int i in list)
             {
                 int it;
-                if (!p.Gems.TryGetValue(i, out it) || (item != 0 && it != item)) ok = false;
+                if (!p.Gems.TryGetValue(i, out it) || (item != 0 && GemLevel(it) != GemLevel(item))) ok = false;
                 item = it;
             }
             if (!ok || GemLevel(item) >= Catalogue.GemMaxLevel)
             {
                 c.Send(1, 34, new PacketWriter().Int(ERR_STATE));
-                return "refused: fusion needs three alike gems below level " + Catalogue.GemMaxLevel;
+                return "refused: fusion needs " + Catalogue.GemFusionCount + " gems of one level below " + Catalogue.GemMaxLevel;
             }
             RemoveGems(p, list);
             int ins = NewGem(p, item + 1);
             c.Send(1, 34, new PacketWriter().Int(0).Int(ins).Int(item + 1));
-            return "3 x gem " + item + " fused into gem " + (item + 1);
+            return list.Count + " gems fused into gem " + (item + 1);
         }
 
         private string UpgradeGem(Connection c, PacketReader r)

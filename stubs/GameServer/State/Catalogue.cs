@@ -55,8 +55,9 @@ namespace GameServer.State
 
         /// <summary>Missions (configs/Quest): id, goal, gold reward. 1001 play a battle, 1002 win a battle, 1003 buy in the shop.</summary>
         public static readonly int[][] Missions = { new[] { 1001, 1, 100 }, new[] { 1002, 1, 200 }, new[] { 1003, 1, 50 } };
-        /// <summary>Gems (configs/Item): level-1 gem ids; a fused or upgraded gem is the id + 1, up to level 5.</summary>
-        public static readonly int[] StarterGems = { 50001, 50011, 50021 };
+        /// <summary>Gems (configs/Item): level-1 gem ids, three of each kind at start; a fused or upgraded gem is the id + 1, up to level 5.</summary>
+        public static readonly int[] StarterGems = { 50001, 50011, 50021, 50001, 50011, 50021, 50001, 50011, 50021 };
+        public const int GemFusionCount = 5;    // InscriptionSystem.FUSION_INSCRIPTION_COUNT: gems of one level a fusion takes
         public const int GemMaxLevel = 5;
         public const int GemPageSlots = 10;     // GemPageInfo.SLOT_COUT: three for each gem type 1-3, one purple
         public const int GemSlotOpenGold = 2000;
