@@ -9,6 +9,6 @@ namespace xGameEngine.Charactor
     public static class TCommonState
     {
         public const int STATE_ALIVE = (int)ECharacterState.CHARACTERSTATE_ALIVE;
-        public const int STATE_SHIFTABLE = (int)ECharacterState.CHARACTERSTATE_MOVING;
+        public const int STATE_SHIFTABLE = 3001;
     }
 }
