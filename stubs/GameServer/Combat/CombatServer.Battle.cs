@@ -413,7 +413,7 @@ namespace GameServer.Combat
             CombatMatch m = M(c);
             if (m == null || m.State != CombatMatch.Phase.Fighting) return "refused: no battle";
             CombatActor hero = HeroOf(m, c);
-            Player p = W.GetPlayer(MateOf(m, c) != null ? MateOf(m, c).CharId : m.CharId);
+            Player p = PlayerOf(m, c);
             if (!hero.Dead)
             {
                 return "refused: hero is alive";

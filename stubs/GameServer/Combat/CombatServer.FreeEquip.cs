@@ -74,7 +74,7 @@ namespace GameServer.Combat
             CombatActor hero = m == null ? null : HeroOf(m, c);
             FreeEquip offer = OfferOf(m, hero);
             if (offer == null || offer.Others.Count == 0) return Answer(c, 126, new PacketWriter().Int(0).Int(0), "refused: no free equipment to change");
-            Player p = W.GetPlayer(MateOf(m, c) != null ? MateOf(m, c).CharId : m.CharId);
+            Player p = PlayerOf(m, c);
             if (p.Credit < offer.Cost) return Answer(c, 126, new PacketWriter().Int(0).Int(offer.Cost), "refused: " + p.Credit + " diamonds, " + offer.Cost + " needed");
             p.Credit -= offer.Cost;
             Game.GameServer.SendCredit(p);

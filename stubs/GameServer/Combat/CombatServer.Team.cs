@@ -36,6 +36,13 @@ namespace GameServer.Combat
             return m == null ? null : m.Mates.Find(x => x.Combat == c);
         }
 
+        /// <summary>The player on the connection: a team mate, or the one the combat was opened for.</summary>
+        private Player PlayerOf(CombatMatch m, Connection c)
+        {
+            CombatMate mate = MateOf(m, c);
+            return W.GetPlayer(mate != null ? mate.CharId : m.CharId);
+        }
+
         /// <summary>Sends to every player of the combat.</summary>
         private static void ToAll(CombatMatch m, int sub, PacketWriter w)
         {

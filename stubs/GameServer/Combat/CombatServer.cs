@@ -185,7 +185,7 @@ namespace GameServer.Combat
             int skin = r.Int();
             CombatMatch m = M(c);
             if (m == null) return "refused: no combat";
-            Player p = W.GetPlayer(MateOf(m, c) != null ? MateOf(m, c).CharId : m.CharId);
+            Player p = PlayerOf(m, c);
             if (!p.HasSkin(skin)) return Answer(c, 12, new PacketWriter().Int(ERR_NOT_OWNED), "refused: skin " + skin + " is not owned");
             p.CurrentSkin = skin;
             return Answer(c, 12, new PacketWriter().Int(0), p.Name + " wears skin " + skin);
