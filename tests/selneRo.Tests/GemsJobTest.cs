@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using selneRo.GameLogic.Others.GemSystem;
 using selneRo.GameLogic.Others.InscriptionSystem;
+using selneRo.Project.Assets.Scripts.RemoteScript;
 using xGameUtility;
 using Xunit;
 
@@ -56,6 +57,35 @@ namespace selneRo.Tests
             gems.GetPolishCostInClient(1, out coin, out diamond);
             Assert.Equal(200, coin);
             Assert.Equal(0, diamond);
+        }
+
+        // A blue gem the equip page's list puts on a page goes to the first blue slot (3) of the setting that leaving the
+        // page sends (1/33, all ten slots); the next login's page list (1/37, the slots the server kept) shows it there.
+        [Fact]
+        public void BlueGemEquippedIsSentInItsSlotAndKept()
+        {
+            HallPackets.Deliver(1, 32, s => { s.WriteShort(1); s.WriteInt(200004); s.WriteInt(50011); s.WriteShort(0); });
+            HallPackets.Deliver(1, 37, s =>
+            {
+                s.WriteShort(1);
+                s.WriteInt(3); s.WriteBString("Page 3"); s.WriteShort(0); s.WriteByte(0);
+            });
+            InscriptionSystem gems = TSingleton<InscriptionSystem>.GetInstance();
+            gems.SetTempEquipInscription(3, (int)GemItemInfo.GemType.Blue, 200004);
+
+            List<BaseStructRev> sent = HallWire.Sent(() => gems.ConfirmInscriptionPageModify(3));
+            Assert.Equal((1, 33), (sent[0].mCommand, sent[0].mSubCommand));
+            Assert.Equal(new[] { 3, 10 }, new[] { sent[0].ReadInt(), sent[0].ReadShort() });
+            List<int> slots = new List<int>();
+            for (int i = 0; i < 10; i++) slots.Add(sent[0].ReadInt());
+            Assert.Equal(new[] { 0, 0, 0, 200004, 0, 0, 0, 0, 0, 0 }, slots);
+
+            HallPackets.Deliver(1, 37, s =>
+            {
+                s.WriteShort(1);
+                s.WriteInt(3); s.WriteBString("Page 3"); s.WriteShort(10); slots.ForEach(s.WriteInt); s.WriteByte(0);
+            });
+            Assert.Equal(200004, gems.GetInscriptionPageByID(3).EquipInscriptions[3]);
         }
 
         // A page has three slots for each of the red, blue and green gems, in that order, and one for purple.

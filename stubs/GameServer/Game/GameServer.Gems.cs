@@ -116,8 +116,8 @@ namespace GameServer.Game
             int priceType = r.Byte();
             Player p = P(c);
             if (p == null) return "refused: no character";
-            int currency = priceType == 2 ? Catalogue.CREDIT : Catalogue.GOLD;
-            int price = currency == Catalogue.GOLD ? Catalogue.GemPagePrice : Catalogue.GemPagePrice / 10;
+            int currency = priceType == 2 ? Catalogue.GOLD : Catalogue.CREDIT;    // InscriptionSystem.NewGemPageCost: 2 coin; GemCheckPanel's 0 shows diamonds
+            int price = currency == Catalogue.CREDIT ? Catalogue.GemPagePrice : Catalogue.GemPagePrice * 10;
             if (Balance(p, currency) < price)
             {
                 c.Send(1, 39, new PacketWriter().Int(ERR_NO_MONEY));

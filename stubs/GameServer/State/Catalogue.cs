@@ -61,7 +61,7 @@ namespace GameServer.State
         public const int GemMaxLevel = 5;
         public const int GemPageSlots = 10;     // GemPageInfo.SLOT_COUT: three for each gem type 1-3, one purple
         public const int GemSlotOpenGold = 2000;
-        public const int GemPagePrice = 500;    // gold (or 50 diamonds) for a new page
+        public const int GemPagePrice = 50;     // diamonds (or ten times that in gold) for a new page: lua/Inscription/Inscription.lua OpenSpellPageCost
         public const int GemPolishGold = 200;   // gold for one polish, at every gem level
         /// <summary>The attribute of the red, blue and green gem kinds (configs/AttributeModifier ModifyTypeValue of 101, 111, 121).</summary>
         public static readonly int[] GemKindAttributes = { 2105, 2401, 2421 };

@@ -142,8 +142,8 @@ namespace GameServer.State
         /// <summary>Gem instance id to gem item id.</summary>
         public SortedDictionary<int, int> Gems = new SortedDictionary<int, int>();
         public List<GemPage> GemPages = new List<GemPage>();
-        /// <summary>Gem page slots that are open.</summary>
-        public HashSet<int> OpenGemSlots = new HashSet<int> { 0, 1, 2 };
+        /// <summary>Gem page slots that are open: all ten, as the screens fill them (InscriptionSystem.SetTempEquipInscription knows no locked slot).</summary>
+        public HashSet<int> OpenGemSlots = new HashSet<int> { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9 };
         public Dictionary<int, int> TalentStones = new Dictionary<int, int>();
         /// <summary>Weapon id to attribute level.</summary>
         public Dictionary<int, int> Weapons = new Dictionary<int, int>();

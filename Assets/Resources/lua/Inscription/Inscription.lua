@@ -8,9 +8,13 @@ function GetSpellEffect(insNum, lowestLevel, headFrame)
     return 0
 end
 
--- cost of opening a page
+-- cost of opening a page: in gold for costType 2, else in diamonds (GemCheckPanel asks for 0 and shows the diamond
+-- icon); the server charges the same (stubs/GameServer Catalogue.GemPagePrice)
 function OpenSpellPageCost(pageIndex, costType)
-    return 0
+    if costType == 2 then
+        return 500
+    end
+    return 50
 end
 
 -- money type and cost of a polish
