@@ -222,7 +222,7 @@ public class DetailInfoTipPanel : NGUIBasePanel
 	
 	/// <summary>
 	/// Partner names are only filled when the team lists more than one character. Label i pairs
-	/// with ListMyPartnerInstance[i] and with head icon i + 1, because icon 0 is the player's hero.
+	/// with ListMyPartnerInstance[i + 1] and with head icon i + 1, because entry 0 and icon 0 are the player's hero.
 	/// </summary>
 	void _SetMyPartnerName()
 	{
@@ -237,9 +237,9 @@ public class DetailInfoTipPanel : NGUIBasePanel
 			{
 				for(int i = 0; i < LbMyPartnerName.Length; i++)
 				{
-					if(LbMyPartnerName[i] != null)
+					if(LbMyPartnerName[i] != null && TSingleton<LevelInfoManager>.GetInstance().ListMyPartnerInstance.Count > i + 1)
 					{								
-						var actor = DynamicCharactorMgr.GetInstance().FindCharactor(TSingleton<LevelInfoManager>.GetInstance().ListMyPartnerInstance[i]);
+						var actor = DynamicCharactorMgr.GetInstance().FindCharactor(TSingleton<LevelInfoManager>.GetInstance().ListMyPartnerInstance[i + 1]);
 												
 						// The whole team list is scanned rather than stopping at a match, and the
 						// last matching hero_id sets the name.
@@ -305,12 +305,12 @@ public class DetailInfoTipPanel : NGUIBasePanel
 	{
 		MyActor = DynamicCharactorMgr.GetInstance().FindCharactor(TSingleton<LevelInfoManager>.GetInstance().
             GetMainHeroMasterID());
-		if(TSingleton<LevelInfoManager>.GetInstance().ListMyPartnerInstance.Count > 0)
+		if(TSingleton<LevelInfoManager>.GetInstance().ListMyPartnerInstance.Count > 1)
         	MyPartnerActor = DynamicCharactorMgr.GetInstance().FindCharactor(TSingleton<LevelInfoManager>.GetInstance().
-            ListMyPartnerInstance[0]);
-		if (TSingleton<LevelInfoManager>.GetInstance().ListMyPartnerInstance.Count > 1)
+            ListMyPartnerInstance[1]);
+		if (TSingleton<LevelInfoManager>.GetInstance().ListMyPartnerInstance.Count > 2)
 			MyPartnerActor2 = DynamicCharactorMgr.GetInstance().FindCharactor(TSingleton<LevelInfoManager>.GetInstance().
-				ListMyPartnerInstance[1]);
+				ListMyPartnerInstance[2]);
 
 		// Each enemy slot is looked up only when the enemy partner list is long enough: more than
 		// 0 entries for the hero, more than 1 for partner 1, and more than 2 for the next one.

@@ -8,5 +8,5 @@ public enum PlayerTag
     PT_ME = 0,
     enemy = 1,
     enemy_partner1 = 3,
-    enemy_partner3 = 7,
+    enemy_partner3 = 5,
 }

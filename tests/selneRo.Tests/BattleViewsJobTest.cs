@@ -1,4 +1,13 @@
 using System.Collections.Generic;
+using selneRo.GameLogic.GameStrategy;
+using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.DataManager.Actor;
+using selneRo.Project.Assets.Scripts.DataManager.Char;
+using selneRo.Project.Assets.Scripts.DataManager.Combat;
+using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
+using selneRo.Project.Assets.Scripts.GameLogic.Helper;
+using selneRo.Project.Assets.Scripts.GameLogic.Skill;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.RemoteScript;
 using selneRo.GameLogic.Others.BattleNoticeSystem;
@@ -12,7 +21,7 @@ namespace selneRo.Tests
 {
     /// <summary>
     /// Issue 17, the battle views: the minimap's alarm pings (BattleMapWarn on the minimap view, 50/114 both ways) and
-    /// the combat server's kill notice shown on the notice panel (50/75).
+    /// the combat server's kill notice shown on the notice panel (50/75), the score board's partners.
     /// </summary>
     public class BattleViewsJobTest
     {
@@ -64,6 +73,73 @@ namespace selneRo.Tests
                 TSingleton<BattleNoticeMgr>.GetInstance().ClearNoticeQueue();
                 Object.DestroyImmediate(view);
             }
+        }
+
+        // a team's 3v3 of two players: the score board (DetailInfoTipPanel3V3) lists the player on his own line and the
+        // team's other hero as Partner1; the player's hero, first in the level's partner list, is no partner of his own
+        [Fact]
+        public void ScoreBoardListsTheMateAsPartnerAndThePlayerOnce()
+        {
+            TSingleton<GameManager>.GetInstance().InitData();
+            LevelInfoManager level = TSingleton<LevelInfoManager>.GetInstance();
+            CombatDataRemoteManager combat = TSingleton<CombatDataRemoteManager>.GetInstance();
+            int team = level.PlayerTeamID;
+            CombatMapMode mode = combat.MapMode;
+            DynamicCharactor ownHero = Spawn(211, 921);
+            DynamicCharactor mateHero = Spawn(214, 922);
+            // the team list (50/11) of a team's 3v3, then the combat server's spawns as CharactorHelper.OnServerNotifySpawnRole
+            // takes them, the mate's hero first
+            combat.MapMode = CombatMapMode.MIRROR;
+            int me = TSingleton<UserData>.GetInstance().charId;
+            CombatTeamInfo roster = new CombatTeamInfo { teamid = 1 };
+            Fighter(roster, me, "Tester", ownHero);
+            Fighter(roster, me + 1, "Buddy", mateHero);
+            combat.UpdatePvpTeamMsg(new List<CombatTeamInfo> { roster });
+            level.AddMyPartnerInstance(mateHero.InstanceID);
+            level.AddMyPartnerInstance(ownHero.InstanceID);
+            level.SetTeamActiveHeroID(1, ownHero.InstanceID);
+            GameObject view = (GameObject)Object.Instantiate(Resources.Load("UIPrefab/BattleView0613/DetailInfoTipPanel3V3"));
+            try
+            {
+                Assert.Equal(TSingleton<UserData>.GetInstance().charName, view.transform.Find("Left/Play/CharName").GetComponent<UILabel>().text);
+                Assert.Equal("Buddy", view.transform.Find("Left/Partner1/Name").GetComponent<UILabel>().text);
+                Assert.NotEqual("Tester", view.transform.Find("Left/Partner2/Name").GetComponent<UILabel>().text);
+            }
+            finally
+            {
+                Object.DestroyImmediate(view);
+                level.SetTeamActiveHeroID(1, -1);
+                level.ListMyPartnerInstance.Clear();
+                combat.UpdatePveTeamMsg(new List<CombatTeamInfo>());
+                combat.MapMode = mode;
+                level.m_bObserverMode = false;
+                level.PlayerTeamID = team;
+                GameObject[] objects = { ownHero.gameObject, mateHero.gameObject };
+                DynamicCharactorMgr.GetInstance().RemoveCharactor(ownHero);
+                DynamicCharactorMgr.GetInstance().RemoveCharactor(mateHero);
+                DynamicCharactorMgr.GetInstance().UpdateRemove(0f, 0f);
+                foreach (GameObject go in objects) Object.DestroyImmediate(go);
+            }
+        }
+
+        // a player of the combat's team list with the hero he fights with
+        private static void Fighter(CombatTeamInfo roster, int charId, string name, DynamicCharactor hero)
+        {
+            CombatCharInfo info = new CombatCharInfo();
+            info.setCharInfo(charId, name);
+            info.setHeroInfo(new CharHeroData(hero.staticData.RoleID, hero.InstanceID));
+            info.InstanceId = hero.InstanceID;
+            roster.setCharInfo(info);
+        }
+
+        // a hero of team 1, as a level's player spawn makes it
+        private static DynamicCharactor Spawn(int hero, int id)
+        {
+            TSingleton<ActorLevelDataManager>.GetInstance().LoadHerolLevel(hero, false);
+            TSingleton<SkillDataManager>.GetInstance().LoadSkillData(hero);
+            DynamicCharactor actor = new CharactorCreator().CreateDynamicCharactor(hero, id, 1, Vector3.zero, Vector3.zero, null);
+            DynamicCharactorMgr.GetInstance().AddCharactor(actor);
+            return actor;
         }
     }
 }
