@@ -52,7 +52,7 @@ namespace selneRo.Tests
             Tower = Spawn(15000, TOWER, 2, new Vector3(1.5f, 0, 0));
         }
 
-        private static DynamicCharactor Spawn(int role, int id, int team, Vector3 at)
+        internal static DynamicCharactor Spawn(int role, int id, int team, Vector3 at)
         {
             // as a level's player spawn does (AddPlayerAction): a hero's level table and skills are loaded before it is made
             TSingleton<ActorLevelDataManager>.GetInstance().LoadHerolLevel(role, false);
@@ -76,17 +76,18 @@ namespace selneRo.Tests
 
         public void Dispose()
         {
-            // as the manager's frame removes a character: queued, then taken out of the scene and disposed
-            GameObject[] objects = { Hero.gameObject, Tower.gameObject };
-            DynamicCharactorMgr.GetInstance().RemoveCharactor(Hero);
-            DynamicCharactorMgr.GetInstance().RemoveCharactor(Tower);
-            DynamicCharactorMgr.GetInstance().UpdateRemove(0f, 0f);
-            foreach (GameObject go in objects)
-            {
-                UnityEngine.Object.DestroyImmediate(go);
-            }
+            Remove(Hero, Tower);
             TSingleton<CombatDataRemoteManager>.GetInstance().MapMode = m_mode;
             TSingleton<GameConfigMgr>.GetInstance().NetSimulateType = m_sim;
+        }
+
+        internal static void Remove(params DynamicCharactor[] actors)
+        {
+            // as the manager's frame removes a character: queued, then taken out of the scene and disposed
+            GameObject[] objects = Array.ConvertAll(actors, a => a.gameObject);
+            foreach (DynamicCharactor actor in actors) DynamicCharactorMgr.GetInstance().RemoveCharactor(actor);
+            DynamicCharactorMgr.GetInstance().UpdateRemove(0f, 0f);
+            foreach (GameObject go in objects) UnityEngine.Object.DestroyImmediate(go);
         }
     }
 

@@ -85,8 +85,8 @@ namespace selneRo.Tests
             CombatDataRemoteManager combat = TSingleton<CombatDataRemoteManager>.GetInstance();
             int team = level.PlayerTeamID;
             CombatMapMode mode = combat.MapMode;
-            DynamicCharactor ownHero = Spawn(211, 921);
-            DynamicCharactor mateHero = Spawn(214, 922);
+            DynamicCharactor ownHero = BattleTestSides.Spawn(211, 921, 1, Vector3.zero);
+            DynamicCharactor mateHero = BattleTestSides.Spawn(214, 922, 1, Vector3.zero);
             // the team list (50/11) of a team's 3v3, then the combat server's spawns as CharactorHelper.OnServerNotifySpawnRole
             // takes them, the mate's hero first
             combat.MapMode = CombatMapMode.MIRROR;
@@ -114,11 +114,7 @@ namespace selneRo.Tests
                 combat.MapMode = mode;
                 level.m_bObserverMode = false;
                 level.PlayerTeamID = team;
-                GameObject[] objects = { ownHero.gameObject, mateHero.gameObject };
-                DynamicCharactorMgr.GetInstance().RemoveCharactor(ownHero);
-                DynamicCharactorMgr.GetInstance().RemoveCharactor(mateHero);
-                DynamicCharactorMgr.GetInstance().UpdateRemove(0f, 0f);
-                foreach (GameObject go in objects) Object.DestroyImmediate(go);
+                BattleTestSides.Remove(ownHero, mateHero);
             }
         }
 
@@ -130,16 +126,6 @@ namespace selneRo.Tests
             info.setHeroInfo(new CharHeroData(hero.staticData.RoleID, hero.InstanceID));
             info.InstanceId = hero.InstanceID;
             roster.setCharInfo(info);
-        }
-
-        // a hero of team 1, as a level's player spawn makes it
-        private static DynamicCharactor Spawn(int hero, int id)
-        {
-            TSingleton<ActorLevelDataManager>.GetInstance().LoadHerolLevel(hero, false);
-            TSingleton<SkillDataManager>.GetInstance().LoadSkillData(hero);
-            DynamicCharactor actor = new CharactorCreator().CreateDynamicCharactor(hero, id, 1, Vector3.zero, Vector3.zero, null);
-            DynamicCharactorMgr.GetInstance().AddCharactor(actor);
-            return actor;
         }
     }
 }

@@ -162,8 +162,8 @@ namespace selneRo.Tests
             TSingleton<CombatDataRemoteManager>.GetInstance().MapMode = CombatMapMode.CMM_PVE;
             WithLevelOpen(LevelOpens);
             LevelInfoManager level = TSingleton<LevelInfoManager>.GetInstance();
-            DynamicCharactor hero = Spawn(211, 921, 1);
-            DynamicCharactor home = Spawn(11000, 922, 2);
+            DynamicCharactor hero = BattleTestSides.Spawn(211, 921, 1, Vector3.zero);
+            DynamicCharactor home = BattleTestSides.Spawn(11000, 922, 2, Vector3.zero);
             GameObject go = new GameObject("GameController");
             go.AddComponent<GameStrategyPVE>();
             try
@@ -189,11 +189,7 @@ namespace selneRo.Tests
             finally
             {
                 Object.DestroyImmediate(go);
-                GameObject[] objects = { hero.gameObject, home.gameObject };
-                DynamicCharactorMgr.GetInstance().RemoveCharactor(hero);
-                DynamicCharactorMgr.GetInstance().RemoveCharactor(home);
-                DynamicCharactorMgr.GetInstance().UpdateRemove(0f, 0f);
-                foreach (GameObject o in objects) Object.DestroyImmediate(o);
+                BattleTestSides.Remove(hero, home);
                 level.m_BattleStarted.Value = false;
                 level.WinTeam.Value = 0;
             }
@@ -208,10 +204,10 @@ namespace selneRo.Tests
             TSingleton<CombatDataRemoteManager>.GetInstance().MapMode = CombatMapMode.CMM_PVE;
             SceneMgr scene = TSingleton<SceneMgr>.GetInstance();
             scene.CreateData(1f, new Vector2(-32, -12), new Vector2(64, 24));
-            DynamicCharactor hero = Spawn(211, 931, 1);
-            DynamicCharactor ally = Spawn(214, 932, 1);
-            DynamicCharactor far = Spawn(212, 933, 2);
-            DynamicCharactor near = Spawn(213, 934, 2);
+            DynamicCharactor hero = BattleTestSides.Spawn(211, 931, 1, Vector3.zero);
+            DynamicCharactor ally = BattleTestSides.Spawn(214, 932, 1, Vector3.zero);
+            DynamicCharactor far = BattleTestSides.Spawn(212, 933, 2, Vector3.zero);
+            DynamicCharactor near = BattleTestSides.Spawn(213, 934, 2, Vector3.zero);
             DynamicCharactor[] all = { hero, ally, far, near };
             ally.transform.position = new Vector3(1, 0, 0);
             far.transform.position = new Vector3(6, 0, 0);
@@ -233,22 +229,11 @@ namespace selneRo.Tests
             }
             finally
             {
-                foreach (DynamicCharactor a in all) DynamicCharactorMgr.GetInstance().RemoveCharactor(a);
-                DynamicCharactorMgr.GetInstance().UpdateRemove(0f, 0f);
-                foreach (DynamicCharactor a in all) Object.DestroyImmediate(a.gameObject);
+                BattleTestSides.Remove(all);
                 scene.Release();
             }
         }
 
-        // a role as a level makes it (AddPlayerAction: a hero's level table and skills first)
-        static DynamicCharactor Spawn(int role, int id, int team)
-        {
-            TSingleton<ActorLevelDataManager>.GetInstance().LoadHerolLevel(role, false);
-            TSingleton<SkillDataManager>.GetInstance().LoadSkillData(role);
-            DynamicCharactor actor = new CharactorCreator().CreateDynamicCharactor(role, id, team, Vector3.zero, Vector3.zero, null);
-            DynamicCharactorMgr.GetInstance().AddCharactor(actor);
-            return actor;
-        }
 
         // the win flag the client reports when the level's clock runs out with these scores
         static int TimeOut(TeamStatics player, int playerScore, TeamStatics computer, int computerScore)

@@ -23,8 +23,8 @@ namespace selneRo.Tests
             LevelInfoManager level = TSingleton<LevelInfoManager>.GetInstance();
             int team = level.PlayerTeamID;
             TSingleton<GameManager>.GetInstance().InitData();
-            DynamicCharactor own = Spawn(911, new Vector3(0, 0, 0));
-            DynamicCharactor mate = Spawn(912, new Vector3(2, 0, 0));
+            DynamicCharactor own = BattleTestSides.Spawn(211, 911, 1, new Vector3(0, 0, 0));
+            DynamicCharactor mate = BattleTestSides.Spawn(211, 912, 1, new Vector3(2, 0, 0));
             try
             {
                 level.PlayerTeamID = 1;
@@ -41,22 +41,8 @@ namespace selneRo.Tests
             {
                 level.SetTeamActiveHeroID(1, -1);
                 level.PlayerTeamID = team;
-                GameObject[] objects = { own.gameObject, mate.gameObject };
-                DynamicCharactorMgr.GetInstance().RemoveCharactor(own);
-                DynamicCharactorMgr.GetInstance().RemoveCharactor(mate);
-                DynamicCharactorMgr.GetInstance().UpdateRemove(0f, 0f);
-                foreach (GameObject go in objects) Object.DestroyImmediate(go);
+                BattleTestSides.Remove(own, mate);
             }
-        }
-
-        // a hero 211 of team 1, as a level's player spawn makes it
-        private static DynamicCharactor Spawn(int id, Vector3 at)
-        {
-            TSingleton<ActorLevelDataManager>.GetInstance().LoadHerolLevel(211, false);
-            TSingleton<SkillDataManager>.GetInstance().LoadSkillData(211);
-            DynamicCharactor actor = new CharactorCreator().CreateDynamicCharactor(211, id, 1, at, Vector3.zero, null);
-            DynamicCharactorMgr.GetInstance().AddCharactor(actor);
-            return actor;
         }
     }
 }
