@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.RemoteScript;
