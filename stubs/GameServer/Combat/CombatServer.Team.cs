@@ -108,13 +108,44 @@ namespace GameServer.Combat
             Player p = W.GetPlayer(mate.CharId);
             if (mate.HeroId == 0)
             {
-                mate.HeroId = p.Heroes[0].HeroId;
+                mate.HeroId = FreeHero(m, p, mate).HeroId;
                 mate.HeroInstance = MateInstance(mate);
                 ToAll(m, 44, new PacketWriter().Int(mate.HeroId).Int(0).Int(p.CharId).Int(mate.HeroInstance));
             }
             mate.Confirmed = true;
             c.Send(50, 73);
             return p.Name + " confirms hero " + mate.HeroId + StartWhenAllConfirmed(m);
+        }
+
+        /// <summary>
+        /// The heroes that the other players of a player's team hold (picked or confirmed), or only those they confirmed;
+        /// self is that player, a mate, or null for the one the combat was opened for.
+        /// </summary>
+        private static System.Collections.Generic.List<int> MatesHeroes(CombatMatch m, CombatMate self, bool confirmedOnly)
+        {
+            int team = self != null ? self.TeamId : CombatMatch.PlayerTeam;
+            System.Collections.Generic.List<int> ids = new System.Collections.Generic.List<int>();
+            if (self != null && team == CombatMatch.PlayerTeam && (m.Confirmed || !confirmedOnly)) ids.Add(m.HeroId);
+            foreach (CombatMate x in m.Mates)
+            {
+                if (x != self && x.TeamId == team && (x.Confirmed || !confirmedOnly)) ids.Add(x.HeroId);
+            }
+            return ids;
+        }
+
+        /// <summary>The first hero the player owns that no mate of his team holds (HeroSelection lets no two confirm one), else his first.</summary>
+        private static OwnedHero FreeHero(CombatMatch m, Player p, CombatMate self)
+        {
+            System.Collections.Generic.List<int> held = MatesHeroes(m, self, false);
+            return p.Heroes.Find(h => !held.Contains(h.HeroId)) ?? p.Heroes[0];
+        }
+
+        /// <summary>At the select clock's end, a pick that a mate of the player's team has confirmed is dropped.</summary>
+        private static void DropMatesHero(CombatMatch m, CombatMate self)
+        {
+            if (!MatesHeroes(m, self, true).Contains(self != null ? self.HeroId : m.HeroId)) return;
+            if (self != null) self.HeroId = 0;
+            else m.HeroId = 0;
         }
 
         /// <summary>Once every player confirmed: the countdown, then the battle roster.</summary>

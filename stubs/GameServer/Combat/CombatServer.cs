@@ -206,9 +206,10 @@ namespace GameServer.Combat
             }
             if (m.HeroId == 0)
             {
-                // Nothing picked: the first owned hero is taken.
-                m.HeroId = p.Heroes[0].HeroId;
-                m.HeroInstance = p.Heroes[0].InstanceId;
+                // Nothing picked: the first owned hero that no mate holds is taken.
+                OwnedHero h = FreeHero(m, p, null);
+                m.HeroId = h.HeroId;
+                m.HeroInstance = h.InstanceId;
                 ToAll(m, 44, new PacketWriter().Int(m.HeroId).Int(0).Int(p.CharId).Int(m.HeroInstance));
             }
             m.Confirmed = true;
@@ -218,7 +219,7 @@ namespace GameServer.Combat
 
         /// <summary>
         /// The select clock's end (in PVP the client leaves it to the server): each player not yet confirmed confirms
-        /// as by 50/73, with his pick or else his first hero, and the battle loads.
+        /// as by 50/73, with his pick or else his first hero, neither one a mate's (HeroSelection's rule), and the battle loads.
         /// </summary>
         private string SelectTimeUp(CombatMatch m)
         {
@@ -227,7 +228,11 @@ namespace GameServer.Combat
             if (!m.Confirmed && m.Combat != null) open.Add(m.Combat);
             foreach (CombatMate x in m.Mates) if (!x.Confirmed && x.Combat != null) open.Add(x.Combat);
             string done = "hero select time up";
-            foreach (Connection c in open) done += "; " + ConfirmHero(c, new PacketReader(new byte[4]));
+            foreach (Connection c in open)
+            {
+                DropMatesHero(m, MateOf(m, c));
+                done += "; " + ConfirmHero(c, new PacketReader(new byte[4]));
+            }
             return done;
         }
 
