@@ -114,7 +114,16 @@ namespace GameServer.Combat
             }
             mate.Confirmed = true;
             c.Send(50, 73);
+            ConfirmTold(m, mate.TeamId, p.CharId, mate.HeroId);
             return p.Name + " confirms hero " + mate.HeroId + StartWhenAllConfirmed(m);
+        }
+
+        /// <summary>A confirm told to the others: 50/49 (who, which hero) to the confirmer's team, 50/51 (how many of it confirmed) to the other.</summary>
+        private static void ConfirmTold(CombatMatch m, int team, int charId, int heroId)
+        {
+            ToTeam(m, team, 49, new PacketWriter().Int(charId).Int(heroId));
+            int confirmed = (team == CombatMatch.PlayerTeam && m.Confirmed ? 1 : 0) + m.Mates.FindAll(x => x.TeamId == team && x.Confirmed).Count;
+            ToTeam(m, CombatMatch.PlayerTeam + CombatMatch.EnemyTeam - team, 51, new PacketWriter().Short(confirmed));
         }
 
         /// <summary>

@@ -214,6 +214,7 @@ namespace GameServer.Combat
             }
             m.Confirmed = true;
             c.Send(50, 73);
+            ConfirmTold(m, CombatMatch.PlayerTeam, p.CharId, m.HeroId);
             return p.Name + " confirms hero " + m.HeroId + StartWhenAllConfirmed(m);
         }
 
