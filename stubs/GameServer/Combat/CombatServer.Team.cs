@@ -123,7 +123,7 @@ namespace GameServer.Combat
         {
             ToTeam(m, team, 49, new PacketWriter().Int(charId).Int(heroId));
             int confirmed = (team == CombatMatch.PlayerTeam && m.Confirmed ? 1 : 0) + m.Mates.FindAll(x => x.TeamId == team && x.Confirmed).Count;
-            ToTeam(m, CombatMatch.PlayerTeam + CombatMatch.EnemyTeam - team, 51, new PacketWriter().Short(confirmed));
+            ToTeam(m, team == CombatMatch.PlayerTeam ? CombatMatch.EnemyTeam : CombatMatch.PlayerTeam, 51, new PacketWriter().Short(confirmed));
         }
 
         /// <summary>
