@@ -150,10 +150,10 @@ namespace selneRo.AIObject.AICharactorController.ConcreteController.CollisionCon
 
                 if(Context.staticData.CollidType == AICharactorData.CollidRangeType.Range_Circle)
                 {
-                    // The circle test filters on staticData.CollisionMask and on the alive flag.
+                    // The circle test filters on m_CollisionMask and on the alive flag.
                     DynamicCharactorMgr.GetInstance().GetActorByFilterFun((charactor) =>
                     {
-                        bool bAffect = UseHeroSkillHelper.CheckAffectRoleType(charactor.staticData.RoleType, Context.staticData.CollisionMask);
+                        bool bAffect = UseHeroSkillHelper.CheckAffectRoleType(charactor.staticData.RoleType, m_CollisionMask);
                         if (bAffect  && charactor.Alive.Value)
                         {
                             float distance = xGameObjectUtility.Vector3To2DistanceWithBound(Context.CollisionDummytransform.position, Context.staticData.Collsion, Context.colliderHigh, charactor.transform.position
