@@ -72,7 +72,8 @@ namespace selneRo.AIObject.AICharactorController.ConcreteController.HaloControll
             }
             
             m_curLoopTime += fElpaseTime;
-            // The remaining flight time can go negative; the PVP step divides by it.
+            // The remaining flight time can go negative; the PVP step divides by it only while it
+            // is more than one frame.
             m_feltetime -= fElpaseTime;
             _OnCDTime(fElpaseTime);
             m_curLoopTime = 0;
@@ -197,10 +198,10 @@ namespace selneRo.AIObject.AICharactorController.ConcreteController.HaloControll
 
                 float distance = Vector3.Distance(m_listfeltedpos[m_listFeltedCharactors[i].InstanceID],m_listFeltedCharactors[i].transform.position);
                 Vector3 finalpos = m_listFeltedCharactors[i].transform.position;
-                // Within 1.2 units the target snaps to its end point; otherwise it moves at
-                // distance divided by remaining flight time. For example, 4 units with 2 s left at
-                // 0.1 s per frame gives a 0.2-unit step.
-                if (distance < 1.2f)
+                // Within 1.2 units, or with no more than this frame's time left, the target snaps
+                // to its end point; otherwise it moves at distance divided by remaining flight time.
+                // For example, 4 units with 2 s left at 0.1 s per frame gives a 0.2-unit step.
+                if (distance < 1.2f || m_feltetime <= fetime)
                 {
                     finalpos = m_listfeltedpos[m_listFeltedCharactors[i].InstanceID];
                 }
