@@ -110,9 +110,8 @@ namespace selneRo.AIObject.AICharactorController.ConcreteController.MoveControll
 
             if (Context != null)
             {
-                // Only x grows, by 9.8 * dt of itself each step, e.g. dt 0.02 adds about 20% per
-                // frame, so sideways speed climbs fast.
-                m_speed.x = m_speed.x + 9.8f * fElapseTime * m_speed.x;
+                // Gravity lowers the vertical speed by 9.8 * dt each step, so the object falls.
+                m_speed.y = m_speed.y - 9.8f * fElapseTime;
                 // The position is moved here as well as by Context.Move in FixedUpdate, so both
                 // step the object.
                 Vector3 PosNow = Context.transform.position + m_speed * fElapseTime;
