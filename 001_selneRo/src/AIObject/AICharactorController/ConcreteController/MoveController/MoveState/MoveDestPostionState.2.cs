@@ -68,9 +68,9 @@ namespace selneRo.AIObject.AICharactorController.ConcreteController.MoveControll
             m_deadState = false;
             m_lastPos = Context.transform.position;
             AICharactorData staticData = Context.staticData;
-            // Vector2.Distance uses only x and y, so a drop in height is counted but depth along z
-            // is not; this total is the divisor for the pitch fraction.
-            m_fFlyTotalDis = Vector2.Distance(m_destpos, Context.transform.position);
+            // The total is measured along all three axes, like the current distance; it is the
+            // divisor for the pitch fraction.
+            m_fFlyTotalDis = Vector3.Distance(m_destpos, Context.transform.position);
             m_speedy = staticData.Speed;
             m_angle = staticData.Angle;
             m_state = AICharactorControllerDefine.UpdateState.Update_Running;
