@@ -103,7 +103,7 @@ namespace selneRo.AIObject.AICharactorController.ConcreteController.MoveControll
             }
             // Total distance is measured before any movement and is the base of the arc fraction;
             // a value of zero would make that fraction undefined.
-            m_fFlyTotalDis = Vector2.Distance(m_destpos, Context.transform.position);
+            m_fFlyTotalDis = Vector2.Distance(new Vector2(m_destpos.x, m_destpos.z), new Vector2(Context.transform.position.x, Context.transform.position.z));
             m_speedy = staticData.Speed;
             m_angle = staticData.Angle;
             // The start height is the floor of the arc for the first half of the flight.
