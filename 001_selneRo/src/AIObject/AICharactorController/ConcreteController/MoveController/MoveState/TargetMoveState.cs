@@ -151,10 +151,11 @@ namespace selneRo.AIObject.AICharactorController.ConcreteController.MoveControll
             if (m_CurTarget != null && !m_CurTarget.Alive.Value)
             {
                 OnExit();
+                return (int)(m_state);
             }
             float distance = xGameObjectUtility.Vector3To2DistanceWithBound(Context.CollisionDummytransform.position, Context.staticData.Collsion,Context.colliderHigh
                 ,m_CurTarget.transform.position,m_CurTarget.colliderRaidus,m_CurTarget.colliderHigh * m_CurTarget.CombateData.Scale);
-            // Touching or overlapping bounds ends the state; m_state is left as it is.
+            // Touching or overlapping bounds ends the state.
             if(distance <= 0 || m_traceTarget == null)
             {
                 OnExit();
