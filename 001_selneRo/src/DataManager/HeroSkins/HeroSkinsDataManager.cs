@@ -48,6 +48,8 @@ namespace selneRo.DataManager.HeroSkins
         public void Dispose()
         {
             m_listDatas.Clear();
+            m_listOnUseDatas.Clear();
+            bSkinFunc = false;
         }
 
         /// <summary>
