@@ -194,8 +194,8 @@ namespace selneRo.DataManager.HonorData
             int count = mGodDatasList.Count;
             for (int i = 0; i < count; i++)
             {
-                // Bounds come from two lists, mGodDatasList and m_listDatas, at the same index.
-                if(value>=mGodDatasList[i].MinLimitation&&value<=m_listDatas[i].MaxLimitation)
+                // Both bounds come from mGodDatasList at the same index.
+                if(value>=mGodDatasList[i].MinLimitation&&value<=mGodDatasList[i].MaxLimitation)
                 {
                     return mGodDatasList[i].HonorLevel;
                 }
