@@ -38,6 +38,7 @@ namespace selneRo.DataManager.Others
             // A node without the key attribute is rejected, so keyless rows never reach the table.
             if (null == node
                 || string.IsNullOrEmpty(MainKeyName)
+                || null == node.Attributes
                 || null == node.Attributes[MainKeyName])
             {
                 return false;
