@@ -58,16 +58,23 @@ namespace selneRo.DataManager.Others
             }
 
             XmlNodeList attrNodes = node.ChildNodes;
+            int levelCount = MaxLevel;
 
             for (int index = 0; index < attrNodes.Count; index++)
             {
+                // A comment node has no attributes and is not an attribute row.
+                if (null == attrNodes[index].Attributes)
+                {
+                    continue;
+                }
+
                 SkillAttrDescData attrData = new SkillAttrDescData();
 
-                attrData.LoadFromXML(attrNodes[index], MaxLevel);
+                attrData.LoadFromXML(attrNodes[index], levelCount);
                 mAttrDataList.Add(attrData);
 
-                // The next attribute row is read with as many levels as this row produced, so a
-                // row capped at 2 also caps every row after it.
+                // Every attribute row is read with the full level count; MaxLevel records
+                // how many levels this row produced.
                 MaxLevel = attrData.LevelValueList.Count;
             }
 
