@@ -71,10 +71,10 @@ namespace selneRo.DataManager.Others
                         {
                             continue;
                         }
-                        // An entry with fewer than three '_' parts throws
-                        // IndexOutOfRangeException; extra parts are ignored.
+                        // An entry with fewer than three '_' parts is skipped;
+                        // extra parts are ignored.
                         string[] parts = awardItem.Split(new char[] { '_' });
-                        if (int.TryParse(parts[0], out itemID) &&
+                        if (parts.Length >= 3 && int.TryParse(parts[0], out itemID) &&
                             int.TryParse(parts[1], out itemCount) &&
                             int.TryParse(parts[2], out endTime))
                         {
@@ -90,7 +90,7 @@ namespace selneRo.DataManager.Others
             else if (awards.Contains("_"))
             {
                 string[] parts = awards.Split(new char[] { '_' });
-                if (int.TryParse(parts[0], out itemID) &&
+                if (parts.Length >= 3 && int.TryParse(parts[0], out itemID) &&
                     int.TryParse(parts[1], out itemCount) &&
                     int.TryParse(parts[2], out endTime))
                 {
