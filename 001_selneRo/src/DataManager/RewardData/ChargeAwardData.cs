@@ -65,13 +65,13 @@ namespace selneRo.DataManager.RewardData
             // skipped, and a repeated ID keeps the last count.
             string[] strMonsterID = strAward.Split('|');
 
-            for (int i = 0, imax = strMonsterID.Length; i < imax; i += 2)
+            for (int i = 0, imax = strMonsterID.Length; i + 1 < imax; i += 2)
             {
                 int itemid = 0;
                 int itemcount = 0;
                 bool isSp = int.TryParse(strMonsterID[i], out itemid);
-                // An odd number of fields makes i+1 go past the end on the last pass, and Split
-                // throws IndexOutOfRangeException.
+                // With an odd number of fields the last unpaired field is skipped by the loop
+                // condition.
                 bool isSp2 = int.TryParse(strMonsterID[i + 1], out itemcount);
 
                 if (isSp == true)
