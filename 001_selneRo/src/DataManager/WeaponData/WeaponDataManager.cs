@@ -98,7 +98,7 @@ namespace selneRo.DataManager.WeaponData
         {
             int pid=WeaponHelper.GetWeaponCanUseDefaultHeroID(id);
             List<WeaponUpLvConFiguration> list = new List<WeaponUpLvConFiguration>();
-            if (m_listWeaponUpLvConfiguration.ContainsKey(pid))
+            if (m_listWeaponUpLvConfiguration.ContainsKey(pid) && GetDataByID(id) != null)
             {
                 int length=m_listWeaponUpLvConfiguration[pid].Count;
                 // Walks the group in stored order, adding only entries after the weapon's current
