@@ -114,7 +114,7 @@ public class GMToolsLogic : TSingleton<GMToolsLogic>, IDisposable
             fileStream.Close();
 
             // save again.
-            StreamWriter streamWriter = new StreamWriter(strFilePath, true, Encoding.ASCII);
+            StreamWriter streamWriter = new StreamWriter(strFilePath, true, new UTF8Encoding(false));
             streamWriter.WriteLine(content);
             streamWriter.Close();
 
@@ -175,7 +175,7 @@ public class GMToolsLogic : TSingleton<GMToolsLogic>, IDisposable
             FileStream fileStream = new FileStream(strFilePath, FileMode.Open, FileAccess.Read);
             fileStream.Close();
 
-            StreamReader reader = new StreamReader(strFilePath, Encoding.ASCII);
+            StreamReader reader = new StreamReader(strFilePath, new UTF8Encoding(false));
             // Carriage returns are stripped so files written with either line ending compare equal
             // line by line.
             string[] lines = reader.ReadToEnd().Replace("\r", string.Empty).Split('\n');
