@@ -235,9 +235,9 @@ namespace selneRo.GameLogic.BattleTeachSystem
             if (actor == null)
             {
                 Debug.LogError(string.Format("excute add player action failed, {0} {1}", heroID, 0));
+                return null;
             }
-            // actor is dereferenced here even when AddRole returned null and the error above was
-            // logged.
+            // actor is non-null from here on.
             LevelInfoManager.GetInstance().SetTeamActiveHeroID(actor.TeamID, actor.InstanceID);
 
             //如果新建的英雄和之前存在的不一样时,通知切换
@@ -264,7 +264,7 @@ namespace selneRo.GameLogic.BattleTeachSystem
             }
             // go stays null if the spawn lookup above failed, so the camp location depends on that
             // lookup succeeding.
-            if (LevelInfoManager.GetInstance().GetTeamStatics(actor.TeamID, out tm))
+            if (go != null && LevelInfoManager.GetInstance().GetTeamStatics(actor.TeamID, out tm))
             {
                 tm.m_campLoc = go.transform.position;
             }
