@@ -115,7 +115,7 @@ namespace selneRo.GameLogic.Buff.Action.ConcreteBuff
 		protected override void _Restart ()
 		{
 			m_fCurLastTime = 0.0f;
-			m_fMaxTimes = 0.0f;
+			m_fMaxTimes = Data.GetParam (0) / 1000.0f;
 		}
 	}
 }
