@@ -57,9 +57,11 @@ namespace selneRo.GameLogic.Clock
                 mEventDict[time] = (UnityAction<DateTime>)Delegate.Remove(mEventDict[time], listener);
             }
 
-            // The clock is removed even when other listeners remain for that time, so they no
-            // longer fire unless re-added.
-            RemoveClock(time);
+            // The clock is removed only when no listeners remain for that time.
+            if (!mEventDict.ContainsKey(time) || mEventDict[time] == null)
+            {
+                RemoveClock(time);
+            }
         }
 
         private void RaiseClockListener(DateTime time)
@@ -82,6 +84,7 @@ namespace selneRo.GameLogic.Clock
             }
             
             mClockList.Add(time);
+            mCheckDeltaTime = 0;
         }
 
         /// <summary>
@@ -94,6 +97,7 @@ namespace selneRo.GameLogic.Clock
             // Resets the nearest clock so the next search starts fresh instead of keeping a
             // removed time.
             mMinTime = new DateTime();
+            mCheckDeltaTime = 0;
         }
 
         /// <summary>
@@ -149,7 +153,11 @@ namespace selneRo.GameLogic.Clock
                     {
                         // A coarse check that was not on time recalculates the interval, e.g. from
                         // 3600 down to 60 once under an hour remains; at the one-second rate it
-                        // keeps polling.
+                        // keeps polling until the time has passed.
+                        mCheckDeltaTime = 0;
+                    }
+                    else if (ServerTime.CurServerTime > mMinTime)
+                    {
                         mCheckDeltaTime = 0;
                     }
                 }            
@@ -158,6 +166,7 @@ namespace selneRo.GameLogic.Clock
 
         private void UpdateMinTime(bool bValide)
         {
+            mMinTime = new DateTime();
             for (int i = 0, count = mClockList.Count; i < count; ++i)
             {
                 DateTime time = mClockList[i];
