@@ -419,6 +419,7 @@ namespace selneRo.GameLogic.ConcreteCharactor.BattleEffect
 
                 if (m_BattleEffects[i].Slot == null || m_BattleEffects[i].Slot.PropItem == null)
                 {
+                    Nomedid.Add(i);
                     continue;
                 }
 
