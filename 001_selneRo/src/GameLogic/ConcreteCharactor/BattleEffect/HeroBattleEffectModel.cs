@@ -92,13 +92,13 @@ namespace selneRo.GameLogic.ConcreteCharactor.BattleEffect
             if (null == skillLel)
                 return false;
 
-            // In PVP only a request goes to the server and no effect plays here. Reset runs
-            // whether or not the request succeeds, so a successful request resets twice.
+            // In PVP only a request goes to the server and no effect plays here. A failed request
+            // returns false and leaves the slot filled.
             if(Project.Assets.Scripts.DataManager.Combat.CombatDataRemoteManager.GetInstance().comBatModel == CombatModel.PVP)
             {
-                if(UseHeroSkillHelper.RequestUseBossSkill(ID, skillparam))
+                if(!UseHeroSkillHelper.RequestUseBossSkill(ID, skillparam))
                 {
-                    Reset();
+                    return false;
                 }
             }
             else
