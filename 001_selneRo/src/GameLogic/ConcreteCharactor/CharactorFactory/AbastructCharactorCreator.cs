@@ -351,8 +351,8 @@ namespace selneRo.GameLogic.ConcreteCharactor.CharactorFactory
                     var loadFromPool = poolTemple != null && poolTemple.animation.GetClipCount() == 0;
                     // In this mode the "new_" variants in AnimationsEx are loaded first. Any base
                     // clip whose path contains an EX name with "new_" stripped is then skipped, so
-                    // the EX variant replaces it. EX clips are added only to this instance, never
-                    // to the template.
+                    // the EX variant replaces it. EX clips are also added to the template when it
+                    // is being filled.
                     if (DefaultSettingDefine.AttackStateType == 1)
                     {
                         var animList = new List<string>();
@@ -361,6 +361,10 @@ namespace selneRo.GameLogic.ConcreteCharactor.CharactorFactory
                             AnimationClip _Clip = FS.Load<AnimationClip>(ac.AnimationsEx[i]);
                             string[] sArray = ac.AnimationsEx[i].Split('/');
                             loadGameObj.animation.AddClip(_Clip, sArray[sArray.Length - 1]);
+                            if (loadFromPool)
+                            {
+                                poolTemple.animation.AddClip(_Clip, sArray[sArray.Length - 1]);
+                            }
                             animList.Add(sArray[sArray.Length - 1].Replace("new_",""));
                         }
                         for (int i = 0; i < ac.Animations.Length; i++)
@@ -907,13 +911,13 @@ namespace selneRo.GameLogic.ConcreteCharactor.CharactorFactory
                 }
             }
 
-            if (strAIName.Equals(string.Empty))
+            if (string.IsNullOrEmpty(strAIName))
             {
                 return string.Empty;
             }
 
-            // An empty name yields an empty string rather than "hero/hero_", so callers can treat
-            // empty as "no AI". For example, role 105 with no script result becomes
+            // An empty or null name yields an empty string rather than "hero/hero_", so callers
+            // can treat empty as "no AI". For example, role 105 with no script result becomes
             // "hero/hero_105".
             return string.Format(@"hero/hero_{0}",strAIName);
         }
