@@ -105,10 +105,9 @@ namespace selneRo.GameLogic.ConcreteCharactor
             if (chara != null)
             {
                 int cluid = chara.ClusterID;
-                if (ClusterCharAliveState(cluid))
+                if (ClusterListAll.ContainsKey(cluid) && ClusterCharAliveState(cluid))
                 {
-                    // Reached only when the cluster exists or ClusterCharAliveState returned true
-                    // for an unknown id. An unknown id would throw KeyNotFoundException here.
+                    // Reached only when the cluster exists and all of its characters are dead.
                     for (int i = 0; i < ClusterListAll[cluid].Count; i++)
                     {
                         DynamicCharactor c = DynamicCharactorMgr.GetInstance().FindCharactor(ClusterListAll[cluid][i]);
