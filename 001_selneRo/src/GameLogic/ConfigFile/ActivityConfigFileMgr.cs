@@ -24,11 +24,11 @@ namespace selneRo.GameLogic.ConfigFile
         ActivityConfigState mActivityState;
         internal static readonly string ACTIVITY_DIRECTORY = Application.persistentDataPath + "/ServerConfigFiles";
         /// <summary>
-        /// Static fields are initialised once, so the file name is fixed to the charId of the first
-        /// use. A later character switch keeps the same path.
+        /// The file name is built from the current charId on each read, so a character switch
+        /// uses that character's path.
         /// </summary>
-        internal static readonly string FILE_NAME = "ActivityConfig_" + TSingleton<UserData>.GetInstance().charId;
-        internal static readonly string FILE_PATH = ACTIVITY_DIRECTORY + "/" + FILE_NAME;
+        internal static string FILE_NAME { get { return "ActivityConfig_" + TSingleton<UserData>.GetInstance().charId; } }
+        internal static string FILE_PATH { get { return ACTIVITY_DIRECTORY + "/" + FILE_NAME; } }
 
         bool mHasFile = false;
         ConfigFileDocument mFile = null;
@@ -145,11 +145,16 @@ namespace selneRo.GameLogic.ConfigFile
                 var item = list[i];
                 if (item == null) continue;
 
-                // An existing entry with the same ID is not replaced in mDataList, although its
+                // An existing entry with the same ID is replaced in mDataList, and its
                 // file line is overwritten below.
-                if (!mDataList.Exists(x => x.ID == item.ID))
+                int existingIndex = mDataList.FindIndex(x => x.ID == item.ID);
+                if (existingIndex < 0)
                 {
                     mDataList.Add(item);
+                }
+                else
+                {
+                    mDataList[existingIndex] = item;
                 }
 
 				string[] nodes = item.stringArray;
@@ -287,6 +292,7 @@ namespace selneRo.GameLogic.ConfigFile
         {
             mDataList.Clear();
             mMaxVersion = -1;
+            mHasFile = false;
 
             mUpdateList.Clear();
 
