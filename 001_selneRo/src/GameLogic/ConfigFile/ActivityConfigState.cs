@@ -424,6 +424,11 @@ namespace selneRo.GameLogic.ConfigFile
             }
             else if(mlistPreheatActivities.Contains(data.activityPage))
             {
+                if (mPreheatPageNotifierDict.ContainsKey(data.activityPage))
+                {
+                    mPreheatPageNotifierDict[data.activityPage].Value = false;
+                    mPreheatPageNotifierDict.Remove(data.activityPage);
+                }
                 mlistPreheatActivities.Remove(data.activityPage);
                 SavePreheatActivitiesFromList(mlistPreheatActivities);
             }
