@@ -17,8 +17,8 @@ namespace selneRo.GameLogic.ConfigFile
     {
         internal static string EVERY_TASK_DIRECTORY = Application.persistentDataPath + "/ServerConfigFiles";
         /// <summary>
-        /// Evaluated once when the class is first used, so the file name keeps the charId current
-        /// at that moment even if the user later changes character.
+        /// Set when the class is first used and refreshed by InitData with the charId current at
+        /// that moment.
         /// </summary>
         internal static string FILE_NAME = "EverdayTaskConfig_" + TSingleton<UserData>.GetInstance().charId;
         internal static string FILE_PATH = EVERY_TASK_DIRECTORY + "/" + FILE_NAME;
@@ -77,6 +77,9 @@ namespace selneRo.GameLogic.ConfigFile
         /// </summary>
         internal void InitData()
         {
+            FILE_NAME = "EverdayTaskConfig_" + TSingleton<UserData>.GetInstance().charId;
+            FILE_PATH = EVERY_TASK_DIRECTORY + "/" + FILE_NAME;
+            mHasFile = false;
             maxVersion = -1;
             if (!hasConfigFile)
             {
@@ -124,11 +127,16 @@ namespace selneRo.GameLogic.ConfigFile
                 EverydayTaskData data = list[i];
                 if (data != null)
                 {
-                    // A record whose ID is already present is not replaced in dataList; only its
-                    // line in the file buffer is updated.
-                    if (!mDataList.Exists(x => { return x.ID == data.ID; }))
+                    // A record whose ID is already present replaces the old one in dataList, and
+                    // its line in the file buffer is updated.
+                    int index = mDataList.FindIndex(x => { return x.ID == data.ID; });
+                    if (index < 0)
                     {
                         mDataList.Add(data);
+                    }
+                    else
+                    {
+                        mDataList[index] = data;
                     }
                     string[] newNode = data.stringArray;
                     UpdateFileStringBuffer(newNode);
