@@ -202,8 +202,9 @@ namespace selneRo.GameLogic.ConfigFile
 		{
 			// Listeners are dropped first so disposing the managers cannot call back into them.
 			mOnLoadFileFinishedCallback = null;
-            // Only the managers created so far are disposed. The daily-task and employer-store
-            // managers are not disposed here.
+            // Only the managers created so far are disposed. The daily-task manager is dropped so it
+            // is rebuilt and reloaded on next access; the employer-store manager is not disposed here.
+            mEverydayTaskMgr = null;
             if (mActivityMgr != null)
             {
                 mActivityMgr.Dispose();
