@@ -464,7 +464,7 @@ namespace selneRo.GameLogic.ConfigFile
             mChatDatas[(int)ChatDataFormat.ChatType] = ((int)msg.chatType).ToString();
             mChatDatas[(int)ChatDataFormat.TargetID] = msg.sourcePlayerId.ToString();
             // The message is escaped so that embedded newlines do not split a record. A '^' inside
-            // the text is not escaped, and on reading it shifts the fields after it.
+            // the text is not escaped; the message is the last field and keeps it on reading.
             mChatDatas[(int)ChatDataFormat.Message] = msg.chatMsg.Replace("\n","\\n");
             mChatDatas[(int)ChatDataFormat.Time] = msg.time.ToString();
             mChatDatas[(int)ChatDataFormat.MessageType] = ((int)msg.chatSource).ToString();
@@ -473,7 +473,7 @@ namespace selneRo.GameLogic.ConfigFile
         public ChatMessage StringToChatMessage(string str)
         {
             ChatMessage msg = new ChatMessage();
-            string[] node = str.Split(SPLIT);
+            string[] node = str.Split(new char[] { SPLIT }, (int)ChatDataFormat.Max);
             // Field order follows ChatDataFormat: type^sourceId^source^time^text. Missing fields
             // fall back to 0 or an empty string.
             msg.chatType = (ChatChannel)ConfigFileHelper.Parse(node, (int)ChatDataFormat.ChatType, 0);
@@ -539,8 +539,8 @@ namespace selneRo.GameLogic.ConfigFile
     {
         internal static string DIRECTORY = Application.persistentDataPath + "/ServerConfigFiles";
         /// <summary>
-        /// The file name is fixed once from charId when the class first loads. It does not follow a
-        /// later change of character.
+        /// The file name is set from charId when the class first loads and again on each InitData,
+        /// so it follows a later change of character.
         /// </summary>
         internal static string FILE_NAME = "ChipStore" + "__" + TSingleton<UserData>.GetInstance().charId;
         internal static string FILE_PATH = DIRECTORY + "/" + FILE_NAME;
@@ -605,6 +605,8 @@ namespace selneRo.GameLogic.ConfigFile
 
         public  void InitData()
         {
+            FILE_NAME = "ChipStore" + "__" + TSingleton<UserData>.GetInstance().charId;
+            FILE_PATH = DIRECTORY + "/" + FILE_NAME;
             // The max version is reset before loading, so it reflects only the rows in the file.
             mMaxVersion = -1;
             if (File.Exists(FILE_PATH))
@@ -655,11 +657,16 @@ namespace selneRo.GameLogic.ConfigFile
                 ChipStoreInfo data = list[i];
                 if (data != null)
                 {
-                    // mDataList keeps the first object seen for a key. The file line for that key
-                    // is still replaced with the new data.
-                    if (!mDataList.Exists(x => x.key == data.key))
+                    // An object with a known key replaces the old one in mDataList, and the file
+                    // line for that key is replaced with the new data.
+                    int index = mDataList.FindIndex(x => x.key == data.key);
+                    if (index < 0)
                     {
                         mDataList.Add(data);
+                    }
+                    else
+                    {
+                        mDataList[index] = data;
                     }
                     string[] newNode = data.ToStringArray();
                     UpdateFileStringList(newNode);
@@ -722,7 +729,7 @@ namespace selneRo.GameLogic.ConfigFile
         internal static string DIRECTORY = Application.persistentDataPath + "/ServerConfigFiles";
         /// <summary>
         /// The name uses a single underscore, so it differs from the ChipStore name pattern. The
-        /// name is also fixed once from charId when the class first loads.
+        /// name is also set from charId when the class first loads and again on each InitData.
         /// </summary>
         internal static string FILE_NAME = "EmployerStore" + "_" + TSingleton<UserData>.GetInstance().charId;
         internal static string FILE_PATH = DIRECTORY + "/" + FILE_NAME;
@@ -765,6 +772,8 @@ namespace selneRo.GameLogic.ConfigFile
 
         public void InitData()
         {
+            FILE_NAME = "EmployerStore" + "_" + TSingleton<UserData>.GetInstance().charId;
+            FILE_PATH = DIRECTORY + "/" + FILE_NAME;
             mMaxVersion = -1;
             if (File.Exists(FILE_PATH))
             {
@@ -815,9 +824,14 @@ namespace selneRo.GameLogic.ConfigFile
                 EmployerStoreInfo data = list[i];
                 if (data != null)
                 {
-                    if (!mDataList.Exists(x => x.key == data.key))
+                    int index = mDataList.FindIndex(x => x.key == data.key);
+                    if (index < 0)
                     {
                         mDataList.Add(data);
+                    }
+                    else
+                    {
+                        mDataList[index] = data;
                     }
                     string[] newNode = data.ToStringArray();
                     UpdateFileStringList(newNode);
