@@ -51,7 +51,7 @@ namespace selneRo.GameLogic.GM
             {
                 // Child nodes without an ID attribute are skipped, which includes comments and
                 // text nodes.
-                if (nodeList[i].Attributes["ID"] != null)
+                if (nodeList[i].Attributes != null && nodeList[i].Attributes["ID"] != null)
                 {
                     mDataList.Add(CreateDataFromXml(nodeList[i]));
                 }
