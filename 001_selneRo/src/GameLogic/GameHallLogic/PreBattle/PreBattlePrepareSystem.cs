@@ -156,8 +156,8 @@ namespace selneRo.GameLogic.GameHallLogic.PreBattle
     class PreBattlePrepareTimer : IDisposable
     {
         private const float m_fDefaultTotalTime = 30.0f;
-        private TSimpleNotifier<float> m_oCurTotalTime = null;
-        private TSimpleNotifier<float> m_oCurTime = null;
+        private TSimpleNotifier<float> m_oCurTotalTime = new TSimpleNotifier<float>();
+        private TSimpleNotifier<float> m_oCurTime = new TSimpleNotifier<float>();
         private bool m_bBeginCounting = false;
         #region Interface
         public void Dispose()
@@ -166,7 +166,7 @@ namespace selneRo.GameLogic.GameHallLogic.PreBattle
 
         public void SetCurTimeEvent(bool bAdd, UnityAction<float, float> OnCurTimeAction)
         {
-            // Listeners given while the notifiers are null are dropped without notice.
+            // Both notifiers are made with the timer, so the null checks are only defensive.
             if (OnCurTimeAction != null && m_oCurTime != null)
             {
                 if (bAdd)
