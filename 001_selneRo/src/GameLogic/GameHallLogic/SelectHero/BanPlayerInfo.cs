@@ -360,14 +360,14 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
         }
 
         /// <summary>
-        /// The hero is set before the confirm state, because SetSelectHero is ignored while the
+        /// The hero is set without the confirm check, so it replaces the pick even while the
         /// player is still confirmed.
         /// </summary>
         internal void SetSelHero(int playerId, int heroId, bool bConfim)
         {
             if (mPlayerSelectInfo.ContainsKey(playerId) && mPlayerSelectInfo[playerId] != null)
             {
-                mPlayerSelectInfo[playerId].SetSelectHero(heroId);
+                mPlayerSelectInfo[playerId].SetSwapHero(heroId);
                 mPlayerSelectInfo[playerId].SetConfirmState(bConfim);
             }
 
