@@ -117,6 +117,11 @@ namespace selneRo.GameLogic.GameHallLogic.Utility
             {
                 return;
             }
+            // This list itself is copied first, or clearing it would empty the argument too.
+            if (ReferenceEquals(list, mList))
+            {
+                list = new List<T>(list);
+            }
             mList.Clear();
             // ! mList = list;这样做的效果是连接到同一个东西了。
             for (int i = 0; i < list.Count; ++i)
