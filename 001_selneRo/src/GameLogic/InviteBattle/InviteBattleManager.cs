@@ -75,9 +75,10 @@ namespace selneRo.GameLogic.InviteBattle
         {
             if (inviteList == null)
                 return;
-            // The old entries are dropped without Dispose, unlike in Dispose. An empty list leaves
-            // the notifier unchanged because no AddInvite runs.
+            // The old entries are dropped without Dispose, unlike in Dispose. The notifier is
+            // refreshed right after clearing, so an empty list resets it to zero.
             _listInvite.Clear();
+            _UpdateInviteBattleCount();
 
             for (int i = 0; i < inviteList.Count; i++)
             {
