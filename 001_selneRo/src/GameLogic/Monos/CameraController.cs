@@ -73,10 +73,10 @@ namespace selneRo.GameLogic.Monos
         void Update()
         {
             // The FOV moves to the target, holds, then goes back to the original. Each phase is
-            // timed by _curFovTime. A come or back time of zero divides by zero.
+            // timed by _curFovTime. A come time of zero sets the target FOV at once.
             if (_curFovTime <= _comeFovTime)  // 第一阶段, FOV渐变阶段
             {
-                _cacheCamera.fieldOfView = Mathf.Lerp(_curFov, _tempFov, fovCurve.Evaluate(_curFovTime / _comeFovTime));
+                _cacheCamera.fieldOfView = Mathf.Lerp(_curFov, _tempFov, fovCurve.Evaluate(_comeFovTime > 0f ? _curFovTime / _comeFovTime : 1f));
             }
             else if (_curFovTime <= (_comeFovTime + _keepFovTime)) //第二阶段, FOV视角维持阶段, 这个阶段内FOV不变
             {
