@@ -128,25 +128,33 @@ namespace selneRo.GameLogic.OB
         /// </summary>
         private void ReadLocalFile()
         {
-            string path = LocalDir() + this.m_strFileRequest;
-            FileStream fs = new FileStream(path, FileMode.Open);
-            if (m_onGetFile == null)
+            try
             {
-                Debug.LogError("OBRecordLoadTask ReadLocalFile m_onGetFile is null");
-                StopGetLocalFile(true);
-            }
-            else
-            {
-                int ret = m_onGetFile(fs);
-                if (ret > 0)
+                string path = LocalDir() + this.m_strFileRequest;
+                FileStream fs = new FileStream(path, FileMode.Open);
+                if (m_onGetFile == null)
                 {
-                    // A positive result means this chunk was the last, so the total becomes the
-                    // current index plus one: finishing on chunk 4 gives 5 files.
-                    m_recInfo.m_iTotalFiles = m_iCurrentFileIdx + 1;
-                    Stop();
-                    m_bFinish = true;
+                    Debug.LogError("OBRecordLoadTask ReadLocalFile m_onGetFile is null");
+                    StopGetLocalFile(true);
                 }
-                StopGetLocalFile(ret >= 0);
+                else
+                {
+                    int ret = m_onGetFile(fs);
+                    if (ret > 0)
+                    {
+                        // A positive result means this chunk was the last, so the total becomes the
+                        // current index plus one: finishing on chunk 4 gives 5 files.
+                        m_recInfo.m_iTotalFiles = m_iCurrentFileIdx + 1;
+                        Stop();
+                        m_bFinish = true;
+                    }
+                    StopGetLocalFile(ret >= 0);
+                }
+            }
+            catch (Exception ex)
+            {
+                Debug.LogError("OBRecordLoadTask ReadLocalFile " + ex.Message);
+                StopGetLocalFile(false);
             }
         }
 
@@ -250,6 +258,7 @@ namespace selneRo.GameLogic.OB
 
         private void GetRemoteFileResponseCallback(IAsyncResult ar)
         {
+            WebReqState wr = null;
             try
             {
                 HttpWebRequest req = ar.AsyncState as HttpWebRequest;
@@ -271,7 +280,7 @@ namespace selneRo.GameLogic.OB
                 // Update then finds it there and reads it through GetLocalFile.
                 string pathSave = LocalDir() + this.m_strFileRequest;
                 Debug.Log("GetRemoteFileResponseCallback pathSave:" + pathSave);
-                WebReqState wr = new WebReqState(pathSave);
+                wr = new WebReqState(pathSave);
                 wr.WebResponse = res;
                 Stream responseStream = res.GetResponseStream();
                 wr.OrginalStream = responseStream;
@@ -282,11 +291,13 @@ namespace selneRo.GameLogic.OB
             catch (WebException e)
             {
                 Debug.LogError("ResponseCallback e.Message:" + e.Message + " e.status:" + e.Status);
+                DiscardPartialFile(wr);
                 StopGetRemoteFile(false);
             }
             catch (Exception e)
             {
                 Debug.LogError("ResponseCallback e.source:" + e.Source + " e.message" + e.Message);
+                DiscardPartialFile(wr);
                 StopGetRemoteFile(false);
             }
         }
@@ -299,9 +310,9 @@ namespace selneRo.GameLogic.OB
         /// </summary>
         private void ReadDataCallback(IAsyncResult ar)
         {
+            WebReqState state = ar.AsyncState as WebReqState;
             try
             {
-                WebReqState state = ar.AsyncState as WebReqState;
                 int ret = state.OrginalStream.EndRead(ar);
                 if (ret > 0)
                 {
@@ -321,12 +332,41 @@ namespace selneRo.GameLogic.OB
             catch (WebException e)
             {
                 Debug.LogError("ReadDataCallback e.Message:" + e.Message + " e.status:" + e.Status);
+                DiscardPartialFile(state);
                 StopGetRemoteFile(false);
             }
             catch (Exception e)
             {
                 Debug.LogError("ReadDataCallback e.source:" + e.Source + " e.message" + e.Message);
+                DiscardPartialFile(state);
                 StopGetRemoteFile(false);
+            }
+        }
+
+        /// <summary>
+        /// After a failed download the partly written chunk is closed and deleted, so a retry
+        /// downloads it again instead of reading it from the cache folder.
+        /// </summary>
+        private void DiscardPartialFile(WebReqState state)
+        {
+            if (state == null)
+                return;
+            try
+            {
+                if (state.fs != null)
+                {
+                    string path = state.fs.Name;
+                    state.fs.Close();
+                    File.Delete(path);
+                }
+                if (state.OrginalStream != null)
+                    state.OrginalStream.Close();
+                if (state.WebResponse != null)
+                    state.WebResponse.Close();
+            }
+            catch (Exception ex)
+            {
+                Debug.LogError("OBRecordLoadTask DiscardPartialFile " + ex.Message);
             }
         }
 
