@@ -49,9 +49,9 @@ namespace selneRo.GameLogic.Others
         {
             if (mModeStateDic.ContainsKey(key))
             {
-                // Keeps the previous entry's lastState rather than its currentState. So after the
-                // first call, lastState stays at the first value ever seen for this mode.
-                var ori = mModeStateDic[key].lastState;
+                // The previous entry's currentState becomes the new lastState, so lastState always
+                // holds the value from the report before this one.
+                var ori = mModeStateDic[key].currentState;
                 mModeStateDic[key] = new ModeStateParam(ori, value);
 
             }
