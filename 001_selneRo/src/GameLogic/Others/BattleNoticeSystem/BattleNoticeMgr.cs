@@ -49,9 +49,8 @@ namespace selneRo.GameLogic.Others.BattleNoticeSystem
         internal void OnServerNotifyNotice(BattleNoticeDefine.DefineID id)
         {
             BattleNoticeContent content = new BattleNoticeContent(id);
-            AddNotice(content);
-            // AddNotice already raises this same event, so a server notice is announced to the UI
-            // twice.
+            mNoticeList.Enqueue(content);
+            // The notice is queued here and announced to the UI once below.
             TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.UILogicEvent_NotifyBattleNotice, content);
             
         }
