@@ -152,6 +152,7 @@ namespace selneRo.GameLogic.Others.BattleNoticeSystem
                     int iEndlessKillNum = 0;
                     int iIncessantKillHeroNum = 0;
                     int iPreContinueKillHeroNum = 0;
+                    b_OnceKill = true;
                     if (m_dicKillHero.ContainsKey(attackId))
                     {
                         m_dicKillHero[attackId].DeadHeroInstanceID = deadId;
