@@ -161,8 +161,7 @@ namespace selneRo.GameLogic.Others.CharactorInfoSystem
 		
 		public UsedHeroData GetUseHeroDataByHeroID(int iHeroID)
 		{
-			// Returns null for an unknown hero; the dictionary is never filled here, so until
-			// something else writes to it every lookup returns null.
+			// Returns null for an unknown hero; the dictionary is refilled by UpdateUsualHeroList.
 			if(m_dicUseHero.ContainsKey(iHeroID))
 				return m_dicUseHero[iHeroID];
 			return null;
@@ -178,10 +177,12 @@ namespace selneRo.GameLogic.Others.CharactorInfoSystem
 			// the same hero in the data list.
 			m_listUsedHero.Clear();
             mUseHeroIDList.Clear();
+			m_dicUseHero.Clear();
 			for(int i = 0; i < useHeroList.Count; ++i)
 			{	
 				m_listUsedHero.Add(useHeroList[i]);
                 mUseHeroIDList.Add(useHeroList[i].HeroID);
+				m_dicUseHero[useHeroList[i].HeroID] = useHeroList[i];
             }
 			_NotifyUseHeroListChanged();
 		}		
