@@ -86,10 +86,17 @@ namespace selneRo.GameLogic.Others.Config
                 // nonzero server offset causes one shift on the first read.
                 if (mOffsetTimeZone != GameStrategy.ServerTime.offsetTimeZone)
                 {
-					// Unlike the discount structs below, this shifts even unset times. A time left
-					// at DateTime.MinValue still goes through AddOffsetTimeZone.
-					mDiscountBeginTime = selneRo.GameLogic.GameStrategy.ServerTime.AddOffsetTimeZone(mDiscountBeginTime);
-					mDiscountEndTime = selneRo.GameLogic.GameStrategy.ServerTime.AddOffsetTimeZone(mDiscountEndTime);
+					// Like the discount structs below, this leaves unset times alone. A time left
+					// at DateTime.MinValue does not go through AddOffsetTimeZone.
+					if (mDiscountBeginTime.Ticks > 0)
+					{
+						mDiscountBeginTime = selneRo.GameLogic.GameStrategy.ServerTime.AddOffsetTimeZone(mDiscountBeginTime);
+					}
+
+					if (mDiscountEndTime.Ticks > 0)
+					{
+						mDiscountEndTime = selneRo.GameLogic.GameStrategy.ServerTime.AddOffsetTimeZone(mDiscountEndTime);
+					}
                     mOffsetTimeZone = GameStrategy.ServerTime.offsetTimeZone;
                 }
             }
