@@ -19,6 +19,11 @@ namespace selneRo.GameLogic.Others.Config
         Dictionary<ConfigDefine.ConfigType, List<object>> mConfigDict = new Dictionary<ConfigDefine.ConfigType, List<object>>();
 
         /// <summary>
+        /// Types already written while handling the current message
+        /// </summary>
+        HashSet<ConfigDefine.ConfigType> mUpdatedTypes = new HashSet<ConfigDefine.ConfigType>();
+
+        /// <summary>
         /// 接收到配置
         /// </summary>
         public event UnityEngine.Events.UnityAction<ConfigDefine.ConfigType> onReceive
@@ -94,6 +99,7 @@ namespace selneRo.GameLogic.Others.Config
             if (array != null)
             {
                 ConfigDefine.ConfigType type = GetConfigType(array);
+                mUpdatedTypes.Clear();
 
                 for (int i = 0, max = array.Length; i < max; ++i)
                 {
@@ -182,19 +188,20 @@ namespace selneRo.GameLogic.Others.Config
         }
 
         /// <summary>
-        /// This only ever appends. A second push of the same type adds rows next to the earlier
-        /// ones instead of replacing them.
+        /// The first row of a type in a message replaces that type's earlier rows; further rows
+        /// of the same type in that message are appended.
         /// </summary>
         void UpdateConfig(ConfigDefine.ConfigType type, object data)
         {
-            if (mConfigDict.ContainsKey(type))
+            if (mConfigDict.ContainsKey(type) && mUpdatedTypes.Contains(type))
             {
                 mConfigDict[type].Add(data);
             }
             else
             {
-                mConfigDict.Add(type, new List<object>());
+                mConfigDict[type] = new List<object>();
                 mConfigDict[type].Add(data);
+                mUpdatedTypes.Add(type);
             }
         }
 
