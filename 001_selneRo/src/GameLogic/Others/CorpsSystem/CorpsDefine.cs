@@ -598,6 +598,7 @@ namespace selneRo.GameLogic.Others.CorpsSystem
         {
             // Records the invited charId once; duplicates are ignored by UpdateSendInviteList.
             UpdateSendInviteList(charId);
+            OnNotifySendInviteResult(charId);
         }
 
         /// <summary>
