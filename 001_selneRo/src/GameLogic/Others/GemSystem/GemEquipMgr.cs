@@ -145,7 +145,7 @@ namespace selneRo.GameLogic.Others.GemSystem
         internal void SaveModify(int pageId)
         {
             GemPageInfo page = TSingleton<GemSystem>.GetInstance().pageMgr.GetPage(pageId);
-            if (page != null)
+            if (page != null && _tempEquipArray != null)
             {
                 for (int i = 0; i < _tempEquipArray.Length; i++)
                 {
