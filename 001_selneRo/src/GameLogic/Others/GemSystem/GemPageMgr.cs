@@ -118,7 +118,7 @@ namespace selneRo.GameLogic.Others.GemSystem
         /// <returns></returns>
         public GemPageSlotStateInfo GetSlotStateInfo(int index)
         {
-            if (index < mSlotStateInfoArray.Length)
+            if (index >= 0 && index < mSlotStateInfoArray.Length)
             {
                 return mSlotStateInfoArray[index];
             }
