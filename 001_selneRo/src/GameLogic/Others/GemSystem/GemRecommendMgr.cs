@@ -205,7 +205,7 @@ namespace selneRo.GameLogic.Others.GemSystem
                 GemItemInfo item = insItem.GetItemInfo();
 				if (item != null && item.level > mMaxLevelGemArray[i].GetItemInfo().level )
 				{
-					for (int j = i; j >= 0; j--)
+					for (int j = 1; j <= i; j++)
 					{
 						if (j - 1 >= 0 && mMaxLevelGemArray[j] != null)
 						{
