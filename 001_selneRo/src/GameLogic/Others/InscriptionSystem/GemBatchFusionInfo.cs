@@ -114,6 +114,10 @@ namespace selneRo.GameLogic.Others.InscriptionSystem
                     }
                     newCount += (remainCount / need);
                     remainCount -= remain;
+                    for (int i = list.Count - remainCount; i < list.Count; i++)
+                    {
+                        mTempNeedList.Add(list[i]);
+                    }
                     // Leftovers at this level count toward the next target gem; the rest is scaled
                     // down to the level below.
                     needCount = need - remainCount;
