@@ -526,7 +526,7 @@ namespace selneRo.GameLogic.Others.InscriptionSystem
 
         /// <summary>
         /// The cached value is also used in the comparison, so the result is the earliest start
-        /// seen over every read, and it starts from default(DateTime).
+        /// seen over every read; while it is still default(DateTime) the first start is taken.
         /// </summary>
         private DateTime mDiscountBeginTime;
         public DateTime discountBeginTime
@@ -539,7 +539,7 @@ namespace selneRo.GameLogic.Others.InscriptionSystem
                     {
                         if (info.HasTimeDiscount())
                         {
-                            mDiscountBeginTime = TimeHelper.MinDateTime(info.discountBeginTime, mDiscountBeginTime);
+                            mDiscountBeginTime = mDiscountBeginTime == default(DateTime) ? info.discountBeginTime : TimeHelper.MinDateTime(info.discountBeginTime, mDiscountBeginTime);
                         }
                     }
                 }
@@ -549,7 +549,7 @@ namespace selneRo.GameLogic.Others.InscriptionSystem
 
         /// <summary>
         /// Keeps the latest end time seen across reads; the cached value is carried into each
-        /// comparison.
+        /// comparison, and while it is still default(DateTime) the first end is taken.
         /// </summary>
         private DateTime mDiscountEndTime;
         public DateTime discountEndTime
@@ -562,7 +562,7 @@ namespace selneRo.GameLogic.Others.InscriptionSystem
                     {
                         if (info.HasTimeDiscount())
                         {
-                            mDiscountEndTime = TimeHelper.MaxDateTime(info.discountEndTime, mDiscountEndTime);
+                            mDiscountEndTime = mDiscountEndTime == default(DateTime) ? info.discountEndTime : TimeHelper.MaxDateTime(info.discountEndTime, mDiscountEndTime);
                         }
                     }
                 }
