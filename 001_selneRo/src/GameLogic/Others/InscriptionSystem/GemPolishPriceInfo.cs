@@ -269,14 +269,14 @@ namespace selneRo.GameLogic.Others.InscriptionSystem
         {
             if (TimeHelper.IsInTime(ServerTime.CurServerTime, beginTime, endTime))
             {
-                // A bound with 0 ticks is treated as unset and copied as-is instead of being
+                // A stored bound with 0 ticks is treated as unset and replaced instead of being
                 // merged.
-                if(beginTime.Ticks> 0)
+                if(discountBeginTime.Ticks> 0)
                     discountBeginTime = TimeHelper.MinDateTime(beginTime, discountBeginTime);
                 else
                     discountBeginTime = beginTime;
 
-                if(endTime.Ticks>0)
+                if(discountEndTime.Ticks>0)
                     discountEndTime = TimeHelper.MaxDateTime(endTime, discountEndTime);
                 else
                     discountEndTime = endTime;
