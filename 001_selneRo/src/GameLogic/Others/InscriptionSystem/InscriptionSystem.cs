@@ -537,13 +537,13 @@ namespace selneRo.GameLogic.Others.InscriptionSystem
                 int emptyItemIndex = 0;
                 bool bGetEmptyIndex = false;
                 // The scan runs to the end of the array, not just to the end of this type's slots.
-                // So the first empty slot at or after this type's start is taken, and
-                // emptyItemIndex stays 0 when none is empty.
+                // Only an empty slot within this type's three slots is taken, and nothing is
+                // placed when none of them is empty.
                 for (; j < mTempEquipInscriptionArray.Length; ++j)
                 {
                     if (mTempEquipInscriptionArray[j] == InstanceID)
                         break;
-                    if (mTempEquipInscriptionArray[j] == 0 && !bGetEmptyIndex)
+                    if (mTempEquipInscriptionArray[j] == 0 && !bGetEmptyIndex && j < fromIndex + 3)
                     {
                         emptyItemIndex = j;
                         bGetEmptyIndex = true;
@@ -551,7 +551,7 @@ namespace selneRo.GameLogic.Others.InscriptionSystem
                 }
                 // j only reaches the array length when InstanceID is not already in any scanned
                 // slot. A gem already placed is never added a second time.
-                if(j >= mTempEquipInscriptionArray.Length)
+                if(j >= mTempEquipInscriptionArray.Length && bGetEmptyIndex)
                 {
                     mTempEquipInscriptionArray[emptyItemIndex] = InstanceID;
                     InscriptionItem item = null;
