@@ -39,7 +39,7 @@ namespace selneRo.GameLogic.Others.InscriptionSystem
             mOwnGemList.Clear();
             // Only level-5 inscription props are used, and IDs above 5000 are skipped as well.
             var iter = TSingleton<BattlePropManager>.GetInstance().GetEnumerator(item => item.ClassType == PropClassType.Inscription && item.SpellLevel == 5);
-            int insID = 0;
+            int insID = 1;
             while (iter.MoveNext())
             {
                 var item = iter.Current as BattleProp;
@@ -59,9 +59,9 @@ namespace selneRo.GameLogic.Others.InscriptionSystem
 
                     for (int i = 0; i < MAX_GEM_COUNT; i++)
                     {
-                        // Instance IDs start at 0 and run on across types. For example, with 6
-                        // copies the first type gets 0 to 5 and the second gets 6 to 11. Instance
-                        // 0 therefore collides with the "empty slot" value that pages use.
+                        // Instance IDs start at 1 and run on across types. For example, with 6
+                        // copies the first type gets 1 to 6 and the second gets 7 to 12. Instance
+                        // 0 is left free as the "empty slot" value that pages use.
                         int curInsID = insID++;
                         int id = item.ID;
                         InscriptionItem itemData = new InscriptionItem(curInsID, id);
