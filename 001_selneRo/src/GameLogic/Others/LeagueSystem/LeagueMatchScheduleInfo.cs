@@ -38,8 +38,8 @@ namespace selneRo.GameLogic.Others.LeagueSystem
         /// </summary>
         public DateTime startTime
         {
-            // Computed lazily and cached. Because of the <= comparison the loop keeps the latest
-            // start among the processes, not the earliest. A default DateTime means "not computed
+            // Computed lazily and cached. Because of the >= comparison the loop keeps the earliest
+            // start among the processes. A default DateTime means "not computed
             // yet", so it is recomputed until some process exists.
             get
             {
@@ -47,7 +47,7 @@ namespace selneRo.GameLogic.Others.LeagueSystem
                 {
                     for (int i = 0, count = mProcessList.Count; i < count; i++)
                     {
-                        if (mStartDateTime <= mProcessList[i].startTime || mStartDateTime == new DateTime())
+                        if (mStartDateTime >= mProcessList[i].startTime || mStartDateTime == new DateTime())
                         {
                             mStartDateTime = mProcessList[i].startTime;
                         }
@@ -63,8 +63,16 @@ namespace selneRo.GameLogic.Others.LeagueSystem
         {
             get
             {
-                // Returns the date itself, which holds only year, month and day.
-                return date;
+                // Returns the latest end among the processes, or the date itself when there are none.
+                DateTime end = new DateTime();
+                for (int i = 0, count = mProcessList.Count; i < count; i++)
+                {
+                    if (end < mProcessList[i].endTime)
+                    {
+                        end = mProcessList[i].endTime;
+                    }
+                }
+                return end == new DateTime() ? date : end;
             }
         }
         /// <summary>
