@@ -418,9 +418,8 @@ namespace selneRo.GameLogic.Others
         }
 
         /// <summary>
-        /// Reads CurrentRoom without a null check, so a ready notice for another room while the
-        /// player has none throws. The player's own state updates only when the seat matches the
-        /// local character.
+        /// Notices for unknown rooms create an unnamed entry. The player's own state updates only
+        /// when the seat in the notified room matches the local character.
         /// </summary>
         internal void OnServerNotifyMemberReady(uint RoomID, int pos, int state)
         {
@@ -440,7 +439,7 @@ namespace selneRo.GameLogic.Others
                 member.MemberReadyState.Value = (NearRoomMember.MemberState)(state);
             }
 
-            IList<NearRoomMember> members = CurrentRoom.Memebers;
+            IList<NearRoomMember> members = room.Memebers;
             for (int i = 0; i < members.Count; i++)
             {
                 if (pos == members[i].Position
