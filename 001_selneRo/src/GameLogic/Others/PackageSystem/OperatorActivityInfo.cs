@@ -107,9 +107,9 @@ namespace selneRo.GameLogic.Others.PackageSystem
                 {
                     for (int i = 0, len = activityItemList.Count; i < len; ++i)
                     {
-                        if (activityItemList[i] != null)
+                        if (activityItemList[i] != null && activityItemList[i].data != null)
                         {
-                            // Reads data.activityType without a null check on data.
+                            // Items without data are skipped.
                             if (!mTypeList.Contains(activityItemList[i].data.activityType))
                             {
                                 mTypeList.Add(activityItemList[i].data.activityType);
@@ -136,7 +136,10 @@ namespace selneRo.GameLogic.Others.PackageSystem
                 mItemList.Add(itemInfo);
 
                 // 获得是同类型中的第几个
-                itemInfo.data.indexOfSameType = GetMaxIndexOfSameType(itemInfo.data.activityType);
+                if (itemInfo.data != null)
+                {
+                    itemInfo.data.indexOfSameType = GetMaxIndexOfSameType(itemInfo.data.activityType);
+                }
 
                 // The first item fills every field; later items only widen the time windows and
                 // raise sort, while page, title, intro and tag stay those of the first item.
@@ -205,7 +208,7 @@ namespace selneRo.GameLogic.Others.PackageSystem
                 {
                     OperatorActivityItemInfo item = mItemList[i];
 
-                    if (type == item.data.activityType)
+                    if (item != null && item.data != null && type == item.data.activityType)
                     {
                         maxIndex += 1;
                     }
