@@ -208,10 +208,10 @@ namespace selneRo.GameLogic.Others.PackageSystem
         /// </summary>
         public void ReInit()
         {
-            // Dispose also removes the event listeners and does not add them back, so after ReInit
-            // the time-zone and tag refreshes stop until AddListener runs again.
+            // Dispose also removes the event listeners, so they are added back after the rebuild.
             Dispose();
             InitData();
+            AddListener();
         }
 
         internal void AddListener()
@@ -361,6 +361,7 @@ namespace selneRo.GameLogic.Others.PackageSystem
             // the config.
             Dispose();
             InitData();
+            AddListener();
         }
 
         private void OnFreshTagList()
@@ -369,6 +370,7 @@ namespace selneRo.GameLogic.Others.PackageSystem
             // rebuilt when tags change.
             Dispose();
             InitData();
+            AddListener();
         }
 
         public void OpenActiveProfileWarn()
@@ -966,8 +968,8 @@ namespace selneRo.GameLogic.Others.PackageSystem
                 // mClockMgr is disposed but kept, so the next InitData reuses the same instance.
                 mClockMgr.Dispose();
             }
-            // Dispose and its refresh handlers all unsubscribe, so after a time-zone or tag
-            // refresh no later events reach this manager.
+            // Dispose unsubscribes; ReInit and the time-zone and tag refresh handlers subscribe
+            // again after rebuilding.
             RemoveListener();
         }
 
