@@ -30,16 +30,16 @@ namespace selneRo.GameLogic.Others.PackageSystem
         public void NotifyGetAccumulateResult()
         {
             var accumulateAwardList = TSingleton<PackageSystem>.GetInstance().signMgr.accumulateAwardList;
-            // When this claim reaches the last entry of accumulateAwardList, the today flag is set
-            // so the sign-in type can switch from accumulate to month.
-            if ((TSingleton<PackageSystem>.GetInstance().signMgr.CurGotDays.Value + 1) >= accumulateAwardList.Count)
-            {
-                TSingleton<PackageSystem>.GetInstance().signMgr.OnNotifyTodayMonthIsGet(true);
-            }
             TSingleton<PackageSystem>.GetInstance().signMgr.OnNotifyAccumulateAwardCanGet(false);
             // Reads CurGotDays before it is updated, so the stored value becomes the old count
             // plus one.
             TSingleton<PackageSystem>.GetInstance().signMgr.OnNotifyAccumulateAwardDays(TSingleton<PackageSystem>.GetInstance().signMgr.CurGotDays.Value + 1);
+            // When this claim reaches the last entry of accumulateAwardList, the today flag is set
+            // so the sign-in type can switch from accumulate to month.
+            if (TSingleton<PackageSystem>.GetInstance().signMgr.CurGotDays.Value >= accumulateAwardList.Count)
+            {
+                TSingleton<PackageSystem>.GetInstance().signMgr.OnNotifyTodayMonthIsGet(true);
+            }
             TSingleton<UILogicManager>.GetInstance().ShowUIMessage(UIStringHelper.GetUIStringInfo(0x224));
         }
 
