@@ -49,6 +49,8 @@ namespace selneRo.GameLogic.Others.RecruitTaskSystem
                 // The progress entries are recreated empty here. Earlier finish counts and award
                 // flags are lost until the server sends them again.
                 dayTaskInfo.TaskItemList.Clear();
+                mCanGetAwardTaskList.Clear();
+                CanGetAwardTask.Value = false;
                 for (int i = 0, imax = list.Count; i < imax; ++i)
                 {
                     dayTaskInfo.AddItemInfo(list[i].ID);
