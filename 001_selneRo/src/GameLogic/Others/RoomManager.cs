@@ -403,9 +403,9 @@ namespace selneRo.GameLogic.Others
                 // The int from the server is cast straight to the enum with no range check.
                 member.MemberReadyState.Value = (RoomMember.MemberState)state;
             }
-            // The player's own ready notifier is updated only when the seat in the current room
-            // holds the player. This reads CurrentRoom, not the room that was just looked up.
-            IList<RoomMember> members = CurrentRoom.Memebers;
+            // The player's own ready notifier is updated only when the seat in the notified room
+            // holds the player.
+            IList<RoomMember> members = roominfo.Memebers;
             for (int i = 0; i < members.Count; i++)
             {
                 if (pos == members[i].Position && members[i].MemberID.Value == UserData.GetInstance().charId)
