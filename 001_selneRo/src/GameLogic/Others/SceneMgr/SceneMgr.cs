@@ -650,7 +650,7 @@ namespace selneRo.GameLogic.Others.SceneMgr
             m_iLastR = iR;
             // The stamp is already bumped, so a centre off the grid still invalidates the cache
             // but keeps the old centre cell.
-            SceneNode snode= GetSceneNode(centerPos);
+            SceneNode snode= GetSceneNode(m_vImmCenter);
             if (null == snode)
                 return;
             m_iLastCenterX = snode.m_iX;
@@ -668,15 +668,15 @@ namespace selneRo.GameLogic.Others.SceneMgr
                 m_fStartTime += fElapseTime;
                 return;
             }
-            // Grid creation is retried each update until it succeeds. If it still fails after a
-            // retry, m_bEnable is cleared and no further attempts are made.
+            // Grid creation is retried each update until it succeeds. If it fails while the terrain
+            // is available, m_bEnable is cleared and no further attempts are made.
             if (!IsCreate() && m_bEnable)
             {
                 PathNative.MapTerrain terrain = Pathfinder.Instance.m_terrain;
                 if (terrain != null)
                     CreateData(s_iDefaultCellSize, Pathfinder.Instance.MapStartPosition, Pathfinder.Instance.MapEndPosition - Pathfinder.Instance.MapStartPosition);
                 CaculateScope();
-                if (!IsCreate())
+                if (terrain != null && !IsCreate())
                     m_bEnable = false;
             }
 
