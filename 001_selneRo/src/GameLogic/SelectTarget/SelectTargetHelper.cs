@@ -310,12 +310,13 @@ namespace selneRo.GameLogic.SelectTarget
                 // example, SelectTargetRange 10 lets other roles match up to 10 but hero towers
                 // only up to 5. On the first pass the attack range is used unchanged for every
                 // role.
+                float range = selectTargetRange;
                 if (selectTargetRange > actor.staticData.AttackRange)
                 {
-                    selectTargetRange = charactor.staticData.RoleType != EACTORROLETYPE.ECT_HERO_TOWER ? actor.staticData.SelectTargetRange : actor.staticData.SelectTargetRange / 2;
+                    range = charactor.staticData.RoleType != EACTORROLETYPE.ECT_HERO_TOWER ? actor.staticData.SelectTargetRange : actor.staticData.SelectTargetRange / 2;
                 }
 
-                if (Vector3.Distance(actor.transform.position, charactor.transform.position) > selectTargetRange)
+                if (Vector3.Distance(actor.transform.position, charactor.transform.position) > range)
                 {
                     return false;
                 }
