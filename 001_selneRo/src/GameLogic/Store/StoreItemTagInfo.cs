@@ -38,8 +38,9 @@ namespace selneRo.GameLogic.Store {
         void UpdateTime() {
             // Runs only when the server time-zone offset differs from the one last recorded.
             if (mOffsetTimeZone != GameStrategy.ServerTime.offsetTimeZone) {
-                _startTime.AddHours(GameStrategy.ServerTime.offsetTimeZone);
-                _endTime.AddHours(GameStrategy.ServerTime.offsetTimeZone);
+                int delta = GameStrategy.ServerTime.offsetTimeZone - mOffsetTimeZone;
+                if (_startTime != DateTime.MinValue) _startTime = _startTime.AddHours(delta);
+                if (_endTime != DateTime.MinValue) _endTime = _endTime.AddHours(delta);
                 mOffsetTimeZone = GameStrategy.ServerTime.offsetTimeZone;
             }
         }
