@@ -33,12 +33,11 @@ namespace selneRo.GameLogic.UIController
         #region Public Function
 
         /// <summary>
-        /// StartCount runs from the constructor, before Awake, so the wait time is reset whenever
-        /// an instance is built.
+        /// StartCount runs from Awake, so the wait time is reset whenever
+        /// an instance wakes.
         /// </summary>
         public Pvp_1v1Match_Controller()
         {
-            StartCount();
         }
 
         private void Awake()
@@ -48,6 +47,8 @@ namespace selneRo.GameLogic.UIController
             {
                 _instance = this;
             }
+
+            StartCount();
         }
         #endregion
 
@@ -73,16 +74,19 @@ namespace selneRo.GameLogic.UIController
 
         #region Private Co-Function
         /// <summary>
-        /// Waits one second and adds one, then ends; the counter moves only once per start, not
-        /// every second.
+        /// Waits one second and adds one, repeating until stopped; the counter moves every
+        /// second.
         /// </summary>
         private IEnumerator _StartCount()
         {
-            yield return new WaitForSeconds(1f);
+            while (true)
+            {
+                yield return new WaitForSeconds(1f);
 
-            Pvp_1v1Match_Model.Instance.CurWaitTime += 1;
+                Pvp_1v1Match_Model.Instance.CurWaitTime += 1;
 
-            print("CurWaitTime = " + Pvp_1v1Match_Model.Instance.CurWaitTime);
+                print("CurWaitTime = " + Pvp_1v1Match_Model.Instance.CurWaitTime);
+            }
         }
         #endregion
     }
