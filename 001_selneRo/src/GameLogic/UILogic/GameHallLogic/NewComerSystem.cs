@@ -189,6 +189,10 @@ namespace selneRo.GameLogic.UILogic.GameHallLogic
             {
                 curStep = 600;
             }
+            else if (step >= 700 && step < 800)
+            {
+                curStep = 700;
+            }
             else if (step >= 800 && step < 950)
             {
                 curStep = 800;
