@@ -65,6 +65,8 @@ namespace selneRo.GameLogic.UILogic
         /// </summary>
         private Dictionary<TextureUpdateEvent, UnityAction<object>> mUIEventDic = new Dictionary<TextureUpdateEvent, UnityAction<object>>();
         private Queue<AsyncData> mAsyncQueue = new Queue<AsyncData>();
+        //下载中的请求与其监听key
+        private Dictionary<HttpManager, string> mPendingDownDic = new Dictionary<HttpManager, string>();
 
         /// <summary>
         /// Subscribes to the global download-result event. Dispose must undo this, or the singleton
@@ -243,6 +245,10 @@ namespace selneRo.GameLogic.UILogic
             if (http != null)
             {
                 http.type = (int)type;
+                lock (mPendingDownDic)
+                {
+                    mPendingDownDic[http] = serverId >= 0 ? (serverId.ToString() + "_" + name) : name;
+                }
                 http.AsyDownLoad(Uieurl);
             }
         }
@@ -289,7 +295,7 @@ namespace selneRo.GameLogic.UILogic
         {
             string iconName;
             // Handles only HttpManager results raised for this class. Other users of the same
-            // event, such as mail, are ignored, and so are failed downloads.
+            // event, such as mail, are ignored. A failed download still notifies its listeners.
             if (param is HttpManager)
             {
                 HttpManager net = (HttpManager)param;
@@ -300,8 +306,21 @@ namespace selneRo.GameLogic.UILogic
                     return;
                 }
 
+                string pendingKey = null;
+                lock (mPendingDownDic)
+                {
+                    if (mPendingDownDic.TryGetValue(net, out pendingKey))
+                    {
+                        mPendingDownDic.Remove(net);
+                    }
+                }
+
                 if (net.error_code != 0)
                 {
+                    if (pendingKey != null)
+                    {
+                        RaiseAsyncEvent(GetTextureUpdateEventType((HttpDownLoadType)net.type), pendingKey);
+                    }
                     return;
                 }
                 /////根据文件PATH 设置图片
