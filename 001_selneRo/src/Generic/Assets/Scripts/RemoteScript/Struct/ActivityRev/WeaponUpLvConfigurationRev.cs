@@ -41,6 +41,14 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.ActivityRev
                     // 武器可进阶属性列表
                     if (m_listWeaponUpLvConfiguration.ContainsKey(weaponId))
                     {
+                        for (int j = 0; j < propInfoLength; j++)
+                        {
+                            mRev.ReadInt();
+                            mRev.ReadInt();
+                            mRev.ReadInt();
+                            mRev.ReadInt();
+                            mRev.ReadByte();
+                        }
                         continue;
                     }
                     List<WeaponUpLvConFiguration> m_lsWeapon = new List<WeaponUpLvConFiguration>();
