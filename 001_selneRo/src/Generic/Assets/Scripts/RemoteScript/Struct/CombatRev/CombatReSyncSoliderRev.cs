@@ -130,11 +130,16 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev
                 if (info.Type != (int)CharactorDataDefine.EACTORROLETYPE.EAT_HERO)
                     continue;
                 DynamicCharactor instance = DynamicCharactorMgr.GetInstance().FindCharactor(info.Id);
-                // A hero with no local instance is spawned from the snapshot data. The result is
-                // not checked for null before use.
+                // A hero with no local instance is spawned from the snapshot data. If the spawn
+                // fails, the record is logged and skipped.
                 if (instance == null)
                 {
                     instance = CharactorHelper.OnServerNotifySpawnRole(info.Id, info.RoleId, 1, 1, info.TeamId, info.DepotRoleId);
+                }
+                if (instance == null)
+                {
+                    DevDebug.LogError("actor is null " + info.Id);
+                    continue;
                 }
                 selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM.ActorActionStatus status = (selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM.ActorActionStatus)info.Status;
                 // A target id with no local match gives null, which is passed on as the new enemy.
