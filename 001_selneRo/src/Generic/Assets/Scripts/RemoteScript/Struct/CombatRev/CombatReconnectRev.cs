@@ -567,10 +567,9 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev
 
                         if (charactor != null)
                         {
-                            // The buff check passes the creator id as the owner, while AddBuff
-                            // below targets this soldier, so the check and the add do not look at
-                            // the same owner.
-                            if (TSingleton<CharactorBuffActionMgr>.GetInstance().HasBuff(tBuffInfo.CreatorId, tBuffInfo.EffectId, tBuffInfo.CreatorId) == false)
+                            // The buff check and AddBuff below both look at this soldier as the
+                            // owner.
+                            if (TSingleton<CharactorBuffActionMgr>.GetInstance().HasBuff(charactor.InstanceID, tBuffInfo.EffectId, tBuffInfo.CreatorId) == false)
                             {
                                 SkillEffectData effectdata = null;
                                 // Buffs whose effect id has no data entry are skipped.
