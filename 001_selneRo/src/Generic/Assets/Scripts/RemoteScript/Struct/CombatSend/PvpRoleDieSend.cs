@@ -48,10 +48,9 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatSend
 				return false;
 			}
 			
-			// Both IDs are cut to a byte before being stored in int fields, so an ID above 255
-			// wraps, e.g. 300 becomes 44.
-			mDeadId = (byte)(int)datas[0];
-			mKillerId = (byte)(int)datas[1];
+			// Both IDs are stored as full ints, so an ID above 255 is kept whole.
+			mDeadId = (int)datas[0];
+			mKillerId = (int)datas[1];
 			mKillerTeam = (byte)(int)datas[2];
 			mKillerType = (byte)(int)datas[3];
 			mDamageType = (byte)(int)datas[4];
