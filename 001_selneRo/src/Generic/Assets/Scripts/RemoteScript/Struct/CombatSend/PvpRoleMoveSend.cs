@@ -66,8 +66,8 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatSend
 				
 				mAngle = (short)(180.0f - (float)datas[3]);
 				
-				// The inferred Z is not negated in either branch.
-				mInferPosZ = (short)((float)datas[6] * 100);
+				// The inferred Z is negated like the target Z.
+				mInferPosZ = (short)(-(float)datas[6] * 100);
 			}
 			else
 			{
