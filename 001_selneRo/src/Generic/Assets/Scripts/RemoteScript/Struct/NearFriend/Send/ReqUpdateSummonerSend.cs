@@ -28,7 +28,7 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.NearFriend.Send
             {
 
                 // The custom path always writes icon id 0. The file bytes follow with a short
-                // length, so files over 32767 bytes overflow the length.
+                // length, so files over 32767 bytes are not sent.
                 if (this._iconId >= 10001) 
                 {
                     _iconId = 0;
@@ -38,6 +38,10 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.NearFriend.Send
                     if (File.Exists(_iconPath))
                     {
                         byte[] fileBytes = File.ReadAllBytes(_iconPath);
+                        if (fileBytes.Length > short.MaxValue)
+                        {
+                            return false;
+                        }
                         send.WriteShort((short)fileBytes.Length);
                         send.WriteFixedData(fileBytes,fileBytes.Length);
                     }
