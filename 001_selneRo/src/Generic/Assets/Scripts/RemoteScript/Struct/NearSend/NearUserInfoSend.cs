@@ -17,7 +17,7 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.NearSend
 
         }
         /// <summary>
-        /// Field order on the wire is a 32-byte fixed name, the char id, a second 32-byte fixed
+        /// Field order on the wire is a 32-byte fixed peer id, the char id, a 32-byte fixed
         /// name and the head id; the receiver reads by position, so the order must not change.
         /// </summary>
         public bool Write(BaseStructSend send)
@@ -27,7 +27,7 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.NearSend
                 // A null send writes nothing and still returns true.
                 if (send != null)
                 {
-                    send.WriteFixedString(mName, 32);
+                    send.WriteFixedString(mPeerId, 32);
                     send.WriteInt(mCharId);
                     send.WriteFixedString(mName, 32);
                     send.WriteInt(mHeadId);
