@@ -258,7 +258,7 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.RankRev
     {
         private int currentNumber;
         /// <summary>
-        /// Created once and never cleared, so entries from every read keep accumulating.
+        /// Recreated on every read, so each reply carries only its own entries.
         /// </summary>
         private List<RankLogData> mList = new List<RankLogData>();
 
@@ -268,6 +268,7 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.RankRev
 
         public bool Read(Project.Assets.Scripts.RemoteScript.BaseStructRev mRev)
         {
+            mList = new List<RankLogData>();
             try
             {
                 currentNumber = mRev.ReadByte();
