@@ -448,7 +448,7 @@ namespace selneRo.Others
         public void stopGroupDone(string str)
         {
             this.bHost = false;
-            this.Conneted = true;
+            this.Conneted = false;
         }
 
         public void joinGroupDone(string str)
@@ -639,11 +639,18 @@ namespace selneRo.Others
             this.mStartState = 0;
             try
             {
-                this.m_DmUserList = React.JsonSerializer.Decode(str) as DmUserList;
+                DmUserList list = React.JsonSerializer.Decode(str) as DmUserList;
+                if (list == null)
+                {
+                    DevDebug.LogError("LanUserList: decode failed");
+                    return;
+                }
+                this.m_DmUserList = list;
                 this.checkDmUserList_SumBind(false);
             }
-            catch (Exception)
+            catch (Exception exception)
             {
+                DevDebug.LogError("LanUserList: " + exception.Message);
             }
         }
 
