@@ -420,6 +420,7 @@ namespace selneRo.Project.Assets.Scripts.AIObject
                 // instance is reused rather than duplicated.
                 if (!CheckCanMutuAddCharactor(data.RoleID, create))
                 {
+                    create.Dispose(true);
                     return false;
                 }
                 // The return value is ignored: when the per-caster limit is reached, the oldest
@@ -451,9 +452,8 @@ namespace selneRo.Project.Assets.Scripts.AIObject
         {
             AICharactor actor = FindCharactor(intanceid);
 
-            // This compares the found object's own instance id against masterid, not its caster's
-            // id.
-            if (null != actor && actor.InstanceID == masterid )
+            // This compares the found object's caster instance id against masterid.
+            if (null != actor && null != actor.GetContext() && actor.GetContext().InstanceID == masterid )
             {
                 return actor;
             }
