@@ -461,8 +461,8 @@ namespace selneRo.Project.Assets.Scripts.AIObject.ConcreteAIObject
                 bool shield = false;
                 actor.GetState((int)EBufferState.EBS_Shield, out shield);
 
-                // Only actors for which the EBS_Shield state reads true are kept.
-                if (!shield)
+                // Actors for which the EBS_Shield state reads true are skipped.
+                if (shield)
                 {
                     return false;
                 }
@@ -486,7 +486,7 @@ namespace selneRo.Project.Assets.Scripts.AIObject.ConcreteAIObject
                 return true;
             }, actorList);
 
-            if (actorList.Count > 0 && m_skillParam.maxTransmitCount > m_reachCount)
+            if (actorList.Count > 0 && m_skillParam.maxTransmitCount >= m_reachCount)
             {
                 // Sorting by InstanceID makes the list order the same on every run, so the shared
                 // random sequence picks the same actor each time.
@@ -520,7 +520,7 @@ namespace selneRo.Project.Assets.Scripts.AIObject.ConcreteAIObject
                     m_traceTarget = m_targetActor.findUserTransform("Dummy_middle");
                 }
             }
-            else if (m_endeffecttype == 1 && m_targetActor != m_context && m_context.Alive.Value)
+            else if (flag && m_endeffecttype == 1 && m_targetActor != m_context && m_context.Alive.Value)
             {
                 if (CharactorHelper.IsValid(m_context))
                 {
