@@ -445,7 +445,7 @@ namespace selneRo.Project.Assets.Scripts.AIObject.ConcreteAIObject
 							}
 							return true;
 						}, actorList);
-						if (actorList.Count > 0 && m_skillParam.maxTransmitCount > m_reachCount)
+						if (actorList.Count > 0 && m_skillParam.maxTransmitCount >= m_reachCount)
 						{
 							// Sorting by instance id keeps the index from the fixed table pointing
 							// at the same actor on every machine.
