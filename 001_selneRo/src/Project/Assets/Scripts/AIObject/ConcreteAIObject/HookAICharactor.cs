@@ -226,10 +226,9 @@ namespace selneRo.Project.Assets.Scripts.AIObject.ConcreteAIObject
                 Reset();
                 return;
             }
-            // In the retract state (-1), des is never advanced, so the head stays at its farthest
-            // point until the length check ends the object.
-            if (m_movestate != -1)
-            if (m_TargetTranform != null || m_movestate == 1)
+            // In the retract state (-1), des moves back toward the source with the negated speed
+            // until the return check ends the object.
+            if (m_movestate != -1 && (m_TargetTranform != null || m_movestate == 1))
             {
                 if (m_TargetTranform)
                 {
