@@ -97,6 +97,7 @@ namespace selneRo.Project.Assets.Scripts.AIObject.ConcreteAIObject
             transform.gameObject.layer = LayerMask.NameToLayer("Ignore_Physics");
             mV_speed = m_skillParam.raiser.transform.forward;
             m_EffectStart = false;
+            m_pausetime = 0.1f;
             transform.rotation = m_skillParam.raiser.transform.rotation;
             // With a context, the heading is rebuilt from the context instead of the raiser's
             // forward; for anything other than a RemoteHero only the skill transform's yaw is
@@ -245,7 +246,7 @@ namespace selneRo.Project.Assets.Scripts.AIObject.ConcreteAIObject
                 _CmplEffect(m_skillParam);
             }
 
-            if (m_skillParams.listTarget.Count > 0)
+            else if (m_skillParams.listTarget.Count > 0)
             {
                 _CmplEffect(m_skillParam);
             }
