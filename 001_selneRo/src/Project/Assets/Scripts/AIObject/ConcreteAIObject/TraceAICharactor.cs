@@ -90,9 +90,12 @@ namespace selneRo.Project.Assets.Scripts.AIObject.ConcreteAIObject
                     {
                         transform.position = m_skillParam.Targetloc;
                     }
-                Vector3 tempV = m_traceTarget.position - transform.position;
-                tempV.Normalize();
-                transform.forward = tempV;
+                if (null != m_traceTarget)
+                {
+                    Vector3 tempV = m_traceTarget.position - transform.position;
+                    tempV.Normalize();
+                    transform.forward = tempV;
+                }
             }
             m_fMaxDistance = staticData.MaxDistance;
             m_fLifeTime = staticData.LifeTime;
