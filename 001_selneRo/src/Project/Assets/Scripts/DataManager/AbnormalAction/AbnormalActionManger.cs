@@ -51,8 +51,11 @@ namespace selneRo.Project.Assets.Scripts.DataManager.AbnormalAction
             {
                 _XMLNodeRoot = _XMLNodeListChild[_iInt];
                 _XMLAttrRoot = _XMLNodeRoot.Attributes["ID"];
-                // A row without an ID attribute throws here before Data.Init can reject it. A
-                // duplicate ID throws at Add.
+                if (null == _XMLAttrRoot)
+                {
+                    continue;
+                }
+                // A row without an ID attribute is skipped. A duplicate ID throws at Add.
                 int k = Convert.ToInt32(_XMLAttrRoot.Value);
                 _Data = new AbnormalActionData();
                 if (!_Data.Init(_XMLNodeRoot))
