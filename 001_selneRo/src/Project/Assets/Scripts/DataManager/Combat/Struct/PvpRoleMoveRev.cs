@@ -68,11 +68,13 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Combat.Struct {
 
             Vector3 serverPos = Vector3.zero;
             Vector3 inferpos = Vector3.zero;
+            float yaw = mAngle;
             // When the client mirrors the z axis, both server and inferred z values are negated. Y
             // is kept from the local transform so the server never moves the unit vertically.
             if (TSingleton<GameConfigMgr>.GetInstance().ClientReverseZ == true) {
                 serverPos = new Vector3(mTargetX, role.transform.position.y, -mTargetZ);
                 inferpos = new Vector3(mInferPosX, role.transform.position.y, -mInferPosZ);
+                yaw = 180.0f - mAngle;
             } else {
                 serverPos = new Vector3(mTargetX, role.transform.position.y, mTargetZ);
                 inferpos = new Vector3(mInferPosX, role.transform.position.y, mInferPosZ);
@@ -94,7 +96,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Combat.Struct {
                     role.transform.position = serverPos;
                     role.ValidLogicPosition(serverPos, false);
 
-                    role.RotateMove(Quaternion.Euler(0.0f, mAngle, 0.0f), true);
+                    role.RotateMove(Quaternion.Euler(0.0f, yaw, 0.0f), true);
 
                     Vector3 updatedforward = role.transform.forward;
                     if (role.GetController<PlayerMoveController>() != null) {
@@ -102,7 +104,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Combat.Struct {
                     }
                 } else {
                     Vector3 oldforward = role.transform.forward;
-                    role.RotateMove(Quaternion.Euler(0.0f, mAngle, 0.0f), true);
+                    role.RotateMove(Quaternion.Euler(0.0f, yaw, 0.0f), true);
                     Vector3 updatedforward = role.transform.forward;
 
                     // In observer mode the old facing is restored, but the move controller still
