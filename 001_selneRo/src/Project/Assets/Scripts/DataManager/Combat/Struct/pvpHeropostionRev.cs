@@ -80,7 +80,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Combat.Struct
     /// Receiver that resets a hero to an x/z position and forces it idle. Note that the actor id
     /// here is a short.
     /// </summary>
-    class PvpHeroResetPos : AutoIReceriver<PvpRoleMoveRev>, IReceriver
+    class PvpHeroResetPos : AutoIReceriver<PvpHeroResetPos>, IReceriver
     {
         float mX;
         float mZ;
