@@ -95,7 +95,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager
             {
 
                 // Rows without MapID are skipped, so comments and other nodes are ignored.
-                if (null == childNodes[i].Attributes["MapID"])
+                if (null == childNodes[i].Attributes || null == childNodes[i].Attributes["MapID"])
                 {
                     continue;
                 }
