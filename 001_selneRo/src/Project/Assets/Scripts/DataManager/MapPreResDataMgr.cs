@@ -79,6 +79,10 @@ namespace selneRo.Project.Assets.Scripts.DataManager
             for (int i = 0; i < childNodes.Count; i++)
             {
                 node = childNodes[i];
+                if (null == node.Attributes)
+                {
+                    continue;
+                }
                 // Records without an id are skipped, but a child missing ResId throws at the
                 // Convert below and stops the load.
                 xmlA = node.Attributes["id"];
