@@ -62,7 +62,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager.MissionData
             for (int i = 0; i < childNodes.Count; i++)
             {
                 // Rows without an ID attribute are skipped before parsing.
-                if (null == childNodes[i].Attributes["ID"])
+                if (null == childNodes[i].Attributes || null == childNodes[i].Attributes["ID"])
                 {
                     continue;
                 }
