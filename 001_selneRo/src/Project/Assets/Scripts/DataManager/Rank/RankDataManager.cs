@@ -235,7 +235,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Rank
         {
             if (m_acUpdateMovementCallback != null)
             {
-                // Each callback is invoked in turn from the invocation list. The notifier is
+                // Each callback is invoked in turn from the invocation list. The notifiers are
                 // updated only after all callbacks have run.
                 Delegate[] delArr = m_acUpdateMovementCallback.GetInvocationList();
                 for (int i = 0, icount = delArr.Length; i < icount; ++i)
@@ -244,6 +244,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Rank
                 }
             }
             m_iMyMovement.Value = curMove;
+            m_iTime.Value = curRemainTime;
         }
 
         public void AddXDLChangeListener(UnityEngine.Events.UnityAction<int,int> listener)
