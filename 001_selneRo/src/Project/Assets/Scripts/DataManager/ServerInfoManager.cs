@@ -125,7 +125,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager
                 // Nodes without a Name attribute are skipped. Ip and Port are optional and stay
                 // null or 0 when absent. A duplicate Name makes Dictionary.Add throw, and a
                 // non-numeric Port makes Convert.ToInt32 throw.
-                if (nodes[i].Attributes["Name"] != null)
+                if (nodes[i].Attributes != null && nodes[i].Attributes["Name"] != null)
                 {
                     ServerInfo info = new ServerInfo();
 
