@@ -42,7 +42,7 @@ namespace selneRo.Project.Assets.Scripts.Effect
         
                         m_fX = m_fX + 1;
                         // At the end of a row, X goes back to 0 and Y moves down a row. Y wraps to
-                        // 1 once it reaches UVTieY.
+                        // 1 once it passes UVTieY.
                         if ((int) (m_fX / UVTieX) == 1)
                         {
                             if (UVTieY != 1)
@@ -51,7 +51,7 @@ namespace selneRo.Project.Assets.Scripts.Effect
                             }
                             
                             m_fX = 0;
-                            if ((int)(m_fY / UVTieY) == 1)
+                            if (m_fY > UVTieY)
                             {
                                 m_fY = 1;
                             }
