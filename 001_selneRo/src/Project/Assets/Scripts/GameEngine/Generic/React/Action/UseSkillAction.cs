@@ -97,7 +97,7 @@ namespace selneRo.Project.Assets.Scripts.GameEngine.Generic.React.Action
 						
 						}
 				}
-			bool ret=UseHeroSkillHelper.RequestUseSkill(m_actor.TeamID,model.Model.ID,param);
+			bool ret=model!=null&&UseHeroSkillHelper.RequestUseSkill(m_actor.TeamID,model.Model.ID,param);
 			yield return ret ? NodeResult.Success : NodeResult.Failure;
 			
 		}
