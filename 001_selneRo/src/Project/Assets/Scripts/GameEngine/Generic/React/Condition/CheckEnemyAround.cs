@@ -48,15 +48,15 @@ namespace selneRo.Project.Assets.Scripts.GameEngine.Generic.React.Condition
 				}
 			}
 			DynamicCharactor CenterActor;
-			// ActorType Enemy centers the search on the actor itself. Any other value centers it
-			// on the actor's current enemy.
+			// ActorType Enemy centers the search on the actor's current enemy. Any other value centers it
+			// on the actor itself.
 			if(ActorType==TargetType.Enemy)
 			{
-				CenterActor=	m_actor;
+				CenterActor=	m_actor.CurrentEnemy;
 			}
 			else
 			{
-				CenterActor	=m_actor.CurrentEnemy;
+				CenterActor	=m_actor;
 			}
 			
 			
