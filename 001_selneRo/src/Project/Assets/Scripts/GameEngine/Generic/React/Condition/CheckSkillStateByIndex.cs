@@ -61,8 +61,8 @@ namespace selneRo.Project.Assets.Scripts.GameEngine.Generic.React.Condition
             }
             else if (SkillState.Skill_CDing == skillstate)
             {
-                // A cooldown of exactly zero passes both this test and the ready test above.
-                if (model.cdTime >= 0 && model.ReleasingTime == 0.0f)
+                // A cooldown of exactly zero counts as ready, not as cooling down.
+                if (model.cdTime > 0 && model.ReleasingTime == 0.0f)
                 {
                     yield return NodeResult.Success;
                 }
