@@ -112,8 +112,13 @@ namespace selneRo.Project.Assets.Scripts.GameEngine.Generic.React.LevelBehaviour
 
             //设置为空的角色
             m_Trigger.CurrentTarget = null;
-            // Finishing every character without an early exit returns Failure under either policy,
-            // and so does an empty range.
+            // Finishing every character without an early exit returns Success under FailIfOneFails
+            // and Failure under SucceedIfOneSucceeds. An empty range returns Failure.
+            if (policy == ParallelPolicy.FailIfOneFails && m_ListEnter.Count > 0)
+            {
+                yield return NodeResult.Success;
+                yield break;
+            }
             yield return NodeResult.Failure;
             yield break;
         }
