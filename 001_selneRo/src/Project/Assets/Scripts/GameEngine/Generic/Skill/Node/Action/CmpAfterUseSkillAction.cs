@@ -41,9 +41,14 @@ namespace selneRo.Project.Assets.Scripts.GameEngine.Generic.Skill.Node.Action
                 yield return NodeResult.Failure;
             }
 
-            // skillModel is not null-checked here; an index with no model throws on skillModel.ID
-            // below.
+            // An index with no skill model ends the node with a failure.
             HeroSkillModel skillModel = m_actor.GetSkillModelByIndex(SkillIndex);
+            if (null == skillModel)
+            {
+                enabled = false;
+                yield return NodeResult.Failure;
+                yield break;
+            }
     
 
             if (TSingleton<CombatDataRemoteManager>.GetInstance().comBatModel == CombatModel.PVE)
