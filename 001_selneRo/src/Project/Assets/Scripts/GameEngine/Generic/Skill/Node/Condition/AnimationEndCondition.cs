@@ -74,7 +74,9 @@ namespace selneRo.Project.Assets.Scripts.GameEngine.Generic.Skill.Node.Condition
 
             // m_bFinished is set by the animation end callback, so the node stays Running until
             // that event fires.
-            yield return m_bFinished ? NodeResult.Success : NodeResult.Running;
+            bool bFinished = m_bFinished;
+            m_bFinished = false;
+            yield return bFinished ? NodeResult.Success : NodeResult.Running;
         }
 
         public override string ToString()
