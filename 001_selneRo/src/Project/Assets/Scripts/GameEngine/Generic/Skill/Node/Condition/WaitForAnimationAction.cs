@@ -21,11 +21,13 @@ namespace selneRo.Project.Assets.Scripts.GameEngine.Generic.Skill.Node.Condition
 
         /// <summary>
         /// The clip length is cached at Init, only if the actor and animation exist then; otherwise
-        /// it stays 0 and a full wait succeeds as soon as the clip plays.
+        /// it is cached when the task first resolves the actor. A pooled tree comes back here for
+        /// its next actor, so a length cached for the last one is dropped.
         /// </summary>
         public override void Init(Reactor r)
         {
             base.Init(r);
+            m_fTotalTime = 0;
             if (null != m_actor && m_actor.animation != null)
             {
                 m_fTotalTime = this.m_actor.animation.GetAnimationLength(this.AnimationName);
@@ -59,6 +61,11 @@ namespace selneRo.Project.Assets.Scripts.GameEngine.Generic.Skill.Node.Condition
             if (!m_actor.animation.HasAnimation(AnimationName))
             {
                 yield return NodeResult.Failure;
+            }
+
+            if (0 == m_fTotalTime)
+            {
+                m_fTotalTime = m_actor.animation.GetAnimationLength(AnimationName);
             }
 
             if (Play && !m_actor.animation.IsPlaying(AnimationName))
