@@ -127,7 +127,12 @@ namespace selneRo.Project.Assets.Scripts.GameEngine.ReactBehaviour
                     return false;
                 }
 
-                if (actor.InstanceID != HeroEnemy.InstanceID)
+                if (actor.InstanceID == HeroEnemy.InstanceID)
+                {
+                    return false;
+                }
+
+                if (Vector3.Distance(this.m_actor.transform.position, actor.transform.position) > 10)
                 {
                     return false;
                 }
