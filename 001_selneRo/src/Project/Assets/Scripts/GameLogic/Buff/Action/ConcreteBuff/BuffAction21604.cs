@@ -102,8 +102,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
             }
             else
             {              
-                // Indexing [0] requires at least one SkinnedMeshRenderer under the owner.
+                // An owner with no SkinnedMeshRenderer gets a one-slot array so indexing [0] stays valid.
                 mRenderer = Context.gameObject.GetComponentsInChildren<SkinnedMeshRenderer>();
+                if (mRenderer.Length == 0)
+                    mRenderer = new SkinnedMeshRenderer[1];
                 if (mRenderer[0] != null)
                     mRenderer[0].enabled = false;
             }  
