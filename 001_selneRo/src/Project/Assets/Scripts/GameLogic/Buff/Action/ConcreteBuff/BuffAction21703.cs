@@ -151,15 +151,15 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
 
                 int iCurStrong = 0; //力量
                 creator.DynamicData.GetValue(2401, out iCurStrong);
-                // Only the part of the stat above the creator's own AD counts, floored at 0.
-                iCurStrong = Math.Max(0, iCurStrong - creator.CombateData.AD);
+                // Only the part of the stat above the target's AD counts, floored at 0.
+                iCurStrong = Math.Max(0, iCurStrong - attacker.CombateData.AD);
                 iAttackValue = baseAttack + iCurStrong * percent / 100;                               
             }
             else if (attributeType == 4) //法术强度计算-被攻击者法术强度
             {
                 int iCurIntelligence = 0; //智力
                 creator.DynamicData.GetValue(2411, out iCurIntelligence);
-                iCurIntelligence = Math.Max(0, iCurIntelligence - creator.CombateData.AP);
+                iCurIntelligence = Math.Max(0, iCurIntelligence - attacker.CombateData.AP);
                 iAttackValue = baseAttack + iCurIntelligence * percent / 100;
             }
             else
