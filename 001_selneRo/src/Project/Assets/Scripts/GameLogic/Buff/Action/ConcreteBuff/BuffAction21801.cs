@@ -104,7 +104,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
             if (CharactorHelper.IsValid(Context))
             {
                 _Reset();
-                Context.DynamicData.AddDataChangeListener((int)EActorDynamicDataIndex.ESDI_LEVEL, _OnLevelChanged);
+                Context.DynamicData.RemoveDataChangeListener((int)EActorDynamicDataIndex.ESDI_LEVEL, _OnLevelChanged);
                 TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.ELE_ACTOR_EVENT_ATK, _OnAttackEvent);
                 TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.ELE_ACTOR_EVENT_USE_SKILL_SUCCESS, _OnUseSkillSucess);
             }
@@ -213,14 +213,14 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
         }
 
         /// <summary>
-        /// A restart keeps m_MaxTimes and m_AddDamagePercent but zeroes m_Cdtime.
+        /// A restart keeps m_MaxTimes and m_AddDamagePercent and reloads m_Cdtime.
         /// </summary>
         protected override void _Restart()
         {
             m_fCurLastTime = 0f;
             m_fCounter = 0;
 
-            m_Cdtime = 0;
+            m_Cdtime = Data.GetParam((int)ActionParamIndex.EBPI_RESERVED2) / 1000f;
             m_CurCdTime = 0;
         }
     }
