@@ -200,15 +200,13 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
         }
 
         /// <summary>
-        /// A restart clears the source type and effect list, so triggers do nothing until Start
-        /// reloads them.
+        /// A restart resets the timers and keeps the source type and effect list that Start loaded,
+        /// so triggers go on applying the effects.
         /// </summary>
         protected override void _Restart()
         {
             m_fCurCD = 0;
             m_fCurLastTime = 0;
-            m_SouceType = -1;
-            m_skilleffectlist.Clear();
         
         }
     }
