@@ -152,9 +152,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff {
             if (m_fCurCounter == m_fCounter)
             {
                 DynamicCharactor target = DynamicCharactorMgr.GetInstance().FindCharactor(data.iDefencerID);
-                if (target != null && target.Alive.Value) {
-                    InvokeSkillEffect(target);
-                }
+                InvokeSkillEffect(target);
             }
         }
 		private void _OnAttackEvent(object actor, EventArgs e)
