@@ -64,6 +64,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff {
 		public override void Stop() {
 	        TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.ELE_ACTOR_DEAD, _OnDeadEvent);
 			_Reset();
+			UpdateFloor();
 			base.Stop();
 		}
 		  
@@ -162,6 +163,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff {
 		protected override void _Restart() {
 			m_fCurLastTime = 0;
 			m_CurFloor = 0;
+			UpdateFloor();
         }
 
         private DataValueComponet m_attributedecorator2 = null;
