@@ -231,9 +231,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
             hp.raiser = Context;
             hp.healTarget = Context;
             hp.skillEffectId = info.iSourceID;
-            // The cap is int.MaxValue, so the configured maximum heal parameter is not applied
-            // here.
-            hp.healMaxValue = int.MaxValue;
+            // The configured maximum heal caps the heal; without a positive value it stays int.MaxValue.
+            hp.healMaxValue = m_maxdamage > 0 ? m_maxdamage : int.MaxValue;
             hp.BuffLayerAdd = Overlay;
 
             xGameUtility.TSingleton<CombatStrategy>.GetInstance().RequestHeal(hp);			
@@ -253,12 +252,12 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
         }
 
         /// <summary>
-        /// Resets the remaining triggers to 0 along with the time, so a limited buff stops at its
-        /// next check after a restart.
+        /// Resets the remaining triggers to the configured count along with the time, so a
+        /// limited buff is renewed after a restart.
         /// </summary>
         protected override void _Restart()
         {
-            m_curcdtime = 0;
+            m_curcdtime = m_damagetime;
             m_fCurLastTime = 0;
         }
 
