@@ -105,6 +105,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
                 return;
             if (!CharactorBuffActionMgr.GetInstance().HasEffect(Context.InstanceID, m_ReboundSource2) && m_ReboundSource2 == 1)
                 return;
+            m_damage = 0;
             if (damage.eSourceType == EDamageSourceType.EDST_ATTACK)
             {
                 if (m_Reboundsource1 == 1 || m_Reboundsource1 == 3)
