@@ -227,7 +227,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
            
 
             if (damageInfo == null
-                || (!m_AttackInterrupt && !m_UseSkillInterrupt && !m_AttackedInterrupt))
+                || (!m_AttackInterrupt && !m_UseSkillInterrupt && !m_AttackedInterrupt && !m_NormalAttackInterrupt))
                 return;
             if (damageInfo.iAttackID != Context.InstanceID && damageInfo.iDefencerID != Context.InstanceID)
                 return;
