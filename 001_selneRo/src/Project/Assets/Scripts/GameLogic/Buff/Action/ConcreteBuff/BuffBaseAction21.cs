@@ -40,12 +40,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
                 return;
             }
 
-            m_fCurCD += fElpaseTime;
-
-            // The cooldown wraps back to 0 each time it reaches fCDTime.
-            if (m_fCurCD >= m_param.fCDTime)
+            // The cooldown counts up to fCDTime and is set back to 0 when skills are cast.
+            if (m_fCurCD < m_param.fCDTime)
             {
-                m_fCurCD = 0.0f;
+                m_fCurCD += fElpaseTime;
             }
         }
 
@@ -72,6 +70,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
                 m_skillIdList.Add(Data.GetParam(i));
 
 
+            // Starts the cooldown as already elapsed, so the first trigger casts at once.
+            m_fCurCD = param.fCDTime;
+
             m_triggerHandler = new TriggerTypeHandler(skillTriggerType, Context);
             m_triggerHandler.RegisterProcessor(_TriggerSkills);
 
@@ -94,15 +95,19 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
 
         void _TriggerSkills(DynamicCharactor relevantActor)
         {
-                // One SkillParam is shared by every skill in the loop, so targets added for
-                // earlier skills stay in the list for later ones.
-                SkillParam damageParam = SkillParam.AutoCreate();
+                // The skills are cast once per cooldown; a trigger before it has run out does nothing.
+                if (m_fCurCD < m_param.fCDTime)
+                    return;
+                m_fCurCD = 0.0f;
 
-                damageParam.raiser = Context;
             for(int i = 0;i<m_skillIdList.Count;i++)
             {
                 if (m_skillIdList[i] > 0)
                 {
+                    // Each skill gets its own SkillParam, so targets added for one skill stay out
+                    // of the others.
+                    SkillParam damageParam = SkillParam.AutoCreate();
+                    damageParam.raiser = Context;
                     xGameData.Skill.SkillModel skillModel = xGameUtility.TSingleton<SkillDataManager>.GetInstance().GetSkillModel(m_skillIdList[i], -1);
 
                     // Self-targeting skills hit the owner. Others need the actor that caused the
