@@ -40,7 +40,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
             if (Context.ShielD.Value[Data.ID] != null && Context.ShielD.Value[Data.ID].m_MaxDamage <= 0)
             {
                 State = BuffState.EBS_STOP;
-                if (Context.ShielD.Value[Data.ID] != null && Context.ShielD.Value[Data.ID].m_MaxDamage != 0)
+                if (Context.ShielD.Value[Data.ID] != null)
                 {
                     // Absorbed amount is initial capacity minus remaining. With 1100 and 300 left,
                     // that is 800.
