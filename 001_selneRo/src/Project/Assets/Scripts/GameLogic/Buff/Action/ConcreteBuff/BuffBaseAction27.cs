@@ -91,7 +91,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
                 State = BuffState.EBS_STOP;
                 return;
             }
-            // After _Restart clears m_healParam, every tick returns here without healing.
+            // m_healParam is null only before Start has built it.
             if (m_healParam == null)
                 return;
 
@@ -110,7 +110,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
             m_healParam.healTarget = defencer;
 
             if (m_BuffLayerAdd)
-                m_healParam.BuffLayerAdd =(int)m_healParam.BuffLayerAdd*Overlay;
+                m_healParam.BuffLayerAdd = Overlay;
             else
                 m_healParam.BuffLayerAdd = 1;
             TSingleton<CombatStrategy>.GetInstance().RequestHeal(m_healParam);
@@ -126,7 +126,6 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
         {
             m_fCurCD = 0.0f;
             m_fCurLastTime = 0.0f;
-            m_healParam = null;
         }
     }
 }
