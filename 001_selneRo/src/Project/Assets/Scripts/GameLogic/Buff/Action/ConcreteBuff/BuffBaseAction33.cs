@@ -15,7 +15,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
 {
     /// <summary>
     /// Adds a shield carrying the value of param 0 as its third argument. The shield is removed by
-    /// buff id when the duration expires.
+    /// buff id when the duration expires or the buff is stopped.
     /// </summary>
     public class BuffBaseAction33 : DynamicActorBuff
     {
@@ -39,7 +39,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
             if (m_param.fLastedTime > 0f && m_fCurLastTime >= m_param.fLastedTime)
             {
                 State = BuffState.EBS_STOP;
-                // Stop does not call RemoveShieldByID, so the shield is only removed on this path.
+                // Stop also calls RemoveShieldByID, so the shield is removed on every stop path.
                 Context.RemoveShieldByID(Data.ID);
 
                 base.Update(fElpaseTime);
@@ -68,6 +68,12 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
 
         public override void Stop()
         {
+            // Stop runs again after base.Stop has cleared Context (the pool stops a buff it takes
+            // back), so the shield is only removed while Context is set.
+            if (Context != null)
+            {
+                Context.RemoveShieldByID(Data.ID);
+            }
             _Reset();
             base.Stop();
         }
