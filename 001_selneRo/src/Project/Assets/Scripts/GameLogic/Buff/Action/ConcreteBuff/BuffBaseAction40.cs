@@ -33,8 +33,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
         bool m_JudgeState;
 
         /// <summary>
-        /// Set by Stop when it must be retried on a later frame, and by Start when the judge flag
-        /// is off; Update calls Stop while it is true.
+        /// Set by Stop when it must be retried on a later frame; Update calls Stop while it is
+        /// true.
         /// </summary>
         bool m_bstop=false;
 
@@ -134,7 +134,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
             else
             {
                 delayTime = 0f;
-                m_bstop = true;
+                m_bstop = false;
             }
             
           
