@@ -86,9 +86,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
                 if (m_Currenttarget != null && m_Currenttarget.Alive.Value)
                 {
                     m_Currenttarget.DynamicData.ForceUpdateDecorate(m_CurrentAttibute);
-                    if (m_Reduce)
+                    if (m_Reduce && m_Sourcetarget != null)
                     {
-                        m_Currenttarget.DynamicData.ModifyCurrentValue(m_SourceAttribute,
+                        m_Sourcetarget.DynamicData.ModifyCurrentValue(m_SourceAttribute,
                             delegate(int iCurrentVale)
                             {
                                 return 0;
@@ -147,7 +147,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
 
             // m_Currenttarget is null when the target type is neither 1 nor 2, or when no enemy
             // exists.
-            m_Currenttarget.DynamicData.AddDataDecorate(m_CurrentAttibute, m_attributedecorator);
+            if (m_Currenttarget != null)
+            {
+                m_Currenttarget.DynamicData.AddDataDecorate(m_CurrentAttibute, m_attributedecorator);
+            }
 
             return true;
         }
@@ -167,7 +170,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
 
         /// <summary>
         /// Decorator callback returning the bonus added to the current attribute, or 0 when a
-        /// target is invalid or a read fails. The parameters are ignored.
+        /// target is invalid or a read fails. Only the second parameter, the current attribute's
+        /// value so far, is used.
         /// </summary>
         int _addAttackBase(int iBase, int iCalculate, int a)
         {
@@ -175,7 +179,6 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
             float CurrentValue = 0;
 
             int SouresValue1 = 0;
-            int CurrentValue1 = 0;
 
 
             int fValue = 0;
@@ -224,14 +227,13 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
 
                 if (m_SourceAttributetype == 1)
                 {
-                    // Type 1 is current minus max, so it is zero or negative when the current
-                    // value is at most the max. Type 2 is the missing fraction: HP 300 of max 1000
-                    // gives 1 - 1000/300 ≈ -2.33. The operands are in reverse order here.
-                    SouresValue = (float)SourceValue2 - (float)SouresValue1;
+                    // Type 1 is max minus current, the missing amount. Type 2 is the missing
+                    // fraction: HP 300 of max 1000 gives 1 - 300/1000 = 0.7.
+                    SouresValue = (float)SouresValue1 - (float)SourceValue2;
                 }
                 else if (m_SourceAttributetype == 2)
                 {
-                    SouresValue = 1 - (float)SouresValue1 / (float)SourceValue2;
+                    SouresValue = 1 - (float)SourceValue2 / (float)SouresValue1;
                 }
 
             }
@@ -260,13 +262,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
                 SouresValue = targetValue;
             }
      
-            // The current attribute's value is read from the source target, not from
-            // m_Currenttarget.
-            if (!m_Sourcetarget.DynamicData.GetValue(m_CurrentAttibute, out CurrentValue1))
-            {
-                return 0;
-            }
-            CurrentValue = CurrentValue1;
+            // The current attribute's value is the one on m_Currenttarget reached before this
+            // decorator (the second argument); reading it through GetValue would call this
+            // decorator again without end when the source is the current target.
+            CurrentValue = iCalculate;
             // Type 1 is flat and type 2 is ratio. A source param of 0 gives a float infinity or
             // NaN, so the cast result is undefined. Example for 1/1: source 500, param3 100,
             // param7 20 gives 500/100*20 = 100.
