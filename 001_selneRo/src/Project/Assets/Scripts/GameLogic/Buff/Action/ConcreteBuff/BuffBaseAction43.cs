@@ -25,7 +25,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
     {
         /// <summary>
         /// Target type 1 is the buff owner and 2 is its current enemy. Otherwise the target is
-        /// null, and Start then dereferences m_Currenttarget.
+        /// null, and Start then attaches no decorator.
         /// </summary>
         int m_SourceTargettype = -1;
         int m_SourceAttribute = -1;
@@ -77,9 +77,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
                     // Forces the decorator to recompute each fCDTime seconds. With m_Reduce set,
                     // the source attribute is zeroed after that recompute.
                     m_Currenttarget.DynamicData.ForceUpdateDecorate(m_CurrentAttibute);
-                    if (m_Reduce)
+                    if (m_Reduce && m_Sourcetarget != null)
                     {
-                        m_Currenttarget.DynamicData.ModifyCurrentValue(m_SourceAttribute,
+                        m_Sourcetarget.DynamicData.ModifyCurrentValue(m_SourceAttribute,
                             delegate(int iCurrentVale)
                             {
                                 return 0;
@@ -135,18 +135,24 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
 
             m_attributedecorator = DataValueComponet.AutoCreate(_addAttackBase, 0, 0);
 
-            // A null m_Currenttarget here throws.
-            m_Currenttarget.DynamicData.AddDataDecorate(m_CurrentAttibute, m_attributedecorator);
+            // A null m_Currenttarget gets no decorator.
+            if (m_Currenttarget != null)
+            {
+                m_Currenttarget.DynamicData.AddDataDecorate(m_CurrentAttibute, m_attributedecorator);
+            }
 
             return true;
         }
 
         /// <summary>
-        /// Stop does not remove the decorator. Only the Update path that ends with State STOP
-        /// removes it, and only when the target is alive.
+        /// Stop removes the decorator, as does the Update path that ends with State STOP.
         /// </summary>
         public override void Stop()
         {
+            if (m_Currenttarget != null && m_Currenttarget.DynamicData != null && m_attributedecorator != null)
+            {
+                m_Currenttarget.DynamicData.RemoveDataDecorate(m_CurrentAttibute, m_attributedecorator);
+            }
             _Reset();
             base.Stop();
         }
@@ -169,10 +175,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
             if (m_SourceAttribute < 0)
             {
                 int SouresValue1 = 0;
-                // Overwrites the field with its absolute value, so from the next call on the ID is
-                // positive and the plain-value branch runs.
-                m_SourceAttribute = Mathf.Abs(m_SourceAttribute);
-                if (!m_Sourcetarget.DynamicData.GetValue(m_SourceAttribute, out SouresValue1))
+                // Takes the absolute value in a local, so the field keeps its negative ID.
+                int iSourceAttribute = Mathf.Abs(m_SourceAttribute);
+                if (!m_Sourcetarget.DynamicData.GetValue(iSourceAttribute, out SouresValue1))
                 {
                     return 0;
                 }
@@ -180,15 +185,15 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
                 int SourceValue2 = 0;
                 int DoubletivityValue = -1;
 
-                if (m_SourceAttribute == (int)CharactorAttributeType.ECAT_CUREHPMAX)
+                if (iSourceAttribute == (int)CharactorAttributeType.ECAT_CUREHPMAX)
                 {
                     DoubletivityValue = (int)CharactorAttributeType.ECAT_CUREHP;
                 }
-                else if (m_SourceAttribute == (int)CharactorAttributeType.ECAT_HP_MAX)
+                else if (iSourceAttribute == (int)CharactorAttributeType.ECAT_HP_MAX)
                 {
                     DoubletivityValue = (int)CharactorAttributeType.ECAT_HP;
                 }
-                else if (m_SourceAttribute == (int)CharactorAttributeType.ECAT_MPMAX)
+                else if (iSourceAttribute == (int)CharactorAttributeType.ECAT_MPMAX)
                 {
                     DoubletivityValue = (int)CharactorAttributeType.ECAT_MP;
                 }
@@ -202,12 +207,12 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
 
                 if (m_SourceAttributetype == 1)
                 {
-                    SouresValue = (float)SourceValue2 - (float)SouresValue1;
+                    SouresValue = (float)SouresValue1 - (float)SourceValue2;
                 }
                 else if (m_SourceAttributetype == 2)
                 {
-                    // Type 2 here is max divided by current: max 1000 and current 250 give 4. A
-                    // current of 0 gives infinity.
+                    // Type 2 here is current divided by max: current 250 and max 1000 give 0.25.
+                    // A max of 0 gives infinity.
                     SouresValue = (float)SourceValue2 / (float)SouresValue1;
                 }
 
@@ -226,15 +231,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
                 SouresValue = targetValue;
             }
 
-            
-            int CurrentValue1 = 0;
-
-            // "Current" is read from the source attribute again, not from m_CurrentAttibute.
-            if (!m_Sourcetarget.DynamicData.GetValue(m_SourceAttribute, out CurrentValue1))
-            {
-                return 0;
-            }
-            CurrentValue = CurrentValue1;
+            // "Current" is the value of m_CurrentAttibute on the current target reached before
+            // this decorator (the second argument); reading it through GetValue would call this
+            // decorator again without end.
+            CurrentValue = iCalculate;
 
             // Type 1 is flat and type 2 is ratio. Example for 1/1: source 500, param3 100, param7
             // 20 gives 100. Param3 or param7 at 0 gives a non-finite float before the int cast.
