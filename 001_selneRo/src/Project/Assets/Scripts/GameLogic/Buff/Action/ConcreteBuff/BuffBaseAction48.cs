@@ -305,8 +305,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
         protected override void _Restart()
         {
             m_curCD = 0;
-            // A restart zeroes the threshold without reloading it from Data.
-            m_attributevalue = 0;
+            // A restart reloads the threshold from Data.
+            m_attributevalue = Data.GetParam(6);
             m_fCurLastTime = 0;
         }
 
