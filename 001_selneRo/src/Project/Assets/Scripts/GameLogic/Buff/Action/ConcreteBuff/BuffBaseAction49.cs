@@ -163,8 +163,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
             else if (m_bufftarget == 1)
             {
                 // Mode 1 reads the defender, who may be the owner itself when the owner was hit.
-                // FindCharactor can return null, which _CheckRoleState does not guard against.
-                if (false == _CheckRoleState(DynamicCharactorMgr.GetInstance().FindCharactor(info.iDefencerID)))
+                // FindCharactor can return null; such a hit is skipped.
+                DynamicCharactor defender = DynamicCharactorMgr.GetInstance().FindCharactor(info.iDefencerID);
+                if (null == defender || false == _CheckRoleState(defender))
                     return;
             }
             else
