@@ -266,13 +266,15 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
                 m_bDisalbe = true;
                 _ResetValue();
             }
-            else if (m_checktype == CheckDirection.Backward)
+            else if (m_checktype == CheckDirection.Backward && bInsideAngle)
             {
-                if (bInsideAngle)
-                {
-                    m_bDisalbe = true;
-                    _ResetValue();
-                }
+                m_bDisalbe = true;
+                _ResetValue();
+            }
+            else if (m_bDisalbe)
+            {
+                m_bDisalbe = false;
+                _ResetValue();
             }
         }
 
