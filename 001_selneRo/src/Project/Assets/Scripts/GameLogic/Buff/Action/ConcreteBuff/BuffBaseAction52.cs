@@ -35,9 +35,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
             }
             m_fCurLastTime += fElpaseTime;
           
-            // m_Fx comes straight from PlayEffect with no null check, so Update relies on the
-            // effect having been created.
-            if (null != m_Fx.EffectGameObject && m_Fx.EffectGameObject.activeSelf)
+            // m_Fx comes straight from PlayEffect and is null when the
+            // effect could not be created.
+            if (null != m_Fx && null != m_Fx.EffectGameObject && m_Fx.EffectGameObject.activeSelf)
             {
                 if (null == m_anim)
                 {
