@@ -125,6 +125,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
         public override void Stop()
         {
             ActiveCDTimePanel(0, false);
+            if (m_uiObject != null)
+            {
+                GameObjectCacheMgr.GetInstance().RecycleObject(m_uiObject);
+            }
             hpPanelT = null;
             m_uiObject = null;
             _Reset();
@@ -242,9 +246,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
         protected override void _Restart()
         {
             m_fCurLastTime = 0;
-            CDMaxTime = 0;
-            CDInterValTime = 0;
-            lastCDtime = 0;
+            CDMaxTime = Data.GetParam(0) * 0.001f;
+            CDInterValTime = Data.GetParam(1);
+            lastCDtime = Data.GetParam(2);
             addTime = 0;
             mNowTime = 0;
         }
