@@ -206,7 +206,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
                     return 0;
                 }
             }
-            else if (m_iHaloType == (int)SkillEffectElementData.EEffectTarget.EET_INVALID_SELF)
+            else if (m_iHaloType == (int)SkillEffectElementData.EEffectTarget.EET_INVALID_SELF && actor.InstanceID == Context.InstanceID)
             {
             }
             else if ((m_iHaloType == (int)SkillEffectElementData.EEffectTarget.EET_INVALID_ENEMY && actor.TeamID != Context.TeamID) ||
