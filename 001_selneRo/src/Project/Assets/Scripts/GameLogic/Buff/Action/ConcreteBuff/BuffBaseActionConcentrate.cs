@@ -104,6 +104,12 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
         {
             TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.ELE_ACTOR_EVENT_ATK, _OnAttackEvent);
 
+            if (m_LevelNum == 100)
+            {
+                _removeeffect();
+                Context.SetState((int)CharactorState.SHOW_CONCENTRATE, false);
+            }
+
             _Reset();
 
             base.Stop();
