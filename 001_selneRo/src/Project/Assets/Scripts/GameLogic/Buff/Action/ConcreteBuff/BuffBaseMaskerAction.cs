@@ -230,12 +230,17 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff{
             }
             if (m_fCurCounter >= 0)
             {
-                // In same-target mode, a hit on a different target is not counted but still
-                // becomes the new last target, so the streak restarts from that target.
+                // In same-target mode, a hit on a different target is not counted, drops a streak
+                // that has not yet triggered and becomes the new last target, so the streak
+                // restarts from that target.
                 if (m_LastTargetID == args.iDefencerID || m_IsSameTarget != true)
                 {
                     m_fCurCounter++;
                     m_fMaxCounter--;
+                }
+                else if (m_fCurCounter < m_fCounter - 1)
+                {
+                    m_fCurCounter = 0;
                 }
             }
             m_LastTargetID = args.iDefencerID;
