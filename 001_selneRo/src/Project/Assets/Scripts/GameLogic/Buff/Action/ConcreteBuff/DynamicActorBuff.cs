@@ -81,13 +81,15 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
         /// <summary>
         /// End effects are invoked first, while Context and Data are still in use, and base.Stop
         /// runs last. Reordering could make the end effects read state that base.Stop has already
-        /// torn down.
+        /// torn down. The interrupt listeners are removed while Context is still set; SetContext
+        /// adds them again when the buff is reused.
         /// </summary>
         public override void Stop()
         {
             //显示buff结束时的特效
             _InvokeEndEffect();
             _ClearLoopEffect();
+            _RemoveEventListener();
             m_bPlayEffect = false;
             m_stop = true;
             base.Stop();
