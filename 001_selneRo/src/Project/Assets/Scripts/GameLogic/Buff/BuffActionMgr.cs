@@ -137,8 +137,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff
 
                     SkillEffectData data = null;
                     int iBuffIntanceID = br.ReadInt32();
-                    // A -1 instance ID means no creator or target IDs and no buff data were
-                    // written for this record.
+                    // A -1 instance ID means no creator or target IDs were written for this
+                    // record.
                     if (iBuffIntanceID >= 0)
                     {
                         int iCreaterID = br.ReadInt32();
@@ -162,6 +162,12 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff
                                 return false;
                             }
                         }
+                    }
+                    else
+                    {
+                        // The buff's own data (DynamicActorBuff.Save: its elapsed time, one float)
+                        // was still written, so it is read past.
+                        br.ReadSingle();
                     }
                 }
                 return true;
