@@ -185,8 +185,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.ActionCont
 			if(changeActionArgs.actionStatus == (int)xGameData.PublicEnum.ACTION_STATUS.IDLE 
 			|| changeActionArgs.actionStatus == (int)xGameData.PublicEnum.ACTION_STATUS.JUMP)
 			{
-				m_fElapseTime = DEFAULT_FIGHT_TIME;
-				m_bKeepState = true;
+				m_bKeepState = false;
 			}
 			else if(changeActionArgs.actionStatus >= (int)xGameData.PublicEnum.ACTION_STATUS.ATTACK 
 			        && changeActionArgs.actionStatus <= (int)xGameData.PublicEnum.ACTION_STATUS.SKILL_6)
