@@ -88,6 +88,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
             {
                 return false;
             }
+            if (Context.CurrentEnemy == null)
+            {
+                return false;
+            }
             _ResetMove();
 
             // The start position must be saved before the move, because the next line overwrites
@@ -95,7 +99,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
             Vector3 srcPos = Context.transform.position;
             abm = args.fMaxTime;
             
-            // Needs a non-null CurrentEnemy; Enter does not check it. Both transforms are set
+            // Needs a non-null CurrentEnemy; Enter checks it above. Both transforms are set
             // directly, so the swap happens within a single frame.
             Context.transform.position = Context.CurrentEnemy.transform.position;
             Context.CurrentEnemy.transform.position = srcPos;
