@@ -67,9 +67,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
                         }
                     }
                 }
+                return EBehaviourState.Running;
             }
-            // Running is returned even when disabled, never Break.
-            return EBehaviourState.Running;
+            // Break is returned when disabled or without context.
+            return EBehaviourState.Break;
         }
 
         protected override bool Enable
@@ -123,9 +124,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
                 }
             }
             Enable = true;
-            // Returns false even after enabling, so the caller sees a failed Enter while the
-            // action still runs.
-            return false;
+            // Returns true once enabled, so the caller sees a successful Enter.
+            return true;
         }
 
 
