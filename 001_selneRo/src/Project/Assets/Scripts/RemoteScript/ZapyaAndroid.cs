@@ -346,7 +346,7 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
 		{
 			TDebug.Log("stopGroupDone:" + str);
 			this.bHost = false;
-			this.Conneted = true;
+			this.Conneted = false;
 		}
 		/** 加入组的消息 */
 		public void joinGroupDone(string str)
@@ -512,20 +512,22 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
 			this.mStartState =0;
 
 			// 解析Json
+			DmUserList list = null;
 			try
 			{
-				this.m_DmUserList = JsonSerializer.Decode(str) as DmUserList;
+				list = JsonSerializer.Decode(str) as DmUserList;
 			}
 			catch (Exception ex)
 			{
 				TDebug.LogException(ex);
 			}
 
-			if (this.m_DmUserList == null)
+			if (list == null)
 			{
 				TDebug.Log("DmUserList Decode error : " + str);
 				return;
 			}
+			this.m_DmUserList = list;
 
 			// 需要自动连接
 			this.autoBegin();
