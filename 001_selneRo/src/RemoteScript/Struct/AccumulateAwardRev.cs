@@ -52,16 +52,16 @@ namespace selneRo.RemoteScript.Struct
                             }
                         ));
 
-                //Has already get all of the accumulate award , show the month repair award red point
-                if (TSingleton<PackageSystem>.GetInstance().signMgr.CurGotDays.Value + 1 >= values.Count)
-                {
-                    TSingleton<PackageSystem>.GetInstance().signMgr.OnNotifyTodayMonthIsGet(true);
-                }
-
                 TSingleton<PackageSystem>.GetInstance().signMgr.OnNotifyAccumulateAwardCanGet(false);
                 // The same +1 is pushed as the new day count because CurGotDays is not updated
                 // here.
                 TSingleton<PackageSystem>.GetInstance().signMgr.OnNotifyAccumulateAwardDays(TSingleton<PackageSystem>.GetInstance().signMgr.CurGotDays.Value + 1);//Refresh interface
+                //Has already get all of the accumulate award , show the month repair award red point
+                // (after the day count: OnNotifyTodayMonthIsGet recomputes the sign-in type from it)
+                if (TSingleton<PackageSystem>.GetInstance().signMgr.CurGotDays.Value >= values.Count)
+                {
+                    TSingleton<PackageSystem>.GetInstance().signMgr.OnNotifyTodayMonthIsGet(true);
+                }
                 TSingleton<selneRo.GameLogic.Others.PackageAwardSystem>.GetInstance().OnNotifyAccumulateAwardCanGet(false);
                 TSingleton<selneRo.GameLogic.Others.PackageAwardSystem>.GetInstance().OnNotifyAccumulateAwardDays(TSingleton<PackageSystem>.GetInstance().signMgr.CurGotDays.Value);
                 TSingleton<UILogicManager>.GetInstance().NotifyAcquireProp();//Refresh item package
