@@ -311,8 +311,7 @@ namespace selneRo.DataManager.Others
         string mAwardStr;
         /// <summary>
         /// Format is "itemID_count_expire" entries joined by '|', e.g. "1001_5_0|1002_1_72" gives
-        /// two awards. Entries with fewer than three '_' parts throw IndexOutOfRange; non-numeric
-        /// parts are skipped.
+        /// two awards. Entries with fewer than three '_' parts or non-numeric parts are skipped.
         /// </summary>
         internal void SetAwards(string awards)
         {
@@ -332,7 +331,7 @@ namespace selneRo.DataManager.Others
                             int itemID;
                             int itemCount;
                             int expireTime;
-                            if (int.TryParse(subValueList[0], out itemID) &&
+                            if (subValueList.Length >= 3 && int.TryParse(subValueList[0], out itemID) &&
                                 int.TryParse(subValueList[1], out itemCount) &&
                                 int.TryParse(subValueList[2], out expireTime))
                             {
@@ -352,7 +351,7 @@ namespace selneRo.DataManager.Others
                 int itemID;
                 int itemCount;
                 int expireTime;
-                if (int.TryParse(subValueList[0], out itemID) &&
+                if (subValueList.Length >= 3 && int.TryParse(subValueList[0], out itemID) &&
                     int.TryParse(subValueList[1], out itemCount) &&
                     int.TryParse(subValueList[2], out expireTime))
                 {
