@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using selneRo.GameLogic.Others.BattleNoticeSystem;
+using selneRo.GameLogic.UILogic;
 using xGameUtility;
 using Xunit;
 
@@ -51,6 +53,27 @@ namespace selneRo.Tests
             HallPackets.DeliverCombat(34, s => { s.WriteShort(1); s.WriteByte(9); });
             Assert.Equal((int)BattleNoticeDefine.NoticeID.CapitulateNotice, TSingleton<BattleNoticeMgr>.GetInstance().GetNotice().noticeID);
             Assert.Null(TSingleton<BattleNoticeMgr>.GetInstance().GetNotice());
+        }
+
+        // The god boss's birth (50/131) is one battle notice: the screen is told of it once, and one notice waits in
+        // the queue.
+        [Fact]
+        public void GodBossBirthIsAnnouncedOnce()
+        {
+            BattleNoticeMgr notices = TSingleton<BattleNoticeMgr>.GetInstance();
+            notices.ClearNoticeQueue();
+            try
+            {
+                List<object> told = HallPackets.Raised(UILogicEventDefine.EUILogicEvent.BattleNotice, () => HallPackets.DeliverCombat(131, s => { }));
+                BattleNoticeContent notice = (BattleNoticeContent)Assert.Single(told);
+                Assert.Equal(BattleNoticeDefine.DefineID.GodBossBorn, notice.defineID);
+                Assert.Same(notice, notices.GetNotice());
+                Assert.Null(notices.GetNotice());
+            }
+            finally
+            {
+                notices.ClearNoticeQueue();
+            }
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using selneRo.GameLogic.GameStrategy;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
@@ -7,6 +8,7 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Actor;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager.SkillEffect;
+using selneRo.Project.Assets.Scripts.GameLogic.Buff;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.AbnormalAction;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag;
@@ -474,6 +476,121 @@ namespace selneRo.Tests
                 Assert.True(UseHeroSkillHelper.CmplAfterUseSkill(21111, b.Hero));
                 Assert.Equal(mp - 50, b.Value(b.Hero, MP));
                 Assert.Equal(7.5f, skill.cdTime, 2);
+            }
+        }
+
+        // A floor shield (EBEF_JUMP_FLOOR, BuffBaseAction33: the least HP it leaves) is on the hero while the buff
+        // runs and goes with it, whether the buff is taken off or runs out (2 s).
+        [Fact]
+        public void FloorShieldGoesWithItsBuff()
+        {
+            SkillEffectData floor = new SkillEffectData { ID = 990501, BuffType = SkillEffectDataDefine.EBuffEffectType.EBEF_JUMP_FLOOR, ConsistTime = 2f, MaxCounter = 1 };
+            floor.Params[0] = 1;
+            using (BattleTestSides b = new BattleTestSides(CombatMapMode.PVE))
+            using (TestEffects effects = new TestEffects(floor))
+            {
+                CharactorBuffActionMgr buffs = TSingleton<CharactorBuffActionMgr>.GetInstance();
+                Assert.True(buffs.AddBuff(floor.ID, b.Hero.staticData.RoleType, 1, new BaseBuffParam(effects[floor.ID], 0, BattleTestSides.HERO, BattleTestSides.HERO)));
+                b.Hero.Update(0.1f, 0.1f);
+                Assert.NotNull(b.Hero.ShielD.Value[floor.ID]);
+                Assert.True(buffs.RemoveBuff(BattleTestSides.HERO, floor.ID, BattleTestSides.HERO));
+                Assert.Null(b.Hero.ShielD.Value[floor.ID]);
+
+                Assert.True(buffs.AddBuff(floor.ID, b.Hero.staticData.RoleType, 1, new BaseBuffParam(effects[floor.ID], 0, BattleTestSides.HERO, BattleTestSides.HERO)));
+                b.Hero.Update(0.2f, 0.1f);
+                Assert.NotNull(b.Hero.ShielD.Value[floor.ID]);
+                b.Hero.Update(2.3f, 2.1f);
+                b.Hero.Update(2.4f, 0.1f);
+                Assert.Null(b.Hero.ShielD.Value[floor.ID]);
+                Assert.False(buffs.HasBuff(BattleTestSides.HERO, floor.ID, BattleTestSides.HERO));
+            }
+        }
+
+        // An attribute conversion (EBEF_ACCELERATION_WALK, BuffBaseAction43) of the hero's own missing HP (-2105: HP
+        // limit less HP, flat) into its attack damage (flat, 10 per 100): 500 HP missing of 3200 adds 50 to the 170,
+        // and the bonus follows the HP; it goes when the buff is taken off.
+        [Fact]
+        public void MissingHpConversionAddsToTheAttack()
+        {
+            SkillEffectData convert = new SkillEffectData { ID = 990502, BuffType = SkillEffectDataDefine.EBuffEffectType.EBEF_ACCELERATION_WALK, ConsistTime = 5f, MaxCounter = 1 };
+            convert.Params[0] = 1;
+            convert.Params[1] = -HP_LIMIT;
+            convert.Params[2] = 1;
+            convert.Params[3] = 100;
+            convert.Params[4] = 1;
+            convert.Params[5] = AD;
+            convert.Params[6] = 1;
+            convert.Params[7] = 10;
+            using (BattleTestSides b = new BattleTestSides(CombatMapMode.PVE))
+            using (TestEffects effects = new TestEffects(convert))
+            {
+                int limit = b.Value(b.Hero, HP_LIMIT);
+                b.SetValue(b.Hero, HP, limit - 500);
+                CharactorBuffActionMgr buffs = TSingleton<CharactorBuffActionMgr>.GetInstance();
+                Assert.True(buffs.AddBuff(convert.ID, b.Hero.staticData.RoleType, 1, new BaseBuffParam(effects[convert.ID], 0, BattleTestSides.HERO, BattleTestSides.HERO)));
+                Assert.Equal(220, b.Value(b.Hero, AD));
+                Assert.Equal(220, b.Value(b.Hero, AD));
+                b.SetValue(b.Hero, HP, limit - 1000);
+                Assert.Equal(270, b.Value(b.Hero, AD));
+                Assert.True(buffs.RemoveBuff(BattleTestSides.HERO, convert.ID, BattleTestSides.HERO));
+                Assert.Equal(170, b.Value(b.Hero, AD));
+            }
+        }
+
+        // A character's buffs saved (BuffActionMgr.Save) and loaded again: a buff with no instance id (-1) is saved
+        // with its elapsed time like any other, so the buff after it is still read right and restored: +10 armor on
+        // the tower (40 + 10), 0.5 s of its 2 s gone.
+        [Fact]
+        public void SavedBuffsLoadBackPastABuffWithoutInstance()
+        {
+            using (BattleTestSides b = new BattleTestSides(CombatMapMode.PVE))
+            using (TestEffects effects = new TestEffects(StatBuff(990601, AD, 1, 30), StatBuff(990602, ARMOR, 1, 10)))
+            {
+                CharactorBuffActionMgr buffs = TSingleton<CharactorBuffActionMgr>.GetInstance();
+                Assert.True(buffs.AddBuff(990601, b.Hero.staticData.RoleType, 1, new BaseBuffParam(effects[990601], -1, BattleTestSides.HERO, BattleTestSides.HERO)));
+                Assert.True(buffs.AddBuff(990602, b.Hero.staticData.RoleType, 1, new BaseBuffParam(effects[990602], 0, BattleTestSides.HERO, BattleTestSides.HERO)));
+                b.Hero.Update(0.5f, 0.5f);
+
+                MemoryStream stream = new MemoryStream();
+                b.Hero.BuffMgr.Save(new BinaryWriter(stream));
+                stream.Position = 0;
+
+                int armor = b.Value(b.Tower, ARMOR);
+                BuffActionMgr loaded = new BuffActionMgr(b.Tower);
+                Assert.True(loaded.Load(new BinaryReader(stream)));
+                Assert.Equal(stream.Length, stream.Position);
+                Assert.Equal(armor + 10, b.Value(b.Tower, ARMOR));
+                loaded.Dispose();
+            }
+        }
+
+        // A buff that ends when its holder dies (interrupt ALIVEENABLED) runs out on the hero and goes back to the
+        // pool; taken again for the tower (+30 armor), it lasts its time there and the hero's death later does not
+        // stop it.
+        [Fact]
+        public void PooledBuffNoLongerHearsItsFormerHolder()
+        {
+            using (BattleTestSides b = new BattleTestSides(CombatMapMode.PVE))
+            using (TestEffects effects = new TestEffects(StatBuff(990603, ARMOR, 1, 30)))
+            {
+                effects[990603].InterruptFlag = 1 << (int)SkillEffectDataDefine.EInterruptType.ALIVEENABLED;
+                CharactorBuffActionMgr buffs = TSingleton<CharactorBuffActionMgr>.GetInstance();
+                Assert.True(buffs.AddBuff(990603, b.Hero.staticData.RoleType, 1, new BaseBuffParam(effects[990603], 0, BattleTestSides.HERO, BattleTestSides.HERO)));
+                b.Hero.Update(0.1f, 0.1f);
+                b.Hero.Update(2.2f, 2.1f);
+                b.Hero.Update(2.3f, 0.1f);
+                Assert.False(buffs.HasBuff(BattleTestSides.HERO, 990603, BattleTestSides.HERO));
+
+                int armor = b.Value(b.Tower, ARMOR);
+                Assert.True(buffs.AddBuff(990603, b.Tower.staticData.RoleType, 2, new BaseBuffParam(effects[990603], 0, BattleTestSides.HERO, BattleTestSides.TOWER)));
+                b.Tower.Update(2.4f, 0.1f);
+                Assert.Equal(armor + 30, b.Value(b.Tower, ARMOR));
+
+                b.Hero.Alive.Value = false;
+                b.Tower.Update(2.5f, 0.1f);
+                b.Tower.Update(2.6f, 0.1f);
+                Assert.Equal(armor + 30, b.Value(b.Tower, ARMOR));
+                b.Hero.Alive.Value = true;
             }
         }
     }

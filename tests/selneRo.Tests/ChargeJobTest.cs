@@ -1,5 +1,7 @@
 using System.Reflection;
+using System.Xml;
 using selneRo.DataManager;
+using selneRo.DataManager.RewardData;
 using selneRo.GameLogic.Others.ChargeSystem;
 using selneRo.Project.Assets.Scripts.DataManager;
 using xGameUtility;
@@ -57,6 +59,26 @@ namespace selneRo.Tests
             Assert.True((bool)check.Invoke(charge, new object[] { 904, ChargePriceType.Diamond }));
             Assert.False((bool)check.Invoke(charge, new object[] { 901, ChargePriceType.RMB }));
             Assert.False((bool)check.Invoke(charge, new object[] { 999, ChargePriceType.Diamond }));
+        }
+
+        // an XML row as the data classes read it
+        internal static XmlNode Node(string xml)
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml(xml);
+            return doc.DocumentElement;
+        }
+
+        // A charge reward tier whose Item list ends with a separator ("1004|2000|") still loads, with its one
+        // whole pair; the lone last field is left out.
+        [Fact]
+        public void ChargeAwardWithTrailingSeparatorKeepsItsPairs()
+        {
+            ChargeAwardData data = new ChargeAwardData(Node("<RECORD ID=\"3\" Name=\"Charge 98\" Icon=\"charge_award_3\" Amount=\"98\" Item=\"1004|2000|\" />"));
+
+            Assert.Equal(3, data.ID);
+            Assert.Single(data.AwardItem);
+            Assert.Equal(2000, data.AwardItem[1004]);
         }
     }
 }

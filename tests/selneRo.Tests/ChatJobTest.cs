@@ -95,5 +95,28 @@ namespace selneRo.Tests
                 TSingleton<ChatSystem>.Destory();
             }
         }
+
+        // A friend's line with a '^' in it (chat 1, "see you ^_^") is kept whole in the chat record, so opening his
+        // chat shows it as it came.
+        [Fact]
+        public void ChatLineWithACaretComesBackWhole()
+        {
+            if (Directory.Exists(ChatFileMgr.CHAT_DIRECTORY)) Directory.Delete(ChatFileMgr.CHAT_DIRECTORY, true);
+            ChatPanel panel = UIManager.Instance.GetPanel<ChatPanel>(UIDefine.ChatPanelPrb);
+            try
+            {
+                FriendsJobTest.FriendList(10002, "Buddy");
+                HallPackets.Deliver(28, 1, s => { s.WriteByte(1); s.WriteInt(10002); s.WriteShort(1); s.WriteBString("Buddy"); s.WriteBString("see you ^_^"); s.WriteInt(1000); });
+                panel.Show();
+                TSingleton<ChatSystem>.GetInstance().SetCurrentChatTarget(10002);
+                Assert.Equal(new[] { "Friend: see you ^_^" }, Lines(panel));
+            }
+            finally
+            {
+                Object.DestroyImmediate(panel.gameObject);
+                FriendSystem.Instance.Dispose();
+                TSingleton<ChatSystem>.Destory();
+            }
+        }
     }
 }

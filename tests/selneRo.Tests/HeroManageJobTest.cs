@@ -1,3 +1,4 @@
+using selneRo.DataManager.Others;
 using selneRo.GameLogic.Store;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using xGameUtility;
@@ -38,6 +39,22 @@ namespace selneRo.Tests
             Assert.False(UserItemOwnStateMgr.GetInstance().GetItemOwnState(StoreItem.BelongingType.Hero, 211));
             Hero(1, 211);
             Assert.True(UserItemOwnStateMgr.GetInstance().GetItemOwnState(StoreItem.BelongingType.Hero, 211));
+        }
+
+        // In a skill's description, a row with an empty Lv3 shows two levels, but the rows after it keep all four.
+        [Fact]
+        public void SkillDescRowsAfterATwoLevelRowKeepFourLevels()
+        {
+            SkillDescData data = new SkillDescData();
+            Assert.True(data.LoadFromXMLNode(ChargeJobTest.Node(
+                "<RECORD SkillID=\"21111\" Add1StringID=\"0\" Add2StringID=\"0\">" +
+                "<RECORD AttrStringID=\"7001\" Lv1=\"60\" Lv2=\"90\" Lv3=\"\" Add1=\"\" Add2=\"\" />" +
+                "<RECORD AttrStringID=\"7002\" Lv1=\"5\" Lv2=\"6\" Lv3=\"7\" Lv4=\"8\" Add1=\"\" Add2=\"\" />" +
+                "</RECORD>")));
+
+            Assert.Equal(2, data.AttrDataList[0].LevelValueList.Count);
+            Assert.Equal("7", data.AttrDataList[1].GetLevelValue(3));
+            Assert.Equal("8", data.AttrDataList[1].GetLevelValue(4));
         }
     }
 }

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using selneRo.GameLogic.Others.ChallengeSystem;
+using selneRo.Project.Assets.Scripts.DataManager.Rank;
 using xGameUtility;
 using Xunit;
 
@@ -23,6 +25,36 @@ namespace selneRo.Tests
 
             HallPackets.Deliver(24, 10, s => { s.WriteInt(0); s.WriteByte(1); });
             Assert.Empty(challenge.ChallengePlayerList);
+        }
+
+        // The ladder's challenge log (24/8: count, then win, reward, exp, time, attacker, defender) asked for twice:
+        // the second reply (the whole log again, one fight more) leaves the log with just its two fights.
+        [Fact]
+        public void ChallengeLogAskedAgainHoldsOnlyTheLatestReply()
+        {
+            RankDataManager rank = RankDataManager.GetInstance();
+            try
+            {
+                HallWire.Sent(() => rank.RequestRankLog());
+                HallPackets.Deliver(24, 8, s => { s.WriteByte(1); Fight(s, 100, "Ann"); });
+                Assert.Single(rank.GetMyChallengeLogList());
+
+                HallWire.Sent(() => rank.RequestRankLog());
+                HallPackets.Deliver(24, 8, s => { s.WriteByte(2); Fight(s, 100, "Ann"); Fight(s, 200, "Bob"); });
+                IList<RankLogData> log = rank.GetMyChallengeLogList();
+                Assert.Equal(2, log.Count);
+                Assert.Equal("Ann", log[0].defCharName);
+                Assert.Equal("Bob", log[1].defCharName);
+            }
+            finally
+            {
+                HallWire.Sent(() => rank.RequestRankLog());
+            }
+        }
+
+        static void Fight(selneRo.Project.Assets.Scripts.RemoteScript.BaseStructSend s, int time, string defender)
+        {
+            s.WriteByte(1); s.WriteInt(10); s.WriteInt(5); s.WriteInt(time); s.WriteBString("Me"); s.WriteBString(defender);
         }
     }
 }

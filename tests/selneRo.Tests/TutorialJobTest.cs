@@ -62,6 +62,12 @@ namespace selneRo.Tests
                 guide.InitNewComerSetp(120);
                 Assert.Equal(300, guide.GetNextStep());
 
+                // the gem stage (700) leads on to 800
+                guide.InitNewComerSetp(750);
+                Assert.Equal(700, guide.CurStep);
+                Assert.False(guide.TeachIsEnd);
+                Assert.Equal(800, guide.GetNextStep());
+
                 guide.InitNewComerSetp(960);
                 Assert.Equal(950, guide.CurStep);
                 Assert.True(guide.TeachIsEnd);
