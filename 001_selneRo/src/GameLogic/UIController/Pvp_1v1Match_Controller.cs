@@ -33,8 +33,7 @@ namespace selneRo.GameLogic.UIController
         #region Public Function
 
         /// <summary>
-        /// StartCount runs from Awake, so the wait time is reset whenever
-        /// an instance wakes.
+        /// StartCount runs from Awake, so the wait time is reset whenever an instance wakes.
         /// </summary>
         public Pvp_1v1Match_Controller()
         {
