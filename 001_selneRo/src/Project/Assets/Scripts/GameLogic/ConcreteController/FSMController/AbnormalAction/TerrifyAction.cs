@@ -214,8 +214,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
                 m_speed = buffEfID + args.Speed;
             }
 
-            // This gives a unit-length vector along the current facing, because normalize drops
-            // the speed.
+            // This gives a vector along the current facing, scaled by the speed in hundredths
+            // of a unit.
             m_vSpeed = _ComputeArrivalVelocity(Context.transform.position, m_speed);
             m_TargetActor = DynamicCharactorMgr.GetInstance().FindCharactor(args.targetintance);
             // This happens after the animation side effects have been skipped, but state such as
@@ -291,8 +291,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
 
         private Vector3 _ComputeArrivalVelocity(Vector3 position, float speed)
         {
-            Vector3 desired_velocity = Context.transform.forward * speed / 100f;
-            desired_velocity = desired_velocity.normalized;
+            Vector3 desired_velocity = Context.transform.forward.normalized;
+            desired_velocity = desired_velocity * speed / 100f;
             return desired_velocity;
         }
 
