@@ -33,6 +33,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
         /// </summary>
         protected Vector3 m_vMoveDest = new Vector3();
         /// <summary>
+        /// 移动起始坐标
+        /// </summary>
+        private Vector3 m_vMoveStart = new Vector3();
+        /// <summary>
         /// 播放动画
         /// </summary>
         protected AnimationState m_anim = null;
@@ -67,6 +71,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
                 // abm counts down in the same units as fElpaseTime, so fMaxTime from the args must
                 // use those units too.
                 abm -= fElpaseTime;
+                m_fTotalMoveDist = Vector3.Distance(m_vMoveStart, m_aCtor.transform.position);
 
                 // Velocity is reapplied every frame so other movement code cannot override the
                 // displacement while it runs.
@@ -175,6 +180,12 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
             m_aCtor = Context as DynamicCharactor;
             m_fMaxMoveDist = args.MaxDistance;
             m_vSpeed = Vector3.zero;
+            m_vMoveStart = m_aCtor.transform.position;
+            if (args.fMaxTime > 0)
+            {
+                // fMaxTime is in the units of abm and fElpaseTime (seconds), velocity is per second
+                m_vSpeed = (args.targetLoc - m_vMoveStart).normalized * (m_fMaxMoveDist / args.fMaxTime);
+            }
 
             Context.SetVelocity(m_vSpeed);
             abm = args.fMaxTime;
