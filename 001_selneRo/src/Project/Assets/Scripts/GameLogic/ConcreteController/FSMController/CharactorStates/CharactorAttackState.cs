@@ -171,7 +171,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
             finalParam.loc = m_context.transform.position;
             finalParam.Targetloc = m_context.transform.position;
 
-            if (finalParam != null)
+            if (finalParam != null && model != null)
             {
                 UseHeroSkillHelper.SelectSkillTarget(m_context, model.Model, finalParam);
                 UseHeroSkillHelper.PlaySkillEffect(m_context.transform, model.Model, finalParam);
