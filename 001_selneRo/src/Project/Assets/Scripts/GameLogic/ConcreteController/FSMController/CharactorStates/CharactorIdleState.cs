@@ -259,6 +259,11 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
             if (m_battlestandanimlist.Count < 1 || m_standanimlist.Count < 1)
             {
                 _InitAnimation();
+                if (m_battlestandanimlist.Count < 1 || m_standanimlist.Count < 1)
+                {
+                    m_strAnimName = string.Empty;
+                    return;
+                }
             }
             //外部显示模式
             CharactorAnimType stAnim = CharactorAnimType.AnimStand;
