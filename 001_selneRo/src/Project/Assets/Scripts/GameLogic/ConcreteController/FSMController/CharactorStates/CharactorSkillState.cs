@@ -242,7 +242,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
                 return (int)FsmReturn.Succeed;
             }
 
-            // Inside the key window, input is raised only when move control equals Moveable;
+            // Inside the key window, input is raised only when move control differs from Moveable;
             // outside it, input is re-enabled only if it is currently off.
             if (null != m_context.animation && m_context.animation.IsPlaying(m_strAnimName))
             {
@@ -252,7 +252,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
                 {
                     m_bCanInterrupt = false;
 
-                    if (m_context.MoveControl.Value == m_skillModel.Model.Moveable)
+                    if (m_context.MoveControl.Value != m_skillModel.Model.Moveable)
                     {
                         InputControllEvent evt = TEventArgs<InputControllEvent>.AutoCreate();
                         evt.Enable = m_skillModel.Model.Moveable;
