@@ -70,11 +70,12 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
         private static bool m_sbInit;
         private DynamicCharactor m_OnTarget;
         private bool m_DataSafe = false;
+        private static bool m_sbDataSafe;
         public HeroAttackNewState()
         {
             // These combat parameters are static, so they are read once for all instances.
-            // m_DataSafe is an instance field, so only the instance that ran this first gets the
-            // configured value; the others keep false.
+            // The data-safe flag is kept in a static field too and copied to m_DataSafe by every
+            // instance.
             if (!m_sbInit)
             {
                 if (!TSingleton<LevelInfoManager>.GetInstance().GetCombatGloableParam(DataManager.GlobalDefine.LUA_PARAM_HERO_ATTACK_SOUND_MAX_TIMES, out m_siAttackSoundMaxStep))
@@ -92,11 +93,12 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
                 int filter = 0;
                 if (TSingleton<LevelInfoManager>.GetInstance().GetCombatGloableParam(DataManager.GlobalDefine.LUA_PARAM_CLIENT_DATASAFE, out filter))
                 {
-                    m_DataSafe = filter == 1;
+                    m_sbDataSafe = filter == 1;
                 }
 
                 m_sbInit = true;
             }
+            m_DataSafe = m_sbDataSafe;
         }
 
         public override bool CanInterrupt(int iIndex)
@@ -718,7 +720,17 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
             {
                 return;
             }
+            HeroSkillModel pOld = m_context.GetSkillModelBySkillID(m_iAttackSkillID);
+            if (pOld != null)
+            {
+                pOld.level.RemoveListener(_SkillLevelChanged);
+            }
             m_iAttackSkillID = iCur;
+            HeroSkillModel pNew = m_context.GetSkillModelBySkillID(m_iAttackSkillID);
+            if (pNew != null)
+            {
+                pNew.level.AddListener(_SkillLevelChanged);
+            }
             m_icurAnimIndex = 0;
             _InitAnimation(m_iAttackSkillID);
         }
