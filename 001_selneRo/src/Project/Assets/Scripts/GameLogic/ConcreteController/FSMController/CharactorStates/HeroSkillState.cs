@@ -292,7 +292,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
             // s past its total release time, e.g. release 1.5 s exits after 1.7 s.
             if (m_skillController != null && m_skillController.GetCurSkillModel() > 0 && m_skillController.GetCurSkillModel() != m_skillModel.ID && m_skillModel.IsRunning.Value && (m_skillModel.TotalReleaseTime + 0.2f < (Time.time - m_SkillStartTime)))
             {
-                OnExit();
+                m_skillModel.IsRunning.Value = false;
             }
 
             return 0;
