@@ -115,6 +115,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.InputContr
             if (loading)
             {
                 m_context.RotateMove(Quaternion.Lerp(m_context.transform.rotation, Quaternion.Euler(new Vector3(0, info.angle, 0)), Time.deltaTime * 10f));
+                return;
             }  
 
             // Asks for state 0 on every move, then drops the current enemy so manual movement
