@@ -75,6 +75,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.InputContr
                     TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.ELE_ACTOR_EVENT_SKILLEFFECT_ACTION, _OnRequestSummonEffectEvent);
 
                     m_context = value;
+                    m_fsmcontroller = null;
                     if (m_context != null)
                     {
                         // Only heroes on the player's team subscribe; every other actor keeps this
@@ -129,6 +130,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.InputContr
             // pooled instance does not come back with input locked by the server.
             Context = null;
             m_bEnableInput = true;
+            m_RotateEnable = true;
             if (bShouldRecycle)
             {
                 TPoolClass<PlayerInputController>.Recycle(this);
