@@ -157,7 +157,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveContro
 					// The current layer is saved before switching to the team walk layer, so the
 					// idle branch can restore it. A saved layer of 0 is treated as "none" and is
 					// never restored.
-					m_LastLayer = gameObject.layer;
+					if (gameObject.layer != LayerMask.NameToLayer("Walk_1") && gameObject.layer != LayerMask.NameToLayer("Walk_2"))
+						m_LastLayer = gameObject.layer;
 					if(m_context.TeamID==1 && gameObject.layer != LayerMask.NameToLayer("Walk_1"))
 						gameObject.layer = LayerMask.NameToLayer("Walk_1");
 					else if(m_context.TeamID==2 && gameObject.layer != LayerMask.NameToLayer("Walk_2"))
