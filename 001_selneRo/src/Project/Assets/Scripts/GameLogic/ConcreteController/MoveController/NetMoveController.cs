@@ -64,6 +64,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveContro
 			// target from its previous character.
 			m_lastDest = new Vector3(0f,-1000f,0f);
             m_curDest = new Vector3(0f, -1000f, 0f);
+			m_bDesMove = false;
+			m_vPath = null;
+			m_AStar = true;
 		}
 
 		protected override void _OnRemoveContext(DynamicCharactor context)
@@ -102,7 +105,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveContro
 			// Setting m_lastDest equal to m_curDest stops the non-path branch of Update from
 			// rotating toward the loaded destination again.
 			m_lastDest = m_curDest;
-			MovetoDestination(m_curDest);
+			if(m_curDest.y > -1000f)
+			{
+				MovetoDestination(m_curDest);
+			}
             return true;
         }
 
@@ -196,7 +202,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveContro
 					{
 						if (!Context.ignoreThink)
 	                    {
-							m_LastLayer = m_context.setWalkLayer();
+							int iLayer = m_context.setWalkLayer();
+							if (iLayer != m_context.gameObject.layer)
+								m_LastLayer = iLayer;
 
 	                        if (m_fsmcontroller != null
 	                            && m_fsmcontroller.CurrentState < (int)EActorBaseState.Patrol
