@@ -477,10 +477,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveContro
                 }
                 else
                 {
-                    // The yaw is offset by half of TRANS_SYN_ANGLE and then truncated to whole
-                    // degrees. With the default of 10, a yaw of 87.3 becomes 92. The direction
+                    // The yaw is rounded to the nearest multiple of TRANS_SYN_ANGLE. With the
+                    // default of 10, a yaw of 87.3 becomes 90. The direction
                     // vector is recomputed only when this integer changes.
-                    int imoveangle = (int)(Mathf.Abs(m_context.CRotation.eulerAngles.y) + TRANS_SYN_ANGLE / 2f);
+                    int imoveangle = (int)((Mathf.Abs(m_context.CRotation.eulerAngles.y) + TRANS_SYN_ANGLE / 2f) / TRANS_SYN_ANGLE) * TRANS_SYN_ANGLE;
                     if (m_iLastAcotrAngle != imoveangle)
                     {
                         float radian = imoveangle / 180.0f * Mathf.PI;
@@ -536,7 +536,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveContro
                 }
                 else if (!Context.ignoreThink && !Context.IsSkipMode())
                 {
-                    m_LastLayer = m_context.setWalkLayer();
+                    int iLayer = m_context.setWalkLayer();
+                    if (iLayer != m_context.gameObject.layer)
+                        m_LastLayer = iLayer;
 
                     if (m_fsmcontroller != null && m_fsmcontroller.CurrentState < (int)CharactorStateType.CST_BirthState
                         && m_context.animation != null)
