@@ -232,9 +232,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.RecommendE
         {
             if (_curHeroBag == null)
             {
-                // This fallback uses a different bag type from RegisterHeroBagEvent, and it stores
-                // that bag in _curHeroBag, so Update stops retrying.
-                _curHeroBag = TSingleton<BattlePlayerBagManager>.GetInstance().GetPlayerBag(Context.InstanceID, BattleBagType.BattleEyeBag);
+                // This fallback retries the same registration as Update, so the equipment bag's
+                // slot listeners are attached once the bag is found.
+                RegisterHeroBagEvent();
             }
             if (_curHeroBag == null)
             {
@@ -252,10 +252,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.RecommendE
                     ShopItemCombinationData shopcombinData = TSingleton<ShopItemCombinationDataMgr>.GetInstance().GetDateByID(_curHeroBag.getSlot(i).PropItem.ID);
                     if (shopcombinData == null)
                     {
-                        // Stops at the first owned item with no combination entry. Items in later
-                        // slots are then not removed, and the list built so far is not removed
-                        // either.
-                        return;
+                        // Owned items with no combination entry are skipped; later slots are
+                        // still checked.
+                        continue;
                     }
                     removeList.Add(_curHeroBag.getSlot(i).PropItem.ID);
                     for (int j = 0 ; j < shopcombinData.CombinItems.Count; j++)
@@ -310,9 +309,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.RecommendE
                 ShopItemCombinationData shopcombinData = TSingleton<ShopItemCombinationDataMgr>.GetInstance().GetDateByID(_rmdEquipPrices[i].itemData.ID);
                 if (shopcombinData == null)
                 {
-                    // A recommended item with no combination entry returns early. Later items then
-                    // get no parts, yet the parents already added stay in the list.
-                    return;
+                    // A recommended item with no combination entry gets no parts; later items are
+                    // still processed.
+                    continue;
                 }
                 for (int no = 0; no < shopcombinData.CombinItems.Count;no++ )
                 {
@@ -333,7 +332,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.RecommendE
                     ShopItemCombinationData shopcombinData2 = TSingleton<ShopItemCombinationDataMgr>.GetInstance().GetDateByID(shopcombinData.CombinItems[no]);
                     if (shopcombinData2 == null)
                     {
-                        return;
+                        continue;
                     }
                     for (int no2 = 0; no2 < shopcombinData2.CombinItems.Count;no2++)
                     {
