@@ -285,7 +285,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.StaticsCon
         {
             // The defeat clip plays only for the losing team; winners keep their current
             // animation.
-            if (Context.TeamID != xGameUtility.TSingleton<LevelInfoManager>.GetInstance().WinTeam.Value)
+            if (Context.TeamID != xGameUtility.TSingleton<LevelInfoManager>.GetInstance().WinTeam.Value &&
+                Context.transform.animation != null)
             {
                 Context.transform.animation.Play("battlehit_3");
             }
