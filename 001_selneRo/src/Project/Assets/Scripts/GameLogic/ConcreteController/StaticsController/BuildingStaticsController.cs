@@ -128,6 +128,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.StaticsCon
             this.m_tempList.Clear();
             this.m_AroundEffectmaterials = null;
             this.renders = null;
+            this.m_dummyfootGO = null;
+            this.m_dummyheadGO = null;
+            this.m_dummymiddleGO = null;
             base.Dispose(false);
             if (bShouldRecycle)
             {
