@@ -215,9 +215,11 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.SuitContro
             }
             if (TSingleton<CombatDataRemoteManager>.GetInstance().comBatModel == CombatModel.PVP)
             {
-                // In PvP the list is replaced with the combat info's list, not copied, so the
-                // earlier Clear has no effect on it.
-                m_inslist=m_combatinfo.AbilityList;
+                // In PvP the combat info's list is copied into this controller's own list.
+                if (m_combatinfo.AbilityList != null)
+                {
+                    m_inslist.AddRange(m_combatinfo.AbilityList);
+                }
             }
             else
             {
