@@ -194,13 +194,20 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.SuitContro
                     DataValueComponet decorateData = DataCompentHelper.CreatDataComponet(type, (int)attributelist[i].attrValue);
                     m_context.DynamicData.AddDataDecorate((int)attributelist[i].attrType, decorateData);
 
-                    // Each set attribute may raise the HP limit, so HP is filled again after every
-                    // decorator.
+                    // Each set attribute may raise the HP or MP limit, so HP and MP are filled again
+                    // after every decorator.
                     int currentHpLimit = 0;
                     m_context.DynamicData.GetValue((int)EACTORDATA.CTRD_HP_LIMIT, out currentHpLimit);
                     m_context.DynamicData.ModifyBaseValue((int)EACTORDATA.CTRD_HP, (int iCurrent) =>
                     {
                         return currentHpLimit;
+                    }
+                    );
+                    int currentMpLimit = 0;
+                    m_context.DynamicData.GetValue((int)EACTORDATA.CTRD_MP_LIMIT, out currentMpLimit);
+                    m_context.DynamicData.ModifyBaseValue((int)EACTORDATA.CTRD_MP, (int iCurrent) =>
+                    {
+                        return currentMpLimit;
                     }
                     );
 
