@@ -96,12 +96,12 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.TargetCont
                 //看是否不可选择怪物
                 if (actor.Alive.Value)
                 {
-                    // Reuses bCanChange to hold the target's selectable state. Candidates for
-                    // which it reads false are dropped.
+                    // Reuses bCanChange to hold the target's unselectable state. Candidates for
+                    // which it reads true are dropped.
                     bCanChange = false;
                     //不可选中状态判断
                     actor.GetState((int)JSONCSPSTATE.JSONCSPSTATE_UNSELETECT, out bCanChange);
-                    if (!bCanChange)
+                    if (bCanChange)
                         return false;
                 }
                 if (!xGameObjectUtility.DistanceInScopeWithBound(actor.transform.position, actor.colliderRaidus, Context.transform.position, Context.colliderRaidus, Context.staticData.SightRange))
@@ -211,7 +211,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.TargetCont
             int APSpell = 0;
             actor.DynamicData.GetValue((int)PropertyDefine.PROPERTY_APSPELL, out APSpell);
             float distance = xGameObjectUtility.DistanceWithBound(actor.transform.position, actor.colliderRaidus, Context.transform.position, Context.colliderRaidus);
-            bool IsTarget = actor.CurrentEnemy.InstanceID == Context.InstanceID;
+            bool IsTarget = actor.CurrentEnemy != null && actor.CurrentEnemy.InstanceID == Context.InstanceID;
             // A role-specific script is tried first, for example AI/1001_AcquireTarget for role
             // 1001. If loading it throws, the shared AI/AcquireTarget is used.
             string luaPath = string.Format("AI/{0}_AcquireTarget", Context.staticData.RoleID);
