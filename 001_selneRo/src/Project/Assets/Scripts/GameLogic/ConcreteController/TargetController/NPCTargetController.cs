@@ -110,6 +110,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.TargetCont
        {
             // Reset needs Context to be set, so it must run before Dispose clears it.
             Context.ChangeCurrentEnemy(null, true);
+            m_bAbnoramlInterrupt = false;
 
 			EventCenter.GetInstance().RemoveEventListener(LevelEventDefine.ELE_ACTOR_EVENT_REQ_CHANGE_TARGET, _OnReqChangeState);
 			EventCenter.GetInstance().RemoveEventListener(LevelEventDefine.ELE_ACTOR_DEAD, _OnActorDead);
@@ -202,7 +203,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.TargetCont
 
             if (targetarg.targetType == TargetType.TT_CANCEL)
             {//取消目标
-                Context.CurrentEnemy.ChangeCurrentEnemy(null,false);
+                Context.ChangeCurrentEnemy(null,false);
             }
             else if (targetarg.targetType == TargetType.TT_HERO)
             {//查找主角
