@@ -540,6 +540,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                 return false;
             }
             CombatTotalProcesserParam totalParam = new CombatTotalProcesserParam();
+            totalParam.AttackerID = att.InstanceID;
+            totalParam.DefencerID = def.InstanceID;
             totalParam.SkillEffectID = info.iSourceID;
             totalParam.DistanceWithDefencer = xGameObjectUtility.DistanceWithBound(att.transform.position, att.colliderRaidus, def.transform.position, def.colliderRaidus);
             totalParam.Critical = bIsCritical? 1:0;
@@ -589,6 +591,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
             int iFinalDamage = 0;
 
             CombatFinalProcesserParam finalParam = new CombatFinalProcesserParam();
+            finalParam.AttackerID = att.InstanceID;
+            finalParam.DefencerID = def.InstanceID;
             finalParam.SkillEffectID = info.iSourceID;
             finalParam.DistanceWithDefencer = xGameObjectUtility.DistanceWithBound(att.transform.position, att.colliderRaidus, def.transform.position, def.colliderRaidus);
             finalParam.TotalDamageAdded = iFinalDamageAdded;
