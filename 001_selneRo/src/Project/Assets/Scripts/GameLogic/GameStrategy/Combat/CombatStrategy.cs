@@ -540,11 +540,6 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                 return;
             }
 
-            if (info.eSourceType == EDamageSourceType.EDST_ATTACK)
-            {
-                info.iDamage = 0;
-            }
-
             DynamicCharactor defencer = DynamicCharactorMgr.GetInstance().FindCharactor(info.iDefencerID);
             DynamicCharactor AttackCharactor = DynamicCharactorMgr.GetInstance().FindCharactor(info.iAttackID);
             
@@ -983,7 +978,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
 
             // IDs are sent as short and the heal type as byte, so they must fit those ranges.
             TSingleton<NetManager>.GetInstance().SendToServerCombatProtcol((short)(xGameData.Net.LogicOpCode.UDP_EC_HEAL),
-                new object[] { (short)healArg.iRaiserID, (short)healArg.iHealTargetID, (byte)healArg.eHealType, healArg.iHealValue,(int)healArg.iSourceID }, raiser.TeamID, (int)raiser.AIType);
+                new object[] { (short)healArg.iRaiserID, (short)healArg.iHealTargetID, (byte)healArg.eHealType, healArg.iHealValue,(int)healArg.iSourceID },
+                null != raiser ? raiser.TeamID : healTarget.TeamID, null != raiser ? (int)raiser.AIType : (int)healTarget.AIType);
 
             // In standalone mode the heal is applied at once. Otherwise it waits for the server
             // notice.
