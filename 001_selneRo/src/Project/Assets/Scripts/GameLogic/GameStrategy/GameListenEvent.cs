@@ -254,7 +254,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy
         if(effectController != null && CharactorHelper.IsValid(killAttacker) == true)
         {
             effectController = killAttacker.GetController<CharactorEffectController>();
-            effectController._OnActorDead(sender, param);
+            if (effectController != null)
+                effectController._OnActorDead(sender, param);
         }
 
     }
