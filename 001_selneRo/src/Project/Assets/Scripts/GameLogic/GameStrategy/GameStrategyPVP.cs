@@ -265,6 +265,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy
             }
 
             TeamStatics teamstatics;
+            bool deadCounted = false;
             DynamicCharactor attackActor = DynamicCharactorMgr.GetInstance().FindCharactor(deadinfo.iAttackActorID);
             if (attackActor == null)
             {
@@ -295,9 +296,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy
                     return;
                 }
                 _AddMoneyDead(attackActorOwner, attackActor, dead, deadinfo);
-                // _AddKillNum also bumps the victim team's dead count. The block below bumps it
-                // again, so one death adds 2 to m_DeadRoles when this branch runs.
+                // _AddKillNum also bumps the victim team's dead count, so the block below skips
+                // it when this branch runs.
                 _AddKillNum(teamstatics, dead, deadinfo.eAttackerType);
+                deadCounted = true;
             }
 
             LevelInfoManager.GetInstance().UpdatePlayerStatistics(attackActorOwner, dead);
@@ -305,7 +307,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy
             // Death energy goes to the direct attacker, not the owner.
             _AddXpDead(dead, deadinfo.iAttackActorID);
 
-            if (LevelInfoManager.GetInstance().GetTeamStatics(dead.TeamID, out teamstatics))
+            if (!deadCounted && LevelInfoManager.GetInstance().GetTeamStatics(dead.TeamID, out teamstatics))
             {
                 teamstatics.m_DeadRoles[dead.staticData.RoleType].Value += 1;
             }
