@@ -65,7 +65,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.LevelBehaviour
         {
             Vector3 ret = new Vector3();
             float minDis = 1000.0f;
-            for (int i = 0; i < m_listGrass.Length; i++)
+            for (int i = 0; m_listGrass != null && i < m_listGrass.Length; i++)
             {
                 float dis = Vector3.Distance(m_listGrass[i].transform.position,pos);
                 if(dis < minDis)
