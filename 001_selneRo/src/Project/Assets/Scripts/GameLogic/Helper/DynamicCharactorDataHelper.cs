@@ -211,6 +211,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Helper
             }
             charactor.SetState(3020, false);
             charactor.SetState(3021, false);
+            charactor.SetState(3009, false);
             charactor.SetState(3002, false);
             charactor.SetState(3023, false);
         }
