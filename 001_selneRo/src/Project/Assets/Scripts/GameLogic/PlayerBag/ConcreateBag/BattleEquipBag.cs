@@ -109,11 +109,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag
                     return false;
                 });
 
-            // Reports success even when the empty slot's AddProp fails, unlike BattleEquipBag.
+            // Reports the empty slot's AddProp result, like BattleEquipBag.
             if (e.MoveNext())
             {
-                (e.Current as PlayerBagSlot).AddProp(iPropID, iCount);
-                return true;
+                return (e.Current as PlayerBagSlot).AddProp(iPropID, iCount);
             }
             return false;
         }
