@@ -97,6 +97,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag
                 if (finder.MoveNext())
                 {
                     PropItem = finder.Current as AbstractProp;
+                    this._ModifyItemCount((int curr) =>
+                                          {
+                                              return mInfo.itemStack;
+                                          });
                     
                 }
                 else
