@@ -127,7 +127,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill
                     bw.Write(tmodel.listTarget.Count);
                     for (int i = 0; i < tmodel.listTarget.Count; i++)
                     {
-                        bw.Write(tmodel.listTarget[i].InstanceID);
+                        bw.Write(tmodel.listTarget[i] != null ? tmodel.listTarget[i].InstanceID : -1);
                     }
                 }
                 bw.Write(tmodel.ForceRelease);
