@@ -73,9 +73,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
                 LevelUtility.AddAbnormalArgs buffargs = TEventArgs<LevelUtility.AddAbnormalArgs>.AutoCreate();
                 buffargs.instEffect = SkillEffectDataDefine.EInstEffectType.INSTEFF_ABNORMALSKILL;
                 buffargs.Abnormal = AbnormalActionDefine.AbnormalType.ABL_GETHIT;
-                // The parameter is read as milliseconds; if GetParam returns an int this divides
-                // as integers, e.g. 2500 gives 2, not 2.5.
-                buffargs.fMaxTime = data.GetParam(0) / 1000;
+                // The parameter is read as milliseconds and converted to fractional seconds,
+                // e.g. 2500 gives 2.5.
+                buffargs.fMaxTime = data.GetParam(0) / 1000f;
 
                 buffargs.animName = animName;
 
