@@ -70,6 +70,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
                 return;
             }
             int addvalue = 0;
+            HealParam.HealType healType = HealParam.HealType.HP;
             // Param 0 picks the absorb attribute only when the vampire type is BOTH: 1 means HP
             // absorb and 2 means MP absorb. Any other value means no heal.
             int rate = data.GetParam(0);
@@ -86,6 +87,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
                 else if (rate == 2)
                 {
                     attackActor.DynamicData.GetValue((int)CharacterAttribute.AttributeDef.MP_ABSORB_RATE, out addvalue);
+                    healType = HealParam.HealType.MP;
                 }
                 else
                 {
@@ -99,6 +101,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
             else if (data.VampireType == SkillEffectDataDefine.EEffectVampireType.MP)
             {
                 attackActor.DynamicData.GetValue((int)CharacterAttribute.AttributeDef.MP_ABSORB_RATE, out addvalue);
+                healType = HealParam.HealType.MP;
             }
             // The absorb rate is a percentage of damage. For example, a rate of 25 on 400 damage
             // gives 100. The cast to int truncates, so 3% of 10 damage heals 0.
@@ -106,7 +109,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
 
             // Heal type and method are set again on every call because the static object is shared
             // and may have been changed elsewhere.
-            m_healParam.healType = HealParam.HealType.HP;
+            m_healParam.healType = healType;
             m_healParam.healMethod = HealParam.HealMethod.FIX_VALUE;
             m_healParam.healValue = (int)HPByDamage;
             // Min and max are equal so the heal is an exact amount.
