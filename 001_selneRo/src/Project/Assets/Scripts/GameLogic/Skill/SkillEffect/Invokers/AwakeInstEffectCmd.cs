@@ -10,14 +10,13 @@ using selneRo.Project.Assets.Scripts.DataManager.SkillEffect;
 namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
 {
     /// <summary>
-    /// Wakes only the first target. An empty list is not checked and would throw before the null
-    /// test.
+    /// Wakes only the first target. An empty list returns false like a null first target.
     /// </summary>
     class AwakeInstEffectCmd : AutoSkillEffectInvokerCmd<AwakeInstEffectCmd>
     {
         protected override bool _CmplEffect(SkillEffectData data, SkillParam param)
         {
-            if (null == param.listTarget[0])
+            if (param.listTarget.Count == 0 || null == param.listTarget[0])
             {
                 return false;
             }
