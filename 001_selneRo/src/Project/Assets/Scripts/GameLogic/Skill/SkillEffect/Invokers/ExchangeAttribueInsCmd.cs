@@ -191,7 +191,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
                 // zeroing.
                 if (this.m_Reduce)
                 {
-                    this.m_Sourcetarget.DynamicData.ModifyCurrentValue(this.m_SourceAttribute, new TCalulatorI1(delegate (int subvalue) {
+                    this.m_Sourcetarget.DynamicData.ModifyCurrentValue(Math.Abs(this.m_SourceAttribute), new TCalulatorI1(delegate (int subvalue) {
                         return 0;
                     }));
                 }
