@@ -230,7 +230,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
                 return false;
             }
            
-            info.iDamage = resultHit;
+            if (skillEffectData.GetParam(6) != 3)
+            {
+                info.iDamage = resultHit;
+            }
             info.bCritical = bIsCritical;
             return true;
         }
@@ -253,9 +256,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
                 abnormalEvt.Abnormal = AbnormalActionDefine.AbnormalType.ABL_ROTATE;
                 abnormalEvt.MaxDistance =data.GetParam(1);
                 abnormalEvt.Speed=data.GetParam(0);
-                // Integer division truncates before the float conversion: 1500 ms becomes 1
-                // second, and values under 1000 become 0.
-                abnormalEvt.fMaxTime  =data.GetParam(2)/1000;
+                // The parameter is read as milliseconds and converted to fractional seconds,
+                // e.g. 1500 gives 1.5.
+                abnormalEvt.fMaxTime  =data.GetParam(2)/1000f;
                 abnormalEvt.Value2 = data.GetParam(7);
                 abnormalEvt.animName ="attack4";
                 abnormalEvt.Value1 = data.ID;
