@@ -181,10 +181,11 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
             {
                 info.eSourceIDType = EDamageType.AP_DAMAGE;
                 // This branch builds its parameter from the ids in info rather than the looked-up
-                // instances, and sets no SkillDamage.
+                // instances.
                 CombatBaseProcesserParam AP_Param = CombatBaseProcesserParam.AutoCreate(info.iAttackID, info.iDefencerID);
                 AP_Param.SkillEffectID = skilleffectdata.ID;
                 AP_Param.DistanceWithDefencer = xGameObjectUtility.DistanceWithBound(attacker.transform.position, attacker.colliderRaidus, target.transform.position, target.colliderRaidus);
+                AP_Param.SkillDamage = iSkillDamage;
                 AP_Param.addProperites = info.iappendattribute;
                 AP_Param.addvalue = info.iappendattributevalue;
                 if (!TSingleton<CombatStrategy>.GetInstance().ProcessCombat((int)attacker.staticData.RoleType, (int)target.staticData.RoleType,
@@ -265,8 +266,11 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
                     "total damage"));
                 return false;
             }
-            // The total result replaces whatever damage the base-type branch wrote.
-            info.iDamage = iCriticalRusult;
+            // The total result replaces the AD or AP damage; real damage (type 3) is kept.
+            if (skilleffectdata.GetParam((int)SkillEffectParm.TeleAttack_BaseType) != 3)
+            {
+                info.iDamage = iCriticalRusult;
+            }
 
     
             info.bCritical = bCritical;
