@@ -123,8 +123,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
                         // signs by its quadrant.
                         Vector3 AngleV = GetAngleV(new Vector3(1, 0, Mathf.Abs(OwnerForward.x / OwnerForward.z)), OwnerForward);
 
-                        // The casts to Vector2 take x and y, so this distance ignores z.
-                        float xjl = Vector2.Distance((Vector2)(rayPosition), (Vector2)(windCharactor.transform.position));
+                        // The distance is measured on the x/z plane, ignoring height.
+                        float xjl = Vector2.Distance(new Vector2(rayPosition.x, rayPosition.z), new Vector2(windCharactor.transform.position.x, windCharactor.transform.position.z));
 
                         // Shift is the width minus the unit's sideways offset, so units nearer the
                         // centre line move further. Example: width 5, distance 4, rotation yaw 30
