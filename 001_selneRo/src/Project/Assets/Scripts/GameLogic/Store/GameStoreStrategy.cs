@@ -134,7 +134,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Store
                 {
                     TSingleton<NetManager>.GetInstance().SendToServerCombatProtcol((short)Logic.Protocal.Client_CombatProtocal.C2S_BUY_WEAPON_REQ, new object[] { ItemID, ItemCount, usePriceType });
                 }
-                else if (item.Beloning == StoreItem.BelongingType.Hero)
+                else
                 {
                     TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol((short)xGame.Logic.Protocal.Client_MainProtocal.C2M_STORE_BUY, new object[] { ItemID, ItemCount, usePriceType });
                 }
@@ -477,7 +477,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Store
                 {
                     TSingleton<NetManager>.GetInstance().SendToServerCombatProtcol((short)Logic.Protocal.Client_CombatProtocal.C2S_BUY_WEAPON_REQ, new object[] { sItem, sItemCount, sUsePriceType });
                 }
-                else if (item.Beloning == StoreItem.BelongingType.Hero)
+                else
                 {
                     TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol((short)xGame.Logic.Protocal.Client_MainProtocal.C2M_STORE_BUY, new object[] { sItem, sItemCount, sUsePriceType });
                 }
