@@ -536,7 +536,7 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor
                 return;
             // For shared-CD skills, the outgoing ID's remaining cooldown is saved before
             // switching, and the new ID's saved cooldown is restored after the switch. An ID seen
-            // for the first time is saved with 0.
+            // for the first time is saved with its current cooldown.
             if (this.m_skillModel.ModifySkillCDType == SkillModelDefine.EMSkillCDType.SHARE)
             {
                 GetSKillCDT(ID);
@@ -639,13 +639,13 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor
             {
                 HeroSkillCD newcd = new HeroSkillCD();
                 newcd.SkillID = skillid;
-                newcd.SkillCDT = 0;
+                newcd.SkillCDT = cdTime;
                 m_skillcdlist.Add(newcd);
             }
             else
             {                
-                // Only an existing entry is updated with the current cooldown. A new entry starts
-                // at 0 even if the skill is still cooling.
+                // An existing entry is updated with the current cooldown. A new entry also starts
+                // with the current cooldown.
                 cd.SkillCDT = cdTime;
             }
         }
