@@ -495,6 +495,7 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
 
             m_mapShopList = null;
             m_dicShopItems.Clear();
+            m_mapShopPointList.Clear();
             m_BattleStarted.Value = false;
             m_BattleStarted.RemoveAllListener();
             WinReason.Value = 0;
