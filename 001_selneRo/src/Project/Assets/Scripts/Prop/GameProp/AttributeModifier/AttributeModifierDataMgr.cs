@@ -67,6 +67,10 @@ namespace selneRo.Project.Assets.Scripts.Prop.GameProp.AttributeModifier
             for (int i = 0; i < count; i++)
             {
                 XmlNode propNode = nodeChildNodes[i];
+                if (propNode.NodeType != XmlNodeType.Element)
+                {
+                    continue;
+                }
 
                 attrib = propNode.Attributes["ID"];
                 dataInfo = new AttributeModifierData();
