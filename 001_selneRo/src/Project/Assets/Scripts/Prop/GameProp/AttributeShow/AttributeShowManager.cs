@@ -71,9 +71,9 @@ namespace selneRo.Project.Assets.Scripts.Prop.GameProp.AttributeShow
             for (int i = 0; i < count; i++)
             {
                 // Children without an AttributeID attribute, such as comments or other elements,
-                // are skipped. A node with no attributes at all makes Attributes null and throws
-                // here.
-                if (nodeChildNodes[i].Attributes["AttributeID"] != null)
+                // are skipped. A node with no attributes at all has null Attributes and is skipped
+                // too.
+                if (nodeChildNodes[i].Attributes != null && nodeChildNodes[i].Attributes["AttributeID"] != null)
                 {
                     AttributeShowData dataInfo = new AttributeShowData();
                     if (dataInfo == null)
