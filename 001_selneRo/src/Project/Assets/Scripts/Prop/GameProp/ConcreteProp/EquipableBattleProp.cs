@@ -127,9 +127,10 @@ namespace selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp
                         continue;
                     }
 
-                    // Dictionary.Add throws if two successful modifiers target the same attribute,
+                    // A later modifier on an attribute that already has a decorator is skipped,
                     // so one prop can hold at most one decorator per attribute.
-                    if (actor.DynamicData.AddDataDecorate(modifierData.ModifyTypeValue, valueComponet))
+                    if (!m_dicData.ContainsKey((CharactorDataDefine.EACTORDATA)modifierData.ModifyTypeValue)
+                        && actor.DynamicData.AddDataDecorate(modifierData.ModifyTypeValue, valueComponet))
                     {
                         // 将装备技能的效果值写入表中
                         m_dicData.Add((CharactorDataDefine.EACTORDATA)modifierData.ModifyTypeValue, valueComponet);
