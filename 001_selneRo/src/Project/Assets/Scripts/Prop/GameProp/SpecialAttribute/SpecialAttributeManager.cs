@@ -58,7 +58,7 @@ namespace selneRo.Project.Assets.Scripts.Prop.GameProp.SpecialAttribute {
             {
                 // Child nodes without an ID attribute, such as comments, are skipped rather than
                 // failing the load.
-                if (null != listNode[i].Attributes["ID"])
+                if (null != listNode[i].Attributes && null != listNode[i].Attributes["ID"])
                 {
                     SpecialAttrData data = new SpecialAttrData();
                     if (null == data)
