@@ -47,7 +47,7 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript.Struct
         internal int mcharBattleScore;
         /// <summary>
         /// Defaults to 8 when no field was read, so a result-5 reply keeps this value. Invoke only
-        /// applies it when the result is not 5.
+        /// applies it when the result is 0.
         /// </summary>
         internal int mServerTimeZone = 8;
         internal Byte mLanguageType;
@@ -232,7 +232,7 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript.Struct
         {
 
             //初始化玩家信息
-            if (this.mresult != 5)
+            if (this.mresult == 0)
             {
                 // Time zones are set first so that the systems initialised after them compute
                 // server times with the new offsets.
