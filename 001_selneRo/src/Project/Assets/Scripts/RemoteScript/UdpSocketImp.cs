@@ -16,6 +16,9 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
 
         public static UdpSocketImp _Instance = null;
 
+        // Held for as long as the native plugin may call back.
+        private static readonly TF_CB1 s_NtCb = Nt_Cb;
+
         [DllImport("360Nt")]
         public static extern int Nt_Init(string ip, int port, byte[] pBuf, TF_CB1 fcb);
 
@@ -45,7 +48,7 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
 
             m_Status = SOCKET_STATUS.CONNECTING;
 
-            Nt_Init(tcpServerIp, tcpPort, s_Buffer, Nt_Cb);
+            Nt_Init(tcpServerIp, tcpPort, s_Buffer, s_NtCb);
         }
 
         public override bool SendTcpMessage(BaseStructSend msgSend)
