@@ -60,7 +60,7 @@ namespace selneRo.Project.UIScript
                 var item = prepareBattleRankDatas[_type].Find(new System.Predicate<PrepareBattleRankData>(
                     x => { if (x.HeroId == heroId) return true; else return false; }));
                 if(item != null)
-                    startRank = item.PrepareBattleRankItemInfos.Count;
+                    startRank = START_RANK + item.PrepareBattleRankItemInfos.Count;
             }
             // Uses the mode stored in the PrepareBattleRecomendType property, not _type; set the
             // property before calling.
@@ -125,8 +125,8 @@ namespace selneRo.Project.UIScript
         }
 
         /// <summary>
-        /// Only result 0 is applied. New pages are appended to the hero's existing list, so a reset
-        /// request must clear old data first or ranks repeat.
+        /// Only result 0 is applied. New pages are appended to the hero's existing list; after a reset
+        /// request the old data is cleared first.
         /// </summary>
         public void InitPrepareBattleRankData(int result, int _type, PrepareBattleRankData datas)
         {
@@ -142,7 +142,11 @@ namespace selneRo.Project.UIScript
                         if (sourceData != null)
                         {
                             if(datas.PrepareBattleRankItemInfos!=null)
+                            {
+                                if (mIsReset)
+                                    sourceData.PrepareBattleRankItemInfos.Clear();
                                 sourceData.PrepareBattleRankItemInfos.AddRange(datas.PrepareBattleRankItemInfos);
+                            }
                         }
                         else
                         {
@@ -348,10 +352,12 @@ namespace selneRo.Project.UIScript
                     for (int j = 0; j < combinCount; j++)
                     {
                         int combinItemId = combinItem.CombinItems[j];
-                        // Throws NullReferenceException if a component is missing from the shop
-                        // list; the later loops skip such items instead.
-                        int row = allItems.Find(new System.Predicate<ShopItemData>(
-                           x => { if (x.ID == combinItemId) return true; else return false; })).Row;
+                        // Components missing from the shop list are skipped, as in the later loops.
+                        var shopItem = allItems.Find(new System.Predicate<ShopItemData>(
+                           x => { if (x.ID == combinItemId) return true; else return false; }));
+                        if (shopItem == null)
+                            continue;
+                        int row = shopItem.Row;
                         if (row == 1 && Leg.Contains(combinItemId) == false)
                             Leg.Add(combinItemId);
                         if (row == 2 && Brest.Contains(combinItemId) == false)
