@@ -44,6 +44,7 @@ namespace selneRo.RemoteScript
         private int _curTaskIng;                   //当前正在下载的任务数
        
         List<HttpTaskInfo> _listHttpTask = new List<HttpTaskInfo>();
+        private readonly object _taskLock = new object();
 
         public HttpTaskNumMgr()
         {
@@ -66,34 +67,46 @@ namespace selneRo.RemoteScript
         {
             // When full, the task is queued and the caller must return; it starts later from
             // startQueueTask.
-            if (_curTaskIng >= _maxTaskNum)
+            lock (_taskLock)
             {
-                HttpTaskInfo httpTaskInfo = new HttpTaskInfo();
-                httpTaskInfo.httpTask = httpTask;
-                httpTaskInfo.url = url;
-                _listHttpTask.Add(httpTaskInfo);
-                return false;
-            }
+                if (_curTaskIng >= _maxTaskNum)
+                {
+                    HttpTaskInfo httpTaskInfo = new HttpTaskInfo();
+                    httpTaskInfo.httpTask = httpTask;
+                    httpTaskInfo.url = url;
+                    _listHttpTask.Add(httpTaskInfo);
+                    return false;
+                }
 
-            _curTaskIng++;
-            return true;
+                _curTaskIng++;
+                return true;
+            }
         }
 
         private void startQueueTask()
         {
-            if (_listHttpTask.Count > 0)
+            HttpTaskInfo next = null;
+            lock (_taskLock)
             {
-                _listHttpTask[0].httpTask.AsyDownLoad(_listHttpTask[0].url);
-                // The count goes up here because AsyDownLoad queued tasks skip CanStartHttpTask on
-                // this path.
-                _curTaskIng++;
-                _listHttpTask.RemoveAt(0);
+                if (_listHttpTask.Count > 0)
+                {
+                    next = _listHttpTask[0];
+                    _listHttpTask.RemoveAt(0);
+                }
+            }
+            if (next != null)
+            {
+                // AsyDownLoad takes the slot through CanStartHttpTask.
+                next.httpTask.AsyDownLoad(next.url);
             }
         }
 
         private void _OnNotifyHttpDownComplete(object param)
         {
-            _curTaskIng --;
+            lock (_taskLock)
+            {
+                _curTaskIng --;
+            }
 
             startQueueTask();
         }
@@ -285,9 +298,9 @@ namespace selneRo.RemoteScript
         void ReadDataCallback(IAsyncResult ar)
         {
             bool bException = false;
+            WebReqState state = ar.AsyncState as WebReqState;
             try
             {
-                WebReqState state = ar.AsyncState as WebReqState;
                 int read = state.OrginalStream.EndRead(ar);
                 if (read > 0)
                 {
@@ -334,6 +347,12 @@ namespace selneRo.RemoteScript
             {
                 // A mid-stream failure starts the request over; the temporary file is recreated in
                 // ResponseCallback.
+                if (state != null)
+                {
+                    try { state.fs.Close(); } catch (System.Exception) { }
+                    try { state.OrginalStream.Close(); } catch (System.Exception) { }
+                    try { state.WebResponse.Close(); } catch (System.Exception) { }
+                }
                 retryDownLoad();
             }
         }
