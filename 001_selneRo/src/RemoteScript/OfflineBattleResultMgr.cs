@@ -36,11 +36,12 @@ namespace selneRo.RemoteScript
 
         private string GetRecordFilePath()
         {
-            if (m_pathRecord == string.Empty)
+            string path = m_dirRecord + "offlinewar_" + UserData.GetInstance().serverId + "_" + UserData.GetInstance().charId + ".rec";
+            if (m_pathRecord != path)
             {
-                // Built once and cached, so the file name keeps the server and character ids read
-                // on first use even if they change later.
-                m_pathRecord = m_dirRecord + "offlinewar_" + UserData.GetInstance().serverId + "_" + UserData.GetInstance().charId + ".rec";
+                // Rebuilt from the current server and character ids, so a switch within the
+                // session moves to that character's file.
+                m_pathRecord = path;
             }
             return m_pathRecord;
         }
