@@ -54,9 +54,9 @@ namespace selneRo.RemoteScript.Struct.CombatSend
                 return false;
             }
 
-            // ShouldSend unboxes datas[0] as int, while Init unboxes the same entry as Int16; a
-            // single array can satisfy only one of the two casts.
-            int roleId = (int)datas[0];
+            // ShouldSend converts datas[0] to int, so the same Int16 entry that Init unboxes
+            // serves both calls.
+            int roleId = Convert.ToInt32(datas[0]);
             Project.Assets.Scripts.GameLogic.ConcreteCharactor.DynamicCharactor character = Project.Assets.Scripts.GameLogic.ConcreteCharactor.DynamicCharactorMgr.GetInstance().FindCharactor(roleId);
             if (character == null)
             {
