@@ -24,8 +24,8 @@ namespace selneRo.RemoteScript.Struct.Inscription.Receive
         {
             try
             {
-                // Only the dictionary is reset here. mNewGems is replaced only when the new count
-                // is positive, so a zero count or a failed reply passes on the previous array, or
+                // Only the dictionary is reset here. mNewGems is replaced on every successful
+                // reply, so a failed reply passes on the previous array, or
                 // null if none was ever read.
                 mGiveGemsDict.Clear();
 
@@ -34,6 +34,7 @@ namespace selneRo.RemoteScript.Struct.Inscription.Receive
                 if (result == 0)
                 {
                     int newGemsCount = mRev.ReadShort();
+                    mNewGems = new int[0];
                     if (newGemsCount > 0)
                     {
                         mNewGems = new int[newGemsCount];
