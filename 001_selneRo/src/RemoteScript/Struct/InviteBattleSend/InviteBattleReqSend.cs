@@ -38,6 +38,9 @@ namespace selneRo.RemoteScript.Struct.InviteBattleSend
 			{
 				return false;
 			}
+			this.iInviteFrom = Convert.ToInt32(datas[0]);
+			this.iInviteType = Convert.ToInt32(datas[1]);
+			this.iCharId = Convert.ToInt32(datas[2]);
 			
 			
 			return true;
