@@ -9,7 +9,7 @@ namespace selneRo.RemoteScript.Struct.OB.OBRecord.Msg
     /// Receives the match records of the current tournament step, grouped into match-ups with their
     /// scores.
     /// </summary>
-    class OBTourmentReqRev : AutoIReceriver<OBRequestRecordRev>, IReceriver
+    class OBTourmentReqRev : AutoIReceriver<OBTourmentReqRev>, IReceriver
     {
         public OBTourmentReqRev() { }
 
