@@ -7,7 +7,7 @@ namespace selneRo.RemoteScript.Struct.UserDataSend
     /// <summary>
     /// Sends the language type as one byte.
     /// </summary>
-    class LanguageTypeSend : AutoISender<CountryFlagSend>, ISender
+    class LanguageTypeSend : AutoISender<LanguageTypeSend>, ISender
     {
         byte languageType = 0;
         public bool Write(BaseStructSend send)
