@@ -57,9 +57,9 @@ namespace xPathfind
 
         public static GrassNode Create(int indexX, int indexY, float height, int idValue, float xcoord, float zcoord, Byte w, Node p)
         {
-            // The as cast yields null when the pool returns a plain Node, and the following call
-            // then throws.
-            GrassNode a = Node.AutoCreate() as GrassNode;
+            // The as cast yields null when the pool returns a plain Node, so a new GrassNode is
+            // made in that case.
+            GrassNode a = Node.AutoCreate() as GrassNode ?? new GrassNode();
             a.setParam(indexX, indexY, height, idValue, xcoord, zcoord, w, p);
             return a;
         }
