@@ -146,8 +146,7 @@ public class BattleEndRewardType : MonoBehaviour
             if (lbFirstWinCoin)
             {
                 // Only one zero operand is handled per branch; when goldCoin, firstCoin and
-                // promiseCoint are all non-zero, neither label is rewritten and keeps its previous
-                // text.
+                // promiseCoint are all non-zero, all three amounts are shown.
                 if (goldCoin == 0)
                 {
                     lbFirstWinCoin.text = string.Format("{0}+{1}", firstCoin, promiseCoint);
@@ -160,6 +159,10 @@ public class BattleEndRewardType : MonoBehaviour
                 else if (promiseCoint == 0)
                 {
                     lbFirstWinCoin.text = string.Format("{0}+{1}", IsHaveDouble ? goldCoin * 2 : goldCoin, firstCoin);
+                }
+                else
+                {
+                    lbFirstWinCoin.text = string.Format("{0}+{1}+{2}", IsHaveDouble ? goldCoin * 2 : goldCoin, firstCoin, promiseCoint);
                 }
             }
 
@@ -178,6 +181,10 @@ public class BattleEndRewardType : MonoBehaviour
                 else if (promiseCoint == 0)
                 {
                     DoubleGoldCoin.text = string.Format("{0}+{1}", (goldCoin * 2), firstCoin);
+                }
+                else
+                {
+                    DoubleGoldCoin.text = string.Format("{0}+{1}+{2}", (goldCoin * 2), firstCoin, promiseCoint);
                 }
             }
             if (lbWinDesc != null)
