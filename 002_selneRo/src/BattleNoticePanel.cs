@@ -327,8 +327,11 @@ public class BattleNoticePanel :	NGUIBasePanel
 			if (content.BuySEId > 0) 
 			{
 				_lbSituationNoticeCH.enabled = false;
-				_lbSituationNoticeCH2.enabled = true;
-				_lbSituationNoticeCH3.enabled = true;
+				if (_lbSituationNoticeCH2 != null) 
+				{
+					_lbSituationNoticeCH2.enabled = true;
+					_lbSituationNoticeCH3.enabled = true;
+				}
 
 				if (_lbSituationNoticeCH2 != null) 
 				{
@@ -337,8 +340,8 @@ public class BattleNoticePanel :	NGUIBasePanel
 					if (content.Info.Contains("|")) 
 					{
 						string[] strInfo = content.Info.Split('|');
-						_lbSituationNoticeCH2.text = string.Format(strInfo[0]);
-						_lbSituationNoticeCH3.text = string.Format(strInfo[1]);
+						_lbSituationNoticeCH2.text = strInfo[0];
+						_lbSituationNoticeCH3.text = strInfo[1];
 					}
 					else
 					{
@@ -368,7 +371,7 @@ public class BattleNoticePanel :	NGUIBasePanel
 
 				if (_lbSituationNoticeCH != null) 
 				{
-					_lbSituationNoticeCH.text = string.Format(content.Info);
+					_lbSituationNoticeCH.text = content.Info;
 
 					stringLength = _lbSituationNoticeCH.width / widthPreWord;
 
@@ -410,7 +413,10 @@ public class BattleNoticePanel :	NGUIBasePanel
 
 						if (content.AttackSENum > 0)
 						{
-							_spAttackSEFrame.gameObject.SetActive(true);
+							if(_spAttackSEFrame)
+							{
+								_spAttackSEFrame.gameObject.SetActive(true);
+							}
 
 							_texAttackerHeadFrame.gameObject.SetActive(false);
 						}
@@ -483,9 +489,12 @@ public class BattleNoticePanel :	NGUIBasePanel
 						// frame on both defender slots.
 						if (content.DefSENum > 0)
 						{
-							_spDefSEFrame.gameObject.SetActive(true);
-							_spDefSEFrame2.gameObject.SetActive(true);
-							_spItemIcon.gameObject.SetActive(false);
+							if (_spDefSEFrame != null) 
+							{
+								_spDefSEFrame.gameObject.SetActive(true);
+								_spDefSEFrame2.gameObject.SetActive(true);
+								_spItemIcon.gameObject.SetActive(false);
+							}
 							
 							_texDefHeadFrame.gameObject.SetActive(false);
 							_texDefHeadFrame2.gameObject.SetActive(false);
