@@ -190,11 +190,15 @@ public class BlinkCD : MonoBehaviour
                 //判断玩家手势输入与战神冲刺方向
                 if (Vector3.Angle(EasyJoystickNGUI.Instance("0").JoystickValue.normalized, gesture.deltaPosition) < 100f)
                 {
-                // Cooldown starts before the hero lookup, so a failed lookup still uses up the
+                // Cooldown starts only once the hero lookup succeeds, so a failed lookup keeps the
                 // dash.
-                cdtime = maxCD;
                 int heroID = TSingleton<LevelInfoManager>.GetInstance().GetTeamActiveHeroID(TSingleton<LevelInfoManager>.GetInstance().PlayerTeamID);
                 var mainPlayer = DynamicCharactorMgr.GetInstance().FindCharactor(heroID);
+                if (mainPlayer == null)
+                {
+                    return;
+                }
+                cdtime = maxCD;
 
                 //判断摄像机是否存在
                 if (_CameraCacheTransform == null)
