@@ -217,8 +217,9 @@ public class DeathFreeEquip : MonoBehaviour
         if (gameObject.activeSelf)
         {
             int second = TSingleton<BattleFreeEquipSystem>.GetInstance().getTime;
-            // Started by name so StopAllCoroutines in Hide can end it. Each open starts a new
-            // timer; earlier ones are only stopped by Hide.
+            // Started by name so StopAllCoroutines in Hide can end it. Each open stops any
+            // earlier timer before starting a new one.
+            StopCoroutine("GetTimer");
             StartCoroutine("GetTimer", second);
         }
     }
@@ -349,11 +350,11 @@ public class DeathFreeEquip : MonoBehaviour
     private void OnNotifyGetEquip(object param)
     {
         int xResult = (int)param;
-        // A result of 0 only adds the not-enough-money warning. The offer is still treated as
-        // finished below.
+        // A result of 0 only shows the not-enough-money warning and leaves the offer open.
         if (xResult == 0)
         {
             WarnTips(UIStringHelper.GetUIStringInfo(567));	// 灰金购买钱不够		
+            return;
         }
 
         mIsGet = true;
