@@ -252,7 +252,7 @@ public class DetailInfoTipPanel : NGUIBasePanel
 							}
 						}
 						
-						string sprName = _GetHeadIconByInstanceID(actor.InstanceID);
+						string sprName = actor != null ? _GetHeadIconByInstanceID(actor.InstanceID) : string.Empty;
 						// An empty name means no icon was found, so the sprite keeps its current
 						// image.
 						if (sprName.CompareTo(string.Empty) != 0)
@@ -277,7 +277,7 @@ public class DetailInfoTipPanel : NGUIBasePanel
 
 		if(TSingleton<CombatDataRemoteManager>.GetInstance().GetTeamInfo(teamid, out teaminfo))
 		{			
-			for(int i = 0; i < LbEnemyPartnerName.Length; i++)
+			for(int i = 0; i < LbEnemyPartnerName.Length && i < TSingleton<LevelInfoManager>.GetInstance().ListEnemyPartnerInstance.Count; i++)
 			{
 				var actor = DynamicCharactorMgr.GetInstance().FindCharactor(TSingleton<LevelInfoManager>.GetInstance().ListEnemyPartnerInstance[i]);
 		        if (LbEnemyPartnerName[i] != null)
@@ -292,7 +292,7 @@ public class DetailInfoTipPanel : NGUIBasePanel
                     }
                 }
 					
-				string sprName = _GetHeadIconByInstanceID(actor.InstanceID);
+				string sprName = actor != null ? _GetHeadIconByInstanceID(actor.InstanceID) : string.Empty;
 				if (sprName.CompareTo(string.Empty) != 0)
 				{
 					_SetHeroIcon(EnemyHeadIcon[i], sprName);
