@@ -126,6 +126,10 @@ public class DragPanelManager
             } else
             {
                 item = GetItemByCreate(itemParamList[i].type);
+                if (item != null)
+                {
+                    _itemCachePool.Add(item);
+                }
             }
             if (item == null)
             {
