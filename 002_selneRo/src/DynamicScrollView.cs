@@ -83,17 +83,14 @@ public class DynamicScrollView<T>
             for (int i = 0, imax = itemList.Count; i < imax; i++)
             {
                 DynamicScrollItem item = itemList[i];
-                // Only visible rows are refreshed; hidden rows get new data when they are loaded
-                // again.
-                if (item.widget.isVisible)
+                // Every row in itemList is refreshed, hidden buffered rows included; pooled rows
+                // get new data when they are loaded again.
+                int dataIndex = item.dataIndex;
+                if (dataIndex < itemDataList.Count)
                 {
-                    int dataIndex = item.dataIndex;
-                    if (dataIndex < itemDataList.Count)
+                    if (OnInitItem != null)
                     {
-                        if (OnInitItem != null)
-                        {
-                            OnInitItem(item, itemDataList[dataIndex]);
-                        }
+                        OnInitItem(item, itemDataList[dataIndex]);
                     }
                 }
             }
