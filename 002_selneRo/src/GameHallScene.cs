@@ -390,6 +390,11 @@ public class GameHallScene : MonoBehaviour
             Debug.Log(e.Message);
             mHttpState = HTTPState.Error;
         }
+        catch (Exception e)
+        {
+            Debug.Log(e.Message);
+            mHttpState = HTTPState.Error;
+        }
     }
 
     void OnLevelWasLoaded()
