@@ -7,7 +7,7 @@ using selneRo.Project.Assets.Scripts.DataManager.Friend;
 
 /// <summary>
 /// Fills a fixed set of member slots for one group screen. iPlayerCount counts slots handed out so
-/// far, and the non-friend path uses it directly as a slot index.
+/// far.
 /// </summary>
 public class GroupInviteType : MonoBehaviour
 {
@@ -68,10 +68,11 @@ public class GroupInviteType : MonoBehaviour
                 GroupInviteDataMgr.InTeamPlayerInfo mInTeamerPlayerInfo = TSingleton<GroupInviteDataMgr>.GetInstance().DictInTeamPlayerInfo[CharId];
                 if (null != mInTeamerPlayerInfo)
                 {
-                    // A non-friend goes in the slot at position count - 1, not the first empty
-                    // one. After a kick lowers the count, this can land on a slot that is already
-                    // filled.
-                    mPlayerList[iPlayerCount -1].ShowNoFriendInfo(mInTeamerPlayerInfo.charId, mInTeamerPlayerInfo.serverId, mInTeamerPlayerInfo.headId, mInTeamerPlayerInfo.name, mInTeamerPlayerInfo.isReady,mInTeamerPlayerInfo.headFrame);
+                    // A non-friend leader goes in slot 0; any other non-friend goes in the first
+                    // empty slot.
+                    GroupPlayerItem _slot = TSingleton<MsgInviteDataMgr>.GetInstance().CurTeamnerId == CharId ? mPlayerList[0] : _GetEmptyItem();
+                    if (null != _slot)
+                        _slot.ShowNoFriendInfo(mInTeamerPlayerInfo.charId, mInTeamerPlayerInfo.serverId, mInTeamerPlayerInfo.headId, mInTeamerPlayerInfo.name, mInTeamerPlayerInfo.isReady,mInTeamerPlayerInfo.headFrame);
                 }
             }
         }       
