@@ -75,6 +75,7 @@ public class HonorInfoManager : MonoBehaviour {
             return;
         }
 
+        bool rankChanged = mRankType != rankType;
         mRankType = rankType;
 
         string strTitle = honorData.Title;
@@ -85,7 +86,7 @@ public class HonorInfoManager : MonoBehaviour {
         }
 
         string strIconid = honorData.Icon;
-        if (IconID != strIconid)
+        if (IconID != strIconid || rankChanged)
         {
             IconID = strIconid;
             _SetHonorMedalAndStars(strIconid);
