@@ -321,6 +321,7 @@ public class LocalPanel : NGUIBasePanel
                         UIEventListener.Get(theBtnObj).onClick = this.OnJoin;
                         itemTemple.animation.PlayQueued("AddAnimation2");
                     }
+                    UIEventListener.Get(theBtnObj).onClick = this.OnJoin;
 
                     theBtnObj.transform.FindChild("1").GetComponent<UILabel>().text = name;
                 }
