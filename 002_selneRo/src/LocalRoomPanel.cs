@@ -124,6 +124,7 @@ public class LocalRoomPanel : NGUIBasePanel
 	public override bool Hide()
 	{
 		ResetState();
+		_removeListener();
 
 		return base.Hide();
 	}
@@ -341,7 +342,7 @@ public class LocalRoomPanel : NGUIBasePanel
 
         for (int i = 0; i < PlayItems.Length; i++)
         {
-            if (PlayItems[i].currentPlayer == null || !PlayItems[i].currentPlayer.IsReady)
+            if (!PlayItems[i].gameObject.activeSelf || PlayItems[i].currentPlayer == null || !PlayItems[i].currentPlayer.IsReady)
             {
                 bReady = false;
                 break;
