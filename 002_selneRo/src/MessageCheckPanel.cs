@@ -52,12 +52,14 @@ public class MessageCheckPanel : BaseMessage
         // Clears any cancel callback left over from an earlier call, so cancelling this message
         // never runs a stale callback.
         mCancelCallBack = null;
+        mShowSerial++;
         base.ShowMessage(msg, okCallBack, type);
     }
     
     public void ShowMessage(string msg, OnClickHandler okCallBack, OnClickHandler cancelCallBack, MessageTipType type = MessageTipType.Default)
     {
         mCancelCallBack = cancelCallBack;
+        mShowSerial++;
         base.ShowMessage(msg, okCallBack, type);
     }
 
@@ -67,6 +69,7 @@ public class MessageCheckPanel : BaseMessage
     public void ShowSpecialMessage(string msg, OnClickHandler okCallBack, OnClickHandler cancelCallBack)
     {
         mCancelCallBack = cancelCallBack;
+        mShowSerial++;
         Dictionary<int, string> dicModel = GetSpecialCharDictionary(msg);
         ShowSpecialMessage(msg, dicModel, okCallBack);
     }
@@ -129,13 +132,17 @@ public class MessageCheckPanel : BaseMessage
     /// </summary>
     private void OnClickCancel(GameObject go)
     {
+        int serial = mShowSerial;
         if (mCancelCallBack != null)
         {
             mCancelCallBack();
         }
 
-        _Reset();
-        Hide();
+        if (serial == mShowSerial)
+        {
+            _Reset();
+            Hide();
+        }
     }
 
     #endregion
@@ -157,6 +164,8 @@ public class MessageCheckPanel : BaseMessage
 
     #region 内部成员
     private OnClickHandler mCancelCallBack;
+
+    private int mShowSerial;
     
     private UILabel lbCancel;
 
