@@ -114,10 +114,12 @@ public class MessageOKPanel : NGUIBasePanel
 
     void OnClickOK(GameObject go)
     {
-        if (_callBack != null)
-            _callBack();
+        UnityAction callBack = _callBack;
 
         Hide();
+
+        if (callBack != null)
+            callBack();
     }
 
     public override void Show()
