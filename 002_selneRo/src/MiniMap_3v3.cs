@@ -233,7 +233,7 @@ public class MiniMap_3v3 : BaseBattleMap
                 GameObject prefabObj = GetMapElementPrefab(actor);
                 if (prefabObj == null)
                 {
-                    return;
+                    continue;
                 }
                 role = objMapRoot.xGameAddChild(prefabObj);
                 // Role info is set before the icon is stored. Heroes and towers get their own
@@ -393,7 +393,7 @@ public class MiniMap_3v3 : BaseBattleMap
                 GameObject prefabObj = GetMapAIObjectPrefab(aiActor);
                 if (prefabObj == null)
                 {
-                    return;
+                    continue;
                 }
                 aiRole = objMapRoot.xGameAddChild(prefabObj);
                 if (aiRole != null)
