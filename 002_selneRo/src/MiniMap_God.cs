@@ -67,8 +67,8 @@ public class MiniMap_God : BaseBattleMap
             Debug.LogError("The Prefab is null");
             return;
         }
-        // Each birth event adds a new marker instance under roleRoot; mGodDragon keeps only the
-        // first component it finds.
+        // Each birth event adds a new marker instance under roleRoot; mGodDragon tracks the
+        // component of the latest one.
         GameObject real = xGameUtility.Helper.xGameObjectUtility.xGameAddChild(roleRoot, RolePrefab);
         ShowGodDragon(real.transform, mGodDragonActor.transform);
     }
@@ -104,10 +104,10 @@ public class MiniMap_God : BaseBattleMap
                 dir = MiniMap_GodDragon.DirectionDefine.Right;
             }
 
-            if (null == mGodDragon)
+            if (null == mGodDragon || mGodDragon.transform != dragon)
             {
-                // The component is cached once; later births reuse it even though a new object was
-                // added.
+                // The component is cached per marker; a later birth switches to the newly added
+                // object.
                 mGodDragon = dragon.GetComponent<MiniMap_GodDragon>() as MiniMap_GodDragon;
             }
 
