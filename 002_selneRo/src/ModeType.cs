@@ -223,7 +223,7 @@ public class ModeType : MonoBehaviour
             if (null != col)
             {
                 UIEventListener.Get(col.gameObject).onClick = delegate(GameObject go) {
-                    OnSelectGod();
+                    OnClick();
                 };
             }
         }
