@@ -56,8 +56,8 @@ public class PlayerInfoDisplay : MonoBehaviour {
     void InitComponent()
     {
         Transform rt = transform;
-        // Each child is optional, and a missing one leaves its field null. ChangedRankInfo does
-        // not check for that.
+        // Each child is optional, and a missing one leaves its field null. ChangedRankInfo
+        // checks for that.
         Transform subTrans = rt.Find(GodCupName);
         if(null!=subTrans)
         {
@@ -175,8 +175,8 @@ public class PlayerInfoDisplay : MonoBehaviour {
     {
         if(type==PlayerRankTypeDefine.Outstanding)
         {
-            mGodObj.SetActive(false);
-            mHonorObj.SetActive(true);
+            if (mGodObj) mGodObj.SetActive(false);
+            if (mHonorObj) mHonorObj.SetActive(true);
 
             if (mScoreTitleLabel)
             {
@@ -185,8 +185,8 @@ public class PlayerInfoDisplay : MonoBehaviour {
         }
         else if(type==PlayerRankTypeDefine.Legendary)
         {
-            mGodObj.SetActive(true);
-            mHonorObj.SetActive(false);
+            if (mGodObj) mGodObj.SetActive(true);
+            if (mHonorObj) mHonorObj.SetActive(false);
 
             if (mScoreTitleLabel)
             {
