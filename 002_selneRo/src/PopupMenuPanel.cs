@@ -158,10 +158,12 @@ public class PopupMenuPanel : MonoBehaviour
                         Root.GetChild(j).gameObject.SetActive(false);
                     }
                 }
-                // The first row is marked selected after every rebuild; with an empty contents
-                // list and no children, GetChild(0) throws.
-                selectedBg = Root.GetChild(0).Find("IsSelectedBg").gameObject;
-                selectedBg.SetActive(true);
+                // The first row is marked selected after every rebuild, when any row exists.
+                if (Root.childCount > 0)
+                {
+                    selectedBg = Root.GetChild(0).Find("IsSelectedBg").gameObject;
+                    selectedBg.SetActive(true);
+                }
                 mTable.repositionNow = true;
             }
         }
