@@ -103,51 +103,51 @@ public class SettingEffectController : MonoBehaviour
     {
         if (level == xGameData.FX.FXData.FXBadd.LOW)
         {
-            if (wgtLow.alpha <= HideMarkAlpha)
+            if (wgtLow != null && wgtLow.alpha <= HideMarkAlpha)
             {
                 wgtLow.alpha = 1.0f;
             }
 
-            if (wgtGood.alpha > HideMarkAlpha)
+            if (wgtGood != null && wgtGood.alpha > HideMarkAlpha)
             {
                 wgtGood.alpha = HideMarkAlpha;
             }
 
-            if (wgtPrefect.alpha > HideMarkAlpha)
+            if (wgtPrefect != null && wgtPrefect.alpha > HideMarkAlpha)
             {
                 wgtPrefect.alpha = HideMarkAlpha;
             }
         }
         else if (level == xGameData.FX.FXData.FXBadd.GOOD)
         {
-            if (wgtLow.alpha > HideMarkAlpha)
+            if (wgtLow != null && wgtLow.alpha > HideMarkAlpha)
             {
                 wgtLow.alpha = HideMarkAlpha;
             }
 
-            if (wgtGood.alpha <= HideMarkAlpha)
+            if (wgtGood != null && wgtGood.alpha <= HideMarkAlpha)
             {
                 wgtGood.alpha = 1.0f;
             }
 
-            if (wgtPrefect.alpha > HideMarkAlpha)
+            if (wgtPrefect != null && wgtPrefect.alpha > HideMarkAlpha)
             {
                 wgtPrefect.alpha = HideMarkAlpha;
             }
         }
         else if (level == xGameData.FX.FXData.FXBadd.PREFECT)
         {
-            if (wgtLow.alpha > HideMarkAlpha)
+            if (wgtLow != null && wgtLow.alpha > HideMarkAlpha)
             {
                 wgtLow.alpha = HideMarkAlpha;
             }
 
-            if (wgtGood.alpha > HideMarkAlpha)
+            if (wgtGood != null && wgtGood.alpha > HideMarkAlpha)
             {
                 wgtGood.alpha = HideMarkAlpha;
             }
 
-            if (wgtPrefect.alpha <= HideMarkAlpha)
+            if (wgtPrefect != null && wgtPrefect.alpha <= HideMarkAlpha)
             {
                 wgtPrefect.alpha = 1.0f;
             }
