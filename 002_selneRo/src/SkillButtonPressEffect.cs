@@ -255,12 +255,12 @@ public class SkillButtonPressEffect : IDisposable
     }
 
     /// <summary>
-    /// Called on hero activation. Destroys the ring objects but leaves SkillList entries, which may
-    /// then point to destroyed objects.
+    /// Called on hero activation. Destroys the ring objects and clears the SkillList cache.
     /// </summary>
     public void Reset()
     {
         renders.Clear();
+        SkillList.Clear();
         // Forces SetDisColor to gather materials again from the next ring.
         materials = null;
         HideEffect();
@@ -544,13 +544,15 @@ public class SkillButtonPressEffect : IDisposable
             state.Call(1, 1);
             if (state.Status == 0)
             {
-                reward = state.ToInteger(1);
+                reward = state.ToInteger(-1);
                 state.Pop(1);
             }
             else
             {
-                // On error, the message is left on the stack top and used as the exception text.
-                throw new Exception(state.ToString(-1));
+                // On error, the message is taken from the stack top and used as the exception text.
+                string err = state.ToString(-1);
+                state.Pop(1);
+                throw new Exception(err);
             }
         }
         catch (Exception ex)
@@ -636,7 +638,7 @@ public class SkillButtonPressEffect : IDisposable
             state.Call(2, 1);
             if (state.Status == 0)
             {
-                string item = state.ToString(1);
+                string item = state.ToString(-1);
 
                 // Only the single return value is popped; the function and arguments were consumed
                 // by Call.
@@ -646,7 +648,9 @@ public class SkillButtonPressEffect : IDisposable
             }
             else
             {
-                throw new Exception(state.ToString(-1));
+                string err = state.ToString(-1);
+                state.Pop(1);
+                throw new Exception(err);
             }
         }
         catch (Exception ex)
