@@ -97,9 +97,9 @@ public class UITimer : MonoBehaviour
     {
         while (true == this.enabled)
         {
-            // Counts only while the value is 0 or more. Disabling the component ends the loop
-            // after the current second.
-            if (startTime >= 0)
+            // Counts down only while the value is above 0, and up while it is 0 or more.
+            // Disabling the component ends the loop after the current second.
+            if (startTime > 0 || (CurrentTimeType == TimeType.CountUp && startTime >= 0))
             {
                 yield return new WaitForSeconds(1f);
                 if (CurrentTimeType == TimeType.CountDown)
@@ -137,6 +137,10 @@ public class UITimer : MonoBehaviour
         else if (timeFormat == TimeFormat.Hour_Minutes_Second)
         {
             timeString = string.Format("{0}:{1}:{2}", hour.ToString("D2"), minute.ToString("D2"), second.ToString("D2"));
+        }
+        else if (timeFormat == TimeFormat.Second)
+        {
+            timeString = startTime.ToString();
         }
 
         return timeString;
