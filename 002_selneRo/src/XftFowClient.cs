@@ -195,6 +195,17 @@ public class XftFowClient : MonoBehaviour
             {
                 XftFogOfWar.GetInstance().AddClient(this);
             }
+            if (null != m_actor)
+            {
+                m_actor.Alive.AddListener(updateAlive);
+            }
+        }
+        else
+        {
+            if (null != m_actor)
+            {
+                m_actor.ExposeTime.AddListener(UpdateExposeTime);
+            }
         }
     }
 
@@ -212,7 +223,7 @@ public class XftFowClient : MonoBehaviour
             }
             if (null != m_actor)
             {
-                // The Alive listener is removed on disable and is not added back in OnEnable.
+                // The Alive listener is removed on disable and added back in OnEnable.
                 m_actor.Alive.RemoveListener(updateAlive);
             }          
         }
