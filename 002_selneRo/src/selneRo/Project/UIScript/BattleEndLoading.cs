@@ -11,6 +11,7 @@ namespace selneRo.Project.UIScript
             // Keeps the panel alive through scene loads, so it stays on screen across the change
             // after a battle.
             DontDestroyOnLoad(gameObject);
+            StartCoroutine(_FinishAll());
         }
 
         protected override void OnDestroy()
