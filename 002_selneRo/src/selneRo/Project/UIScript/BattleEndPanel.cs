@@ -323,6 +323,10 @@ namespace selneRo.Project.UIScript
                     mReportBtn.SetActive(false);
                 }
             }
+            else if(mReportBtn != null)
+            {
+                mReportBtn.SetActive(true);
+            }
         }
 
         private void _GetBattleReporter()
