@@ -89,6 +89,7 @@ namespace selneRo.Project.UIScript
             UIEventManager.Instance.RemoveEventListener(UIEventDefine.NormalEvent.BattleShop_ShowPanel, OnShowShopPanel);
             UIEventManager.Instance.RemoveEventListener(UIEventDefine.NormalEvent.BattleShop_HidePanel, OnHideShopPanel);
             TSingleton<LevelEventManager>.GetInstance().RemoveEventListener("level_event_combat_end", OnBattleEnd);
+            TSingleton<LevelEventManager>.GetInstance().RemoveBattleGoldListener(OnBattleGoldChanged);
         }
 
         void _OnBattleStartStateChanged(bool cur, bool last)
