@@ -85,7 +85,7 @@ namespace selneRo.Project.UIScript
             // mCurFriend.
             TSingleton<SummonerIconMgr>.GetInstance().GetCharIcon(friend.BelongServerID, friend.CharIcon, delegate(object obj)
             {
-                if (this.texFriendHead)
+                if (this.texFriendHead && this.mCurFriend == friend)
                 {
                     this.texFriendHead.mainTexture = (Texture)TSingleton<SummonerIconMgr>.GetInstance().GetCharIcon(friend.BelongServerID, friend.CharIcon);
                 }
