@@ -593,8 +593,8 @@ namespace selneRo.Project.UIScript
                 else
                 {
                     // CheckVisible returns true for an opaque pixel, which means a reachable spot,
-                    // so a fling stops inside the area, not at its border.
-                    if (CheckVisible(mCameraRoot.position))
+                    // so an edge is reported only where the spot is not reachable.
+                    if (!CheckVisible(mCameraRoot.position))
                     {
                         return true;
                     }
