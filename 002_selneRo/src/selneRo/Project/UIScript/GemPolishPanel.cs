@@ -442,6 +442,11 @@ namespace selneRo.Project.UIScript
                     UIAnimationHelper.Instance.PlayAnimation(mAnimation, strPolishAnim, true, 1f);
                 if (gameObject.activeSelf)
                     StartCoroutine(_WaitPolishAnim());
+                else
+                {
+                    bClickPolish = false;
+                    bResult = false;
+                }
             }
             else
             {
