@@ -519,6 +519,10 @@ namespace selneRo.Project.UIScript
         {
             if (type == null)
             {
+                return;
+            }
+            if (type == null)
+            {
                 type.gameObject.SetActive(true);
                 type = type.gameObject.GetComponent<GroupInviteType>();
             }
