@@ -61,6 +61,7 @@ namespace selneRo.Project.UIScript
 
         void OnDestroy()
         {
+            TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.RemoveListener(_OnBattleStartStateChanged);
             RemoveEquipmentListener();
         }
 
@@ -143,8 +144,8 @@ namespace selneRo.Project.UIScript
                     equipFrameIcons[slotIndex].SetSprite(itemData.FrameIcon);
                 }
 
-                // The count is shown only for stacks. When a stack drops to 1, the label is left
-                // as it was.
+                // The count is shown only for stacks. When a stack drops to 1, the label is
+                // hidden.
                 if (_curHeroBag.getSlot(slotIndex).ItemCount > 1)
                 {
                     if (numLabels[slotIndex] != null)
@@ -152,6 +153,10 @@ namespace selneRo.Project.UIScript
                         numLabels[slotIndex].enabled = true;
                         numLabels[slotIndex].text = string.Empty + _curHeroBag.getSlot(slotIndex).ItemCount;
                     }
+                }
+                else if (numLabels[slotIndex] != null)
+                {
+                    numLabels[slotIndex].enabled = false;
                 }
             }
             else
