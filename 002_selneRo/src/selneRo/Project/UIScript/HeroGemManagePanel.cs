@@ -144,8 +144,12 @@ namespace selneRo.Project.UIScript
                 CurrentGemPageID = mGemPageMenu.CurrentPageID;
 
                 ShowGemEquipInfo(CurrentGemPageID);
-                // _GetGemPage returns null for an unknown page id, which throws here.
-                ShowAttrTotalInfo(_GetGemPage(CurrentGemPageID).EquipInscriptions);
+                // _GetGemPage returns null for an unknown page id; the bonus display is then skipped.
+                InscriptionPage page = _GetGemPage(CurrentGemPageID);
+                if (page != null)
+                {
+                    ShowAttrTotalInfo(page.EquipInscriptions);
+                }
             }
         }
 
@@ -249,7 +253,11 @@ namespace selneRo.Project.UIScript
                 CurrentGemPageID = mGemPageMenu.CurrentPageID;
 
                 ShowGemEquipInfo(CurrentGemPageID);
-                ShowAttrTotalInfo(_GetGemPage(CurrentGemPageID).EquipInscriptions);
+                InscriptionPage page = _GetGemPage(CurrentGemPageID);
+                if (page != null)
+                {
+                    ShowAttrTotalInfo(page.EquipInscriptions);
+                }
             }
         }
 
