@@ -41,7 +41,7 @@ namespace selneRo.Project.UIScript
 
         void Start()
         {
-            // The listener is never removed, so every battle state change, not only the start,
+            // The listener stays until destroy, so every battle state change, not only the start,
             // binds the hero again.
             TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.AddListener(_OnBattleStartStateChanged);
         }
@@ -55,6 +55,7 @@ namespace selneRo.Project.UIScript
 
         void OnDestroy()
         {
+            TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.RemoveListener(_OnBattleStartStateChanged);
             _ClearListener();
         }
 
