@@ -81,6 +81,7 @@ void RemoveEvent()
 void OnDestroy()
 {
 	RemoveEvent();
+	UserItemOwnStateMgr.GetInstance().RemoveItemOwnStateListner(StoreItem.BelongingType.Weapon, mCurHeroWeaponId, _OnOwnStateChanged);
 }
 
 
