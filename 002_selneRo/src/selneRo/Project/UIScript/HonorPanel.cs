@@ -683,11 +683,14 @@ namespace selneRo.Project.UIScript
             InitFriendsHonorInfo();
             InitGodInfo();
 
-            // Only the God page refreshes its list in place here. The Honor list data is rebuilt
-            // but not pushed to the scroll view.
+            // The Honor and God pages refresh their lists in place here.
             if (currentHonorPage == HonorPage.God)
             {
                 UpdateListInfo(mGodList);
+            }
+            else if (currentHonorPage == HonorPage.Honor)
+            {
+                UpdateListInfo(mHonorList);
             }
 
 
