@@ -63,16 +63,6 @@ namespace selneRo.Project.UIScript
             {
                 lbFriendName.text = friendData.FriendName;
             }
-            // The icon is requested with a callback and fetched again inside it, where it is
-            // assigned; the texture is only set once the callback fires.
-            xGameUtility.TSingleton<RemoteScript.SummonerIconMgr>.GetInstance().GetCharIcon(friendData.ServerID, friendData.FriendHead, (ob) =>
-            {
-                if (texFriendHead)
-                {
-                    texFriendHead.mainTexture = xGameUtility.TSingleton<RemoteScript.SummonerIconMgr>.GetInstance().GetCharIcon(friendData.ServerID, friendData.FriendHead) as Texture;
-                }
-            });
-
             // Rows are reused for different friends, so the listener on the previous friend must
             // be removed before attaching to the new one, or old state changes would repaint this
             // row.
@@ -80,11 +70,22 @@ namespace selneRo.Project.UIScript
             {
                 mCurFriend.CurrentState.RemoveListener(_OnFriendStateChanged);
             }
-            // The badges are only updated on a state change, not immediately when the row is
-            // filled.
+            // The badges are set from the current state when the row is filled, and updated on
+            // each state change.
+            SetFriendState(friendData.CurrentState.Value);
             friendData.CurrentState.AddListener(_OnFriendStateChanged);
 
             mCurFriend = friendData;
+
+            // The icon is requested with a callback and fetched again inside it, where it is
+            // assigned; the texture is only set once the callback fires.
+            xGameUtility.TSingleton<RemoteScript.SummonerIconMgr>.GetInstance().GetCharIcon(friendData.ServerID, friendData.FriendHead, (ob) =>
+            {
+                if (texFriendHead && mCurFriend == friendData)
+                {
+                    texFriendHead.mainTexture = xGameUtility.TSingleton<RemoteScript.SummonerIconMgr>.GetInstance().GetCharIcon(friendData.ServerID, friendData.FriendHead) as Texture;
+                }
+            });
         }
 
         private void _OnFriendStateChanged(FriendInviteState curState, FriendInviteState lastState)
