@@ -413,9 +413,8 @@ namespace selneRo.Project.UIScript
             LoadingPanel _loadingPanel = UIManager.Instance.GetPanel<LoadingPanel>(UIDefine.LoadingPanelPrb);
             _loadingPanel.Show();
 
-            // This is an if, not a while. It waits at most one frame, and if the result is still
-            // Waiting after that, the Success branch below is skipped and the tutorial step ends.
-            if (TSingleton<UserData>.GetInstance().LoginData.NewPlayerCourseRet == LoginProcessResult.Waiting)                
+            // This waits until the tutorial result is no longer Waiting.
+            while (TSingleton<UserData>.GetInstance().LoginData.NewPlayerCourseRet == LoginProcessResult.Waiting)
             {
                 yield return 0;
             }
