@@ -57,6 +57,7 @@ namespace selneRo.Project.UIScript
 
         public override void Show()
         {
+            StopCoroutine("_DelayHide");
             base.Show();
             _InitWhenShow();
         }
@@ -167,10 +168,9 @@ namespace selneRo.Project.UIScript
         private void _InitWhenShow()
         {
             List<FriendData> applyList = FriendSystem.Instance.ApplyList;
-            // The friend request count is cached for _CheckMessageCount. The mail count is only
-            // set by mail callbacks, so on the first Show it keeps its last value, which starts at
-            // zero.
+            // The friend request and mail counts are cached for _CheckMessageCount.
             iFriendApplyCount = applyList.Count;
+            iMailCount = TSingleton<MailSystem>.GetInstance().MailCount;
             _UpdateFriendApplyList(applyList);
 
             List<MailInfo> mailList = TSingleton<MailSystem>.GetInstance().MailList;
