@@ -58,6 +58,7 @@ namespace selneRo.Project.UIScript
                 return;
             }
 
+            StopCoroutine("PlayHideAnimation");
             base.Show();
             if (mAnimation != null)
             {
