@@ -47,6 +47,7 @@ namespace selneRo.Project.UIScript
 
         public override void Show()
         {
+            StopAllCoroutines();
             base.Show();
             if (null != _tweenPos)
             {
