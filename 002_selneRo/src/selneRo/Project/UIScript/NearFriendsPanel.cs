@@ -305,15 +305,15 @@ namespace selneRo.Project.UIScript
         }
 
         /// <summary>
-        /// param is the number of players found. Values outside 0..4 leave the list as it is;
-        /// entries with Id -1 are skipped.
+        /// param is the number of players found; at most four are listed. Negative values leave
+        /// the list as it is; entries with Id -1 are skipped.
         /// </summary>
         private void _OnNotifyResearch(object param)
         {
             Debug.Log("_OnNotifyResearch" + (int)param);
             const int CONST_MAX_COUNT = 4;
             int count = (int)param;
-            if (count >= 0 && count <= CONST_MAX_COUNT)
+            if (count >= 0)
             {
                 //只显示4个人
                 int maxCount = (count >= CONST_MAX_COUNT) ? CONST_MAX_COUNT : count;
