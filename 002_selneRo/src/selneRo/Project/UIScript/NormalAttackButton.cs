@@ -286,11 +286,9 @@ namespace selneRo.Project.UIScript
 
         private void _GetObject(DynamicCharactor hero)
         {
-            // The ring is created once and stays attached to the first hero's foot. Later heroes
-            // reuse it without being re-parented or rescaled.
-            if (null != m_attackEffectTrans) return;
-
-            m_attackEffectTrans = (GameObject)TSingleton<TEngineGameObjectCachePool>.GetInstance().GetObject("Effect/SkillSelectEffect/skillplane_c1", Vector3.zero, true);
+            // The ring is created once. Later heroes reuse it, re-parented and rescaled below.
+            if (null == m_attackEffectTrans)
+                m_attackEffectTrans = (GameObject)TSingleton<TEngineGameObjectCachePool>.GetInstance().GetObject("Effect/SkillSelectEffect/skillplane_c1", Vector3.zero, true);
             if (null != m_attackEffectTrans && BvEventProcess.Instance.CurActiveHero != null)
             {
                 m_attackEffectTrans.transform.parent = xGameObjectUtility.FindTransform(hero.transform, GlobalDefine.PLAYER_FOOT_NAME);
