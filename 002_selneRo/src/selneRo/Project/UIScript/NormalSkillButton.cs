@@ -142,6 +142,7 @@ namespace selneRo.Project.UIScript
 
         private void OnDestroy()
         {
+            TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.RemoveListener(OnBattleStartStateChanged);
             if (mCurSkillModel == null) return;
             RemoveEvent();
         }
