@@ -127,6 +127,7 @@ public class SelectHeroPanel : NGUIBasePanel
 	private void InitListeners()
 	{
 		InitSelfConfirmStateListener();
+		InitDisconnectEvent();
 
 		TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.EUILogic_OnSelectedHeroSuccess, _OnSelectedHeroSuccess);
 		TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.EUILogic_NotifyConfirmSelectHeroResult, _OnNotifyConfirmSelectHeroResult);
@@ -137,6 +138,7 @@ public class SelectHeroPanel : NGUIBasePanel
 	private void RemoveListeners()
 	{
 		RemoveSelfConfirmStateListener();
+		RemoveDisconnectEvent();
 
 		TSingleton<UILogicManager>.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.EUILogic_OnSelectedHeroSuccess, _OnSelectedHeroSuccess);
 		TSingleton<UILogicManager>.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.EUILogic_NotifyConfirmSelectHeroResult, _OnNotifyConfirmSelectHeroResult);
