@@ -923,7 +923,7 @@ namespace selneRo.Project.UIScript
         /// <summary>
         /// The payload is a store id. A non-int payload is logged and ignored. A HERO item maps
         /// directly to its hero; a SKIN item maps through its skin data. An unknown item leaves the
-        /// hero art alone but still updates the price.
+        /// hero art alone and shows the cannot-buy info without a price.
         /// </summary>
         private void OnSkinItemSelected(object param)
         {
@@ -957,7 +957,7 @@ namespace selneRo.Project.UIScript
             else if (skinStoreItem.Beloning == StoreItem.BelongingType.SKIN)
             {
                 // 如果出现任何异常 就会返回NULL
-                HeroSkinsData skinData = TSingleton<HeroSkinsDataManager>.GetInstance().GetDataByID(skinStoreItem.ID);
+                HeroSkinsData skinData = TSingleton<HeroSkinsDataManager>.GetInstance().GetDataByID(skinStoreItem.ItemID);
                 if (skinData != null)
                 {
                     heroRoleId = skinData.HeroID;
@@ -1009,9 +1009,9 @@ namespace selneRo.Project.UIScript
                 lbBuyButtonText.text = UIHelper.getString(107);
             }
 
-            // Skin items always show the owned tip here and return before the skin is applied and
-            // before the price is shown. Only hero items reach the code below.
-            if (skinStoreItem.Beloning == StoreItem.BelongingType.SKIN)
+            // Items of an unknown type show the owned tip here and return before the price is
+            // shown. Hero and skin items reach the code below.
+            if (skinStoreItem.Beloning != StoreItem.BelongingType.HERO && skinStoreItem.Beloning != StoreItem.BelongingType.SKIN)
             {
                 // 显示无法购买的原因
                 objCanBuyRoot.SetActive(false);
