@@ -151,7 +151,7 @@ namespace selneRo.Project.UIScript
             {
                 for(int i = 0; i < _lineList.Count; ++i)
                 {
-                    _lineList[i].SetActive(false);
+                    if(null != _lineList[i]) _lineList[i].SetActive(false);
                 }
                 _lineList.Clear();
                 // Raised before drawing so every slot, this one included, clears its PreNodeList
