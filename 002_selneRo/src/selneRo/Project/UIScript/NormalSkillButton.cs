@@ -78,6 +78,8 @@ namespace selneRo.Project.UIScript
             // true. This lets the hero be chosen after the button exists.
             LevelInfoManager inst = TSingleton<LevelInfoManager>.GetInstance();
             inst.m_BattleStarted.AddListener(OnBattleStartStateChanged);
+            // A button added in a running battle (the active hero changed) binds at once.
+            OnBattleStartStateChanged(inst.m_BattleStarted.Value, false);
             
         }
 

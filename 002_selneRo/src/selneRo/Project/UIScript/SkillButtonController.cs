@@ -84,6 +84,11 @@ namespace selneRo.Project.UIScript
             LevelEventManager.GetInstance().AddEventListener("level_event_active_actor", _OnActiveActorChanged);
         }
 
+        private void OnDestroy()
+        {
+            LevelEventManager.GetInstance().RemoveEventListener("level_event_active_actor", _OnActiveActorChanged);
+        }
+
         private void _OnActiveActorChanged(System.Object raiser, System.EventArgs e)
         {
             ActiveActorChangeArgs args = e as ActiveActorChangeArgs;
@@ -119,10 +124,14 @@ namespace selneRo.Project.UIScript
                 {
                     // MaxUseTimes above 1 selects the multi-use button, and 1 or less selects the
                     // single-use one. A missing level-1 row adds no button.
+                    foreach (NormalSkillButton oldButton in GetComponents<NormalSkillButton>())
+                    {
+                        Destroy(oldButton);
+                    }
                     if (skillLevelModel.MaxUseTimes > 1)
                     {
-                        // Every accepted event adds another button component. The earlier ones
-                        // stay, and InitParams runs only once per component.
+                        // Every accepted event replaces the earlier button components with a new
+                        // one, and InitParams runs only once per component.
                         AddSkillButton<TimoSkillButton>();
                     }
                     else
