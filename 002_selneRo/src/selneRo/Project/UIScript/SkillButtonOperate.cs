@@ -237,6 +237,13 @@ namespace selneRo.Project.UIScript
 
         }
 
+        void OnDestroy()
+        {
+            LevelInfoManager.GetInstance().m_BattleStarted.RemoveListener(OnBattleStartStateChanged);
+            LevelEventManager.GetInstance().RemoveEventListener("level_event_actor_buttoninput_controll", _OnInputControllEvent);
+            LevelEventManager.GetInstance().RemoveEventListener("level_event_active_actor", _OnActiveActorChanged);
+        }
+
         void Update()
         {
             if (Buttoncontroller != null)
