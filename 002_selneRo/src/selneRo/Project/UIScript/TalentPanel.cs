@@ -527,6 +527,9 @@ namespace selneRo.Project.UIScript {
 
         private void _ResetWhenHide() {
             // Turns off unlock effects so they do not replay when the panel opens again.
+            if (talentItems == null) {
+                return;
+            }
             for (int i = 0, value = talentItems.Length; i < value; ++i) {
                 TalentItem talentItem = talentItems[i];
                 if (talentItem != null) {
