@@ -212,9 +212,9 @@ namespace selneRo.Project.UIScript
             DynamicCharactor charactor = CharactorHelper.AddRole(id, spawnID,controlMode,TeamID);
             if (null == charactor)
             {
-                // This only logs. The lines below still use charactor, so they run on a null value
-                // when AddRole fails.
+                // Logs the failure and stops here, since the lines below use charactor.
                 Debug.LogError(string.Format("excute add player action failed, {0} {1}", this.GetType().Name, MethodInfo.GetCurrentMethod().Name));
+                return;
             }
 
             // set team current hero
