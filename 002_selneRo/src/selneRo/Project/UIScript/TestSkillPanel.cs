@@ -382,6 +382,7 @@ namespace selneRo.Project.UIScript
             if (null == charactor)
             {
                 Debug.LogError(string.Format("excute add player action failed, {0} {1}", this.GetType().Name, MethodInfo.GetCurrentMethod().Name));
+                return;
             }
             else if (weaponId != -1)
             {
