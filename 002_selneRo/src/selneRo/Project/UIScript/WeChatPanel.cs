@@ -200,6 +200,7 @@ namespace selneRo.Project.UIScript
             RenderTexture.active = currentRT;
             UnityEngine.Object.Destroy(rt);
             byte[] bytes = imageOverview.EncodeToJPG();
+            UnityEngine.Object.Destroy(imageOverview);
             string filename = "WeChat-" + heroRoleId + ".jpg";
             string path = Application.persistentDataPath + "/WeChat/" + filename;
             string dirWeChat = Application.persistentDataPath + "/WeChat/";
