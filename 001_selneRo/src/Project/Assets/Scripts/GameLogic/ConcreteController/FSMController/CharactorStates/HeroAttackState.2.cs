@@ -680,8 +680,16 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
             if (iCur == m_iAttackSkillID) {
                 return;
             }
+            HeroSkillModel model = m_context.GetSkillModelBySkillID(m_iAttackSkillID);
+            if (model != null) {
+                model.level.RemoveListener(_SkillLevelChanged);
+            }
 
             m_iAttackSkillID         = iCur;
+            model = m_context.GetSkillModelBySkillID(m_iAttackSkillID);
+            if (model != null) {
+                model.level.AddListener(_SkillLevelChanged);
+            }
 
             m_icurAnimIndex         = 0;
             // The animation cycle restarts at the first variant whenever the attack skill changes.
