@@ -6,7 +6,7 @@ using System;
 
 namespace selneRo.RemoteScript.Struct.OB.OBRecord.Msg
 {
-    class OBGetRecordByIDSend : AutoISender<OBSearchRecordByIDSend>, ISender
+    class OBGetRecordByIDSend : AutoISender<OBGetRecordByIDSend>, ISender
     {
         private int m_nBattleServerID;
         private int m_nCombatID;
@@ -57,7 +57,7 @@ namespace selneRo.RemoteScript.Struct.OB.OBRecord.Msg
         }
     }
 
-    class OBGetRecordByIDRev : AutoIReceriver<OBRequestRecordRev>, IReceriver
+    class OBGetRecordByIDRev : AutoIReceriver<OBGetRecordByIDRev>, IReceriver
     {
         private CRecordInfo m_recInfo;
 
