@@ -91,14 +91,15 @@ public class BaseMessage : NGUIBasePanel
     }
 
     /// <summary>
-    /// The callback runs before Hide, so it may open another message.
+    /// The box hides before the callback runs, so the callback may open another message.
     /// </summary>
     private void _OnClickOK(GameObject go)
     {
-        if (mOkCallBack != null)
-        {
-            mOkCallBack();
-        }
+        OnClickHandler okCallBack = mOkCallBack;
         Hide();
+        if (okCallBack != null)
+        {
+            okCallBack();
+        }
     }
 }
