@@ -114,10 +114,9 @@ public class BattleBigMap_3V3 : BaseBattleMap
 			else if(actor.gameObject != null)
 			{
                 GameObject prefab = GetMapElementPrefab(actor);
-                // A missing prefab ends the whole refresh, so later towers and the dead-tower
-                // hiding are skipped.
+                // A missing prefab skips only this tower.
                 if (prefab == null)
-                    return;
+                    continue;
                 role = xGameObjectUtility.xGameAddChild(objMapRoot, prefab);
                 _InitSetRoleInfo(actor, role);
 				if(role != null)
