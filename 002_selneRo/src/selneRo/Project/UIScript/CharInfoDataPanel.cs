@@ -690,12 +690,14 @@ namespace selneRo.Project.UIScript
 
                 if (luaState.Status == UniLua.ThreadStatus.LUA_OK)
                 {
-                    // Reads the result from stack index 1, the bottom of the stack, not the top.
-                    cost = luaState.ToInteger(1);
+                    // Reads the result from the top of the stack.
+                    cost = luaState.ToInteger(-1);
                 }
                 else
                 {
-                    throw new System.Exception(luaState.ToString(-1));
+                    string err = luaState.ToString(-1);
+                    luaState.Pop(1);
+                    throw new System.Exception(err);
                 }
                 luaState.Pop(1);
             }
