@@ -81,6 +81,7 @@ namespace selneRo.Project.UIScript
         void OnDestroy()
         {
             this.RemoveEvent();
+            selneRo.GameLogic.Store.UserItemOwnStateMgr.GetInstance().RemoveItemOwnStateListner(StoreItem.BelongingType.HeroSkin, this.mCurHeroSkinId, this._OnOwnStateChanged);
         }
 
         #region interface
