@@ -1,9 +1,13 @@
 using System;
+using System.Collections.Generic;
+using PlayerUIManager;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager.CombatReporter;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
+using selneRo.Project.UIScript;
+using UnityEngine;
 using xGameUtility;
 using Xunit;
 
@@ -53,6 +57,23 @@ namespace selneRo.Tests
                 TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.OnGameStateChanged,
                     new GameStateChangeParam { lastStateType = GameState.GameState_Battle, nextStateType = before });
                 TSingleton<LevelInfoManager>.GetInstance().WinTeam.Value = 0;
+            }
+        }
+
+        // a won battle with base gold, first-win gold and promise gold together: the reward screen's bonus line shows all three
+        [Fact]
+        public void RewardScreenShowsGoldFirstWinAndPromiseGold()
+        {
+            BattleEndRewardPanel reward = UIManager.Instance.GetPanel<BattleEndRewardPanel>(UIDefine.BattleEndRewardPrefab);
+            try
+            {
+                Transform center = reward.transform.Find("Content/Center2");
+                center.GetComponent<BattleEndRewardType>().UpdateRewardInfo(true, false, 30, 20, 100, new Dictionary<int, int>());
+                Assert.Equal("100+30+20", center.Find("RewardGold/Num3").GetComponent<UILabel>().text);
+            }
+            finally
+            {
+                UnityEngine.Object.DestroyImmediate(reward.gameObject);
             }
         }
     }

@@ -17,6 +17,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect;
+using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using UnityEngine;
@@ -214,7 +215,7 @@ namespace selneRo.Tests
 
         // A normal attack in a level (PVE): the attacker must be free to attack (state 3003) and the hit roll falls
         // under its hit chance (every actor starts at 10000, a sure hit); attack damage 170 against armor 40 makes a
-        // hit of 121 (requested, for the server and the damage buffs: the level takes no HP for a normal attack),
+        // hit of 121 (requested, and taken off the tower's HP in a level of its own),
         // and with the critical rate at 10000 the hit is critical and adds half (critical damage 5000).
         [Fact]
         public void NormalAttackLandsAndCritsByTheCriticalRate()
@@ -235,6 +236,7 @@ namespace selneRo.Tests
                     DamageInfo hit = Hit(b, 0);
                     hit.eSourceType = EDamageSourceType.EDST_ATTACK;
                     TSingleton<CombatStrategy>.GetInstance().RequestDamage(hit);
+                    Assert.Equal(4000 - 121, b.Value(b.Tower, HP));
 
                     b.SetValue(b.Hero, CRIT_RATE, 10000);
                     hit = Hit(b, 0);
@@ -286,6 +288,20 @@ namespace selneRo.Tests
                 param.raiser = b.Hero;
                 param.listTarget.Add(b.Hero);
                 Assert.True(TSingleton<SkillEffectInvoker>.GetInstance().InvokeEffect(heal.ID, param));
+                Assert.Equal(1100, b.Value(b.Hero, HP));
+            }
+        }
+
+        // A heal with no raiser (an absorb's heal, AbsorbInstEffectCmd: a fixed value, no cap) is sent and applied all
+        // the same: HP 1000 goes to 1100.
+        [Fact]
+        public void HealWithNoRaiserGivesItsValue()
+        {
+            using (BattleTestSides b = new BattleTestSides(CombatMapMode.PVE))
+            {
+                b.SetValue(b.Hero, HP, 1000);
+                HealParam heal = new HealParam { raiser = null, healTarget = b.Hero, healType = HealParam.HealType.HP, healMethod = HealParam.HealMethod.FIX_VALUE, healValue = 100, healMaxValue = int.MaxValue, sourcetype = b.Hero.staticData.RoleType };
+                TSingleton<CombatStrategy>.GetInstance().RequestHeal(heal);
                 Assert.Equal(1100, b.Value(b.Hero, HP));
             }
         }
@@ -591,6 +607,62 @@ namespace selneRo.Tests
                 b.Tower.Update(2.6f, 0.1f);
                 Assert.Equal(armor + 30, b.Value(b.Tower, ARMOR));
                 b.Hero.Alive.Value = true;
+            }
+        }
+
+        // A rotate hit (RotateDamageEffectCmd, parameter 6 = 3) and a teleport attack (TeleAttackEffectCmd, base type 3)
+        // of real damage: the skill's own 50 (fixed 50, no attribute share) is the hit's damage; the total stage (AD
+        // and AP only, both 0 here) does not replace it.
+        [Fact]
+        public void RealDamageHitKeepsItsDamage()
+        {
+            SkillEffectData rotate = new SkillEffectData { ID = 990711, IsCanCritical = false };
+            rotate.Params[3] = 50;
+            rotate.Params[4] = 2;
+            rotate.Params[6] = 3;
+            SkillEffectData tele = new SkillEffectData { ID = 990712, IsCanCritical = false };
+            tele.Params[0] = 1;
+            tele.Params[1] = 50;
+            tele.Params[2] = 3;
+            using (BattleTestSides b = new BattleTestSides(CombatMapMode.PVE))
+            using (new TestEffects(rotate, tele))
+            {
+                b.SetValue(b.Hero, 2572, 100);
+                DamageInfo hit = Hit(b, rotate.ID);
+                Assert.True(RotateDamageEffectCmd.Process(hit));
+                Assert.Equal(50, hit.iDamage);
+                hit = Hit(b, tele.ID);
+                Assert.True(TeleAttackEffectCmd.Process(hit));
+                Assert.Equal(50, hit.iDamage);
+            }
+        }
+
+        // Mana steal (AttributeDamageCmd.NotifyProcess, vampire type MP): a hit of 200 on an enemy hero (towers give
+        // nothing back) with the hero's mana-absorb rate at 25 gives back 50 MP, not HP.
+        [Fact]
+        public void ManaStealGivesBackMana()
+        {
+            SkillEffectData steal = new SkillEffectData { ID = 990713, VampireType = SkillEffectDataDefine.EEffectVampireType.MP };
+            using (BattleTestSides b = new BattleTestSides(CombatMapMode.PVE))
+            using (new TestEffects(steal))
+            {
+                DynamicCharactor enemy = BattleTestSides.Spawn(211, 903, 2, new Vector3(1.5f, 0, 1.5f));
+                try
+                {
+                    b.SetValue(b.Hero, HP, 1000);
+                    b.SetValue(b.Hero, MP, 100);
+                    b.SetValue(b.Hero, 2471, 25);
+                    DamageInfo hit = Hit(b, steal.ID);
+                    hit.iDefencerID = 903;
+                    hit.iDamage = 200;
+                    AttributeDamageCmd.NotifyProcess(hit);
+                    Assert.Equal(150, b.Value(b.Hero, MP));
+                    Assert.Equal(1000, b.Value(b.Hero, HP));
+                }
+                finally
+                {
+                    BattleTestSides.Remove(enemy);
+                }
             }
         }
     }

@@ -141,6 +141,43 @@ namespace selneRo.Tests
             }
         }
 
+        // A message box whose OK (or, on the confirm box, cancel) callback opens the next message on the same
+        // box leaves that next message on screen.
+        [Fact]
+        public void CallbackMessageStaysOnScreen()
+        {
+            // a level an earlier case left queued loads first
+            EngineLoop.RunFrame(0.02f);
+            GameObject root = UIRoot();
+            try
+            {
+                MessageOKPanel ok = UIManager.Instance.GetPanel<MessageOKPanel>(UIDefine.MessageOKPrefab);
+                ok.ShowMessage("first", () => ok.ShowMessage("second"));
+                GameObject okButton = ok.transform.Find("Animation/Content/Button").gameObject;
+                UIEventListener.Get(okButton).onClick(okButton);
+                EngineLoop.RunFrame(1f);
+                EngineLoop.RunFrame(1f);
+                Assert.True(ok.IsShow);
+                Assert.Equal("second", ok.transform.Find("Animation/Content/Label").GetComponent<UILabel>().text);
+
+                MessageCheckPanel check = UIManager.Instance.GetPanel<MessageCheckPanel>(UIDefine.MessageCheckPrefab);
+                check.ShowMessage("sure?", null, () => check.ShowMessage("next", null, null));
+                GameObject cancel = check.transform.Find("Animation/Content/ButtonCancel").gameObject;
+                UIEventListener.Get(cancel).onClick(cancel);
+                Assert.True(check.IsShow);
+                Assert.Equal("next", check.transform.Find("Animation/Content/Label").GetComponent<UILabel>().text);
+
+                check.ShowMessage("sure?", () => check.ShowMessage("again", null, null), null);
+                GameObject checkOk = check.transform.Find("Animation/Content/Button").gameObject;
+                UIEventListener.Get(checkOk).onClick(checkOk);
+                Assert.True(check.IsShow);
+            }
+            finally
+            {
+                ClearScreens(root);
+            }
+        }
+
         // An account that must be activated gets the activation step (1/114); a refused code (1/115 with an
         // error) leaves the activation screen up, an accepted one closes it.
         [Fact]

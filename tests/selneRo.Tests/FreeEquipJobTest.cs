@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using selneRo.GameLogic.Others;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.RemoteScript;
+using UnityEngine;
 using xGameUtility;
 using Xunit;
 
@@ -54,6 +55,26 @@ namespace selneRo.Tests
             List<object> changed = HallPackets.Raised(UILogicEventDefine.EUILogicEvent.FreeEquipChangeNotice, () => HallPackets.DeliverCombat(126, s => { s.WriteInt(0); s.WriteInt(0); }));
             Assert.Empty(changed);
             Assert.Equal(100, system.costMoney);
+        }
+
+        // a pick the server refuses for want of money (50/127 result 0) leaves the death panel's offer open
+        [Fact]
+        public void APickRefusedForMoneyKeepsTheOffer()
+        {
+            GameObject panel = (GameObject)Object.Instantiate(Resources.Load("UIPrefab/BattleView0613/GetEquip"));
+            try
+            {
+                EngineLoop.RunFrame(0.02f);
+                HallPackets.DeliverCombat(125, s => { s.WriteByte(8); s.WriteShort(1); s.WriteInt(10001); s.WriteInt(10001); s.WriteInt(100); });
+                GameObject offer = panel.transform.Find("Left").gameObject;
+                Assert.True(offer.activeSelf);
+                HallPackets.DeliverCombat(127, s => s.WriteByte(0));
+                Assert.True(offer.activeSelf);
+            }
+            finally
+            {
+                Object.DestroyImmediate(panel);
+            }
         }
     }
 }

@@ -1,7 +1,10 @@
 using System.Collections.Generic;
+using PlayerUIManager;
 using selneRo.GameLogic.Others.GemSystem;
 using selneRo.GameLogic.Others.InscriptionSystem;
 using selneRo.Project.Assets.Scripts.RemoteScript;
+using selneRo.Project.UIScript;
+using UnityEngine;
 using xGameUtility;
 using Xunit;
 
@@ -86,6 +89,41 @@ namespace selneRo.Tests
                 s.WriteInt(3); s.WriteBString("Page 3"); s.WriteShort(10); slots.ForEach(s.WriteInt); s.WriteByte(0);
             });
             Assert.Equal(200004, gems.GetInscriptionPageByID(3).EquipInscriptions[3]);
+        }
+
+        // A polish whose reply (1/35) comes while the polish page is closed leaves the page usable: back on it,
+        // the next gem in the slot is polished (1/35 sent).
+        [Fact]
+        public void PolishAnsweredWhileThePageIsClosedLetsTheNextPolishGo()
+        {
+            HallPackets.Deliver(1, 32, s =>
+            {
+                s.WriteShort(2);
+                s.WriteInt(200005); s.WriteInt(50001); s.WriteShort(0);
+                s.WriteInt(200006); s.WriteInt(50001); s.WriteShort(0);
+            });
+            InscriptionSystem gems = TSingleton<InscriptionSystem>.GetInstance();
+            GemPolishPanel panel = UIManager.Instance.GetPanel<GemPolishPanel>(GemMainPanel.PolishPrefab);
+            GameObject polish = panel.transform.Find("Anchor_Center/Center/Content/Polish/OnePrice/Button_Polish").gameObject;
+            try
+            {
+                panel.Show();
+                gems.TempConsumeInscription(200005);
+                panel.UpdatePolishPanel();
+                Assert.Contains(HallWire.Sent(() => NGUIInput.Click(polish)), p => p.mCommand == 1 && p.mSubCommand == 35);
+                panel.Hide();
+                HallPackets.Deliver(1, 35, s => { s.WriteInt(0); s.WriteInt(200007); s.WriteInt(50001); s.WriteInt(0); s.WriteShort(0); });
+
+                panel.Show();
+                gems.TempConsumeInscription(200006);
+                panel.UpdatePolishPanel();
+                Assert.Contains(HallWire.Sent(() => NGUIInput.Click(polish)), p => p.mCommand == 1 && p.mSubCommand == 35);
+            }
+            finally
+            {
+                gems.CancelTempConsumeInscription();
+                UIManager.Instance.RemovePanel(GemMainPanel.PolishPrefab);
+            }
         }
 
         // A page has three slots for each of the red, blue and green gems, in that order, and one for purple.

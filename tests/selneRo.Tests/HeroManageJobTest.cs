@@ -1,6 +1,8 @@
+using PlayerUIManager;
 using selneRo.DataManager.Others;
 using selneRo.GameLogic.Store;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
+using selneRo.Project.UIScript;
 using xGameUtility;
 using Xunit;
 
@@ -39,6 +41,23 @@ namespace selneRo.Tests
             Assert.False(UserItemOwnStateMgr.GetInstance().GetItemOwnState(StoreItem.BelongingType.Hero, 211));
             Hero(1, 211);
             Assert.True(UserItemOwnStateMgr.GetInstance().GetItemOwnState(StoreItem.BelongingType.Hero, 211));
+        }
+
+        // A player with no gem page yet (1/37 lists none) opens a hero's gem page: it shows.
+        [Fact]
+        public void GemPageShowsWithNoGemPages()
+        {
+            HallPackets.Deliver(1, 37, s => s.WriteShort(0));
+            HeroGemManagePanel panel = UIManager.Instance.GetPanel<HeroGemManagePanel>(UIDefine.HeroGemManagePrefab);
+            try
+            {
+                panel.Show();
+                Assert.True(panel.IsShow);
+            }
+            finally
+            {
+                UIManager.Instance.RemovePanel(UIDefine.HeroGemManagePrefab);
+            }
         }
 
         // In a skill's description, a row with an empty Lv3 shows two levels, but the rows after it keep all four.

@@ -1,4 +1,6 @@
+using PlayerUIManager;
 using selneRo.GameLogic.Others;
+using selneRo.Project.UIScript;
 using xGameUtility;
 using Xunit;
 
@@ -34,6 +36,26 @@ namespace selneRo.Tests
             }
             finally
             {
+                mails.Dispose();
+                TSingleton<MailSystem>.Destory();
+            }
+        }
+
+        // the message box opened over mails the server listed (mail 1) and no friend request does not say it is empty
+        [Fact]
+        public void MessageBoxWithMailsIsNotEmpty()
+        {
+            MailSystem mails = TSingleton<MailSystem>.GetInstance();
+            try
+            {
+                HallPackets.Deliver(27, 1, s => { s.WriteByte(1); Mail(s, 7, "Welcome"); });
+                MessagePanel panel = UIManager.Instance.GetPanel<MessagePanel>(UIDefine.MessagePrefab);
+                panel.Show();
+                Assert.False(panel.transform.Find("Center/Label_Warn").gameObject.activeSelf);
+            }
+            finally
+            {
+                UIManager.Instance.RemovePanel(UIDefine.MessagePrefab);
                 mails.Dispose();
                 TSingleton<MailSystem>.Destory();
             }

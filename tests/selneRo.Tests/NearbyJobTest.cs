@@ -1,5 +1,8 @@
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
+using selneRo.Project.UIScript;
+using UnityEngine;
+using Object = UnityEngine.Object;
 using xGameUtility;
 using Xunit;
 
@@ -27,6 +30,34 @@ namespace selneRo.Tests
             }
             finally
             {
+                near.Dispose();
+                TSingleton<NearFriendData>.Destory();
+            }
+        }
+
+        // a search that finds five players lists the first four on the friends screen's nearby page
+        [Fact]
+        public void SearchFindingFivePlayersListsFour()
+        {
+            NearFriendData near = TSingleton<NearFriendData>.GetInstance();
+            GameObject panel = (GameObject)Object.Instantiate(Resources.Load("UIPrefab/MainInterface/Friends/FriendsPanel"));
+            try
+            {
+                panel.transform.Find("NearFriendsPanel").GetComponent<NearFriendsPanel>().Show();
+                HallPackets.Deliver(32, 3, s =>
+                {
+                    s.WriteByte(5);
+                    for (int i = 0; i < 5; i++)
+                    {
+                        s.WriteInt(10002 + i); s.WriteShort(1); s.WriteInt(1); s.WriteInt(3); s.WriteInt(120); s.WriteBString("Buddy" + i); s.WriteInt(1);
+                    }
+                });
+
+                Assert.Equal(4, panel.transform.Find("NearFriendsPanel/SubPanel/Table").childCount);
+            }
+            finally
+            {
+                Object.DestroyImmediate(panel);
                 near.Dispose();
                 TSingleton<NearFriendData>.Destory();
             }

@@ -1,5 +1,6 @@
 using selneRo.GameLogic.Others.CharactorInfoSystem;
 using selneRo.GameLogic.UILogic;
+using selneRo.Project.Assets.Scripts.DataManager;
 using xGameUtility;
 using Xunit;
 
@@ -37,6 +38,25 @@ namespace selneRo.Tests
             {
                 system.Dispose();
                 TSingleton<CharInfoSystem>.Destory();
+            }
+        }
+
+        // a character reply (1/4) with a code other than 0 (the profile) or 5 (no character yet) carries no profile:
+        // the name the player had stays
+        [Fact]
+        public void CharInfoWithAnotherCodeKeepsTheProfile()
+        {
+            UserData user = TSingleton<UserData>.GetInstance();
+            string name = user.charName;
+            user.charName = "Ren";
+            try
+            {
+                HallPackets.Deliver(1, 4, s => s.WriteInt(3));
+                Assert.Equal("Ren", user.charName);
+            }
+            finally
+            {
+                user.charName = name;
             }
         }
     }

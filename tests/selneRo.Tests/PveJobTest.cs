@@ -93,6 +93,22 @@ namespace selneRo.Tests
             });
         }
 
+        // The combat socket dropping while the hero select is open reports the error (whose OK leaves for the hall
+        // and reconnects), so the player is not left on the screen.
+        [Fact]
+        public void CombatDropOnTheHeroSelectReportsTheError()
+        {
+            TSingleton<CombatDataRemoteManager>.GetInstance().MapMode = CombatMapMode.CMM_PVE;
+            WithLevelOpen(() =>
+            {
+                LevelOpens();
+                List<object> reports = HallPackets.Raised(UILogicEventDefine.EUILogicEvent.EUILogic_ErrorReport, () =>
+                    TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.LogicEvent_Disconnect, SocketManagerType.COMBAT_SOCKET));
+
+                Assert.Single(reports);
+            });
+        }
+
         // The level's clock: when it runs out the team with the higher score wins and the client reports the level
         // (19/23: combat id, 1 won / 2 lost); an even score has no winner and is reported lost.
         [Fact]
