@@ -52,14 +52,12 @@ public class MessageCheckPanel : BaseMessage
         // Clears any cancel callback left over from an earlier call, so cancelling this message
         // never runs a stale callback.
         mCancelCallBack = null;
-        mShowSerial++;
         base.ShowMessage(msg, okCallBack, type);
     }
     
     public void ShowMessage(string msg, OnClickHandler okCallBack, OnClickHandler cancelCallBack, MessageTipType type = MessageTipType.Default)
     {
         mCancelCallBack = cancelCallBack;
-        mShowSerial++;
         base.ShowMessage(msg, okCallBack, type);
     }
 
@@ -69,7 +67,6 @@ public class MessageCheckPanel : BaseMessage
     public void ShowSpecialMessage(string msg, OnClickHandler okCallBack, OnClickHandler cancelCallBack)
     {
         mCancelCallBack = cancelCallBack;
-        mShowSerial++;
         Dictionary<int, string> dicModel = GetSpecialCharDictionary(msg);
         ShowSpecialMessage(msg, dicModel, okCallBack);
     }
@@ -127,21 +124,18 @@ public class MessageCheckPanel : BaseMessage
     #region 响应
 
     /// <summary>
-    /// The callback runs before the reset, so it can still read the custom label texts or show a
-    /// new message before the dialog hides.
+    /// The dialog resets and hides before the callback runs, so the callback may show a new
+    /// message.
     /// </summary>
     private void OnClickCancel(GameObject go)
     {
-        int serial = mShowSerial;
-        if (mCancelCallBack != null)
-        {
-            mCancelCallBack();
-        }
+        OnClickHandler cancelCallBack = mCancelCallBack;
+        _Reset();
+        Hide();
 
-        if (serial == mShowSerial)
+        if (cancelCallBack != null)
         {
-            _Reset();
-            Hide();
+            cancelCallBack();
         }
     }
 
@@ -164,8 +158,6 @@ public class MessageCheckPanel : BaseMessage
 
     #region 内部成员
     private OnClickHandler mCancelCallBack;
-
-    private int mShowSerial;
     
     private UILabel lbCancel;
 
