@@ -45,11 +45,11 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
             }
             // Params: 0 is the AI class, 1 is the max distance, and 2 is the move type, which must
             // match one of the three switch cases or the summon does not move.
-            int num = Math.Min(param.listTarget.Count, data.MaxCounter);
+            int targetCount = Math.Min(param.listTarget.Count, data.MaxCounter);
             int AIroleid = data.GetParam(0);
             int MaxDistance = data.GetParam(1);
             int type = data.GetParam(2);
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < targetCount; i++)
             {
                 m_tempList.Clear();
                 AICharactorManger.GetInstance().GetActorByFilterFun((AICharactor charactor) =>

@@ -51,8 +51,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
             {
                 return false;
             }
-            int num = System.Math.Min(param.listTarget.Count, data.MaxCounter);
-            for (int i = 0; i < num; i++)
+            int targetCount = System.Math.Min(param.listTarget.Count, data.MaxCounter);
+            for (int i = 0; i < targetCount; i++)
             {
                 AddAbnormalArgs info = TEventArgs<AddAbnormalArgs>.AutoCreate();
 

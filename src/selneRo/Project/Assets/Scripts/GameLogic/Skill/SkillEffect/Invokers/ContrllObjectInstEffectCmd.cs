@@ -56,7 +56,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
                 param.listTarget.Add(param.raiser);
             }
 
-            int num = System.Math.Min(param.listTarget.Count, data.MaxCounter);
+            int targetCount = System.Math.Min(param.listTarget.Count, data.MaxCounter);
             int iObjectKey = data.GetParam(1);
             int Operation = data.GetParam(2);
             int Type = data.GetParam(0);
@@ -65,7 +65,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
             {
 
 
-                for (int i = 0; i < num; i++)
+                for (int i = 0; i < targetCount; i++)
                 {
                     m_tempList.Clear();
                     AICharactorManger.GetInstance().GetActorByFilterFun((AICharactor charactor) =>

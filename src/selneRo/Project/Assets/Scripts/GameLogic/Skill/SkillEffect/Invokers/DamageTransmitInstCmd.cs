@@ -97,8 +97,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
                 param.listTarget.Add(param.raiser);
             }
        
-            int num = System.Math.Min(param.listTarget.Count, data.MaxCounter);
-            for (int i = 0; i < num; i++)
+            int targetCount = System.Math.Min(param.listTarget.Count, data.MaxCounter);
+            for (int i = 0; i < targetCount; i++)
             {
                 int  AIRoleID = data.GetParam(0);
                 DynamicCharactor missileTarget = param.listTarget[i];

@@ -89,38 +89,38 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
 
         private void exchangeAttribute()
         {
-            float num = 0f;
-            float num2 = 0f;
-            int num3 = 0;
-            int num4 = 0;
+            float sourceAmount = 0f;
+            float currentAmount = 0f;
+            int sourceAttrId = 0;
+            int healAmount = 0;
             if ((this.m_Sourcetarget != null) && (this.m_Currenttarget != null))
             {
-                int num5;
+                int sourceValue;
                 // A negative attribute id means "use the absolute id and compare it with its
                 // paired id". Only three ids have a pair; any other id looks up -1.
                 if (this.m_SourceAttribute < 0)
                 {
-                    num5 = 0;
-                    num3 = Math.Abs(this.m_SourceAttribute);
-                    if (!this.m_Sourcetarget.DynamicData.GetValue(num3, out num5))
+                    sourceValue = 0;
+                    sourceAttrId = Math.Abs(this.m_SourceAttribute);
+                    if (!this.m_Sourcetarget.DynamicData.GetValue(sourceAttrId, out sourceValue))
                     {
                         return;
                     }
-                    int num6 = 0;
+                    int pairedValue = 0;
                     int attribute = -1;
-                    if (num3 == 0x835)
+                    if (sourceAttrId == 0x835)
                     {
                         attribute = 0x839;
                     }
-                    else if (num3 == 0x8fd)
+                    else if (sourceAttrId == 0x8fd)
                     {
                         attribute = 0x8ff;
                     }
-                    else if (num3 == 0x899)
+                    else if (sourceAttrId == 0x899)
                     {
                         attribute = 0x89d;
                     }
-                    if (!this.m_Sourcetarget.DynamicData.GetValue(attribute, out num6))
+                    if (!this.m_Sourcetarget.DynamicData.GetValue(attribute, out pairedValue))
                     {
                         return;
                     }
@@ -128,11 +128,11 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
                     // example, 300 of 1000 gives 700 or 0.7.
                     if (this.m_SourceAttributetype == 1)
                     {
-                        num = num6 - num5;
+                        sourceAmount = pairedValue - sourceValue;
                     }
                     else if (this.m_SourceAttributetype == 2)
                     {
-                        num = 1f - (((float) num5) / ((float) num6));
+                        sourceAmount = 1f - (((float) sourceValue) / ((float) pairedValue));
                     }
                 }
                 else
@@ -141,48 +141,48 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
                     {
                         return;
                     }
-                    num5 = 0;
-                    if (!this.m_Sourcetarget.DynamicData.GetValue(this.m_SourceAttribute, out num5))
+                    sourceValue = 0;
+                    if (!this.m_Sourcetarget.DynamicData.GetValue(this.m_SourceAttribute, out sourceValue))
                     {
                         return;
                     }
                     // A non-negative id uses the raw value, whatever the type.
-                    num = num5;
+                    sourceAmount = sourceValue;
                 }
-                int num10 = 0;
+                int currentAttrValue = 0;
                 // The second attribute is also read from the source target, not from the current
                 // target.
-                if (!this.m_Sourcetarget.DynamicData.GetValue(this.m_CurrentAttibute, out num10))
+                if (!this.m_Sourcetarget.DynamicData.GetValue(this.m_CurrentAttibute, out currentAttrValue))
                 {
                     return;
                 }
-                num2 = num10;
+                currentAmount = currentAttrValue;
                 // Only these four type pairs produce a value. Any other pair leaves the heal at 0,
                 // and the heal request is still sent. For example, 1/1 with a missing amount of
                 // 700, a source value of 100 and a current value of 5 gives 35.
                 if ((this.m_SourceAttributetype == 1) && (this.m_CurrentAttibutetype == 1))
                 {
-                    num4 = (int) ((num / ((float) this.m_SourceAttributevalue)) * this.m_CurrentAttibutevalue);
+                    healAmount = (int) ((sourceAmount / ((float) this.m_SourceAttributevalue)) * this.m_CurrentAttibutevalue);
                 }
                 else if ((this.m_SourceAttributetype == 2) && (this.m_CurrentAttibutetype == 2))
                 {
-                    num4 = (int) (((num / ((float) this.m_SourceAttributevalue)) / ((float) this.m_CurrentAttibutevalue)) * num2);
+                    healAmount = (int) (((sourceAmount / ((float) this.m_SourceAttributevalue)) / ((float) this.m_CurrentAttibutevalue)) * currentAmount);
                 }
                 else if ((this.m_SourceAttributetype == 1) && (this.m_CurrentAttibutetype == 2))
                 {
                     // For example, 700 / 100 * 5 / 100 * 2000 = 700.
-                    num4 = (int) ((((num / ((float) this.m_SourceAttributevalue)) * this.m_CurrentAttibutevalue) / 100f) * num2);
+                    healAmount = (int) ((((sourceAmount / ((float) this.m_SourceAttributevalue)) * this.m_CurrentAttibutevalue) / 100f) * currentAmount);
                 }
                 else if ((this.m_SourceAttributetype == 2) && (this.m_CurrentAttibutetype == 1))
                 {
-                    num4 = (int) (((num / ((float) this.m_SourceAttributevalue)) * this.m_CurrentAttibutevalue) * num2);
+                    healAmount = (int) (((sourceAmount / ((float) this.m_SourceAttributevalue)) * this.m_CurrentAttibutevalue) * currentAmount);
                 }
                 HealParam param = new HealParam();
                 param.raiser = this.m_Sourcetarget;
                 param.healTarget = this.m_Sourcetarget;
                 param.healType = HealParam.HealType.HP;
                 param.healMethod = HealParam.HealMethod.FIX_VALUE;
-                param.healValue = num4;
+                param.healValue = healAmount;
                 // Leaves the cap at int.MaxValue so only healValue limits the heal.
                 param.healMaxValue = 0x7fffffff;
                 param.skillEffectId = this.m_skillid;

@@ -31,7 +31,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
             {
                 return false;
             }
-            int num = 0;
+            int handledCount = 0;
             for (int i = 0; i < param.listTarget.Count; i++)
             {
                 // The raiser and the target must both be alive. Skipped targets do not count
@@ -47,8 +47,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
                     args.Abnormal = AbnormalActionDefine.AbnormalType.ABL_SPRINT;
                     args.skillparam = param;
                     TSingleton<AbnormalManager>.GetInstance().RequestAddAbnormal(param.listTarget[i], args);
-                    num++;
-                    if (num >= data.MaxCounter)
+                    handledCount++;
+                    if (handledCount >= data.MaxCounter)
                     {
                         break;
                     }

@@ -25,19 +25,19 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
             {
                 throw new ArgumentNullException("Need raise DynamicActor got null");
             }
-            int num = 0;
-            if (!param.raiser.DynamicData.GetValue(0x835, out num))
+            int currentHp = 0;
+            if (!param.raiser.DynamicData.GetValue(0x835, out currentHp))
             {
                 return false;
             }
-            int num2 = 0;
-            if (!param.raiser.DynamicData.GetValue(0x839, out num2))
+            int maxHp = 0;
+            if (!param.raiser.DynamicData.GetValue(0x839, out maxHp))
             {
                 return false;
             }
             // The quotient is truncated to a whole number before the comparison, so 500/1000
             // counts as 0 and 1999/1000 counts as 1.
-            if (((int) (((float) num) / ((float) num2))) > data.GetParam(1))
+            if (((int) (((float) currentHp) / ((float) maxHp))) > data.GetParam(1))
             {
                 this.RequestAddXp(param.raiser, data.GetParam(0), data.ID);
             }

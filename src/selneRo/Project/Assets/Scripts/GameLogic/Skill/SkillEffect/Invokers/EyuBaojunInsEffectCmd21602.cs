@@ -56,18 +56,18 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
             }
 
             int damageType = data.GetParam(0);
-            bool flag = false;
+            bool damageApplied = false;
             if (damageType == 1)
             {
-                flag = DirectADInstEffectCmd.ProcessAD(info, 0, info.iDamage, 0, 0);
+                damageApplied = DirectADInstEffectCmd.ProcessAD(info, 0, info.iDamage, 0, 0);
             }
             else if (damageType == 2)
             {
-                flag = DirectAPInstEffectCmd.ProcessAP(info, 0, info.iDamage, 0, 0);
+                damageApplied = DirectAPInstEffectCmd.ProcessAP(info, 0, info.iDamage, 0, 0);
             }
             else if (damageType == 3)
             {
-                flag = RealDamageInstEffectCmd.ProcessRealDamage(info, info.iDamage);
+                damageApplied = RealDamageInstEffectCmd.ProcessRealDamage(info, info.iDamage);
             }
             else
             {
@@ -111,7 +111,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
                 TSingleton<CombatStrategy>.GetInstance().RequestHeal(m_healParam);
             }
 
-            return flag;
+            return damageApplied;
         }
 
         protected override bool _CmplEffect(xGameData.SkillEffect.SkillEffectData data, selneRo.Project.Assets.Scripts.DataManager.SkillParam param)
@@ -159,14 +159,14 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
 
                 LevelUtility.DamageInfo info = TEventArgs<LevelUtility.DamageInfo>.AutoCreate();
                 info.iAttackID = param.raiser.InstanceID;
-                int num4 = 1;
-                param.raiser.DynamicData.GetValue(0x7d4, out num4);
+                int level = 1;
+                param.raiser.DynamicData.GetValue(0x7d4, out level);
 
                 info.iAttackTeamID = param.raiser.TeamID;
                 info.eAttackerType = (int) param.raiser.staticData.RoleType;
                 info.iDefencerID = defencer.InstanceID;
-                num4 = 1;
-                defencer.DynamicData.GetValue(0x7d4, out num4);
+                level = 1;
+                defencer.DynamicData.GetValue(0x7d4, out level);
                 info.iDefencerTeamID = defencer.TeamID;
                 info.eDefencerType = (int) defencer.staticData.RoleType;
                 info.eSourceType = LevelUtility.EDamageSourceType.EDST_SKILL;

@@ -64,7 +64,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
             {
                 return false;
             }
-            int num = 0;
+            int handledCount = 0;
             for (int i = 0; i < param.listTarget.Count; i++)
             {
                 // Heals allies only. Enemies are skipped and do not count toward MaxCounter.
@@ -101,18 +101,18 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
                 // For example, 200 + 1500 * 40 / 100 = 800.
                 healValue += (int) ((currvalue * iRatio) / 100f);
 
-                HealParam param2 = new HealParam();
-                param2.raiser = param.raiser;
-                param2.healTarget = param.listTarget[i];
+                HealParam healParam = new HealParam();
+                healParam.raiser = param.raiser;
+                healParam.healTarget = param.listTarget[i];
                 // Config integers are cast directly, so they must follow the enum order below.
-                param2.healType = (HealParam.HealType) data.GetParam(0);
-                param2.healMethod = (HealParam.HealMethod) data.GetParam(1);
-                param2.healValue = healValue;
-                param2.healMaxValue = data.GetParam(3);
-                param2.skillEffectId = data.ID;
-                TSingleton<CombatStrategy>.GetInstance().RequestHeal(param2);
-                num++;
-                if (num >= data.MaxCounter)
+                healParam.healType = (HealParam.HealType) data.GetParam(0);
+                healParam.healMethod = (HealParam.HealMethod) data.GetParam(1);
+                healParam.healValue = healValue;
+                healParam.healMaxValue = data.GetParam(3);
+                healParam.skillEffectId = data.ID;
+                TSingleton<CombatStrategy>.GetInstance().RequestHeal(healParam);
+                handledCount++;
+                if (handledCount >= data.MaxCounter)
                 {
                     break;
                 }

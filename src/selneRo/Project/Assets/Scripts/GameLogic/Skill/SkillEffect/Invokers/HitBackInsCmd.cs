@@ -30,7 +30,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
             {
                 return false;
             }
-            int num = 0;
+            int handledCount = 0;
             for (int i = 0; i < param.listTarget.Count; i++)
             {
                 // Same-team targets are skipped and do not count toward MaxCounter.
@@ -54,8 +54,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
                 args.targetLoc.y = 0f;
                 args.skillparam = param;
                 TSingleton<AbnormalManager>.GetInstance().RequestAddAbnormal(param.listTarget[i], args);
-                num++;
-                if (num >= data.MaxCounter)
+                handledCount++;
+                if (handledCount >= data.MaxCounter)
                 {
                     break;
                 }

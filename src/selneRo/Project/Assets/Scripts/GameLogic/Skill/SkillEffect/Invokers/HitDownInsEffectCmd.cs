@@ -29,7 +29,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
             {
                 return false;
             }
-            int num = 0;
+            int handledCount = 0;
             for (int i = 0; i < param.listTarget.Count; i++)
             {
                 if (param.listTarget[i].Alive.Value)
@@ -43,8 +43,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
                     args.fMaxTime = data.GetParam(0) / 1000f;
                     args.skillparam = param;
                     TSingleton<AbnormalManager>.GetInstance().RequestAddAbnormal(param.listTarget[i], args);
-                    num++;
-                    if (num >= data.MaxCounter)
+                    handledCount++;
+                    if (handledCount >= data.MaxCounter)
                     {
                         break;
                     }

@@ -30,7 +30,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
             {
                 return false;
             }
-            int num = 0;
+            int handledCount = 0;
             for (int i = 0; i < param.listTarget.Count; i++)
             {
                 if (param.listTarget[i].TeamID == param.raiser.TeamID)
@@ -51,8 +51,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
                 // The aim point is one unit above the target along the raiser's up axis.
                 args.targetLoc = param.listTarget[i].transform.position + param.raiser.transform.up;
                 TSingleton<AbnormalManager>.GetInstance().RequestAddAbnormal(param.listTarget[i], args);
-                num++;
-                if (num >= data.MaxCounter)
+                handledCount++;
+                if (handledCount >= data.MaxCounter)
                 {
                     break;
                 }
