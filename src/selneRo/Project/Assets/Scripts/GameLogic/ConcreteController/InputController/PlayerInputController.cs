@@ -225,10 +225,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.InputContr
 
         /// <summary>
         /// skillid receives ma.joysticktype. Returns false when the actor is invalid or its control
-        /// flag is false. The main stick (num 0) always passes after that. A skill stick passes
+        /// flag is false. The main stick (stickIndex 0) always passes after that. A skill stick passes
         /// only while the FSM is in the skill state for that skill's index.
         /// </summary>
-        private bool _CheckjoystickState(int skillid,int num)
+        private bool _CheckjoystickState(int skillid,int stickIndex)
         {
              if (!CharactorHelper.IsValid(Context))
             {
@@ -245,7 +245,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.InputContr
                 }    
             }
 
-            if(num==0)
+            if(stickIndex==0)
             {   
                 return true;
             }

@@ -553,9 +553,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.RecommendE
        /// 如果该物品有合成配方,则逐个购买尚未拥有的组成件
        /// </summary>
        /// <param name="buyID"></param>
-       /// <param name="flag"></param>
+       /// <param name="skipDirectBuy"></param>
        /// <returns></returns>
-        private bool CanBuyItemPrice(int buyID,bool flag)
+        private bool CanBuyItemPrice(int buyID,bool skipDirectBuy)
         {
             if (!CharactorHelper.IsValid(m_context))
             {
@@ -571,7 +571,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.RecommendE
                 return false;
             }
 			//组成件先尝试直接购买
-            if (!flag && TSingleton<CombatStrategy>.GetInstance().EventProcesser.RequestBuyBattleShopItem(m_context,buyID))
+            if (!skipDirectBuy && TSingleton<CombatStrategy>.GetInstance().EventProcesser.RequestBuyBattleShopItem(m_context,buyID))
             {
                 return true;
             }
@@ -623,10 +623,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.RecommendE
 
             if (m_context != null)
             {
-                bool flag = true;
+                bool isShopActive = true;
                 // If the shop-active state exists and is false, the list stays empty, which counts
                 // as a change and clears the UI.
-                if (m_context.GetState((int)EBattleStateDefine.EBS_ActiveShop, out flag) && !flag)
+                if (m_context.GetState((int)EBattleStateDefine.EBS_ActiveShop, out isShopActive) && !isShopActive)
                 {
                     return;
                 }

@@ -50,7 +50,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.ShopStateC
 		// Token: 0x0600AF97 RID: 45975 RVA: 0x006A8304 File Offset: 0x006A6704
 		public void Init()
 		{
-			int num;
+			int shopDistanceParam;
 			// Picks the shop radius for the current map mode from a combat global parameter.
 			// Values are stored in thousandths, so 2500 becomes 2.5 units. A missing or
 			// non-positive parameter leaves maxShopDistance unchanged, which starts at 500.
@@ -58,45 +58,45 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.ShopStateC
 			{
 				case CombatMapMode.PRO_MIN3V3:
 				{
-					if (TSingleton<LevelInfoManager>.GetInstance().GetCombatGloableParam(DataManager.GlobalDefine.LUA_PARAM_PROSHOP_DISTANCE3V3, out num) && num > 0)
+					if (TSingleton<LevelInfoManager>.GetInstance().GetCombatGloableParam(DataManager.GlobalDefine.LUA_PARAM_PROSHOP_DISTANCE3V3, out shopDistanceParam) && shopDistanceParam > 0)
 					{
-						this.maxShopDistance = (float)num / 1000f;
+						this.maxShopDistance = (float)shopDistanceParam / 1000f;
 						return;
 					}
 					return;
 				}
 				case CombatMapMode.NORMAL_5V5:
 				{
-					if (TSingleton<LevelInfoManager>.GetInstance().GetCombatGloableParam(DataManager.GlobalDefine.LUA_PARAM_SHOP_DISTANCE5V5, out num) && num > 0)
+					if (TSingleton<LevelInfoManager>.GetInstance().GetCombatGloableParam(DataManager.GlobalDefine.LUA_PARAM_SHOP_DISTANCE5V5, out shopDistanceParam) && shopDistanceParam > 0)
 					{
-						this.maxShopDistance = (float)num / 1000f;
+						this.maxShopDistance = (float)shopDistanceParam / 1000f;
 						return;
 					}
 					return;
 				}
 				case CombatMapMode.PRO_5V5:
 				{
-					if (TSingleton<LevelInfoManager>.GetInstance().GetCombatGloableParam(DataManager.GlobalDefine.LUA_PARAM_PROSHOP_DISTANCE5V5, out num) && num > 0)
+					if (TSingleton<LevelInfoManager>.GetInstance().GetCombatGloableParam(DataManager.GlobalDefine.LUA_PARAM_PROSHOP_DISTANCE5V5, out shopDistanceParam) && shopDistanceParam > 0)
 					{
-						this.maxShopDistance = (float)num / 1000f;
+						this.maxShopDistance = (float)shopDistanceParam / 1000f;
 						return;
 					}
 					return;
 				}
 				case CombatMapMode.PHQC_DLD5V5:
 				{
-					if (TSingleton<LevelInfoManager>.GetInstance().GetCombatGloableParam(DataManager.GlobalDefine.LUA_PARAM_DLDSHOP_DISTANCE5V5, out num) && num > 0)
+					if (TSingleton<LevelInfoManager>.GetInstance().GetCombatGloableParam(DataManager.GlobalDefine.LUA_PARAM_DLDSHOP_DISTANCE5V5, out shopDistanceParam) && shopDistanceParam > 0)
 					{
-						this.maxShopDistance = (float)num / 1000f;
+						this.maxShopDistance = (float)shopDistanceParam / 1000f;
 						return;
 					}
 					return;
 				}
 				case CombatMapMode.PHQC_MIN3V3:
 				{
-					if (TSingleton<LevelInfoManager>.GetInstance().GetCombatGloableParam(DataManager.GlobalDefine.LUA_PARAM_RELAXSHOP_DISTANCE5V5, out num) && num > 0)
+					if (TSingleton<LevelInfoManager>.GetInstance().GetCombatGloableParam(DataManager.GlobalDefine.LUA_PARAM_RELAXSHOP_DISTANCE5V5, out shopDistanceParam) && shopDistanceParam > 0)
 					{
-						this.maxShopDistance = (float)num / 1000f;
+						this.maxShopDistance = (float)shopDistanceParam / 1000f;
 						return;
 					}
 					return;
@@ -111,16 +111,16 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.ShopStateC
 					}
 					if (TSingleton<CombatDataRemoteManager>.GetInstance().MapMode == CombatMapMode.SMALL)
 					{
-						if (TSingleton<LevelInfoManager>.GetInstance().GetCombatGloableParam(DataManager.GlobalDefine.LUA_PARAM_SHOP_DISTANCE3V3, out num) && num > 0)
+						if (TSingleton<LevelInfoManager>.GetInstance().GetCombatGloableParam(DataManager.GlobalDefine.LUA_PARAM_SHOP_DISTANCE3V3, out shopDistanceParam) && shopDistanceParam > 0)
 						{
-							this.maxShopDistance = (float)num / 1000f;
+							this.maxShopDistance = (float)shopDistanceParam / 1000f;
 						}
 						return;
 					}
 					// Any other mode falls back to the generic shop distance parameter.
-					if (TSingleton<LevelInfoManager>.GetInstance().GetCombatGloableParam(DataManager.GlobalDefine.LUA_PARAM_SHOP_DISTANCE, out num) && num > 0)
+					if (TSingleton<LevelInfoManager>.GetInstance().GetCombatGloableParam(DataManager.GlobalDefine.LUA_PARAM_SHOP_DISTANCE, out shopDistanceParam) && shopDistanceParam > 0)
 					{
-						this.maxShopDistance = (float)num / 1000f;
+						this.maxShopDistance = (float)shopDistanceParam / 1000f;
 						return;
 					}
 					break;
@@ -201,10 +201,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.ShopStateC
 			ShopStateController.m_sfDist = Vector3.Distance(this.Context.transform.position, this.teamStatics.m_campLoc);
 			for (int i = 0; i < TSingleton<LevelInfoManager>.GetInstance().ShopPointList.Count; i++)
 			{
-				float num = Vector3.Distance(this.Context.transform.position, TSingleton<LevelInfoManager>.GetInstance().ShopPointList[i]);
-				if (num < ShopStateController.m_sfDist)
+				float pointDistance = Vector3.Distance(this.Context.transform.position, TSingleton<LevelInfoManager>.GetInstance().ShopPointList[i]);
+				if (pointDistance < ShopStateController.m_sfDist)
 				{
-					ShopStateController.m_sfDist = num;
+					ShopStateController.m_sfDist = pointDistance;
 				}
 			}
 			// Capped at 300 so that, with the default radius of 500, the fighter always counts as

@@ -149,8 +149,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.StaticsCon
             {
                 return 0;
             }
-            bool flag = dynamicCharactor.Alive.Value && (dynamicCharactor.staticData.RoleType == CharactorDataDefine.EACTORROLETYPE.Actor_player) && Context.inSightRange(dynamicCharactor);
-            if (!flag)
+            bool isPlayerInSight = dynamicCharactor.Alive.Value && (dynamicCharactor.staticData.RoleType == CharactorDataDefine.EACTORROLETYPE.Actor_player) && Context.inSightRange(dynamicCharactor);
+            if (!isPlayerInSight)
             {
                 return 0;
             }
@@ -178,8 +178,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.StaticsCon
             {
                 return 0;
             }
-            bool flag = ((dynamicCharactor.Alive.Value && (dynamicCharactor.TeamID == this.m_host.TeamID)) && (dynamicCharactor.InstanceID != this.m_host.InstanceID)) && Context.inAttackRange(dynamicCharactor);
-            if (flag)
+            bool isAllyInRange = ((dynamicCharactor.Alive.Value && (dynamicCharactor.TeamID == this.m_host.TeamID)) && (dynamicCharactor.InstanceID != this.m_host.InstanceID)) && Context.inAttackRange(dynamicCharactor);
+            if (isAllyInRange)
             {
                 return 2;
             }
@@ -206,11 +206,11 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.StaticsCon
             }
             // Re-arm to 0.2 seconds, not to the 1 second start value.
             this.m_fTimeUpdateIv = 0.2f;
-            bool flag = this._CheckCanAttacked();
+            bool canAttackNow = this._CheckCanAttacked();
             // Only push the state when it changes, to avoid setting it again every tick.
-            if (this.CanAttacked != flag)
+            if (this.CanAttacked != canAttackNow)
             {
-                this.CanAttacked = flag;
+                this.CanAttacked = canAttackNow;
                 Context.SetState(ECHARACTORSTATES.CharactorState_EnableSelected, this.CanAttacked);
             }
             if (Context.staticData.RoleType == CharactorDataDefine.EACTORROLETYPE.Actor_monster)
@@ -326,8 +326,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.StaticsCon
                             if (Context.CurrentEnemy == null)
                             {
                                 this.m_tempList.Clear();
-                                float num3 = Context.colliderRaidus + Context.staticData.AttackRange;
-                                TSingleton<SceneMgr>.GetInstance().ProcessNearObj(Context.transform.position, this.m_tempList, num3, this.m_ActorFun);
+                                float scanRange = Context.colliderRaidus + Context.staticData.AttackRange;
+                                TSingleton<SceneMgr>.GetInstance().ProcessNearObj(Context.transform.position, this.m_tempList, scanRange, this.m_ActorFun);
                                 if (this.m_tempList.Count > 0)
                                 {
                                     this.AroundEffectFalgs = AROUNDEFFECT.SAFE_EFFECT;
@@ -382,14 +382,14 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.StaticsCon
             {
                 return true;
             }
-            int num = 0;
+            int relatedIndex = 0;
             if (Context.staticData.RoleType == CharactorDataDefine.EACTORROLETYPE.Actor_king)
             {
                 // A king can only be attacked once every linked building is dead. An empty list
                 // allows it at once.
-                for (num = 0; num < this.m_relatrolelist.Count; num++)
+                for (relatedIndex = 0; relatedIndex < this.m_relatrolelist.Count; relatedIndex++)
                 {
-                    if (this.m_relatrolelist[num].Alive.Value)
+                    if (this.m_relatrolelist[relatedIndex].Alive.Value)
                     {
                         return false;
                     }
@@ -400,9 +400,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.StaticsCon
             {
                 // A road-0 tower opens as soon as any one linked tower is dead. An empty list
                 // keeps it closed.
-                for (num = 0; num < this.m_relatrolelist.Count; num++)
+                for (relatedIndex = 0; relatedIndex < this.m_relatrolelist.Count; relatedIndex++)
                 {
-                    if (!this.m_relatrolelist[num].Alive.Value)
+                    if (!this.m_relatrolelist[relatedIndex].Alive.Value)
                     {
                         return true;
                     }
@@ -412,9 +412,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.StaticsCon
             if (Context.staticData.RoleType == CharactorDataDefine.EACTORROLETYPE.Actor_tower)
             {
                 // Other towers open once every linked building is dead.
-                for (num = 0; num < this.m_relatrolelist.Count; num++)
+                for (relatedIndex = 0; relatedIndex < this.m_relatrolelist.Count; relatedIndex++)
                 {
-                    if (this.m_relatrolelist[num].Alive.Value)
+                    if (this.m_relatrolelist[relatedIndex].Alive.Value)
                     {
                         return false;
                     }
@@ -764,8 +764,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.StaticsCon
                         param.TargetType = (int) Context.staticData.RoleType;
                         param.teamId = Context.TeamID;
                         param.skinId = Context.SkinID;
-                        float num2 = 1f;
-                        FXActor actor = TSingleton<FXController>.GetInstance().PlayEffect(0x271A, param, out num2);
+                        float effectDuration = 1f;
+                        FXActor actor = TSingleton<FXController>.GetInstance().PlayEffect(0x271A, param, out effectDuration);
                     }
                     DeadEventArgs args = e as DeadEventArgs;
                     if (args != null)
@@ -857,23 +857,23 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.StaticsCon
         /// </summary>
         protected override void updateBlood(int cur, int last)
         {
-            int num;
-            int num2;
-            if (!Context.DynamicData.GetValue(ECHARACTORPROPERTY.ECHARACTORPROPERTY_HP, out num))
+            int currentHp;
+            int maxHp;
+            if (!Context.DynamicData.GetValue(ECHARACTORPROPERTY.ECHARACTORPROPERTY_HP, out currentHp))
             {
                 return;
             }
-            if (!Context.DynamicData.GetValue(ECHARACTORPROPERTY.ECHARACTORPROPERTY_MAXHP, out num2))
+            if (!Context.DynamicData.GetValue(ECHARACTORPROPERTY.ECHARACTORPROPERTY_MAXHP, out maxHp))
             {
                 return;
             }
             // A MaxHP of zero or less is treated as 1, to avoid dividing by zero.
-            if (num2 <= 0)
+            if (maxHp <= 0)
             {
-                num2 = 1;
+                maxHp = 1;
             }
-            float num3 = (1f * num) / ((float) num2);
-            if ((num3 <= 0.66f) && (num3 > 0.33f))
+            float hpRatio = (1f * currentHp) / ((float) maxHp);
+            if ((hpRatio <= 0.66f) && (hpRatio > 0.33f))
             {
                 if (this.DestoryedStep <= 0)
                 {
@@ -885,7 +885,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.StaticsCon
                     this.DestoryedStep = 1;
                 }
             }
-            else if (((num3 <= 0.33f) && (num3 > 0f)) && (this.DestoryedStep <= 2))
+            else if (((hpRatio <= 0.33f) && (hpRatio > 0f)) && (this.DestoryedStep <= 2))
             {
                 if ((Context.transform.animation != null) && (Context.transform.animation.GetClipCount() >= 3))
                 {

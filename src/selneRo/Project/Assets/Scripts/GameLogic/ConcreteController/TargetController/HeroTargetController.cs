@@ -553,11 +553,11 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.TargetCont
                 TSingleton<SceneMgr>.GetInstance().ProcessNearObj(Context.transform.position, targeListNode, fRange, m_ActorFunChooseSoldier);
                 // The nearest soldier is chosen, by centre distance.
                 targeListNode.Sort(
-                    (ObjInSceneNode obj1, ObjInSceneNode obj2)
+                    (ObjInSceneNode firstNode, ObjInSceneNode secondNode)
                     =>
                     {
-                        DynamicCharactor dSrc = obj1.GetDynamicCharactor();
-                        DynamicCharactor dDest = obj2.GetDynamicCharactor();
+                        DynamicCharactor dSrc = firstNode.GetDynamicCharactor();
+                        DynamicCharactor dDest = secondNode.GetDynamicCharactor();
 
                         float sDis = Vector3.Distance(dSrc.transform.position, Context.transform.position);
                         float dDis = Vector3.Distance(dDest.transform.position, Context.transform.position);

@@ -180,17 +180,17 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff {
 			// Only effects of the skill at the second-to-last slot, or events with source 0, are
 			// counted; any other skill's effect is ignored.
 			HeroSkillModel skill = Context.GetSkillModelByIndex(Context.GetSkillModelList().Count - 2);
-			bool flag = false;
+			bool isSkillEffect = false;
             for (int k = 0; k < skill.LevelModel.SkillEffectCount; k++)
             {
-                int num = 0;
-                skill.LevelModel.GetSkillEffect(k, out num);
-                if (data.iSourceID == num)
+                int skillEffectId = 0;
+                skill.LevelModel.GetSkillEffect(k, out skillEffectId);
+                if (data.iSourceID == skillEffectId)
                 {
-                    flag = true;
+                    isSkillEffect = true;
                 }
             }
-            if (!flag && data.iSourceID != 0)
+            if (!isSkillEffect && data.iSourceID != 0)
             {
                 return;
             }

@@ -56,10 +56,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
             int index = 0;
             // Trigger type is the 1-based position of the highest set bit in BuffTriggerCheck. For
             // 4 (binary 100) the shifts give 2, 1, 0, so the type is 3. Zero also yields type 1.
-            for (int num = Data.BuffTriggerCheck; index < int.MaxValue; ++index)
+            for (int triggerBits = Data.BuffTriggerCheck; index < int.MaxValue; ++index)
             {
-                num = num >> 1;
-                if (num == 0)
+                triggerBits = triggerBits >> 1;
+                if (triggerBits == 0)
                 {
                     effectTriggerType = index + 1;
                     break;

@@ -56,10 +56,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
             int index = 0;
             // Same highest-set-bit decoding as the other trigger buffs. A value of 8 (binary 1000)
             // gives type 4.
-            for (int num = Data.BuffTriggerCheck; index < int.MaxValue; ++index)
+            for (int triggerBits = Data.BuffTriggerCheck; index < int.MaxValue; ++index)
             {
-                num = num >> 1;
-                if (num == 0)
+                triggerBits = triggerBits >> 1;
+                if (triggerBits == 0)
                 {
                     skillTriggerType = index + 1;
                     break;

@@ -64,10 +64,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
                     // Covers attack3_1 to attack3_3. Clips the actor lacks are skipped.
                     for (int i = 1; i < 4; i++)
                     {
-                        string num = actioname + "_" + i;
-                        if(Context.animation.HasAnimation(num))
+                        string clipName = actioname + "_" + i;
+                        if(Context.animation.HasAnimation(clipName))
                         {
-                            Context.animation.UnregisterKeyEvent(num, _OnAnimKeyEvent);
+                            Context.animation.UnregisterKeyEvent(clipName, _OnAnimKeyEvent);
                         }
                        
                     }
@@ -83,10 +83,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
                 {
                     for (int i = 1; i < 4; i++)
                     {
-                        string num = actioname + "_" + i;
-                        if (Context.animation.HasAnimation(num))
+                        string clipName = actioname + "_" + i;
+                        if (Context.animation.HasAnimation(clipName))
                         {
-                            Context.animation.RegisterKeyEvent(num, _OnAnimKeyEvent);
+                            Context.animation.RegisterKeyEvent(clipName, _OnAnimKeyEvent);
                         }
                     }
                     Context.animation.CrossFade("attack3_1");

@@ -732,16 +732,16 @@ using EInstEffectType = xGameData.SkillEffect.SkillEffectDataDefine.EInstEffectT
         {
             if (Context != null)
             {
-                bool flag = false;
+                bool hasSelectableBuff = false;
                 for (System.Collections.IEnumerator enumerator = TSingleton<CharactorBuffActionMgr>.GetInstance().GetHeroListBuff(Context.InstanceID); enumerator != null && enumerator.MoveNext(); )
                 {
                     DynamicActorBuff tmepbuff = enumerator.Current as DynamicActorBuff;
                     if (tmepbuff != null && tmepbuff.Data != null && effectid.Contains(tmepbuff.Data.ID))
                     {
-                        flag = true;
+                        hasSelectableBuff = true;
                     }
                 }
-                if (flag)
+                if (hasSelectableBuff)
                 {
                     return true;
                 }

@@ -66,13 +66,13 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
             {
                 // Hit clip index is the clip count capped at 3; e.g. 2 clips play "battlehit_2", 5
                 // clips play "battlehit_3".
-                int num = m_context.transform.animation.GetClipCount();
+                int clipCount = m_context.transform.animation.GetClipCount();
 
                 if (m_context.staticData.RoleType != CharactorDataDefine.EACTORROLETYPE.STATUE)
                 {
-                    if (num < 3)
+                    if (clipCount < 3)
                     {
-                        m_context.transform.animation.CrossFade("battlehit_" + num);
+                        m_context.transform.animation.CrossFade("battlehit_" + clipCount);
                     }
                     else
                     {
