@@ -108,17 +108,17 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
                     }
                     int pairedValue = 0;
                     int attribute = -1;
-                    if (sourceAttrId == 0x835)
+                    if (sourceAttrId == (int) ePropID.HP)
                     {
-                        attribute = 0x839;
+                        attribute = (int) ePropID.MaxHP;
                     }
-                    else if (sourceAttrId == 0x8fd)
+                    else if (sourceAttrId == (int) ePropID.STA)
                     {
-                        attribute = 0x8ff;
+                        attribute = (int) ePropID.LostSTA;
                     }
-                    else if (sourceAttrId == 0x899)
+                    else if (sourceAttrId == (int) ePropID.MP)
                     {
-                        attribute = 0x89d;
+                        attribute = (int) ePropID.MaxMP;
                     }
                     if (!this.m_Sourcetarget.DynamicData.GetValue(attribute, out pairedValue))
                     {
@@ -184,7 +184,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
                 param.healMethod = HealParam.HealMethod.FIX_VALUE;
                 param.healValue = healAmount;
                 // Leaves the cap at int.MaxValue so only healValue limits the heal.
-                param.healMaxValue = 0x7fffffff;
+                param.healMaxValue = int.MaxValue;
                 param.skillEffectId = this.m_skillid;
                 TSingleton<CombatStrategy>.GetInstance().RequestHeal(param);
                 // Runs after the heal request, so the heal is computed from the value before

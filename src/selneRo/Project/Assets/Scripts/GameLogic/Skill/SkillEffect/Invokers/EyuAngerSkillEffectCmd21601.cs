@@ -26,12 +26,12 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
                 throw new ArgumentNullException("Need raise DynamicActor got null");
             }
             int currentHp = 0;
-            if (!param.raiser.DynamicData.GetValue(0x835, out currentHp))
+            if (!param.raiser.DynamicData.GetValue((int) ePropID.HP, out currentHp))
             {
                 return false;
             }
             int maxHp = 0;
-            if (!param.raiser.DynamicData.GetValue(0x839, out maxHp))
+            if (!param.raiser.DynamicData.GetValue((int) ePropID.MaxHP, out maxHp))
             {
                 return false;
             }

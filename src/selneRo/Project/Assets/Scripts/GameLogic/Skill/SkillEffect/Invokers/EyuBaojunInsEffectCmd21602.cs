@@ -141,14 +141,14 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
                     int iAttack = 0;
                     // The result of GetValue is ignored, so a missing attribute leaves 0 and only
                     // the flat damage remains.
-                    attacker.DynamicData.GetValue(0x961, out iAttack);
+                    attacker.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.ACTORDATA2401, out iAttack);
                     // Integer math: 50 + 400 * 30 / 100 = 170, with the remainder dropped.
                     iDamage = originalDamage + ((iAttack * damageRatio) / 100);
                 }
                 else if (damageScale == 2)
                 {
                     int iMaxMagic = 0;
-                    attacker.DynamicData.GetValue(0x96b, out iMaxMagic);
+                    attacker.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.ACTORDATA2411, out iMaxMagic);
                     iDamage = originalDamage + ((iMaxMagic * damageRatio) / 100);
                 }
                 else
@@ -160,13 +160,13 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
                 LevelUtility.DamageInfo info = TEventArgs<LevelUtility.DamageInfo>.AutoCreate();
                 info.iAttackID = param.raiser.InstanceID;
                 int level = 1;
-                param.raiser.DynamicData.GetValue(0x7d4, out level);
+                param.raiser.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.ACTORDATA2004, out level);
 
                 info.iAttackTeamID = param.raiser.TeamID;
                 info.eAttackerType = (int) param.raiser.staticData.RoleType;
                 info.iDefencerID = defencer.InstanceID;
                 level = 1;
-                defencer.DynamicData.GetValue(0x7d4, out level);
+                defencer.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.ACTORDATA2004, out level);
                 info.iDefencerTeamID = defencer.TeamID;
                 info.eDefencerType = (int) defencer.staticData.RoleType;
                 info.eSourceType = LevelUtility.EDamageSourceType.EDST_SKILL;

@@ -88,11 +88,11 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
                 // an attribute id.
                 if (iBaseAttribute == 1)
                 {
-                    charactor.DynamicData.GetValue(0x961, out currvalue);
+                    charactor.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.ACTORDATA2401, out currvalue);
                 }
                 else if (iBaseAttribute == 2)
                 {
-                    charactor.DynamicData.GetValue(0x96b, out currvalue);
+                    charactor.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.ACTORDATA2411, out currvalue);
                 }
                 else
                 {
