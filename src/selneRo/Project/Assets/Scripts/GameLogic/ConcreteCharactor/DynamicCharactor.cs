@@ -1759,7 +1759,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
 		public override void PlayAudio(int audioID)
 		{
 			if (CVisible)
-				TSingleton<AudioController>.GetInstance().PlayAudio(audioID, audio, (int)TeamID);
+				TSingleton<AudioController>.GetInstance().PlayAudio(audioID, audio, TeamID);
 		}
 
 		public GameObject MiniMapGo

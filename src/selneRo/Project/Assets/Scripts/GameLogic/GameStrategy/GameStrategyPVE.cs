@@ -486,7 +486,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy
             // attacktype arrives as an int, so it is compared after casting the enum. Only kills
             // by commanders feed the hero-kill counters, and those counters drive the soldier
             // victory check.
-            if ((int)attacktype == (int)EACTORROLETYPE.EACTORROLETYPE_COMMANDER)
+            if (attacktype == (int)EACTORROLETYPE.EACTORROLETYPE_COMMANDER)
             {
                 // 英雄杀死的角色数
                 teamStatics.m_TeamHeroKillRoles[defencer.staticData.RoleType].Value += 1;
@@ -687,7 +687,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy
             // 发消息给服务器战斗结束消息
             NetManager.GetInstance().SendToServerReqCombatProtcol(23,
                         new object[] { CombatDataRemoteManager.GetInstance().combatId,
-                    (int)iWinFlag,
+                    iWinFlag,
                     level,
                     hurttime,money,
                     kill_num,

@@ -635,7 +635,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Helper
                 // A summon is built at RespawnPostion with a zero rotation and then moved to
                 // SpawnPostion. Exceptions from the creator are logged and treated as a failed
                 // spawn.
-                actor = dynamicCharactorCreator.CreateDynamicCharactor((int)roleID, iInstanceID, teamID, RespawnPostion, Vector3.zero, paramters);
+                actor = dynamicCharactorCreator.CreateDynamicCharactor(roleID, iInstanceID, teamID, RespawnPostion, Vector3.zero, paramters);
             }
             catch (Exception e)
             {
@@ -734,7 +734,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Helper
             DynamicCharactor actor = null;
             try
             {
-                actor = dynamicCharactorCreator.CreateDynamicCharactor((int) roleID, iInstanceID, teamID, targetPoint.transform.position, targetPoint.transform.rotation.eulerAngles, null, way);
+                actor = dynamicCharactorCreator.CreateDynamicCharactor(roleID, iInstanceID, teamID, targetPoint.transform.position, targetPoint.transform.rotation.eulerAngles, null, way);
             }
             catch (Exception e)
             {
@@ -865,7 +865,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Helper
             {
                 // The actor is created at the respawn point, then placed at the spawnPoint
                 // position, or at the respawn point if that lookup fails.
-                actor = dynamicCharactorCreator.CreateDynamicCharactor((int)roleID, iInstanceID, teamID, pointRespawn.transform.position, pointRespawn.transform.rotation.eulerAngles, targetPos, null, strAIName, attrRat);
+                actor = dynamicCharactorCreator.CreateDynamicCharactor(roleID, iInstanceID, teamID, pointRespawn.transform.position, pointRespawn.transform.rotation.eulerAngles, targetPos, null, strAIName, attrRat);
             }
             catch (Exception e)
             {

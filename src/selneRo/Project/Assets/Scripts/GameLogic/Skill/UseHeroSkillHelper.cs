@@ -362,7 +362,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill
             TSingleton<NetManager>.GetInstance().
                 SendToServerCombatProtcol((short)ePvpProtocol.SynPos, new object[]
                 {
-                    (int)param.raiser.InstanceID,
+                    param.raiser.InstanceID,
                     param.raiser.transform.position.x,
                     param.raiser.transform.position.z,//对战中y=0，不用位置和角度发给服务器
                     param.raiser.CRotation.eulerAngles.y,

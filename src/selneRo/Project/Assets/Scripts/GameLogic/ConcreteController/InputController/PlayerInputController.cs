@@ -340,7 +340,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.InputContr
             {
                 // Payload order is instance ID, x, z, yaw, then the special-attack state; the
                 // server relies on this layout.
-                TSingleton<NetManager>.GetInstance().SendToServerCombatProtcol((Int16)CommunicationProtocolType.FSMStateChange, new object[] { (Int32)rasier.InstanceID, (float)rasier.transform.position.x, (float)rasier.transform.position.z, rasier.CRotation.eulerAngles.y, (byte)ActorStateEnum.ACTOR_FSMSTATE_ATTACK_SPECIAL }, rasier.TeamID, (int)rasier.AIType);
+                TSingleton<NetManager>.GetInstance().SendToServerCombatProtcol((Int16)CommunicationProtocolType.FSMStateChange, new object[] { rasier.InstanceID, (float)rasier.transform.position.x, (float)rasier.transform.position.z, rasier.CRotation.eulerAngles.y, (byte)ActorStateEnum.ACTOR_FSMSTATE_ATTACK_SPECIAL }, rasier.TeamID, (int)rasier.AIType);
             }
 
             // OpIndex 1 casts even when input is disabled. OpIndex 2 casts only while input is

@@ -283,7 +283,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveContro
                 // m_context is set, since CheckDistance returns false when it is null.
                 m_context.SetVelocity(Vector3.zero);
             }
-            return (int)0;
+            return 0;
         }
         #endregion
     }

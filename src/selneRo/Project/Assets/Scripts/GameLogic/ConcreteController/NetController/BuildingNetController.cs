@@ -42,7 +42,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.NetControl
         //刷新位置
         public override int Update(float fElpaseTime)
         {
-            return (int)0;
+            return 0;
         }
         //销毁自己
         public override void Dispose(bool bShouldRecycle)

@@ -156,7 +156,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.NetControl
         public virtual int Update(float fElpaseTime)
         {
             if (m_bSelEnable == false)
-                return (int)0;
+                return 0;
 
             // Only the local main hero is synced; every other character's position comes from the
             // server.
@@ -250,7 +250,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.NetControl
                 m_fdeltvisble = TRANS_SYN_VISBLE;
             }
 
-			return (int)0;
+			return 0;
 		}
 		/// <summary>
 		/// Fixeds the update.

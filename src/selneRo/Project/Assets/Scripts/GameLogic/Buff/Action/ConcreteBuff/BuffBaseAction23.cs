@@ -98,7 +98,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
             float percent = (float)Data.GetParam(2) / 100.0f;
             // Capacity is percent times stat plus base. With 50%, max HP 2000 and base 100, that
             // gives 1100. The fraction is truncated before adding.
-            m_fMaxDamage = (int)(percent * inValue) + (int)baseValue ;
+            m_fMaxDamage = (int)(percent * inValue) + baseValue ;
 
             m_shield = new Shield(m_fMaxDamage, m_fDamagePercent, 0, (LevelUtility.EDamageType)Data.GetParam(4), LevelUtility.EDamageSourceType.EDST_MAX, Data.ID);
 

@@ -244,7 +244,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
                     return 0;
                 }
                 int targetValue = 0;
-                if (!m_Sourcetarget.DynamicData.GetValue((int)m_SourceAttribute, out targetValue))
+                if (!m_Sourcetarget.DynamicData.GetValue(m_SourceAttribute, out targetValue))
                 {
                     return 0;
                 }

@@ -230,7 +230,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
                 damageInfor.iAttackTeamID = attacker.TeamID;
                 damageInfor.eAttackerType = (int)attacker.staticData.RoleType;
 
-                damageInfor.iDefencerID = (int)defencer.InstanceID;
+                damageInfor.iDefencerID = defencer.InstanceID;
                 attributeValue = (int)EATTRIBUTE.DATA_iDefultCopyID;
                 defencer.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.ACTOR_DATA_IABILITYTYPE, out attributeValue);
                 damageInfor.iDefencerTeamID = defencer.TeamID;

@@ -32,7 +32,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
 
             int targetcount = Math.Min(param.listTarget.Count, data.MaxCounter);
 
-            for (int i = 0; i < (int)targetcount; i++)
+            for (int i = 0; i < targetcount; i++)
             {
                 int restoreval = 0;
                 int attributeType = data.GetParam((int)xGameData.SkillEffect.SkillEffectDataDefine.EInstanceEffectParam.PART_0);

@@ -34,7 +34,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
             // The effect reaches at most the first MaxCounter entries of the target list, for
             // example 5 targets with MaxCounter 3 buffs indices 0 to 2 only. A MaxCounter of zero
             // adds no buffs, but the base call below still runs.
-            var maxTargetNum = Math.Min(param.listTarget.Count, (int)data.MaxCounter);
+            var maxTargetNum = Math.Min(param.listTarget.Count, data.MaxCounter);
 
             for (int i = 0; i < maxTargetNum; ++i)
             {

@@ -30,7 +30,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
 
             // There is no empty-list check here. An empty target list gives zero iterations, and
             // the method still returns the base result.
-            var maxTargetNum = Math.Min(param.listTarget.Count, (int)data.MaxCounter);
+            var maxTargetNum = Math.Min(param.listTarget.Count, data.MaxCounter);
 
             for (int i = 0; i < maxTargetNum; ++i)
             {

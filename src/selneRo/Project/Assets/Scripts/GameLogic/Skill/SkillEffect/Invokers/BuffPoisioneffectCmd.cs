@@ -194,7 +194,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
                 return false;
             }
 
-            var maxTargetNum = Math.Min(param.listTarget.Count, (int)data.MaxCounter);
+            var maxTargetNum = Math.Min(param.listTarget.Count, data.MaxCounter);
 
             for (int i = 0; i < maxTargetNum; ++i)
             {

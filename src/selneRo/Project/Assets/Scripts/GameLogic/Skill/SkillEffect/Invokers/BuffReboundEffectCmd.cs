@@ -50,7 +50,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
 
             // There is no empty-list check. An empty target list adds no buffs, and the base
             // result is still returned.
-            var maxTargetNum = Math.Min(param.listTarget.Count, (int)data.MaxCounter);
+            var maxTargetNum = Math.Min(param.listTarget.Count, data.MaxCounter);
 
             for (int i = 0; i < maxTargetNum; ++i)
             {

@@ -46,7 +46,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
             // touches indices 0 to 2; MaxCounter of zero or less touches none.
             int targetcount = Math.Min(param.listTarget.Count, data.MaxCounter);
 
-            for (int i = 0; i < (int)targetcount; i++)
+            for (int i = 0; i < targetcount; i++)
             {
                 LevelUtility.AddAbnormalArgs kArgs = TEventArgs<LevelUtility.AddAbnormalArgs>.AutoCreate();
                 kArgs.buffEffect = SkillEffectDataDefine.EBuffEffectType.BUFF_TERRIFY;

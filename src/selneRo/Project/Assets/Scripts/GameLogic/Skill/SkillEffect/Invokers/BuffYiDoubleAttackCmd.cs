@@ -34,7 +34,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
             // added, yet base._CmplEffect still runs.
             int targetcount = Math.Min(param.listTarget.Count, data.MaxCounter);
 
-            for (int i = 0; i < (int)targetcount; i++)
+            for (int i = 0; i < targetcount; i++)
             {
                 BaseBuffParam kCreateParam = new BaseBuffParam(data, param.EffectIntanceID, param.raiser.InstanceID, param.listTarget[i].InstanceID, param.SkillSourceType, param.SkillIntanceID);
 

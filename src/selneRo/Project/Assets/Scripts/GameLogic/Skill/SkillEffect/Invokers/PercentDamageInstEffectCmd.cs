@@ -216,33 +216,33 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
                 {
                     int curHp = 0;
                     ac.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.MAX_HP, out curHp);
-                    damage = baseDamage + ((int)curHp * bagPercent / 100);
+                    damage = baseDamage + (curHp * bagPercent / 100);
                 }
                 else if (condition == 2)
                 {
                     int curHp = 0;
                     ac.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.MAX_AP, out curHp);
-                    damage = baseDamage + ((int)curHp * bagPercent / 100);
+                    damage = baseDamage + (curHp * bagPercent / 100);
                 }
                 else if (condition == 3)
                 {
                     int curHp = 0;
                     ac.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.MAX_HP, out curHp);
                     curHp = Math.Max(0, curHp - ac.CombateData.AD);
-                    damage = baseDamage + ((int)curHp * bagPercent / 100);
+                    damage = baseDamage + (curHp * bagPercent / 100);
                 }
                 else if (condition == 4)
                 {
                     int curAP = 0;
                     ac.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.MAX_AP, out curAP);
                     curAP = Math.Max(0, curAP-ac.CombateData.AP);
-                    damage = baseDamage + ((int)curAP * bagPercent / 100);
+                    damage = baseDamage + (curAP * bagPercent / 100);
                 }
                 else if (condition > 100)
                 {
                     int curValue = 0;
                     ac.DynamicData.GetValue(condition, out curValue);
-                    damage = baseDamage + ((int)curValue * bagPercent / 100);
+                    damage = baseDamage + (curValue * bagPercent / 100);
                 }
                 else
                 {

@@ -58,7 +58,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
             {
                 //同步自定义技能效果
                 TSingleton<NetManager>.GetInstance().SendToServerCombatProtcol((short)ServerListenerEvent.GOHOME,
-                    new object[] { (int)param.raiser.InstanceID, (float)param.raiser.transform.position.x, (float)param.raiser.transform.position.z, (float)param.raiser.transform.rotation.eulerAngles.y,
+                    new object[] { param.raiser.InstanceID, (float)param.raiser.transform.position.x, (float)param.raiser.transform.position.z, (float)param.raiser.transform.rotation.eulerAngles.y,
                         (byte)3,
                     },
                     param.raiser.TeamID, (int)param.raiser.AIType);
