@@ -46,9 +46,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.LevelTrigger
                 // two apart.
                 return null;
             }
-            LevelTriggerData data2 = new LevelTriggerData(instanceID, gameObject);
-            this.m_listDatas.Add(data2);
-            return data2;
+            LevelTriggerData newTrigger = new LevelTriggerData(instanceID, gameObject);
+            this.m_listDatas.Add(newTrigger);
+            return newTrigger;
         }
 
         public void RemoveTrigger(GameObject gameObject)

@@ -62,11 +62,11 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.SightContr
 					this.removelst.Add(keyValuePair.Key);
 				}
 			}
-			List<int>.Enumerator enumerator2 = this.removelst.GetEnumerator();
-			while (enumerator2.MoveNext())
+			List<int>.Enumerator removeEnumerator = this.removelst.GetEnumerator();
+			while (removeEnumerator.MoveNext())
 			{
-				TPoolClass<RoleInSight>.Recycle(this.RoleInSightListAll[enumerator2.Current]);
-				this.RoleInSightListAll.Remove(enumerator2.Current);
+				TPoolClass<RoleInSight>.Recycle(this.RoleInSightListAll[removeEnumerator.Current]);
+				this.RoleInSightListAll.Remove(removeEnumerator.Current);
 			}
 			this.m_fElapseTime = 0f;
 		}

@@ -256,11 +256,11 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.SightContr
 				{
 					return;
 				}
-				DynamicCharactor dynamicCharactor2 = DynamicCharactorMgr.GetInstance().FindCharactor(damageInfo.iAttackID);
+				DynamicCharactor attackerActor = DynamicCharactorMgr.GetInstance().FindCharactor(damageInfo.iAttackID);
 				// A player-team attacker exposes the damaged enemy for the skill's ExposeTime,
 				// given in milliseconds (1500 becomes 1.5 s). A skill whose ExposeTime is 0 or
 				// below exposes nothing.
-				if (dynamicCharactor2 != null && dynamicCharactor2.TeamID == TSingleton<LevelInfoManager>.GetInstance().PlayerTeamID && skillEffectData.ExposeTime > 0)
+				if (attackerActor != null && attackerActor.TeamID == TSingleton<LevelInfoManager>.GetInstance().PlayerTeamID && skillEffectData.ExposeTime > 0)
 				{
 					RoleInSight roleInSight = TPoolClass<RoleInSight>.AutoCreate();
 					roleInSight.TeamID = dynamicCharactor.TeamID;

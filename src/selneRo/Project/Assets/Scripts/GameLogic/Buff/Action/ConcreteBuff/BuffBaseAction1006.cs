@@ -159,19 +159,19 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
 
             for (int i=0;i<targeList.Count;i++)
             {
-                DamageInfo info2 = TEventArgs<DamageInfo>.AutoCreate();
-                info2.iAttackID = Context.InstanceID;
-                info2.iAttackTeamID = Context.TeamID;
-                info2.eAttackerType = (int)Context.staticData.RoleType;
-                info2.iDefencerID = targeList[i].InstanceID;
-                info2.iDefencerTeamID = targeList[i].TeamID;
-                info2.eDefencerType = (int)targeList[i].staticData.RoleType;
+                DamageInfo damageInfo = TEventArgs<DamageInfo>.AutoCreate();
+                damageInfo.iAttackID = Context.InstanceID;
+                damageInfo.iAttackTeamID = Context.TeamID;
+                damageInfo.eAttackerType = (int)Context.staticData.RoleType;
+                damageInfo.iDefencerID = targeList[i].InstanceID;
+                damageInfo.iDefencerTeamID = targeList[i].TeamID;
+                damageInfo.eDefencerType = (int)targeList[i].staticData.RoleType;
                 // Tagging the source with Data.ID is what the re-entry check in _OnRequestDamage
                 // relies on.
-                info2.iSourceID = Data.ID;
-                info2.iappendattributevalue = m_cripercent;
-                info2.eSourceType = EDamageSourceType.EDST_SKILL;
-                TSingleton<CombatStrategy>.GetInstance().RequestDamage(info2);
+                damageInfo.iSourceID = Data.ID;
+                damageInfo.iappendattributevalue = m_cripercent;
+                damageInfo.eSourceType = EDamageSourceType.EDST_SKILL;
+                TSingleton<CombatStrategy>.GetInstance().RequestDamage(damageInfo);
 
                 for(int k=0;k<m_skilleffectlist.Count;k++)
                 {

@@ -110,12 +110,12 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
                 // Only the first non-null helper receives the dash.
                 for (int i = 0; i < m_tempList.Count; i++)
                 {
-                    AICharactor charactor2 = m_tempList[i];
-                    if (charactor2 != null)
+                    AICharactor helperActor = m_tempList[i];
+                    if (helperActor != null)
                     {
                         arg.IsTartget = 1;
                         arg.fMaxTime = 0.5f;
-                        arg.targetLoc = new Vector3(charactor2.transform.position.x, param.listTarget[index].transform.position.y, charactor2.transform.position.z);
+                        arg.targetLoc = new Vector3(helperActor.transform.position.x, param.listTarget[index].transform.position.y, helperActor.transform.position.z);
                         // Replaces the configured range with the actual distance. Line 813
                         // restores it each pass.
                         arg.MaxDistance = Vector3.Distance(arg.targetLoc, param.listTarget[index].transform.position);
