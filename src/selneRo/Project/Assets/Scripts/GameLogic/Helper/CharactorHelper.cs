@@ -828,8 +828,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Helper
 
         private static DynamicCharactor _AddRole(int roleID, int RespawnPoint, int spawnPoint, int destPoint, int teamID, int iInstanceID,int way)
         {
-            DynamicCharactor actor = _AddRole(roleID, RespawnPoint, spawnPoint, destPoint, teamID, iInstanceID, string.Empty, 0);
-            return actor;
+            return _AddRole(roleID, RespawnPoint, spawnPoint, destPoint, teamID, iInstanceID, string.Empty, 0);
         }
 
         private static DynamicCharactor _AddRole(int roleID, int RespawnPoint, int spawnPoint, int destPoint, int teamID, int iInstanceID,string strAIName,float attrRat)

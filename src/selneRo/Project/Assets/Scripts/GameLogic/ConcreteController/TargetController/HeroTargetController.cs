@@ -812,8 +812,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.TargetCont
                 // Hero-mobile mode always replaces the cached filter with ChooseAuto1 and reranks,
                 // even when an enemy already exists.
                 m_ActorFunAuto = new SceneMgr.TActorFilterFun(ChooseAuto1);
-                DynamicCharactor dTarget = _ChangeTarget((Context.staticData as CharactorData).AttackRange, false);
-                return dTarget;
+                return _ChangeTarget((Context.staticData as CharactorData).AttackRange, false);
             }
 
             // Outside hero-mobile mode an existing enemy is kept, and null means "no change".

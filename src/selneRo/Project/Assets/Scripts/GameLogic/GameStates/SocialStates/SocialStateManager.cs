@@ -93,8 +93,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStates.SocialStates
                 // Not stored in _stateDic, so each switch to NearFriends yields a fresh object.
                 case SocialStateType.NearFriends:
                 {
-                    NearFriendsView state = new NearFriendsView();
-                    return state;
+                    return new NearFriendsView();
                 }
 
                 // Unknown tab types make SetState a no-op.
