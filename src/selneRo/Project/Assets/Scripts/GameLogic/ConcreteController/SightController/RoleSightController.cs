@@ -76,8 +76,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.SightContr
 			}
 			// Squared distance avoids a square root. SIGHT_DISTANCESQR must stay equal to
 			// SIGHT_DISTANCE squared (10 becomes 100).
-			Vector3 vector = dynamicCharactor.transform.position - this.Context.transform.position;
-			if (vector.sqrMagnitude > this.SIGHT_DISTANCESQR)
+			Vector3 toActor = dynamicCharactor.transform.position - this.Context.transform.position;
+			if (toActor.sqrMagnitude > this.SIGHT_DISTANCESQR)
 			{
 				return 0;
 			}

@@ -46,11 +46,11 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
                 args.Speed = data.GetParam(0);
                 // Config is in milliseconds, so 1500 gives 1.5 seconds.
                 args.fMaxTime = ((float) data.GetParam(2)) / 1000f;
-                Vector3 vector = param.listTarget[i].transform.position - param.raiser.transform.position;
-                vector.Normalize();
+                Vector3 pushDir = param.listTarget[i].transform.position - param.raiser.transform.position;
+                pushDir.Normalize();
                 // y is zeroed after normalizing, so the push is horizontal and shorter than one
                 // unit when heights differ. Coincident positions give a zero vector.
-                args.targetLoc = vector;
+                args.targetLoc = pushDir;
                 args.targetLoc.y = 0f;
                 args.skillparam = param;
                 TSingleton<AbnormalManager>.GetInstance().RequestAddAbnormal(param.listTarget[i], args);
