@@ -231,19 +231,19 @@ namespace selneRo.Project.Assets.Scripts.AIObject.ConcreteAIObject
 		private void randomss()
 		{
 			Dictionary<int, int> dictionary = new Dictionary<int, int>();
-			int num = 1000;
-			while (num-- > 0)
+			int triesLeft = 1000;
+			while (triesLeft-- > 0)
 			{
-				int num2 = UnityEngine.Random.Range(0, 10);
-				num2 = _RandomRange_0_to_n(num2);
-				if (!dictionary.ContainsKey(num2))
+				int drawnIndex = UnityEngine.Random.Range(0, 10);
+				drawnIndex = _RandomRange_0_to_n(drawnIndex);
+				if (!dictionary.ContainsKey(drawnIndex))
 				{
-					dictionary.Add(num2, 0);
+					dictionary.Add(drawnIndex, 0);
 					continue;
 				}
 				Dictionary<int, int> dictionary2 = dictionary;
 				int key;
-				int key2 = (key = num2);
+				int key2 = (key = drawnIndex);
 				key = dictionary2[key];
 				dictionary2[key2] = key + 1;
 			}
@@ -277,14 +277,14 @@ namespace selneRo.Project.Assets.Scripts.AIObject.ConcreteAIObject
 			{
 				n = 10;
 			}
-			int num = simulateRandom[randomIndex];
-			num %= n + 1;
+			int tableValue = simulateRandom[randomIndex];
+			tableValue %= n + 1;
 			randomIndex++;
 			if (randomIndex >= simulateRandom.Length)
 			{
 				randomIndex = 0;
 			}
-			return num;
+			return tableValue;
 		}
 
 		/// <summary>
@@ -333,10 +333,10 @@ namespace selneRo.Project.Assets.Scripts.AIObject.ConcreteAIObject
 				Reset();
 				return;
 			}
-			float num = Vector3.Distance(m_traceTarget.position, CollisionDummytransform.position);
+			float distanceToTarget = Vector3.Distance(m_traceTarget.position, CollisionDummytransform.position);
 			// Arrival is counted once the remaining distance fits within one fixed step at the
 			// current speed, so the ball never overshoots.
-			if (num <= m_Speed * UnityEngine.Time.fixedDeltaTime)
+			if (distanceToTarget <= m_Speed * UnityEngine.Time.fixedDeltaTime)
 			{
 				base.transform.position = m_traceTarget.position;
 				if (m_ChangeTarget)
@@ -370,8 +370,8 @@ namespace selneRo.Project.Assets.Scripts.AIObject.ConcreteAIObject
 				Reset();
 				return;
 			}
-			float num = Vector3.Distance(m_traceTarget.position, CollisionDummytransform.position);
-			if (num <= m_Speed * UnityEngine.Time.fixedDeltaTime)
+			float distanceToTarget = Vector3.Distance(m_traceTarget.position, CollisionDummytransform.position);
+			if (distanceToTarget <= m_Speed * UnityEngine.Time.fixedDeltaTime)
 			{
 				base.transform.position = m_traceTarget.position;
 				if (m_ballStayTime < M_STOPTIME)
@@ -438,8 +438,8 @@ namespace selneRo.Project.Assets.Scripts.AIObject.ConcreteAIObject
 							{
 								return false;
 							}
-							float num2 = Vector3.Distance(actor.transform.position, CollisionDummytransform.position);
-							if (num2 > m_skillParam.transmitRadius)
+							float actorDistance = Vector3.Distance(actor.transform.position, CollisionDummytransform.position);
+							if (actorDistance > m_skillParam.transmitRadius)
 							{
 								return false;
 							}
@@ -450,7 +450,7 @@ namespace selneRo.Project.Assets.Scripts.AIObject.ConcreteAIObject
 							// Sorting by instance id keeps the index from the fixed table pointing
 							// at the same actor on every machine.
 							actorList.Sort((DynamicCharactor src, DynamicCharactor dest) => src.InstanceID.CompareTo(dest.InstanceID));
-							int num2 = _RandomRange_0_to_n(actorList.Count - 1);
+							int drawnActorIndex = _RandomRange_0_to_n(actorList.Count - 1);
 							// With mode 1 the first human player in id order is preferred;
 							// otherwise the index drawn before the loop is used.
 							if (m_skillParam.fristAttackHero == 1)
@@ -462,12 +462,12 @@ namespace selneRo.Project.Assets.Scripts.AIObject.ConcreteAIObject
 										m_targetActor = actorList[i];
 										break;
 									}
-									m_targetActor = actorList[num2];
+									m_targetActor = actorList[drawnActorIndex];
 								}
 							}
 							else
 							{
-								m_targetActor = actorList[num2];
+								m_targetActor = actorList[drawnActorIndex];
 							}
 							if (CharactorHelper.IsValid(m_targetActor))
 							{

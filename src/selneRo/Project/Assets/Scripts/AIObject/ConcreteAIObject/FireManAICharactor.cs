@@ -241,18 +241,18 @@ namespace selneRo.Project.Assets.Scripts.AIObject.ConcreteAIObject
 		{
 			m_list.Clear();
 			// At most MaxCollisionCount targets are affected; entries beyond that are ignored.
-			int num = Mathf.Min(m_MaxCount, param.listTarget.Count);
+			int targetCount = Mathf.Min(m_MaxCount, param.listTarget.Count);
 			((CharactorData)staticData).GetKeyExtraDataByFun(delegate
 			{
 				return true;
 			}, m_list);
 			// A moving object with exactly one target applies its effects to that target twice.
-			if (num == 1 && staticData.MoveType != AICharactorData.AIMoveModel.STATIC)
+			if (targetCount == 1 && staticData.MoveType != AICharactorData.AIMoveModel.STATIC)
 			{
 				param.listTarget.Add(param.listTarget[0]);
-				num++;
+				targetCount++;
 			}
-			for (int i = 0; i < num; i++)
+			for (int i = 0; i < targetCount; i++)
 			{
 				SkillParam skillParam = SkillParam.AutoCreate();
 				skillParam.raiser = param.raiser;

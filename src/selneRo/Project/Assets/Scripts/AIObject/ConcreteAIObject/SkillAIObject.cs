@@ -269,8 +269,8 @@ namespace selneRo.Project.Assets.Scripts.AIObject.ConcreteAIObject
                 {
                     if (data.BuffType == SkillEffectDataDefine.EBuffEffectType.EBET_EFFECT_ONE)
                     {
-                        int num = Mathf.Min(param.listTarget.Count, 1);
-                        for (int j = 0; j < num; j++)
+                        int invokeCount = Mathf.Min(param.listTarget.Count, 1);
+                        for (int j = 0; j < invokeCount; j++)
                         {
                             TSingleton<SkillEffectInvoker>.GetInstance().InvokeEffect(m_tempEffectList[i], param);
                         }
