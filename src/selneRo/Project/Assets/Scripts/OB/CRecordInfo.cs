@@ -58,8 +58,8 @@ namespace selneRo.Project.Assets.Scripts.OB
 
         public bool ReadFromMsg(BaseStructRev mRev)
         {
-            int num = mRev.ReadByte();
-            this.m_strUrl = TSingleton<OBRecordSystem>.GetInstance().GetUrlByConfig(num);
+            int urlConfigId = mRev.ReadByte();
+            this.m_strUrl = TSingleton<OBRecordSystem>.GetInstance().GetUrlByConfig(urlConfigId);
             this.m_iID = mRev.ReadInt();
             this.m_cRecommendFlag = mRev.ReadByte();
             this.RemoteName = mRev.ReadBString();
@@ -79,14 +79,14 @@ namespace selneRo.Project.Assets.Scripts.OB
             }
             for (int i = 0; i < 2; i++)
             {
-                int num3 = mRev.ReadShort();
+                int playerCount = mRev.ReadShort();
                 // A team with a zero or negative count keeps its previous player list.
-                if (num3 <= 0)
+                if (playerCount <= 0)
                 {
                     continue;
                 }
                 this.m_ObTeamInfo[i].mLstPlayerInfos = new List<OBPlayerInfo>();
-                for (int j = 0; j < num3; j++)
+                for (int j = 0; j < playerCount; j++)
                 {
                     OBPlayerInfo item = new OBPlayerInfo();
                     item.nSumSrvID = mRev.ReadInt();
@@ -187,13 +187,13 @@ namespace selneRo.Project.Assets.Scripts.OB
                 }
                 for (int i = 0; i < 2; i++)
                 {
-                    int num4 = reader.ReadInt16();
-                    if (num4 <= 0)
+                    int playerCount = reader.ReadInt16();
+                    if (playerCount <= 0)
                     {
                         continue;
                     }
                     this.m_ObTeamInfo[i].mLstPlayerInfos = new List<OBPlayerInfo>();
-                    for (int j = 0; j < num4; j++)
+                    for (int j = 0; j < playerCount; j++)
                     {
                         OBPlayerInfo item = new OBPlayerInfo();
                         item.nSumSrvID = reader.ReadInt32();
@@ -257,13 +257,13 @@ namespace selneRo.Project.Assets.Scripts.OB
                 for (int i = 0; i < 2; i++)
                 {
                     // A team with no player list is written with a count of 0.
-                    short num2 = 0;
+                    short playerCount = 0;
                     if (this.m_ObTeamInfo[i].mLstPlayerInfos != null)
                     {
-                        num2 = (short) this.m_ObTeamInfo[i].mLstPlayerInfos.Count;
+                        playerCount = (short) this.m_ObTeamInfo[i].mLstPlayerInfos.Count;
                     }
-                    writer.Write(num2);
-                    for (int j = 0; j < num2; j++)
+                    writer.Write(playerCount);
+                    for (int j = 0; j < playerCount; j++)
                     {
                         OBPlayerInfo info = this.m_ObTeamInfo[i].mLstPlayerInfos[j];
                         writer.Write(info.nSumSrvID);

@@ -59,9 +59,9 @@ namespace selneRo.Project.Assets.Scripts.OB
             {
                 // Only the unread part of the buffer, from Position() on, is stored; the length
                 // must fit in a short, so a payload over 32767 bytes wraps.
-                short num = (short) (bs.data.Length - bs.Position());
-                m_sWDataStream.Write(num);
-                m_sWDataStream.Write(bs.data, bs.Position(), num);
+                short payloadLength = (short) (bs.data.Length - bs.Position());
+                m_sWDataStream.Write(payloadLength);
+                m_sWDataStream.Write(bs.data, bs.Position(), payloadLength);
             }
         }
 
@@ -82,17 +82,17 @@ namespace selneRo.Project.Assets.Scripts.OB
             BinaryReader reader = new BinaryReader(input);
             try
             {
-                short num = reader.ReadInt16();
+                short mainCommand = reader.ReadInt16();
                 short subCommand = reader.ReadInt16();
                 char ch = reader.ReadChar();
-                bs = new BaseStructRev(num, subCommand, new SocketManager(string.Empty, 0, (SocketManagerType) ch, false));
-                short num3 = reader.ReadInt16();
+                bs = new BaseStructRev(mainCommand, subCommand, new SocketManager(string.Empty, 0, (SocketManagerType) ch, false));
+                short payloadLength = reader.ReadInt16();
                 // A zero or negative length leaves bs.data unset instead of allocating an empty
                 // array.
-                if (num3 > 0)
+                if (payloadLength > 0)
                 {
-                    byte[] buffer = new byte[num3];
-                    reader.Read(buffer, 0, num3);
+                    byte[] buffer = new byte[payloadLength];
+                    reader.Read(buffer, 0, payloadLength);
                     bs.data = buffer;
                 }
                 return true;
@@ -237,38 +237,38 @@ namespace selneRo.Project.Assets.Scripts.OB
                     this.m_iTime = 0L;
                 }
                 this.m_eType = (eOBRecordType) r.ReadChar();
-                bool flag = false;
+                bool keepsLengthPrefix = false;
                 if (this.m_eType == eOBRecordType.eOBRecordType_Msg)
                 {
-                    flag = false;
+                    keepsLengthPrefix = false;
                 }
                 else if (this.m_eType == eOBRecordType.eOBRecordType_LocalMsg)
                 {
-                    flag = false;
+                    keepsLengthPrefix = false;
                 }
-                short num = r.ReadInt16();
+                short recordSize = r.ReadInt16();
                 // A size of zero, a negative size, or a size over 0x5000 (20480) bytes makes the
                 // whole record fail to load.
-                if ((num > 0x5000) || (num <= 0))
+                if ((recordSize > 0x5000) || (recordSize <= 0))
                 {
-                    DevDebug.LogError(string.Format("OBRecord size error {0}", num));
+                    DevDebug.LogError(string.Format("OBRecord size error {0}", recordSize));
                     return false;
                 }
-                if (!flag)
+                if (!keepsLengthPrefix)
                 {
-                    if (num > 0)
+                    if (recordSize > 0)
                     {
-                        this.m_data = new byte[num];
+                        this.m_data = new byte[recordSize];
                         r.Read(this.m_data, 0, this.m_data.Length);
                     }
                 }
-                else if (num > 2)
+                else if (recordSize > 2)
                 {
-                    this.m_data = new byte[num];
+                    this.m_data = new byte[recordSize];
                     // This branch puts the length little-endian into the first two bytes and reads
                     // the rest of the payload after them.
-                    this.m_data[1] = (byte) ((num >> 8) & 0xff);
-                    this.m_data[0] = (byte) (num & 0xff);
+                    this.m_data[1] = (byte) ((recordSize >> 8) & 0xff);
+                    this.m_data[0] = (byte) (recordSize & 0xff);
                     r.Read(this.m_data, 2, this.m_data.Length - 2);
                 }
                 return true;

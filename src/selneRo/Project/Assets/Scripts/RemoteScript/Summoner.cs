@@ -127,7 +127,7 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
                 
                 CharHeroData chd = new CharHeroData(iHeroId,instanceId);
 
-                int num = chd.mEquipDepot != null ? chd.mEquipDepot.MaxCount : 0;
+                int depotMaxCount = chd.mEquipDepot != null ? chd.mEquipDepot.MaxCount : 0;
 
                 int mCnt = CheckCount(bsr.ReadInt(), 24, mByte.Length);
 

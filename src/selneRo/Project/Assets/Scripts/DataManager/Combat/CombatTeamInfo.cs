@@ -52,12 +52,12 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Combat
 		{
 			get
 			{
-				int num = 0;
+				int progressSum = 0;
 				for (int i = 0; i < this._teamCharList.Count; i++)
 				{
-					num += this._teamCharList[i].LoadingProgress;
+					progressSum += this._teamCharList[i].LoadingProgress;
 				}
-				return num / this._teamCharList.Count;
+				return progressSum / this._teamCharList.Count;
 			}
 		}
 

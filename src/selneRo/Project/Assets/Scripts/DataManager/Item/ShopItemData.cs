@@ -109,30 +109,30 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Item
                 }
             }
             this.m_listTag.Clear();
-            int num2 = 0;
-            string attribute = string.Format("Tag{0}", num2 + 1);
+            int tagIndex = 0;
+            string attribute = string.Format("Tag{0}", tagIndex + 1);
             // Tags are read from Tag1 upward until the first missing index; a 0 value is kept,
             // unlike recipe components.
             while (node.Attributes[attribute] != null)
             {
                 int item = (int) XMLDataHelper.Parse(node, attribute, 0);
                 this.m_listTag.Add(item);
-                num2++;
-                attribute = string.Format("Tag{0}", num2 + 1);
+                tagIndex++;
+                attribute = string.Format("Tag{0}", tagIndex + 1);
             }
             // Class and SubClass are '|'-separated integers cast without range checks; a bad entry
             // is logged and skipped.
-            string str2 = (string) XMLDataHelper.Parse(node, "Class", string.Empty);
-            if (str2 != string.Empty)
+            string classListText = (string) XMLDataHelper.Parse(node, "Class", string.Empty);
+            if (classListText != string.Empty)
             {
                 // Unlike the tag list, the class lists are not cleared here, so reloading the same
                 // object appends duplicates.
-                string[] strArray2 = str2.Split(new char[] { '|' });
-                for (int k = 0; k < strArray2.Length; k++)
+                string[] classIds = classListText.Split(new char[] { '|' });
+                for (int k = 0; k < classIds.Length; k++)
                 {
                     try
                     {
-                        ShopItemClass item = (ShopItemClass) int.Parse(strArray2[k]);
+                        ShopItemClass item = (ShopItemClass) int.Parse(classIds[k]);
                         this.m_listItemClass.Add(item);
                     }
                     catch (Exception exception)
@@ -141,15 +141,15 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Item
                     }
                 }
             }
-            str2 = (string) XMLDataHelper.Parse(node, "SubClass", string.Empty);
-            if (str2 != string.Empty)
+            classListText = (string) XMLDataHelper.Parse(node, "SubClass", string.Empty);
+            if (classListText != string.Empty)
             {
-                string[] strArray3 = str2.Split(new char[] { '|' });
-                for (int m = 0; m < strArray3.Length; m++)
+                string[] subClassIds = classListText.Split(new char[] { '|' });
+                for (int m = 0; m < subClassIds.Length; m++)
                 {
                     try
                     {
-                        ShopItemSubClass item = (ShopItemSubClass) int.Parse(strArray3[m]);
+                        ShopItemSubClass item = (ShopItemSubClass) int.Parse(subClassIds[m]);
                         this.m_listItemSubClass.Add(item);
                     }
                     catch (Exception exception2)

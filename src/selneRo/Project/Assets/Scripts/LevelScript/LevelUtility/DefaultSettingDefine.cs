@@ -80,8 +80,8 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelUtility
 			DefaultSettingDefine.DefaultSetting_IsMoveAttack = ((settingValue > 0f) ? false : true);
 			// The out parameter writes the angle directly; if the lookup fails the angle falls
 			// back to 90.
-			bool flag = !TSingleton<LevelInfoManager>.GetInstance().GetCombatGloableParam(GlobalDefine.LUA_PARAM_MOVE_ATTACK_ANGLE, out DefaultSettingDefine.DefaultSetting_IsMoveAttackAngle);
-			if (flag)
+			bool angleLookupFailed = !TSingleton<LevelInfoManager>.GetInstance().GetCombatGloableParam(GlobalDefine.LUA_PARAM_MOVE_ATTACK_ANGLE, out DefaultSettingDefine.DefaultSetting_IsMoveAttackAngle);
+			if (angleLookupFailed)
 			{
 				DefaultSettingDefine.DefaultSetting_IsMoveAttackAngle = 90;
 			}
