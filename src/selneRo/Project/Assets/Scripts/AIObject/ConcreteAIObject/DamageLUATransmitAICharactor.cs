@@ -374,10 +374,10 @@ namespace selneRo.Project.Assets.Scripts.AIObject.ConcreteAIObject
                 }
             }
         }
-        private void _SetState(bool flag)
+        private void _SetState(bool reachedTarget)
         {
-            IsReachTarget = flag;
-            if (!flag)
+            IsReachTarget = reachedTarget;
+            if (!reachedTarget)
             {
                 ff = false;
                 return;
@@ -408,7 +408,7 @@ namespace selneRo.Project.Assets.Scripts.AIObject.ConcreteAIObject
             }
         }
 
-        private void _SelectTarget(bool flag = true)
+        private void _SelectTarget(bool fullSearch = true)
         {
             if (xGameUtility.TSingleton<CombatDataRemoteManager>.GetInstance().comBatModel == CombatModel.PVP)
             {
@@ -469,7 +469,7 @@ namespace selneRo.Project.Assets.Scripts.AIObject.ConcreteAIObject
 
                 // A full search uses transmitRadius around the projectile. The probe search uses
                 // the static Collsion size with a 0.1 tolerance.
-                if (flag)
+                if (fullSearch)
                 {
                     if (!xGameObjectUtility.DistanceInScopeWithOutHigh(actor.transform.position, actor.colliderRaidus, CollisionDummytransform.position, colliderRaidus, m_skillParam.transmitRadius))
                     {
@@ -520,7 +520,7 @@ namespace selneRo.Project.Assets.Scripts.AIObject.ConcreteAIObject
                     m_traceTarget = m_targetActor.findUserTransform("Dummy_middle");
                 }
             }
-            else if (flag && m_endeffecttype == 1 && m_targetActor != m_context && m_context.Alive.Value)
+            else if (fullSearch && m_endeffecttype == 1 && m_targetActor != m_context && m_context.Alive.Value)
             {
                 if (CharactorHelper.IsValid(m_context))
                 {
@@ -535,7 +535,7 @@ namespace selneRo.Project.Assets.Scripts.AIObject.ConcreteAIObject
             else
             {
                 // A failed probe keeps the projectile flying, while a failed full search ends it.
-                if (flag)
+                if (fullSearch)
                 {
                     Reset();
                 }
