@@ -1686,23 +1686,23 @@ namespace selneRo.Project.Assets.Scripts.DataManager
         }
        
         #region  //不显示,需要与返回协议时消息整合
-        public bool YuYinEnable { get { return (TSingleton<UserData>.GetInstance().FunctionFlag & 4) != 0; } }
+        public bool YuYinEnable { get { return (TSingleton<UserData>.GetInstance().FunctionFlag & (int)FunctionEnum.YUYIN) != 0; } }
 		public bool YuYinOpen {get;set;}
 		public bool RoomYuYinOpen{get;set;}
 		public bool AllYuyinEnable{get;set;}
-        public bool OB { get { return (TSingleton<UserData>.GetInstance().FunctionFlag & 8) != 0; } }
-        public bool POGOLD { get { return (TSingleton<UserData>.GetInstance().FunctionFlag & 16) != 0; } }      //pog获得神光
-        public bool COUNTRY { get { return (TSingleton<UserData>.GetInstance().FunctionFlag & 32) != 0; } }     //是否可改变西域
+        public bool OB { get { return (TSingleton<UserData>.GetInstance().FunctionFlag & (int)FunctionEnum.OB) != 0; } }
+        public bool POGOLD { get { return (TSingleton<UserData>.GetInstance().FunctionFlag & (int)FunctionEnum.POGOLD) != 0; } }      //pog获得神光
+        public bool COUNTRY { get { return (TSingleton<UserData>.GetInstance().FunctionFlag & (int)FunctionEnum.COUNTRY) != 0; } }     //是否可改变西域
         /// <summary>
         /// Inverted sense: this is true while bit 64 is clear.
         /// </summary>
-        public bool HDEnable { get { return (TSingleton<UserData>.GetInstance().FunctionFlag & 64) == 0; } }   //是否闭服
-        public bool SwapHeroEnable { get { return (TSingleton<UserData>.GetInstance().FunctionFlag & 128) != 0; } }    //是否开启换将功能
+        public bool HDEnable { get { return (TSingleton<UserData>.GetInstance().FunctionFlag & (int)FunctionEnum.HDCLOSE) == 0; } }   //是否闭服
+        public bool SwapHeroEnable { get { return (TSingleton<UserData>.GetInstance().FunctionFlag & (int)FunctionEnum.SWAPHERO) != 0; } }    //是否开启换将功能
 
         /// <summary>
         /// 成就开关
         /// </summary>
-        public bool PolishColse { get { return (TSingleton<UserData>.GetInstance().FunctionFlag2 & 1) != 0; } }   
+        public bool PolishColse { get { return (TSingleton<UserData>.GetInstance().FunctionFlag2 & (int)FunctionEnum2.POLISH) != 0; } }   
 
         public bool IsSignCouldStore { get { return (TSingleton<UserData>.GetInstance().RelierSign & (int)ReliefSignEnum.CouldStore) != 0; } }
 
@@ -1712,18 +1712,18 @@ namespace selneRo.Project.Assets.Scripts.DataManager
 		/// <summary>
         /// 网页视频开关
 		/// </summary>
-        public bool WebVideoColse { get { return ((TSingleton<UserData>.GetInstance().FunctionFlag2 & 2) != 0 || ((VideoHallOff & (int)VideoHallEnum.INTERACTION) != 0));}}
+        public bool WebVideoColse { get { return ((TSingleton<UserData>.GetInstance().FunctionFlag2 & (int)FunctionEnum2.WEBVIDEO) != 0 || ((VideoHallOff & (int)VideoHallEnum.INTERACTION) != 0));}}
 		
 		/// <summary>
 		/// 本地视频开关
 		/// </summary>
-        public bool GoldVideoColse { get { return ((TSingleton<UserData>.GetInstance().FunctionFlag2 & 4) != 0 || ((VideoHallOff & (int)VideoHallEnum.LEAGUE) != 0)); } }
+        public bool GoldVideoColse { get { return ((TSingleton<UserData>.GetInstance().FunctionFlag2 & (int)FunctionEnum2.HJVIDEO) != 0 || ((VideoHallOff & (int)VideoHallEnum.LEAGUE) != 0)); } }
 		
 		/// <summary>
 		/// 为了美观和便于操作视频区的遮罩都通过开关配置而不开启界面显示
 		/// </summary>
 		/// 
-        public bool VideoColse { get { return ((TSingleton<UserData>.GetInstance().FunctionFlag2 & 8) != 0); } }
+        public bool VideoColse { get { return ((TSingleton<UserData>.GetInstance().FunctionFlag2 & (int)FunctionEnum2.VIDEO) != 0); } }
 
 
         /// <summary>
@@ -1741,7 +1741,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager
         /// <summary>
         /// 观海楼淘汰四强的展示开关
         /// </summary>
-        public bool HWLeagueColse { get { return ((TSingleton<UserData>.GetInstance().FunctionFlag2 & 32) != 0); } }
+        public bool HWLeagueColse { get { return ((TSingleton<UserData>.GetInstance().FunctionFlag2 & (int)FunctionEnum2.HWLEAGUE) != 0); } }
 
         public bool RANDOMNAME { get { return ((TSingleton<UserData>.GetInstance().FunctionFlag2 & (int)FunctionEnum2.SUM_FLAG_RANDNAME) != 0); } }//是否随机选名字的开关
 

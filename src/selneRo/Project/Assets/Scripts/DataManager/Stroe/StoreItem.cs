@@ -407,7 +407,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Stroe
             OnSell = (OnSellType)mSetStatus;
             // The on-sale flag is bit 0 alone, so a status of 0x5 (on sale plus recommended) still
             // counts as on sale.
-            isOnSell = ((mSetStatus & 0x01) == 1);
+            isOnSell = ((mSetStatus & (int)OnSellType.OnSell) == 1);
 
             offsellDescID = mRev.ReadInt();
             OffSellDesc = UIStringHelper.GetUIStringInfo(offsellDescID);

@@ -126,7 +126,7 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript.Struct
                 
                 // Bit 0x10 of the second flag marks offline mode; the stored value is 16 or 0, not
                 // 1 or 0.
-                int offlineMode = TSingleton<UserData>.GetInstance().FunctionFlag2 & 0x10;
+                int offlineMode = TSingleton<UserData>.GetInstance().FunctionFlag2 & (int)UserData.FunctionEnum2.OFFLINE;
                 PlayerPrefs.SetInt(GlobalDefine.OFFLINE_MODE_STATE, offlineMode);
                 //剧情动画Url
                 TSingleton<PackageSystem>.GetInstance().storyUrl = this.mStoryUrl;
