@@ -76,12 +76,12 @@ namespace selneRo.Project.Assets.Scripts.DataManager
                 if (childList[i].Attributes["SkillID"] != null)
                 {
                     var data = new CameraActionData();
-                    data.ID = (int)XMLDataHelper.Parse(childList[i], "SkillID", 0);
+                    data.ID = XMLDataHelper.Parse(childList[i], "SkillID", 0);
                     if (data.ID == 0)
                     {
                         continue;
                     }
-                    data.Animation = (string)XMLDataHelper.Parse(childList[i], "PlayAnimation", string.Empty);
+                    data.Animation = XMLDataHelper.Parse(childList[i], "PlayAnimation", string.Empty);
                     // XML times are milliseconds, e.g. Time="250" becomes 0.25 s; a missing Time
                     // gives 0.001 s.
                     data.CrossFadeTime = (float)XMLDataHelper.Parse(childList[i], "Time", 1f) / 1000.0f;

@@ -131,25 +131,25 @@ namespace selneRo.Project.Assets.Scripts.DataManager
                     mapInfo.fScale = nScale / 100.0f;
                 }
 
-                mapInfo.iBattleTime = (int)XMLDataHelper.Parse(childNodes[i], "BattleTime", 600);
+                mapInfo.iBattleTime = XMLDataHelper.Parse(childNodes[i], "BattleTime", 600);
 
-                mapInfo.iArmyID = (int)XMLDataHelper.Parse(childNodes[i], "ArmyID", 0);
-                mapInfo.iArmyCount = (int)XMLDataHelper.Parse(childNodes[i], "ArmyCount", 3);
-                mapInfo.iArmyBirthTime = (int)XMLDataHelper.Parse(childNodes[i], "ArmyBirthTime", 10);
-                mapInfo.iArmyRefresh = (int)XMLDataHelper.Parse(childNodes[i], "ArmyRefresh", 7);
+                mapInfo.iArmyID = XMLDataHelper.Parse(childNodes[i], "ArmyID", 0);
+                mapInfo.iArmyCount = XMLDataHelper.Parse(childNodes[i], "ArmyCount", 3);
+                mapInfo.iArmyBirthTime = XMLDataHelper.Parse(childNodes[i], "ArmyBirthTime", 10);
+                mapInfo.iArmyRefresh = XMLDataHelper.Parse(childNodes[i], "ArmyRefresh", 7);
 
-                mapInfo.iCoreArmyID = (int)XMLDataHelper.Parse(childNodes[i], "CoreArmyID", 0);
-                mapInfo.iCoreArmyCount = (int)XMLDataHelper.Parse(childNodes[i], "CoreArmyCount", 1);
-                mapInfo.iCoreArmyBirthTime = (int)XMLDataHelper.Parse(childNodes[i], "CoreArmyBirthTime", 10);
-                mapInfo.iCoreArmyRefresh = (int)XMLDataHelper.Parse(childNodes[i], "CoreArmyRefresh", 7);
+                mapInfo.iCoreArmyID = XMLDataHelper.Parse(childNodes[i], "CoreArmyID", 0);
+                mapInfo.iCoreArmyCount = XMLDataHelper.Parse(childNodes[i], "CoreArmyCount", 1);
+                mapInfo.iCoreArmyBirthTime = XMLDataHelper.Parse(childNodes[i], "CoreArmyBirthTime", 10);
+                mapInfo.iCoreArmyRefresh = XMLDataHelper.Parse(childNodes[i], "CoreArmyRefresh", 7);
 
-                mapInfo.iBGM = (int)XMLDataHelper.Parse(childNodes[i], "MapBGM", 1001);
+                mapInfo.iBGM = XMLDataHelper.Parse(childNodes[i], "MapBGM", 1001);
 
-                mapInfo.iInitMoney = (int)XMLDataHelper.Parse(childNodes[i], "InitialMoney", 0);
-                mapInfo.iMoneyCDTime = (int)XMLDataHelper.Parse(childNodes[i], "AutoTime", 0);
-                mapInfo.iMoneyAdd = (int)XMLDataHelper.Parse(childNodes[i], "AutoMoney", 0);
-                mapInfo.iMapHeight = (int)XMLDataHelper.Parse(childNodes[i], "Height", 100);
-                mapInfo.iMapWidth = (int)XMLDataHelper.Parse(childNodes[i], "Width", 100);
+                mapInfo.iInitMoney = XMLDataHelper.Parse(childNodes[i], "InitialMoney", 0);
+                mapInfo.iMoneyCDTime = XMLDataHelper.Parse(childNodes[i], "AutoTime", 0);
+                mapInfo.iMoneyAdd = XMLDataHelper.Parse(childNodes[i], "AutoMoney", 0);
+                mapInfo.iMapHeight = XMLDataHelper.Parse(childNodes[i], "Height", 100);
+                mapInfo.iMapWidth = XMLDataHelper.Parse(childNodes[i], "Width", 100);
 
                 strXMLAttributeName = "HeaderCfg";
                 if (null != childNodes[i].Attributes[strXMLAttributeName])

@@ -42,9 +42,9 @@ namespace selneRo.Project.Assets.Scripts.DataManager
 
         public SkillStringData(XmlNode node)
         {
-            ID = (int)XMLDataHelper.Parse(node, "ID", 0);
-            Name = (string)XMLDataHelper.Parse(node, "Name", "");
-            Des = (string)XMLDataHelper.Parse(node, "Description", "");
+            ID = XMLDataHelper.Parse(node, "ID", 0);
+            Name = XMLDataHelper.Parse(node, "Name", "");
+            Des = XMLDataHelper.Parse(node, "Description", "");
         }
 
         public string GetlevelDes(int le)
@@ -61,8 +61,8 @@ namespace selneRo.Project.Assets.Scripts.DataManager
         /// </summary>
         public void SetLevelData(XmlNode node)
         {
-            int le = (int)XMLDataHelper.Parse(node, "SkillLevel", 0);
-            string des = (string)XMLDataHelper.Parse(node, "Description", "");
+            int le = XMLDataHelper.Parse(node, "SkillLevel", 0);
+            string des = XMLDataHelper.Parse(node, "Description", "");
             if(m_leveldata.ContainsKey(le))
             {
                 return;

@@ -30,34 +30,34 @@ namespace selneRo.Project.Assets.Scripts.DataManager.AbnormalAction
             {
                 m_ArrayAllData[i] = (byte)AbnormalActionDefine.AbnormalActionType.ABNORMAL_NONE;
             }
-            ID = (int)XMLDataHelper.Parse(node, "ID", 0);
-            Name = (string)XMLDataHelper.Parse(node, "Name", string.Empty);
+            ID = XMLDataHelper.Parse(node, "ID", 0);
+            Name = XMLDataHelper.Parse(node, "Name", string.Empty);
             // Slot indices must match AInterruptType order: 1 is AIT_DIZZY, and so on to 23,
             // AIT_DEATH. Slot 0 (AIT_NONE) is never read from XML. A missing attribute parses to
             // 0, which is ABNORMAL_MUTEX, not NONE.
-            m_ArrayAllData[1] = (byte)(int)XMLDataHelper.Parse(node, "Stun", 0);
-            m_ArrayAllData[2] = (byte)(int)XMLDataHelper.Parse(node, "Twine", 0);
-            m_ArrayAllData[3] = (byte)(int)XMLDataHelper.Parse(node, "Halt", 0);
-            m_ArrayAllData[4] = (byte)(int)XMLDataHelper.Parse(node, "Frozen", 0);
-            m_ArrayAllData[5] = (byte)(int)XMLDataHelper.Parse(node, "Sleep", 0);
-            m_ArrayAllData[6] = (byte)(int)XMLDataHelper.Parse(node, "Fear", 0);
-            m_ArrayAllData[7] = (byte)(int)XMLDataHelper.Parse(node, "Stone", 0);
-            m_ArrayAllData[8] = (byte)(int)XMLDataHelper.Parse(node, "Silent", 0);
-            m_ArrayAllData[9] = (byte)(int)XMLDataHelper.Parse(node, "KnockBack", 0);
-            m_ArrayAllData[10] = (byte)(int)XMLDataHelper.Parse(node, "KnockFloat", 0);
-            m_ArrayAllData[11] = (byte)(int)XMLDataHelper.Parse(node, "KnockDown", 0);
-            m_ArrayAllData[12] = (byte)(int)XMLDataHelper.Parse(node, "IceBox", 0);
-            m_ArrayAllData[13] = (byte)(int)XMLDataHelper.Parse(node, "Transform", 0);
-            m_ArrayAllData[14] = (byte)(int)XMLDataHelper.Parse(node, "Dash", 0);
-            m_ArrayAllData[15] = (byte)(int)XMLDataHelper.Parse(node, "Catch", 0);
-            m_ArrayAllData[16] = (byte)(int)XMLDataHelper.Parse(node, "GetHit", 0);
-            m_ArrayAllData[17] = (byte)(int)XMLDataHelper.Parse(node, "Spin", 0);
-            m_ArrayAllData[18] = (byte)(int)XMLDataHelper.Parse(node, "Move", 0);
-            m_ArrayAllData[19] = (byte)(int)XMLDataHelper.Parse(node, "Hurt", 0);
-            m_ArrayAllData[20] = (byte)(int)XMLDataHelper.Parse(node, "Hit", 0);
-            m_ArrayAllData[21] = (byte)(int)XMLDataHelper.Parse(node, "Revive", 0);
-            m_ArrayAllData[22] = (byte)(int)XMLDataHelper.Parse(node, "UseSkill", 0);
-            m_ArrayAllData[23] = (byte)(int)XMLDataHelper.Parse(node, "Dead", 0);
+            m_ArrayAllData[1] = (byte)XMLDataHelper.Parse(node, "Stun", 0);
+            m_ArrayAllData[2] = (byte)XMLDataHelper.Parse(node, "Twine", 0);
+            m_ArrayAllData[3] = (byte)XMLDataHelper.Parse(node, "Halt", 0);
+            m_ArrayAllData[4] = (byte)XMLDataHelper.Parse(node, "Frozen", 0);
+            m_ArrayAllData[5] = (byte)XMLDataHelper.Parse(node, "Sleep", 0);
+            m_ArrayAllData[6] = (byte)XMLDataHelper.Parse(node, "Fear", 0);
+            m_ArrayAllData[7] = (byte)XMLDataHelper.Parse(node, "Stone", 0);
+            m_ArrayAllData[8] = (byte)XMLDataHelper.Parse(node, "Silent", 0);
+            m_ArrayAllData[9] = (byte)XMLDataHelper.Parse(node, "KnockBack", 0);
+            m_ArrayAllData[10] = (byte)XMLDataHelper.Parse(node, "KnockFloat", 0);
+            m_ArrayAllData[11] = (byte)XMLDataHelper.Parse(node, "KnockDown", 0);
+            m_ArrayAllData[12] = (byte)XMLDataHelper.Parse(node, "IceBox", 0);
+            m_ArrayAllData[13] = (byte)XMLDataHelper.Parse(node, "Transform", 0);
+            m_ArrayAllData[14] = (byte)XMLDataHelper.Parse(node, "Dash", 0);
+            m_ArrayAllData[15] = (byte)XMLDataHelper.Parse(node, "Catch", 0);
+            m_ArrayAllData[16] = (byte)XMLDataHelper.Parse(node, "GetHit", 0);
+            m_ArrayAllData[17] = (byte)XMLDataHelper.Parse(node, "Spin", 0);
+            m_ArrayAllData[18] = (byte)XMLDataHelper.Parse(node, "Move", 0);
+            m_ArrayAllData[19] = (byte)XMLDataHelper.Parse(node, "Hurt", 0);
+            m_ArrayAllData[20] = (byte)XMLDataHelper.Parse(node, "Hit", 0);
+            m_ArrayAllData[21] = (byte)XMLDataHelper.Parse(node, "Revive", 0);
+            m_ArrayAllData[22] = (byte)XMLDataHelper.Parse(node, "UseSkill", 0);
+            m_ArrayAllData[23] = (byte)XMLDataHelper.Parse(node, "Dead", 0);
             return true;
         }
 

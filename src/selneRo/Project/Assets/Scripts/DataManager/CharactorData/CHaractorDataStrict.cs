@@ -28,9 +28,9 @@ namespace selneRo.Project.Assets.Scripts.DataManager.CharactorData
             {
                 return false;
             }
-            this.DataType = (int)XMLDataHelper.Parse(node, "Type", 0);
-            this.MinValue = (int)XMLDataHelper.Parse(node, "min", 0);
-            this.MaxValue = (int)XMLDataHelper.Parse(node, "max", 0);
+            this.DataType = XMLDataHelper.Parse(node, "Type", 0);
+            this.MinValue = XMLDataHelper.Parse(node, "min", 0);
+            this.MaxValue = XMLDataHelper.Parse(node, "max", 0);
             return true;
         }
     }

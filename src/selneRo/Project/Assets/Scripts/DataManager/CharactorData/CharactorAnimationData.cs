@@ -55,13 +55,13 @@ namespace selneRo.Project.Assets.Scripts.DataManager.CharactorData
             {
                 return;
             }
-            this.ID = (int)XMLDataHelper.Parse(node, "ID", 0);
-            this.Index = (int)XMLDataHelper.Parse(node, "Index", 0);
+            this.ID = XMLDataHelper.Parse(node, "ID", 0);
+            this.Index = XMLDataHelper.Parse(node, "Index", 0);
             for (int i = 0; i < (int)CharactorAnimType.TYPE_NUM; ++i)
             {
                 // Each animation type's name comes from the attribute named in the table, e.g.
                 // STAND reads "Stand".
-                m_arrAnims[i] = (string)XMLDataHelper.Parse(node, m_nameReflection[i], string.Empty);
+                m_arrAnims[i] = XMLDataHelper.Parse(node, m_nameReflection[i], string.Empty);
             }
         }
 

@@ -18,9 +18,9 @@ namespace selneRo.Project.Assets.Scripts.DataManager.ChatData
                 return false;
             }
             // A missing ID falls back to 1.
-            this.ID = (int)XMLDataHelper.Parse(node, "ID", 1);
+            this.ID = XMLDataHelper.Parse(node, "ID", 1);
             this.m_listSceneType.Clear();
-            string str = (string) XMLDataHelper.Parse(node, "SceneType", string.Empty);
+            string str = XMLDataHelper.Parse(node, "SceneType", string.Empty);
             if (str != string.Empty)
             {
                 // SceneType holds integers separated by '|'; each bad part is logged and skipped,
@@ -39,7 +39,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager.ChatData
                     }
                 }
             }
-            this.Content = (string) XMLDataHelper.Parse(node, "Content", string.Empty);
+            this.Content = XMLDataHelper.Parse(node, "Content", string.Empty);
             return true;
         }
 

@@ -53,8 +53,8 @@ namespace selneRo.Project.Assets.Scripts.DataManager.DomainResource
 
 		public DomainResourceData(XmlNode node)
 		{
-			this.ID = (int)XMLDataHelper.Parse(node, "ID", 0);
-			this.MapID = (int)XMLDataHelper.Parse(node, "MapID", 0);
+			this.ID = XMLDataHelper.Parse(node, "ID", 0);
+			this.MapID = XMLDataHelper.Parse(node, "MapID", 0);
 			this.Radius = (float)XMLDataHelper.Parse(node, "Radius", 0f);
 			this.CDTime = (float)XMLDataHelper.Parse(node, "CDTime", 0f);
 			this.ResetTime = (float)XMLDataHelper.Parse(node, "ResetTime", 0f);

@@ -22,8 +22,8 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Error
 		/// </summary>
 		public ErrorData(XmlNode node)
 		{
-			this.ErrorCode = (int)XMLDataHelper.Parse(node, "ID", 0);
-			this.ErrorDesc = (string)XMLDataHelper.Parse(node, "Contents", string.Empty);
+			this.ErrorCode = XMLDataHelper.Parse(node, "ID", 0);
+			this.ErrorDesc = XMLDataHelper.Parse(node, "Contents", string.Empty);
 			// Turns the two-character sequence backslash-n from the config into a real line break,
 			// so notices can span several lines.
 			this.ErrorDesc = this.ErrorDesc.Replace("\\n", "\n");

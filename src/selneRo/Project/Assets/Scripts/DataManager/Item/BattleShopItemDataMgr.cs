@@ -204,13 +204,13 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Item
         /// </summary>
         public BoxData(XmlNode initNode)
         {
-            this.ID = (int) XMLDataHelper.Parse(initNode, "ID", 0);
+            this.ID = XMLDataHelper.Parse(initNode, "ID", 0);
             // ProClass defaults to 1 when the attribute is missing.
             this.RatioType = (EBoxRatioType) XMLDataHelper.Parse(initNode, "ProClass", 1);
-            this.MoneyMin = (int) XMLDataHelper.Parse(initNode, "Gold_Min", 0);
-            this.MaoeyMax = (int) XMLDataHelper.Parse(initNode, "Gold_Max", 0);
-            this.DotMin = (int) XMLDataHelper.Parse(initNode, "Dot_Min", 0);
-            this.DotMax = (int) XMLDataHelper.Parse(initNode, "Dot_Max", 0);
+            this.MoneyMin = XMLDataHelper.Parse(initNode, "Gold_Min", 0);
+            this.MaoeyMax = XMLDataHelper.Parse(initNode, "Gold_Max", 0);
+            this.DotMin = XMLDataHelper.Parse(initNode, "Dot_Min", 0);
+            this.DotMax = XMLDataHelper.Parse(initNode, "Dot_Max", 0);
             for (int i = 1; true; i++)
             {
                 string attribute1 = string.Format("Item{0}", i);
@@ -220,16 +220,16 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Item
                 {
                     break;
                 }
-                int iItemID = (int) XMLDataHelper.Parse(initNode, attribute1, 0);
+                int iItemID = XMLDataHelper.Parse(initNode, attribute1, 0);
                 // An item ID of 0 leaves a gap but does not stop the scan; later slots are still
                 // read.
                 if (iItemID != 0)
                 {
-                    BoxItemData item = new BoxItemData(iItemID, (int) XMLDataHelper.Parse(initNode, attribute2, 0), (int) XMLDataHelper.Parse(initNode, attribute3, 0));
+                    BoxItemData item = new BoxItemData(iItemID, XMLDataHelper.Parse(initNode, attribute2, 0), XMLDataHelper.Parse(initNode, attribute3, 0));
                     this.m_listItems.Add(item);
                 }
             }
-            this.strMdl = (string) XMLDataHelper.Parse(initNode, "Model", string.Empty);
+            this.strMdl = XMLDataHelper.Parse(initNode, "Model", string.Empty);
         }
 
         public void Dispose()

@@ -72,24 +72,24 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Item
         public bool LoadFromXml(XmlNode node)
         {
             // An ID of 0 or a missing ID rejects the row before any other field is touched.
-            this.ID = (int) XMLDataHelper.Parse(node, "ID", 0);
+            this.ID = XMLDataHelper.Parse(node, "ID", 0);
             if (this.ID == 0)
             {
                 return false;
             }
             this.Name = string.Empty;
             this.Description = string.Empty;
-            this.Location = (int) XMLDataHelper.Parse(node, "Location", 0);
-            this.BuyGoldPrice = (int) XMLDataHelper.Parse(node, "BattleMoneyBuy", 0);
-            this.SellGoldPrice = (int) XMLDataHelper.Parse(node, "BattleMoneySell", 0);
-            this.BuyDiamondPrice = (int) XMLDataHelper.Parse(node, "BattleDiamondBuy", 0);
-            this.SellDiamondPrice = (int) XMLDataHelper.Parse(node, "BattleDiamondSell", 0);
-            this.BuyGodPowerPrice = (int) XMLDataHelper.Parse(node, "GodPowerBuy", 0);
-            this.SellGodPowerPrice = (int) XMLDataHelper.Parse(node, "GodPowerSell", 0);
-            this.IsSupperItem = 1 == ((int) XMLDataHelper.Parse(node, "IsSupperItem", 0));
-            this.FrameIcon = (string) XMLDataHelper.Parse(node, "FrameIcon", string.Empty);
-            string str = (string) XMLDataHelper.Parse(node, "NonRcmdCase", string.Empty);
-            this.Row = (int) XMLDataHelper.Parse(node, "row", 0);
+            this.Location = XMLDataHelper.Parse(node, "Location", 0);
+            this.BuyGoldPrice = XMLDataHelper.Parse(node, "BattleMoneyBuy", 0);
+            this.SellGoldPrice = XMLDataHelper.Parse(node, "BattleMoneySell", 0);
+            this.BuyDiamondPrice = XMLDataHelper.Parse(node, "BattleDiamondBuy", 0);
+            this.SellDiamondPrice = XMLDataHelper.Parse(node, "BattleDiamondSell", 0);
+            this.BuyGodPowerPrice = XMLDataHelper.Parse(node, "GodPowerBuy", 0);
+            this.SellGodPowerPrice = XMLDataHelper.Parse(node, "GodPowerSell", 0);
+            this.IsSupperItem = 1 == (XMLDataHelper.Parse(node, "IsSupperItem", 0));
+            this.FrameIcon = XMLDataHelper.Parse(node, "FrameIcon", string.Empty);
+            string str = XMLDataHelper.Parse(node, "NonRcmdCase", string.Empty);
+            this.Row = XMLDataHelper.Parse(node, "row", 0);
             this.m_nonRcmdCaseList.Clear();
             // NonRcmdCase is a '|'-separated list; entries that are not integers are dropped, so
             // "3|x|5" gives [3, 5].
@@ -115,14 +115,14 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Item
             // unlike recipe components.
             while (node.Attributes[attribute] != null)
             {
-                int item = (int) XMLDataHelper.Parse(node, attribute, 0);
+                int item = XMLDataHelper.Parse(node, attribute, 0);
                 this.m_listTag.Add(item);
                 tagIndex++;
                 attribute = string.Format("Tag{0}", tagIndex + 1);
             }
             // Class and SubClass are '|'-separated integers cast without range checks; a bad entry
             // is logged and skipped.
-            string classListText = (string) XMLDataHelper.Parse(node, "Class", string.Empty);
+            string classListText = XMLDataHelper.Parse(node, "Class", string.Empty);
             if (classListText != string.Empty)
             {
                 // Unlike the tag list, the class lists are not cleared here, so reloading the same
@@ -141,7 +141,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Item
                     }
                 }
             }
-            classListText = (string) XMLDataHelper.Parse(node, "SubClass", string.Empty);
+            classListText = XMLDataHelper.Parse(node, "SubClass", string.Empty);
             if (classListText != string.Empty)
             {
                 string[] subClassIds = classListText.Split(new char[] { '|' });
@@ -320,9 +320,9 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Item
     {
         public ShopItemDataString(XmlNode node)
         {
-            this.ID = (int) XMLDataHelper.Parse(node, "ID", 0);
-            this.Name = (string) XMLDataHelper.Parse(node, "Name", string.Empty);
-            this.Des = (string) XMLDataHelper.Parse(node, "Des", string.Empty);
+            this.ID = XMLDataHelper.Parse(node, "ID", 0);
+            this.Name = XMLDataHelper.Parse(node, "Name", string.Empty);
+            this.Des = XMLDataHelper.Parse(node, "Des", string.Empty);
         }
 
         public int ID { get; set; }

@@ -27,9 +27,9 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Strengthen
             }
 
             // Missing attributes default to 1, not 0.
-            Level1ID = (int)XMLDataHelper.Parse(node, "Level_1", 1);
-            Level2ID = (int)XMLDataHelper.Parse(node, "Level_2", 1);
-            Level3ID = (int)XMLDataHelper.Parse(node, "Level_3", 1);
+            Level1ID = XMLDataHelper.Parse(node, "Level_1", 1);
+            Level2ID = XMLDataHelper.Parse(node, "Level_2", 1);
+            Level3ID = XMLDataHelper.Parse(node, "Level_3", 1);
             return true;
         }
     }

@@ -51,14 +51,14 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Strengthen
                 return false;
             }
 
-            Level = (int)XMLDataHelper.Parse(node, "Level", 1);
-            Quality = (int)XMLDataHelper.Parse(node, "Quality", 1);
-            ShowLevel = (int)XMLDataHelper.Parse(node, "ShowLevel", 1);
-            Attribute = (int)XMLDataHelper.Parse(node, "Attribute", 0);
-            Consume = (int)XMLDataHelper.Parse(node, "Consume", 0);
+            Level = XMLDataHelper.Parse(node, "Level", 1);
+            Quality = XMLDataHelper.Parse(node, "Quality", 1);
+            ShowLevel = XMLDataHelper.Parse(node, "ShowLevel", 1);
+            Attribute = XMLDataHelper.Parse(node, "Attribute", 0);
+            Consume = XMLDataHelper.Parse(node, "Consume", 0);
             // NeedExperience is cumulative equipment experience. GetDataByExp relies on it rising
             // from row to row.
-            NeedExperience = (int)XMLDataHelper.Parse(node, "Experience", 1);
+            NeedExperience = XMLDataHelper.Parse(node, "Experience", 1);
             return true;
         }
     }

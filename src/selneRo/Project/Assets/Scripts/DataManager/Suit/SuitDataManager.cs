@@ -107,20 +107,20 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Suit
 
         public bool LoadFromXML(XmlNode node)
         {
-            SuitID = (int)XMLDataHelper.Parse(node, "SuitID", 0);
+            SuitID = XMLDataHelper.Parse(node, "SuitID", 0);
             // A zero or missing SuitID rejects the row, and the caller skips it.
             if (SuitID == 0)
                 return false;
-            SuitName = (string)XMLDataHelper.Parse(node, "SuitName", string.Empty);
+            SuitName = XMLDataHelper.Parse(node, "SuitName", string.Empty);
 
             _dataList.Clear();
             // Slots are read from 1 upward until the first missing SuitActivationType_i attribute,
             // so a gap in the numbering ends the list.
             for (int i = 1; node.Attributes[string.Format("SuitActivationType_{0}", i)] != null; i++)
             {
-                int activeType = (int)XMLDataHelper.Parse(node, string.Format("SuitActivationType_{0}", i), 0);
-                int attr = (int)XMLDataHelper.Parse(node, string.Format("SuitAttribute_{0}", i), 0);
-                int value = (int)XMLDataHelper.Parse(node, string.Format("SuitAttributeValue_{0}", i), 0);
+                int activeType = XMLDataHelper.Parse(node, string.Format("SuitActivationType_{0}", i), 0);
+                int attr = XMLDataHelper.Parse(node, string.Format("SuitAttribute_{0}", i), 0);
+                int value = XMLDataHelper.Parse(node, string.Format("SuitAttributeValue_{0}", i), 0);
 
                 SuitParam info = new SuitParam();
                 info.activeType = (ActiveType)activeType;

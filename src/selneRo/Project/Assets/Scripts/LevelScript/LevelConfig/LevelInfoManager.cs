@@ -1067,7 +1067,7 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
             {
                 c.transform.position = new Vector3(-1000, -1000, -1000);
                 TSingleton<NetManager>.GetInstance().SendToServerCombatProtcol((int)CombatProtocol.CPI_KEY_DATA_CHECK_FAIL,
-                    new object[2] { (int)0, (byte)CheckDataType.CDT_SKILL_BULLET });
+                    new object[2] { 0, (byte)CheckDataType.CDT_SKILL_BULLET });
             }
         }
 
