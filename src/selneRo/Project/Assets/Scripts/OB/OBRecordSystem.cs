@@ -968,7 +968,7 @@ namespace selneRo.Project.Assets.Scripts.OB
             }
 
             int im = (istart + iend) >> 1;
-            int iRecId = (int)m_lstSnapIndex[im].m_iRecIdx;
+            int iRecId = m_lstSnapIndex[im].m_iRecIdx;
             if (iRecId < 0)
             {
                 return;
@@ -1000,7 +1000,7 @@ namespace selneRo.Project.Assets.Scripts.OB
             if (m_records[iRecId].m_iTime < iTime)
             {
                 istart = Math.Min(im + 1, iend);
-                iRecId = (int)m_lstSnapIndex[istart].m_iRecIdx;
+                iRecId = m_lstSnapIndex[istart].m_iRecIdx;
                 idtime = m_records[iRecId].m_iTime - iTime;
 
                 if (idtime >= 0 && idtime < iMinDelta)
@@ -1015,7 +1015,7 @@ namespace selneRo.Project.Assets.Scripts.OB
             else
             {
                 iend = Math.Max(im - 1, istart);
-                iRecId = (int)m_lstSnapIndex[iend].m_iRecIdx;
+                iRecId = m_lstSnapIndex[iend].m_iRecIdx;
                 idtime = iTime - m_records[iRecId].m_iTime;
 
                 if (idtime >= 0 && idtime < iMinDelta)

@@ -33,7 +33,7 @@ namespace selneRo.Project.Assets.Scripts.Prop
         public IProp GetNewProp(int iObjectDataID, object param)
         {
 
-            return _FindObject((int)iObjectDataID);
+            return _FindObject(iObjectDataID);
 
         }
 

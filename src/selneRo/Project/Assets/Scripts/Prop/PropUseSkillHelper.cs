@@ -235,7 +235,7 @@ namespace selneRo.Project.Assets.Scripts.Prop
             if (bag == null) return;
             if (bag.getSlot(index).PropItem == null) return;
 
-            bag.getSlot(index).PropItem.Use((DynamicCharactor)rasier, bag.getSlot(index));
+            bag.getSlot(index).PropItem.Use(rasier, bag.getSlot(index));
         }
     }
 }

@@ -48,7 +48,7 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
             byte[] b = Length >= 512 ? new byte[Length] : s_Buffer;
             Array.Copy(mByte, 0, b, 0, Length);
             // Command 0 is sent unencrypted.
-            if (mCommand != (short)0)
+            if (mCommand != 0)
             {
                 b = RC4Crypt.RC4.FastEncrypt(b, Length);
             }

@@ -417,7 +417,7 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
             if (needSync)
             {
                 needSync = false;
-                TSingleton<NetManager>.GetInstance().SendToServerCombatProtcol((short)86, new object[0]);
+                TSingleton<NetManager>.GetInstance().SendToServerCombatProtcol(86, new object[0]);
             }
 
             if (publishSocket != null)
@@ -499,7 +499,7 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
                 {
                     if (!BWaitCHeart)
                     {
-                        TSingleton<NetManager>.GetInstance().SendToServerCombatProtcol((short)70,
+                        TSingleton<NetManager>.GetInstance().SendToServerCombatProtcol(70,
                             new object[] { (short)ServerDelay.Value, (byte)FPS }, TSingleton<LevelInfoManager>.GetInstance().PlayerTeamID, 1);
                         TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(EUILogicEvent.UILogicEvent_SendCombatHeart, null);
                         TSingleton<UserData>.GetInstance().mTime = UnityEngine.Time.time;
@@ -528,7 +528,7 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
                 {
                     if (!BWaitCHeart)
                     {
-                        TSingleton<NetManager>.GetInstance().SendToServerCombatProtcol((short)70,
+                        TSingleton<NetManager>.GetInstance().SendToServerCombatProtcol(70,
                             new object[] { (short)ServerDelay.Value, (byte)FPS }, TSingleton<LevelInfoManager>.GetInstance().PlayerTeamID, 1);
                         TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(EUILogicEvent.UILogicEvent_SendCombatHeart, null);
                         TSingleton<UserData>.GetInstance().mTime = UnityEngine.Time.time;
@@ -614,7 +614,7 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
         public void SendCombatHert()
         {
             TSingleton<NetManager>.GetInstance().SendToServerCombatProtcol(
-                (short)70, new object[] { (short)20, (byte)30 }, 1, 1);
+                70, new object[] { (short)20, (byte)30 }, 1, 1);
         }
 
         public void AddPingIp(int id, string ip)
@@ -719,7 +719,7 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
         {
             foreach (int id in WaitPingDict.Keys)
             {
-                TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol((short)121,
+                TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol(121,
                     new object[] { (short)id, (short)WaitPingDict[id].delay });
                 WaitPingDict.Remove(id);
                 break;

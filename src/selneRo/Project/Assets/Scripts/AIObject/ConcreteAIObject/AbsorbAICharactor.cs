@@ -197,7 +197,7 @@ namespace selneRo.Project.Assets.Scripts.AIObject.ConcreteAIObject
             if (oEvent == null) return;
             // Only a finished state whose ID matches this instance ends the link; other states are
             // ignored.
-            if ((int)oEvent.iAIState != (int)EAIObjectState.EAIOS_FINISHED) return;
+            if (oEvent.iAIState != (int)EAIObjectState.EAIOS_FINISHED) return;
             if (oEvent.iAIRoleID != this.AIIntanceID) return;
             Reset();
             TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.ELE_AIOBJECT_TARGET, _OnAIObjectSyc);

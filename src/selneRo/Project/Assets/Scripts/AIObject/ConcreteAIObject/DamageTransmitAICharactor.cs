@@ -218,7 +218,7 @@ namespace selneRo.Project.Assets.Scripts.AIObject.ConcreteAIObject
 			base.FixUpdate(fTime, fElapseTime);
 			// PVE, or a caster whose role is not a server test hero, runs the chaining logic
 			// locally; otherwise the path follows targets pushed by events.
-			if (TSingleton<CombatDataRemoteManager>.GetInstance().comBatModel == CombatModel.PVE || (m_context != null && m_context.staticData != null && !UseHeroSkillHelper.IsServerHeroTestID(((CharactorData)m_context.staticData).RoleID)))
+			if (TSingleton<CombatDataRemoteManager>.GetInstance().comBatModel == CombatModel.PVE || (m_context != null && m_context.staticData != null && !UseHeroSkillHelper.IsServerHeroTestID(m_context.staticData.RoleID)))
 			{
 				PveFixUpdate(fTime, fElapseTime);
 			}
@@ -306,7 +306,7 @@ namespace selneRo.Project.Assets.Scripts.AIObject.ConcreteAIObject
 			{
 				return;
 			}
-			if (((CharactorData)base.staticData).RoleID != aIObjectTargetEvent.iAIRoleID)
+			if (base.staticData.RoleID != aIObjectTargetEvent.iAIRoleID)
 			{
 				return;
 			}

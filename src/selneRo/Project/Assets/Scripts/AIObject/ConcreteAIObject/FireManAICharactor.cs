@@ -242,7 +242,7 @@ namespace selneRo.Project.Assets.Scripts.AIObject.ConcreteAIObject
 			m_list.Clear();
 			// At most MaxCollisionCount targets are affected; entries beyond that are ignored.
 			int targetCount = Mathf.Min(m_MaxCount, param.listTarget.Count);
-			((CharactorData)staticData).GetKeyExtraDataByFun(delegate
+			staticData.GetKeyExtraDataByFun(delegate
 			{
 				return true;
 			}, m_list);

@@ -91,18 +91,18 @@ namespace selneRo.Project.Assets.Scripts.DataManager.MissionData
                 return false;
             }
 
-            ID = (int)xGameUtility.Helper.XMLDataHelper.Parse(node, "ID", 0);
+            ID = xGameUtility.Helper.XMLDataHelper.Parse(node, "ID", 0);
 
-            Name = (string)xGameUtility.Helper.XMLDataHelper.Parse(node, "Name", string.Empty);
+            Name = xGameUtility.Helper.XMLDataHelper.Parse(node, "Name", string.Empty);
             
-            Desc = (string)xGameUtility.Helper.XMLDataHelper.Parse(node, "Description", string.Empty);
+            Desc = xGameUtility.Helper.XMLDataHelper.Parse(node, "Description", string.Empty);
 
-            FinishNeedCount = (int)xGameUtility.Helper.XMLDataHelper.Parse(node, "FinishedTimes", 0);//完成任务的次数
+            FinishNeedCount = xGameUtility.Helper.XMLDataHelper.Parse(node, "FinishedTimes", 0);//完成任务的次数
 
             int value = (int)(MissionType)xGameUtility.Helper.XMLDataHelper.Parse(node, "Class", 0);
             Class = (MissionType)value;
 
-            RewardHeroRoleID = (int)xGameUtility.Helper.XMLDataHelper.Parse(node, "BonusHeroID", 0);
+            RewardHeroRoleID = xGameUtility.Helper.XMLDataHelper.Parse(node, "BonusHeroID", 0);
 
             // Cleared first so that loading the same object twice does not stack rewards.
             _rewardList.Clear();
@@ -110,9 +110,9 @@ namespace selneRo.Project.Assets.Scripts.DataManager.MissionData
             // exist but Bonus2 does not, Bonus3 is never read.
             for (int i = 1; null != node.Attributes[string.Format("Bonus{0}", i)]; ++i)
             {
-                int itemid = (int)xGameUtility.Helper.XMLDataHelper.Parse(node, string.Format("Bonus{0}", i), 0);
+                int itemid = xGameUtility.Helper.XMLDataHelper.Parse(node, string.Format("Bonus{0}", i), 0);
 
-                int itemcount = (int)xGameUtility.Helper.XMLDataHelper.Parse(node, string.Format("BonusCount{0}", i), 0);
+                int itemcount = xGameUtility.Helper.XMLDataHelper.Parse(node, string.Format("BonusCount{0}", i), 0);
                 // Item IDs of 0 or less are dropped. Their slot still counts, so the next number
                 // is read.
                 if (0 < itemid)

@@ -50,7 +50,7 @@ namespace selneRo.Project.Assets.GameScripts.UIScript.BattleStage.SkillButtonObj
             }
 
             // MaxNum itself passes this check; only values above it are rejected.
-            if ((int)type > (int)SkillButtonStatus.MaxNum)
+            if (type > (int)SkillButtonStatus.MaxNum)
             {
                 return false;
             }
@@ -138,7 +138,7 @@ namespace selneRo.Project.Assets.GameScripts.UIScript.BattleStage.SkillButtonObj
 
             SkillButtonOperate senderbutton = sender as SkillButtonOperate;
             // The sender must be a SkillButtonOperate; a skill index above MaxNum is ignored.
-            if ((int)senderbutton.skillIndex > (int)SkillButtonStatus.MaxNum)
+            if (senderbutton.skillIndex > (int)SkillButtonStatus.MaxNum)
             {
                 return;
             }

@@ -15,9 +15,9 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript.Struct.UserDataRev
 			bool result;
 			try
 			{
-				this.mResult = (int)mRev.ReadInt();
-				this.mType = (int)mRev.ReadInt();
-				this.mAccID = (int)mRev.ReadInt();
+				this.mResult = mRev.ReadInt();
+				this.mType = mRev.ReadInt();
+				this.mAccID = mRev.ReadInt();
 				this.mAccK = mRev.ReadBString();
 				this.mNewAcc = mRev.ReadByte();
 			}

@@ -184,7 +184,7 @@ namespace selneRo.Project.Assets.Scripts.GameEngine.Generic.React.Action
                     }
 
                     float distance = Vector3.Distance(m_actor.transform.position, actor.transform.position);
-                    if (distance > ((xGameData.Charactor.CharactorData)m_actor.staticData).SightRange)
+                    if (distance > m_actor.staticData.SightRange)
                     {
                         return false;
                     }

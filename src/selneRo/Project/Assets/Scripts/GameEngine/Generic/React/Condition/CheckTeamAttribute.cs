@@ -38,7 +38,7 @@ namespace selneRo.Project.Assets.Scripts.GameEngine.Generic.React.Condition
                 enabled = false;
                 yield return NodeResult.Failure;
             }
-           iAttribute = (int)actorMoney;
+           iAttribute = actorMoney;
 
             // Each branch yields the inverse of the failing test, so Greater fails on iAttribute
             // <= Value. With gold 100 and Value 100, Equal and GreaterEqual pass and Greater

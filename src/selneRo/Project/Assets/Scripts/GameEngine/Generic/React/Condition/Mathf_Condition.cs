@@ -62,13 +62,13 @@ namespace selneRo.Project.Assets.Scripts.GameEngine.Generic.React.Condition
 
             // An attribute id that does not resolve disables the node permanently, since the
             // configuration can never succeed.
-            if (!CurActor.DynamicData.GetValue((int)ValueType_1, out iAttribute1))
+            if (!CurActor.DynamicData.GetValue(ValueType_1, out iAttribute1))
             {
                 DevDebug.LogWarning(string.Format("{0} Behaviour error can not find data type {1}", GetType().Name, (EACTORDATA)ValueType_1));
                 enabled = false;
                 yield return NodeResult.Failure;
             }
-            if (!CurActor.DynamicData.GetValue((int)ValueType_2, out iAttribute2))
+            if (!CurActor.DynamicData.GetValue(ValueType_2, out iAttribute2))
             {
                 enabled = false;
                 yield return NodeResult.Failure;

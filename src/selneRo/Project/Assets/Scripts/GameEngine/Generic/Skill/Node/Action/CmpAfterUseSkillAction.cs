@@ -61,7 +61,7 @@ namespace selneRo.Project.Assets.Scripts.GameEngine.Generic.Skill.Node.Action
                 // Protocol 115 carries the skill id, the current enemy's instance id cast to short
                 // (0 when there is no enemy) and END_OPERATE.
                 TSingleton<NetManager>.GetInstance().SendToServerCombatProtcol(
-                (short)115,
+                115,
                 new object[] { skillModel.ID, (short)((null == m_actor.CurrentEnemy) ? 0 : m_actor.CurrentEnemy.InstanceID), (byte)COMABT_OPERAOTE.END_OPERATE },
          m_actor.TeamID, COMBAT_CHANNEL.MAIN_CHALLENGE
          );
