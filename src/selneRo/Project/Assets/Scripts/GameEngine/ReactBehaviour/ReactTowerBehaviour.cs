@@ -285,7 +285,7 @@ namespace selneRo.Project.Assets.Scripts.GameEngine.ReactBehaviour
             {
                 if (this.m_actor.ChangeCurrentEnemy(hatredTarget, false, false))
                 {
-                    m_actor.SetState(3020, false);
+                    m_actor.SetState((int)ActorStateDefine.ActorBaseState.ACTOR_STATE_CAN_ATTACK_FORBID, false);
 
                     ChangeActionArgs args = ChangeActionArgs.AutoCreate();
                     args.actionStatus = 5;
