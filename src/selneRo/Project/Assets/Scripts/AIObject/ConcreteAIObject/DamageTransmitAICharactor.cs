@@ -230,24 +230,24 @@ namespace selneRo.Project.Assets.Scripts.AIObject.ConcreteAIObject
 
 		private void randomss()
 		{
-			Dictionary<int, int> dictionary = new Dictionary<int, int>();
+			Dictionary<int, int> drawCounts = new Dictionary<int, int>();
 			int triesLeft = 1000;
 			while (triesLeft-- > 0)
 			{
 				int drawnIndex = UnityEngine.Random.Range(0, 10);
 				drawnIndex = _RandomRange_0_to_n(drawnIndex);
-				if (!dictionary.ContainsKey(drawnIndex))
+				if (!drawCounts.ContainsKey(drawnIndex))
 				{
-					dictionary.Add(drawnIndex, 0);
+					drawCounts.Add(drawnIndex, 0);
 					continue;
 				}
-				Dictionary<int, int> dictionary2 = dictionary;
+				Dictionary<int, int> dictionary2 = drawCounts;
 				int key;
 				int key2 = (key = drawnIndex);
 				key = dictionary2[key];
 				dictionary2[key2] = key + 1;
 			}
-			for (int i = 0; i < dictionary.Count; i++)
+			for (int i = 0; i < drawCounts.Count; i++)
 			{
 			}
 			Reset();

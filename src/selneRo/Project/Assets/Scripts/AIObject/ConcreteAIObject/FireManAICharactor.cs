@@ -99,10 +99,10 @@ namespace selneRo.Project.Assets.Scripts.AIObject.ConcreteAIObject
 				{
 					if (CharactorHelper.IsValid(m_context))
 					{
-						Vector3 vector = m_context.findTracePoint(aICharactorData.ObjectDummy);
+						Vector3 casterDummyPoint = m_context.findTracePoint(aICharactorData.ObjectDummy);
 						// Only the height of the target point is taken from the caster's dummy, so
 						// the object sits at the caster's level.
-						m_skillParam.Targetloc.y = vector.y;
+						m_skillParam.Targetloc.y = casterDummyPoint.y;
 					}
 					base.transform.position = m_skillParam.Targetloc;
 				}
@@ -229,10 +229,10 @@ namespace selneRo.Project.Assets.Scripts.AIObject.ConcreteAIObject
 			}
 			if (staticData.CollidType == AICharactorData.CollidRangeType.CornerSector)
 			{
-				Vector3 vector = m_dir * base.colliderRaidus + m_context.transform.position;
+				Vector3 rectEnd = m_dir * base.colliderRaidus + m_context.transform.position;
 				m_skillParam.listTarget.Clear();
 				Vector3 position = m_context.transform.position;
-				UseHeroSkillHelper.FindActorInRect(position.x, m_context.transform.position.z, vector.x, vector.z, staticData.CollidExtraRange, base.colliderRaidus, m_skillParam.listTarget);
+				UseHeroSkillHelper.FindActorInRect(position.x, m_context.transform.position.z, rectEnd.x, rectEnd.z, staticData.CollidExtraRange, base.colliderRaidus, m_skillParam.listTarget);
 				_CmplEffect(m_skillParam);
 			}
 		}

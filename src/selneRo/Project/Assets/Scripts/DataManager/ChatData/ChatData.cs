@@ -25,12 +25,12 @@ namespace selneRo.Project.Assets.Scripts.DataManager.ChatData
             {
                 // SceneType holds integers separated by '|'; each bad part is logged and skipped,
                 // the rest kept.
-                string[] strArray = str.Split(new char[] { '|' });
-                for (int i = 0; i < strArray.Length; i++)
+                string[] sceneTypeParts = str.Split(new char[] { '|' });
+                for (int i = 0; i < sceneTypeParts.Length; i++)
                 {
                     try
                     {
-                        ChatSceneType item = (ChatSceneType) int.Parse(strArray[i]);
+                        ChatSceneType item = (ChatSceneType) int.Parse(sceneTypeParts[i]);
                         this.m_listSceneType.Add(item);
                     }
                     catch (Exception exception)

@@ -77,9 +77,9 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Error
 
 		private void _LogAllData()
 		{
-			foreach (KeyValuePair<int, ErrorData> current in this.m_dicAllData)
+			foreach (KeyValuePair<int, ErrorData> errorEntry in this.m_dicAllData)
 			{
-				DevDebug.Log(string.Format("ErrorManager {0} has total level {1}", current.Key, current.Value.ErrorDesc));
+				DevDebug.Log(string.Format("ErrorManager {0} has total level {1}", errorEntry.Key, errorEntry.Value.ErrorDesc));
 			}
 		}
 	}

@@ -39,14 +39,14 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Item
                 {
                     this._LoadStringXML(list[0]);
                 }
-                XmlNodeList list2 = AssetFileReader.LoadConfigXmlNodeList("configs/BattleShopItem", "xml");
-                if (list2 == null)
+                XmlNodeList itemNodeList = AssetFileReader.LoadConfigXmlNodeList("configs/BattleShopItem", "xml");
+                if (itemNodeList == null)
                 {
                     return false;
                 }
                 // Once the base file loads, m_bInit is set, so later calls do nothing until
                 // Dispose or ReInit.
-                return this._LoadFromXML(list2[0], false);
+                return this._LoadFromXML(itemNodeList[0], false);
             }
             return true;
         }
