@@ -192,8 +192,7 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript {
             // No bounds check here, so an id below 0 or above 255 throws IndexOutOfRangeException.
             // An id inside the range with no handler returns null, the same as the switch-based
             // creators.
-            var curMsg = _CombatReceriver[strMsgID];
-            return curMsg;
+            return _CombatReceriver[strMsgID];
         }
 
         /// <summary>

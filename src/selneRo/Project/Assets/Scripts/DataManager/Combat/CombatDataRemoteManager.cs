@@ -1214,8 +1214,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Combat
                 return cci;
             }
 
-            var _ret = GetCombatCharByInstanceId(iInstaceHeroID);
-            return _ret;
+            return GetCombatCharByInstanceId(iInstaceHeroID);
         }
 
         /// <summary>

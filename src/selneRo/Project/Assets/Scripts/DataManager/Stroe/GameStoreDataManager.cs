@@ -155,8 +155,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Stroe
                 collectedItems.Add(m_listDatas[i]);
             }
 
-            StoreItem[] rt = GetItemsWithSequenceSort(collectedItems);
-            return rt;
+            return GetItemsWithSequenceSort(collectedItems);
         }
 
         public IList<StoreItem> GetCanBuyStoreItem(StoreItem.BelongingType belongType)

@@ -63,8 +63,7 @@ namespace selneRo.Project.Assets.Scripts.GameStates.StoreState
         /// </summary>
         public bool ChangeState( StoreStateType type )
         {
-            bool bRet = _ChangeState(type);
-            return bRet;
+            return _ChangeState(type);
         }
 
         /// <summary>
