@@ -62,10 +62,10 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelUtility
 		/// </summary>
 		public static void SettingExactJoyStick()
 		{
-			float settingValue = TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(selneRo.GameLogic.Others.SettingDefine.ExactJoystick);
+			float exactJoystickValue = TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(selneRo.GameLogic.Others.SettingDefine.ExactJoystick);
 			if (DefaultSettingDefine.ExactJoyStickFuncs != null)
 			{
-				DefaultSettingDefine.ExactJoyStickFuncs((int)settingValue);
+				DefaultSettingDefine.ExactJoyStickFuncs((int)exactJoystickValue);
 			}
 		}
 
@@ -75,9 +75,9 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelUtility
 		/// </summary>
 		public static void SystemDefaultSetting()
 		{
-			float settingValue = TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(selneRo.GameLogic.Others.SettingDefine.HitAndRunSwitch);
+			float hitAndRunValue = TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(selneRo.GameLogic.Others.SettingDefine.HitAndRunSwitch);
 			// This switch is inverted: a positive HitAndRunSwitch turns move-attack off.
-			DefaultSettingDefine.DefaultSetting_IsMoveAttack = ((settingValue > 0f) ? false : true);
+			DefaultSettingDefine.DefaultSetting_IsMoveAttack = ((hitAndRunValue > 0f) ? false : true);
 			// The out parameter writes the angle directly; if the lookup fails the angle falls
 			// back to 90.
 			bool angleLookupFailed = !TSingleton<LevelInfoManager>.GetInstance().GetCombatGloableParam(GlobalDefine.LUA_PARAM_MOVE_ATTACK_ANGLE, out DefaultSettingDefine.DefaultSetting_IsMoveAttackAngle);
@@ -87,28 +87,28 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelUtility
 			}
 			// Whatever the lookup or fallback produced, the angle ends up as 360.
 			DefaultSettingDefine.DefaultSetting_IsMoveAttackAngle = 360;
-			float settingValue2 = TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(selneRo.GameLogic.Others.SettingDefine.AutoLearnSkill);
-			DefaultSettingDefine.IsAutoLearnSkill = ((settingValue2 > 0f) ? true : false);
-			float settingValue3 = TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(selneRo.GameLogic.Others.SettingDefine.AutoBuyEquip);
-			DefaultSettingDefine.IsAutoBuyEquip = ((settingValue3 > 0f) ? true : false);
+			float autoLearnSkillValue = TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(selneRo.GameLogic.Others.SettingDefine.AutoLearnSkill);
+			DefaultSettingDefine.IsAutoLearnSkill = ((autoLearnSkillValue > 0f) ? true : false);
+			float autoBuyEquipValue = TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(selneRo.GameLogic.Others.SettingDefine.AutoBuyEquip);
+			DefaultSettingDefine.IsAutoBuyEquip = ((autoBuyEquipValue > 0f) ? true : false);
 			DefaultSettingDefine.IsSkillCancelEx = false;
 			DefaultSettingDefine.SkillCancelArea = TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(selneRo.GameLogic.Others.SettingDefine.SkillCancelArea);
-			float settingValue4 = TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(selneRo.GameLogic.Others.SettingDefine.DirectionTouch);
-			DefaultSettingDefine.IsDirectionTouch = ((settingValue4 > 0f) ? true : false);
-			float settingValue5 = TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(selneRo.GameLogic.Others.SettingDefine.AutoLockHero);
-			DefaultSettingDefine.IsAutoLockHero = ((settingValue5 > 0f) ? true : false);
-			float settingValue6 = TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(selneRo.GameLogic.Others.SettingDefine.IntelligentUseSkill);
-			GlobalDefine.IntelligentUseSkill = ((settingValue6 > 0f) ? true : false);
-			float settingValue7 = TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(selneRo.GameLogic.Others.SettingDefine.IntelligentUseSkillPriorHero);
-			GlobalDefine.IntelligentUseSkillPriorHero = ((settingValue7 > 0f) ? true : false);
-			float settingValue8 = TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(selneRo.GameLogic.Others.SettingDefine.LessHpSelectMode);
-			DefaultSettingDefine.LessHpSelectMode = ((settingValue8 > 0f) ? true : false);
+			float directionTouchValue = TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(selneRo.GameLogic.Others.SettingDefine.DirectionTouch);
+			DefaultSettingDefine.IsDirectionTouch = ((directionTouchValue > 0f) ? true : false);
+			float autoLockHeroValue = TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(selneRo.GameLogic.Others.SettingDefine.AutoLockHero);
+			DefaultSettingDefine.IsAutoLockHero = ((autoLockHeroValue > 0f) ? true : false);
+			float intelligentUseSkillValue = TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(selneRo.GameLogic.Others.SettingDefine.IntelligentUseSkill);
+			GlobalDefine.IntelligentUseSkill = ((intelligentUseSkillValue > 0f) ? true : false);
+			float priorHeroValue = TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(selneRo.GameLogic.Others.SettingDefine.IntelligentUseSkillPriorHero);
+			GlobalDefine.IntelligentUseSkillPriorHero = ((priorHeroValue > 0f) ? true : false);
+			float lessHpSelectValue = TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(selneRo.GameLogic.Others.SettingDefine.LessHpSelectMode);
+			DefaultSettingDefine.LessHpSelectMode = ((lessHpSelectValue > 0f) ? true : false);
 			// Runs the joystick handler so it receives the current ExactJoystick value together
 			// with the other settings.
 			DefaultSettingDefine.SettingExactJoyStick();
 			DefaultSettingDefine.ViewSensValue = TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(selneRo.GameLogic.Others.SettingDefine.ViewSensValue);
-			float settingValue9 = TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(selneRo.GameLogic.Others.SettingDefine.AlwaysHP);
-			DefaultSettingDefine.AlwaysHP = ((settingValue9 > 0f) ? true : false);
+			float alwaysHpValue = TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(selneRo.GameLogic.Others.SettingDefine.AlwaysHP);
+			DefaultSettingDefine.AlwaysHP = ((alwaysHpValue > 0f) ? true : false);
 		}
 	}
 }
