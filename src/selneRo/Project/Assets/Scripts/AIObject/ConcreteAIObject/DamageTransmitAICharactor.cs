@@ -133,9 +133,9 @@ namespace selneRo.Project.Assets.Scripts.AIObject.ConcreteAIObject
 			{
 				M_STOPTIME = 0.3f;
 			}
-			Vector3 normalized = m_traceTarget.position - base.transform.position;
-			normalized.Normalize();
-			base.transform.forward = normalized;
+			Vector3 toTarget = m_traceTarget.position - base.transform.position;
+			toTarget.Normalize();
+			base.transform.forward = toTarget;
 			m_reachCount = 0;
 			m_targetlist.Clear();
 			m_Destory = false;
@@ -354,8 +354,8 @@ namespace selneRo.Project.Assets.Scripts.AIObject.ConcreteAIObject
 			}
 			else
 			{
-				Vector3 normalized = m_traceTarget.position - base.transform.position;
-				Move(normalized.normalized * m_Speed * fElapseTime);
+				Vector3 toTarget = m_traceTarget.position - base.transform.position;
+				Move(toTarget.normalized * m_Speed * fElapseTime);
 			}
 		}
 
@@ -431,10 +431,10 @@ namespace selneRo.Project.Assets.Scripts.AIObject.ConcreteAIObject
 							{
 								return false;
 							}
-							bool value = false;
+							bool canBeTargeted = false;
 							// Actors lacking state 3025 cannot be chained to.
-							actor.GetState(3025, out value);
-							if (!value)
+							actor.GetState(3025, out canBeTargeted);
+							if (!canBeTargeted)
 							{
 								return false;
 							}
@@ -495,9 +495,9 @@ namespace selneRo.Project.Assets.Scripts.AIObject.ConcreteAIObject
 			}
 			else
 			{
-				Vector3 normalized = m_traceTarget.position - base.transform.position;
-				base.transform.rotation = Quaternion.LookRotation(normalized.normalized);
-				Move(normalized.normalized * m_Speed * fElapseTime);
+				Vector3 toTarget = m_traceTarget.position - base.transform.position;
+				base.transform.rotation = Quaternion.LookRotation(toTarget.normalized);
+				Move(toTarget.normalized * m_Speed * fElapseTime);
 			}
 		}
 
@@ -522,13 +522,13 @@ namespace selneRo.Project.Assets.Scripts.AIObject.ConcreteAIObject
 				}
 				DamageInfo damageInfo = TEventArgs<DamageInfo>.AutoCreate();
 				damageInfo.iAttackID = m_context.InstanceID;
-				int value = 1;
-				m_context.DynamicData.GetValue(2004, out value);
+				int actorLevel = 1;
+				m_context.DynamicData.GetValue(2004, out actorLevel);
 				damageInfo.iAttackTeamID = m_context.TeamID;
 				damageInfo.eAttackerType = (int)m_context.staticData.RoleType;
 				damageInfo.iDefencerID = m_targetActor.InstanceID;
-				value = 1;
-				m_targetActor.DynamicData.GetValue(2004, out value);
+				actorLevel = 1;
+				m_targetActor.DynamicData.GetValue(2004, out actorLevel);
 				damageInfo.iDefencerTeamID = m_targetActor.TeamID;
 				damageInfo.eDefencerType = (int)m_targetActor.staticData.RoleType;
 				damageInfo.eSourceType = EDamageSourceType.EDST_SKILL;
