@@ -50,8 +50,8 @@ namespace selneRo.DataManager.FXConfig
 		{
 			while (this.m_iCurDisable >= 0 && this.m_iCurDisable < this.m_DisableFlag.Count)
 			{
-				int num = this.m_DisableFlag[this.m_iCurDisable];
-				if (num <= 0)
+				int flagNumber = this.m_DisableFlag[this.m_iCurDisable];
+				if (flagNumber <= 0)
 				{
 					this.m_iCurDisable++;
 					break;

@@ -174,17 +174,17 @@ namespace selneRo.DataManager.Item
             }
             // Only the first node of the returned list is read as the root.
             XmlNodeList childNodes = list[0].ChildNodes;
-            int num2 = 0;
+            int classId = 0;
             for (int i = 0; i < childNodes.Count; i++)
             {
-                num2 = (int) XMLDataHelper.Parse(childNodes[i], "ID", 0);
+                classId = (int) XMLDataHelper.Parse(childNodes[i], "ID", 0);
                 // The first child with a given ID wins; later duplicates, including ones from
                 // other map files, are ignored.
-                if (!this.m_dicClassShowList.ContainsKey(num2))
+                if (!this.m_dicClassShowList.ContainsKey(classId))
                 {
-                    BattleShowList list2 = new BattleShowList();
-                    this.m_dicClassShowList.Add(num2, list2);
-                    list2.LoadFromXML(childNodes[i]);
+                    BattleShowList showList = new BattleShowList();
+                    this.m_dicClassShowList.Add(classId, showList);
+                    showList.LoadFromXML(childNodes[i]);
                 }
             }
             return true;
@@ -199,15 +199,15 @@ namespace selneRo.DataManager.Item
                 return false;
             }
             XmlNodeList childNodes = list[0].ChildNodes;
-            int num2 = 0;
+            int classId = 0;
             for (int i = 0; i < childNodes.Count; i++)
             {
-                num2 = (int) XMLDataHelper.Parse(childNodes[i], "ID", 0);
-                if (!this.m_dicClassShowList.ContainsKey(num2))
+                classId = (int) XMLDataHelper.Parse(childNodes[i], "ID", 0);
+                if (!this.m_dicClassShowList.ContainsKey(classId))
                 {
-                    BattleShowList list2 = new BattleShowList();
-                    this.m_dicClassShowList.Add(num2, list2);
-                    list2.LoadFromXML(childNodes[i]);
+                    BattleShowList showList = new BattleShowList();
+                    this.m_dicClassShowList.Add(classId, showList);
+                    showList.LoadFromXML(childNodes[i]);
                 }
             }
             return true;

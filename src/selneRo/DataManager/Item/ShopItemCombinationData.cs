@@ -69,8 +69,8 @@ namespace selneRo.DataManager.Item
             if (node != null)
             {
                 this.ID = (int) XMLDataHelper.Parse(node, "ID", 0);
-                int num = 1;
-                string attribute = string.Format("{0}{1}", "Com", num);
+                int comIndex = 1;
+                string attribute = string.Format("{0}{1}", "Com", comIndex);
                 while (node.Attributes[attribute] != null)
                 {
                     int item = (int) XMLDataHelper.Parse(node, attribute, 0);
@@ -78,8 +78,8 @@ namespace selneRo.DataManager.Item
                     {
                         this.m_listCombs.Add(item);
                     }
-                    num++;
-                    attribute = string.Format("{0}{1}", "Com", num);
+                    comIndex++;
+                    attribute = string.Format("{0}{1}", "Com", comIndex);
                 }
             }
         }
@@ -159,14 +159,14 @@ namespace selneRo.DataManager.Item
             {
                 return false;
             }
-            bool flag = this._LoadFromXML(list[0]);
+            bool isLoaded = this._LoadFromXML(list[0]);
             // Calling Init again appends to CanCombin, because these lists are never cleared
             // before linking.
             for (int i = 0; i < this.m_listItems.Count; i++)
             {
                 this.m_listItems[i].Init(this);
             }
-            return flag;
+            return isLoaded;
         }
 
         private bool _LoadFromXML(XmlNode rootNode)
