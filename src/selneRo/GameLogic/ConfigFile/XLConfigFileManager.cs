@@ -479,8 +479,8 @@ namespace selneRo.GameLogic.ConfigFile
             msg.chatType = (ChatChannel)ConfigFileHelper.Parse(node, (int)ChatDataFormat.ChatType, 0);
             msg.sourcePlayerId = (int)ConfigFileHelper.Parse(node, (int)ChatDataFormat.TargetID, 0);
             msg.time = (int)ConfigFileHelper.Parse(node, (int)ChatDataFormat.Time, (int)0);
-            string str1 = (string)ConfigFileHelper.Parse(node, (int)ChatDataFormat.Message, string.Empty);
-            msg.chatMsg = str1.Replace("\\n", "\n");
+            string messageText = (string)ConfigFileHelper.Parse(node, (int)ChatDataFormat.Message, string.Empty);
+            msg.chatMsg = messageText.Replace("\\n", "\n");
             msg.chatSource = (ChatSourceType)ConfigFileHelper.Parse(node, (int)ChatDataFormat.MessageType, 0);
             return msg;
         }

@@ -199,22 +199,22 @@ namespace selneRo.GameLogic.GM
                 {
                     case 2:
                         {
-                            int num = 0;
-                            if (int.TryParse(paramArray[1], out num))
+                            int firstArg = 0;
+                            if (int.TryParse(paramArray[1], out firstArg))
                             {
 
-                                TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.UILogicEvent_GMRequest, string.Format("{0} {1}", cmd, num));
+                                TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.UILogicEvent_GMRequest, string.Format("{0} {1}", cmd, firstArg));
                                 return  "OK";
                             }
                         }
                         break;
                     case 3:
                         {
-                            int num = 0;
-                            int num2 = 0;
-                            if (int.TryParse(paramArray[1], out num) && int.TryParse(paramArray[2], out num2))
+                            int firstArg = 0;
+                            int secondArg = 0;
+                            if (int.TryParse(paramArray[1], out firstArg) && int.TryParse(paramArray[2], out secondArg))
                             {
-                                TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.UILogicEvent_GMRequest, string.Format("{0} {1} {2}", cmd, num, num2));
+                                TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.UILogicEvent_GMRequest, string.Format("{0} {1} {2}", cmd, firstArg, secondArg));
                                 return  ("OK");
                             }
                         }

@@ -111,18 +111,18 @@ namespace selneRo.GameLogic.UILogic
         public int GetMaxFriendNum(int time)
         {
             // Default limit of 10000 used when the script is unavailable or fails.
-            int num = 10000;
+            int maxFriendNum = 10000;
 
             if (mLuaState == null)
             {
-                return num;
+                return maxFriendNum;
             }
 
             try
             {
                 mLuaState.GetGlobal(Func_FriendLimit);
                 mLuaState.PushInteger(time);
-                num = mLuaState.ToInteger(1);
+                maxFriendNum = mLuaState.ToInteger(1);
                 mLuaState.Pop(1);
             }
             catch (Exception e)
@@ -130,7 +130,7 @@ namespace selneRo.GameLogic.UILogic
                 DevDebug.LogError(string.Format("Get {0} value is Error {1}!", Func_FriendLimit, e));
             }
 
-            return num;
+            return maxFriendNum;
 
         }
         /// <summary>

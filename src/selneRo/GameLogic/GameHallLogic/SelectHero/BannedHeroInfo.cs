@@ -87,18 +87,18 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
 
         public int GetCurrentBanHeroNum()
         {
-            int num = 0;
+            int bannedCount = 0;
             for (int i = 0; i < mBannedList.Count; i++)
             {
                 // Unlike BannedHeroSum, empty bans (hero id 0) are skipped here, so this counts
                 // only real banned heroes.
                 if (mBannedList[i].SelectHeroID > 0 && mBannedList[i].IsConfirmed)
                 {
-                    num++;
+                    bannedCount++;
                 }
             }
 
-            return num;
+            return bannedCount;
         }
 
         /// <summary>

@@ -231,7 +231,7 @@ namespace selneRo.GameLogic.Others.CloudSystem
         /// </summary>
         public int GetAwardableNum(int keyId,int itemId)
         {
-            int num = 0;
+            int awardableCount = 0;
             DateTime buyEndTime = new DateTime();
             bool isFind = false;
 
@@ -247,7 +247,7 @@ namespace selneRo.GameLogic.Others.CloudSystem
             }
             if(!isFind)
             {
-                return num;
+                return awardableCount;
             }
             int row = -1;
             if (itemIdRowDic.ContainsKey(itemId))
@@ -264,11 +264,11 @@ namespace selneRo.GameLogic.Others.CloudSystem
                     {
                         if (TSingleton<CloudSystem>.GetInstance().IsAwardDeliver(allItemInfos[row][i].keyId))
                             continue;
-                        num++;
+                        awardableCount++;
                     }
                 }
             }
-            return num;
+            return awardableCount;
         }
         /// <summary>
         /// Reads allItemDic with the indexer, so every shown round must still be present there, or
@@ -502,15 +502,15 @@ namespace selneRo.GameLogic.Others.CloudSystem
 
         public int GetMyBoughtNum(CloudItemInfo info)
         {
-            int num = 0;
+            int boughtCount = 0;
             CloudMineItemInfo buyInfo = null;
             if (info != null && myBuyDic.ContainsKey(info.keyId))
                 buyInfo = myBuyDic[info.keyId];
             if (buyInfo != null)
             {
-                num = buyInfo.buyNum;
+                boughtCount = buyInfo.buyNum;
             }
-            return num;
+            return boughtCount;
         }
         public bool IsAwardDeliver(int keyid)
         {

@@ -1270,10 +1270,10 @@ namespace selneRo.GameLogic.Others.CorpsSystem
                 levelArray = new int[arrays.Length];
                 for (int i = 0, count = arrays.Length; i < count; ++i)
                 {
-                    int num = 0;
-                    if (int.TryParse(arrays[i], out num))
+                    int parsedLevel = 0;
+                    if (int.TryParse(arrays[i], out parsedLevel))
                     {
-                        levelArray[i] = num;
+                        levelArray[i] = parsedLevel;
                     }
                 }
             }

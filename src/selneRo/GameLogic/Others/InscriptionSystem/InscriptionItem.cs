@@ -352,15 +352,15 @@ namespace selneRo.GameLogic.Others.InscriptionSystem
       
         public int GetInscriptionNum()
         {
-            int num = 0;
+            int equippedCount = 0;
             for (int i = 0; i < (EquipInscriptions.Length); ++i)
             {
                 if (EquipInscriptions[i] > 0)
                 {
-                    num++;
+                    equippedCount++;
                 }
             }
-            return num;
+            return equippedCount;
         }
 
         /// <summary>

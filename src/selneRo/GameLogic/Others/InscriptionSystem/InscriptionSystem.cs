@@ -147,10 +147,10 @@ namespace selneRo.GameLogic.Others.InscriptionSystem
         /// <param name="EquipInsList">遗物列表</param>
         public void UpdateEquipInscriptionSetting(int InsPageID, int[] EquipInsList)
         {
-            int num = EquipInsList.Length;
+            int slotCount = EquipInsList.Length;
             // The slot count is sent as a short ahead of the array. With the edit buffer this is
             // always 10.
-            NetManager.GetInstance().SendToSeverMainProtcol((short)EClientToServerMainId.ReqEquipInscription, new object[] { InsPageID, (short)num, EquipInsList });
+            NetManager.GetInstance().SendToSeverMainProtcol((short)EClientToServerMainId.ReqEquipInscription, new object[] { InsPageID, (short)slotCount, EquipInsList });
         }
 
         /// <summary>
@@ -159,9 +159,9 @@ namespace selneRo.GameLogic.Others.InscriptionSystem
         /// <param name="consumeIDList">消耗的遗物列表</param>
         public void ReqFusionInscription(List<int> consumeIDList)
         {
-            int num = consumeIDList.Count;
+            int consumeCount = consumeIDList.Count;
             // The count is sent as a short before the IDs.
-            NetManager.GetInstance().SendToSeverMainProtcol((short)EClientToServerMainId.ReqInscriptionFusion, new object[] { (short)num, consumeIDList });
+            NetManager.GetInstance().SendToSeverMainProtcol((short)EClientToServerMainId.ReqInscriptionFusion, new object[] { (short)consumeCount, consumeIDList });
         }
 
         /// <summary>
@@ -180,8 +180,8 @@ namespace selneRo.GameLogic.Others.InscriptionSystem
         /// <param name="repairList"></param>
         public void ReqRepairInscriptions(List<int> repairList)
         {
-            int num = repairList.Count;
-            NetManager.GetInstance().SendToSeverMainProtcol((short)EClientToServerMainId.ReqReduceInscriptionDuration, new object[] { (short)num, repairList });
+            int repairCount = repairList.Count;
+            NetManager.GetInstance().SendToSeverMainProtcol((short)EClientToServerMainId.ReqReduceInscriptionDuration, new object[] { (short)repairCount, repairList });
         }
 
         /// <summary>

@@ -72,19 +72,19 @@ namespace selneRo.GameLogic.Others.PackageSystem
             {
                 return 0;
             }
-            int num = 0;
+            int mendSignPrice = 0;
             try
             {
                 this.mLuaState.GetGlobal(Func_ReLoginPrice);
                 this.mLuaState.PushInteger(mendSignCount);
-                num = this.mLuaState.ToInteger(1);
+                mendSignPrice = this.mLuaState.ToInteger(1);
                 this.mLuaState.Pop(1);
             }
             catch (Exception exception)
             {
                 DevDebug.LogError(string.Format("Invoke lua {0} function {1} failed {2}", LUA_FILE_PATH, Func_ReLoginPrice, exception));
             }
-            return num;
+            return mendSignPrice;
         }
 
         /// <summary>

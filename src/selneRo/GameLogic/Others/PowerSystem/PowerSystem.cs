@@ -62,10 +62,10 @@ namespace selneRo.GameLogic.Others.PowerSystem
 
         public void BattleConsumePower(int costPower)
         {
-            int num = 0;
-            if (num >= 0)
+            int remainingPower = 0;
+            if (remainingPower >= 0)
             {
-                TSingleton<UserData>.GetInstance().OnServerNotifyUserPower(num);
+                TSingleton<UserData>.GetInstance().OnServerNotifyUserPower(remainingPower);
             }
         }
 
@@ -83,19 +83,19 @@ namespace selneRo.GameLogic.Others.PowerSystem
             {
                 return 0;
             }
-            int num = 0;
+            int maxPowerLimit = 0;
             try
             {
                 this.mLuaState.GetGlobal(LUA_FUN_GET_MAX_POWER_LIMIT);
                 this.mLuaState.PushInteger(mouthCard);
-                num = this.mLuaState.ToInteger(1);
+                maxPowerLimit = this.mLuaState.ToInteger(1);
                 this.mLuaState.Pop(1);
             }
             catch (Exception exception)
             {
                 DevDebug.LogError(string.Format("Invoke lua {0} function {1} failed {2}", LUA_FILE_PATH, LUA_FUN_GET_MAX_POWER_LIMIT, exception));
             }
-            return num;
+            return maxPowerLimit;
         }
 
         /// <summary>

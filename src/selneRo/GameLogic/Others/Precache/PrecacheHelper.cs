@@ -60,11 +60,11 @@ namespace selneRo.GameLogic.Others.Precache
                 // Copied so AddRange does not grow the list stored in PrecacheManager.
                 list = new List<string>(list);
                 string key = GlobalDefine.COMMON_RES_GROUP_NAME + ((int) TSingleton<CombatDataRemoteManager>.GetInstance().MapMode);
-                List<string> list2 = null;
-                TSingleton<PrecacheManager>.GetInstance().getPrecacheResList(key, out list2);
-                if (list2 != null)
+                List<string> modeResList = null;
+                TSingleton<PrecacheManager>.GetInstance().getPrecacheResList(key, out modeResList);
+                if (modeResList != null)
                 {
-                    list.AddRange(list2);
+                    list.AddRange(modeResList);
                 }
                 else
                 {
@@ -134,8 +134,8 @@ namespace selneRo.GameLogic.Others.Precache
                 {
                     for (int i = 0; i < list.Count; i++)
                     {
-                        string str3 = TSingleton<LodResManager>.GetInstance().GetLodPath(list[i], TSingleton<QualityManager>.GetInstance().QualityModel);
-                        pLoadTask.SetPreLoadData(str3);
+                        string lodResPath = TSingleton<LodResManager>.GetInstance().GetLodPath(list[i], TSingleton<QualityManager>.GetInstance().QualityModel);
+                        pLoadTask.SetPreLoadData(lodResPath);
                     }
                 }
             }
@@ -171,8 +171,8 @@ namespace selneRo.GameLogic.Others.Precache
                 {
                     for (int i = 0; i < list.Count; i++)
                     {
-                        string str3 = TSingleton<LodResManager>.GetInstance().GetLodPath(list[i], TSingleton<QualityManager>.GetInstance().QualityModel);
-                        pLoadTask.SetPreLoadData(str3);
+                        string lodResPath = TSingleton<LodResManager>.GetInstance().GetLodPath(list[i], TSingleton<QualityManager>.GetInstance().QualityModel);
+                        pLoadTask.SetPreLoadData(lodResPath);
                     }
                 }
             }

@@ -27,8 +27,8 @@ namespace selneRo.GameLogic.Others.Config.Struct
 
             for (int i = 0; i < MAX_TALENT_COUNT; ++i)
             {
-                int num = config.ReadInt();
-                activeTalentList.Add(num);
+                int talentId = config.ReadInt();
+                activeTalentList.Add(talentId);
             }
         }
     }
