@@ -162,12 +162,12 @@ namespace selneRo.AIObject.ConcreteAIObject
             if (oEvent.iAIRoleID != this.AIIntanceID) return;
             // A finished state resets right away; Reset has already removed the listener, so the
             // return skips the second removal.
-            if ((int)oEvent.iAIState == (int)EAIObjectState.EAIOS_FINISHED)
+            if (oEvent.iAIState == (int)EAIObjectState.EAIOS_FINISHED)
             {
                 Reset();
                 return;
             }
-            else if ((int)oEvent.iAIState == (int)EAIObjectState.EAIOS_SUMMON)
+            else if (oEvent.iAIState == (int)EAIObjectState.EAIOS_SUMMON)
             {
                 var target = DynamicCharactorMgr.GetInstance().FindCharactor(oEvent.iTargetID);
                 if (!CharactorHelper.IsValid(target) || !target.Alive.Value)

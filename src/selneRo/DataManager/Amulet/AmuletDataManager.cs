@@ -103,13 +103,13 @@ namespace selneRo.DataManager.Amulet
         /// </summary>
         public void LoadFromXML(XmlNode node)
         {
-            m_iItemID = (int)XMLDataHelper.Parse(node, NODE_ITEM_ID, 0);
-            m_iLevel = (int)XMLDataHelper.Parse(node, NODE_ITEM_LEVEL, 0);
-            m_strDes = (string)XMLDataHelper.Parse(node, NODE_ITEM_DESCRIPTION, string.Empty);
-            m_iLevelUpCost = (int)XMLDataHelper.Parse(node, NODE_ITEM_LEVELUP_COST, 0);
-            m_iRecycleCost = (int)XMLDataHelper.Parse(node, NODE_ITEM_RECYCLE_COST, 0);
-            m_iRecycleExp = (int)XMLDataHelper.Parse(node, NODE_ITEM_RECYCLE_EXP, 0);
-            m_strAttributeDes = (string)XMLDataHelper.Parse(node, NODE_ITEM_ATTRIBUTE_DESCRIPTION, string.Empty);
+            m_iItemID = XMLDataHelper.Parse(node, NODE_ITEM_ID, 0);
+            m_iLevel = XMLDataHelper.Parse(node, NODE_ITEM_LEVEL, 0);
+            m_strDes = XMLDataHelper.Parse(node, NODE_ITEM_DESCRIPTION, string.Empty);
+            m_iLevelUpCost = XMLDataHelper.Parse(node, NODE_ITEM_LEVELUP_COST, 0);
+            m_iRecycleCost = XMLDataHelper.Parse(node, NODE_ITEM_RECYCLE_COST, 0);
+            m_iRecycleExp = XMLDataHelper.Parse(node, NODE_ITEM_RECYCLE_EXP, 0);
+            m_strAttributeDes = XMLDataHelper.Parse(node, NODE_ITEM_ATTRIBUTE_DESCRIPTION, string.Empty);
         }
 
         /// <summary>
@@ -170,12 +170,12 @@ namespace selneRo.DataManager.Amulet
 
         public void LoadFromXML(XmlNode node)
         {
-            m_iID = (int)XMLDataHelper.Parse(node, NODE_ID, 0);
-            m_strName = (string)XMLDataHelper.Parse(node, NODE_NAME, string.Empty);
-            m_strIcon = (string)XMLDataHelper.Parse(node, NODE_ICON, string.Empty);
+            m_iID = XMLDataHelper.Parse(node, NODE_ID, 0);
+            m_strName = XMLDataHelper.Parse(node, NODE_NAME, string.Empty);
+            m_strIcon = XMLDataHelper.Parse(node, NODE_ICON, string.Empty);
             // MaxLevel and AmuletType default to 1, not 0, when the attribute is absent.
-            m_iMaxLevel = (int)XMLDataHelper.Parse(node, NODE_MAX_LEVEL, 1);
-            m_iAmuletTypeKey = (int)XMLDataHelper.Parse(node, NODE_AMULET_TYPE, 1);
+            m_iMaxLevel = XMLDataHelper.Parse(node, NODE_MAX_LEVEL, 1);
+            m_iAmuletTypeKey = XMLDataHelper.Parse(node, NODE_AMULET_TYPE, 1);
 
             XmlNodeList childList = node.ChildNodes;
             // Every child node becomes a level row, including comment or text nodes, which then

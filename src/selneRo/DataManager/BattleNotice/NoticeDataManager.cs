@@ -16,8 +16,8 @@ namespace selneRo.DataManager.BattleNotice
     {
         public NoticeData(XmlNode node)
         {
-            ID = (int)XMLDataHelper.Parse(node, "ID", 0);
-            ContentDesc = (string)XMLDataHelper.Parse(node, "Contents", string.Empty);
+            ID = XMLDataHelper.Parse(node, "ID", 0);
+            ContentDesc = XMLDataHelper.Parse(node, "Contents", string.Empty);
         }
 
         public int ID { get; private set; }

@@ -56,17 +56,17 @@ namespace selneRo.DataManager.Bet
             {
                 return;
             }
-            this.ID = (int)XMLDataHelper.Parse(node, "ID", 0);
-            this.ConsumeCoin = (int)XMLDataHelper.Parse(node, "ConsumeCoin", 0);
+            this.ID = XMLDataHelper.Parse(node, "ID", 0);
+            this.ConsumeCoin = XMLDataHelper.Parse(node, "ConsumeCoin", 0);
             // The attribute name is spelled "ConsumeDiamnod"; the XML must use this same spelling
             // or the cost reads as 0.
-            this.ConsumeDiamond = (int)XMLDataHelper.Parse(node, "ConsumeDiamnod", 0);
-            this.RewardCoin = (int)XMLDataHelper.Parse(node, "RewardCoin", 0);
-            this.RewardDiamond = (int)XMLDataHelper.Parse(node, "RewardDiamond", 0);
-            this.BattleRewardVigour = (int)XMLDataHelper.Parse(node, "BattleRewardVigour", 0);
-            this.BattleRewardCoin = (int)XMLDataHelper.Parse(node, "BattleRewardCoin", 0);
-            this.BattleType = (int)XMLDataHelper.Parse(node, "BattleType", 0);
-            this.ShowIndex = (int)XMLDataHelper.Parse(node, "ShowIndex", 0);
+            this.ConsumeDiamond = XMLDataHelper.Parse(node, "ConsumeDiamnod", 0);
+            this.RewardCoin = XMLDataHelper.Parse(node, "RewardCoin", 0);
+            this.RewardDiamond = XMLDataHelper.Parse(node, "RewardDiamond", 0);
+            this.BattleRewardVigour = XMLDataHelper.Parse(node, "BattleRewardVigour", 0);
+            this.BattleRewardCoin = XMLDataHelper.Parse(node, "BattleRewardCoin", 0);
+            this.BattleType = XMLDataHelper.Parse(node, "BattleType", 0);
+            this.ShowIndex = XMLDataHelper.Parse(node, "ShowIndex", 0);
         }
     }
 
@@ -100,7 +100,7 @@ namespace selneRo.DataManager.Bet
             XmlNodeList childs = nodelist[0].ChildNodes;
             for (int i = 0; i < childs.Count; ++i)
             {
-                int ID = (int)XMLDataHelper.Parse(childs[i], "ID", 0);
+                int ID = XMLDataHelper.Parse(childs[i], "ID", 0);
                 if (ID != 0)
                 {
                     BetData tempData = new BetData();

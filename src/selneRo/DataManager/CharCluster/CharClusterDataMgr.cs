@@ -108,19 +108,19 @@ namespace selneRo.DataManager.CharCluster
                 // Rows without maptmpid are ignored.
                 if (nodeList[i].Attributes["maptmpid"] != null)
                 {
-                    int cluID = (int)XMLDataHelper.Parse(nodeList[i], "cluster", 0);
+                    int cluID = XMLDataHelper.Parse(nodeList[i], "cluster", 0);
                     // A cluster value of 0 (or missing) marks a degree row rather than a cluster
                     // member.
                     if (cluID == 0)
                     {
-                        int type = (int)XMLDataHelper.Parse(nodeList[i], "roletype", 0);
+                        int type = XMLDataHelper.Parse(nodeList[i], "roletype", 0);
                         // Degree rows with roletype 1 are skipped.
                         if (type == 1) continue;
 
-                        CharDegreeData data = new CharDegreeData((int)XMLDataHelper.Parse(nodeList[i], "roletmplid", 0));                        
-                        data.TeamID = (int)XMLDataHelper.Parse(nodeList[i], "teamid", 0);
+                        CharDegreeData data = new CharDegreeData(XMLDataHelper.Parse(nodeList[i], "roletmplid", 0));                        
+                        data.TeamID = XMLDataHelper.Parse(nodeList[i], "teamid", 0);
                         data.RoadID = (RoadType)XMLDataHelper.Parse(nodeList[i], "roadid", 0);
-                        data.DeGreeID =(int)XMLDataHelper.Parse(nodeList[i], "powerid", 0);
+                        data.DeGreeID =XMLDataHelper.Parse(nodeList[i], "powerid", 0);
 
                         // CharDegreeData does not override equality, so this compares references
                         // and never finds the new instance; duplicates are all added.
@@ -141,7 +141,7 @@ namespace selneRo.DataManager.CharCluster
                         }
                         // Missing relivepoint defaults to spawn point 1; the pair is stored once
                         // even if repeated.
-                        data.AddRoleID((int)XMLDataHelper.Parse(nodeList[i], "relivepoint", 1), (int)XMLDataHelper.Parse(nodeList[i], "roletmplid", 0));
+                        data.AddRoleID(XMLDataHelper.Parse(nodeList[i], "relivepoint", 1), XMLDataHelper.Parse(nodeList[i], "roletmplid", 0));
                     }
 
                 }

@@ -23,8 +23,8 @@ namespace selneRo.DataManager.Gem
 
         protected override bool LoadAttributesFromXMLNode(XmlNode node)
         {
-            itemID = (int)XMLDataHelper.Parse(node, "ItemID", 0);
-            nextLevelItemID = (int)XMLDataHelper.Parse(node, "NextLevelItemID", 0);
+            itemID = XMLDataHelper.Parse(node, "ItemID", 0);
+            nextLevelItemID = XMLDataHelper.Parse(node, "NextLevelItemID", 0);
             return true;
         }
     }

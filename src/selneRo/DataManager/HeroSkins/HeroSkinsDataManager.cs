@@ -395,9 +395,9 @@ namespace selneRo.DataManager.HeroSkins
     {
         public DynamicCharactorDataString(XmlNode node)
         {
-            ID = (int)XMLDataHelper.Parse(node, "id", 0);
-            Name = (string)XMLDataHelper.Parse(node, "Name", string.Empty);
-            Des = (string)XMLDataHelper.Parse(node, "Des", string.Empty);
+            ID = XMLDataHelper.Parse(node, "id", 0);
+            Name = XMLDataHelper.Parse(node, "Name", string.Empty);
+            Des = XMLDataHelper.Parse(node, "Des", string.Empty);
         }
 
         public int ID { get;  set; }

@@ -17,10 +17,10 @@ namespace selneRo.DataManager.HonorData
     {
         public HonorImageData(XmlNode node)
         {
-            ID = (int)XMLDataHelper.Parse(node, "IconId", 0);
-            MedalImageName = (string)XMLDataHelper.Parse(node, "Name", string.Empty);
-            StarImageName = (string)XMLDataHelper.Parse(node, "Star", string.Empty);
-            RankDesc = (string)XMLDataHelper.Parse(node, "RankDesc", string.Empty);
+            ID = XMLDataHelper.Parse(node, "IconId", 0);
+            MedalImageName = XMLDataHelper.Parse(node, "Name", string.Empty);
+            StarImageName = XMLDataHelper.Parse(node, "Star", string.Empty);
+            RankDesc = XMLDataHelper.Parse(node, "RankDesc", string.Empty);
         }
 
         public int ID { get; private set; }

@@ -81,14 +81,14 @@ namespace selneRo.DataManager.HonorData
 
 		public void LoadFromXML(XmlNode rootNode)
 		{
-            HonorLevel = (int)XMLDataHelper.Parse(rootNode, "Level", 0);
-            m_iHonorLimitMin = (int)XMLDataHelper.Parse(rootNode, "Min", 0);
-            MaxLimitation = (int)XMLDataHelper.Parse(rootNode, "Max", 0);
-            MaxPlayerLimitation = (int)XMLDataHelper.Parse(rootNode, "PlayerCount", 0);
-            Title = (string)XMLDataHelper.Parse(rootNode, "Title", string.Empty);
-            Icon = (string)XMLDataHelper.Parse(rootNode, "Icon", string.Empty);
-            ZoneLevel =(int) XMLDataHelper.Parse(rootNode, "ZoneLevel", 0);
-            ZoneTitle = (string)XMLDataHelper.Parse(rootNode, "ZoneTitle", string.Empty);
+            HonorLevel = XMLDataHelper.Parse(rootNode, "Level", 0);
+            m_iHonorLimitMin = XMLDataHelper.Parse(rootNode, "Min", 0);
+            MaxLimitation = XMLDataHelper.Parse(rootNode, "Max", 0);
+            MaxPlayerLimitation = XMLDataHelper.Parse(rootNode, "PlayerCount", 0);
+            Title = XMLDataHelper.Parse(rootNode, "Title", string.Empty);
+            Icon = XMLDataHelper.Parse(rootNode, "Icon", string.Empty);
+            ZoneLevel =XMLDataHelper.Parse(rootNode, "ZoneLevel", 0);
+            ZoneTitle = XMLDataHelper.Parse(rootNode, "ZoneTitle", string.Empty);
 		}
 
         

@@ -95,7 +95,7 @@ namespace selneRo.DataManager.Item
             {
                 // FilterType defaults to 0, which is ShopItemClass_None, so children without the
                 // attribute are skipped.
-                shopItemClass_None = (ShopItemData.ShopItemClass) (int) XMLDataHelper.Parse(childNodes[i], "FilterType", 0);
+                shopItemClass_None = (ShopItemData.ShopItemClass) XMLDataHelper.Parse(childNodes[i], "FilterType", 0);
                 if (shopItemClass_None != ShopItemData.ShopItemClass.ShopItemClass_None)
                 {
                     BattleShowListData item = new BattleShowListData();
@@ -177,7 +177,7 @@ namespace selneRo.DataManager.Item
             int classId = 0;
             for (int i = 0; i < childNodes.Count; i++)
             {
-                classId = (int) XMLDataHelper.Parse(childNodes[i], "ID", 0);
+                classId = XMLDataHelper.Parse(childNodes[i], "ID", 0);
                 // The first child with a given ID wins; later duplicates, including ones from
                 // other map files, are ignored.
                 if (!this.m_dicClassShowList.ContainsKey(classId))
@@ -202,7 +202,7 @@ namespace selneRo.DataManager.Item
             int classId = 0;
             for (int i = 0; i < childNodes.Count; i++)
             {
-                classId = (int) XMLDataHelper.Parse(childNodes[i], "ID", 0);
+                classId = XMLDataHelper.Parse(childNodes[i], "ID", 0);
                 if (!this.m_dicClassShowList.ContainsKey(classId))
                 {
                     BattleShowList showList = new BattleShowList();

@@ -88,8 +88,8 @@ namespace selneRo.DataManager.Item
                 return;
             }
 
-            belongItemType = (ShopItemData.ShopItemClass)(int)XMLDataHelper.Parse(rootNode, "FilterType", 0);
-            belongHeroID = (int)XMLDataHelper.Parse(rootNode, "HeroID", 0);
+            belongItemType = (ShopItemData.ShopItemClass)XMLDataHelper.Parse(rootNode, "FilterType", 0);
+            belongHeroID = XMLDataHelper.Parse(rootNode, "HeroID", 0);
 
 	        int ID = 0;
             XmlNodeList lineList = rootNode.ChildNodes;
@@ -100,7 +100,7 @@ namespace selneRo.DataManager.Item
                 for (int j = 0; j < itemRowList.Count; j++)
                 {
                     // An item node without an ID is stored as 0.
-                    ID = (int)XMLDataHelper.Parse(itemRowList[j], "ID", 0);
+                    ID = XMLDataHelper.Parse(itemRowList[j], "ID", 0);
                     rowItemIDList.Add(ID);
 	                m_ItemIDList.Add(ID);
                 }

@@ -37,9 +37,9 @@ namespace selneRo.DataManager.Item
             for (int j = 0; j < node.Count; j++)
             {
                 PlayerHeroRankData data = new PlayerHeroRankData();
-                data.lv= (int)XMLDataHelper.Parse(node[j], "Lv", 0);
-                data.bottomValue = (int)XMLDataHelper.Parse(node[j], "RankBottom", 0);
-                data.topValue = (int)XMLDataHelper.Parse(node[j], "RankTop", 0);
+                data.lv= XMLDataHelper.Parse(node[j], "Lv", 0);
+                data.bottomValue = XMLDataHelper.Parse(node[j], "RankBottom", 0);
+                data.topValue = XMLDataHelper.Parse(node[j], "RankTop", 0);
                 rankList.Add(data);
             }
             return true;

@@ -68,12 +68,12 @@ namespace selneRo.DataManager.Item
         {
             if (node != null)
             {
-                this.ID = (int) XMLDataHelper.Parse(node, "ID", 0);
+                this.ID = XMLDataHelper.Parse(node, "ID", 0);
                 int comIndex = 1;
                 string attribute = string.Format("{0}{1}", "Com", comIndex);
                 while (node.Attributes[attribute] != null)
                 {
-                    int item = (int) XMLDataHelper.Parse(node, attribute, 0);
+                    int item = XMLDataHelper.Parse(node, attribute, 0);
                     if (item != 0)
                     {
                         this.m_listCombs.Add(item);

@@ -43,15 +43,15 @@ namespace selneRo.DataManager.League
 		protected override bool LoadAttributesFromXMLNode(XmlNode node)
 		{
 			// Missing numeric attributes fall back to 0 and missing text to an empty string.
-			matchID = (int)xGameUtility.Helper.XMLDataHelper.Parse(node, "ID", 0);
+			matchID = xGameUtility.Helper.XMLDataHelper.Parse(node, "ID", 0);
 
-			name = (string)xGameUtility.Helper.XMLDataHelper.Parse(node, "Name", string.Empty);
+			name = xGameUtility.Helper.XMLDataHelper.Parse(node, "Name", string.Empty);
 
-			icon = (string)xGameUtility.Helper.XMLDataHelper.Parse(node, "Icon", string.Empty);
+			icon = xGameUtility.Helper.XMLDataHelper.Parse(node, "Icon", string.Empty);
 
             // This attribute name is lower case, unlike Name and Icon, and must match the config
             // exactly.
-            logo = (string)xGameUtility.Helper.XMLDataHelper.Parse(node, "logo", string.Empty);
+            logo = xGameUtility.Helper.XMLDataHelper.Parse(node, "logo", string.Empty);
 
 			return true;
 		}

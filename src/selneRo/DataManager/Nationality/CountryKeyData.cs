@@ -50,12 +50,12 @@ namespace selneRo.DataManager.Nationality
 
         protected override bool LoadAttributesFromXMLNode(XmlNode node)
         {
-            ID = (int)Helper.XMLDataHelper.Parse(node, "ID", 0);
+            ID = Helper.XMLDataHelper.Parse(node, "ID", 0);
 
             // Read from the NationalID attribute; it is 0 when the attribute is missing.
-            nationalityID = (int)Helper.XMLDataHelper.Parse(node, "NationalID", 0);
+            nationalityID = Helper.XMLDataHelper.Parse(node, "NationalID", 0);
 
-            CountryKey = (string)Helper.XMLDataHelper.Parse(node, "CountryKey", string.Empty);
+            CountryKey = Helper.XMLDataHelper.Parse(node, "CountryKey", string.Empty);
 
             return true;
         }

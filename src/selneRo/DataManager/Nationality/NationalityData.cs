@@ -65,15 +65,15 @@ namespace selneRo.DataManager.Nationality
 
 		protected override bool LoadAttributesFromXMLNode(XmlNode node)
 		{
-			ID = (int)Helper.XMLDataHelper.Parse(node, "ID", 0);
+			ID = Helper.XMLDataHelper.Parse(node, "ID", 0);
 
-			nationalityID = (int)Helper.XMLDataHelper.Parse(node, "NationalID", 0);
+			nationalityID = Helper.XMLDataHelper.Parse(node, "NationalID", 0);
 
 			// The name comes from the Name attribute and the flag from Icon; both are empty when
 			// missing.
-			countryName = (string)Helper.XMLDataHelper.Parse(node, "Name", string.Empty);
+			countryName = Helper.XMLDataHelper.Parse(node, "Name", string.Empty);
 
-            flagName = (string)Helper.XMLDataHelper.Parse(node, "Icon", string.Empty);
+            flagName = Helper.XMLDataHelper.Parse(node, "Icon", string.Empty);
 
 			return true;
 		}

@@ -58,18 +58,18 @@ namespace selneRo.DataManager.Others
 
         protected override bool LoadAttributesFromXMLNode(XmlNode node)
         {
-            Day = (int)xGameUtility.Helper.XMLDataHelper.Parse(node, "Day", 1);
+            Day = xGameUtility.Helper.XMLDataHelper.Parse(node, "Day", 1);
 
-            ItemID = (int)xGameUtility.Helper.XMLDataHelper.Parse(node, "ItemID", 1);
+            ItemID = xGameUtility.Helper.XMLDataHelper.Parse(node, "ItemID", 1);
 
-            Num = (int)xGameUtility.Helper.XMLDataHelper.Parse(node, "Num", 1);
+            Num = xGameUtility.Helper.XMLDataHelper.Parse(node, "Num", 1);
 
             // Type is cast to PropClassType without checking that the value is defined.
-            int value = (int)xGameUtility.Helper.XMLDataHelper.Parse(node, "Type", 1);
+            int value = xGameUtility.Helper.XMLDataHelper.Parse(node, "Type", 1);
             ItemType = (PropClassType)value;
 
             // TimeLimit is in seconds; GiftHelper turns it into days. 0 when missing.
-            TimeLimit = (int)xGameUtility.Helper.XMLDataHelper.Parse(node, "TimeLimit", 0);
+            TimeLimit = xGameUtility.Helper.XMLDataHelper.Parse(node, "TimeLimit", 0);
             return true;
         }
 

@@ -70,12 +70,12 @@ namespace selneRo.DataManager.Others
 
 		protected override bool LoadAttributesFromXMLNode(XmlNode node)
 		{
-			ID = (int)xGameUtility.Helper.XMLDataHelper.Parse(node, "ID", 1);
-			Title = (string)xGameUtility.Helper.XMLDataHelper.Parse(node, "Title", string.Empty);
-			Content = (string)xGameUtility.Helper.XMLDataHelper.Parse(node, "Content", string.Empty);
+			ID = xGameUtility.Helper.XMLDataHelper.Parse(node, "ID", 1);
+			Title = xGameUtility.Helper.XMLDataHelper.Parse(node, "Title", string.Empty);
+			Content = xGameUtility.Helper.XMLDataHelper.Parse(node, "Content", string.Empty);
 			// Only the value 1 means open, and a missing attribute also counts as open.
-			OpenState = 1 == (int)xGameUtility.Helper.XMLDataHelper.Parse(node, "OpenState", 1);
-			Sequence = (int)xGameUtility.Helper.XMLDataHelper.Parse(node, "Sequence", 1);
+			OpenState = 1 == xGameUtility.Helper.XMLDataHelper.Parse(node, "OpenState", 1);
+			Sequence = xGameUtility.Helper.XMLDataHelper.Parse(node, "Sequence", 1);
 			return true;
 		}
 

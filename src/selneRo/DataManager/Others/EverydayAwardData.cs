@@ -48,11 +48,11 @@ namespace selneRo.DataManager.Others
 
         protected override bool LoadAttributesFromXMLNode(XmlNode node)
         {
-            ItemID = (int)xGameUtility.Helper.XMLDataHelper.Parse(node, "ItemID", 1);
+            ItemID = xGameUtility.Helper.XMLDataHelper.Parse(node, "ItemID", 1);
 
-            Num = (int)xGameUtility.Helper.XMLDataHelper.Parse(node, "Num", 1);
+            Num = xGameUtility.Helper.XMLDataHelper.Parse(node, "Num", 1);
 
-            int value = (int)xGameUtility.Helper.XMLDataHelper.Parse(node, "Type", 1);
+            int value = xGameUtility.Helper.XMLDataHelper.Parse(node, "Type", 1);
             ItemType = (PropClassType)value;
             return true;
         }

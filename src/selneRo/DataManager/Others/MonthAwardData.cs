@@ -78,19 +78,19 @@ namespace selneRo.DataManager.Others
         protected override bool LoadAttributesFromXMLNode(XmlNode node)
         {
             // The ID and many other fields default to 1, not 0, when the attribute is missing.
-            ID = (int)xGameUtility.Helper.XMLDataHelper.Parse(node, "Id", 1);
-            Month = (int)xGameUtility.Helper.XMLDataHelper.Parse(node, "Month", 1);
-            Day = (int)xGameUtility.Helper.XMLDataHelper.Parse(node, "Day", 1);
-            ItemID = (int)xGameUtility.Helper.XMLDataHelper.Parse(node, "ItemID", 1);
+            ID = xGameUtility.Helper.XMLDataHelper.Parse(node, "Id", 1);
+            Month = xGameUtility.Helper.XMLDataHelper.Parse(node, "Month", 1);
+            Day = xGameUtility.Helper.XMLDataHelper.Parse(node, "Day", 1);
+            ItemID = xGameUtility.Helper.XMLDataHelper.Parse(node, "ItemID", 1);
             // This class reads ItemNum and ItemType, while the other reward rows read Num and
             // Type.
-            Num = (int)xGameUtility.Helper.XMLDataHelper.Parse(node, "ItemNum", 1);
+            Num = xGameUtility.Helper.XMLDataHelper.Parse(node, "ItemNum", 1);
 
-            int value = (int)xGameUtility.Helper.XMLDataHelper.Parse(node, "ItemType", 1);
+            int value = xGameUtility.Helper.XMLDataHelper.Parse(node, "ItemType", 1);
             ItemType = (PropClassType)value;
 
-            TimeLimit = (int)xGameUtility.Helper.XMLDataHelper.Parse(node, "TimeLimit", 0);
-            Sign = (int)xGameUtility.Helper.XMLDataHelper.Parse(node, "Sign", 1);
+            TimeLimit = xGameUtility.Helper.XMLDataHelper.Parse(node, "TimeLimit", 0);
+            Sign = xGameUtility.Helper.XMLDataHelper.Parse(node, "Sign", 1);
 
             return true;
         }

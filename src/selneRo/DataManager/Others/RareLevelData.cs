@@ -30,9 +30,9 @@ namespace selneRo.DataManager.Others
         {
             // A missing Level attribute is already rejected by the base class, so the default of 1
             // is only reached if the helper itself falls back.
-            Level = (int)XMLDataHelper.Parse(node, "Level", 1);
-            NormalIcon = (string)XMLDataHelper.Parse(node, "NormalIcon", string.Empty);
-            StoreIcon = (string)XMLDataHelper.Parse(node, "StoreIcon", string.Empty);
+            Level = XMLDataHelper.Parse(node, "Level", 1);
+            NormalIcon = XMLDataHelper.Parse(node, "NormalIcon", string.Empty);
+            StoreIcon = XMLDataHelper.Parse(node, "StoreIcon", string.Empty);
 
 
             return true;

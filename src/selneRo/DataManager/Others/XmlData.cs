@@ -46,7 +46,7 @@ namespace selneRo.DataManager.Others
 
             // The key is set before the subclass reads its attributes, so subclasses may rely on
             // it.
-            MainKey = (int)XMLDataHelper.Parse(node, MainKeyName, 0);
+            MainKey = XMLDataHelper.Parse(node, MainKeyName, 0);
 
             return LoadAttributesFromXMLNode(node);
         }

@@ -42,9 +42,9 @@ namespace selneRo.DataManager.Others
         /// </summary>
         protected override bool LoadAttributesFromXMLNode(XmlNode node)
         {
-            SkillID = (int)XMLDataHelper.Parse(node, "SkillID", 0);
-            Add1StringID = (int)XMLDataHelper.Parse(node, "Add1StringID", 0);
-            Add2StringID = (int)XMLDataHelper.Parse(node, "Add2StringID", 0);
+            SkillID = XMLDataHelper.Parse(node, "SkillID", 0);
+            Add1StringID = XMLDataHelper.Parse(node, "Add1StringID", 0);
+            Add2StringID = XMLDataHelper.Parse(node, "Add2StringID", 0);
 
             // Both branches give 4, so the skill model lookup does not change the result.
             var model = xGameUtility.TSingleton<selneRo.Project.Assets.Scripts.DataManager.SkillDataManager>.GetInstance().GetSkillModel(SkillID);

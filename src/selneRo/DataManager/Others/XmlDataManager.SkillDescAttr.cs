@@ -37,7 +37,7 @@ namespace selneRo.DataManager.Others
         /// </summary>
         public void LoadFromXML(XmlNode node, int maxLevel)
         {
-            AttrStringID = (int)XMLDataHelper.Parse(node, "AttrStringID", 0);
+            AttrStringID = XMLDataHelper.Parse(node, "AttrStringID", 0);
 
             mLevelValueList.Clear();
             // A Lv3 attribute that is present but empty limits this row to two levels.
@@ -53,13 +53,13 @@ namespace selneRo.DataManager.Others
 
                 if (node.Attributes[strConstName] != null)
                 {
-                    strValue = (string)XMLDataHelper.Parse(node, strConstName, string.Empty);
+                    strValue = XMLDataHelper.Parse(node, strConstName, string.Empty);
                 }
                 mLevelValueList.Add(strValue);
             }
 
-            Add1 = (string)XMLDataHelper.Parse(node, "Add1", string.Empty);
-            Add2 = (string)XMLDataHelper.Parse(node, "Add2", string.Empty);
+            Add1 = XMLDataHelper.Parse(node, "Add1", string.Empty);
+            Add2 = XMLDataHelper.Parse(node, "Add2", string.Empty);
         }
 
         /// <summary>

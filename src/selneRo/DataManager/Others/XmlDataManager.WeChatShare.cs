@@ -31,13 +31,13 @@ namespace selneRo.DataManager.Others
 
         protected override bool LoadAttributesFromXMLNode(XmlNode node)
         {
-            ID = (int)XMLDataHelper.Parse(node, "ID", 0);
-            HeroID = (int)XMLDataHelper.Parse(node, "HeroID", 0);
-            Text = (string)XMLDataHelper.Parse(node, "Text", string.Empty);
+            ID = XMLDataHelper.Parse(node, "ID", 0);
+            HeroID = XMLDataHelper.Parse(node, "HeroID", 0);
+            Text = XMLDataHelper.Parse(node, "Text", string.Empty);
             LabelX = (float)XMLDataHelper.Parse(node, "LabelX", 1f);
             LabelY = (float)XMLDataHelper.Parse(node, "LabelY", 1f);
-            FontSize = (int)XMLDataHelper.Parse(node, "FontSize", 0);
-            string str = (string)XMLDataHelper.Parse(node, "Color", string.Empty);
+            FontSize = XMLDataHelper.Parse(node, "FontSize", 0);
+            string str = XMLDataHelper.Parse(node, "Color", string.Empty);
             // An empty string splits into one empty part, which parses to 0, so a missing colour
             // gives black.
             var strColor = str.Split(new char[] { '|' });
@@ -63,7 +63,7 @@ namespace selneRo.DataManager.Others
                 // become 0.
                 FontColor = new Color(r/255f, g/255f, b/255f);
             }
-            str = (string)XMLDataHelper.Parse(node, "OutlineColor", string.Empty);
+            str = XMLDataHelper.Parse(node, "OutlineColor", string.Empty);
             strColor = str.Split(new char[] { '|' });
             if (strColor != null)
             {
@@ -85,7 +85,7 @@ namespace selneRo.DataManager.Others
                 }
                 OutlineColor = new Color(r / 255f, g / 255f, b / 255f);
             }
-            OutlinePixel = (int)XMLDataHelper.Parse(node, "OutlinePixel", 0);
+            OutlinePixel = XMLDataHelper.Parse(node, "OutlinePixel", 0);
             return true;
         }
 

@@ -28,7 +28,7 @@ namespace selneRo.DataManager.ServerControllHeroSkill
 
         public void LoadFromXML(XmlNode rootNode)
         {
-            _heroID = (int) XMLDataHelper.Parse(rootNode, "ID", 0);
+            _heroID = XMLDataHelper.Parse(rootNode, "ID", 0);
             // Each load registers again. Nothing shown ever unregisters, so Dispose does not undo
             // it.
             UseHeroSkillHelper.AddServerHeroTestID(_heroID);

@@ -14,17 +14,17 @@ namespace selneRo.DataManager.Talent
 	{
 		public TalentData(XmlNode node)
 		{
-			HeroID = (int)XMLDataHelper.Parse(node, "HeroId", 0);
-			TalentID = (int)XMLDataHelper.Parse(node, "TalentId", 0);
-            Position = (int)XMLDataHelper.Parse(node, "Position", 0);
-			Icon = (string)XMLDataHelper.Parse(node, "Icon", string.Empty);
-			Condition = (int)XMLDataHelper.Parse(node, "Condition", 0);
-			string AttributeModifier = (string)XMLDataHelper.Parse(node, "AttributeModifier", string.Empty);
+			HeroID = XMLDataHelper.Parse(node, "HeroId", 0);
+			TalentID = XMLDataHelper.Parse(node, "TalentId", 0);
+            Position = XMLDataHelper.Parse(node, "Position", 0);
+			Icon = XMLDataHelper.Parse(node, "Icon", string.Empty);
+			Condition = XMLDataHelper.Parse(node, "Condition", 0);
+			string AttributeModifier = XMLDataHelper.Parse(node, "AttributeModifier", string.Empty);
 			_GetAttributeModifierList(AttributeModifier);
-			DepleteItemID = (int)XMLDataHelper.Parse(node, "DepleteItemId", 0);
-			DepleteCount = (int)XMLDataHelper.Parse(node, "DepleteCount", 0);
-            Cluster = (int)XMLDataHelper.Parse(node, "Cluster", 0);
-            iIsOpen = (int)XMLDataHelper.Parse(node, "IsOpen", 0);
+			DepleteItemID = XMLDataHelper.Parse(node, "DepleteItemId", 0);
+			DepleteCount = XMLDataHelper.Parse(node, "DepleteCount", 0);
+            Cluster = XMLDataHelper.Parse(node, "Cluster", 0);
+            iIsOpen = XMLDataHelper.Parse(node, "IsOpen", 0);
             // Any positive IsOpen value counts as open; 0, negative or missing counts as closed.
             IsOpen = ((iIsOpen <= 0) ? 0 : 1) != 0;
 		}

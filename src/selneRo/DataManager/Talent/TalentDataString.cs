@@ -13,10 +13,10 @@ namespace selneRo.DataManager.Talent
 	{
 		public TalentDataString(XmlNode node)
 		{
-            HeroID = (int)XMLDataHelper.Parse(node, "HeroId", 0);
-			TalentID = (int)XMLDataHelper.Parse(node, "TalentId", 0);
-			Name = (string)XMLDataHelper.Parse(node, "Name", string.Empty);
-			Des = (string)XMLDataHelper.Parse(node, "Des", string.Empty);
+            HeroID = XMLDataHelper.Parse(node, "HeroId", 0);
+			TalentID = XMLDataHelper.Parse(node, "TalentId", 0);
+			Name = XMLDataHelper.Parse(node, "Name", string.Empty);
+			Des = XMLDataHelper.Parse(node, "Des", string.Empty);
 		}
 		#region Property
 		public int HeroID 

@@ -18,9 +18,9 @@ namespace selneRo.DataManager.Tips
     {
         public TipsData(XmlNode node) 
         {
-            ID = (int)XMLDataHelper.Parse(node, "ID", 0);
-            Content = (string)XMLDataHelper.Parse(node, "Contents", string.Empty);
-            string typeIDString = (string)XMLDataHelper.Parse(node, "TypeId", string.Empty);
+            ID = XMLDataHelper.Parse(node, "ID", 0);
+            Content = XMLDataHelper.Parse(node, "Contents", string.Empty);
+            string typeIDString = XMLDataHelper.Parse(node, "TypeId", string.Empty);
             mTypeIDs.Clear();
             if (typeIDString != string.Empty)
             {

@@ -29,17 +29,17 @@ namespace selneRo.DataManager.Treasure
         public string Image5 { get; private set; }
         public void LoadFromXML(XmlNode node)
         {
-            ID = (int)XMLDataHelper.Parse(node, "ID", 0);
-            Name = (string)XMLDataHelper.Parse(node, "Name", string.Empty);
-            Desc = (string)XMLDataHelper.Parse(node, "Description", string.Empty);
-            PriceType = (int)XMLDataHelper.Parse(node, "PriceType", 0);
+            ID = XMLDataHelper.Parse(node, "ID", 0);
+            Name = XMLDataHelper.Parse(node, "Name", string.Empty);
+            Desc = XMLDataHelper.Parse(node, "Description", string.Empty);
+            PriceType = XMLDataHelper.Parse(node, "PriceType", 0);
             UnitPrice = (float)XMLDataHelper.Parse(node, "Price1", 0f);
             WholesalePrice = (float)XMLDataHelper.Parse(node, "Price2", 0f);
-            Image1 = (string)XMLDataHelper.Parse(node, "Image1", string.Empty);
-            Image2 = (string)XMLDataHelper.Parse(node, "Image2", string.Empty);
-            Image3 = (string)XMLDataHelper.Parse(node, "Image3", string.Empty);
-            Image4 = (string)XMLDataHelper.Parse(node, "Image4", string.Empty);
-            Image5 = (string)XMLDataHelper.Parse(node, "Image5", string.Empty);
+            Image1 = XMLDataHelper.Parse(node, "Image1", string.Empty);
+            Image2 = XMLDataHelper.Parse(node, "Image2", string.Empty);
+            Image3 = XMLDataHelper.Parse(node, "Image3", string.Empty);
+            Image4 = XMLDataHelper.Parse(node, "Image4", string.Empty);
+            Image5 = XMLDataHelper.Parse(node, "Image5", string.Empty);
         }
     }
     /// <summary>

@@ -50,10 +50,10 @@ namespace selneRo.DataManager.UI
 
         protected override bool LoadAttributesFromXMLNode(XmlNode node)
         {
-            menuType = (int)XMLDataHelper.Parse(node, "Menu", 0);
-            nameID = (int)XMLDataHelper.Parse(node, "NameID", 0);
-            position = (int)XMLDataHelper.Parse(node, "Position", 0);
-            itemType = (int)XMLDataHelper.Parse(node, "ItemType", 0);
+            menuType = XMLDataHelper.Parse(node, "Menu", 0);
+            nameID = XMLDataHelper.Parse(node, "NameID", 0);
+            position = XMLDataHelper.Parse(node, "Position", 0);
+            itemType = XMLDataHelper.Parse(node, "ItemType", 0);
             return true;
         }
     }

@@ -20,8 +20,8 @@ namespace selneRo.DataManager.UIString
         /// </summary>
         public UIStringData(XmlNode node)
         {
-            ID = (int)XMLDataHelper.Parse(node, "ID", 0);
-            Content = (string)XMLDataHelper.Parse(node, "Contents", string.Empty);
+            ID = XMLDataHelper.Parse(node, "ID", 0);
+            Content = XMLDataHelper.Parse(node, "Contents", string.Empty);
             Content = Content.Replace("\\n", "\n");
         }
 

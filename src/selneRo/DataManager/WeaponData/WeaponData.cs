@@ -470,36 +470,36 @@ namespace selneRo.DataManager.WeaponData
         public void LoadFromXML(XmlNode node)
         {
             // The id here replaces any id passed to the constructor.
-            this.m_iID = (int)XMLDataHelper.Parse(node, "Id", 0);
+            this.m_iID = XMLDataHelper.Parse(node, "Id", 0);
 
-            int value = (int)XMLDataHelper.Parse(node, "Scale", 100);
+            int value = XMLDataHelper.Parse(node, "Scale", 100);
             // Divides by 100.0f to get a float: a missing Scale gives 100 / 100 = 1.0, and 50
             // gives 0.5.
             this.m_fScale = (value) / 100.0f;
 
-            this.m_Model1 = (string)XMLDataHelper.Parse(node, "Model1", string.Empty);
-            this.m_Model2 = (string)XMLDataHelper.Parse(node, "Model2", string.Empty);
-            this.m_Model3 = (string)XMLDataHelper.Parse(node, "Model3", string.Empty);
-            this.m_Dummy1 = (string)XMLDataHelper.Parse(node, "Dummy1", string.Empty);
-            this.m_Dummy2 = (string)XMLDataHelper.Parse(node, "Dummy2", string.Empty);
-            this.m_Dummy3 = (string)XMLDataHelper.Parse(node, "Dummy3", string.Empty);
+            this.m_Model1 = XMLDataHelper.Parse(node, "Model1", string.Empty);
+            this.m_Model2 = XMLDataHelper.Parse(node, "Model2", string.Empty);
+            this.m_Model3 = XMLDataHelper.Parse(node, "Model3", string.Empty);
+            this.m_Dummy1 = XMLDataHelper.Parse(node, "Dummy1", string.Empty);
+            this.m_Dummy2 = XMLDataHelper.Parse(node, "Dummy2", string.Empty);
+            this.m_Dummy3 = XMLDataHelper.Parse(node, "Dummy3", string.Empty);
             // The attribute name is spelled "HalfBodey" in the config and must stay that way to
             // match.
-            this.m_HalfBodey = (string)XMLDataHelper.Parse(node, "HalfBodey", string.Empty);
+            this.m_HalfBodey = XMLDataHelper.Parse(node, "HalfBodey", string.Empty);
 
 
-            this.Icon = (string)XMLDataHelper.Parse(node, "Icon", string.Empty);
+            this.Icon = XMLDataHelper.Parse(node, "Icon", string.Empty);
 
             // 特殊武器显示参数设置
-            int UIPosx = (int)XMLDataHelper.Parse(node, "UIPosx", 0);
-            int UIPosy = (int)XMLDataHelper.Parse(node, "UIPosy", 0);
-            int UIPosz = (int)XMLDataHelper.Parse(node, "UIPosz", 0);
+            int UIPosx = XMLDataHelper.Parse(node, "UIPosx", 0);
+            int UIPosy = XMLDataHelper.Parse(node, "UIPosy", 0);
+            int UIPosz = XMLDataHelper.Parse(node, "UIPosz", 0);
             // Offsets are read as whole numbers, so the config can't give fractional positions.
             this.UIPosition = new Vector3(UIPosx, UIPosy, UIPosz);
 
-            int UIRotx = (int)XMLDataHelper.Parse(node, "UIRotx", 0);
-            int UIRoty = (int)XMLDataHelper.Parse(node, "UIRoty", 0);
-            int UIRotz = (int)XMLDataHelper.Parse(node, "UIRotz", 0);
+            int UIRotx = XMLDataHelper.Parse(node, "UIRotx", 0);
+            int UIRoty = XMLDataHelper.Parse(node, "UIRoty", 0);
+            int UIRotz = XMLDataHelper.Parse(node, "UIRotz", 0);
             this.UIRotation = new Vector3(UIRotx, UIRoty, UIRotz);
 
             // The cast needs XMLDataHelper.Parse to return a boxed float here because the default
@@ -507,25 +507,25 @@ namespace selneRo.DataManager.WeaponData
             this.UIScale = (float)XMLDataHelper.Parse(node, "UIScale", 1.0f);
 
             // 特殊武器显示参数2设置
-            int UIPosx1 = (int)XMLDataHelper.Parse(node, "UIPosx1", 0);
-            int UIPosy1 = (int)XMLDataHelper.Parse(node, "UIPosy1", 0);
-            int UIPosz1 = (int)XMLDataHelper.Parse(node, "UIPosz1", 0);
+            int UIPosx1 = XMLDataHelper.Parse(node, "UIPosx1", 0);
+            int UIPosy1 = XMLDataHelper.Parse(node, "UIPosy1", 0);
+            int UIPosz1 = XMLDataHelper.Parse(node, "UIPosz1", 0);
             this.UIPosition1 = new Vector3(UIPosx1, UIPosy1, UIPosz1);
 
-            int UIRotx1 = (int)XMLDataHelper.Parse(node, "UIRotx1", 0);
-            int UIRoty1 = (int)XMLDataHelper.Parse(node, "UIRoty1", 0);
-            int UIRotz1 = (int)XMLDataHelper.Parse(node, "UIRotz1", 0);
+            int UIRotx1 = XMLDataHelper.Parse(node, "UIRotx1", 0);
+            int UIRoty1 = XMLDataHelper.Parse(node, "UIRoty1", 0);
+            int UIRotz1 = XMLDataHelper.Parse(node, "UIRotz1", 0);
             this.UIRotation1 = new Vector3(UIRotx1, UIRoty1, UIRotz1);
 
             this.UIScale1 = (float)XMLDataHelper.Parse(node, "UIScale1", 1.0f);
 
-            this.MainAttId = (int)XMLDataHelper.Parse(node, "MainAttId", 0);
+            this.MainAttId = XMLDataHelper.Parse(node, "MainAttId", 0);
 
 
             // CommonAttack defaults to -1, but the two skill ids below default to 0 when absent.
-            this.m_attackskill = (int)XMLDataHelper.Parse(node, "CommonAttack", -1);
-            this.m_deadskill = (int)XMLDataHelper.Parse(node, "DeadSkillID", 0);
-            this.m_positiveskill = (int)XMLDataHelper.Parse(node, "PositiveSkill", 0);
+            this.m_attackskill = XMLDataHelper.Parse(node, "CommonAttack", -1);
+            this.m_deadskill = XMLDataHelper.Parse(node, "DeadSkillID", 0);
+            this.m_positiveskill = XMLDataHelper.Parse(node, "PositiveSkill", 0);
 
 
             

@@ -15,8 +15,8 @@ namespace selneRo.DataManager.WeaponData
         {
             // Stored as HeroID, but the manager keys names by the node's "Id", matching the weapon
             // id.
-            HeroID = (int)XMLDataHelper.Parse(node, "Id", 0);
-            Name = (string)XMLDataHelper.Parse(node, "Name", string.Empty);
+            HeroID = XMLDataHelper.Parse(node, "Id", 0);
+            Name = XMLDataHelper.Parse(node, "Name", string.Empty);
         }
 
         public int HeroID

@@ -63,10 +63,10 @@ namespace selneRo.GameLogic.GM
         {
             return new GMCommondData
             {
-                index = (int)XMLDataHelper.Parse(node, "ID", 0),
-                cmd = (string)XMLDataHelper.Parse(node, "Cmd", string.Empty),
-                desc = (string)XMLDataHelper.Parse(node, "Desc", string.Empty),
-                format = (string)XMLDataHelper.Parse(node, "Fomat", string.Empty),
+                index = XMLDataHelper.Parse(node, "ID", 0),
+                cmd = XMLDataHelper.Parse(node, "Cmd", string.Empty),
+                desc = XMLDataHelper.Parse(node, "Desc", string.Empty),
+                format = XMLDataHelper.Parse(node, "Fomat", string.Empty),
             };
         }
 

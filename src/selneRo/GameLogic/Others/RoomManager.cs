@@ -311,7 +311,7 @@ namespace selneRo.GameLogic.Others
             // UserIsRoomHost.
             List<RoomMember> listAllMemeber = new List<RoomMember>();
             RoomMember me = new RoomMember();
-            me.Position = (int)0;
+            me.Position = 0;
             me.MemberID.Value = (uint)UserData.GetInstance().charId;
             me.MemberName = UserData.GetInstance().charName;
             listAllMemeber.Add(me);

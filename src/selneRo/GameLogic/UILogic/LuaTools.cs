@@ -64,7 +64,7 @@ namespace selneRo.GameLogic.UILogic
             {
                 lua.GetGlobal(key);
                 // A nil or non-number global gives 0, not defVal.
-                sParam = (int)lua.ToInteger(1);
+                sParam = lua.ToInteger(1);
                 lua.Pop(1);
             }
             catch (Exception _e)

@@ -105,7 +105,7 @@ namespace selneRo.GameLogic.UILogic
             int mode = 0;
             if (mLuaState == null)
             {
-                return (int)0;
+                return 0;
             }
             try
             {
@@ -117,7 +117,7 @@ namespace selneRo.GameLogic.UILogic
                 mLuaState.PushInteger(teamMode);
                 mLuaState.PushInteger(battleTime);
                 mode = mLuaState.ToInteger(1);
-                mLuaState.Pop((int)1);
+                mLuaState.Pop(1);
             }
             catch (Exception e)
             {
@@ -131,7 +131,7 @@ namespace selneRo.GameLogic.UILogic
             int mode = 0;
             if (mLuaState == null)
             {
-                return (int)0;
+                return 0;
             }
             try
             {
@@ -139,7 +139,7 @@ namespace selneRo.GameLogic.UILogic
                 mLuaState.PushInteger(mapMode);
                 mLuaState.PushInteger(teamMode);
                 mode = mLuaState.ToInteger(1);
-                mLuaState.Pop((int)1);
+                mLuaState.Pop(1);
             }
             catch (Exception e)
             {
@@ -166,7 +166,7 @@ namespace selneRo.GameLogic.UILogic
                 mLuaState.PushInteger(posId);
                 uiStringId = mLuaState.ToInteger(1);
                 reasonId = mLuaState.ToInteger(2);
-                mLuaState.Pop((int)2);
+                mLuaState.Pop(2);
             }
             catch (Exception e)
             {

@@ -15,10 +15,10 @@ namespace selneRo.AIObject.AICharactorController.ConcreteController
     /// </summary>
     internal abstract class AbstructAICharactorState : TState<AICharactor>, IClear, IDisposable2
     {
-        private AICharactor m_context = ((AICharactor)null);
+        private AICharactor m_context = null;
     
         protected AICharactorControllerDefine.UpdateState m_state = AICharactorControllerDefine.UpdateState.Update_Finished;
-        protected SummonInstAIAddToSceneParam m_AIParam = (SummonInstAIAddToSceneParam)null;
+        protected SummonInstAIAddToSceneParam m_AIParam = null;
 
         protected AbstructAICharactorState()
         {

@@ -85,22 +85,22 @@ namespace selneRo.DataManager.Others.Package
 
         protected override bool LoadAttributesFromXMLNode(XmlNode node)
         {
-            ID = (int)XMLDataHelper.Parse(node, "ID", 0);
-            strBeginTime = (string)XMLDataHelper.Parse(node, "Begintime", string.Empty);
+            ID = XMLDataHelper.Parse(node, "ID", 0);
+            strBeginTime = XMLDataHelper.Parse(node, "Begintime", string.Empty);
             // At load time the times are stored without the offset; a failed parse leaves
             // DateTime.MinValue.
             DateTime.TryParse(strBeginTime, out mBeginTime);
-            strEndTime = (string)XMLDataHelper.Parse(node, "Endtime", string.Empty);
+            strEndTime = XMLDataHelper.Parse(node, "Endtime", string.Empty);
             DateTime.TryParse(strEndTime, out mEndTime);
-            heroID = (int)XMLDataHelper.Parse(node, "Heroid", 0);
-            skinID = (int)XMLDataHelper.Parse(node, "Skinid", 0);
-            angelWeaponID = (int)XMLDataHelper.Parse(node, "GoldWeaponid", 0);
-            page = (int)XMLDataHelper.Parse(node, "Page", 0);
+            heroID = XMLDataHelper.Parse(node, "Heroid", 0);
+            skinID = XMLDataHelper.Parse(node, "Skinid", 0);
+            angelWeaponID = XMLDataHelper.Parse(node, "GoldWeaponid", 0);
+            page = XMLDataHelper.Parse(node, "Page", 0);
             // Desc, Title and Menu hold string-table IDs that are resolved to text here, at load
             // time.
-            desc = UIStringHelper.GetUIStringInfo((int)XMLDataHelper.Parse(node, "Desc", 0));
-            title = UIStringHelper.GetUIStringInfo((int)XMLDataHelper.Parse(node, "Title", 0));
-            menu = UIStringHelper.GetUIStringInfo((int)XMLDataHelper.Parse(node, "Menu", 0));
+            desc = UIStringHelper.GetUIStringInfo(XMLDataHelper.Parse(node, "Desc", 0));
+            title = UIStringHelper.GetUIStringInfo(XMLDataHelper.Parse(node, "Title", 0));
+            menu = UIStringHelper.GetUIStringInfo(XMLDataHelper.Parse(node, "Menu", 0));
             return true;
         }
 

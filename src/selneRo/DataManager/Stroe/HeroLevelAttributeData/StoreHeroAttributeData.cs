@@ -25,8 +25,8 @@ namespace selneRo.DataManager.Stroe.HeroLevelAttributeData
             }
 
             // A missing attribute defaults to 0 for both fields.
-            this.m_eAttributeType = (CharactorDataDefine.EACTORDATA)(int)XMLDataHelper.Parse(node, "attributeID", 0);
-            this.m_iAttributeAdded = (int)XMLDataHelper.Parse(node, "attributeAdd", 0);
+            this.m_eAttributeType = (CharactorDataDefine.EACTORDATA)XMLDataHelper.Parse(node, "attributeID", 0);
+            this.m_iAttributeAdded = XMLDataHelper.Parse(node, "attributeAdd", 0);
         }
 
         internal void LoadFromXMLReader(XmlReader xmlr)

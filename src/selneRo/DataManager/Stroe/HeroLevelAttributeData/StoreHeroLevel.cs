@@ -25,7 +25,7 @@ namespace selneRo.DataManager.Stroe.HeroLevelAttributeData
                 return;
             // A missing ID attribute leaves the level at 0, so GetDataByLevel(0) can then match
             // this entry.
-            m_iLevel = (int)XMLDataHelper.Parse(node, "ID", 0);
+            m_iLevel = XMLDataHelper.Parse(node, "ID", 0);
 
             // Clearing first means that loading the same object twice replaces its attributes
             // instead of appending to them.

@@ -25,7 +25,7 @@ namespace selneRo.DataManager.Stroe.HeroLevelAttributeData
         {
             if (node == null)
                 return;
-            m_iHeroID = (int)XMLDataHelper.Parse(node, "ID", 0);
+            m_iHeroID = XMLDataHelper.Parse(node, "ID", 0);
 
             m_listLevels.Clear();
             XmlNodeList listLevelNode = node.ChildNodes;

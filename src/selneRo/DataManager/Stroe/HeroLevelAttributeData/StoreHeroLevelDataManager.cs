@@ -52,7 +52,7 @@ namespace selneRo.DataManager.Stroe.HeroLevelAttributeData
             for (int i = 0, count = listHeroNode.Count; i < count; ++i)
             {
                 XmlNode heroNode = listHeroNode[i];
-                int heroId = (int)XMLDataHelper.Parse(heroNode, "ID", 0);
+                int heroId = XMLDataHelper.Parse(heroNode, "ID", 0);
                 // Heroes with a missing or zero ID are skipped. A repeated ID makes Dictionary.Add
                 // throw and stops the load partway through.
                 if (heroId != 0)

@@ -942,8 +942,8 @@ namespace selneRo.GameLogic.ConcreteCharactor.CharactorFactory
                 // null-checked here, and any exception it causes is caught below and turns into
                 // false.
                 m_sLuaState.GetGlobal(m_sStrRandAdjustFuncName);
-                m_sLuaState.PushInteger((int)m_icurCombatMode);   // push CombatModel
-                m_sLuaState.PushInteger((int)m_icurRealCombatMode);    // push CombatRemoteMode
+                m_sLuaState.PushInteger(m_icurCombatMode);   // push CombatModel
+                m_sLuaState.PushInteger(m_icurRealCombatMode);    // push CombatRemoteMode
 
                 m_bEnable = m_sLuaState.ToBoolean(1);
 
@@ -969,87 +969,87 @@ namespace selneRo.GameLogic.ConcreteCharactor.CharactorFactory
 
             int currentHpLimit;
 
-            DataValueComponet m_Decorate_Attr01 = (DataValueComponet)DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
+            DataValueComponet m_Decorate_Attr01 = DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
             actor.DynamicData.AddDataDecorate((int)EDynamicCharactorDataIndex.eDynamicCharactorDataIndex_PhySicAttackModifier, m_Decorate_Attr01);
 
-            DataValueComponet m_Decorate_Attr02 = (DataValueComponet)DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
+            DataValueComponet m_Decorate_Attr02 = DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
             actor.DynamicData.AddDataDecorate((int)EDynamicCharactorDataIndex.eDynamicCharactorDataIndex_PhysicDefenseModifier, m_Decorate_Attr02);
 
-            DataValueComponet m_Decorate_Attr03 = (DataValueComponet)DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
+            DataValueComponet m_Decorate_Attr03 = DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
             actor.DynamicData.AddDataDecorate((int)EDynamicCharactorDataIndex.eDynamicCharactorDataIndex_HpLimit, m_Decorate_Attr03);
 
-            DataValueComponet m_Decorate_Attr04 = (DataValueComponet)DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
+            DataValueComponet m_Decorate_Attr04 = DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
             actor.DynamicData.AddDataDecorate((int)EDynamicCharactorDataIndex.eDynamicCharactorDataIndex_HpRecovery, m_Decorate_Attr04);
 
-            DataValueComponet m_Decorate_Attr05 = (DataValueComponet)DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
+            DataValueComponet m_Decorate_Attr05 = DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
             actor.DynamicData.AddDataDecorate((int)EDynamicCharactorDataIndex.eDynamicCharactorDataIndex_PhyResistModifier, m_Decorate_Attr05);
 
-            DataValueComponet m_Decorate_Attr06 = (DataValueComponet)DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
+            DataValueComponet m_Decorate_Attr06 = DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
             actor.DynamicData.AddDataDecorate((int)EDynamicCharactorDataIndex.eDynamicCharactorDataIndex_SkillAttackModifier, m_Decorate_Attr06);
 
-            DataValueComponet m_Decorate_Attr07 = (DataValueComponet)DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
+            DataValueComponet m_Decorate_Attr07 = DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
             actor.DynamicData.AddDataDecorate((int)EDynamicCharactorDataIndex.eDynamicCharactorDataIndex_SkillDefenseModifier, m_Decorate_Attr07);
 
-            DataValueComponet m_Decorate_Attr08 = (DataValueComponet)DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
+            DataValueComponet m_Decorate_Attr08 = DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
             actor.DynamicData.AddDataDecorate((int)EDynamicCharactorDataIndex.eDynamicCharactorDataIndex_CritSkillAttackRate, m_Decorate_Attr08);
 
-            DataValueComponet m_Decorate_Attr09 = (DataValueComponet)DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
+            DataValueComponet m_Decorate_Attr09 = DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
             actor.DynamicData.AddDataDecorate((int)EDynamicCharactorDataIndex.eDynamicCharactorDataIndex_CritSkillAttackModifier, m_Decorate_Attr09);
 
-            DataValueComponet m_Decorate_Attr10 = (DataValueComponet)DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
+            DataValueComponet m_Decorate_Attr10 = DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
             actor.DynamicData.AddDataDecorate((int)EDynamicCharactorDataIndex.eDynamicCharactorDataIndex_SkillSlowModifier, m_Decorate_Attr10);
 
-            DataValueComponet m_Decorate_Attr11 = (DataValueComponet)DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
+            DataValueComponet m_Decorate_Attr11 = DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
             actor.DynamicData.AddDataDecorate((int)EDynamicCharactorDataIndex.eDynamicCharactorDataIndex_SkillStunModifier, m_Decorate_Attr11);
 
-            DataValueComponet m_Decorate_Attr12 = (DataValueComponet)DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
+            DataValueComponet m_Decorate_Attr12 = DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
             actor.DynamicData.AddDataDecorate((int)EDynamicCharactorDataIndex.eDynamicCharactorDataIndex_SkillFearModifier, m_Decorate_Attr12);
 
-            DataValueComponet m_Decorate_Attr13 = (DataValueComponet)DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
+            DataValueComponet m_Decorate_Attr13 = DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
             actor.DynamicData.AddDataDecorate((int)EDynamicCharactorDataIndex.eDynamicCharactorDataIndex_SkillSilentModifier, m_Decorate_Attr13);
 
-            DataValueComponet m_Decorate_Attr14 = (DataValueComponet)DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
+            DataValueComponet m_Decorate_Attr14 = DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
             actor.DynamicData.AddDataDecorate((int)EDynamicCharactorDataIndex.eDynamicCharactorDataIndex_SkillBlindModifier, m_Decorate_Attr14);
 
-            DataValueComponet m_Decorate_Attr15 = (DataValueComponet)DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
+            DataValueComponet m_Decorate_Attr15 = DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
             actor.DynamicData.AddDataDecorate((int)EDynamicCharactorDataIndex.eDynamicCharactorDataIndex_SkillWeakModifier, m_Decorate_Attr15);
 
-            DataValueComponet m_Decorate_Attr16 = (DataValueComponet)DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
+            DataValueComponet m_Decorate_Attr16 = DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
             actor.DynamicData.AddDataDecorate((int)EDynamicCharactorDataIndex.eDynamicCharactorDataIndex_SkillDizzyModifier, m_Decorate_Attr16);
 
-            DataValueComponet m_Decorate_Attr17 = (DataValueComponet)DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
+            DataValueComponet m_Decorate_Attr17 = DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
             actor.DynamicData.AddDataDecorate((int)EDynamicCharactorDataIndex.eDynamicCharactorDataIndex_SkillPoisonModifier, m_Decorate_Attr17);
 
-            DataValueComponet m_Decorate_Attr18 = (DataValueComponet)DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
+            DataValueComponet m_Decorate_Attr18 = DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
             actor.DynamicData.AddDataDecorate((int)EDynamicCharactorDataIndex.eDynamicCharactorDataIndex_SkillSickModifier, m_Decorate_Attr18);
 
-            DataValueComponet m_Decorate_Attr19 = (DataValueComponet)DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
+            DataValueComponet m_Decorate_Attr19 = DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
             actor.DynamicData.AddDataDecorate((int)EDynamicCharactorDataIndex.eDynamicCharactorDataIndex_SkillMagicOutputModifier, m_Decorate_Attr19);
 
-            DataValueComponet m_Decorate_Attr20 = (DataValueComponet)DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
+            DataValueComponet m_Decorate_Attr20 = DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
             actor.DynamicData.AddDataDecorate((int)EDynamicCharactorDataIndex.eDynamicCharactorDataIndex_SkillMagicResistModifier, m_Decorate_Attr20);
 
-            DataValueComponet m_Decorate_Attr21 = (DataValueComponet)DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
+            DataValueComponet m_Decorate_Attr21 = DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
             actor.DynamicData.AddDataDecorate((int)EDynamicCharactorDataIndex.eDynamicCharactorDataIndex_PhyPenetrateModifier, m_Decorate_Attr21);
 
-            DataValueComponet m_Decorate_Attr22 = (DataValueComponet)DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
+            DataValueComponet m_Decorate_Attr22 = DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
             actor.DynamicData.AddDataDecorate((int)EDynamicCharactorDataIndex.eDynamicCharactorDataIndex_reactance_phyDefAdder, m_Decorate_Attr22);
 
-            DataValueComponet m_Decorate_Attr23 = (DataValueComponet)DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
+            DataValueComponet m_Decorate_Attr23 = DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
             actor.DynamicData.AddDataDecorate((int)EDynamicCharactorDataIndex.eDynamicCharactorDataIndex_reactance_phyDefDecr, m_Decorate_Attr23);
 
-            DataValueComponet m_Decorate_Attr24 = (DataValueComponet)DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
+            DataValueComponet m_Decorate_Attr24 = DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
             actor.DynamicData.AddDataDecorate((int)EDynamicCharactorDataIndex.eDynamicCharactorDataIndex_reactance_phyMulAdder, m_Decorate_Attr24);
 
-            DataValueComponet m_Decorate_Attr25 = (DataValueComponet)DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
+            DataValueComponet m_Decorate_Attr25 = DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
             actor.DynamicData.AddDataDecorate((int)EDynamicCharactorDataIndex.eDynamicCharactorDataIndex_reactance_phyMulDecr, m_Decorate_Attr25);
 
-            DataValueComponet m_Decorate_Attr26 = (DataValueComponet)DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
+            DataValueComponet m_Decorate_Attr26 = DataCompentHelper.CreatDataComponet(EDataComponetType.DataComponetType_Decorate, modifier);
             actor.DynamicData.AddDataDecorate((int)EDynamicCharactorDataIndex.eDynamicCharactorDataIndex_reactance_magDefAdder, m_Decorate_Attr26);
 
             // This decorator is created with type 1 instead of the decorate type used for the
             // other stats.
-            DataValueComponet m_Decorate_Attr01_restore = (DataValueComponet)DataCompentHelper.CreatDataComponet(1, modifier);
+            DataValueComponet m_Decorate_Attr01_restore = DataCompentHelper.CreatDataComponet(1, modifier);
             actor.DynamicData.AddDataDecorate((int)EDynamicCharactorDataIndex.eDynamicCharactorDataIndex_restoreChange, m_Decorate_Attr01_restore);
 
             // HpLimit is read after all the decorators are added, so the value already includes

@@ -57,7 +57,7 @@ namespace selneRo.GameLogic.ConcreteCharactor.CharactorFactory
 
             // Uses the same role-type lookup as creation, so the builder that handles a model swap
             // is the one that built the unit.
-            AbastructCharactorCreator creator = this._FindCreatorByRoleID(((CharactorData)actor.staticData).RoleID);
+            AbastructCharactorCreator creator = this._FindCreatorByRoleID(actor.staticData.RoleID);
 
             if (null == creator)
             {

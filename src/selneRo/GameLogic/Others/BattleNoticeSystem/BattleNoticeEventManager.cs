@@ -27,7 +27,7 @@ namespace selneRo.GameLogic.Others.BattleNoticeSystem
             if (m_dicEventListeners.ContainsKey(eventID))
             {
                 // Adding the same handler twice adds it twice, so one raise would invoke it twice.
-                m_dicEventListeners[eventID] += (UnityAction<object>)listener;
+                m_dicEventListeners[eventID] += listener;
             }
             else
             {
@@ -41,7 +41,7 @@ namespace selneRo.GameLogic.Others.BattleNoticeSystem
             {
                 // Removing the last handler leaves a null entry under the key rather than removing
                 // the key; RaiseEvent checks for that null.
-                m_dicEventListeners[eventID] -= (UnityAction<object>)listener;
+                m_dicEventListeners[eventID] -= listener;
             }
         }
 

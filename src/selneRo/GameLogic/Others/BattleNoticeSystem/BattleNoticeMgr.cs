@@ -180,7 +180,7 @@ namespace selneRo.GameLogic.Others.BattleNoticeSystem
                 }
                 else
                 {
-                    var dynamicCharactorData = TSingleton<DynamicCharactorDataMgr>.GetInstance().GetData((int)info.staticData.RoleID);
+                    var dynamicCharactorData = TSingleton<DynamicCharactorDataMgr>.GetInstance().GetData(info.staticData.RoleID);
                     if (dynamicCharactorData != null)
                     {
                         result = dynamicCharactorData.Icon;

@@ -16,13 +16,13 @@ namespace selneRo.GameLogic.Others.InscriptionSystem
         {
             add
             {
-                mCanBatchFusionCallback =(UnityEngine.Events.UnityAction<bool>)(System.Delegate)System.Delegate.Combine(mCanBatchFusionCallback, value);
+                mCanBatchFusionCallback =(UnityEngine.Events.UnityAction<bool>)System.Delegate.Combine(mCanBatchFusionCallback, value);
             }
             remove
             {
                 if (mCanBatchFusionCallback != null)
                 {
-                    mCanBatchFusionCallback =(UnityEngine.Events.UnityAction<bool>)(System.Delegate)System.Delegate.Remove(mCanBatchFusionCallback, value);
+                    mCanBatchFusionCallback =(UnityEngine.Events.UnityAction<bool>)System.Delegate.Remove(mCanBatchFusionCallback, value);
                 }
             }
         }

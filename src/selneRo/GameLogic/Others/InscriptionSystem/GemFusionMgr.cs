@@ -211,7 +211,7 @@ namespace selneRo.GameLogic.Others.InscriptionSystem
             {
                 if (list[i] != null)
                 {
-                    BattleProp propData = list[i].ItemData as BattleProp;
+                    BattleProp propData = list[i].ItemData;
                     if (propData != null)
                     {
                         if (!mGemsLvDict.ContainsKey(propData.SpellLevel))

@@ -133,12 +133,12 @@ namespace selneRo.GameLogic.Others.LeagueSystem
             // The invite uses the player's own corps id, so it looks like an invite from a
             // teammate.
             retData._teamID = TSingleton<CorpsSystem.CorpsSystem>.GetInstance().myCorpsID;//联赛比赛队伍id
-            retData._honor = (int)500;//军团荣耀
-            retData._teamnerId = (int)32834;//玩家ID
-            retData.teamerServerID = (int)150;//玩家服ID
+            retData._honor = 500;//军团荣耀
+            retData._teamnerId = 32834;//玩家ID
+            retData.teamerServerID = 150;//玩家服ID
             retData._teamnerName = "哈哈";//玩家名
             retData._teamnerIcon = 1;//玩家头像
-            retData._combatType = (int)50;//联赛的赛事id
+            retData._combatType = 50;//联赛的赛事id
             retData._teamnerHeadFrame = 0;     //玩家头像框    
             TSingleton<MsgInviteDataMgr>.GetInstance().AddData(retData);
             // The data is added before the UI event is raised, so the UI finds the invite when it

@@ -93,7 +93,7 @@ namespace selneRo.GameLogic.Others.PackageSystem
         /// </summary>
         private void InitData()
         {
-            this.mAccumulateList = TSingleton<XmlDataManager>.GetInstance().GetDataListByFunc<AccumulateAwardData>(XmlFileName.TotalLoginRewards, (XmlDataManager.XmlDataFilter<AccumulateAwardData>) (data => true));
+            this.mAccumulateList = TSingleton<XmlDataManager>.GetInstance().GetDataListByFunc<AccumulateAwardData>(XmlFileName.TotalLoginRewards, data => true);
             int serverMonth = ServerTime.CurServerTime.AddHours((double) (ServerTime.offsetTimeZone * -1)).Month;
             this.mMonthAwardList = TSingleton<XmlDataManager>.GetInstance().GetDataListByFunc<MonthAwardData>(XmlFileName.MonthLogin, data => data.Month == serverMonth);
         }

@@ -58,7 +58,7 @@ namespace selneRo.GameLogic.Others.Precache
         /// </summary>
         private void _ParseNode(XmlNode node)
         {
-            string str = (string) XMLDataHelper.Parse(node, "Name", string.Empty);
+            string str = XMLDataHelper.Parse(node, "Name", string.Empty);
             if (!string.IsNullOrEmpty(str))
             {
                 string[] strArray = str.Split(new char[] { '|' });
@@ -70,7 +70,7 @@ namespace selneRo.GameLogic.Others.Precache
                 XmlNodeList childNodes = node.ChildNodes;
                 for (int j = 0; j < childNodes.Count; j++)
                 {
-                    string item = (string) XMLDataHelper.Parse(childNodes[j], "path", string.Empty);
+                    string item = XMLDataHelper.Parse(childNodes[j], "path", string.Empty);
                     if (!string.IsNullOrEmpty(item))
                     {
                         list.Add(item);

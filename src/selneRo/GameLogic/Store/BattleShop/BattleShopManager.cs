@@ -204,7 +204,7 @@ namespace selneRo.GameLogic.Store.BattleShop
                 DynamicCharactor curCharactor = DynamicCharactorMgr.GetInstance().FindCharactor(iCurActiveHeroID);
                 if (curCharactor != null)
                 {
-                    iRoleID = ((CharactorData)curCharactor.staticData).RoleID;
+                    iRoleID = curCharactor.staticData.RoleID;
                 }
 
                 // With no active hero the recommend list stays empty, though list listeners are

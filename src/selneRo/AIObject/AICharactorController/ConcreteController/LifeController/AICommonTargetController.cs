@@ -196,7 +196,7 @@ namespace selneRo.AIObject.AICharactorController.ConcreteController.LifeControll
 
                     // A new Random is created on each search and is seeded from the clock.
                     System.Random rd = new System.Random();
-                    int randomFind = (int)rd.Next(0, tmpTargetlist.Count);
+                    int randomFind = rd.Next(0, tmpTargetlist.Count);
 
                     Context.Target.Value = tmpTargetlist[randomFind];
                 }
@@ -291,7 +291,7 @@ namespace selneRo.AIObject.AICharactorController.ConcreteController.LifeControll
                 if (Context.Target.Value == null)
                 {
                     System.Random rd = new System.Random();
-                    int randomFind = (int)rd.Next(0, tmpTargetlist.Count);
+                    int randomFind = rd.Next(0, tmpTargetlist.Count);
 
                     Context.Target.Value = tmpTargetlist[randomFind];
 

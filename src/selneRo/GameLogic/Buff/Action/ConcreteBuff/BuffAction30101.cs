@@ -96,9 +96,9 @@ namespace selneRo.GameLogic.Buff.Action.ConcreteBuff
             }
 
             // Reduction values are in milliseconds; 500 adds half a second to the cycle timer.
-            m_fSkillSubTime = (int)Data.GetParam((int)ActionParamIndex.EBPI_RESERVED8) / 1000.0f;
-            m_fSoliderSubTime = (int)Data.GetParam((int)ActionParamIndex.EBPI_RESERVED9) / 1000.0f;
-            m_fHeroSubTime = (int)Data.GetParam((int)ActionParamIndex.EBPI_RESERVED10) / 1000.0f;
+            m_fSkillSubTime = Data.GetParam((int)ActionParamIndex.EBPI_RESERVED8) / 1000.0f;
+            m_fSoliderSubTime = Data.GetParam((int)ActionParamIndex.EBPI_RESERVED9) / 1000.0f;
+            m_fHeroSubTime = Data.GetParam((int)ActionParamIndex.EBPI_RESERVED10) / 1000.0f;
 
             TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.ELE_ACTOR_DEAD, _OnActorDead);
             TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.ELE_ACTOR_EVENT_USE_SKILL_SUCCESS, _OnUseSkillSucess);

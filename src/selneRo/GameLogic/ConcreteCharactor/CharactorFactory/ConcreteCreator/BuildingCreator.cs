@@ -55,7 +55,7 @@ namespace selneRo.GameLogic.ConcreteCharactor.CharactorFactory.ConcreteCreator
                 && charactor.staticData.RoleType != EACTORROLETYPE.ACTORROLE_BASEBASE
                 && TSingleton<CombatDataRemoteManager>.GetInstance().comBatModel == CombatModel.PVE)
             {
-                string aiName = _GetAIBehaviourName(((CharactorData)charactor.staticData).RoleID, strAIName);
+                string aiName = _GetAIBehaviourName(charactor.staticData.RoleID, strAIName);
                 this._InitAIBehaviour(charactor, gameObject, aiName);
             }
         }
@@ -151,7 +151,7 @@ namespace selneRo.GameLogic.ConcreteCharactor.CharactorFactory.ConcreteCreator
                 // controller is left unfilled.
                 if (charactor.AddController(controller))
                 {
-                    string idleAnimName = TSingleton<CharactorAnimationDataMgr>.GetInstance().GetAnimationName(((CharactorData)charactor.staticData).RoleID, CharactorAnimType.AnimStand, 0);
+                    string idleAnimName = TSingleton<CharactorAnimationDataMgr>.GetInstance().GetAnimationName(charactor.staticData.RoleID, CharactorAnimType.AnimStand, 0);
 
                     CharactorStates.BuildingIdleState idleState = CharactorStates.BuildingIdleStatePool.AutoCreate(idleAnimName);
                     controller.AddState((int)EBEHAVIORSTATE.BEHAVIOR_IDLE, idleState);
@@ -162,7 +162,7 @@ namespace selneRo.GameLogic.ConcreteCharactor.CharactorFactory.ConcreteCreator
                     if (charactor.staticData.RoleType == EACTORROLETYPE.ACTORROLE_BASEBASE)
                     {
                         List<int> listExtraKey = new List<int>();
-                        ((CharactorData)(charactor.staticData)).GetKeyExtraDataByFun((int value) => { return true; } , listExtraKey);
+                        charactor.staticData.GetKeyExtraDataByFun((int value) => { return true; } , listExtraKey);
 
                         // One skill state per extra-data key, with IDs following
                         // BEHAVIOR_USINGSKILL: three keys give USINGSKILL, USINGSKILL+1 and
@@ -175,7 +175,7 @@ namespace selneRo.GameLogic.ConcreteCharactor.CharactorFactory.ConcreteCreator
                     }
 
                     // The variable is reused here to hold the death animation, not the idle one.
-                    idleAnimName = TSingleton<CharactorAnimationDataMgr>.GetInstance().GetAnimationName(((CharactorData)charactor.staticData).RoleID, CharactorAnimType.AnimDeath, 0);
+                    idleAnimName = TSingleton<CharactorAnimationDataMgr>.GetInstance().GetAnimationName(charactor.staticData.RoleID, CharactorAnimType.AnimDeath, 0);
 
                     // Statues get their own death state; every other building uses the tower death
                     // state.

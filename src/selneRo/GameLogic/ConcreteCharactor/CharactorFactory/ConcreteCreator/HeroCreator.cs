@@ -88,11 +88,11 @@ namespace selneRo.GameLogic.ConcreteCharactor.CharactorFactory.ConcreteCreator
                 // In PVE an AI script is attached to enemy heroes. In LevelMap it is also attached
                 // to own-team heroes other than role 224. Role 224 on the player team in a level
                 // map stays without AI.
-                if (charactor.TeamID != TSingleton<LevelInfoManager>.GetInstance().PlayerTeamID || (mapMode == CombatMapMode.LevelMap && ((CharactorData)charactor.staticData).RoleID != 224))
+                if (charactor.TeamID != TSingleton<LevelInfoManager>.GetInstance().PlayerTeamID || (mapMode == CombatMapMode.LevelMap && charactor.staticData.RoleID != 224))
                 {
                     if (combatModel == CombatModel.PVE)
                     {
-                        string AIscriptName = _GetAIBehaviourName(((CharactorData)charactor.staticData).RoleID, strAIName);
+                        string AIscriptName = _GetAIBehaviourName(charactor.staticData.RoleID, strAIName);
                         _InitAIBehaviour(charactor, gameObject, AIscriptName);
                     }
                 }
@@ -234,12 +234,12 @@ namespace selneRo.GameLogic.ConcreteCharactor.CharactorFactory.ConcreteCreator
                 if(charactor.TeamID == TSingleton<LevelInfoManager>.GetInstance().PlayerTeamID || combatModel == CombatModel.PVP)
                 {
                     //待机状态
-                    strAnimName = TSingleton<CharactorAnimationDataMgr>.GetInstance().GetAnimationName(((CharactorData)charactor.staticData).RoleID, CharactorAnimType.AnimStand);
+                    strAnimName = TSingleton<CharactorAnimationDataMgr>.GetInstance().GetAnimationName(charactor.staticData.RoleID, CharactorAnimType.AnimStand);
                     CharactorIdleState idleState = CharactorIdleStatePool.AutoCreate(strAnimName);
                     fsmController.AddState(0, idleState);
 
                     //移动
-                    strAnimName = TSingleton<CharactorAnimationDataMgr>.GetInstance().GetAnimationName(((CharactorData)charactor.staticData).RoleID, CharactorAnimType.AnimRun);
+                    strAnimName = TSingleton<CharactorAnimationDataMgr>.GetInstance().GetAnimationName(charactor.staticData.RoleID, CharactorAnimType.AnimRun);
                     if (Paramters != null && Paramters.Length > 0 && charactor.staticData.SubRoleType == CharactorDataDefine.EACTORACTIONTYPE.COMMAN_HERO)
                     {
                         // Paramters[0] is unboxed as int, so a non-int first element throws here.
@@ -271,12 +271,12 @@ namespace selneRo.GameLogic.ConcreteCharactor.CharactorFactory.ConcreteCreator
                     //新手教程阶段也需要使用自动寻路
                     if (mapMode == CombatMapMode.LevelMap)
                     {
-                        strAnimName = TSingleton<CharactorAnimationDataMgr>.GetInstance().GetAnimationName(((CharactorData)charactor.staticData).RoleID, CharactorAnimType.AnimRun);
+                        strAnimName = TSingleton<CharactorAnimationDataMgr>.GetInstance().GetAnimationName(charactor.staticData.RoleID, CharactorAnimType.AnimRun);
                         // "Teaching", and "3v3Teach" for role 224 or monsters, get auto-attack
                         // movement. "TeachAdvance" gets plain player movement and every other
                         // level map gets pathfinding movement.
                         if (Application.loadedLevelName == "Teaching" || (Application.loadedLevelName == "3v3Teach" &&
-                            (((CharactorData)charactor.staticData).RoleID == 224 || charactor.staticData.RoleType == CharactorDataDefine.EACTORROLETYPE.MONSTER)))
+                            (charactor.staticData.RoleID == 224 || charactor.staticData.RoleType == CharactorDataDefine.EACTORROLETYPE.MONSTER)))
                         {
                             charactor.AddController(PlayerMoveAutoAttackControllerPool.AutoCreate(strAnimName));
                         }
@@ -292,11 +292,11 @@ namespace selneRo.GameLogic.ConcreteCharactor.CharactorFactory.ConcreteCreator
                 }
                 else
                 {
-                    strAnimName = TSingleton<CharactorAnimationDataMgr>.GetInstance().GetAnimationName(((CharactorData)charactor.staticData).RoleID, CharactorAnimType.AnimStand);
+                    strAnimName = TSingleton<CharactorAnimationDataMgr>.GetInstance().GetAnimationName(charactor.staticData.RoleID, CharactorAnimType.AnimStand);
                     AIIdleState idleState = AIIdleStatePool.AutoCreate(strAnimName);
                     fsmController.AddState(0, idleState);
 
-                    strAnimName = TSingleton<CharactorAnimationDataMgr>.GetInstance().GetAnimationName(((CharactorData)charactor.staticData).RoleID, CharactorAnimType.AnimRun);
+                    strAnimName = TSingleton<CharactorAnimationDataMgr>.GetInstance().GetAnimationName(charactor.staticData.RoleID, CharactorAnimType.AnimRun);
                     charactor.AddController(PathFindingMoveControllerPool.AutoCreate(strAnimName));
                 }
 
@@ -325,7 +325,7 @@ namespace selneRo.GameLogic.ConcreteCharactor.CharactorFactory.ConcreteCreator
                 List<int> monsterSkillList = new List<int>();
 
                 //之前策划设计技能是七个，只要对应值出现就加载对应技能状态机，这里要靠StateConfigGlobal和UseSkillController共同保证
-                ((CharactorData)charactor.staticData).GetKeyExtraDataByFun(
+                charactor.staticData.GetKeyExtraDataByFun(
                     (value) =>
                     {
                         return true;
@@ -347,7 +347,7 @@ namespace selneRo.GameLogic.ConcreteCharactor.CharactorFactory.ConcreteCreator
                 }
 
                 //死亡
-                strAnimName = TSingleton<CharactorAnimationDataMgr>.GetInstance().GetAnimationName(((CharactorData)charactor.staticData).RoleID, CharactorAnimType.AnimDeath);
+                strAnimName = TSingleton<CharactorAnimationDataMgr>.GetInstance().GetAnimationName(charactor.staticData.RoleID, CharactorAnimType.AnimDeath);
                 HeroDeadState deadState = HeroDeadStatePool.AutoCreate(strAnimName);
                 fsmController.AddState(33, deadState);
             }
@@ -383,7 +383,7 @@ namespace selneRo.GameLogic.ConcreteCharactor.CharactorFactory.ConcreteCreator
 
             // PVE模式下的，玩家，或是强制装备的条件
             if (charactor.TeamID == TSingleton<LevelInfoManager>.GetInstance().PlayerTeamID && mainBattleInfo != null &&
-                mainBattleInfo.combatHero != null && mainBattleInfo.combatHero.hero_id == ((CharactorData)charactor.staticData).RoleID)
+                mainBattleInfo.combatHero != null && mainBattleInfo.combatHero.hero_id == charactor.staticData.RoleID)
             {
                 ShopStateController shopStateCtrl = ShopStateController.AutoCreate(true);
                 charactor.AddController(shopStateCtrl);
@@ -440,7 +440,7 @@ namespace selneRo.GameLogic.ConcreteCharactor.CharactorFactory.ConcreteCreator
             HeroAmuletController suitController = TPoolClass<HeroAmuletController>.AutoCreate();
             charactor.AddController(suitController);
             //PVP因为随机数需要保证同步，使用混合动画剥离后单独控制动作，使用混合后动画会掉帧
-            if (combatModel == CombatModel.PVP || ((CharactorData)charactor.staticData).RoleID == 423)
+            if (combatModel == CombatModel.PVP || charactor.staticData.RoleID == 423)
             {
                 charactor.animation.SetCullingType(AnimationCullingType.AlwaysAnimate);
             }
@@ -467,7 +467,7 @@ namespace selneRo.GameLogic.ConcreteCharactor.CharactorFactory.ConcreteCreator
             // NPC的情况下，直接使用传过来的英雄武器ID,也不会考虑玩家是否拥有传入的武器
             if (combatinfo == null)
             {
-                iWeaponID = WeaponHelper.GetHeroLevelWeaponID(((CharactorData)charactor.staticData).RoleID);
+                iWeaponID = WeaponHelper.GetHeroLevelWeaponID(charactor.staticData.RoleID);
             }
             else
             {

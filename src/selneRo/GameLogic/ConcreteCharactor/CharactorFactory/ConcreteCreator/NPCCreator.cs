@@ -87,7 +87,7 @@ namespace selneRo.GameLogic.ConcreteCharactor.CharactorFactory.ConcreteCreator
             //AI控制
             if (charactor.TeamID == TSingleton<LevelInfoManager>.GetInstance().PlayerTeamID)
             {
-                string strInitAIName = _GetAIBehaviourName(((CharactorData)charactor.staticData).RoleID, strAIName);
+                string strInitAIName = _GetAIBehaviourName(charactor.staticData.RoleID, strAIName);
                 _InitAIBehaviour(charactor, gameObject, strInitAIName);
             }
         }
@@ -250,13 +250,13 @@ namespace selneRo.GameLogic.ConcreteCharactor.CharactorFactory.ConcreteCreator
                 string animName = string.Empty;
 
                 #region 站立
-                animName = CharactorAnimationDataMgr.GetInstance().GetAnimationName(((CharactorData)charactor.staticData).RoleID, CharactorAnimType.AnimStand);
+                animName = CharactorAnimationDataMgr.GetInstance().GetAnimationName(charactor.staticData.RoleID, CharactorAnimType.AnimStand);
                 CharactorIdleState idleState = CharactorIdleStatePool.AutoCreate(animName);
                 unFSMController.AddState((int)FSMState.Idle, idleState);
                 #endregion
 
                 #region 移动
-                animName = CharactorAnimationDataMgr.GetInstance().GetAnimationName(((CharactorData)charactor.staticData).RoleID, CharactorAnimType.AnimRun);
+                animName = CharactorAnimationDataMgr.GetInstance().GetAnimationName(charactor.staticData.RoleID, CharactorAnimType.AnimRun);
                 // Both branches build the same move controller.
                 if (TSingleton<CombatDataRemoteManager>.GetInstance().comBatModel == CombatModel.PVP)
                 {
@@ -274,7 +274,7 @@ namespace selneRo.GameLogic.ConcreteCharactor.CharactorFactory.ConcreteCreator
                 #endregion
 
                 #region 死亡状态
-                animName = CharactorAnimationDataMgr.GetInstance().GetAnimationName(((CharactorData)charactor.staticData).RoleID, CharactorAnimType.AnimDeath);
+                animName = CharactorAnimationDataMgr.GetInstance().GetAnimationName(charactor.staticData.RoleID, CharactorAnimType.AnimDeath);
                 CharactorDeadState deadState = CharactorDeadStatePool.AutoCreate(animName);
                 unFSMController.AddState((int)FSMState.Dead, deadState);
                 #endregion
@@ -300,7 +300,7 @@ namespace selneRo.GameLogic.ConcreteCharactor.CharactorFactory.ConcreteCreator
                 // ExtraData as key i+1, for example index 0 reads key 1. A skill state is added
                 // only when that key exists, and it goes into FSMState.Skill01 + i.
                 List<int> list = new List<int>();
-                ((CharactorData)charactor.staticData).GetKeyExtraDataByFun(value => true, list);
+                charactor.staticData.GetKeyExtraDataByFun(value => true, list);
                 for (int i = 0; i < list.Count; ++i)
                 {
                     int key = 1 + i;
@@ -353,13 +353,13 @@ namespace selneRo.GameLogic.ConcreteCharactor.CharactorFactory.ConcreteCreator
                 return;
             }
             CombatCharInfo curCharactor = TSingleton<CombatDataRemoteManager>.GetInstance().GetComBatCharByHero(master.TeamID,
-                ((CharactorData)master.staticData).RoleID);
+                master.staticData.RoleID);
             
             int wpID = 0;
             // With no combat entry for the owner, the weapon falls back to the hero's level weapon
             // for the owner's RoleID.
             if (curCharactor == null || curCharactor.combatHero == null)
-                wpID = WeaponHelper.GetHeroLevelWeaponID(((CharactorData)master.staticData).RoleID);
+                wpID = WeaponHelper.GetHeroLevelWeaponID(master.staticData.RoleID);
             else
             {
                 // A useWeaponID of zero or less means no weapon was chosen. The level weapon is
@@ -515,7 +515,7 @@ namespace selneRo.GameLogic.ConcreteCharactor.CharactorFactory.ConcreteCreator
                     param.audioSource = Context.audio;
                     // Scale, quality, team and skin come from Context, not the owner. The effect
                     // is therefore sized and tinted for the body it plays on.
-                    param.iScale = ((CharactorData)Context.staticData).EffectScale;
+                    param.iScale = Context.staticData.EffectScale;
                     param.TargetType = (int)Context.staticData.RoleType;
                     param.iQuality = (int)TSingleton<QualityManager>.GetInstance().QualitySetter;
                     param.teamId = Context.TeamID;

@@ -28,7 +28,7 @@ namespace selneRo.GameLogic.Others.Config.Struct
             // This value is the row count added by ServerConfigManager. It is read only to move
             // the reader forward.
             int length = config.ReadInt();
-            type = (int)config.ReadInt();
+            type = config.ReadInt();
             costType = (USERDATETYPE)config.ReadInt();
             costCount = config.ReadInt();
         }

@@ -22,7 +22,7 @@ namespace selneRo.GameLogic.Others.Config.Struct
             // The first value is the row count added by ServerConfigManager and is skipped. The
             // layout that follows is type, cost type, cost amount.
             int length = config.ReadInt();
-            type = (int)config.ReadInt();
+            type = config.ReadInt();
             costType = (USERDATETYPE)config.ReadInt();
 
             costNum = config.ReadInt();

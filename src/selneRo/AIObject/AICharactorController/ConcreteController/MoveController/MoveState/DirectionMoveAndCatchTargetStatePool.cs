@@ -16,7 +16,7 @@ namespace selneRo.AIObject.AICharactorController.ConcreteController.MoveControll
 
         public static DirectionMoveMaxDistanceState AutoCreate(Vector3 direction, SummonInstAIAddToSceneParam AIParam)
         {
-            var tmpState = xGameUtility.TPoolClass<DirectionMoveMaxDistanceState>.AutoCreate() as DirectionMoveMaxDistanceState;
+            var tmpState = xGameUtility.TPoolClass<DirectionMoveMaxDistanceState>.AutoCreate();
             tmpState.Init(direction, AIParam);
             return tmpState;
         }
@@ -115,7 +115,7 @@ namespace selneRo.AIObject.AICharactorController.ConcreteController.MoveControll
             Context.Move(m_speed * fElapseTime);
             if (m_Reflect != null)
             {
-                var Controller = Context.GetController<CollisionController.AICharactorCollisionController>() as CollisionController.AICharactorCollisionController;
+                var Controller = Context.GetController<CollisionController.AICharactorCollisionController>();
                 /// 碰撞了
 	            if (Controller != null && Controller.HasCollided())
 	            {
@@ -148,7 +148,7 @@ namespace selneRo.AIObject.AICharactorController.ConcreteController.MoveControll
                 m_state = AICharactorControllerDefine.UpdateState.Update_Finished;
                 if (m_Reflect != null)
                 {
-                    var Controller = Context.GetController<CollisionController.AICharactorCollisionController>() as CollisionController.AICharactorCollisionController;
+                    var Controller = Context.GetController<CollisionController.AICharactorCollisionController>();
                     if (Controller != null)
                     {
                         Controller.SetCollisionMask(m_Reflect.iColMask);
@@ -173,7 +173,7 @@ namespace selneRo.AIObject.AICharactorController.ConcreteController.MoveControll
 
         public static DirectionAngleMoveState AutoCreate(Vector3 direction, SummonInstAIAddToSceneParam AIParam, CReflectParam reflect = null)
         {
-            var tmpState = xGameUtility.TPoolClass<DirectionAngleMoveState>.AutoCreate() as DirectionAngleMoveState;
+            var tmpState = xGameUtility.TPoolClass<DirectionAngleMoveState>.AutoCreate();
             tmpState.Init(direction, AIParam, reflect);
             return tmpState;
         }
@@ -280,7 +280,7 @@ namespace selneRo.AIObject.AICharactorController.ConcreteController.MoveControll
             Context.Move(m_speed * fElapseTime, m_lastPos);
             if (m_Reflect != null)
             {
-                var Controller = Context.GetController<CollisionController.AICharactorCollisionController>() as CollisionController.AICharactorCollisionController;
+                var Controller = Context.GetController<CollisionController.AICharactorCollisionController>();
                 /// 碰撞了
 	            if (Controller != null && Controller.HasCollided())
 	            {
@@ -313,7 +313,7 @@ namespace selneRo.AIObject.AICharactorController.ConcreteController.MoveControll
                 m_state = AICharactorControllerDefine.UpdateState.Update_Finished;
                 if (m_Reflect != null)
                 {
-                    var Controller = Context.GetController<CollisionController.AICharactorCollisionController>() as CollisionController.AICharactorCollisionController;
+                    var Controller = Context.GetController<CollisionController.AICharactorCollisionController>();
                     if (Controller != null)
                     {
                         Controller.SetCollisionMask(m_Reflect.iColMask);
@@ -338,7 +338,7 @@ namespace selneRo.AIObject.AICharactorController.ConcreteController.MoveControll
         
         public static DirectionMoveState AutoCreate(Vector3 direction, SummonInstAIAddToSceneParam AIParam, CReflectParam reflect = null)
         {
-            var tmpState = xGameUtility.TPoolClass<DirectionMoveState>.AutoCreate() as DirectionMoveState;
+            var tmpState = xGameUtility.TPoolClass<DirectionMoveState>.AutoCreate();
             tmpState.Init(direction, AIParam, reflect);
             return tmpState;
         }
@@ -446,7 +446,7 @@ namespace selneRo.AIObject.AICharactorController.ConcreteController.MoveControll
             Context.Move(m_speed * fElapseTime);
             if (m_Reflect != null)
             {
-                var Controller = Context.GetController<CollisionController.AICharactorCollisionController>() as CollisionController.AICharactorCollisionController;
+                var Controller = Context.GetController<CollisionController.AICharactorCollisionController>();
                 /// 碰撞了
 
 	            if (Controller != null && Controller.HasCollided())
@@ -480,7 +480,7 @@ namespace selneRo.AIObject.AICharactorController.ConcreteController.MoveControll
                 m_state = AICharactorControllerDefine.UpdateState.Update_Finished;
                 if (m_Reflect != null)
                 {
-                    var Controller = Context.GetController<CollisionController.AICharactorCollisionController>() as CollisionController.AICharactorCollisionController;
+                    var Controller = Context.GetController<CollisionController.AICharactorCollisionController>();
                     if (Controller != null)
                     {
                         Controller.SetCollisionMask(m_Reflect.iColMask);

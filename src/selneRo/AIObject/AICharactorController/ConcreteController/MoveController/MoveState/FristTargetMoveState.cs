@@ -18,7 +18,7 @@ namespace selneRo.AIObject.AICharactorController.ConcreteController.MoveControll
 
         public static FristTargetMoveState AutoCreate(SummonInstAIAddToSceneParam AIParam)
         {
-            var tmpState = xGameUtility.TPoolClass<FristTargetMoveState>.AutoCreate() as FristTargetMoveState;
+            var tmpState = xGameUtility.TPoolClass<FristTargetMoveState>.AutoCreate();
             tmpState.Init(AIParam);
             return tmpState;
         }

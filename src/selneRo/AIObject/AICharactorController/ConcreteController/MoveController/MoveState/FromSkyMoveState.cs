@@ -16,7 +16,7 @@ namespace selneRo.AIObject.AICharactorController.ConcreteController.MoveControll
 
         public static FromSkyMoveState AutoCreate(Vector3 direction)
         {
-            var tmpState = xGameUtility.TPoolClass<FromSkyMoveState>.AutoCreate() as FromSkyMoveState;
+            var tmpState = xGameUtility.TPoolClass<FromSkyMoveState>.AutoCreate();
             tmpState.Init(direction);
             return tmpState;
         }

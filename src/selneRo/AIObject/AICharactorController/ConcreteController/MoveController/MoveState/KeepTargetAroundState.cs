@@ -12,7 +12,7 @@ namespace selneRo.AIObject.AICharactorController.ConcreteController.MoveControll
 
         public static KeepTargetAroundState AutoCreate(SummonInstAIAddToSceneParam AIParam)
         {
-            var tmpState = xGameUtility.TPoolClass<KeepTargetAroundState>.AutoCreate() as KeepTargetAroundState;
+            var tmpState = xGameUtility.TPoolClass<KeepTargetAroundState>.AutoCreate();
             tmpState.Init(AIParam);
             return tmpState;
         }

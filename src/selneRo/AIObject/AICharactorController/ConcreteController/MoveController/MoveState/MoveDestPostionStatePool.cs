@@ -30,7 +30,7 @@ namespace selneRo.AIObject.AICharactorController.ConcreteController.MoveControll
 
         public static MoveDestPostionState AutoCreate(Vector3 postion, SummonInstAIAddToSceneParam AIParam = null,CMoveMode mode = null)
         {
-            var tmpState = xGameUtility.TPoolClass<MoveDestPostionState>.AutoCreate() as MoveDestPostionState;
+            var tmpState = xGameUtility.TPoolClass<MoveDestPostionState>.AutoCreate();
             tmpState.Init(postion, AIParam,mode);
             return tmpState;
         }

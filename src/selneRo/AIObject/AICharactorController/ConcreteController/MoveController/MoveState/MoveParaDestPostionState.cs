@@ -92,13 +92,13 @@ namespace selneRo.AIObject.AICharactorController.ConcreteController.MoveControll
                 Vector3 dist = (m_destpos - m_lastPos).normalized;
                 dist = Quaternion.AngleAxis(staticData.Angle, UnityEngine.Vector3.forward) * dist;
                 // Shifts the destination up to 1 unit along the rotated travel direction.
-                m_destpos += dist * 1 * ran/(float)10000.0f;
+                m_destpos += dist * 1 * ran/10000.0f;
 
                 dist = Quaternion.AngleAxis(90, UnityEngine.Vector3.up) * dist;
                 int ran2 = UnityEngine.Random.Range(-10000, 10000);
                 // Shifts it sideways by up to Angle/2 units, e.g. Angle 4 gives at most 2 units
                 // either way.
-                m_destpos += dist * ((float)m_AIParam.Angle / 2) * (float)ran2 / ((float)10000.0f);
+                m_destpos += dist * ((float)m_AIParam.Angle / 2) * (float)ran2 / 10000.0f;
 
             }
             // Total distance is measured before any movement and is the base of the arc fraction;
