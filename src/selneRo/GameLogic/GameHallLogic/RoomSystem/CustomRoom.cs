@@ -218,7 +218,7 @@ namespace selneRo.GameLogic.GameHallLogic.RoomSystem
 
         public void RequestChangePostion(int teamID, int position)
         {
-            TSingleton<NetManager>.GetInstance().SendToServerRoomProtcal(0x6e, new object[]
+            TSingleton<NetManager>.GetInstance().SendToServerRoomProtcal((int)ERoomSubProtcol.RequestChangePosition, new object[]
             {
                 teamID,
                 position
@@ -227,7 +227,7 @@ namespace selneRo.GameLogic.GameHallLogic.RoomSystem
 
         public void RequestInviteFriend(int friendId)
         {
-            TSingleton<NetManager>.GetInstance().SendToServerRoomProtcal(0x69, new object[]
+            TSingleton<NetManager>.GetInstance().SendToServerRoomProtcal((int)ERoomSubProtcol.RequestInviteFriend, new object[]
             {
                 friendId
             });
@@ -254,7 +254,7 @@ namespace selneRo.GameLogic.GameHallLogic.RoomSystem
             }
             if (!isReady)
             {
-                TSingleton<NetManager>.GetInstance().SendToServerRoomProtcal(0x6b, null);
+                TSingleton<NetManager>.GetInstance().SendToServerRoomProtcal((int)ERoomSubProtcol.RequestReady, null);
             }
         }
 
@@ -267,7 +267,7 @@ namespace selneRo.GameLogic.GameHallLogic.RoomSystem
             bool readyCheckResult = this._CheckAllReady();
             if (readyCheckResult)
             {
-                TSingleton<NetManager>.GetInstance().SendToServerRoomProtcal(0x6f, null);
+                TSingleton<NetManager>.GetInstance().SendToServerRoomProtcal((int)ERoomSubProtcol.RequestStartGame, null);
             }
         }
 
@@ -328,7 +328,7 @@ namespace selneRo.GameLogic.GameHallLogic.RoomSystem
         /// </summary>
         public void RequestQuitRoom()
         {
-            TSingleton<NetManager>.GetInstance().SendToServerRoomProtcal(0x6c, new object[]
+            TSingleton<NetManager>.GetInstance().SendToServerRoomProtcal((int)ERoomSubProtcol.RequestQuitRoom, new object[]
             {
                 TSingleton<UserData>.GetInstance().charId
             });
@@ -336,7 +336,7 @@ namespace selneRo.GameLogic.GameHallLogic.RoomSystem
 
         public void RequestKickOutPlayer(int playerId)
         {
-            TSingleton<NetManager>.GetInstance().SendToServerRoomProtcal(0x6c, new object[]
+            TSingleton<NetManager>.GetInstance().SendToServerRoomProtcal((int)ERoomSubProtcol.RequestQuitRoom, new object[]
              {
                 playerId
              });
