@@ -230,8 +230,8 @@ namespace selneRo.GameLogic.GameStrategy
         {
             if (Logined == false)
             {
-                TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol(4, null);
-                TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol(54, null);
+                TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol((short)EPlayerSubProtcol.LOGIN_SUB_GET_CHAR_INFO, null);
+                TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol((short)EPlayerSubProtcol.UER_REQUSET_ALL_DEPOT_INFO, null);
                 TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol(52, null);
                 // The flag is set only after all three requests have been sent.
                 Logined = true;
@@ -370,7 +370,7 @@ namespace selneRo.GameLogic.GameStrategy
             m_bPause = type == ClientHangupState.ClientHangupState_Hangup;
             // The state goes to the server as a single byte holding the enum value: 0 for hangup,
             // 1 for active.
-            TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol(109, new object[] { (byte)type });
+            TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol((short)EPlayerSubProtcol.USER_NOTIFY_CHAR_HANGUP, new object[] { (byte)type });
         }
 
         public int SleepTimeOut { get; set; }

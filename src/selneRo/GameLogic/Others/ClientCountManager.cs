@@ -32,7 +32,7 @@ public class ClientCountManager : xGameUtility.TSingleton <ClientCountManager>,S
 	/// <param name="ui">Ui.</param>
 	public void RequestUICount(UIType ui)
 	{
-		NetManager.GetInstance().SendToSeverMainProtcol(152, new object[]{(byte)ui});
+		NetManager.GetInstance().SendToSeverMainProtcol((short)EPlayerSubProtcol.CLIENT_UI_COUNT, new object[]{(byte)ui});
 	}
 
 	#endregion

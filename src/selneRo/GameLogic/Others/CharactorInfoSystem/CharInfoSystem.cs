@@ -45,7 +45,7 @@ namespace selneRo.GameLogic.Others.CharactorInfoSystem
 		/// </summary>
 		public void RequestCharBaseInfo()
 		{
-			NetManager.GetInstance().SendToSeverMainProtcol(4, null);
+			NetManager.GetInstance().SendToSeverMainProtcol((short)EPlayerSubProtcol.LOGIN_SUB_GET_CHAR_INFO, null);
 		}
 
 		/// <summary>
@@ -53,7 +53,7 @@ namespace selneRo.GameLogic.Others.CharactorInfoSystem
 		/// </summary>
 		public void RequestCharBattleInfo()
 		{
-			NetManager.GetInstance().SendToSeverMainProtcol(110, null);
+			NetManager.GetInstance().SendToSeverMainProtcol((short)EPlayerSubProtcol.USER_CHAR_INFORMATION, null);
 		}
 
 		/// <summary>
@@ -61,7 +61,7 @@ namespace selneRo.GameLogic.Others.CharactorInfoSystem
 		/// </summary>
 		public void RequestNewCharBattleInfo()
 		{
-			NetManager.GetInstance().SendToSeverMainProtcol(145, null);
+			NetManager.GetInstance().SendToSeverMainProtcol((short)EPlayerSubProtcol.USER_CHAR_COMMON_BATTLE_INFORMATION, null);
 		}
 
 		/// <summary>
@@ -69,24 +69,24 @@ namespace selneRo.GameLogic.Others.CharactorInfoSystem
 		/// </summary>
 		public void RequestCharBattleData()
 		{
-			NetManager.GetInstance().SendToSeverMainProtcol(146, null);
+			NetManager.GetInstance().SendToSeverMainProtcol((short)EPlayerSubProtcol.USER_CHAR_BATTLE_DATA, null);
 		}
 
 		public void RequestBindAccountAward()
 		{
-			NetManager.GetInstance().SendToSeverMainProtcol(83, null);
+			NetManager.GetInstance().SendToSeverMainProtcol((short)EPlayerSubProtcol.USER_REQ_BIND_ACCOUNT_AWARD, null);
 		}
 
 		public void RequestUpdateFbInfo(string name, string icon)
 		{
-			NetManager.GetInstance().SendToSeverMainProtcol(138, new object[]{name, icon});
+			NetManager.GetInstance().SendToSeverMainProtcol((short)EPlayerSubProtcol.FACEBOOK_UPDATE_INFO, new object[]{name, icon});
 		}
 
 		public void RequestUpdateFbFriendList(string[] _list)
 		{
 			// The count is sent as Int16 ahead of the names, so more than 32767 entries will not
 			// fit; a null array throws here.
-			NetManager.GetInstance().SendToSeverMainProtcol(140, new object[]{(Int16)_list.Length, _list});
+			NetManager.GetInstance().SendToSeverMainProtcol((short)EPlayerSubProtcol.FACEBOOK_UPDATE_FRIENDLIST, new object[]{(Int16)_list.Length, _list});
 		}
 
 
@@ -98,7 +98,7 @@ namespace selneRo.GameLogic.Others.CharactorInfoSystem
 
 		public void RequestOfflineCorpsMsg()
 		{
-			NetManager.GetInstance().SendToSeverMainProtcol(88, null);
+			NetManager.GetInstance().SendToSeverMainProtcol((short)EPlayerSubProtcol.REQUEST_CORPS_CHAT_MSG, null);
 		}
 
 		#endregion

@@ -48,7 +48,7 @@ namespace selneRo.GameLogic.Others.Config
                return;
             }
             // The request carries the type as one byte, so type values must stay within 0 to 255.
-            NetManager.GetInstance().SendToSeverMainProtcol(132, (byte)type);
+            NetManager.GetInstance().SendToSeverMainProtcol((short)EPlayerSubProtcol.USER_CONFIG, (byte)type);
         }
 
         /// <summary>

@@ -38,7 +38,7 @@ namespace selneRo.GameLogic.Others.GemSystem
         {
             _tempComposeList.Clear();
             _tempComposeList.AddRange(list);
-            TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol(161, list.ToArray());
+            TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol((short)EPlayerSubProtcol.GEM_DECOMPOSE, list.ToArray());
         }
 
         /// <summary>

@@ -35,7 +35,7 @@ namespace selneRo.GameLogic.Others.GemSystem
                 if (composelist != null)
                 {
                     int count = composelist.Length;
-                    TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol(164, pageId, (short)count, composelist);
+                    TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol((short)EPlayerSubProtcol.GEM_PAGE_SETTING_UPDATE, pageId, (short)count, composelist);
                 }
             }
         }

@@ -378,7 +378,7 @@ namespace selneRo.GameLogic.Others.GemSystem
 
         public void RequestOwnGem()
         {
-            TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol(32, null);
+            TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol((short)EPlayerSubProtcol.USER_REQUEST_INSCRIPTION, null);
         }
 
         /// <summary>

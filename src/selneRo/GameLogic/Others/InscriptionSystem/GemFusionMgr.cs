@@ -106,7 +106,7 @@ namespace selneRo.GameLogic.Others.InscriptionSystem
         public void RequestBatchFusion(int newLevel)
         {
             mTempBatchFusionLevel = newLevel;
-            TSingleton<selneRo.Project.Assets.Scripts.RemoteScript.NetManager>.GetInstance().SendToSeverMainProtcol((byte)139, new object[] { (short)newLevel });
+            TSingleton<selneRo.Project.Assets.Scripts.RemoteScript.NetManager>.GetInstance().SendToSeverMainProtcol((byte)selneRo.Project.Assets.Scripts.RemoteScript.EPlayerSubProtcol.GEM_FUSION_BATCH, new object[] { (short)newLevel });
         }
 
         /// <summary>

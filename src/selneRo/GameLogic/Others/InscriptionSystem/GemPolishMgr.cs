@@ -340,7 +340,7 @@ namespace selneRo.GameLogic.Others.InscriptionSystem
 
         public void RequestManyPolish(byte costType, int gemInsId)
         {
-            TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol((byte)134, new object[] { costType, gemInsId });
+            TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol((byte)EPlayerSubProtcol.GEM_MANY_POLISH, new object[] { costType, gemInsId });
         }
 
         /// <summary>
@@ -375,7 +375,7 @@ namespace selneRo.GameLogic.Others.InscriptionSystem
 
         public void ChoosePolishGemAttribute(byte index)
         {
-            TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol((byte)135, new object[] { index });
+            TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol((byte)EPlayerSubProtcol.GEM_CHOOSE_POLISH_ATTRIBUTE, new object[] { index });
         }
 
         /// <summary>

@@ -201,7 +201,7 @@ namespace selneRo.GameLogic.Others.InscriptionSystem
                     equipInscriptions[i] = GetOwnGemItem(EquipInsList[i]).ID;
                 }
             }
-            TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol(33, InsPageID, (short)size, equipInscriptions);
+            TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol((short)EPlayerSubProtcol.USER_EQUIP_INSCRIPTION, InsPageID, (short)size, equipInscriptions);
         }
 
         internal void RaiseOwnGemCountChanged()

@@ -72,7 +72,7 @@ namespace selneRo.GameLogic.Others.LeagueSystem
         public void RequestTicketList()
         {
             NetManager nm = TSingleton<NetManager>.GetInstance();
-            nm.SendToSeverMainProtcol(166, null);
+            nm.SendToSeverMainProtcol((short)EPlayerSubProtcol.LEAGUE_TICKETS, null);
         }
 
         //响应门票列表

@@ -127,12 +127,12 @@ namespace selneRo.GameLogic.Others.PowerSystem
 
         public void RequestGetBattleAward()
         {
-            TSingleton<NetManager>.GetInstance().SendToServerReqCombatProtcol(5, null);
+            TSingleton<NetManager>.GetInstance().SendToServerReqCombatProtcol((short)EReqCombatSubProtcol.USER_GET_BATTLE_AWARD, null);
         }
 
         public void RequestUserPower()
         {
-            TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol(0x43, null);
+            TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol((short)EPlayerSubProtcol.USER_GET_POWER, null);
         }
 
         public int BuyTime { get; internal set; }

@@ -64,7 +64,7 @@ namespace selneRo.GameLogic.Others.ShapeFrameSystem
             {
                 // The payload order is head, rank, loading, the same order as the comparison
                 // above.
-                TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol(60, new object[] { 
+                TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol((short)EPlayerSubProtcol.USER_SET_USING_FRAME, new object[] { 
                     TSingleton<UserData>.GetInstance().ShapeFrameData.UsingHeadFrame.Value,
                     TSingleton<UserData>.GetInstance().ShapeFrameData.UsingRankFrame.Value,
                     TSingleton<UserData>.GetInstance().ShapeFrameData.UsingLoadingFrame.Value

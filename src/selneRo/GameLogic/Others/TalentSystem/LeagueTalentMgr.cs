@@ -111,7 +111,7 @@ namespace selneRo.GameLogic.Others.TalentSystem
         public void RequestHeroTalent()
         {
             NetManager nm = TSingleton<NetManager>.GetInstance();
-            nm.SendToSeverMainProtcol(169, null);
+            nm.SendToSeverMainProtcol((short)EPlayerSubProtcol.LEAGUE_HERO_TALENT, null);
         }
 
         //通知英雄当前已经激活的天赋
@@ -140,7 +140,7 @@ namespace selneRo.GameLogic.Others.TalentSystem
             if(heroId>0)
             {
                 NetManager nm = TSingleton<NetManager>.GetInstance();
-                nm.SendToSeverMainProtcol(170, costType, heroId, activeList);
+                nm.SendToSeverMainProtcol((short)EPlayerSubProtcol.LEAGUE_RESET_TALENT, costType, heroId, activeList);
                 mTempResetHeroId = heroId;
             }
         }
