@@ -75,7 +75,7 @@ namespace selneRo.DataManager.WeaponData
         public static void RequestSetHeroWeapon(int weaponID)
         {
             // Sends the chosen weapon ID to the server under combat protocol 65.
-            NetManager.GetInstance().SendToServerCombatProtcol((short)65, new object[] { weaponID }, 0, 0);
+            NetManager.GetInstance().SendToServerCombatProtcol((short)EPvpSubProtcol.PVP_SET_HERO_WEAPON, new object[] { weaponID }, 0, 0);
         }
 
 

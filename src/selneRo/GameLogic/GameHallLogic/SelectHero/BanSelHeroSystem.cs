@@ -235,7 +235,7 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
         public void RequestRefresh()
         {
             // Protocol 147 asks the server for the snapshot that NotifyRefresh handles.
-            TSingleton<NetManager>.GetInstance().SendToServerCombatProtcol((short)147, null, 0, 0);
+            TSingleton<NetManager>.GetInstance().SendToServerCombatProtcol((short)EPvpSubProtcol.PVP_SUB_BAN_HERO_REFRESH, null, 0, 0);
         }
 
         /// <summary>

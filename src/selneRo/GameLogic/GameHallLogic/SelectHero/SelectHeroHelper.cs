@@ -33,12 +33,12 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
                 CombatModel.PVE)
             {
                 // 单机模式下,调用单机的proto
-                TSingleton<NetManager>.GetInstance().SendToServerReqCombatProtcol(73
+                TSingleton<NetManager>.GetInstance().SendToServerReqCombatProtcol((short)EReqCombatSubProtcol.REQCOMBAT_SUB_HEROSELECT
                     , new object[] { heroRoleID, 1 , TSingleton<UserData>.GetInstance().charId });
             }
             else
             {
-                TSingleton<NetManager>.GetInstance().SendToServerCombatProtcol(44
+                TSingleton<NetManager>.GetInstance().SendToServerCombatProtcol((short)EPvpSubProtcol.PVP_SUB_HERO_SELECT
                     , new object[] { heroRoleID, 1 , TSingleton<UserData>.GetInstance().charId }, 0, 0);
             }
         }
@@ -48,12 +48,12 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
             if (TSingleton<CombatDataRemoteManager>.GetInstance().comBatModel ==
                 CombatModel.PVE)
             {
-                TSingleton<NetManager>.GetInstance().SendToServerReqCombatProtcol(74
+                TSingleton<NetManager>.GetInstance().SendToServerReqCombatProtcol((short)EReqCombatSubProtcol.REQCOMBAT_SUB_CONFIG_HEROSELECT
                     , new object[] { TSingleton<UserData>.GetInstance().charId });
             }
             else
             {
-                TSingleton<NetManager>.GetInstance().SendToServerCombatProtcol(73,
+                TSingleton<NetManager>.GetInstance().SendToServerCombatProtcol((short)EPvpSubProtcol.PVP_SUB_CONFIG_HEROSELECT,
                     new object[] { TSingleton<UserData>.GetInstance().charId, 0 }, 0, 0);
             }
         }
@@ -62,7 +62,7 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
         internal static void RequestGiveUpHero()
         {
             // 退出不管什么时候都发送至在线玩家
-            TSingleton<NetManager>.GetInstance().SendToServerCombatProtcol(73
+            TSingleton<NetManager>.GetInstance().SendToServerCombatProtcol((short)EPvpSubProtcol.PVP_SUB_CONFIG_HEROSELECT
                                  , new object[] { TSingleton<UserData>.GetInstance().charId, -1 }, 0, 0);
         }
 
@@ -71,7 +71,7 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
             // Ids of zero or below are dropped and never sent.
             if (0 < heroRoleID)
             {
-                TSingleton<NetManager>.GetInstance().SendToServerCombatProtcol(137, new object[] { heroRoleID }, 0, 0);
+                TSingleton<NetManager>.GetInstance().SendToServerCombatProtcol((short)EPvpSubProtcol.PVP_SUB_SELECT_BAN, new object[] { heroRoleID }, 0, 0);
             }
         }
 
@@ -79,7 +79,7 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
         {
             if (0 < heroRoleID)
             {
-                TSingleton<NetManager>.GetInstance().SendToServerCombatProtcol(139, new object[] { heroRoleID }, 0, 0);
+                TSingleton<NetManager>.GetInstance().SendToServerCombatProtcol((short)EPvpSubProtcol.PVP_SUB_CONFIRM_BAN, new object[] { heroRoleID }, 0, 0);
             }
         }
 

@@ -82,14 +82,14 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
                 {
                     // 返回到PVP界面上
                     TSingleton<GameStateMgr>.GetInstance().ChangeState(GameState.GameState_PVPMode);
-                    TSingleton<NetManager>.GetInstance().SendToServerReqCombatProtcol(77, new object[0]);
+                    TSingleton<NetManager>.GetInstance().SendToServerReqCombatProtcol((short)EReqCombatSubProtcol.REQCOMBAT_SUB_QUITPVE, new object[0]);
                 }
             }
             else if (TSingleton<CombatDataRemoteManager>.GetInstance().comBatModel ==
                      CombatModel.PVP)
             {
                 TSingleton<GameStateMgr>.GetInstance().ChangeState(GameState.GameState_PVPMode);
-                TSingleton<NetManager>.GetInstance().SendToServerCombatProtcol(82 , new object[0] ,
+                TSingleton<NetManager>.GetInstance().SendToServerCombatProtcol((short)EPvpSubProtcol.PVP_SUB_QUITPVP , new object[0] ,
                                                                             TSingleton<LevelInfoManager>.GetInstance().PlayerTeamID ,
                                                                             1);
             }

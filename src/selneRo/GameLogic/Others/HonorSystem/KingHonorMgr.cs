@@ -56,7 +56,7 @@ namespace selneRo.GameLogic.Others.HonorSystem {
             SetKingIndex(type, bFresh);
             int beginIndex = GetKingIndex(type);
             int endIndex = beginIndex + KING_UNIT_COUNT;
-            TSingleton<NetManager>.GetInstance().SendToHonorProtcol(51, new object[] { (byte)type,(beginIndex + 1), endIndex});
+            TSingleton<NetManager>.GetInstance().SendToHonorProtcol((short)EHonorSubProtcol.HonorSubProtcol_GetKingRank, new object[] { (byte)type,(beginIndex + 1), endIndex});
         }
 
         /// <summary>

@@ -181,19 +181,19 @@ namespace selneRo.GameLogic.Others.LeagueSystem
                 int uselessValue = 0;//占位置
                 // The local server id is narrowed to short for the protocol, so values outside the
                 // short range would wrap.
-                TSingleton<NetManager>.GetInstance().SendToServerCorpsProtocol(30, matchId, ((isInviteOrKick) ? (byte)1 : (byte)0), TSingleton<UserData>.GetInstance().charId, (short)TSingleton<UserData>.GetInstance().serverId, uselessValue);
-                TSingleton<NetManager>.GetInstance().SendToServerCorpsProtocol(30, matchId, ((isInviteOrKick) ? (byte)1 : (byte)0), charId, (short)serverId, uselessValue);
+                TSingleton<NetManager>.GetInstance().SendToServerCorpsProtocol((short)ECorpsSubProtocol.CorpsSubProtocol_SetMatchPlayer, matchId, ((isInviteOrKick) ? (byte)1 : (byte)0), TSingleton<UserData>.GetInstance().charId, (short)TSingleton<UserData>.GetInstance().serverId, uselessValue);
+                TSingleton<NetManager>.GetInstance().SendToServerCorpsProtocol((short)ECorpsSubProtocol.CorpsSubProtocol_SetMatchPlayer, matchId, ((isInviteOrKick) ? (byte)1 : (byte)0), charId, (short)serverId, uselessValue);
             }
             else
             {
                 int uselessValue = 0;//占位置
-                TSingleton<NetManager>.GetInstance().SendToServerCorpsProtocol(30, matchId, ((isInviteOrKick) ? (byte)1 : (byte)0), charId, (short)serverId, uselessValue);
+                TSingleton<NetManager>.GetInstance().SendToServerCorpsProtocol((short)ECorpsSubProtocol.CorpsSubProtocol_SetMatchPlayer, matchId, ((isInviteOrKick) ? (byte)1 : (byte)0), charId, (short)serverId, uselessValue);
             }
         }
 
         public void RequestMatchPlayers(int matchId)
         {
-            TSingleton<NetManager>.GetInstance().SendToServerCorpsProtocol(36, matchId);
+            TSingleton<NetManager>.GetInstance().SendToServerCorpsProtocol((short)ECorpsSubProtocol.CorpsSubProtocol_SearchMatchPlayerState, matchId);
         }
 
 
@@ -206,7 +206,7 @@ namespace selneRo.GameLogic.Others.LeagueSystem
         //请求战团比赛具体匹配信息
         public void RequesCorpsMatchInfo(int matchId)
         {
-            TSingleton<NetManager>.GetInstance().SendToServerCorpsProtocol(28, matchId);
+            TSingleton<NetManager>.GetInstance().SendToServerCorpsProtocol((short)ECorpsSubProtocol.CorpsSubProtocol_FindCorpsLeagueInfo, matchId);
         }
 
         //请求战盟联赛配置信息
@@ -214,7 +214,7 @@ namespace selneRo.GameLogic.Others.LeagueSystem
         {
             // This request carries no payload; the reply arrives through
             // OnServerNotifyLeagueConfigInfo.
-            TSingleton<NetManager>.GetInstance().SendToServerCorpsProtocol(27, null);
+            TSingleton<NetManager>.GetInstance().SendToServerCorpsProtocol((short)ECorpsSubProtocol.CorpsSubProtocol_GetLeagueConfigInfo, null);
         }
 
         /// <summary>
@@ -256,7 +256,7 @@ namespace selneRo.GameLogic.Others.LeagueSystem
         //战盟应邀对战
         public void DealInviteMatch(int matchId, bool isAgreeOrRefuse)
         {
-            TSingleton<NetManager>.GetInstance().SendToServerCorpsProtocol(32, matchId, (byte)(isAgreeOrRefuse?1:0));
+            TSingleton<NetManager>.GetInstance().SendToServerCorpsProtocol((short)ECorpsSubProtocol.CorpsSubProtocol_DealMatchInvite, matchId, (byte)(isAgreeOrRefuse?1:0));
         }
 
         /// <summary>
@@ -288,7 +288,7 @@ namespace selneRo.GameLogic.Others.LeagueSystem
         //请求开始匹配战盟联赛
         public void RequestMatch(int matchId)
         {
-            TSingleton<NetManager>.GetInstance().SendToServerCorpsProtocol(34, matchId);
+            TSingleton<NetManager>.GetInstance().SendToServerCorpsProtocol((short)ECorpsSubProtocol.CorpsSubProtocol_RequestMatch, matchId);
         }
 
         /// <summary>
@@ -343,7 +343,7 @@ namespace selneRo.GameLogic.Others.LeagueSystem
         public void RequestCaptainSignUpMatch(int matchID)
         {
             mTempRequestCaptainSignUpMatchID = matchID;
-            TSingleton<NetManager>.GetInstance().SendToServerCorpsProtocol(42, matchID);
+            TSingleton<NetManager>.GetInstance().SendToServerCorpsProtocol((short)ECorpsSubProtocol.CorpsSubProtocol_NotifyCaptainSignUpMatch, matchID);
         }
 
         /// <summary>
@@ -364,12 +364,12 @@ namespace selneRo.GameLogic.Others.LeagueSystem
 
         public void RequestPublishLeagueCorps(int leagueId, int costType)
         {
-            TSingleton<NetManager>.GetInstance().SendToServerCorpsProtocol(44, leagueId, costType);
+            TSingleton<NetManager>.GetInstance().SendToServerCorpsProtocol((short)ECorpsSubProtocol.CorpsSubProtocol_PublishLeagueCorps, leagueId, costType);
         }
 
         public void RequestPublishedLeagueCorpsList(int leagueId)
         {
-            TSingleton<NetManager>.GetInstance().SendToServerCorpsProtocol(45, leagueId);
+            TSingleton<NetManager>.GetInstance().SendToServerCorpsProtocol((short)ECorpsSubProtocol.CorpsSubProtocol_PublishedLeagueCorpsList, leagueId);
         }
 
         internal void OnServerNotifyPublishedLeagueCorpsList(int leagueId, List<CorpsInfo> list)

@@ -198,7 +198,7 @@ namespace selneRo.GameLogic.Others.LeagueSystem
             {
                 rank = GetLastRankBySeries(matchId);
             }
-            TSingleton<NetManager>.GetInstance().SendToServerCorpsProtocol(37, matchId, rank + 1, rank + LEAGUE_RANK_COUNT);
+            TSingleton<NetManager>.GetInstance().SendToServerCorpsProtocol((short)ECorpsSubProtocol.CorpsSubProtocol_FindCorpsLeagueRank, matchId, rank + 1, rank + LEAGUE_RANK_COUNT);
         }
 
         /// <summary>
@@ -218,7 +218,7 @@ namespace selneRo.GameLogic.Others.LeagueSystem
 
         public void RequestCorpsRankInfo(int matchId, int corpsId)
         {
-            TSingleton<NetManager>.GetInstance().SendToServerCorpsProtocol(38, matchId, corpsId);
+            TSingleton<NetManager>.GetInstance().SendToServerCorpsProtocol((short)ECorpsSubProtocol.CorpsSubProtocol_FindCorpsIdToLeagueRank, matchId, corpsId);
         }
 
         /// <summary>
@@ -319,7 +319,7 @@ namespace selneRo.GameLogic.Others.LeagueSystem
             }
             // Same paging as the match ranking, but sent through the honor protocol and tracked in
             // mCareerRankDict.
-            TSingleton<NetManager>.GetInstance().SendToHonorProtcol(52, matchId, rank + 1, rank + LEAGUE_RANK_COUNT);
+            TSingleton<NetManager>.GetInstance().SendToHonorProtcol((short)EHonorSubProtcol.HonorSubProtcol_LeagueRank, matchId, rank + 1, rank + LEAGUE_RANK_COUNT);
         }
 
         private int GetCareerLastRank(int matchId)

@@ -124,7 +124,7 @@ namespace selneRo.GameLogic.Others.PackageSystem
         {
             // Only sends the request; the state changes later in OnServerNotifyGetKingSkinResult
             // when the server answers.
-            NetManager.GetInstance().SendToServerActivityProtcol(17, heroId);
+            NetManager.GetInstance().SendToServerActivityProtcol((short)EActivitySubProtcal.ACTIVITY_SUB_GET_KING_SKIN, heroId);
         }
         internal void OnServerNotifyGetKingSkinResult(int result, int heroId, KingsActivityInfo.State state)
         {

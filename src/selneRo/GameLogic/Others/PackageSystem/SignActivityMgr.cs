@@ -158,12 +158,12 @@ namespace selneRo.GameLogic.Others.PackageSystem
 
         public void RequestGetAccumulateAward()
         {
-            TSingleton<NetManager>.GetInstance().SendToServerActivityProtcol(0x7, null);
+            TSingleton<NetManager>.GetInstance().SendToServerActivityProtcol((short)EActivitySubProtcal.ACTIVITY_SUB_ACCUMULATEAWARD_GET, null);
         }
 
         public void RequestGetMonthAccumulateAward()
         {
-            TSingleton<NetManager>.GetInstance().SendToServerActivityProtcol(13, null);
+            TSingleton<NetManager>.GetInstance().SendToServerActivityProtcol((short)EActivitySubProtcal.ACTIVITY_SUB_ACCUMULATEAWARD_MONTH_GET, null);
         }
 
         /// <summary>
