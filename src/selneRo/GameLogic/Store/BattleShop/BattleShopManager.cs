@@ -211,7 +211,7 @@ namespace selneRo.GameLogic.Store.BattleShop
                 // not notified on this path.
                 if (iRoleID == 0)
                 {
-                    //没有出战英雄 不显示推荐 #9143
+                    //没有出战英雄 不显示推荐
                     return;
                 }
 
