@@ -256,13 +256,13 @@ namespace selneRo.GameLogic.Others.InscriptionSystem
                 List<object> dataList = TSingleton<ConfigManager>.GetInstance().GetConfig(type);
                 if (dataList != null)
                 {
-                    GemPolishModeInfo info1 = GetPolishModeInfo(PolishMode.Nine, true);
+                    GemPolishModeInfo nineModeInfo = GetPolishModeInfo(PolishMode.Nine, true);
                     for (int i = 0, imax = dataList.Count; i < imax; i++)
                     {
                         GemPolishPriceDiscountOfTimeParam param = (GemPolishPriceDiscountOfTimeParam)dataList[i];
-                        if (info1 != null)
+                        if (nineModeInfo != null)
                         {
-                            info1.AddTimeDiscountInfo(param);
+                            nineModeInfo.AddTimeDiscountInfo(param);
                         }
                     }
                 }
@@ -272,13 +272,13 @@ namespace selneRo.GameLogic.Others.InscriptionSystem
                 List<object> dataList = TSingleton<ConfigManager>.GetInstance().GetConfig(type);
                 if (dataList != null)
                 {
-                    GemPolishModeInfo info1 = GetPolishModeInfo(PolishMode.Nine, true);
+                    GemPolishModeInfo nineModeInfo = GetPolishModeInfo(PolishMode.Nine, true);
                     for (int i = 0, imax = dataList.Count; i < imax; i++)
                     {
                         GemPolishPriceDiscountOfCountParam param = (GemPolishPriceDiscountOfCountParam)dataList[i];
-                        if (info1 != null)
+                        if (nineModeInfo != null)
                         {
-                            info1.AddCountDiscountInfo(param);
+                            nineModeInfo.AddCountDiscountInfo(param);
                         }
                     }
                 }
