@@ -262,23 +262,23 @@ namespace selneRo.GameLogic.Others.BattleNoticeSystem
         internal void OnServerNotifyCombatKillBoss(int heroInstanceId, byte bossType)
         {
             BattleNoticeDefine.SubNoticeID noticeId = BattleNoticeDefine.SubNoticeID.KillInvisibleBoss;
-            if (bossType == (byte)1)
+            if (bossType == (byte)BattleNoticePVP.BossNoticeType.InvisibleBoss)
             {
                 noticeId = BattleNoticeDefine.SubNoticeID.KillInvisibleBoss;
             }
-            else if (bossType == (byte)5)
+            else if (bossType == (byte)BattleNoticePVP.BossNoticeType.BossDropGodEquip)
             {
                 noticeId = BattleNoticeDefine.SubNoticeID.BossDropGodEquip;//boss掉落神装
             }
-            else if (bossType == (byte)6)
+            else if (bossType == (byte)BattleNoticePVP.BossNoticeType.BroadDropGodEquip)
             {
                 noticeId = BattleNoticeDefine.SubNoticeID.BroadDropGodEquip;//广播Boss
             }
-            else if (bossType == (byte)7)
+            else if (bossType == (byte)BattleNoticePVP.BossNoticeType.DropGodEquip)
             {
                 noticeId = BattleNoticeDefine.SubNoticeID.DropGodEquip;//掉落神装
             }
-            else if (bossType == (byte)8)//Boss warning 
+            else if (bossType == (byte)BattleNoticePVP.BossNoticeType.GodBossWarning)//Boss warning 
             {
                 noticeId = BattleNoticeDefine.SubNoticeID.GodBossWarning;
             }
