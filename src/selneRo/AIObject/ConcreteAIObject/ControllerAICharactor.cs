@@ -108,7 +108,7 @@ namespace selneRo.AIObject.ConcreteAIObject
                 // all others use only the yaw of the skill transform, so pitch and roll are
                 // dropped.
                 if (GetContext().AIType != CharactorDataDefine.EACTORAITYPE.AI_BULLT  &&
-                    staticData.MoveType != 10 && staticData.MoveType != 14 )
+                    staticData.MoveType != (int)AICharactorController.AICharactorControllerDefine.MoveType.MoveType_MasterDir_Follow && staticData.MoveType != (int)AICharactorController.AICharactorControllerDefine.MoveType.MoveType_MasterDireMaxDistance )
                 {
                     froward = Quaternion.AngleAxis(GetContext().Skilltransform.rotation.eulerAngles.y, Vector3.up) * new Vector3(0, 0, 1);
                 }
@@ -175,7 +175,7 @@ namespace selneRo.AIObject.ConcreteAIObject
                 // A synced target is taken only with move type 2 and when the first-target rule is
                 // neither MuaualIndex nor HeroTargetEnemyIndex; a dead or invalid target is
                 // ignored and the listener stays active.
-                if (staticData != null && staticData.MoveType == 2)
+                if (staticData != null && staticData.MoveType == (int)AICharactorController.AICharactorControllerDefine.MoveType.MoveType_TargetCharactor)
                 {
                     if (staticData.FristTargetRule != AICharactorData.FristFindTargetRule.MuaualIndex
                         && staticData.FristTargetRule != AICharactorData.FristFindTargetRule.HeroTargetEnemyIndex)

@@ -188,7 +188,7 @@ namespace selneRo.AIObject.AICharactorController.ConcreteController.MoveControll
                 return;
             // Only types 4 and 17 have a homing state at index 1, so a new target switches them
             // into it.
-            if (Context.staticData.MoveType == 4 || Context.staticData.MoveType == 17)
+            if (Context.staticData.MoveType == (int)AICharactorControllerDefine.MoveType.MoveType_KeepMasterAndTarget || Context.staticData.MoveType == (int)AICharactorControllerDefine.MoveType.MoveType_RandomTarget_Round)
             {
                 Context.Target.Value = iCur;
                 _ChangeState(1, true);
@@ -203,7 +203,7 @@ namespace selneRo.AIObject.AICharactorController.ConcreteController.MoveControll
             // Types 1, 3, 5, 12 and 13 fire along the owner's forward. Non-hero owners use only
             // the yaw of Skilltransform, which keeps the direction level: a yaw of 90 gives
             // (1,0,0).
-            if (Context.staticData.MoveType == 1 && Context.GetContext() != null)
+            if (Context.staticData.MoveType == (int)AICharactorControllerDefine.MoveType.MoveType_MasterDirection && Context.GetContext() != null)
             {
                 Vector3 pos = Context.GetContext().transform.forward;
                 if (Context.GetContext().AIType != xGameData.Charactor.CharactorDataDefine.EACTORAITYPE.ACTORAITYPE_HERO)
@@ -214,20 +214,20 @@ namespace selneRo.AIObject.AICharactorController.ConcreteController.MoveControll
                 Context.SetAIDir(pos);
                 m_fsmController.AddState(0, selneRo.AIObject.AICharactorController.ConcreteController.MoveController.MoveState.DirectionMoveStatePool.AutoCreate(pos, paramters));
             }
-            else if (Context.staticData.MoveType == 2)
+            else if (Context.staticData.MoveType == (int)AICharactorControllerDefine.MoveType.MoveType_TargetCharactor)
             {
                 m_fsmController.AddState(0, selneRo.AIObject.AICharactorController.ConcreteController.MoveController.MoveState.TargetMoveStatePool.AutoCreate(paramters));
             }
-            else if (Context.staticData.MoveType == 4)
+            else if (Context.staticData.MoveType == (int)AICharactorControllerDefine.MoveType.MoveType_KeepMasterAndTarget)
             {
                 m_fsmController.AddState(0, selneRo.AIObject.AICharactorController.ConcreteController.MoveController.MoveState.KeepTargetAroundStatePool.AutoCreate(paramters));
                 m_fsmController.AddState(1, selneRo.AIObject.AICharactorController.ConcreteController.MoveController.MoveState.TargetMoveStatePool.AutoCreate(paramters));
             }
-            else if (Context.staticData.MoveType == 11)
+            else if (Context.staticData.MoveType == (int)AICharactorControllerDefine.MoveType.MoveType_FirstTarget)
             {
                 m_fsmController.AddState(0, selneRo.AIObject.AICharactorController.ConcreteController.MoveController.MoveState.FristTargetMoveStatePool.AutoCreate(paramters));
             }
-            else if (Context.staticData.MoveType == 3 && Context.GetContext() != null)
+            else if (Context.staticData.MoveType == (int)AICharactorControllerDefine.MoveType.MoveType_Round && Context.GetContext() != null)
             {
                 Vector3 pos = Context.GetContext().transform.forward;
                 if (Context.GetContext().AIType != xGameData.Charactor.CharactorDataDefine.EACTORAITYPE.ACTORAITYPE_HERO)
@@ -239,7 +239,7 @@ namespace selneRo.AIObject.AICharactorController.ConcreteController.MoveControll
                 m_fsmController.AddState(0, selneRo.AIObject.AICharactorController.ConcreteController.MoveController.MoveState.DirectionMoveStatePool.AutoCreate(pos, paramters));
                 m_fsmController.AddState(1, selneRo.AIObject.AICharactorController.ConcreteController.MoveController.MoveState.TargetMoveStatePool.AutoCreate(paramters));
             }
-            else if (Context.staticData.MoveType == 12 && Context.GetContext() != null)
+            else if (Context.staticData.MoveType == (int)AICharactorControllerDefine.MoveType.MoveType_Round_Home && Context.GetContext() != null)
             {
                 
                 Vector3 pos = Context.GetContext().transform.forward;
@@ -258,7 +258,7 @@ namespace selneRo.AIObject.AICharactorController.ConcreteController.MoveControll
                 // 1 returns toward the spawn point.
                 m_fsmController.AddState(1, selneRo.AIObject.AICharactorController.ConcreteController.MoveController.MoveState.MoveDestPostionStatePool.AutoCreate(Context.transform.position, paramters, mode));
             }
-            else if (Context.staticData.MoveType == 13 && Context.GetContext() != null)
+            else if (Context.staticData.MoveType == (int)AICharactorControllerDefine.MoveType.MoveType_Reflect_Self && Context.GetContext() != null)
             {
                 Vector3 pos = Context.GetContext().transform.forward;
                 if (Context.GetContext().AIType != xGameData.Charactor.CharactorDataDefine.EACTORAITYPE.ACTORAITYPE_HERO)
@@ -278,7 +278,7 @@ namespace selneRo.AIObject.AICharactorController.ConcreteController.MoveControll
                 mode.m_bColDead = true;
                 m_fsmController.AddState(1, selneRo.AIObject.AICharactorController.ConcreteController.MoveController.MoveState.MoveDestPostionStatePool.AutoCreate(Context.transform.position, paramters, mode));
             }
-            else if (Context.staticData.MoveType == 5 && Context.GetContext() != null)
+            else if (Context.staticData.MoveType == (int)AICharactorControllerDefine.MoveType.MoveType_FlySky && Context.GetContext() != null)
             {
                 Vector3 pos = Context.GetContext().transform.forward;
                 if (Context.GetContext().AIType != xGameData.Charactor.CharactorDataDefine.EACTORAITYPE.ACTORAITYPE_HERO)
@@ -289,11 +289,11 @@ namespace selneRo.AIObject.AICharactorController.ConcreteController.MoveControll
                 Context.SetAIDir(pos);
                 m_fsmController.AddState(0, selneRo.AIObject.AICharactorController.ConcreteController.MoveController.MoveState.FromSkyMoveStatePool.AutoCreate(-Context.GetContext().transform.up));
             }
-            else if (Context.staticData.MoveType == 6 && Context.GetContext() != null)
+            else if (Context.staticData.MoveType == (int)AICharactorControllerDefine.MoveType.MoveType_MoveDestPos && Context.GetContext() != null)
             {
                 m_fsmController.AddState(0, selneRo.AIObject.AICharactorController.ConcreteController.MoveController.MoveState.MoveDestPostionStatePool.AutoCreate(Context.GetContext().Skilltransform.position, paramters));
             }
-            else if (Context.staticData.MoveType == 15)
+            else if (Context.staticData.MoveType == (int)AICharactorControllerDefine.MoveType.MoveType_MoveDestPos_Reflectself)
             {
                 if (Context.GetContext() != null)
                 {
@@ -307,22 +307,22 @@ namespace selneRo.AIObject.AICharactorController.ConcreteController.MoveControll
                 }
                 m_fsmController.AddState(1, selneRo.AIObject.AICharactorController.ConcreteController.MoveController.MoveState.TargetMoveStatePool.AutoCreate(paramters));
             }
-            else if (Context.staticData.MoveType == 8 && Context.GetContext() != null)
+            else if (Context.staticData.MoveType == (int)AICharactorControllerDefine.MoveType.MoveType_MoveParaDestPos && Context.GetContext() != null)
             {
                 m_fsmController.AddState(0, selneRo.AIObject.AICharactorController.ConcreteController.MoveController.MoveState.MoveParaDestPostionStatePool.AutoCreate(Context.GetContext().Skilltransform.position, paramters));
             }
-            else if (Context.staticData.MoveType == 9 && Context.GetContext() != null)
+            else if (Context.staticData.MoveType == (int)AICharactorControllerDefine.MoveType.MoveType_MoveCurve && Context.GetContext() != null)
             {
                 m_fsmController.AddState(0, selneRo.AIObject.AICharactorController.ConcreteController.MoveController.MoveState.CurveMoveStatePool.AutoCreate(Context.GetContext().Skilltransform.position, paramters));
             }
-            else if (Context.staticData.MoveType == 10 && Context.GetContext() != null)
+            else if (Context.staticData.MoveType == (int)AICharactorControllerDefine.MoveType.MoveType_MasterDir_Follow && Context.GetContext() != null)
             {
                 Vector3 pos = Context.GetContext().transform.forward;
                 
                 Context.SetAIDir(pos);
                 m_fsmController.AddState(0, selneRo.AIObject.AICharactorController.ConcreteController.MoveController.MoveState.DirectionMoveStatePool.AutoCreate(pos, paramters));
             }
-            else if (Context.staticData.MoveType == 14)
+            else if (Context.staticData.MoveType == (int)AICharactorControllerDefine.MoveType.MoveType_MasterDireMaxDistance)
             {
                 // In PVE the direction always points at the owner's current enemy. Otherwise the
                 // skill's target location is used first, then the enemy. With neither, no state is
@@ -355,14 +355,14 @@ namespace selneRo.AIObject.AICharactorController.ConcreteController.MoveControll
                     }
                 }
             }
-            else if(Context.staticData.MoveType == 17)
+            else if(Context.staticData.MoveType == (int)AICharactorControllerDefine.MoveType.MoveType_RandomTarget_Round)
             {
                 m_fsmController.AddState(0, selneRo.AIObject.AICharactorController.ConcreteController.MoveController.MoveState.KeepTargetAroundStatePool.AutoCreate(paramters));
                 m_fsmController.AddState(1, selneRo.AIObject.AICharactorController.ConcreteController.MoveController.MoveState.TargetMoveStatePool.AutoCreate(paramters));
                 m_fsmController.AddState(2, selneRo.AIObject.AICharactorController.ConcreteController.MoveController.MoveState.MoveSelfStatePool.AutoCreate(Context.GetContext(), paramters));
             }
             //以自身角度方向
-            else if(Context.staticData.MoveType == 18)
+            else if(Context.staticData.MoveType == (int)AICharactorControllerDefine.MoveType.MoveType_MasterDir_Angle)
             {
                 // Here GetContext is used without a null check, unlike the other types.
                 Vector3 pos = Quaternion.AngleAxis(Context.GetContext().Skilltransform.rotation.eulerAngles.y, Vector3.up) * Vector3.forward;
