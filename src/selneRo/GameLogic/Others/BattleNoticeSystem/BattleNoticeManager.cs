@@ -103,12 +103,12 @@ namespace selneRo.GameLogic.Others.BattleNoticeSystem
                 BNoticeEventArgs e = new BNoticeEventArgs(BattleNoticeDefine.MainNoticeID.KillHero, noticeId, iAttackID, iDefID, iAttackTeamId);
                 TSingleton<BattleNoticeEventManager>.GetInstance().RaiseEvent(BattleNoticeEventDefine.BNoticeEvent.BNE_KILL_HERO, e);
             }
-            else if (_byKillType == 14)
+            else if (_byKillType == (byte)KillType.KT_ShutDown)
             {
                 BNoticeEventArgs e = new BNoticeEventArgs(BattleNoticeDefine.MainNoticeID.KillHero, noticeId, iAttackID, iDefID, iAttackTeamId);
                 TSingleton<BattleNoticeEventManager>.GetInstance().RaiseEvent(BattleNoticeEventDefine.BNoticeEvent.BNE_KILL_HERO, e);
             }
-            else if (_byKillType == 15)
+            else if (_byKillType == (byte)KillType.KT_Aced)
             {
                 BNoticeEventArgs e = new BNoticeEventArgs(BattleNoticeDefine.MainNoticeID.KillHero, noticeId, iAttackID, 0, iAttackTeamId);
                 TSingleton<BattleNoticeEventManager>.GetInstance().RaiseEvent(BattleNoticeEventDefine.BNoticeEvent.BNE_KILL_HERO, e);
@@ -212,11 +212,11 @@ namespace selneRo.GameLogic.Others.BattleNoticeSystem
             {
                 e = new BNoticeEventArgs(BattleNoticeDefine.MainNoticeID.KillHero, noticeId, iAttackID, iDefID, iAttackTeamId, iAttackSENum, iDefIDNum);
             }
-            else if (_byKillType == 14)
+            else if (_byKillType == (byte)KillType.KT_ShutDown)
             {
                 e = new BNoticeEventArgs(BattleNoticeDefine.MainNoticeID.KillHero, noticeId, iAttackID, iDefID, iAttackTeamId, iAttackSENum, iDefIDNum);
             }
-            else if (_byKillType == 15)
+            else if (_byKillType == (byte)KillType.KT_Aced)
             {
                 e = new BNoticeEventArgs(BattleNoticeDefine.MainNoticeID.KillHero, noticeId, iAttackID, 0, iAttackTeamId, iAttackSENum, iDefIDNum);
             }
