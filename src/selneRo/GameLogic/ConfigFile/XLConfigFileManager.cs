@@ -478,7 +478,7 @@ namespace selneRo.GameLogic.ConfigFile
             // fall back to 0 or an empty string.
             msg.chatType = (ChatChannel)ConfigFileHelper.Parse(node, (int)ChatDataFormat.ChatType, 0);
             msg.sourcePlayerId = (int)ConfigFileHelper.Parse(node, (int)ChatDataFormat.TargetID, 0);
-            msg.time = (int)ConfigFileHelper.Parse(node, (int)ChatDataFormat.Time, (int)0);
+            msg.time = (int)ConfigFileHelper.Parse(node, (int)ChatDataFormat.Time, 0);
             string messageText = (string)ConfigFileHelper.Parse(node, (int)ChatDataFormat.Message, string.Empty);
             msg.chatMsg = messageText.Replace("\\n", "\n");
             msg.chatSource = (ChatSourceType)ConfigFileHelper.Parse(node, (int)ChatDataFormat.MessageType, 0);
