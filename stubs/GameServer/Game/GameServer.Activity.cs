@@ -276,25 +276,25 @@ namespace GameServer.Game
         private string CloudBuy(Connection c, PacketReader r)
         {
             int key = r.Int();
-            int num = r.Int();
+            int placeCount = r.Int();
             r.Int();
             Player p = P(c);
             if (p == null) return "refused: no character";
             int[] v;
             int result = 0;
-            if (!W.Cloud.TryGetValue(key, out v) || num <= 0) result = ERR_NOT_FOUND;
-            else if (v[3] + num > v[2]) result = ERR_LIMIT;
-            else if (p.Credit < v[1] * num) result = ERR_NO_MONEY;
+            if (!W.Cloud.TryGetValue(key, out v) || placeCount <= 0) result = ERR_NOT_FOUND;
+            else if (v[3] + placeCount > v[2]) result = ERR_LIMIT;
+            else if (p.Credit < v[1] * placeCount) result = ERR_NO_MONEY;
             if (result != 0)
             {
                 c.Send(37, 2, new PacketWriter().Int(result));
                 return "refused: cloud row " + key + " (" + result + ")";
             }
-            Pay(p, Catalogue.CREDIT, v[1] * num);
-            W.CloudBuys.Add(new[] { key, v[5], p.CharId, num });
-            v[3] += num;
-            c.Send(37, 2, new PacketWriter().Int(0).Int(key).Int(num));
-            string done = p.Name + " buys " + num + " places of cloud row " + key + " (" + v[3] + "/" + v[2] + ")";
+            Pay(p, Catalogue.CREDIT, v[1] * placeCount);
+            W.CloudBuys.Add(new[] { key, v[5], p.CharId, placeCount });
+            v[3] += placeCount;
+            c.Send(37, 2, new PacketWriter().Int(0).Int(key).Int(placeCount));
+            string done = p.Name + " buys " + placeCount + " places of cloud row " + key + " (" + v[3] + "/" + v[2] + ")";
             if (v[3] >= v[2])
             {
                 List<int> tickets = new List<int>();

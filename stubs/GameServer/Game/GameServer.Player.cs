@@ -430,15 +430,15 @@ namespace GameServer.Game
             Player p = P(c);
             if (p == null) return "refused: no character";
             string[] a = text.Split(new[] { ' ' }, System.StringSplitOptions.RemoveEmptyEntries);
-            int n1 = a.Length > 1 && int.TryParse(a[1], out n1) ? n1 : 0;
-            int n2 = a.Length > 2 && int.TryParse(a[2], out n2) ? n2 : 1;
+            int amountOrId = a.Length > 1 && int.TryParse(a[1], out amountOrId) ? amountOrId : 0;
+            int itemCount = a.Length > 2 && int.TryParse(a[2], out itemCount) ? itemCount : 1;
             switch (a.Length > 0 ? a[0].ToLowerInvariant() : string.Empty)
             {
-                case "$addgold": p.Gold += n1; SendGold(p); return "gold now " + p.Gold;
-                case "$addcredit": p.Credit += n1; SendCredit(p); return "diamonds now " + p.Credit;
-                case "$addhonor": p.Honor += n1; SendProperty(p, Catalogue.HONOR, p.Honor); return "honor now " + p.Honor;
-                case "$additem": Deliver(p, 4, n1, n2); return "item " + n1 + " x" + n2 + " given";
-                case "$addhero": Deliver(p, 1, n1, 1); return "hero " + n1 + " given";
+                case "$addgold": p.Gold += amountOrId; SendGold(p); return "gold now " + p.Gold;
+                case "$addcredit": p.Credit += amountOrId; SendCredit(p); return "diamonds now " + p.Credit;
+                case "$addhonor": p.Honor += amountOrId; SendProperty(p, Catalogue.HONOR, p.Honor); return "honor now " + p.Honor;
+                case "$additem": Deliver(p, 4, amountOrId, itemCount); return "item " + amountOrId + " x" + itemCount + " given";
+                case "$addhero": Deliver(p, 1, amountOrId, 1); return "hero " + amountOrId + " given";
                 default: return "unknown GM command '" + text + "'";
             }
         }

@@ -117,7 +117,7 @@ namespace GameServer.Game
             r.Byte();
             string version = r.BString();
             r.BString();
-            int flag = r.Byte();
+            int loginFlags = r.Byte();
 
             Account a;
             W.Accounts.TryGetValue(accountId, out a);
@@ -173,7 +173,7 @@ namespace GameServer.Game
                 PlayerEntered(p);
             }
             return "account " + a.Name + (back != 0 ? " (back)" : string.Empty) + (p != null ? ", character " + p.Name + " (" + p.CharId + ")" : ", no character yet")
-                + (a.NeedsActivation ? ", activation needed" : string.Empty) + ((flag & 1) != 0 ? ", reconnect" : string.Empty);
+                + (a.NeedsActivation ? ", activation needed" : string.Empty) + ((loginFlags & 1) != 0 ? ", reconnect" : string.Empty);
         }
 
         private string Activate(Connection c, PacketReader r)
