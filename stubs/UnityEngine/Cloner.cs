@@ -39,7 +39,7 @@ namespace UnityEngine
                 t.rotation = rotation;
             }
             Lifecycle.UpdateActivation(copy);
-            return (object)sourceComponent != null ? (Object)map[sourceComponent] : copy;
+            return (object)sourceComponent != null ? map[sourceComponent] : copy;
         }
 
         // the GameObjects and components of the tree, built as a template (no lifecycle) until done

@@ -35,7 +35,7 @@ namespace GameServer.Game
             On(29, 206, "OBRecordVersion", (c, r) => { c.Send(29, 206, new PacketWriter().Int(0).Int(0).Short(0)); return "no replay servers"; });
             On(29, 207, "OBRecordWatch", (c, r) => { int id = r.Int(); c.Send(29, 207, new PacketWriter().Byte(1).Int(id).BString(string.Empty)); return "refused: no record " + id; });
             On(29, 208, "OBSearchRecordByID", (c, r) => "record " + r.Int() + ": no recorded battles");
-            On(29, 209, "OBTourmentReq", (c, r) => { int t = r.Byte(); uint step = (uint)r.Int(); c.Send(29, 209, new PacketWriter().Byte(t).Int((int)step).Short(0)); return "no tournament"; });
+            On(29, 209, "OBTourmentReq", (c, r) => { int t = r.Byte(); int step = r.Int(); c.Send(29, 209, new PacketWriter().Byte(t).Int(step).Short(0)); return "no tournament"; });
             On(29, 210, "OBTourmentReqStep", (c, r) => { int t = r.Byte(); c.Send(29, 210, new PacketWriter().Byte(t).Short(0).Int(World.Now())); return "no tournament steps"; });
             On(29, 211, "OBGetRecordByID", (c, r) => { r.Int(); int id = r.Int(); c.Send(29, 211, new PacketWriter().Byte(1)); return "refused: battle " + id + " was not recorded"; });
             On(29, 212, "OBReqQuitLook", (c, r) => "stopped watching " + r.Int());
