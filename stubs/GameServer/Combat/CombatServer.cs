@@ -276,12 +276,12 @@ namespace GameServer.Combat
             int id = 1;
             m.Actors.Add(new CombatActor { ActorId = id++, RoleId = m.HeroId, TeamId = CombatMatch.PlayerTeam, SpawnId = 1, RespawnId = 3, DepotRoleId = m.HeroInstance });
             AddMateHeroes(m, ref id);
-            m.Actors.Add(new CombatActor { ActorId = id++, RoleId = ROLE_SOLDIER_1, TeamId = 1, SpawnId = 29, RespawnId = 29 });
-            m.Actors.Add(new CombatActor { ActorId = id++, RoleId = ROLE_SOLDIER_2, TeamId = 2, SpawnId = 30, RespawnId = 30 });
-            m.Actors.Add(new CombatActor { ActorId = id++, RoleId = ROLE_BASE_1, TeamId = 1, SpawnId = 9, RespawnId = 9 });
-            m.Actors.Add(new CombatActor { ActorId = id++, RoleId = ROLE_BASE_2, TeamId = 2, SpawnId = 10, RespawnId = 10 });
-            m.Actors.Add(new CombatActor { ActorId = id++, RoleId = ROLE_TOWER_1, TeamId = 1, SpawnId = 13, RespawnId = 13 });
-            m.Actors.Add(new CombatActor { ActorId = id++, RoleId = ROLE_TOWER_2, TeamId = 2, SpawnId = 14, RespawnId = 14 });
+            m.Actors.Add(new CombatActor { ActorId = id++, RoleId = ROLE_SOLDIER_1, TeamId = CombatMatch.PlayerTeam, SpawnId = 29, RespawnId = 29 });
+            m.Actors.Add(new CombatActor { ActorId = id++, RoleId = ROLE_SOLDIER_2, TeamId = CombatMatch.EnemyTeam, SpawnId = 30, RespawnId = 30 });
+            m.Actors.Add(new CombatActor { ActorId = id++, RoleId = ROLE_BASE_1, TeamId = CombatMatch.PlayerTeam, SpawnId = 9, RespawnId = 9 });
+            m.Actors.Add(new CombatActor { ActorId = id++, RoleId = ROLE_BASE_2, TeamId = CombatMatch.EnemyTeam, SpawnId = 10, RespawnId = 10 });
+            m.Actors.Add(new CombatActor { ActorId = id++, RoleId = ROLE_TOWER_1, TeamId = CombatMatch.PlayerTeam, SpawnId = 13, RespawnId = 13 });
+            m.Actors.Add(new CombatActor { ActorId = id++, RoleId = ROLE_TOWER_2, TeamId = CombatMatch.EnemyTeam, SpawnId = 14, RespawnId = 14 });
             int spawn = 25;
             foreach (int role in NeutralRoles)
             {

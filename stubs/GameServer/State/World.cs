@@ -208,11 +208,11 @@ namespace GameServer.State
             locked.NeedsActivation = true;
 
             Player pt = CreatePlayer(test, Catalogue.ServerOpenId, "Tester", 1);
-            pt.TeachStep = 1000;
+            pt.TeachStep = Game.GameServer.MAX_TEACH_STEP;
             Player pb = CreatePlayer(buddy, Catalogue.ServerOpenId, "Buddy", 2);
-            pb.TeachStep = 1000;
+            pb.TeachStep = Game.GameServer.MAX_TEACH_STEP;
             Player pc = CreatePlayer(carol, Catalogue.ServerOpenId, "Carol", 3);
-            pc.TeachStep = 1000;
+            pc.TeachStep = Game.GameServer.MAX_TEACH_STEP;
             pc.CreateTime = Now() - 30 * 86400;
             pc.LeaveTime = Now() - 5 * 86400;
             pt.Friends.Add(pb.CharId);
