@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the hall jobs of the game server, registered in one place.
+// Stand-in for the game's server: the hall's request handlers of the game server, registered in one place.
 using GameServer.Net;
 using GameServer.State;
 

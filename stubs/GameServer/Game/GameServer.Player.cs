@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the profile jobs (record, rename, avatar and frames, language,
+// Stand-in for the game's server: the profile requests (record, rename, avatar and frames, language,
 // country, settings, tags, missions, tutorial, feedback, GM commands).
 using System.Collections.Generic;
 using GameServer.Net;

@@ -8,7 +8,7 @@ namespace GameServer.Game
 {
     /// <summary>
     /// The game (hall) server. Each request is answered from the world's state with the Rev
-    /// struct the client reads for it; the other files of this class hold the hall jobs.
+    /// struct the client reads for it; the other files of this class hold the rest of the hall's requests.
     /// </summary>
     public partial class GameServer : TcpService
     {

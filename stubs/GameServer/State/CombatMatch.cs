@@ -76,7 +76,7 @@ namespace GameServer.State
         public int WinTeam;
         public int NextEffect = 1;
         public List<CombatActor> Actors = new List<CombatActor>();
-        /// <summary>Skill levels by (actor id &lt;&lt; 16 | skill id), raised by UpgradeHeroSkill.</summary>
+        /// <summary>Skill levels by (actor id &lt;&lt; 32 | skill id), raised by UpgradeHeroSkill.</summary>
         public Dictionary<long, int> SkillLevels = new Dictionary<long, int>();
         /// <summary>A surrender vote is running.</summary>
         public bool Capitulating;
