@@ -18,12 +18,12 @@ namespace selneRo.RemoteScript.Struct
 			{
 				// With a count of zero mDataList is not rebuilt, so the null or previous list is
 				// what goes to the data manager.
-				int num = (int)mRev.ReadShort();
-				if (num > 0)
+				int chargeItemCount = (int)mRev.ReadShort();
+				if (chargeItemCount > 0)
 				{
 					this.mDataList = new List<ChargeItemData>();
 				}
-				for (int i = 0; i < num; i++)
+				for (int i = 0; i < chargeItemCount; i++)
 				{
 					ChargeItemData item;
 					item.ID = mRev.ReadInt();

@@ -38,9 +38,9 @@ namespace selneRo.RemoteScript.Struct
                 for (int i = 0; i < count; i++)
                 {
                     byte bTeamId = mRev.ReadByte();
-                    int num = mRev.ReadShort();
+                    int banHeroCount = mRev.ReadShort();
                     int id = 0;
-                    for (int j = 0; j < num; j++)
+                    for (int j = 0; j < banHeroCount; j++)
                     {
                         id = mRev.ReadInt();
                         if (i == 0)

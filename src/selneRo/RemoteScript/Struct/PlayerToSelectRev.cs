@@ -21,8 +21,8 @@ namespace selneRo.RemoteScript.Struct
                 // as a short and widened to int.
                 this.mOpLimitTime = (int)mRev.ReadShort();
                 this.mOpPlayerList = new List<int>();
-                int num = (int)mRev.ReadShort();
-                for (int i = 0; i < num; i++)
+                int opPlayerCount = (int)mRev.ReadShort();
+                for (int i = 0; i < opPlayerCount; i++)
                 {
                     this.mOpPlayerList.Add(mRev.ReadInt());
                 }

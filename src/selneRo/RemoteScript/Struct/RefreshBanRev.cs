@@ -26,39 +26,39 @@ namespace selneRo.RemoteScript.Struct
 		{
 			try
 			{
-				int num = (int)mRev.ReadShort();
+				int count = (int)mRev.ReadShort();
 				this.mCharSelDict = new Dictionary<int, List<SelectInfo>>();
 				this.mBanedHeroDict = new Dictionary<int, List<int>>();
-				for (int i = 0; i < num; i++)
+				for (int i = 0; i < count; i++)
 				{
-					int num2 = (int)mRev.ReadShort();
+					int teamId = (int)mRev.ReadShort();
 					// Assigning by index means a repeated team id replaces that team's earlier
 					// picks rather than throwing.
-					this.mCharSelDict[num2] = new List<SelectInfo>();
-					int num3 = (int)mRev.ReadShort();
-					for (int j = 0; j < num3; j++)
+					this.mCharSelDict[teamId] = new List<SelectInfo>();
+					int entryCount = (int)mRev.ReadShort();
+					for (int j = 0; j < entryCount; j++)
 					{
 						SelectInfo item = default(SelectInfo);
 						item.charId = mRev.ReadInt();
 						item.heroId = (int)mRev.ReadShort();
 						item.bCheck = (mRev.ReadByte() != 0);
-						this.mCharSelDict[num2].Add(item);
+						this.mCharSelDict[teamId].Add(item);
 					}
-					this.mBanedHeroDict[num2] = new List<int>();
-					num3 = (int)mRev.ReadShort();
-					for (int k = 0; k < num3; k++)
+					this.mBanedHeroDict[teamId] = new List<int>();
+					entryCount = (int)mRev.ReadShort();
+					for (int k = 0; k < entryCount; k++)
 					{
-						int item2 = (int)mRev.ReadShort();
-						this.mBanedHeroDict[num2].Add(item2);
+						int banedHeroId = (int)mRev.ReadShort();
+						this.mBanedHeroDict[teamId].Add(banedHeroId);
 					}
 				}
 				this.banStep = (int)mRev.ReadByte();
-				num = (int)mRev.ReadShort();
+				count = (int)mRev.ReadShort();
 				this.mOpCharList = new List<int>();
-				for (int l = 0; l < num; l++)
+				for (int l = 0; l < count; l++)
 				{
-					int item3 = mRev.ReadInt();
-					this.mOpCharList.Add(item3);
+					int opCharId = mRev.ReadInt();
+					this.mOpCharList.Add(opCharId);
 				}
 				this.lastTime = (int)mRev.ReadShort();
 			}

@@ -50,7 +50,7 @@ namespace selneRo.RemoteScript.Struct
 				this.teamCount = (int)mRev.ReadByte();
 				this.mTeamList = new List<CombatTeamInfo>();
 				// The team count is one byte, so at most 255 teams are read.
-				for (int num = 0; num < this.teamCount; num++)
+				for (int teamIndex = 0; teamIndex < this.teamCount; teamIndex++)
 				{
 					CombatTeamInfo item = new CombatTeamInfo();
 					this.mTeamList.Add(item);
@@ -78,41 +78,41 @@ namespace selneRo.RemoteScript.Struct
 				this.mainTeamId = mRev.ReadInt();
 				// A second list adds corps icon and server to characters already read; entries
 				// whose char id matches no team member are read and dropped.
-				int num2 = (int)mRev.ReadShort();
-				for (int j = 0; j < num2; j++)
+				int corpsInfoCount = (int)mRev.ReadShort();
+				for (int j = 0; j < corpsInfoCount; j++)
 				{
-					int charId2 = mRev.ReadInt();
+					int corpsCharId = mRev.ReadInt();
 					int corpsIconID = mRev.ReadInt();
 					int corpsServerID = (int)mRev.ReadShort();
-					CombatCharInfo combatCharInfoByCharID = this.GetCombatCharInfoByCharID(this.mTeamList, charId2);
+					CombatCharInfo combatCharInfoByCharID = this.GetCombatCharInfoByCharID(this.mTeamList, corpsCharId);
 					if (combatCharInfoByCharID != null)
 					{
 						combatCharInfoByCharID.corpsIconID = corpsIconID;
 						combatCharInfoByCharID.corpsServerID = corpsServerID;
 					}
 				}
-				byte b = mRev.ReadByte();
-				for (int k = 0; k < (int)b; k++)
+				byte banListCount = mRev.ReadByte();
+				for (int k = 0; k < (int)banListCount; k++)
 				{
 					// A new list per entry, so each dictionary value keeps its own list rather
 					// than sharing one.
 					this.mBanHeroList = new List<int>();
-					byte b2 = mRev.ReadByte();
-					int num3 = (int)mRev.ReadShort();
-					int item2 = 0;
-					for (int l = 0; l < num3; l++)
+					byte banTeamId = mRev.ReadByte();
+					int banCount = (int)mRev.ReadShort();
+					int banHeroId = 0;
+					for (int l = 0; l < banCount; l++)
 					{
-						item2 = mRev.ReadInt();
-						this.mBanHeroList.Add(item2);
+						banHeroId = mRev.ReadInt();
+						this.mBanHeroList.Add(banHeroId);
 					}
 					// A repeated team key replaces the earlier list instead of throwing from Add.
-					if (this.mBanHeroDic.ContainsKey((int)b2))
+					if (this.mBanHeroDic.ContainsKey((int)banTeamId))
 					{
-						this.mBanHeroDic[(int)b2] = this.mBanHeroList;
+						this.mBanHeroDic[(int)banTeamId] = this.mBanHeroList;
 					}
 					else
 					{
-						this.mBanHeroDic.Add((int)b2, this.mBanHeroList);
+						this.mBanHeroDic.Add((int)banTeamId, this.mBanHeroList);
 					}
 				}
 			}

@@ -16,7 +16,7 @@ namespace selneRo.RemoteScript.Struct
 			try
 			{
 				// This leading short is read only to move past it.
-				int num = (int)mRev.ReadShort();
+				int unusedLeadingShort = (int)mRev.ReadShort();
 				this.mResult.orderID = mRev.ReadBString();
 				this.mResult.configId = mRev.ReadInt();
 				this.mResult.resultCode = mRev.ReadInt();

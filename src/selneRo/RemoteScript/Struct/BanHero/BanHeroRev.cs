@@ -323,9 +323,9 @@ namespace selneRo.RemoteScript.Struct.BanHero
                 {
                     List<int> heroList = new List<int>();
                     int charId = mRev.ReadInt();
-                    int num = mRev.ReadShort();
+                    int heroCount = mRev.ReadShort();
                     heroList.Clear();
-                    for (int j = 0; j < num; j++)
+                    for (int j = 0; j < heroCount; j++)
                     {
                         int heroId = mRev.ReadInt();
                         heroList.Add(heroId);

@@ -31,10 +31,10 @@ namespace selneRo.RemoteScript.Struct.SocialRev
                 m_data.BelongServerID = mRev.ReadShort();
                 m_data.CurrentStatus = (FriendStatus)mRev.ReadByte();
                 m_data.CharIcon = mRev.ReadInt();
-                int len1 = mRev.ReadShort();
-                m_data.FriendName = mRev.ReadFixedString(len1);
-                int len2 = mRev.ReadShort();
-                m_data.BelongServer = mRev.ReadFixedString(len2);
+                int friendNameLength = mRev.ReadShort();
+                m_data.FriendName = mRev.ReadFixedString(friendNameLength);
+                int serverNameLength = mRev.ReadShort();
+                m_data.BelongServer = mRev.ReadFixedString(serverNameLength);
                 m_data.HonorValue = mRev.ReadShort();
                 m_data.WinTimes = mRev.ReadInt();
                 m_data.TotalTimes = mRev.ReadInt();

@@ -22,8 +22,8 @@ namespace selneRo.RemoteScript.Struct.UserDataRev
                 // Cleared per read; the same list instance is handed to CharInfoSystem on each
                 // Invoke.
                 m_CharBattleDatas.Clear();
-                byte num = mRev.ReadByte();
-                for (int i = 0; i < num; i++)
+                byte battleDataCount = mRev.ReadByte();
+                for (int i = 0; i < battleDataCount; i++)
                 {
                     CharBattleData charBattleData = new CharBattleData();
                     charBattleData.UseHeroId = mRev.ReadInt();

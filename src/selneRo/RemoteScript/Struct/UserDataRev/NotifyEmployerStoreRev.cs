@@ -16,8 +16,8 @@ namespace selneRo.RemoteScript.Struct.UserDataRev
 				// Cleared first because the same instance is reused; without this, entries from an
 				// earlier message would stay in the list.
 				this.list.Clear();
-				int num = (int)mRev.ReadShort();
-				for (int i = 0; i < num; i++)
+				int storeCount = (int)mRev.ReadShort();
+				for (int i = 0; i < storeCount; i++)
 				{
 					EmployerStoreInfo item = new EmployerStoreInfo();
 					item.key = (int)mRev.ReadInt();

@@ -15,8 +15,8 @@ namespace selneRo.RemoteScript.Struct.UserDataRev
 				// Cleared first so tickets from an earlier message do not pile up on a reused
 				// instance.
 				this.ticketList.Clear();
-				short num = mRev.ReadShort();
-				for (int i = 0; i < (int)num; i++)
+				short ticketEntryCount = mRev.ReadShort();
+				for (int i = 0; i < (int)ticketEntryCount; i++)
 				{
 					LeagueTicketInfo leagueTicketInfo = new LeagueTicketInfo((int)mRev.ReadInt());
 					// The ticket count is one byte on the wire, so it holds at most 255.

@@ -13,8 +13,8 @@ namespace selneRo.RemoteScript.Struct.UserDataRev
 			try
 			{
 				this.list.Clear();
-				int num = (int)mRev.ReadShort();
-				for (int i = 0; i < num; i++)
+				int entryCount = (int)mRev.ReadShort();
+				for (int i = 0; i < entryCount; i++)
 				{
 					int itemId = (int)mRev.ReadInt();
 					RecommendStoreItem recommendStoreItem = this.GetStoreItem(itemId);
@@ -27,10 +27,10 @@ namespace selneRo.RemoteScript.Struct.UserDataRev
 					}
 					// The tag comes before the sort value on the wire, so it is read into a local
 					// first.
-					int num2 = (int)mRev.ReadInt();
+					int rawTag = (int)mRev.ReadInt();
 					recommendStoreItem.sort = (int)mRev.ReadInt();
 					// The raw int is cast to the tag enum with no range check.
-					StoreItemTagInfo storeItemTagInfo = new StoreItemTagInfo((BaseStoreItem.Tag)num2);
+					StoreItemTagInfo storeItemTagInfo = new StoreItemTagInfo((BaseStoreItem.Tag)rawTag);
 					storeItemTagInfo.strStartTime = mRev.ReadBString();
 					storeItemTagInfo.strEndTime = mRev.ReadBString();
 					recommendStoreItem.AddTagInfo(storeItemTagInfo);

@@ -13,8 +13,8 @@ namespace selneRo.RemoteScript.Struct.UserDataRev
 			try
 			{
 				this.mTagsList.Clear();
-				short num = mRev.ReadShort();
-				for (int i = 0; i < (int)num; i++)
+				short tagCount = mRev.ReadShort();
+				for (int i = 0; i < (int)tagCount; i++)
 				{
 					// Each tag is sent as a short and widened to int.
 					int item = (int)mRev.ReadShort();

@@ -25,17 +25,17 @@ namespace selneRo.RemoteScript.Struct.UserDataRev
 
 		public void Invoke()
 		{
-			string[] array = this.config.Split(new char[]
+			string[] configParts = this.config.Split(new char[]
 			{
 				'_'
 			});
-			int num = 0;
+			int configPrefix = 0;
 			// The part before the first '_' picks the handler: 10 or more goes to the server
 			// config, and anything below 10 or not numeric goes to the local config, for example
 			// "12_x" to the server and "3_x" or "ab" to the local one.
-			if (int.TryParse(array[0], out num))
+			if (int.TryParse(configParts[0], out configPrefix))
 			{
-				if (num >= 10)
+				if (configPrefix >= 10)
 				{
 					TSingleton<ServerConfigManager>.GetInstance().OnServerNotifyConfig(this.config);
 				}

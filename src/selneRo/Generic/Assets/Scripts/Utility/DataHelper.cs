@@ -120,10 +120,10 @@ namespace selneRo.Generic.Assets.Scripts.Utility
                     result = number != 0;
                     return true;
                 }
-                bool flag;
-                if (bool.TryParse(value, out flag))
+                bool parsedBool;
+                if (bool.TryParse(value, out parsedBool))
                 {
-                    result = flag;
+                    result = parsedBool;
                     return true;
                 }
                 return false;

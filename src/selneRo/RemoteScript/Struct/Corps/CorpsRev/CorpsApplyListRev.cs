@@ -21,10 +21,10 @@ namespace selneRo.RemoteScript.Struct.Corps.CorpsRev
                 applyList.Clear();
 
                 // 申请人数
-                byte num = mRev.ReadByte();
+                byte applyCount = mRev.ReadByte();
 
                 // The count is one byte, so at most 255 applicants arrive per message.
-                for (int i = 0; i < (int)num; i++)
+                for (int i = 0; i < (int)applyCount; i++)
                 {
                     CorpsApplyMemberInfo info = new CorpsApplyMemberInfo();
 

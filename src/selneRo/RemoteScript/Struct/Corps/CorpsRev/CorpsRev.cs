@@ -317,8 +317,8 @@ namespace selneRo.RemoteScript.Struct.Corps.CorpsRev
                 {
                     // The ticket count is a short, and each ticket takes 5 bytes: a 4-byte ID and
                     // a 1-byte count. Two tickets take 2 + 10 bytes.
-                    int num = mRev.ReadShort();
-                    for (int i = 0; i < num; i++)
+                    int ticketEntryCount = mRev.ReadShort();
+                    for (int i = 0; i < ticketEntryCount; i++)
                     {
                         LeagueTicketInfo ticketInfo = new LeagueTicketInfo(mRev.ReadInt());
                         ticketInfo.ticketCount = mRev.ReadByte();
@@ -626,8 +626,8 @@ namespace selneRo.RemoteScript.Struct.Corps.CorpsRev
         {
             try
             {
-                int num = mRev.ReadShort();
-                for (int i = 0; i < num; i++)
+                int logoCount = mRev.ReadShort();
+                for (int i = 0; i < logoCount; i++)
                 {
                     int matchId = mRev.ReadInt();
                     // The URL is read even when the match is not found locally. That keeps the
@@ -717,8 +717,8 @@ namespace selneRo.RemoteScript.Struct.Corps.CorpsRev
                 // The member count here is a single byte, so one update carries at most 255
                 // members. The other list messages in this file use a short for their count, so
                 // the two layouts cannot be swapped.
-                int num = mRev.ReadByte();
-                for (int i = 0; i < num; i++)
+                int memberCount = mRev.ReadByte();
+                for (int i = 0; i < memberCount; i++)
                 {
                     CorpsMemberInfo cInfo = new CorpsMemberInfo();
                     cInfo.charID = mRev.ReadInt();
@@ -735,8 +735,8 @@ namespace selneRo.RemoteScript.Struct.Corps.CorpsRev
                     int teamFlag = mRev.ReadUnShort();
                     if (teamFlag > 0)
                     {
-                        int n = mRev.ReadShort();
-                        for (int j = 0; j < n; j++)
+                        int ticketEntryCount = mRev.ReadShort();
+                        for (int j = 0; j < ticketEntryCount; j++)
                         {
                             LeagueTicketInfo ticketInfo = new LeagueTicketInfo(mRev.ReadInt());
                             ticketInfo.ticketCount = mRev.ReadByte();
@@ -783,8 +783,8 @@ namespace selneRo.RemoteScript.Struct.Corps.CorpsRev
                 // The corps count is one byte, and member counts here are 4-byte ints, while other
                 // corps lists read them as single bytes. Each message has its own field widths, so
                 // reading order must follow this message, not a similar one.
-                int num = mRev.ReadByte();
-                for (int i = 0; i < num; i++)
+                int corpsCount = mRev.ReadByte();
+                for (int i = 0; i < corpsCount; i++)
                 {
                     CorpsInfo corpsInfo = new CorpsInfo();
                     corpsInfo.corpsID = mRev.ReadInt();

@@ -21,8 +21,8 @@ namespace selneRo.RemoteScript.Struct.Corps.CorpsRev
                 listRankInfo.Clear();
                 matchId = mRev.ReadInt();
                 // A negative count reads no entries, and the empty list is still forwarded.
-                int num = mRev.ReadShort();
-                for (int i = 0; i < num; i++)
+                int rankCount = mRev.ReadShort();
+                for (int i = 0; i < rankCount; i++)
                 {
                     LeagueRankInfo info = new LeagueRankInfo();
                     // Each entry gets the match ID from the message header, because entries do not

@@ -46,21 +46,21 @@ namespace selneRo.RemoteScript.Struct.RoomCommand.Rev
                 // Per seat, lowest bits first: bit 0 seat state, bit 1 occupied, bit 2 ready
                 // state, bit 3 unused. Example: 0x0006 gives seat 0 state 0, occupied, ready state
                 // 2.
-                int num = (int)mRev.ReadShort();
+                int seatBits = (int)mRev.ReadShort();
                 for (int i = 0; i < NotifyJoinRoomRev.m_siRoomMemberCount; i++)
                 {
-                    this.m_listState.Add((RoomMember.PostionSate)(num & 1));
-                    num = num >> 1;
-                    this.m_listHasMemeber.Add((num & 1) == 1);
-                    num = num >> 1;
-                    int num3 = num & 1;
+                    this.m_listState.Add((RoomMember.PostionSate)(seatBits & 1));
+                    seatBits = seatBits >> 1;
+                    this.m_listHasMemeber.Add((seatBits & 1) == 1);
+                    seatBits = seatBits >> 1;
+                    int readyBit = seatBits & 1;
                     // The ready bit is shifted up by one, so 0 maps to state 1 and 1 to state 2.
-                    this.m_listMemState.Add((RoomMember.MemberState)(num3 + 1));
-                    num = num >> 1;
-                    num = num >> 1;
+                    this.m_listMemState.Add((RoomMember.MemberState)(readyBit + 1));
+                    seatBits = seatBits >> 1;
+                    seatBits = seatBits >> 1;
                 }
                 // This byte is read only to keep the stream in step; its value is not used.
-                byte num4 = mRev.ReadByte();
+                byte unusedHeaderByte = mRev.ReadByte();
                 this.m_byteMemberCount = mRev.ReadByte();
                 for (int j = 0; j < this.m_byteMemberCount; j++)
                 {
@@ -68,7 +68,7 @@ namespace selneRo.RemoteScript.Struct.RoomCommand.Rev
                     item.Position = mRev.ReadByte();
                     item.MemberID.Value = mRev.ReadUnInt();
                     // Also read only to keep the stream in step before the name.
-                    byte num6 = mRev.ReadByte();
+                    byte unusedMemberByte = mRev.ReadByte();
                     item.MemberName = mRev.ReadBString();
                     // A seat index past the mask leaves the default states on the member.
                     if (this.m_listState.Count > item.Position)

@@ -35,7 +35,7 @@ namespace selneRo.RemoteScript.Struct.RoomCommand.Rev
                 if (this.m_Op != RoomManager.RoomMemberOperation.RoomMemberOp_Delete)
                 {
                     // Read only to keep the stream in step before the name.
-                    byte num = mRev.ReadByte();
+                    byte unusedMemberByte = mRev.ReadByte();
                     this.m_strMemberName = mRev.ReadBString();
                 }
             }

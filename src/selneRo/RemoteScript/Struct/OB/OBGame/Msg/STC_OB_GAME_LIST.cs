@@ -42,11 +42,11 @@ namespace selneRo.RemoteScript.Struct.OB.OBGame.Msg
                 {
                     // A team with zero players keeps a null player list, so readers must check
                     // before iterating.
-                    int count2 = mRev.ReadShort();    // 每个队伍人数
-                    if (count2 > 0)
+                    int teamPlayerCount = mRev.ReadShort();    // 每个队伍人数
+                    if (teamPlayerCount > 0)
                     {
                         info.m_ObTeamInfo[j].mLstPlayerInfos = new List<OBPlayerInfo>();
-                        for (int k = 0; k < count2; ++k)
+                        for (int k = 0; k < teamPlayerCount; ++k)
                         {
                             OBPlayerInfo playerInfo = new OBPlayerInfo();
                             playerInfo.nSumSrvID = mRev.ReadInt();

@@ -43,9 +43,9 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev
 
             // Bit 4 comes from the local mask, e.g. a local mask of 6 and a server mask of 1 give
             // 1 | 4 = 5.
-            int mask2 = charactor.VisibleMask & 4;
+            int localVisibleBit = charactor.VisibleMask & 4;
 
-            charactor.SetActorVisible(mask | mask2);
+            charactor.SetActorVisible(mask | localVisibleBit);
         }
 
         public bool ShouldInvoke()

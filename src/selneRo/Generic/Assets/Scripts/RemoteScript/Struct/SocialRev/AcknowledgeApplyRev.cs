@@ -49,10 +49,10 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.SocialRev
                 this.friendData.CurrentStatus = (FriendStatus)mRev.ReadByte();
                 this.friendData.CharIcon = mRev.ReadInt();
                 // Each string is prefixed with a short length and read as that many bytes.
-                int num = mRev.ReadShort();
-                this.friendData.FriendName = mRev.ReadFixedString(num);
-                int num2 = mRev.ReadShort();
-                this.friendData.BelongServer = mRev.ReadFixedString(num2);
+                int friendNameLength = mRev.ReadShort();
+                this.friendData.FriendName = mRev.ReadFixedString(friendNameLength);
+                int serverNameLength = mRev.ReadShort();
+                this.friendData.BelongServer = mRev.ReadFixedString(serverNameLength);
                 this.friendData.Level = mRev.ReadShort();
                 this.friendData.HonorValue = mRev.ReadShort();
                 this.friendData.IsChecked = mRev.ReadByte();
@@ -62,10 +62,10 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.SocialRev
                 mRev.ReadInt();
                 this.friendData.corpsIconID = mRev.ReadInt();
                 this.friendData.corpsServerID = mRev.ReadShort();
-                int num3 = mRev.ReadShort();
-                this.friendData.FaceBookName = mRev.ReadFixedString(num3);
-                int num4 = mRev.ReadShort();
-                this.friendData.FaceBookIcon = mRev.ReadFixedString(num4);
+                int faceBookNameLength = mRev.ReadShort();
+                this.friendData.FaceBookName = mRev.ReadFixedString(faceBookNameLength);
+                int faceBookIconLength = mRev.ReadShort();
+                this.friendData.FaceBookIcon = mRev.ReadFixedString(faceBookIconLength);
             }
             catch (Exception exception)
             {

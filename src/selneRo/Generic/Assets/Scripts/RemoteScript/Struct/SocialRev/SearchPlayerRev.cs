@@ -24,8 +24,8 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.SocialRev
             try
             {
                 // The count is one byte, so one packet holds at most 255 results.
-                int num = mRev.ReadByte();
-                for (int i = 0; i < num; i++)
+                int playerCount = mRev.ReadByte();
+                for (int i = 0; i < playerCount; i++)
                 {
                     FriendData data = new FriendData();
                     data.CharID = mRev.ReadInt();
@@ -35,10 +35,10 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.SocialRev
 					data.GodValue = mRev.ReadInt();
                     data.CharIcon = mRev.ReadInt();
                     data.CurrentStatus = (FriendStatus)mRev.ReadByte();
-                    int len1 = mRev.ReadShort();
-                    data.FriendName = mRev.ReadFixedString(len1);
-                    int len2 = mRev.ReadShort();
-                    data.BelongServer = mRev.ReadFixedString(len2);
+                    int friendNameLength = mRev.ReadShort();
+                    data.FriendName = mRev.ReadFixedString(friendNameLength);
+                    int serverNameLength = mRev.ReadShort();
+                    data.BelongServer = mRev.ReadFixedString(serverNameLength);
                     data.Level = mRev.ReadShort();
                     data.HonorValue = mRev.ReadShort();
 					data.HeadFrame = mRev.ReadInt();

@@ -22,8 +22,8 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.SocialRev
             try
             {
                 // The count is one byte, so a packet holds at most 255 entries.
-                int num = mRev.ReadByte();
-                for (int i = 0; i < num; i++)
+                int applyCount = mRev.ReadByte();
+                for (int i = 0; i < applyCount; i++)
                 {
                     FriendData data = new FriendData();
                     data.CharID = mRev.ReadInt();
@@ -32,10 +32,10 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.SocialRev
                     // IsChecked sits between honor and head frame.
                     data.ladderValue = mRev.ReadInt();
                     data.CharIcon = mRev.ReadInt();
-                    int len1 = mRev.ReadShort();
-                    data.FriendName = mRev.ReadFixedString(len1);
-                    int len2 = mRev.ReadShort();
-                    data.BelongServer = mRev.ReadFixedString(len2);
+                    int friendNameLength = mRev.ReadShort();
+                    data.FriendName = mRev.ReadFixedString(friendNameLength);
+                    int serverNameLength = mRev.ReadShort();
+                    data.BelongServer = mRev.ReadFixedString(serverNameLength);
                     data.Level = mRev.ReadShort();
                     data.HonorValue = mRev.ReadShort();
                     data.IsChecked = mRev.ReadByte();

@@ -25,9 +25,9 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.SocialRev
             try
             {
                 // The count is one byte, so a packet holds at most 255 friends.
-                int num = mRev.ReadByte();
+                int friendCount = mRev.ReadByte();
 
-                for (int i = 0; i < num; i++)
+                for (int i = 0; i < friendCount; i++)
                 {
                     FriendData data = new FriendData();
                     data.CharID = mRev.ReadInt();
@@ -39,10 +39,10 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.SocialRev
                     data.CurrentStatus = (FriendStatus)mRev.ReadByte();
                     data.CharIcon = mRev.ReadInt();
 
-                    int len1 = mRev.ReadShort();
-                    data.FriendName = mRev.ReadFixedString(len1);
-                    int len2 = mRev.ReadShort();
-                    data.BelongServer = mRev.ReadFixedString(len2);
+                    int friendNameLength = mRev.ReadShort();
+                    data.FriendName = mRev.ReadFixedString(friendNameLength);
+                    int serverNameLength = mRev.ReadShort();
+                    data.BelongServer = mRev.ReadFixedString(serverNameLength);
 
                     data.Level = mRev.ReadShort();
                     data.HonorValue = mRev.ReadShort();
@@ -54,10 +54,10 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.SocialRev
                     data.obID = mRev.ReadInt();
                     data.corpsIconID = mRev.ReadInt();
                     data.corpsServerID = mRev.ReadShort();
-                    int len3 = mRev.ReadShort();
-                    data.FaceBookName = mRev.ReadFixedString(len3);
-                    int len4 = mRev.ReadShort();
-                    data.FaceBookIcon = mRev.ReadFixedString(len4);
+                    int faceBookNameLength = mRev.ReadShort();
+                    data.FaceBookName = mRev.ReadFixedString(faceBookNameLength);
+                    int faceBookIconLength = mRev.ReadShort();
+                    data.FaceBookIcon = mRev.ReadFixedString(faceBookIconLength);
 
                     friendList.Add(data);
                 }

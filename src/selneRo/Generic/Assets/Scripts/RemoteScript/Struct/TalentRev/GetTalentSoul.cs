@@ -39,8 +39,8 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.TalentRev
             try
             {
                 // The count is a short, followed by an int id and an int count per entry.
-                int num = mRev.ReadShort();
-                for (int i = 0; i < num; i++ )
+                int stoneEntryCount = mRev.ReadShort();
+                for (int i = 0; i < stoneEntryCount; i++ )
                 {
                     int stoneId = mRev.ReadInt();
                     int count = mRev.ReadInt();

@@ -29,8 +29,8 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataRev
             try
             {
                 // The count is an int here, unlike the short counts used elsewhere.
-                int num = mRev.ReadInt();
-                for (int i = 0; i < num; ++i)
+                int battleInfoCount = mRev.ReadInt();
+                for (int i = 0; i < battleInfoCount; ++i)
                 {
                     STBattleInfo info;
                     info.id = mRev.ReadInt();

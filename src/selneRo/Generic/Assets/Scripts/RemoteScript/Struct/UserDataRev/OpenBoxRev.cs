@@ -20,8 +20,8 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataRev
 				{
 					this.itemList = new List<BoxItemParam>();
 					// The item count is one byte, so a box holds at most 255 entries.
-					int num = (int)mRev.ReadByte();
-					for (int i = 0; i < num; i++)
+					int boxItemCount = (int)mRev.ReadByte();
+					for (int i = 0; i < boxItemCount; i++)
 					{
 						BoxItemParam item = new BoxItemParam();
 						item.ItemTemplateID = (int)mRev.ReadInt();

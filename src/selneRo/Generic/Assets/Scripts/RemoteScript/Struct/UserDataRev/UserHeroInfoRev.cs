@@ -58,8 +58,8 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataRev
                     mHeroStoreLevel.Add(storeLevel);
                     int hero_usetime = mRev.ReadInt();
                     List<int> activeTalentList = new List<int>();
-                    int count2 = mRev.ReadShort();
-                    for (int j = 0; j < count2; ++j)
+                    int talentCount = mRev.ReadShort();
+                    for (int j = 0; j < talentCount; ++j)
                     {
                         int talent = mRev.ReadInt();
                         activeTalentList.Add(talent);

@@ -64,22 +64,22 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataSend
                 send.WriteBString(deviceId);
 
                 //bit 0 - 断线重连(0 登陆，1 重连) bit 1 - isPad（0 手机，1是pad）bit2 - 模拟器标记
-                byte flag = 0;
+                byte loginFlags = 0;
                 if (TSingleton<RemoteManager>.GetInstance().BReConnected)
                 {
-                    flag = (byte)(flag | (byte)0x01);
+                    loginFlags = (byte)(loginFlags | (byte)0x01);
                 }
                 if (isPad == 1)
                 {
-                    flag = (byte)(flag | (byte)0x02);
+                    loginFlags = (byte)(loginFlags | (byte)0x02);
                 }
 
                 if (isSimple == 1)
                 {
-                    flag = (byte)(flag | (byte)0x04);
+                    loginFlags = (byte)(loginFlags | (byte)0x04);
                 }
 
-                send.WriteByte(flag);
+                send.WriteByte(loginFlags);
                 send.WriteUnshort(resVer);
                 send.WriteBString(deviceToken);
                 send.WriteInt(deviceScore);
