@@ -235,30 +235,30 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev
 
             // Each delegate ignores the current value and replaces it outright. The numeric keys
             // are the ids the reporter data stores the values under.
-            TSingleton<LevelInfoManager>.GetInstance().CurrentCombatReporterData.ModifyValue(1001, delegate(int current) { return _get_exp; });
-            TSingleton<LevelInfoManager>.GetInstance().CurrentCombatReporterData.ModifyValue(1002, delegate(int current) { return _get_gold; });//功勋
-            TSingleton<LevelInfoManager>.GetInstance().CurrentCombatReporterData.ModifyValue(1003, delegate(int current) { return _get_FWExp; });
-            TSingleton<LevelInfoManager>.GetInstance().CurrentCombatReporterData.ModifyValue(1004, delegate(int current) { return _gLevel; });
-            TSingleton<LevelInfoManager>.GetInstance().CurrentCombatReporterData.ModifyValue(1007, delegate(int current) { return _iResult; });
-            TSingleton<LevelInfoManager>.GetInstance().CurrentCombatReporterData.ModifyValue(1008, delegate(int current) { return _byteWinReason; });
-            TSingleton<LevelInfoManager>.GetInstance().CurrentCombatReporterData.ModifyValue(1009, delegate(int current) { return _iNum; });
-            TSingleton<LevelInfoManager>.GetInstance().CurrentCombatReporterData.ModifyValue(1010, delegate(int current) { return _iHonorValue; });   //荣誉
-            TSingleton<LevelInfoManager>.GetInstance().CurrentCombatReporterData.ModifyValue(7, delegate(int current) { return _iOurTeamKillHeroNum; });
-            TSingleton<LevelInfoManager>.GetInstance().CurrentCombatReporterData.ModifyValue(8, delegate(int current) { return _iEnemyTeamKillHeroNum; });
-            TSingleton<LevelInfoManager>.GetInstance().CurrentCombatReporterData.ModifyValue(1011, delegate(int current) { return _iCostPower; });//体力
-            TSingleton<LevelInfoManager>.GetInstance().CurrentCombatReporterData.ModifyValue(1012, delegate(int current) { return mGodHonor; });//神域荣誉
-            TSingleton<LevelInfoManager>.GetInstance().CurrentCombatReporterData.ModifyValue(1013, delegate(int current) { return mGodStone; });
-            TSingleton<LevelInfoManager>.GetInstance().CurrentCombatReporterData.ModifyValue(9, delegate(int current) { return mAttack; });
-            TSingleton<LevelInfoManager>.GetInstance().CurrentCombatReporterData.ModifyValue(10, delegate(int current) { return mDamage; });
-            TSingleton<LevelInfoManager>.GetInstance().CurrentCombatReporterData.ModifyValue(11, delegate(int current) { return mBattleTime; });
-            TSingleton<LevelInfoManager>.GetInstance().CurrentCombatReporterData.ModifyValue(1014, delegate(int current) { return mGodPower; });
+            TSingleton<LevelInfoManager>.GetInstance().CurrentCombatReporterData.ModifyValue((int)COMBAT_REPORTER_DATA_ENM.EXP_GET, delegate(int current) { return _get_exp; });
+            TSingleton<LevelInfoManager>.GetInstance().CurrentCombatReporterData.ModifyValue((int)COMBAT_REPORTER_DATA_ENM.GOLD_GET, delegate(int current) { return _get_gold; });//功勋
+            TSingleton<LevelInfoManager>.GetInstance().CurrentCombatReporterData.ModifyValue((int)COMBAT_REPORTER_DATA_ENM.SCORE_GET, delegate(int current) { return _get_FWExp; });
+            TSingleton<LevelInfoManager>.GetInstance().CurrentCombatReporterData.ModifyValue((int)COMBAT_REPORTER_DATA_ENM.G_LEVEL, delegate(int current) { return _gLevel; });
+            TSingleton<LevelInfoManager>.GetInstance().CurrentCombatReporterData.ModifyValue((int)COMBAT_REPORTER_DATA_ENM.COMBAT_RESULT, delegate(int current) { return _iResult; });
+            TSingleton<LevelInfoManager>.GetInstance().CurrentCombatReporterData.ModifyValue((int)COMBAT_REPORTER_DATA_ENM.COMBAT_END_REASON, delegate(int current) { return _byteWinReason; });
+            TSingleton<LevelInfoManager>.GetInstance().CurrentCombatReporterData.ModifyValue((int)COMBAT_REPORTER_DATA_ENM.COMBAT_KILL_NUM, delegate(int current) { return _iNum; });
+            TSingleton<LevelInfoManager>.GetInstance().CurrentCombatReporterData.ModifyValue((int)COMBAT_REPORTER_DATA_ENM.COMBAT_HORNO_CHANGE, delegate(int current) { return _iHonorValue; });   //荣誉
+            TSingleton<LevelInfoManager>.GetInstance().CurrentCombatReporterData.ModifyValue((int)COMBAT_REPORTER_DATA_ENM.OUR_TEAM_KILL_HERO_NUM, delegate(int current) { return _iOurTeamKillHeroNum; });
+            TSingleton<LevelInfoManager>.GetInstance().CurrentCombatReporterData.ModifyValue((int)COMBAT_REPORTER_DATA_ENM.ENEMY_TEAM_KILL_HERO_NUM, delegate(int current) { return _iEnemyTeamKillHeroNum; });
+            TSingleton<LevelInfoManager>.GetInstance().CurrentCombatReporterData.ModifyValue((int)COMBAT_REPORTER_DATA_ENM.USER_POWER_CHANGE, delegate(int current) { return _iCostPower; });//体力
+            TSingleton<LevelInfoManager>.GetInstance().CurrentCombatReporterData.ModifyValue((int)COMBAT_REPORTER_DATA_ENM.USER_GOD_HONOR_CHANGE, delegate(int current) { return mGodHonor; });//神域荣誉
+            TSingleton<LevelInfoManager>.GetInstance().CurrentCombatReporterData.ModifyValue((int)COMBAT_REPORTER_DATA_ENM.USER_GOD_STONE_CHANGE, delegate(int current) { return mGodStone; });
+            TSingleton<LevelInfoManager>.GetInstance().CurrentCombatReporterData.ModifyValue((int)COMBAT_REPORTER_DATA_ENM.TOTAL_ATTACK, delegate(int current) { return mAttack; });
+            TSingleton<LevelInfoManager>.GetInstance().CurrentCombatReporterData.ModifyValue((int)COMBAT_REPORTER_DATA_ENM.TOTAL_DAMAGE, delegate(int current) { return mDamage; });
+            TSingleton<LevelInfoManager>.GetInstance().CurrentCombatReporterData.ModifyValue((int)COMBAT_REPORTER_DATA_ENM.BATTLE_TIME, delegate(int current) { return mBattleTime; });
+            TSingleton<LevelInfoManager>.GetInstance().CurrentCombatReporterData.ModifyValue((int)COMBAT_REPORTER_DATA_ENM.USER_GOD_POWER_CHANGE, delegate(int current) { return mGodPower; });
             // The battle-times counter is raised only for one-versus-one matches.
             if (TSingleton<CombatDataRemoteManager>.GetInstance().TeamMode == CombatTeamMode.CTM_OneVsOne)//战胜奖励
             {
-                TSingleton<UserData>.GetInstance().OnServerNotifyUpdateUserProperty(100001, TSingleton<UserData>.GetInstance().charBattleTimes + 1);
+                TSingleton<UserData>.GetInstance().OnServerNotifyUpdateUserProperty((int)UserData.USERDATETYPE.CHAR_BATTLE_TIME, TSingleton<UserData>.GetInstance().charBattleTimes + 1);
             }
             TSingleton<LevelInfoManager>.GetInstance().CurrentCombatReporterData.isCorpsTeam = mIsCorpsTeam;
-            TSingleton<LevelInfoManager>.GetInstance().CurrentCombatReporterData.ModifyValue(1015, delegate(int current) { return mCorpsScore; });
+            TSingleton<LevelInfoManager>.GetInstance().CurrentCombatReporterData.ModifyValue((int)COMBAT_REPORTER_DATA_ENM.USER_CORPS_SCORE_CHANGE, delegate(int current) { return mCorpsScore; });
             TSingleton<LevelInfoManager>.GetInstance().CurrentCombatReporterData.coinTimes = mCoinTimes;
             TSingleton<LevelInfoManager>.GetInstance().CurrentCombatReporterData.activityAwardTimes = mActivityAwardTimes;
             TSingleton<LevelInfoManager>.GetInstance().CurrentCombatReporterData.MVPCharID = mMvpCharId;

@@ -64,7 +64,7 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataRev
 
             // Bumps the local battle count by one, for example 7 becomes 8; the property id 100001
             // is passed as is.
-            TSingleton<UserData>.GetInstance().OnServerNotifyUpdateUserProperty(100001, TSingleton<UserData>.GetInstance().charBattleTimes + 1);
+            TSingleton<UserData>.GetInstance().OnServerNotifyUpdateUserProperty((int)UserData.USERDATETYPE.CHAR_BATTLE_TIME, TSingleton<UserData>.GetInstance().charBattleTimes + 1);
         }
 
         public bool ShouldInvoke()
