@@ -10,6 +10,7 @@ using selneRo.Project.Assets.Scripts.OB;
 using selneRo.Projec.Assets.Scripts.GameLogic.GameStrategy;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
+using xGameData.Charactor;
 
 
 namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev
@@ -43,11 +44,11 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev
         {
             // This check is not in the else chain below, so a level-up notice is handled
             // separately from the attribute overwrite list.
-            if(attribute_enum == 2004)
+            if(attribute_enum == (int)CharactorDataDefine.EACTORDATA.ACTORDATA2004)
             {
                 CombatStrategy.GetInstance().OnServerNotifyLevelup(actor_instanceID, attribute_value);
             }
-            if (attribute_enum == 2541)
+            if (attribute_enum == (int)CharactorDataDefine.EACTORDATA.ACTORDATA2541)
             {
                 DynamicCharactor charactor = DynamicCharactorMgr.GetInstance().FindCharactor(actor_instanceID);
                 if (null == charactor)
@@ -61,7 +62,7 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev
                     return attribute_value;
                 });
             }
-            else if (attribute_enum == 2101)
+            else if (attribute_enum == (int)CharactorDataDefine.EACTORDATA.ACTORDATA2101)
             {
                 DynamicCharactor charactor = DynamicCharactorMgr.GetInstance().FindCharactor(actor_instanceID);
                 if (null == charactor)
@@ -73,7 +74,7 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev
                     return attribute_value;
                 });
             }
-            else if (attribute_enum == 2105)
+            else if (attribute_enum == (int)CharactorDataDefine.EACTORDATA.ACTORDATA2105)
             {
                 DynamicCharactor charactor = DynamicCharactorMgr.GetInstance().FindCharactor(actor_instanceID);
                 if (null == charactor)
@@ -85,7 +86,7 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev
                     return attribute_value;
                 });
             }
-            else if (attribute_enum == 2201)
+            else if (attribute_enum == (int)CharactorDataDefine.EACTORDATA.ACTORDATA2201)
             {
                 DynamicCharactor charactor = DynamicCharactorMgr.GetInstance().FindCharactor(actor_instanceID);
                 if (null == charactor)
@@ -97,7 +98,7 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev
                     return attribute_value;
                 });
             }
-            else if (attribute_enum == 2205)
+            else if (attribute_enum == (int)CharactorDataDefine.EACTORDATA.ACTORDATA2205)
             {
                 DynamicCharactor charactor = DynamicCharactorMgr.GetInstance().FindCharactor(actor_instanceID);
                 if (null == charactor)
@@ -109,7 +110,7 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev
                     return attribute_value;
                 });
             }
-            else if (attribute_enum == 2301)
+            else if (attribute_enum == (int)CharactorDataDefine.EACTORDATA.ACTORDATA2301)
             {
                 DynamicCharactor charactor = DynamicCharactorMgr.GetInstance().FindCharactor(actor_instanceID);
                 if (null == charactor)
@@ -121,7 +122,7 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev
                     return attribute_value;
                 });
             }
-            else if (attribute_enum == 2303)
+            else if (attribute_enum == (int)CharactorDataDefine.EACTORDATA.ACTORDATA2303)
             {
                 DynamicCharactor charactor = DynamicCharactorMgr.GetInstance().FindCharactor(actor_instanceID);
                 if (null == charactor)
@@ -133,7 +134,7 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev
                     return attribute_value;
                 });
             }
-            else if (attribute_enum == 2005)
+            else if (attribute_enum == (int)CharactorDataDefine.EACTORDATA.ACTORDATA2005)
             {
                 DynamicCharactor charactor = DynamicCharactorMgr.GetInstance().FindCharactor(actor_instanceID);
                 if (null == charactor)
@@ -145,7 +146,7 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev
                     return attribute_value;
                 });
             }
-            else if (attribute_enum == 2551)
+            else if (attribute_enum == (int)CharactorDataDefine.EACTORDATA.ACTORDATA2551)
             {
                 DynamicCharactor charactor = DynamicCharactorMgr.GetInstance().FindCharactor(actor_instanceID);
                 if (null == charactor)
