@@ -42,7 +42,7 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct
                 {
                     // Sent with no payload; this main protocol number is the store refresh
                     // request.
-                    TSingleton<Project.Assets.Scripts.RemoteScript.NetManager>.GetInstance().SendToSeverMainProtcol(79, null);
+                    TSingleton<Project.Assets.Scripts.RemoteScript.NetManager>.GetInstance().SendToSeverMainProtcol((short)Project.Assets.Scripts.RemoteScript.EPlayerSubProtcol.USER_STORE_CONFIG, null);
                 }
             }
             else if (updateType == 1)

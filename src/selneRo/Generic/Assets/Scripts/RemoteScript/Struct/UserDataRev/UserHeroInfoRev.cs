@@ -128,15 +128,15 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataRev
             // this flag to tell a first login from a refresh.
             TSingleton<UserData>.GetInstance().UserLoginState = true;
             TSingleton<PackageSystem>.GetInstance().chargeMgr.RequestPackageState();
-            TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol(58, null);
-            TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol(210, null);
-            TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol(61, null);
+            TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol((short)EPlayerSubProtcol.USER_REQUEST_SHAPE_FRAME, null);
+            TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol((short)EPlayerSubProtcol.WEAPON_UP_LV_CONFIGURATION, null);
+            TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol((short)EPlayerSubProtcol.USER_REQUEST_WEAPON, null);
             TSingleton<GemSystem>.GetInstance().itemMgr.RequestOwnGem();
             TSingleton<GemSystem>.GetInstance().pageMgr.RequestGemPageList();
             TSingleton<MailSystem>.GetInstance().RequestUpdateMailList(MailType.Default);
             TSingleton<CorpsSystem>.GetInstance().RequestJoinCorpsApplyList();
-            TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol(79, null);
-            TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol(77, null);
+            TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol((short)EPlayerSubProtcol.USER_STORE_CONFIG, null);
+            TSingleton<NetManager>.GetInstance().SendToSeverMainProtcol((short)EPlayerSubProtcol.USER_CHARGE_CONFIG_DATA, null);
             TSingleton<InscriptionSystem>.GetInstance().polishMgr.RequestPolishPriceConfig();
             TSingleton<PackageSystem>.GetInstance().everydayTaskMgr.RequestEverydayTaskAwardConfig();
             TSingleton<selneRo.GameLogic.ConfigFile.ServerConfigFileManager>.GetInstance().everydayTaskConfigMgr.RequestTaskConfig();
