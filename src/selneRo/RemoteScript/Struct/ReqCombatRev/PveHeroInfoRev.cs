@@ -50,7 +50,7 @@ namespace selneRo.RemoteScript.Struct.ReqCombatRev
                     {
                         // Uses the first entry of the selected-skin list, so the list must not be
                         // empty here.
-                        _skinId = (int)TSingleton<UserData>.GetInstance().selectedheroListskin[0];
+                        _skinId = TSingleton<UserData>.GetInstance().selectedheroListskin[0];
                         useWeaponID = TSingleton<UserData>.GetInstance().WeaponData.CurCombatSelectWeaponID;
                         TSingleton<UserData>.GetInstance().WeaponData.CurCombatSelectWeaponID = 0;
                         TSingleton<UserDataSaveMgr>.GetInstance().SaveHeroSelectSkin(_heroid, _skinId);

@@ -24,12 +24,12 @@ namespace selneRo.RemoteScript.Struct.UserDataRev
             {
                 this.itemList = new List<ItemSuitParam>();
                 this.itemList.Clear();
-                this.ItemIDAgo = (int)mRev.ReadInt();
+                this.ItemIDAgo = mRev.ReadInt();
                 // The item count is one byte, so a batch holds at most 255 items.
                 for (byte itemNum = mRev.ReadByte(), i = 0; i < itemNum; i++)
                 {
-                    this.itemID = (int)mRev.ReadInt();
-                    this.itemCount = (int)mRev.ReadInt();
+                    this.itemID = mRev.ReadInt();
+                    this.itemCount = mRev.ReadInt();
                     this.limitedTime = mRev.ReadInt();
 
                     // ItemIDAgo is cleared when any gained item has the same id, so the UI only

@@ -17,7 +17,7 @@ namespace selneRo.RemoteScript.Struct.UserDataRev
         {
             try
             {
-                this.result = (int)mRev.ReadInt();
+                this.result = mRev.ReadInt();
             }
             catch (Exception sock)
             {

@@ -26,8 +26,8 @@ namespace selneRo.RemoteScript.Struct.UserDataRev
                 for (int i = 0; i < count; i++)
                 {
                     ChipStoreInfo box = new ChipStoreInfo();
-                    box.key = (int)mRev.ReadInt();
-                    box.version = (int)mRev.ReadInt();
+                    box.key = mRev.ReadInt();
+                    box.version = mRev.ReadInt();
                     box.strBeginTime = mRev.ReadBString();
                     box.strEndTime = mRev.ReadBString();
                     box.strItemList = mRev.ReadBString();

@@ -18,11 +18,11 @@ namespace selneRo.RemoteScript.Struct.UserDataRev
         {
             try
             {
-                this.result = (int)mRev.ReadInt();
+                this.result = mRev.ReadInt();
                 // On failure no item id is sent, so reading it anyway would run past the message.
                 if(result == 0)
                 {
-                    this.itemId = (int)mRev.ReadInt();
+                    this.itemId = mRev.ReadInt();
                 }
             }
             catch (Exception sock)

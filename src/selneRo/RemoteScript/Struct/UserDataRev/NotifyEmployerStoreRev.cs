@@ -20,8 +20,8 @@ namespace selneRo.RemoteScript.Struct.UserDataRev
 				for (int i = 0; i < storeCount; i++)
 				{
 					EmployerStoreInfo item = new EmployerStoreInfo();
-					item.key = (int)mRev.ReadInt();
-					item.version = (int)mRev.ReadInt();
+					item.key = mRev.ReadInt();
+					item.version = mRev.ReadInt();
 					item.strItemList = mRev.ReadBString();
 					this.list.Add(item);
 				}

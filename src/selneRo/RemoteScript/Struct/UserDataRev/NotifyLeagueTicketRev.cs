@@ -18,7 +18,7 @@ namespace selneRo.RemoteScript.Struct.UserDataRev
 				short ticketEntryCount = mRev.ReadShort();
 				for (int i = 0; i < (int)ticketEntryCount; i++)
 				{
-					LeagueTicketInfo leagueTicketInfo = new LeagueTicketInfo((int)mRev.ReadInt());
+					LeagueTicketInfo leagueTicketInfo = new LeagueTicketInfo(mRev.ReadInt());
 					// The ticket count is one byte on the wire, so it holds at most 255.
 					leagueTicketInfo.ticketCount = mRev.ReadByte();
 					this.ticketList.Add(leagueTicketInfo);

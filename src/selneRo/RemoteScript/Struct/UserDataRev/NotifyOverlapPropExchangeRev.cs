@@ -13,10 +13,10 @@ namespace selneRo.RemoteScript.Struct.UserDataRev
 			{
 				// Reset so no field from an earlier message survives if reading stops partway.
 				this.data = default(OverlapPropExchangeParam);
-				this.data.oldItemID = (int)mRev.ReadInt();
-				this.data.oldItemCount = (int)mRev.ReadInt();
-				this.data.newItemID = (int)mRev.ReadInt();
-				this.data.newItemCount = (int)mRev.ReadInt();
+				this.data.oldItemID = mRev.ReadInt();
+				this.data.oldItemCount = mRev.ReadInt();
+				this.data.newItemID = mRev.ReadInt();
+				this.data.newItemCount = mRev.ReadInt();
 			}
 			catch (Exception ex)
 			{

@@ -16,7 +16,7 @@ namespace selneRo.RemoteScript.Struct.UserDataRev
 				int entryCount = (int)mRev.ReadShort();
 				for (int i = 0; i < entryCount; i++)
 				{
-					int itemId = (int)mRev.ReadInt();
+					int itemId = mRev.ReadInt();
 					RecommendStoreItem recommendStoreItem = this.GetStoreItem(itemId);
 					// Entries that repeat an item ID merge into one item, which gathers one tag
 					// per entry; the last sort value read wins.
@@ -27,8 +27,8 @@ namespace selneRo.RemoteScript.Struct.UserDataRev
 					}
 					// The tag comes before the sort value on the wire, so it is read into a local
 					// first.
-					int rawTag = (int)mRev.ReadInt();
-					recommendStoreItem.sort = (int)mRev.ReadInt();
+					int rawTag = mRev.ReadInt();
+					recommendStoreItem.sort = mRev.ReadInt();
 					// The raw int is cast to the tag enum with no range check.
 					StoreItemTagInfo storeItemTagInfo = new StoreItemTagInfo((BaseStoreItem.Tag)rawTag);
 					storeItemTagInfo.strStartTime = mRev.ReadBString();

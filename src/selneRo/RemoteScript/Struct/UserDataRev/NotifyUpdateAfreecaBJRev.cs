@@ -11,7 +11,7 @@ namespace selneRo.RemoteScript.Struct.UserDataRev
 			bool result;
 			try
 			{
-				this.result = (int)mRev.ReadInt();
+				this.result = mRev.ReadInt();
 			}
 			catch (Exception ex)
 			{

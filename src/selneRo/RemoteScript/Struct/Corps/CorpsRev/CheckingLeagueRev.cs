@@ -31,7 +31,7 @@ namespace selneRo.RemoteScript.Struct.Corps.CorpsRev
         public void Invoke()
         {
             // The raw check result goes to the UI unchanged.
-            UILogicManager.GetInstance( ).RaiseUIEvent( selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.UILogicEvent_Notify_CorpsLeagueCheckResult, (int)checkResult );
+            UILogicManager.GetInstance( ).RaiseUIEvent( selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.UILogicEvent_Notify_CorpsLeagueCheckResult, checkResult );
         }
 
         public bool ShouldInvoke()

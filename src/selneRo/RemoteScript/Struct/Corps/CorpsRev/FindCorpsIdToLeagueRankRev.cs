@@ -23,7 +23,7 @@ namespace selneRo.RemoteScript.Struct.Corps.CorpsRev
                 rankInfo.corpsId = mRev.ReadInt();
                 rankInfo.corpsIcon = mRev.ReadInt();
                 // The short is cast because serverId is held as a short.
-                rankInfo.serverId = (short)mRev.ReadShort();
+                rankInfo.serverId = mRev.ReadShort();
                 rankInfo.corpsName = mRev.ReadBString();
                 rankInfo.integral = mRev.ReadInt();
                 rankInfo.victoryCount = mRev.ReadInt();

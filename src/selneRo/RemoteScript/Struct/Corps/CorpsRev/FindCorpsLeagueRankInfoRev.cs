@@ -30,7 +30,7 @@ namespace selneRo.RemoteScript.Struct.Corps.CorpsRev
                     info.matchId = matchId;
                     info.corpsId = mRev.ReadInt();
                     info.corpsIcon = mRev.ReadInt();
-                    info.serverId = (short)mRev.ReadShort();
+                    info.serverId = mRev.ReadShort();
                     info.corpsName = mRev.ReadBString();
                     info.integral = mRev.ReadInt();
                     info.victoryCount = mRev.ReadInt();
