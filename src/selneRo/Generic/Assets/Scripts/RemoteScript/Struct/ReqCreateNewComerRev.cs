@@ -13,7 +13,7 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct
 			bool result;
 			try
 			{
-				this.result = (int)mRev.ReadInt();
+				this.result = mRev.ReadInt();
 				// A name is only sent for result 1, and name keeps its previous value otherwise.
 				if (this.result == 1)
 				{

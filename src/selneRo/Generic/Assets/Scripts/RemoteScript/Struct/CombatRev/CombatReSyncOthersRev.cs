@@ -211,7 +211,7 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev
                     {
                         if (charactor.Alive.Value)
                         {
-                            TSingleton<CombatStrategy>.GetInstance().OnServerNotifyDead((int)sInfo.Id, 0, 0, 0, 0, 0, 0, 0, 0, null, 0, true);
+                            TSingleton<CombatStrategy>.GetInstance().OnServerNotifyDead(sInfo.Id, 0, 0, 0, 0, 0, 0, 0, 0, null, 0, true);
                         }
                     }
 

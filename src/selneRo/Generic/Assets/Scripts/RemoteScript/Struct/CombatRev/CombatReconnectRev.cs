@@ -58,7 +58,7 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev
             // count. Reordering these reads would misalign the stream for every later field.
             int reconnect_Team_Count = mRev.ReadShort();
             teamInfos.Clear();
-            for (intRevCount = 0; intRevCount < (int)reconnect_Team_Count; intRevCount++)
+            for (intRevCount = 0; intRevCount < reconnect_Team_Count; intRevCount++)
             {
                 TeamInfo tRecordInfo = new TeamInfo(mRev);
                 // A repeated id is still parsed so the stream stays aligned, but only the first
@@ -74,7 +74,7 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev
             // The count variable is reused for the unit block. Every record in this block is read
             // as SoliderUnitInfo, including the entries that carry hero data.
             reconnect_Team_Count = mRev.ReadShort();
-            for (intRevCount = 0; intRevCount < (int)reconnect_Team_Count; intRevCount++)
+            for (intRevCount = 0; intRevCount < reconnect_Team_Count; intRevCount++)
             {
                 SoliderUnitInfo tRecordInfo = new SoliderUnitInfo(mRev);
                 // Duplicate unit ids keep the first record. The later one has already been
@@ -88,7 +88,7 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev
 
             BoxInfos.Clear();
             reconnect_Team_Count = mRev.ReadShort();
-            for (intRevCount = 0; intRevCount < (int)reconnect_Team_Count; intRevCount++)
+            for (intRevCount = 0; intRevCount < reconnect_Team_Count; intRevCount++)
             {
                 PickUpBoxUnit tRecordInfo = new PickUpBoxUnit(mRev);
                 // Boxes are keyed by instance id, and duplicates are skipped in the same way.
@@ -503,7 +503,7 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev
                     DynamicCharactor charactor = DynamicCharactorMgr.GetInstance().FindCharactor(tUnitState.Id);
                     if (charactor == null)
                     {
-                        charactor = CharactorHelper.OnServerNotifySpawnRole(tUnitState.Id, tUnitState.RoleId, (int)tUnitState.SpawnPoint, (int)tUnitState.SpawnPoint, tUnitState.TeamId, 0);
+                        charactor = CharactorHelper.OnServerNotifySpawnRole(tUnitState.Id, tUnitState.RoleId, tUnitState.SpawnPoint, tUnitState.SpawnPoint, tUnitState.TeamId, 0);
                     }
 
                     if (charactor == null)

@@ -69,9 +69,9 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev
                 itemInstanceId = 0;
             }
             // Updates for unknown bags or out of range slots are dropped.
-            if (playerBag != null && playerBag.getSlot((int)itemIndex) != null)
+            if (playerBag != null && playerBag.getSlot(itemIndex) != null)
             {
-                playerBag.getSlot((int)itemIndex).OnServerNotifyUpdateSlot(this);
+                playerBag.getSlot(itemIndex).OnServerNotifyUpdateSlot(this);
             }
         }
 

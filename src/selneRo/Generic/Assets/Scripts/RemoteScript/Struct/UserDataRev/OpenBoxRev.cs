@@ -14,7 +14,7 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataRev
 			bool result;
 			try
 			{
-				this.result = (int)mRev.ReadInt();
+				this.result = mRev.ReadInt();
 				// Items follow only when the result is zero, so on failure itemList stays null.
 				if (this.result == 0)
 				{
@@ -24,8 +24,8 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataRev
 					for (int i = 0; i < boxItemCount; i++)
 					{
 						BoxItemParam item = new BoxItemParam();
-						item.ItemTemplateID = (int)mRev.ReadInt();
-						item.ItemCount = (int)mRev.ReadInt();
+						item.ItemTemplateID = mRev.ReadInt();
+						item.ItemCount = mRev.ReadInt();
 						this.itemList.Add(item);
 					}
 				}

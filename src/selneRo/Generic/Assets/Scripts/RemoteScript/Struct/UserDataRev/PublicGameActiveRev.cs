@@ -12,7 +12,7 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataRev
 			bool result;
 			try
 			{
-				this._result = (int)mRev.ReadInt();
+				this._result = mRev.ReadInt();
 			}
 			catch (Exception ex)
 			{

@@ -15,7 +15,7 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataRev
 			{
 				this._type = (int)mRev.ReadByte();
 				this._strUrl = mRev.ReadBString();
-				this._updateListVer = (int)mRev.ReadInt();
+				this._updateListVer = mRev.ReadInt();
 				this._updateListUrl = mRev.ReadBString();
 				this._newUpdateListUrl = mRev.ReadBString();
 				string value = string.Empty;

@@ -67,16 +67,16 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataSend
                 byte loginFlags = 0;
                 if (TSingleton<RemoteManager>.GetInstance().BReConnected)
                 {
-                    loginFlags = (byte)(loginFlags | (byte)0x01);
+                    loginFlags = (byte)(loginFlags | 0x01);
                 }
                 if (isPad == 1)
                 {
-                    loginFlags = (byte)(loginFlags | (byte)0x02);
+                    loginFlags = (byte)(loginFlags | 0x02);
                 }
 
                 if (isSimple == 1)
                 {
-                    loginFlags = (byte)(loginFlags | (byte)0x04);
+                    loginFlags = (byte)(loginFlags | 0x04);
                 }
 
                 send.WriteByte(loginFlags);
