@@ -9,7 +9,6 @@ namespace selneRo.RemoteScript.Struct.UserDataRev
 	{
 		public bool Read(BaseStructRev mRev)
 		{
-			bool result;
 			try
 			{
 				// Cleared first so tickets from an earlier message do not pile up on a reused
@@ -27,11 +26,9 @@ namespace selneRo.RemoteScript.Struct.UserDataRev
 			catch (Exception ex)
 			{
 				ConnectProtocoolHelper.ReadError(this, ex);
-				result = false;
-				return result;
+				return false;
 			}
-			result = true;
-			return result;
+			return true;
 		}
 
 		public void Invoke()

@@ -8,7 +8,6 @@ namespace selneRo.RemoteScript.Struct.UserDataRev
 	{
 		public bool Read(BaseStructRev mRev)
 		{
-			bool result;
 			try
 			{
 				// Any byte other than 1 sets PvP, so 0 and 2 both mean PvP and only 1 means PvE.
@@ -17,11 +16,9 @@ namespace selneRo.RemoteScript.Struct.UserDataRev
 			catch (Exception ex)
 			{
 				ConnectProtocoolHelper.ReadError(this, ex);
-				result = false;
-				return result;
+				return false;
 			}
-			result = true;
-			return result;
+			return true;
 		}
 
 		public void Invoke()

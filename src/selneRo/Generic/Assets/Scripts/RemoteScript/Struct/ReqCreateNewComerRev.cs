@@ -10,7 +10,6 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct
 	{
 		public bool Read(BaseStructRev mRev)
 		{
-			bool result;
 			try
 			{
 				this.result = mRev.ReadInt();
@@ -23,11 +22,9 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct
 			catch (Exception ex)
 			{
 				ConnectProtocoolHelper.ReadError(this, ex);
-				result = false;
-				return result;
+				return false;
 			}
-			result = true;
-			return result;
+			return true;
 		}
 
 		public void Invoke()

@@ -6,7 +6,6 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataRev
 	{
 		public bool Read(BaseStructRev mRev)
 		{
-			bool result;
 			try
 			{
 				this.errorNum = mRev.ReadInt();
@@ -14,11 +13,9 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataRev
 			catch (Exception ex)
 			{
 				ConnectProtocoolHelper.ReadError(this, ex);
-				result = false;
-				return result;
+				return false;
 			}
-			result = true;
-			return result;
+			return true;
 		}
 
 		/// <summary>

@@ -8,7 +8,6 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataRev
 	{
 		public bool Read(BaseStructRev mRev)
 		{
-			bool result;
 			try
 			{
 				this._str = mRev.ReadBString();
@@ -16,11 +15,9 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataRev
 			catch (Exception ex)
 			{
 				ConnectProtocoolHelper.ReadError(this, ex);
-				result = false;
-				return result;
+				return false;
 			}
-			result = true;
-			return result;
+			return true;
 		}
 
 		public void Invoke()
