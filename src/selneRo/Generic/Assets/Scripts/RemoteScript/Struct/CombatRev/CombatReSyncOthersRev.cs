@@ -134,7 +134,7 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev
                         continue;
                     }
 
-                    if (charactor.staticData.RoleID == 46030)
+                    if (charactor.staticData.RoleID == MiniMap_God.godDragonRoleID)
                     {
                         TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.UILogicEvent_NotifyGodDragonDamage, null);
                     }

@@ -478,7 +478,7 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev
                 }
 
 				// Removing role 46030 also raises a UI damage notification.
-				if (charactor.staticData.RoleID == 46030)
+				if (charactor.staticData.RoleID == MiniMap_God.godDragonRoleID)
 				{
 					TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.UILogicEvent_NotifyGodDragonDamage, null);
 				}
