@@ -73,14 +73,14 @@ namespace selneRo.RemoteScript
                 }
                 else
                 {
-                    LevelConfig.TeamStatics ts;
-                    bool ret = LevelInfoManager.GetInstance().GetTeamStatics(LevelInfoManager.GetInstance().PlayerTeamID, out ts);
+                    LevelConfig.TeamStatics playerTeamStatics;
+                    bool ret = LevelInfoManager.GetInstance().GetTeamStatics(LevelInfoManager.GetInstance().PlayerTeamID, out playerTeamStatics);
 
-                    if (ret)   killP = ts.m_KillRoles[xGameData.Charactor.CharactorDataDefine.EACTORROLETYPE.HEROACTOR].Value;
+                    if (ret)   killP = playerTeamStatics.m_KillRoles[xGameData.Charactor.CharactorDataDefine.EACTORROLETYPE.HEROACTOR].Value;
 
-                    LevelConfig.TeamStatics ts1;
-                    ret = LevelInfoManager.GetInstance().GetTeamStatics(LevelInfoManager.GetInstance().EnmyTeamID, out ts1);
-                    if (ret) killE = ts1.m_KillRoles[xGameData.Charactor.CharactorDataDefine.EACTORROLETYPE.HEROACTOR].Value;
+                    LevelConfig.TeamStatics enemyTeamStatics;
+                    ret = LevelInfoManager.GetInstance().GetTeamStatics(LevelInfoManager.GetInstance().EnmyTeamID, out enemyTeamStatics);
+                    if (ret) killE = enemyTeamStatics.m_KillRoles[xGameData.Charactor.CharactorDataDefine.EACTORROLETYPE.HEROACTOR].Value;
                 }
 
                 DynamicCharactor dc = DynamicCharactorMgr.GetInstance().FindCharactor(LevelInfoManager.GetInstance().GetMainHeroID());

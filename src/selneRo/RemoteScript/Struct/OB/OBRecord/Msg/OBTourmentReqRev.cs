@@ -29,18 +29,18 @@ namespace selneRo.RemoteScript.Struct.OB.OBRecord.Msg
             // Clearing first means a repeated reply replaces the step's match-ups rather than
             // appending duplicates.
             obTourmentStep.m_TourmentInfoLst.Clear();
-            int c = mRev.ReadShort();
-            for (int i = 0; i < c; i++)
+            int matchCount = mRev.ReadShort();
+            for (int i = 0; i < matchCount; i++)
             {
                 OBTourmentInfo dInfo = new OBTourmentInfo();
                 dInfo.m_mode = mRev.ReadBString();
                 dInfo.m_Score[0] = mRev.ReadByte();
                 dInfo.m_Score[1] = mRev.ReadByte();
-                int p = mRev.ReadShort();
+                int recordCount = mRev.ReadShort();
                 // Each record is tagged with its step name so it can be shown outside the
                 // tournament view.
                 dInfo.Clear();
-                for (int j = 0; j < p; j++)
+                for (int j = 0; j < recordCount; j++)
                 {
                     CRecordInfo record = new CRecordInfo();
                     record.ReadFromMsg(mRev);

@@ -16,8 +16,8 @@ namespace selneRo.RemoteScript.Struct.OB.OBRecord.Msg
             TSingleton<OBTourment>.GetInstance().m_eType = (OBTourment.eOBTourmentType)mRev.ReadByte();
             // The step list is rebuilt from scratch on every reply.
             TSingleton<OBTourment>.GetInstance().m_lstTourmentStep.Clear();
-            int c = mRev.ReadShort();
-            for (int i = 0; i < c; i++)
+            int stepCount = mRev.ReadShort();
+            for (int i = 0; i < stepCount; i++)
             {
                 OBTourmentStep obTourmentSte = new OBTourmentStep();
                 obTourmentSte.m_iTime = mRev.ReadUnInt();
@@ -29,7 +29,7 @@ namespace selneRo.RemoteScript.Struct.OB.OBRecord.Msg
             // it counts as finished; for example, with times 100, 200 and 300 and a current time
             // of 200, the first two are finished.
             uint iCurrTime = mRev.ReadUnInt();
-            for (int j = 0; j < c; j++)
+            for (int j = 0; j < stepCount; j++)
             {
                 if (TSingleton<OBTourment>.GetInstance().m_lstTourmentStep[j].m_iTime <= iCurrTime)
                 {

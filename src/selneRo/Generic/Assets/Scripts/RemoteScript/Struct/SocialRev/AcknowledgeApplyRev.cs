@@ -86,9 +86,9 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.SocialRev
                     FriendSystem.Instance.AddFriend(this.friendData);
                     // The UI event is raised only if the application is still in the list, which
                     // avoids notifying twice for an application already handled.
-                    FriendData data = FriendSystem.Instance.ApplyList.Find((data2) =>
+                    FriendData data = FriendSystem.Instance.ApplyList.Find((pendingApply) =>
                     {
-                        return data2.CharID == this.charId;
+                        return pendingApply.CharID == this.charId;
 
                     });
                     if (data != null)
@@ -100,9 +100,9 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.SocialRev
                 }
                 else
                 {
-                    FriendData data = FriendSystem.Instance.ApplyList.Find((data2) =>
+                    FriendData data = FriendSystem.Instance.ApplyList.Find((pendingApply) =>
                     {
-                        return data2.CharID == this.charId;
+                        return pendingApply.CharID == this.charId;
 
                     });
                     if (data != null)

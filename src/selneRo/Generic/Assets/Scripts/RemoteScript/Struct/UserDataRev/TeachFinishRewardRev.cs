@@ -39,9 +39,9 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataRev
                 for (int i = 0; i < count; i++)
                 {
                     int id = mRev.ReadInt();
-                    int it = mRev.ReadInt();
+                    int rewardCount = mRev.ReadInt();
                     int time = mRev.ReadInt();
-                    TeachRewardData data = new TeachRewardData(id, it, time);
+                    TeachRewardData data = new TeachRewardData(id, rewardCount, time);
                     rewardList.Add(data);
                 }
             }
