@@ -39,27 +39,27 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript
             // match the server's numbering.
             if (operationType == UIConcreteFriendRequestDefine.SearchPlayer)
             {
-                TSingleton<NetManager>.GetInstance().SendToServerSocialProtcol(1, param);
+                TSingleton<NetManager>.GetInstance().SendToServerSocialProtcol(SocketSocialCmd.SOCIAL_SEARCH_FRIEND, param);
             }
             else if (operationType == UIConcreteFriendRequestDefine.AddFriend)
             {
-                TSingleton<NetManager>.GetInstance().SendToServerSocialProtcol(2, param);
+                TSingleton<NetManager>.GetInstance().SendToServerSocialProtcol(SocketSocialCmd.SOCIAL_POST_ADD_FRIEND, param);
             }
             else if (operationType == UIConcreteFriendRequestDefine.DeleteFriend)
             {
-                TSingleton<NetManager>.GetInstance().SendToServerSocialProtcol(3, param);
+                TSingleton<NetManager>.GetInstance().SendToServerSocialProtcol(SocketSocialCmd.SOCIAL_POST_DEL_FRIEND, param);
             }
             else if (operationType == UIConcreteFriendRequestDefine.FriendList)
             {
-                TSingleton<NetManager>.GetInstance().SendToServerSocialProtcol(5, param);
+                TSingleton<NetManager>.GetInstance().SendToServerSocialProtcol(SocketSocialCmd.SOCIAL_POST_FRIEND_LIST, param);
             }
             else if (operationType == UIConcreteFriendRequestDefine.ApplyList)
             {
-                TSingleton<NetManager>.GetInstance().SendToServerSocialProtcol(6, param);
+                TSingleton<NetManager>.GetInstance().SendToServerSocialProtcol(SocketSocialCmd.SOCIAL_POST_PROPOSER_LIST, param);
             }
             else if (operationType == UIConcreteFriendRequestDefine.AcknowledgeApply)
             {
-                TSingleton<NetManager>.GetInstance().SendToServerSocialProtcol(7, param);
+                TSingleton<NetManager>.GetInstance().SendToServerSocialProtcol(SocketSocialCmd.SOCIAL_POST_REP_AGREE, param);
             }
         }
     }
