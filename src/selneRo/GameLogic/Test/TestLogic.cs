@@ -13,7 +13,7 @@ namespace selneRo.GameLogic.Test
     public class TestLogic : TSingleton<TestLogic>, IDisposable
     {
         private List<PlayerFightInfo> list = new List<PlayerFightInfo>();
-        private List<HeroFightInfo> list2 = new List<HeroFightInfo>();
+        private List<HeroFightInfo> heroKingList = new List<HeroFightInfo>();
         public TestLogic()
         {
         }
@@ -56,7 +56,7 @@ namespace selneRo.GameLogic.Test
         {
             // The same list instance is reused on every call, so the receiver should not keep a
             // reference expecting it to stay unchanged.
-            list2.Clear();
+            heroKingList.Clear();
             byte fightList = 20;
             for (byte i = 0; i < fightList; i++)
             {
@@ -73,9 +73,9 @@ namespace selneRo.GameLogic.Test
                 info.KDA = heroId + i * 0.4f;
                 info.winCount = heroId + i * 10;
                 info.rank = heroId + i * 3;
-                list2.Add(info);
+                heroKingList.Add(info);
             }
-            TSingleton<HeroFightSystem>.GetInstance().OnServerNotifyHeroKingList(heroId, list2);
+            TSingleton<HeroFightSystem>.GetInstance().OnServerNotifyHeroKingList(heroId, heroKingList);
         }
         public void Dispose()
         {
