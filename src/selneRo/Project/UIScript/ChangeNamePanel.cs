@@ -88,9 +88,9 @@ namespace selneRo.Project.UIScript
             }
             // Only the cost is read here; reqChangeName is not called from this method.
             int changeName_AwardType = 2;
-            int num;
-            int num2;
-            this.getChangeNameCost(changeName_AwardType, out num, out num2);
+            int coinCost;
+            int diamondCost;
+            this.getChangeNameCost(changeName_AwardType, out coinCost, out diamondCost);
         }
 
         // Token: 0x0601B7A2 RID: 112546 RVA: 0x0082F871 File Offset: 0x0082DA71
@@ -106,13 +106,13 @@ namespace selneRo.Project.UIScript
             string text = (string)param;
             Debug.Log("onNotifyChangeNameResult recv:" + text);
             int length = text.Length;
-            int num = text.IndexOf(',');
-            string s = text.Substring(0, num);
-            int num2 = Convert.ToInt32(s);
+            int commaIndex = text.IndexOf(',');
+            string s = text.Substring(0, commaIndex);
+            int resultCode = Convert.ToInt32(s);
             // Code 0 means success and the rest after the first comma becomes the new name.
-            if (num2 == 0)
+            if (resultCode == 0)
             {
-                int startIndex = num + 1;
+                int startIndex = commaIndex + 1;
                 string charname = text.Substring(startIndex, length - startIndex);
                 TSingleton<UserData>.GetInstance().charName = charname;
                 TSingleton<UserData>.GetInstance().RaiseEvent("USER_DATA_UPDATECHARINFO", null, null);
@@ -121,7 +121,7 @@ namespace selneRo.Project.UIScript
             }
             ErrorData errorData;
             // An error code missing from the error table shows no message at all.
-            if (TSingleton<ErrorManager>.GetInstance().GetData(num2, out errorData))
+            if (TSingleton<ErrorManager>.GetInstance().GetData(resultCode, out errorData))
             {
                 string promptMessage = UIHelper.getString(281) + errorData.ErrorDesc;
                 PlayerUIManager.UIManager.Instance.GetPanel<MessageOKPanel>(UIDefine.MessageOKPrefab).ShowMessage(promptMessage, MessageTipType.Default);

@@ -336,10 +336,10 @@ namespace selneRo.Project.UIScript
             // 总场数
             if (type == CharBattleInfoType.eType_TotalTime)
             {
-                int value2 = m_BattleInfo.AllTotalTime;
+                int totalGames = m_BattleInfo.AllTotalTime;
                 if (_lbTotalTimes != null)
                 {
-                    _lbTotalTimes.text = string.Format("{0}", value2);
+                    _lbTotalTimes.text = string.Format("{0}", totalGames);
                 }
 
                 if (_lbWinRate != null)
@@ -351,17 +351,17 @@ namespace selneRo.Project.UIScript
                     {
                         // Win rate as a percent with one decimal, e.g. 7 wins of 20 games shows
                         // 35.0%.
-                        percent = (m_BattleInfo.AllWinTime * 1.0f) / value2 * 100;
+                        percent = (m_BattleInfo.AllWinTime * 1.0f) / totalGames * 100;
                     }
                     _lbWinRate.text = string.Format("{0}%", percent.ToString("0.0"));
                 }
             }
             else if (type == CharBattleInfoType.eType_WinTime)
             {
-                int value2 = m_BattleInfo.AllWinTime;
+                int winGames = m_BattleInfo.AllWinTime;
                 if (_lbWinTimes != null)
                 {
-                    _lbWinTimes.text = string.Format("{0}", value2);
+                    _lbWinTimes.text = string.Format("{0}", winGames);
                 }
 
                 if (_lbWinRate != null)
@@ -369,7 +369,7 @@ namespace selneRo.Project.UIScript
                     float percent = 0.0f;
                     if (m_BattleInfo.AllTotalTime > 0)
                     {
-                        percent = (value2 * 1.0f) / m_BattleInfo.AllTotalTime * 100;
+                        percent = (winGames * 1.0f) / m_BattleInfo.AllTotalTime * 100;
                     }
                     _lbWinRate.text = string.Format("{0}%", percent.ToString("0.0"));
                 }
@@ -492,9 +492,9 @@ namespace selneRo.Project.UIScript
 
             // Cost is read from Lua for the token change type with a count of zero.
             int type = (int)ChangeSummonerNameSystem.ChangeNameType.NAME_TOKEN;
-            int num = 0;
-            int cost = _GetChangeNameCost(type, num);
-            string strMessage = _GetChangeNameCostMessage(num, SpecialCharDefine.LittleDiamondIcon, cost);
+            int changeCount = 0;
+            int cost = _GetChangeNameCost(type, changeCount);
+            string strMessage = _GetChangeNameCostMessage(changeCount, SpecialCharDefine.LittleDiamondIcon, cost);
             PlayerUIManager.UIManager.Instance.GetPanel<MessageCheckPanel>(UIDefine.MessageCheckPrefab).ShowSpecialMessage(
                 strMessage,
                 _RequestChangeName,
@@ -667,7 +667,7 @@ namespace selneRo.Project.UIScript
         }
 
 
-        int _GetChangeNameCost(int type, int num)
+        int _GetChangeNameCost(int type, int changeCount)
         {
             // Returned whenever the Lua state or call fails, so a failure still shows a price.
             int cost = 999;
@@ -683,7 +683,7 @@ namespace selneRo.Project.UIScript
             {
                 luaState.GetGlobal(m_luaFun);
                 luaState.PushInteger(type);
-                luaState.PushInteger(num);
+                luaState.PushInteger(changeCount);
                 // Two arguments in, one result; a non-OK status is turned into an exception and
                 // logged below.
                 luaState.Call(2, 1);

@@ -35,43 +35,43 @@ namespace selneRo.Project.UIScript
 
         private void _ChooseGroupType(CombatMapMode combatModel)
         {
-            bool flag;
-            bool flag2;
-            bool flag3;
+            bool show1V1;
+            bool show2V2;
+            bool show3V3;
             // A map mode other than these four leaves all three layouts hidden and
             // CurrentGroupType keeps its previous value.
-            flag = flag2 = flag3 = false;
+            show1V1 = show2V2 = show3V3 = false;
             if (combatModel == CombatMapMode.CMM_GROUP_1V1)
             {
-                flag = true;
+                show1V1 = true;
             }
             else if (combatModel == CombatMapMode.CMM_GROUP_2V2)
             {
-                flag2 = true;
+                show2V2 = true;
             }
             else if (combatModel == CombatMapMode.CMM_GROUP_3V3_ARENA)
             {
-                flag3 = true;
+                show3V3 = true;
             }
             else if (combatModel == CombatMapMode.CMM_GROUP_3V3)
             {
-                flag3 = true;
+                show3V3 = true;
             }
 
-            NGUITools.SetActive(this.obj1V1, flag);
-            NGUITools.SetActive(this.obj2V2, flag2);
-            NGUITools.SetActive(this.obj3V3, flag3);
+            NGUITools.SetActive(this.obj1V1, show1V1);
+            NGUITools.SetActive(this.obj2V2, show2V2);
+            NGUITools.SetActive(this.obj3V3, show3V3);
 
             // Only one flag can be true, so exactly one layout component is picked here.
-            if (flag)
+            if (show1V1)
             {
                 this.CurrentGroupType = this.obj1V1.GetComponent<GroupInviteType>();
             }
-            if (flag2)
+            if (show2V2)
             {
                 this.CurrentGroupType = this.obj2V2.GetComponent<GroupInviteType>();
             }
-            if (flag3)
+            if (show3V3)
             {
                 this.CurrentGroupType = this.obj3V3.GetComponent<GroupInviteType>();
             }
@@ -141,10 +141,10 @@ namespace selneRo.Project.UIScript
             {
                 UIEventListener.Get(o).onClick = new UIEventListener.VoidDelegate(this._OnClickReady);
             }
-            GameObject obj3 = transform.Find("TopRight/Button_Return").gameObject;
-            if (obj3 != null)
+            GameObject objReturn = transform.Find("TopRight/Button_Return").gameObject;
+            if (objReturn != null)
             {
-                UIEventListener.Get(obj3).onClick = new UIEventListener.VoidDelegate(this._OnClickReturn);
+                UIEventListener.Get(objReturn).onClick = new UIEventListener.VoidDelegate(this._OnClickReturn);
             }
         }
 
@@ -259,16 +259,16 @@ namespace selneRo.Project.UIScript
         private void _OnExitGroupResult(object param)
         {
             Debug.Log("_OnExitGroupResult");
-            int num = (int) param;
+            int exitCharId = (int) param;
             // If this client or the team leader (CurTeamnerId) leaves, the whole group ends for
             // this client.
-            if (num == TSingleton<UserData>.GetInstance().charId)
+            if (exitCharId == TSingleton<UserData>.GetInstance().charId)
             {
                 this._ReturnHall();
             }
             else
             {
-                if (num == TSingleton<MsgInviteDataMgr>.GetInstance().CurTeamnerId)
+                if (exitCharId == TSingleton<MsgInviteDataMgr>.GetInstance().CurTeamnerId)
                 {
                     this._ReturnHall();
                 }
@@ -278,10 +278,10 @@ namespace selneRo.Project.UIScript
                     // None, so the owner can invite them again.
                     if (this.CurrentGroupType != null)
                     {
-                        this.CurrentGroupType.ExitGroup(num);
+                        this.CurrentGroupType.ExitGroup(exitCharId);
                     }
                     GroupInviteDataMgr.InviteFriendStateInfo info = default(GroupInviteDataMgr.InviteFriendStateInfo);
-                    info.friendId = num;
+                    info.friendId = exitCharId;
                     info.state = GroupInviteDataMgr.eInviteState.None;
                     TSingleton<GroupInviteDataMgr>.GetInstance().SetInviteFriendState(info);
                     this._UpdateFriendList();
@@ -292,7 +292,7 @@ namespace selneRo.Project.UIScript
                 {
                     PlayerUIManager.UIManager.Instance.GetPanel<MessageOKPanel>(UIDefine.MessageOKPrefab).ShowMessage(UIHelper.getString(0x183), MessageTipType.Default);
                 }
-                else if (num == TSingleton<MsgInviteDataMgr>.GetInstance().CurTeamnerId)
+                else if (exitCharId == TSingleton<MsgInviteDataMgr>.GetInstance().CurTeamnerId)
                 {
                     TSingleton<UILogicManager>.GetInstance().ShowErrorMessage(0x4e);
                 }
@@ -310,18 +310,18 @@ namespace selneRo.Project.UIScript
         private void _OnGroupKickResult(object param)
         {
             Debug.Log("_OnGroupKickResult");
-            int num = (int) param;
-            Debug.Log("kick id ===" + num + " CurrentGroupType ==" + (this.CurrentGroupType == null));
+            int kickedCharId = (int) param;
+            Debug.Log("kick id ===" + kickedCharId + " CurrentGroupType ==" + (this.CurrentGroupType == null));
             // Another player's kick clears their slot and resets their invite state. If this
             // client is kicked, it goes to the home state and shows a message.
-            if (num != TSingleton<UserData>.GetInstance().charId)
+            if (kickedCharId != TSingleton<UserData>.GetInstance().charId)
             {
                 if (this.CurrentGroupType != null)
                 {
-                    this.CurrentGroupType.KickPlayer(num);
+                    this.CurrentGroupType.KickPlayer(kickedCharId);
                 }
                 GroupInviteDataMgr.InviteFriendStateInfo info = default(GroupInviteDataMgr.InviteFriendStateInfo);
-                info.friendId = num;
+                info.friendId = kickedCharId;
                 info.state = GroupInviteDataMgr.eInviteState.None;
                 TSingleton<GroupInviteDataMgr>.GetInstance().SetInviteFriendState(info);
                 this._UpdateFriendList();
@@ -335,10 +335,10 @@ namespace selneRo.Project.UIScript
 
         private void _OnGroupReadyResult(object param)
         {
-            int num = (int) param;
+            int readyResult = (int) param;
             // Only 1 counts as a ready confirmation, and other values are ignored. The player
             // marked is the one in CurClickReadyCharId, not the sender of the event.
-            if (num == 1)
+            if (readyResult == 1)
             {
                 Debug.Log("click ready char id =====" + TSingleton<GroupInviteDataMgr>.GetInstance().CurClickReadyCharId);
                 int curClickReadyCharId = TSingleton<GroupInviteDataMgr>.GetInstance().CurClickReadyCharId;
@@ -360,10 +360,10 @@ namespace selneRo.Project.UIScript
         private void _OnGroupStartResult(object param)
         {
             Debug.Log("_OnGroupStartResult");
-            int num = (int) param;
+            int startResult = (int) param;
             // A result of 0 means the match started. Hide runs first because it calls ClearData,
             // so IsStartGroup2v2 is set afterwards and is not wiped.
-            if (num == 0)
+            if (startResult == 0)
             {
                 this.Hide();
                 TSingleton<GroupInviteDataMgr>.GetInstance().IsStartGroup2v2 = true;
@@ -388,25 +388,25 @@ namespace selneRo.Project.UIScript
         private void _OnNotifyInTeamPlayerInfo(object param)
         {
             Debug.Log("_OnNotifyInTeamPlayerInfo");
-            int num = (int) param;
+            int memberCharId = (int) param;
             // While the panel is inactive the member id is only stored; _SetGroupPlayerInfo shows
             // it on the next Show, and Hide resets it to 0.
             if (!base.gameObject.activeInHierarchy)
             {
-                this.iThirdFriendID = num;
+                this.iThirdFriendID = memberCharId;
             }
             else if (this.CurrentGroupType != null)
             {
-                this.CurrentGroupType.ShowFriendsInfo(num);
+                this.CurrentGroupType.ShowFriendsInfo(memberCharId);
             }
         }
 
         private void _OnResponseInviteResult(object param)
         {
-            int num = (int) param;
+            int inviteAnswer = (int) param;
             // Only the owner fills a slot from an invite answer, and only when the answer is 1 and
             // a layout is chosen.
-            if (TSingleton<GroupInviteDataMgr>.GetInstance().isOwner && ((num == 1) && (this.CurrentGroupType != null)))
+            if (TSingleton<GroupInviteDataMgr>.GetInstance().isOwner && ((inviteAnswer == 1) && (this.CurrentGroupType != null)))
             {
                 int curResponseFriendId = TSingleton<MsgInviteDataMgr>.GetInstance().CurResponseFriendId;
                 Debug.Log("friend char id -=============" + curResponseFriendId);

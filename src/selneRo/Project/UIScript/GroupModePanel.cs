@@ -127,20 +127,20 @@ namespace selneRo.Project.UIScript
         private void _InitComponent()
         {
             UnityEngine.Transform oTrans = base.transform;
-            GameObject gameObject = oTrans.Find("Button_2V2").gameObject;
-            if (gameObject != null)
+            GameObject btn2V2 = oTrans.Find("Button_2V2").gameObject;
+            if (btn2V2 != null)
             {
-                UIEventListener.Get(gameObject).onClick = _OnClick2V2;
+                UIEventListener.Get(btn2V2).onClick = _OnClick2V2;
             }
-            GameObject gameObject2 = oTrans.Find("Button_3V3").gameObject;
-            if (gameObject2 != null)
+            GameObject btn3V3 = oTrans.Find("Button_3V3").gameObject;
+            if (btn3V3 != null)
             {
-                UIEventListener.Get(gameObject2).onClick = _OnClick3V3;
+                UIEventListener.Get(btn3V3).onClick = _OnClick3V3;
             }
-            GameObject gameObject3 = oTrans.Find("Button_solo").gameObject;
-            if (gameObject3 != null)
+            GameObject btnSolo = oTrans.Find("Button_solo").gameObject;
+            if (btnSolo != null)
             {
-                UIEventListener.Get(gameObject3).onClick = _OnClickSolo;
+                UIEventListener.Get(btnSolo).onClick = _OnClickSolo;
             }
             mBtnTianTi = oTrans.Find("Button_Rank").gameObject;
             if (mBtnTianTi != null)

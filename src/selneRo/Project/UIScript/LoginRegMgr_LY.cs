@@ -121,12 +121,12 @@ namespace selneRo.Project.UIScript
                 {
                     if (strArray.Length > i + 1)
                     {
-                        string[] strArray1 = strArray[i + 1].Split(':');
-                        if (strArray1.Length > 0)
+                        string[] errnoPair = strArray[i + 1].Split(':');
+                        if (errnoPair.Length > 0)
                         {
-                            string[] strArray2 = strArray1[1].Split(',');
-                            if (strArray2.Length > 0)
-                                str = strArray2[0].ToString();
+                            string[] errnoValues = errnoPair[1].Split(',');
+                            if (errnoValues.Length > 0)
+                                str = errnoValues[0].ToString();
                             Debug.Log("GetErrorNum :" + str);
                         }
                     }

@@ -104,12 +104,12 @@ namespace selneRo.Project.UIScript
                 forward.y = 0f;
                 Quaternion quaternion = Quaternion.FromToRotation(Vector3.forward, forward);
                 Vector3 b = new Vector3(EasyJoystickNGUI.Instance("0").JoystickAxis.x, 0f, EasyJoystickNGUI.Instance("0").JoystickAxis.y);
-                Vector3 vector = quaternion * b;
+                Vector3 joystickDir = quaternion * b;
                 Vector3 normalized = (actor.CurrentEnemy.transform.position - actor.transform.position).normalized;
-                float num = Mathf.Atan2(vector.x, vector.z);
+                float inputYaw = Mathf.Atan2(joystickDir.x, joystickDir.z);
                 // Converts radians to degrees, the value of 180/π.
-                num *= 57.29578f;
-                return Quaternion.Angle(Quaternion.LookRotation(normalized), Quaternion.Euler(new Vector3(0f, num, 0f)));
+                inputYaw *= 57.29578f;
+                return Quaternion.Angle(Quaternion.LookRotation(normalized), Quaternion.Euler(new Vector3(0f, inputYaw, 0f)));
             }
             return 360f;
         }

@@ -876,11 +876,11 @@ public class PlayerRankType: MonoBehaviour
                 mIconID = iconId;
                 string medalIconName = string.Empty;
                 string starIconName = string.Empty;
-                HonorImageData honorData2 = null;
-                if (HonorDataImageManager.GetInstance().GetImageDateByID(mIconID, ref honorData2))
+                HonorImageData honorImage = null;
+                if (HonorDataImageManager.GetInstance().GetImageDateByID(mIconID, ref honorImage))
                 {
-                    medalIconName = honorData2.MedalImageName;
-                    starIconName = honorData2.StarImageName;
+                    medalIconName = honorImage.MedalImageName;
+                    starIconName = honorImage.StarImageName;
                     if (mMedal != null)
                     {
                         mMedal.mainTexture = HonorImageManager.Instance.GetHonorMedelTexture(medalIconName);
@@ -895,7 +895,7 @@ public class PlayerRankType: MonoBehaviour
                     }
                     if (mRankName != null)
                     {
-                        mRankName.spriteName = honorData2.RankDesc;
+                        mRankName.spriteName = honorImage.RankDesc;
                     }
                 }
                 int minLimitation = honorData.MinLimitation;
@@ -922,11 +922,11 @@ public class PlayerRankType: MonoBehaviour
                 mIconID = iconId;
                 string medalIconName = string.Empty;
                 string starIconName = string.Empty;
-                HonorImageData honorData2 = null;
-                if (HonorDataImageManager.GetInstance().GetImageDateByID(mIconID, ref honorData2))
+                HonorImageData honorImage = null;
+                if (HonorDataImageManager.GetInstance().GetImageDateByID(mIconID, ref honorImage))
                 {
-                    medalIconName = honorData2.MedalImageName;
-                    starIconName = honorData2.StarImageName;
+                    medalIconName = honorImage.MedalImageName;
+                    starIconName = honorImage.StarImageName;
                     if (mMedal != null)
                     {
                         mMedal.mainTexture = HonorImageManager.Instance.GetGodMedelTexture(medalIconName);
@@ -941,7 +941,7 @@ public class PlayerRankType: MonoBehaviour
                     }
                     if (mRankName != null)
                     {
-                        mRankName.spriteName = honorData2.RankDesc;
+                        mRankName.spriteName = honorImage.RankDesc;
                     }
                 }
                 int minLimitation = honorData.MinLimitation;

@@ -175,17 +175,17 @@ namespace selneRo.Project.UIScript
             Transform transMyRoot = transform;
             transRoot = transMyRoot.Find("ServerItemRoot");
 
-            Transform trans1 = transMyRoot.Find("CleanButton");
-            if(trans1 != null)
+            Transform transClean = transMyRoot.Find("CleanButton");
+            if(transClean != null)
             {
                 // The clear button only works under asset bundles; otherwise it is hidden.
                 if (FS.IS_AB)
                 {
-                UIEventListener.Get(trans1.gameObject).onClick = _OnClickClear;
+                UIEventListener.Get(transClean.gameObject).onClick = _OnClickClear;
                 }
                 else
                 {
-                    trans1.gameObject.SetActive(false);
+                    transClean.gameObject.SetActive(false);
                 }
             }
         }

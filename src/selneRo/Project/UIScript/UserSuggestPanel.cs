@@ -557,11 +557,11 @@ namespace selneRo.Project.UIScript
                 // UIItemHighLight added if its object lacks one.
                 if (data.tabHighLights != null && data.tabHighLights.Count > 0)
                 {
-                    int num = data.tabHighLights.Count;
+                    int highLightCount = data.tabHighLights.Count;
                     //初始化容器
                     tabHighLights = new List<UIItemHighLight>();
 
-                    for (int i = 0; i < num; i++)
+                    for (int i = 0; i < highLightCount; i++)
                     {
                         UIItemHighLight curParent = data.tabHighLights[i].gameObject.GetComponent<UIItemHighLight>();
                         if (curParent == null)
