@@ -28,14 +28,14 @@ public class BattleMapPrompt_UI : MonoBehaviour
 
     void Awake()
     {
-        XDataBattleMapPrompt_UI prompt2 = GetComponent<XDataBattleMapPrompt_UI>();
-        if (null != prompt2)
+        XDataBattleMapPrompt_UI promptData = GetComponent<XDataBattleMapPrompt_UI>();
+        if (null != promptData)
         {
-            enabled = prompt2.enabled;
-            clrAttack = prompt2.clrAttack;
-            clrDefend = prompt2.clrDefend;
-            clrAlarm = prompt2.clrAlarm;
-            objEffects = prompt2.EffectObjs;
+            enabled = promptData.enabled;
+            clrAttack = promptData.clrAttack;
+            clrDefend = promptData.clrDefend;
+            clrAlarm = promptData.clrAlarm;
+            objEffects = promptData.EffectObjs;
         }
 
         if (false == bInit)

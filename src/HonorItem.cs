@@ -37,69 +37,69 @@ public class HonorItem : MonoBehaviour
 	private void InitComponent()
 	{
 		Transform transform = base.transform;
-		Transform transform2 = transform.Find("Bg");
-		if (transform2)
+		Transform childTrans = transform.Find("Bg");
+		if (childTrans)
 		{
-			this.mBgObj = transform2.gameObject;
+			this.mBgObj = childTrans.gameObject;
 		}
-		transform2 = transform.Find("Label_Name");
-		if (transform2)
+		childTrans = transform.Find("Label_Name");
+		if (childTrans)
 		{
-			this.mNameLabel = transform2.GetComponent<UILabel>();
+			this.mNameLabel = childTrans.GetComponent<UILabel>();
 		}
-		transform2 = transform.Find("Texture_Icon");
-		if (transform2)
+		childTrans = transform.Find("Texture_Icon");
+		if (childTrans)
 		{
-			this.mIconTex = transform2.GetComponent<UITexture>();
+			this.mIconTex = childTrans.GetComponent<UITexture>();
 		}
-		transform2 = transform.Find("Texture_Icon/HeadFrame");
-		if (transform2)
+		childTrans = transform.Find("Texture_Icon/HeadFrame");
+		if (childTrans)
 		{
-			this.mHeadFrameTex = transform2.GetComponent<UITexture>();
+			this.mHeadFrameTex = childTrans.GetComponent<UITexture>();
 		}
-		transform2 = transform.Find("Label_HonorRank");
-		if (transform2)
+		childTrans = transform.Find("Label_HonorRank");
+		if (childTrans)
 		{
-			this.mSortRankLabel = transform2.GetComponent<UILabel>();
+			this.mSortRankLabel = childTrans.GetComponent<UILabel>();
 		}
-		transform2 = transform.Find("Honor");
-		if (transform2)
+		childTrans = transform.Find("Honor");
+		if (childTrans)
 		{
-			this.mHonorObj = transform2.gameObject;
+			this.mHonorObj = childTrans.gameObject;
 			// Assumes a "Label_Honor" child under "Honor"; if it is absent, Find returns null and
 			// GetComponent throws.
-			this.mHonorLabel = transform2.Find("Label_Honor").GetComponent<UILabel>();
+			this.mHonorLabel = childTrans.Find("Label_Honor").GetComponent<UILabel>();
 		}
-		transform2 = transform.Find("God");
-		if (transform2)
+		childTrans = transform.Find("God");
+		if (childTrans)
 		{
-			this.mGodObj = transform2.gameObject;
-			this.mGodLabel = transform2.Find("Label_Honor").GetComponent<UILabel>();
+			this.mGodObj = childTrans.gameObject;
+			this.mGodLabel = childTrans.Find("Label_Honor").GetComponent<UILabel>();
 		}
-		transform2 = transform.Find("Desc/Win_Num");
-		if (transform2)
+		childTrans = transform.Find("Desc/Win_Num");
+		if (childTrans)
 		{
-			this.mWinTimeLabel = transform2.GetComponent<UILabel>();
+			this.mWinTimeLabel = childTrans.GetComponent<UILabel>();
 		}
-		transform2 = transform.Find("Desc/Match_Num");
-		if (transform2)
+		childTrans = transform.Find("Desc/Match_Num");
+		if (childTrans)
 		{
-			this.mTotalTimeLabel = transform2.GetComponent<UILabel>();
+			this.mTotalTimeLabel = childTrans.GetComponent<UILabel>();
 		}
-		transform2 = transform.Find("Desc/Rank_Num");
-		if (transform2)
+		childTrans = transform.Find("Desc/Rank_Num");
+		if (childTrans)
 		{
-			this.mTotalRankLabel = transform2.GetComponent<UILabel>();
+			this.mTotalRankLabel = childTrans.GetComponent<UILabel>();
 		}
-		transform2 = transform.Find("Desc");
-		if (transform2)
+		childTrans = transform.Find("Desc");
+		if (childTrans)
 		{
-			this.mDescObj = transform2.gameObject;
+			this.mDescObj = childTrans.gameObject;
 		}
-		transform2 = transform.Find("Line");
-		if (transform2)
+		childTrans = transform.Find("Line");
+		if (childTrans)
 		{
-			this.mLineObj = transform2.gameObject;
+			this.mLineObj = childTrans.gameObject;
 		}
 	}
 
@@ -135,13 +135,13 @@ public class HonorItem : MonoBehaviour
 
 	private void SetBaseInfo(int charId, int serverId, string name, int iconId, int frameId, int honorValue, int sortRank, PlayerRankTypeDefine rankType)
 	{
-		bool flag = false;
+		bool isLocalPlayer = false;
 		// Only the local player's row shows the background highlight.
 		if (charId == TSingleton<UserData>.GetInstance().charId)
 		{
-			flag = true;
+			isLocalPlayer = true;
 		}
-		this.SetBackground(flag);
+		this.SetBackground(isLocalPlayer);
 		if (this.mIconTex && iconId > 0)
 		{
 			Texture2D summonerIcon = UIManager.Instance.GetSummonerIcon(serverId, iconId.ToString());

@@ -85,22 +85,22 @@ public class InscriptionPageItem_UI : MonoBehaviour
     /// </summary>
     private bool _IsVaildName(int pageID, string name)
     {
-        bool flag = false;
+        bool isValid = false;
         List<InscriptionPage> listPages = TSingleton<InscriptionSystem>.GetInstance().InscriptionPageList;
         int i = 0;
         for (; i < listPages.Count; i++)
         {
             if (pageID > 0 && listPages[i].PageID != pageID && listPages[i].Name == name)
             {
-                flag = false;
+                isValid = false;
                 break;
             }
         }
         if (i >= listPages.Count)
         {
-            flag = true;
+            isValid = true;
         }
-        return flag;
+        return isValid;
     }
 
     #endregion

@@ -193,11 +193,11 @@ public class ReliveCDTimeDisplay : MonoBehaviour
                     {
                         // The price comes from the remaining seconds, so it is recomputed on every
                         // tick.
-                        int num = TSingleton<CombatReporterDataManager>.GetInstance().Battle_Relive_Consume(CurReliveTime);
-                        DiamondNum.text = string.Empty + num;
+                        int reliveCost = TSingleton<CombatReporterDataManager>.GetInstance().Battle_Relive_Consume(CurReliveTime);
+                        DiamondNum.text = string.Empty + reliveCost;
                         // Grey means the player lacks credit. The click handler still sends the
                         // request.
-                        if (TSingleton<UserData>.GetInstance().charCredit >= num)
+                        if (TSingleton<UserData>.GetInstance().charCredit >= reliveCost)
                         {
                             DiamondNum.mGray = false;
                             DiamondIcon.mGray = false;
@@ -282,10 +282,10 @@ public class ReliveCDTimeDisplay : MonoBehaviour
         float _f = 1f;
         while (CurReliveTime >= 0)
         {
-            float num = (float)(CurReliveTime + 1) * 1f / (float)MaxReliveTime;
-            if (_f > num)
+            float fillTarget = (float)(CurReliveTime + 1) * 1f / (float)MaxReliveTime;
+            if (_f > fillTarget)
             {
-                _f = num;
+                _f = fillTarget;
             }
             else
             {

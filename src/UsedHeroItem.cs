@@ -17,12 +17,12 @@ public class UsedHeroItem : MonoBehaviour
         }
         // The head and name stay unchanged when the hero id has no entry, while the counts are
         // still shown.
-        DynamicCharactorData data2 = TSingleton<DynamicCharactorDataMgr>.GetInstance().GetData(data.HeroID);
-        if (data2 != null)
+        DynamicCharactorData heroData = TSingleton<DynamicCharactorDataMgr>.GetInstance().GetData(data.HeroID);
+        if (heroData != null)
         {
             // The texture may arrive after this item is gone, so the callback checks the target
             // before writing.
-            HeroPictureManager.Instance.GetHeroHeadTexture2(data2.RoleID, delegate(Texture2D tex)
+            HeroPictureManager.Instance.GetHeroHeadTexture2(heroData.RoleID, delegate(Texture2D tex)
             {
                 if (this.HeroHead != null)
                 {
@@ -30,9 +30,9 @@ public class UsedHeroItem : MonoBehaviour
                 }
             });
         }
-        if (this.HeroName != null && data2 != null)
+        if (this.HeroName != null && heroData != null)
         {
-            this.HeroName.text = string.Format("{0}", data2.Name);
+            this.HeroName.text = string.Format("{0}", heroData.Name);
         }
         int heroUseTime = data.HeroUseTime;
         int heroWinTimes = data.HeroWinTimes;
