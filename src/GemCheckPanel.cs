@@ -343,7 +343,7 @@ public class GemCheckPanel : NGUIBasePanel
                             InscriptionItem InscriptionItemData = TSingleton<InscriptionSystem>.GetInstance().GetInscriptionItemByInstanceID(pageArray[i]);
                             if (InscriptionItemData != null)
                             {
-                                BattleProp InscriptionProp = (BattleProp)InscriptionItemData.PropItem;
+                                BattleProp InscriptionProp = InscriptionItemData.PropItem;
                                 if (InscriptionProp != null)
                                 {
                                     icon.gameObject.SetActive(true);

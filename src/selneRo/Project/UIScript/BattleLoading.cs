@@ -538,7 +538,7 @@ namespace selneRo.Project.UIScript
                     Transform bt = MessageObj.transform.FindChild("Animation/Content/Button");
                     if (bt != null)
                     {
-                        ((Collider)bt.GetComponent<Collider>()).enabled = true;
+                        bt.GetComponent<Collider>().enabled = true;
                     }
 
                     MessageObj.transform.FindChild("Animation").animation.Play("PromptAnimation");
@@ -578,7 +578,7 @@ namespace selneRo.Project.UIScript
             Transform bt = MessageObj.transform.FindChild("Animation/Content/Button");
             if ( bt!= null)
             {
-                ((Collider)bt.GetComponent<Collider>()).enabled = false;
+                bt.GetComponent<Collider>().enabled = false;
             }
             
             // The old connection is disposed before reconnecting to the game server.

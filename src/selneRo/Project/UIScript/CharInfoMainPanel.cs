@@ -266,7 +266,7 @@ namespace selneRo.Project.UIScript
 
             CharInfoPage lastPage = page;
             _OnExit(CurrentPage);
-            _OnEnter((CharInfoPage)lastPage);
+            _OnEnter(lastPage);
             CurrentPage = lastPage;
         }
 

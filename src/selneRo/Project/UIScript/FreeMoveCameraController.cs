@@ -161,13 +161,13 @@ namespace selneRo.Project.UIScript
         {
             UIEventManager.Instance.AddEventListener(UIEventDefine.ButtonEvent.ClickNormalAttackButton, OnClickAttackButton);
             // 复活锁头
-            ((LevelEventManager)LevelEventManager.GetInstance()).AddEventListener("level_event_actor_respawn", _OnActorRespawn);
+            LevelEventManager.GetInstance().AddEventListener("level_event_actor_respawn", _OnActorRespawn);
         }
 
         void RemoveEvent()
         {
             UIEventManager.Instance.RemoveEventListener(UIEventDefine.ButtonEvent.ClickNormalAttackButton, OnClickAttackButton);
-            ((LevelEventManager)LevelEventManager.GetInstance()).RemoveEventListener("level_event_actor_respawn", _OnActorRespawn);
+            LevelEventManager.GetInstance().RemoveEventListener("level_event_actor_respawn", _OnActorRespawn);
         }
 
         void OnDestroy()

@@ -213,7 +213,7 @@ namespace selneRo.Project.UIScript
                             if (items[i].InstanceID > 0)
                             {
                                 txIcon.gameObject.SetActive(true);
-                                int ID = (int)items[i].ID;
+                                int ID = items[i].ID;
                                 BattleProp GemProp = BattlePropManager.GetInstance().GetData(ID);
                                 if (GemProp != null)
                                 {
@@ -234,7 +234,7 @@ namespace selneRo.Project.UIScript
                             if (IconGo != null)
                             {
                                 IconGo.SetActive(true);
-                                int ID = (int)items[i].ID;
+                                int ID = items[i].ID;
                                 BattleProp GemProp = BattlePropManager.GetInstance().GetData(ID);
                                 if (GemProp != null)
                                 {

@@ -527,7 +527,7 @@ namespace selneRo.Project.UIScript
             // Steps advance in enum declaration order, one value at a time. A new step must be
             // placed before LoginFinished in the enum and given a case in WaitSequence; otherwise
             // it is skipped. Once LoginFinished is reached it stays there.
-            return curProcess < LoginProcess.LoginFinished ? (LoginProcess)(curProcess + 1) : LoginProcess.LoginFinished;
+            return curProcess < LoginProcess.LoginFinished ? curProcess + 1 : LoginProcess.LoginFinished;
         }
 
         static private void OnLoginFinished()

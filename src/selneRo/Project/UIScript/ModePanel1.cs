@@ -309,7 +309,7 @@ namespace selneRo.Project.UIScript
     
             // The 1v1, 2v2 and 3v3 buttons all set TeamMode to ModePVP_1V1. They differ only in
             // MapMode and in PlayerNumberMode (1, 2 or 3).
-            TSingleton<CombatDataRemoteManager>.GetInstance().TeamMode = (CombatTeamMode)(CombatTeamMode.ModePVP_1V1);
+            TSingleton<CombatDataRemoteManager>.GetInstance().TeamMode = CombatTeamMode.ModePVP_1V1;
 
             TSingleton<CombatDataRemoteManager>.GetInstance().PlayerNumberMode = (CombatPlayerNumberMode)1;
 
@@ -333,7 +333,7 @@ namespace selneRo.Project.UIScript
 
             TSingleton<CombatDataRemoteManager>.GetInstance().MapMode = CombatMapMode.Match;
 
-            TSingleton<CombatDataRemoteManager>.GetInstance().TeamMode = (CombatTeamMode)(CombatTeamMode.ModePVP_1V1);
+            TSingleton<CombatDataRemoteManager>.GetInstance().TeamMode = CombatTeamMode.ModePVP_1V1;
 
             TSingleton<CombatDataRemoteManager>.GetInstance().PlayerNumberMode = (CombatPlayerNumberMode)2;
 
@@ -363,7 +363,7 @@ namespace selneRo.Project.UIScript
 
             TSingleton<CombatDataRemoteManager>.GetInstance().MapMode = CombatMapMode.Victory;
 
-            TSingleton<CombatDataRemoteManager>.GetInstance().TeamMode = (CombatTeamMode)(CombatTeamMode.ModePVP_1V1);
+            TSingleton<CombatDataRemoteManager>.GetInstance().TeamMode = CombatTeamMode.ModePVP_1V1;
 
             TSingleton<CombatDataRemoteManager>.GetInstance().PlayerNumberMode = (CombatPlayerNumberMode)3;
 

@@ -118,11 +118,11 @@ static string GetShowTimeText(TimeSpan ts)
 {
 	if (ts.Hours == 0 && ts.Minutes == 0 && ts.Seconds == 0)
 	{
-		return string.Format("{0}{1}", (int)ts.Days, UIHelper.getString(282));
+		return string.Format("{0}{1}", ts.Days, UIHelper.getString(282));
 	}
 	else
 	{
-		return string.Format("{0}{1}", (int)(ts.Days + 1), UIHelper.getString(282));
+		return string.Format("{0}{1}", ts.Days + 1, UIHelper.getString(282));
 	}
 }
 }
