@@ -294,8 +294,8 @@ public class HonorItem : MonoBehaviour
 		if (this.mHonorPanel != null && this.mHonorPanel.currentHonorPage == HonorPanel.HonorPage.Honor)
 		{
 			int charId = this.charID;
-			UserData instance = TSingleton<UserData>.GetInstance();
-			if (charId != instance.charId)
+			UserData userData = TSingleton<UserData>.GetInstance();
+			if (charId != userData.charId)
 			{
 				FriendSystem.Instance.RequestFriendSpecificInfo(this.charID, this.serverID);
 			}

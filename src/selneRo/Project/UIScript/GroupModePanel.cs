@@ -92,8 +92,8 @@ namespace selneRo.Project.UIScript
         /// </summary>
         private void _OnClickTianTi(GameObject go)
         {
-            string uIStringInfo = UIStringHelper.GetUIStringInfo(30);
-            PlayerUIManager.UIManager.Instance.GetPanel<MessageOKPanel>(UIDefine.MessageOKPrefab).ShowMessage(uIStringInfo, MessageTipType.Long);
+            string rankedMessage = UIStringHelper.GetUIStringInfo(30);
+            PlayerUIManager.UIManager.Instance.GetPanel<MessageOKPanel>(UIDefine.MessageOKPrefab).ShowMessage(rankedMessage, MessageTipType.Long);
         }
 
         private void _OnClickSolo(GameObject go)
