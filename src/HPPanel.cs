@@ -127,7 +127,7 @@ public class HPPanel : NGUIBasePanel
         if(m_HPSlider != null)
         {
             int now;
-            if (!this.m_actor.DynamicData.GetValue(2101, out now))  //当前血
+            if (!this.m_actor.DynamicData.GetValue((int)CharactorDataDefine.ECONDITIONTYPE.CONDITIONTYPEHP, out now))  //当前血
             {
                 // When the HP values are missing, Init stops here and skips the name, listeners
                 // and depth setup.
@@ -135,7 +135,7 @@ public class HPPanel : NGUIBasePanel
             }
 
             int total;
-            if (!this.m_actor.DynamicData.GetValue(2105, out total))    //上限
+            if (!this.m_actor.DynamicData.GetValue((int)CharactorDataDefine.ECONDITIONTYPE.CONDITIONTYPEHPMAX, out total))    //上限
             {
                 return;
             }
@@ -362,22 +362,22 @@ public class HPPanel : NGUIBasePanel
 	{
         if (this.m_actor != null)
         {
-            this.m_actor.DynamicData.AddDataChangeListener(2101, updateBlood);
-            this.m_actor.DynamicData.AddDataChangeListener(2105, updateBlood);
+            this.m_actor.DynamicData.AddDataChangeListener((int)CharactorDataDefine.ECONDITIONTYPE.CONDITIONTYPEHP, updateBlood);
+            this.m_actor.DynamicData.AddDataChangeListener((int)CharactorDataDefine.ECONDITIONTYPE.CONDITIONTYPEHPMAX, updateBlood);
             // Energy and MP use separate keys; a NONE consume type subscribes to neither.
             if (m_actor.staticData.ConsumeType == EACTORCONSUMTYPE.ACONSUM_TYPE_ENERGY)
             {
-                this.m_actor.DynamicData.AddDataChangeListener(2301, updateXP);
-                this.m_actor.DynamicData.AddDataChangeListener(2303, updateXP);
+                this.m_actor.DynamicData.AddDataChangeListener((int)CharactorDataDefine.ECONDITIONTYPE.CONDITIONTYPEXP, updateXP);
+                this.m_actor.DynamicData.AddDataChangeListener((int)CharactorDataDefine.ECONDITIONTYPE.CONDITIONTYPEXPMAX, updateXP);
             }
             else if (m_actor.staticData.ConsumeType == EACTORCONSUMTYPE.ACONSUM_TYPE_MP)
             {
-                this.m_actor.DynamicData.AddDataChangeListener(2201, updateMagic);
-                this.m_actor.DynamicData.AddDataChangeListener(2205, updateMagic);
+                this.m_actor.DynamicData.AddDataChangeListener((int)CharactorDataDefine.ECONDITIONTYPE.CONDITIONTYPEMP, updateMagic);
+                this.m_actor.DynamicData.AddDataChangeListener((int)CharactorDataDefine.ECONDITIONTYPE.CONDITIONTYPEMPMAX, updateMagic);
             }
             
-            this.m_actor.DynamicData.AddDataChangeListener(2005, updateHeroExp);
-            this.m_actor.DynamicData.AddDataChangeListener(2004, updateHeroLevel);
+            this.m_actor.DynamicData.AddDataChangeListener((int)CharactorDataDefine.ECONDITIONTYPE.CONDITIONTYPENOWEXP, updateHeroExp);
+            this.m_actor.DynamicData.AddDataChangeListener((int)CharactorDataDefine.ECONDITIONTYPE.CONDITIONTYPELEVEL, updateHeroLevel);
 
             this.m_actor.Alive.AddListener(updateAlive);
 
@@ -404,13 +404,13 @@ public class HPPanel : NGUIBasePanel
         if (m_HPSlider != null)
         {
             int now;
-            if (!this.m_actor.DynamicData.GetValue(2101, out now))  //当前血
+            if (!this.m_actor.DynamicData.GetValue((int)CharactorDataDefine.ECONDITIONTYPE.CONDITIONTYPEHP, out now))  //当前血
             {
                 return;
             }
 
             int total;
-            if (!this.m_actor.DynamicData.GetValue(2105, out total))    //上限
+            if (!this.m_actor.DynamicData.GetValue((int)CharactorDataDefine.ECONDITIONTYPE.CONDITIONTYPEHPMAX, out total))    //上限
             {
                 return;
             }
@@ -430,13 +430,13 @@ public class HPPanel : NGUIBasePanel
                 (this.m_MPSlider.foregroundWidget as UISprite).spriteName = "Yellow_Bar";
 
                 int now;
-                if (!this.m_actor.DynamicData.GetValue(2301, out now))
+                if (!this.m_actor.DynamicData.GetValue((int)CharactorDataDefine.ECONDITIONTYPE.CONDITIONTYPEXP, out now))
                 {
                     return;
                 }
 
                 int total;
-                if (!this.m_actor.DynamicData.GetValue(2303, out total))
+                if (!this.m_actor.DynamicData.GetValue((int)CharactorDataDefine.ECONDITIONTYPE.CONDITIONTYPEXPMAX, out total))
                 {
                     return;
                 }
@@ -453,13 +453,13 @@ public class HPPanel : NGUIBasePanel
                 (this.m_MPSlider.foregroundWidget as UISprite).spriteName = "Blue_Bar";
 
                 int now;
-                if (!this.m_actor.DynamicData.GetValue(2201, out now))
+                if (!this.m_actor.DynamicData.GetValue((int)CharactorDataDefine.ECONDITIONTYPE.CONDITIONTYPEMP, out now))
                 {
                     return;
                 }
 
                 int total;
-                if (!this.m_actor.DynamicData.GetValue(2205, out total))
+                if (!this.m_actor.DynamicData.GetValue((int)CharactorDataDefine.ECONDITIONTYPE.CONDITIONTYPEMPMAX, out total))
                 {
                     return;
                 }
@@ -491,21 +491,21 @@ public class HPPanel : NGUIBasePanel
     {
         if (null != this.m_actor && this.m_actor.DynamicData != null)
         {
-            this.m_actor.DynamicData.RemoveDataChangeListener(2101, updateBlood);
-            this.m_actor.DynamicData.RemoveDataChangeListener(2105, updateBlood);
+            this.m_actor.DynamicData.RemoveDataChangeListener((int)CharactorDataDefine.ECONDITIONTYPE.CONDITIONTYPEHP, updateBlood);
+            this.m_actor.DynamicData.RemoveDataChangeListener((int)CharactorDataDefine.ECONDITIONTYPE.CONDITIONTYPEHPMAX, updateBlood);
             if (m_actor.staticData.ConsumeType == EACTORCONSUMTYPE.ACONSUM_TYPE_ENERGY)
             {
-                this.m_actor.DynamicData.RemoveDataChangeListener(2301, updateXP);
-                this.m_actor.DynamicData.RemoveDataChangeListener(2303, updateXP);
+                this.m_actor.DynamicData.RemoveDataChangeListener((int)CharactorDataDefine.ECONDITIONTYPE.CONDITIONTYPEXP, updateXP);
+                this.m_actor.DynamicData.RemoveDataChangeListener((int)CharactorDataDefine.ECONDITIONTYPE.CONDITIONTYPEXPMAX, updateXP);
             }
             else if (m_actor.staticData.ConsumeType == EACTORCONSUMTYPE.ACONSUM_TYPE_MP)
             {
-                this.m_actor.DynamicData.RemoveDataChangeListener(2201, updateMagic);
-                this.m_actor.DynamicData.RemoveDataChangeListener(2205, updateMagic);
+                this.m_actor.DynamicData.RemoveDataChangeListener((int)CharactorDataDefine.ECONDITIONTYPE.CONDITIONTYPEMP, updateMagic);
+                this.m_actor.DynamicData.RemoveDataChangeListener((int)CharactorDataDefine.ECONDITIONTYPE.CONDITIONTYPEMPMAX, updateMagic);
             }
 
-            this.m_actor.DynamicData.RemoveDataChangeListener(2005, updateHeroExp);
-            this.m_actor.DynamicData.RemoveDataChangeListener(2004, updateHeroLevel);
+            this.m_actor.DynamicData.RemoveDataChangeListener((int)CharactorDataDefine.ECONDITIONTYPE.CONDITIONTYPENOWEXP, updateHeroExp);
+            this.m_actor.DynamicData.RemoveDataChangeListener((int)CharactorDataDefine.ECONDITIONTYPE.CONDITIONTYPELEVEL, updateHeroLevel);
 
             this.m_actor.Alive.RemoveListener(updateAlive);
 
@@ -524,13 +524,13 @@ public class HPPanel : NGUIBasePanel
             return;
         }
         int now;
-        if (!this.m_actor.DynamicData.GetValue(2101, out now))  //当前血
+        if (!this.m_actor.DynamicData.GetValue((int)CharactorDataDefine.ECONDITIONTYPE.CONDITIONTYPEHP, out now))  //当前血
         {
             return;
         }
 
         int total;
-        if (!this.m_actor.DynamicData.GetValue(2105, out total))    //上限
+        if (!this.m_actor.DynamicData.GetValue((int)CharactorDataDefine.ECONDITIONTYPE.CONDITIONTYPEHPMAX, out total))    //上限
         {
             return;
         }
@@ -568,13 +568,13 @@ public class HPPanel : NGUIBasePanel
         }
 
         int now;
-        if (!this.m_actor.DynamicData.GetValue(2201, out now))
+        if (!this.m_actor.DynamicData.GetValue((int)CharactorDataDefine.ECONDITIONTYPE.CONDITIONTYPEMP, out now))
         {
             return;
         }
 
         int total;
-        if (!this.m_actor.DynamicData.GetValue(2205, out total))
+        if (!this.m_actor.DynamicData.GetValue((int)CharactorDataDefine.ECONDITIONTYPE.CONDITIONTYPEMPMAX, out total))
         {
             return;
         }
@@ -595,13 +595,13 @@ public class HPPanel : NGUIBasePanel
         }
 
         int now;
-        if (!this.m_actor.DynamicData.GetValue(2301, out now))
+        if (!this.m_actor.DynamicData.GetValue((int)CharactorDataDefine.ECONDITIONTYPE.CONDITIONTYPEXP, out now))
         {
             return;
         }
 
         int total;
-        if (!this.m_actor.DynamicData.GetValue(2303, out total))
+        if (!this.m_actor.DynamicData.GetValue((int)CharactorDataDefine.ECONDITIONTYPE.CONDITIONTYPEXPMAX, out total))
         {
             return;
         }
@@ -623,7 +623,7 @@ public class HPPanel : NGUIBasePanel
 
             int expValue = 0;
 
-            if (m_actor.DynamicData.GetValue(2005, out expValue))
+            if (m_actor.DynamicData.GetValue((int)CharactorDataDefine.ECONDITIONTYPE.CONDITIONTYPENOWEXP, out expValue))
             {
                 updateHeroExp(expValue, expValue);
             }
@@ -639,7 +639,7 @@ public class HPPanel : NGUIBasePanel
 
         int level = 0;
 
-        if (!m_actor.DynamicData.GetValue(2004, out level))
+        if (!m_actor.DynamicData.GetValue((int)CharactorDataDefine.ECONDITIONTYPE.CONDITIONTYPELEVEL, out level))
         {
             Debug.LogError("Can not get hero level. ");
             return;

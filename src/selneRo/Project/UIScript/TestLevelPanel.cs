@@ -250,9 +250,9 @@ namespace selneRo.Project.UIScript
 
             // Each of the three values is raised by 10000 from its current amount. For example,
             // 500 becomes 10500.
-            charactor.DynamicData.ModifyCurrentValue(2301, (int iCurrent) => { return iCurrent + 10000; });
-            charactor.DynamicData.ModifyCurrentValue(2101, (int iCurrent) => { return iCurrent + 10000; });
-            charactor.DynamicData.ModifyCurrentValue(2201, (int iCurrent) => { return iCurrent + 10000; });
+            charactor.DynamicData.ModifyCurrentValue((int)xGameData.Charactor.CharactorDataDefine.ECONDITIONTYPE.CONDITIONTYPEXP, (int iCurrent) => { return iCurrent + 10000; });
+            charactor.DynamicData.ModifyCurrentValue((int)xGameData.Charactor.CharactorDataDefine.ECONDITIONTYPE.CONDITIONTYPEHP, (int iCurrent) => { return iCurrent + 10000; });
+            charactor.DynamicData.ModifyCurrentValue((int)xGameData.Charactor.CharactorDataDefine.ECONDITIONTYPE.CONDITIONTYPEMP, (int iCurrent) => { return iCurrent + 10000; });
         }
     }
 }

@@ -420,7 +420,7 @@ namespace selneRo.Project.UIScript
 
             // Value 2541 is set to 10000 outright, whatever its current amount. This differs from
             // the +10000 used in the level panel.
-            charactor.DynamicData.ModifyCurrentValue(2541, (int AddMoney) => { return 10000; });
+            charactor.DynamicData.ModifyCurrentValue((int)xGameData.Charactor.CharactorDataDefine.ECONDITIONTYPE.CONDITIONTYPEMONEY, (int AddMoney) => { return 10000; });
             // Each spawned hero, on either team, is put into the invisible state.
             charactor.SetState(CSType.CS_InvisibleState, true );
         }
