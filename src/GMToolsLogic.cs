@@ -23,7 +23,7 @@ public class GMToolsLogic : TSingleton<GMToolsLogic>, IDisposable
     /// </summary>
     public void ModifyBattleCount(int num)
     {
-        UserData.GetInstance().OnServerNotifyUpdateUserProperty(100001, num);
+        UserData.GetInstance().OnServerNotifyUpdateUserProperty((int)UserData.USERDATETYPE.CHAR_BATTLE_TIME, num);
     }
 
     public void OnCommand(string cmd)
