@@ -195,7 +195,7 @@ public class InscriptionPageAttrTotal : MonoBehaviour
                     attribute.Name = data.Desc;
                     // Attribute 2501 is stored in hundredths of a percent. For example, 250 is
                     // shown as "+2.50%".
-                    if (data.TypeID == 2501)
+                    if (data.TypeID == (int)ATTRIBUTE.CRITICAL_RATE)
                     {
                         attribute.Value = string.Format("+{0}%", (data.Value * 0.01f).ToString("0.00"));
                         content = string.Format("{0} +{1}%\\n", data.Desc, (data.Value * 0.01f).ToString("0.00"));
