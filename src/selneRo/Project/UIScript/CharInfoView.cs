@@ -18,7 +18,7 @@ namespace selneRo.Project.UIScript
         public override void OnExit(GameState nextState)
         {
             // Any open chat panel is closed when leaving, before the main panel is hidden.
-            var panel = UIManager.Instance.GetPanelWithType<ChatPanel>();   // Bug 2536 关闭聊天
+            var panel = UIManager.Instance.GetPanelWithType<ChatPanel>();   // 关闭聊天
             if (panel)
             {
                 panel.Hide();
