@@ -264,10 +264,9 @@ namespace selneRo.Project.UIScript
             if (CurrentPage == page)
                 return;
 
-            CharInfoPage lastPage = page;
             _OnExit(CurrentPage);
-            _OnEnter(lastPage);
-            CurrentPage = lastPage;
+            _OnEnter(page);
+            CurrentPage = page;
         }
 
         private void _OnEnter(CharInfoPage state)

@@ -186,8 +186,7 @@ namespace selneRo.Project.UIScript
 
         private void _InitComponent()
         {
-            UnityEngine.Transform transform1 = transform;
-            mAnimation = transform1.animation;
+            mAnimation = transform.animation;
         }
 
         private void _InitListener()
@@ -250,12 +249,11 @@ namespace selneRo.Project.UIScript
                 ThirdPtf.FBInvite("https://fb.me/YOUR_APP_LINK_ID", string.Empty);
                 return;
             }
-            FriendsUIState type2 = type;
             // Exit runs before enter so the old sub-panel is hidden first. CurrentState is updated
             // last so _OnExit receives the outgoing state.
             _OnExit(CurrentState);
-            _OnEnter(type2);
-            CurrentState = type2;
+            _OnEnter(type);
+            CurrentState = type;
         }
 
         /// <summary>
