@@ -189,7 +189,7 @@ namespace selneRo.Project.BattleView
                     // Sub ID 10000 is shown without a defender and without the kill animation, and
                     // its NoticeType is forced to ULTRA_KILL whatever the incoming sub ID maps to.
                     // Every other kill sub ID shows the defender and plays the animation.
-                    if ((int)param2.SubNoticeID == 10000)
+                    if (param2.SubNoticeID == BattleNoticeDefine.SubNoticeID.FirstBlood)
                     {
                         NoticeContent content1 = _CreateNoticeContent(iInAttackID1, -1, strContent1);
                         content1.NoticeType = BattleNoticeDefine.SubNoticeID.ULTRA_KILL;
@@ -214,7 +214,7 @@ namespace selneRo.Project.BattleView
                 else
                 {
                     // Same 10000 special case as the branch above, but it carries the SE counts.
-                    if ((int)param2.SubNoticeID == 10000)
+                    if (param2.SubNoticeID == BattleNoticeDefine.SubNoticeID.FirstBlood)
                     {
                         NoticeContent content1 = _CreateNoticeContent(iInAttackID1, -1, strContent1, param2.AttackSENum, param2.DefendSENum, 0);
                         content1.NoticeType = BattleNoticeDefine.SubNoticeID.ULTRA_KILL;
@@ -265,7 +265,7 @@ namespace selneRo.Project.BattleView
 
                     NoticePanel.NotifyShow();
                 }
-                else if ((int)param2.SubNoticeID == 10030)
+                else if (param2.SubNoticeID == BattleNoticeDefine.SubNoticeID.BuySuperEquip)
                 {
                     NoticeContent content = _CreateNoticeContent(iInAttackID, -1, strContent, param2.AttackSENum, param2.DefendSENum, param2.DefendID);
                     content.NoticeType = param2.SubNoticeID;
@@ -276,7 +276,7 @@ namespace selneRo.Project.BattleView
 
                     NoticePanel.NotifyShow();
                 }
-                else if ((int)param2.SubNoticeID == 10045)
+                else if (param2.SubNoticeID == BattleNoticeDefine.SubNoticeID.GetGodEquip)
                 {
                     NoticeContent content = _CreateNoticeContent(iInAttackID, -1, strContent, param2.AttackSENum, param2.DefendSENum, param2.DefendID);
                     content.NoticeType = param2.SubNoticeID;
@@ -378,7 +378,7 @@ namespace selneRo.Project.BattleView
 
                 NoticePanel.NotifyShow();
             }
-            else if ((int)param2.SubNoticeID == 10015)
+            else if (param2.SubNoticeID == BattleNoticeDefine.SubNoticeID.ExitGame)
             {
                 string strContent = UIStringHelper.GetUIStringInfo(1008);
 
