@@ -311,7 +311,7 @@ namespace selneRo.Project.UIScript
             // MapMode and in PlayerNumberMode (1, 2 or 3).
             TSingleton<CombatDataRemoteManager>.GetInstance().TeamMode = CombatTeamMode.ModePVP_1V1;
 
-            TSingleton<CombatDataRemoteManager>.GetInstance().PlayerNumberMode = (CombatPlayerNumberMode)1;
+            TSingleton<CombatDataRemoteManager>.GetInstance().PlayerNumberMode = CombatPlayerNumberMode.CPNM_ONE;
 
             TSingleton<GroupInviteDataMgr>.GetInstance().IsStartGroup2v2 = false;
 
@@ -335,7 +335,7 @@ namespace selneRo.Project.UIScript
 
             TSingleton<CombatDataRemoteManager>.GetInstance().TeamMode = CombatTeamMode.ModePVP_1V1;
 
-            TSingleton<CombatDataRemoteManager>.GetInstance().PlayerNumberMode = (CombatPlayerNumberMode)2;
+            TSingleton<CombatDataRemoteManager>.GetInstance().PlayerNumberMode = CombatPlayerNumberMode.CPNM_TWO;
 
             TSingleton<GroupInviteDataMgr>.GetInstance().IsStartGroup2v2 = false;
 
@@ -365,7 +365,7 @@ namespace selneRo.Project.UIScript
 
             TSingleton<CombatDataRemoteManager>.GetInstance().TeamMode = CombatTeamMode.ModePVP_1V1;
 
-            TSingleton<CombatDataRemoteManager>.GetInstance().PlayerNumberMode = (CombatPlayerNumberMode)3;
+            TSingleton<CombatDataRemoteManager>.GetInstance().PlayerNumberMode = CombatPlayerNumberMode.CPNM_THREE;
 
             TSingleton<GroupInviteDataMgr>.GetInstance().IsStartGroup2v2 = false;
 
@@ -391,7 +391,7 @@ namespace selneRo.Project.UIScript
             TSingleton<CombatDataRemoteManager>.GetInstance().MapMode = CombatMapMode.FirstTime;
 
 
-            TSingleton<CombatDataRemoteManager>.GetInstance().PlayerNumberMode = (CombatPlayerNumberMode)1;
+            TSingleton<CombatDataRemoteManager>.GetInstance().PlayerNumberMode = CombatPlayerNumberMode.CPNM_ONE;
             xGameUtility.TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(EUILogicEvent.ModeMatch, null);
 		}
 
