@@ -345,7 +345,7 @@ namespace selneRo.Project.UIScript
             // code, otherwise nothing is shown.
             if (result == 0)
             {
-                PlayerUIManager.UIManager.Instance.GetPanel<MessageOKPanel>(UIDefine.MessageOKPrefab).ShowMessage(UIHelper.getString(298)/*请求成功*/, MessageTipType.Default);
+                PlayerUIManager.UIManager.Instance.GetPanel<MessageOKPanel>(UIDefine.MessageOKPrefab).ShowMessage(UIHelper.getString(ERROR_CODE.SENDSUCCESS)/*请求成功*/, MessageTipType.Default);
             }
             else
             {

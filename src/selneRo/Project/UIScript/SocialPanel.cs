@@ -280,7 +280,7 @@ namespace selneRo.Project.UIScript
             int errorID = (int)param;
             if (errorID == 0)
             {
-                PlayerUIManager.UIManager.Instance.GetPanel<MessageOKPanel>(UIDefine.MessageOKPrefab).ShowMessage(UIHelper.getString(298), MessageTipType.Default);
+                PlayerUIManager.UIManager.Instance.GetPanel<MessageOKPanel>(UIDefine.MessageOKPrefab).ShowMessage(UIHelper.getString(ERROR_CODE.SENDSUCCESS), MessageTipType.Default);
             }
             else
             {
