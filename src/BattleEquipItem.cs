@@ -13,12 +13,12 @@ public class BattleEquipItem : MonoBehaviour {
 	void Awake() {
         // The sprite references come only from the sibling data component. Without it both stay
         // null and SetItemInfo does nothing.
-        XDataBattleEquipItem a = GetComponent<XDataBattleEquipItem>();
-        if (a != null)
+        XDataBattleEquipItem component = GetComponent<XDataBattleEquipItem>();
+        if (component != null)
         {
-            this.enabled = a.enabled;
-            this.mFrame = a.frame;
-            this.mEquipIcon = a.equipIcon;
+            this.enabled = component.enabled;
+            this.mFrame = component.frame;
+            this.mEquipIcon = component.equipIcon;
         }
 	}
 

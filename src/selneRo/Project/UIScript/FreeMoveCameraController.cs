@@ -785,15 +785,15 @@ namespace selneRo.Project.UIScript
         /// </summary>
         void Awake()
         {
-            XDataFreeMoveCameraController a = GetComponent<XDataFreeMoveCameraController>();
-            if (a != null)
+            XDataFreeMoveCameraController component = GetComponent<XDataFreeMoveCameraController>();
+            if (component != null)
             {
-                this.enabled = a.enabled;
-                this.dragStrength = a.dragStrength;
-                this.dragDeadRange = a.dragDeadRange;
-                this.reverseForce = a.reverseForce;
-                this.attachRadius = a.attachRadius;
-                this.attachSpeed = a.attachSpeed;
+                this.enabled = component.enabled;
+                this.dragStrength = component.dragStrength;
+                this.dragDeadRange = component.dragDeadRange;
+                this.reverseForce = component.reverseForce;
+                this.attachRadius = component.attachRadius;
+                this.attachSpeed = component.attachSpeed;
             }
         }
     }

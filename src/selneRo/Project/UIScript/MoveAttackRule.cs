@@ -102,14 +102,14 @@ namespace selneRo.Project.UIScript
                 }
                 Vector3 forward = _CameraTransform.forward;
                 forward.y = 0f;
-                Quaternion quaternion = Quaternion.FromToRotation(Vector3.forward, forward);
-                Vector3 b = new Vector3(EasyJoystickNGUI.Instance("0").JoystickAxis.x, 0f, EasyJoystickNGUI.Instance("0").JoystickAxis.y);
-                Vector3 joystickDir = quaternion * b;
-                Vector3 normalized = (actor.CurrentEnemy.transform.position - actor.transform.position).normalized;
+                Quaternion cameraYaw = Quaternion.FromToRotation(Vector3.forward, forward);
+                Vector3 stickAxis = new Vector3(EasyJoystickNGUI.Instance("0").JoystickAxis.x, 0f, EasyJoystickNGUI.Instance("0").JoystickAxis.y);
+                Vector3 joystickDir = cameraYaw * stickAxis;
+                Vector3 toEnemyDir = (actor.CurrentEnemy.transform.position - actor.transform.position).normalized;
                 float inputYaw = Mathf.Atan2(joystickDir.x, joystickDir.z);
                 // Converts radians to degrees, the value of 180/π.
                 inputYaw *= 57.29578f;
-                return Quaternion.Angle(Quaternion.LookRotation(normalized), Quaternion.Euler(new Vector3(0f, inputYaw, 0f)));
+                return Quaternion.Angle(Quaternion.LookRotation(toEnemyDir), Quaternion.Euler(new Vector3(0f, inputYaw, 0f)));
             }
             return 360f;
         }

@@ -671,8 +671,8 @@ namespace selneRo.Project.UIScript
         {
             // When the virtual joystick reports false, every tap is allowed and the later checks
             // are skipped.
-            bool b = EasyJoystickNGUI.Instance("0").virtualJoystick;
-            if (!b) return true;
+            bool isVirtualJoystick = EasyJoystickNGUI.Instance("0").virtualJoystick;
+            if (!isVirtualJoystick) return true;
 
             // 是否可以中断普通攻击移动；
             if (MoveAttackRule.AttackCanInterruptMove(BvEventProcess.Instance.CurActiveHero) && DefaultSettingDefine.DefaultSetting_IsMoveAttack)
