@@ -218,7 +218,7 @@ public class HonorItem : MonoBehaviour
 			string text = string.Empty;
 			if (rank <= 0)
 			{
-				text = UIHelper.getString(0x73);
+				text = UIHelper.getString(115);
 			}
 			else
 			{

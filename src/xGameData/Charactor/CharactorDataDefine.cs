@@ -580,7 +580,7 @@ namespace xGameData.Charactor
         /// </summary>
         public class ACTORAUDIOSTATE
         {
-            public const int ATTACKED = 0x452;
+            public const int ATTACKED = 1106;
         }
 
         /// <summary>

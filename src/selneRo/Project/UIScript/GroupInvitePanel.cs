@@ -188,7 +188,7 @@ namespace selneRo.Project.UIScript
             bool isOwner = TSingleton<GroupInviteDataMgr>.GetInstance().isOwner;
             if (this.lbReady)
             {
-                this.lbReady.text = !isOwner ? UIHelper.getString(0x91) : UIHelper.getString(0x90);
+                this.lbReady.text = !isOwner ? UIHelper.getString(145) : UIHelper.getString(144);
             }
             if (TSingleton<GroupInviteDataMgr>.GetInstance().isOwner)
             {
@@ -290,11 +290,11 @@ namespace selneRo.Project.UIScript
                 // an error only when the leaver is the leader.
                 if (TSingleton<GroupInviteDataMgr>.GetInstance().isOwner)
                 {
-                    PlayerUIManager.UIManager.Instance.GetPanel<MessageOKPanel>(UIDefine.MessageOKPrefab).ShowMessage(UIHelper.getString(0x183), MessageTipType.Default);
+                    PlayerUIManager.UIManager.Instance.GetPanel<MessageOKPanel>(UIDefine.MessageOKPrefab).ShowMessage(UIHelper.getString(387), MessageTipType.Default);
                 }
                 else if (exitCharId == TSingleton<MsgInviteDataMgr>.GetInstance().CurTeamnerId)
                 {
-                    TSingleton<UILogicManager>.GetInstance().ShowErrorMessage(0x4e);
+                    TSingleton<UILogicManager>.GetInstance().ShowErrorMessage(78);
                 }
             }
         }
@@ -329,7 +329,7 @@ namespace selneRo.Project.UIScript
             else
             {
                 TSingleton<GameStateManager>.GetInstance().ChangeState(GameState.GS_HOME);
-                PlayerUIManager.UIManager.Instance.GetPanel<MessageOKPanel>(UIDefine.MessageOKPrefab).ShowMessage(UIHelper.getString(0x182), MessageTipType.Default);
+                PlayerUIManager.UIManager.Instance.GetPanel<MessageOKPanel>(UIDefine.MessageOKPrefab).ShowMessage(UIHelper.getString(386), MessageTipType.Default);
             }
         }
 
@@ -351,7 +351,7 @@ namespace selneRo.Project.UIScript
                 {
                     if (this.lbReady != null)
                     {
-                        this.lbReady.text = UIStringHelper.GetUIStringInfo(0x8f);
+                        this.lbReady.text = UIStringHelper.GetUIStringInfo(143);
                     }
                 }
             }
