@@ -32,15 +32,15 @@ namespace selneRo.Project.UIScript
             var paren = variableContent.parent == null ? variableContent : variableContent.parent;
             //子物体的相对大小
             var b = NGUIMath.CalculateRelativeWidgetBounds(paren, variableContent);
-            // "hight" holds the X scale and "width" the Y scale, despite their names. For example,
+            // scaleX and scaleY are the frame's new X and Y scales. For example,
             // scale X 200 with content growing from 80 to 100 gives 220.
-            float hight = outFrame.localScale.x + (b.size.x - initContextSize.x);
-            float width= outFrame.localScale.y + (b.size.y - initContextSize.y);
+            float scaleX = outFrame.localScale.x + (b.size.x - initContextSize.x);
+            float scaleY= outFrame.localScale.y + (b.size.y - initContextSize.y);
 
             // Clamped to at least 1 so the frame never collapses or flips.
-            hight = Mathf.Max(hight, 1);
-            width = Mathf.Max(width, 1);
-            outFrame.localScale = new Vector3(hight, width, outFrame.localScale.z);
+            scaleX = Mathf.Max(scaleX, 1);
+            scaleY = Mathf.Max(scaleY, 1);
+            outFrame.localScale = new Vector3(scaleX, scaleY, outFrame.localScale.z);
         }
 
         public void Fit()

@@ -411,10 +411,10 @@ namespace selneRo.Project.UIScript
             }
 
             int legCount = Leg.Count;
-            // Despite its name, this counts the row-2 (Brest) column.
-            int footCount = Brest.Count;
+            // Counts the row-2 (Brest) column.
+            int brestCount = Brest.Count;
             int headCount = head.Count;
-            int maxRow = System.Math.Max(legCount, footCount);
+            int maxRow = System.Math.Max(legCount, brestCount);
             maxRow = System.Math.Max(maxRow, headCount);
 
             for (int i = 0; i < maxRow; i++)
@@ -426,7 +426,7 @@ namespace selneRo.Project.UIScript
                 }
                 else
                     curTable.Add(0);
-                if (footCount > i)
+                if (brestCount > i)
                     curTable.Add(Brest[i]);
                 else
                     curTable.Add(0);
