@@ -127,17 +127,17 @@ namespace selneRo.Project.BattleView
         /// </summary>
         private void _OnNotifyBattleBegin(object param)
         {
-            BNoticeEventArgs param2 = param as BNoticeEventArgs;
+            BNoticeEventArgs noticeArgs = param as BNoticeEventArgs;
 
-            int iContentId = (int)param2.SubNoticeID;
+            int iContentId = (int)noticeArgs.SubNoticeID;
 
             string strContent = _GetNoticeDescByID(iContentId);
 
             // -1 for both IDs means the notice has no attacker or defender portrait.
             NoticeContent content = _CreateNoticeContent(-1, -1, strContent);
 
-            content.NoticeType = param2.SubNoticeID;
-            content.AttackTeamID = param2.AttackTeamID;
+            content.NoticeType = noticeArgs.SubNoticeID;
+            content.AttackTeamID = noticeArgs.AttackTeamID;
             content.bPlayKillAnim = false;
 
             m_listNotice.Add(content);
@@ -152,10 +152,10 @@ namespace selneRo.Project.BattleView
         /// </summary>
         private void _OnNoticeMessage(object sender, object param)
         {
-            selneRo.Project.Assets.Scripts.LevelScript.LevelUtility.NoticeMsgArgs param2 =
+            selneRo.Project.Assets.Scripts.LevelScript.LevelUtility.NoticeMsgArgs msgArgs =
                 param as selneRo.Project.Assets.Scripts.LevelScript.LevelUtility.NoticeMsgArgs;
 
-            int iContentId = param2.Id;
+            int iContentId = msgArgs.Id;
 
             string strContent = _GetNoticeDescByID(iContentId);
 
@@ -170,42 +170,42 @@ namespace selneRo.Project.BattleView
         #region 杀多个英雄相关
         private void _OnNotifyKillHero(object param)
         {
-            BNoticeEventArgs param2 = param as BNoticeEventArgs;
+            BNoticeEventArgs noticeArgs = param as BNoticeEventArgs;
 
-            BattleNoticeDefine.MainNoticeID mainNoticeID = param2.NoticeID;
+            BattleNoticeDefine.MainNoticeID mainNoticeID = noticeArgs.NoticeID;
 
             if (mainNoticeID == BattleNoticeDefine.MainNoticeID.KILL_HERO)//杀英雄
             {
-                int iContentId1 = (int)param2.SubNoticeID;
+                int iContentId1 = (int)noticeArgs.SubNoticeID;
 
                 string strContent1 = _GetNoticeDescByID(iContentId1);
 
-                int iInAttackID1 = _GetRealAttackID(param2.AttackID, param2.DefendID);
+                int iInAttackID1 = _GetRealAttackID(noticeArgs.AttackID, noticeArgs.DefendID);
                 // Sub IDs below 10030 use the three-argument constructor, so the SE counts and
                 // BuySEId stay 0. From 10030 upward the counts come from the event, and BuySEId is
                 // always 0 here.
-                if ((int)param2.SubNoticeID < 10030)
+                if ((int)noticeArgs.SubNoticeID < 10030)
                 {
                     // Sub ID 10000 is shown without a defender and without the kill animation, and
                     // its NoticeType is forced to ULTRA_KILL whatever the incoming sub ID maps to.
                     // Every other kill sub ID shows the defender and plays the animation.
-                    if (param2.SubNoticeID == BattleNoticeDefine.SubNoticeID.FirstBlood)
+                    if (noticeArgs.SubNoticeID == BattleNoticeDefine.SubNoticeID.FirstBlood)
                     {
                         NoticeContent content1 = _CreateNoticeContent(iInAttackID1, -1, strContent1);
                         content1.NoticeType = BattleNoticeDefine.SubNoticeID.ULTRA_KILL;
 
                         content1.bPlayKillAnim = false;
-                        content1.AttackTeamID = param2.AttackTeamID;
+                        content1.AttackTeamID = noticeArgs.AttackTeamID;
                         m_listNotice.Add(content1);
 
                         NoticePanel.NotifyShow();
                     }
                     else
                     {
-                        NoticeContent content1 = _CreateNoticeContent(iInAttackID1, param2.DefendID, strContent1);
-                        content1.NoticeType = param2.SubNoticeID;
+                        NoticeContent content1 = _CreateNoticeContent(iInAttackID1, noticeArgs.DefendID, strContent1);
+                        content1.NoticeType = noticeArgs.SubNoticeID;
                         content1.bPlayKillAnim = true;
-                        content1.AttackTeamID = param2.AttackTeamID;
+                        content1.AttackTeamID = noticeArgs.AttackTeamID;
                         m_listNotice.Add(content1);
                         NoticePanel.NotifyShow();
                     }
@@ -214,23 +214,23 @@ namespace selneRo.Project.BattleView
                 else
                 {
                     // Same 10000 special case as the branch above, but it carries the SE counts.
-                    if (param2.SubNoticeID == BattleNoticeDefine.SubNoticeID.FirstBlood)
+                    if (noticeArgs.SubNoticeID == BattleNoticeDefine.SubNoticeID.FirstBlood)
                     {
-                        NoticeContent content1 = _CreateNoticeContent(iInAttackID1, -1, strContent1, param2.AttackSENum, param2.DefendSENum, 0);
+                        NoticeContent content1 = _CreateNoticeContent(iInAttackID1, -1, strContent1, noticeArgs.AttackSENum, noticeArgs.DefendSENum, 0);
                         content1.NoticeType = BattleNoticeDefine.SubNoticeID.ULTRA_KILL;
 
                         content1.bPlayKillAnim = false;
-                        content1.AttackTeamID = param2.AttackTeamID;
+                        content1.AttackTeamID = noticeArgs.AttackTeamID;
                         m_listNotice.Add(content1);
 
                         NoticePanel.NotifyShow();
                     }
                     else
                     {
-                        NoticeContent content1 = _CreateNoticeContent(iInAttackID1, param2.DefendID, strContent1, param2.AttackSENum, param2.DefendSENum, 0);
-                        content1.NoticeType = param2.SubNoticeID;
+                        NoticeContent content1 = _CreateNoticeContent(iInAttackID1, noticeArgs.DefendID, strContent1, noticeArgs.AttackSENum, noticeArgs.DefendSENum, 0);
+                        content1.NoticeType = noticeArgs.SubNoticeID;
                         content1.bPlayKillAnim = true;
-                        content1.AttackTeamID = param2.AttackTeamID;
+                        content1.AttackTeamID = noticeArgs.AttackTeamID;
                         m_listNotice.Add(content1);
                         NoticePanel.NotifyShow();
                     }
@@ -244,56 +244,56 @@ namespace selneRo.Project.BattleView
             // IDs below 10030 drop the counts, and any other sub ID passes 0.
             if (mainNoticeID == BattleNoticeDefine.MainNoticeID.BUY_SINGLE_EQUIPMENT)//英雄买神装
             {
-                int iContentId = (int)param2.SubNoticeID;
+                int iContentId = (int)noticeArgs.SubNoticeID;
 
                 string strContent = _GetNoticeDescByID(iContentId);
 
 
-                //param2.AttackID  购买者
-                //param2.DefendID  物品id
+                //noticeArgs.AttackID  购买者
+                //noticeArgs.DefendID  物品id
 
-                int iInAttackID = _GetRealAttackID(param2.AttackID, param2.DefendID);
+                int iInAttackID = _GetRealAttackID(noticeArgs.AttackID, noticeArgs.DefendID);
 
-                if ((int)param2.SubNoticeID < 10030)
+                if ((int)noticeArgs.SubNoticeID < 10030)
                 {
                     NoticeContent content = _CreateNoticeContent(iInAttackID, -1, strContent);
-                    content.NoticeType = param2.SubNoticeID;
+                    content.NoticeType = noticeArgs.SubNoticeID;
 
                     content.bPlayKillAnim = false;
-                    content.AttackTeamID = param2.AttackTeamID;
+                    content.AttackTeamID = noticeArgs.AttackTeamID;
                     m_listNotice.Add(content);
 
                     NoticePanel.NotifyShow();
                 }
-                else if (param2.SubNoticeID == BattleNoticeDefine.SubNoticeID.BuySuperEquip)
+                else if (noticeArgs.SubNoticeID == BattleNoticeDefine.SubNoticeID.BuySuperEquip)
                 {
-                    NoticeContent content = _CreateNoticeContent(iInAttackID, -1, strContent, param2.AttackSENum, param2.DefendSENum, param2.DefendID);
-                    content.NoticeType = param2.SubNoticeID;
+                    NoticeContent content = _CreateNoticeContent(iInAttackID, -1, strContent, noticeArgs.AttackSENum, noticeArgs.DefendSENum, noticeArgs.DefendID);
+                    content.NoticeType = noticeArgs.SubNoticeID;
 
                     content.bPlayKillAnim = false;
-                    content.AttackTeamID = param2.AttackTeamID;
+                    content.AttackTeamID = noticeArgs.AttackTeamID;
                     m_listNotice.Add(content);
 
                     NoticePanel.NotifyShow();
                 }
-                else if (param2.SubNoticeID == BattleNoticeDefine.SubNoticeID.GetGodEquip)
+                else if (noticeArgs.SubNoticeID == BattleNoticeDefine.SubNoticeID.GetGodEquip)
                 {
-                    NoticeContent content = _CreateNoticeContent(iInAttackID, -1, strContent, param2.AttackSENum, param2.DefendSENum, param2.DefendID);
-                    content.NoticeType = param2.SubNoticeID;
+                    NoticeContent content = _CreateNoticeContent(iInAttackID, -1, strContent, noticeArgs.AttackSENum, noticeArgs.DefendSENum, noticeArgs.DefendID);
+                    content.NoticeType = noticeArgs.SubNoticeID;
 
                     content.bPlayKillAnim = false;
-                    content.AttackTeamID = param2.AttackTeamID;
+                    content.AttackTeamID = noticeArgs.AttackTeamID;
                     m_listNotice.Add(content);
 
                     NoticePanel.NotifyShow();
                 }
                 else
                 {
-                    NoticeContent content = _CreateNoticeContent(iInAttackID, -1, strContent, param2.AttackSENum, param2.DefendSENum, 0);
-                    content.NoticeType = param2.SubNoticeID;
+                    NoticeContent content = _CreateNoticeContent(iInAttackID, -1, strContent, noticeArgs.AttackSENum, noticeArgs.DefendSENum, 0);
+                    content.NoticeType = noticeArgs.SubNoticeID;
 
                     content.bPlayKillAnim = false;
-                    content.AttackTeamID = param2.AttackTeamID;
+                    content.AttackTeamID = noticeArgs.AttackTeamID;
                     m_listNotice.Add(content);
 
                     NoticePanel.NotifyShow();
@@ -307,18 +307,18 @@ namespace selneRo.Project.BattleView
         /// </summary>
         private void _OnNotifyKillTower(object param)
         {
-            BNoticeEventArgs param2 = param as BNoticeEventArgs;
+            BNoticeEventArgs noticeArgs = param as BNoticeEventArgs;
 
-            int iContentId = (int)param2.SubNoticeID;
+            int iContentId = (int)noticeArgs.SubNoticeID;
 
             string strContent = _GetNoticeDescByID(iContentId);
 
 
-            NoticeContent content = _CreateNoticeContent(param2.AttackID, param2.DefendID, strContent);
+            NoticeContent content = _CreateNoticeContent(noticeArgs.AttackID, noticeArgs.DefendID, strContent);
 
-            content.NoticeType = param2.SubNoticeID;
+            content.NoticeType = noticeArgs.SubNoticeID;
             content.bPlayKillAnim = false;
-            content.AttackTeamID = param2.AttackTeamID;
+            content.AttackTeamID = noticeArgs.AttackTeamID;
             m_listNotice.Add(content);
 
             NoticePanel.NotifyShow();
@@ -329,9 +329,9 @@ namespace selneRo.Project.BattleView
         /// </summary>
         private void _OnNotifyKillBoss(object param)
         {
-            BNoticeEventArgs param2 = param as BNoticeEventArgs;
+            BNoticeEventArgs noticeArgs = param as BNoticeEventArgs;
 
-            int iContentId = (int)param2.SubNoticeID;
+            int iContentId = (int)noticeArgs.SubNoticeID;
 
             string strContent = _GetNoticeDescByID(iContentId);
 
@@ -340,9 +340,9 @@ namespace selneRo.Project.BattleView
             // which pass both.
             NoticeContent content = _CreateNoticeContent(-1, -1, strContent);
 
-            content.NoticeType = param2.SubNoticeID;
+            content.NoticeType = noticeArgs.SubNoticeID;
             content.bPlayKillAnim = false;
-            content.AttackTeamID = param2.AttackTeamID;
+            content.AttackTeamID = noticeArgs.AttackTeamID;
             m_listNotice.Add(content);
 
             NoticePanel.NotifyShow();
@@ -351,11 +351,11 @@ namespace selneRo.Project.BattleView
 
         private void _OnNotifyCombatIdle(object param)
         {
-            BNoticeEventArgs param2 = param as BNoticeEventArgs;
+            BNoticeEventArgs noticeArgs = param as BNoticeEventArgs;
 
-            // This is the only handler with a null check. The others dereference param2 directly
+            // This is the only handler with a null check. The others dereference noticeArgs directly
             // and will throw if the argument is not a BNoticeEventArgs.
-            if (param2 == null)
+            if (noticeArgs == null)
             {
                 return;
             }
@@ -363,22 +363,22 @@ namespace selneRo.Project.BattleView
             // Idle notices about other players are queued for the panel. When the main hero is the
             // idle one, only sub ID 10015 does anything: it opens a confirmation dialog with UI
             // string 1008 instead of a notice. Other sub IDs for the main hero are ignored.
-            if (param2.AttackID != selneRo.Project.Assets.Scripts.LevelScript.LevelConfig.LevelInfoManager.GetInstance().GetMainHeroMasterID())
+            if (noticeArgs.AttackID != selneRo.Project.Assets.Scripts.LevelScript.LevelConfig.LevelInfoManager.GetInstance().GetMainHeroMasterID())
             {
-                int iContentId = (int)param2.SubNoticeID;
+                int iContentId = (int)noticeArgs.SubNoticeID;
 
                 string strContent = _GetNoticeDescByID(iContentId);
 
-                NoticeContent content = _CreateNoticeContent(param2.AttackID, param2.DefendID, strContent);
+                NoticeContent content = _CreateNoticeContent(noticeArgs.AttackID, noticeArgs.DefendID, strContent);
 
-                content.NoticeType = param2.SubNoticeID;
+                content.NoticeType = noticeArgs.SubNoticeID;
                 content.bPlayKillAnim = false;
-                content.AttackTeamID = param2.AttackTeamID;
+                content.AttackTeamID = noticeArgs.AttackTeamID;
                 m_listNotice.Add(content);
 
                 NoticePanel.NotifyShow();
             }
-            else if (param2.SubNoticeID == BattleNoticeDefine.SubNoticeID.ExitGame)
+            else if (noticeArgs.SubNoticeID == BattleNoticeDefine.SubNoticeID.ExitGame)
             {
                 string strContent = UIStringHelper.GetUIStringInfo(1008);
 

@@ -519,18 +519,18 @@ namespace selneRo.Project.UIScript
         {
             // Result arrives as "code,name"; code 0 means success and the name runs from after the
             // first comma to the end, so it may itself contain commas.
-            string param2 = (string)param;
+            string strRecv = (string)param;
 
             // A message with no comma gives an IndexOf of -1 and Substring then throws.
-            int iTotalCount = param2.Length;
+            int iTotalCount = strRecv.Length;
 
-            int iIndex = param2.IndexOf(',');
-            string strResult = param2.Substring(0, iIndex);
+            int iIndex = strRecv.IndexOf(',');
+            string strResult = strRecv.Substring(0, iIndex);
             int iResult = System.Convert.ToInt32(strResult);
             if (iResult == 0)
             {
                 int iNameStartIndex = iIndex + 1;
-                string strNewName = param2.Substring(iNameStartIndex, iTotalCount - iNameStartIndex);
+                string strNewName = strRecv.Substring(iNameStartIndex, iTotalCount - iNameStartIndex);
 
                 TSingleton<selneRo.Project.Assets.Scripts.DataManager.UserData>.GetInstance().charName = strNewName;
                 TSingleton<selneRo.Project.Assets.Scripts.DataManager.UserData>.GetInstance().RaiseEvent("USER_DATA_UPDATECHARINFO", null, null);

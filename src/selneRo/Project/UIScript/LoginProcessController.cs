@@ -603,10 +603,10 @@ namespace selneRo.Project.UIScript
             {
                 if (curLoginProcess == LoginProcess.ServerList || curLoginProcess == LoginProcess.SelectServer)
                 {
-                    MessageCallBackParam param2 = new MessageCallBackParam();
-                    param2.message = UIStringHelper.GetUIStringInfo(419);
-                    param2.callback = new UnityAction(OkCallBack);
-                    TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EVENT_show_messagebox, param2);
+                    MessageCallBackParam msgParam = new MessageCallBackParam();
+                    msgParam.message = UIStringHelper.GetUIStringInfo(419);
+                    msgParam.callback = new UnityAction(OkCallBack);
+                    TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EVENT_show_messagebox, msgParam);
                 }
 
             }
@@ -618,10 +618,10 @@ namespace selneRo.Project.UIScript
             {
                 if (curLoginProcess == LoginProcess.ServerList || curLoginProcess == LoginProcess.SelectServer)
                 {
-                    MessageCallBackParam param2 = new MessageCallBackParam();
-                    param2.message = UIStringHelper.GetUIStringInfo(419);
-                    param2.callback = new UnityAction(OkCallBack);
-                    TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EVENT_show_messagebox, param2);
+                    MessageCallBackParam msgParam = new MessageCallBackParam();
+                    msgParam.message = UIStringHelper.GetUIStringInfo(419);
+                    msgParam.callback = new UnityAction(OkCallBack);
+                    TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EVENT_show_messagebox, msgParam);
                 }
             }
         }
