@@ -5,10 +5,8 @@ using selneRo.Project.Assets.Scripts.UIDataManager;
 using xGameData.Charactor.ConcreteCharactor.DynamicCharactor;
 using xGameUtility;
 
-// Token: 0x02000B19 RID: 2841
 public class UsedHeroItem : MonoBehaviour
 {
-    // Token: 0x0601B594 RID: 111956 RVA: 0x00824020 File Offset: 0x00822220
     private void UpdateUsualHeroItem(CharactorInfoSystem.UsedHeroData data)
     {
         if (data == null)
@@ -55,7 +53,6 @@ public class UsedHeroItem : MonoBehaviour
         }
     }
 
-    // Token: 0x0601B595 RID: 111957 RVA: 0x00824100 File Offset: 0x00822300
     private void Awake()
     {
         // Serialized references live on the XData component and are copied over before use.
@@ -71,18 +68,13 @@ public class UsedHeroItem : MonoBehaviour
         }
     }
 
-    // Token: 0x04013C72 RID: 80050
     public UITexture HeroHead;
 
-    // Token: 0x04013C73 RID: 80051
     public UILabel HeroName;
 
-    // Token: 0x04013C74 RID: 80052
     public UILabel UsedTimes;
 
-    // Token: 0x04013C75 RID: 80053
     public UILabel WinRate;
 
-    // Token: 0x04013C76 RID: 80054
     public GameObject Bg1;
 }

@@ -10,11 +10,9 @@ using selneRo.Project.Assets.Scripts.DataManager.Error;
 
 namespace selneRo.Project.UIScript
 {
-    // Token: 0x02000B69 RID: 2921
     public class ChangeNamePanel : global::NGUIBasePanel
     {
 
-        // Token: 0x0601B79D RID: 112541 RVA: 0x0082F684 File Offset: 0x0082D884
         protected override void Awake()
         {
             XDataChangeNamePanel component = base.GetComponent<XDataChangeNamePanel>();
@@ -27,7 +25,6 @@ namespace selneRo.Project.UIScript
             this.init();
         }
 
-        // Token: 0x0601B79E RID: 112542 RVA: 0x0082F6B4 File Offset: 0x0082D8B4
         private void init()
         {
             Transform transform = base.transform;
@@ -45,14 +42,12 @@ namespace selneRo.Project.UIScript
             TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.Event_Notify_ChangeName_Result, new Action<object>(this.onNotifyChangeNameResult));
         }
 
-        // Token: 0x0601B79F RID: 112543 RVA: 0x0082F73D File Offset: 0x0082D93D
         protected override void OnDestroy()
         {
             base.OnDestroy();
             TSingleton<UILogicManager>.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.Event_Notify_ChangeName_Result, new Action<object>(this.onNotifyChangeNameResult));
         }
 
-        // Token: 0x0601B7A0 RID: 112544 RVA: 0x0082F760 File Offset: 0x0082D960
         public override void Show()
         {
             base.Show();
@@ -65,7 +60,6 @@ namespace selneRo.Project.UIScript
             }
         }
 
-        // Token: 0x0601B7A1 RID: 112545 RVA: 0x0082F7C0 File Offset: 0x0082D9C0
         private void _OnSubmitInput()
         {
             Debug.Log("_OnSubmitInput:" + this.m_lbInputName.text);
@@ -93,13 +87,11 @@ namespace selneRo.Project.UIScript
             this.getChangeNameCost(changeName_AwardType, out coinCost, out diamondCost);
         }
 
-        // Token: 0x0601B7A2 RID: 112546 RVA: 0x0082F871 File Offset: 0x0082DA71
         private void reqChangeName()
         {
             TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.Event_Request_ChangeName, this.m_lbInputName.text);
         }
 
-        // Token: 0x0601B7A3 RID: 112547 RVA: 0x0082F888 File Offset: 0x0082DA88
         private void onNotifyChangeNameResult(object param)
         {
             // The result is "code,name"; with no comma IndexOf gives -1 and Substring throws.
@@ -129,7 +121,6 @@ namespace selneRo.Project.UIScript
         }
 
 
-        // Token: 0x0601B7A5 RID: 112549 RVA: 0x0082F9E4 File Offset: 0x0082DBE4
         private void getChangeNameCost(int level, out int coinNum, out int diamondNum)
         {
             // The outputs stay zero when the script is missing or the call fails.
@@ -169,19 +160,14 @@ namespace selneRo.Project.UIScript
         }
 
 
-        // Token: 0x04014186 RID: 82310
         private const int MaxPlayerNameByteCount = 14;
 
-        // Token: 0x04014187 RID: 82311
         private const string m_PathluaFile = "ChangeName/ChangeName";
 
-        // Token: 0x04014188 RID: 82312
         private const string m_luaFun = "ChangeNameCost";
 
-        // Token: 0x04014189 RID: 82313
         private global::UILabel m_lbInputName;
 
-        // Token: 0x0401418A RID: 82314
         private global::UIInput m_input;
 
     }

@@ -7,31 +7,22 @@ using xGameUtility;
 
 namespace selneRo.Project.UIScript
 {
-    // Token: 0x02000B45 RID: 2885
     public class ChatFriendItem_UI : global::DragPanelItem
     {
-        // Token: 0x04013F1A RID: 81690
         public global::UILabel lbFriendName;
 
-        // Token: 0x04013F1B RID: 81691
         public global::UITexture texFriendHead;
 
-        // Token: 0x04013F1C RID: 81692
         public global::UITexture texHeadFrame;
 
-        // Token: 0x04013F1D RID: 81693
         public GameObject objOffLineState;
 
-        // Token: 0x04013F1E RID: 81694
         public GameObject objSpareState;
 
-        // Token: 0x04013F1F RID: 81695
         public GameObject objInGameState;
 
-        // Token: 0x04013F20 RID: 81696
         public GameObject objSelectHighlight;
 
-        // Token: 0x04013F21 RID: 81697
         private FriendData mCurFriend;
 
         private void Awake()

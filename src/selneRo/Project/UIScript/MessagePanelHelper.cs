@@ -5,11 +5,8 @@ using xGameUtility;
 
 namespace selneRo.Project.UIScript
 {
-    // Token: 0x02000FEE RID: 4078
     public class MessagePanelHelper : System.IDisposable
     {
-        // Token: 0x17001111 RID: 4369
-        // (get) Token: 0x060152C1 RID: 86721 RVA: 0x006EB400 File Offset: 0x006E9600
         public static MessagePanelHelper Instance
         {
             // Created on first access and never thread-guarded; Dispose clears the cache but keeps
@@ -24,7 +21,6 @@ namespace selneRo.Project.UIScript
             }
         }
 
-        // Token: 0x060152C3 RID: 86723 RVA: 0x006EB484 File Offset: 0x006E9684
         public GameObject GetRewardPrefab(MailItemType type)
         {
             // Each type is loaded at most once; later calls return the cached object, even when
@@ -59,7 +55,6 @@ namespace selneRo.Project.UIScript
             return null;
         }
 
-        // Token: 0x060152C4 RID: 86724 RVA: 0x006EB704 File Offset: 0x006E9904
         private GameObject _InstanceRewardPrefab(string strName)
         {
             // All reward prefabs sit under one folder, so a name like "RewardCoin" loads
@@ -68,17 +63,14 @@ namespace selneRo.Project.UIScript
             return FS.LoadUI(text + strName);
         }
 
-        // Token: 0x060152C5 RID: 86725 RVA: 0x006EB72B File Offset: 0x006E992B
         public void Dispose()
         {
             // Only drops the references; the loaded objects are not destroyed here.
             this.m_dicReward.Clear();
         }
 
-        // Token: 0x040104ED RID: 66797
         private static MessagePanelHelper _instance;
 
-        // Token: 0x040104EE RID: 66798
         private Dictionary<MailItemType, GameObject> m_dicReward = new Dictionary<MailItemType, GameObject>();
     }
 }

@@ -10,23 +10,18 @@ using xGameUtility;
 
 namespace selneRo.Project.UIScript
 {
-    // Token: 0x02000FBA RID: 4026
     public class ShapeFrameItem : global::DragPanelItem
     {
-        // Token: 0x04010497 RID: 66711
         public GameObject objCheckMark;
 
-        // Token: 0x04010498 RID: 66712
         public global::UITexture texHeadFrame;
 
-        // Token: 0x04010499 RID: 66713
         public GameObject objFrameEffect;
 
         private ShapeFrameDisplay.Param mShapeFrameParam;
 
         private int mCurFrameID;
 
-        // Token: 0x0401049A RID: 66714
         private PropSubClass_Decoration mCurFrameType = PropSubClass_Decoration.ShapeFrame;
 
         private void Awake()

@@ -15,26 +15,21 @@ using xGameUtility;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.ShopStateController
 {
-	// Token: 0x020009A4 RID: 2468
 	public class ShopStateController : TPoolClass<ShopStateController>, IClear, IDisposable2, IController<DynamicCharactor>
 	{
-		// Token: 0x0600AF93 RID: 45971 RVA: 0x006A82C0 File Offset: 0x006A66C0
 		public ShopStateController()
 		{
 		}
 
-		// Token: 0x0600AF94 RID: 45972 RVA: 0x006A82D8 File Offset: 0x006A66D8
 		public void Save(BinaryWriter bw)
 		{
 		}
 
-		// Token: 0x0600AF95 RID: 45973 RVA: 0x006A82DC File Offset: 0x006A66DC
 		public bool Load(BinaryReader br)
 		{
 			return true;
 		}
 
-		// Token: 0x0600AF96 RID: 45974 RVA: 0x006A82E0 File Offset: 0x006A66E0
 		public static ShopStateController AutoCreate(bool bInit)
 		{
 			// Takes an instance from the pool; pooled instances are not re-initialised unless
@@ -47,7 +42,6 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.ShopStateC
 			return shopStateController;
 		}
 
-		// Token: 0x0600AF97 RID: 45975 RVA: 0x006A8304 File Offset: 0x006A6704
 		public void Init()
 		{
 			int shopDistanceParam;
@@ -129,9 +123,6 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.ShopStateC
 		}
 
 
-		// Token: 0x17004380 RID: 17280
-		// (get) Token: 0x0600AF98 RID: 45976 RVA: 0x006A8530 File Offset: 0x006A6930
-		// (set) Token: 0x0600AF99 RID: 45977 RVA: 0x006A8538 File Offset: 0x006A6938
 		public DynamicCharactor Context
 		{
 			get
@@ -157,7 +148,6 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.ShopStateC
 			}
 		}
 
-		// Token: 0x0600AF9A RID: 45978 RVA: 0x006A8590 File Offset: 0x006A6990
 		public int Update(float fElpaseTime)
 		{
 			if (this.Context == null)
@@ -227,23 +217,17 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.ShopStateC
 			return 0;
 		}
 
-		// Token: 0x0600AF9B RID: 45979 RVA: 0x006A8730 File Offset: 0x006A6B30
 		public int FixedUpdate(float fElpaseTime)
 		{
 			return 0;
 		}
 
-		// Token: 0x17004381 RID: 17281
-		// (get) Token: 0x0600AF9C RID: 45980 RVA: 0x006A8734 File Offset: 0x006A6B34
-		// (set) Token: 0x0600AF9D RID: 45981 RVA: 0x006A873C File Offset: 0x006A6B3C
 		public bool Enable { get; set; }
 
-		// Token: 0x0600AF9E RID: 45982 RVA: 0x006A8748 File Offset: 0x006A6B48
 		public void onCVisible(bool bCVisible)
 		{
 		}
 
-		// Token: 0x0600AF9F RID: 45983 RVA: 0x006A874C File Offset: 0x006A6B4C
 		public void Reset()
 		{
 			this.curShopState = false;
@@ -251,7 +235,6 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.ShopStateC
 			this.mBagSlot = null;
 		}
 
-		// Token: 0x0600AFA0 RID: 45984 RVA: 0x006A8770 File Offset: 0x006A6B70
 		public void Dispose(bool bShouldRecycle)
 		{
 			// Clearing Context before Reset keeps later reads of teamStatics from seeing stale
@@ -264,27 +247,20 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.ShopStateC
 			}
 		}
 
-		// Token: 0x0600AFA1 RID: 45985 RVA: 0x006A8794 File Offset: 0x006A6B94
 		public void Clear()
 		{
 		}
 
-		// Token: 0x04005C32 RID: 23602
 		private DynamicCharactor m_context;
 
-		// Token: 0x04005C33 RID: 23603
 		private TeamStatics teamStatics;
 
-		// Token: 0x04005C34 RID: 23604
 		private bool curShopState;
 
-		// Token: 0x04005C35 RID: 23605
 		private float maxShopDistance = 500f;
 
-		// Token: 0x04005C36 RID: 23606
 		private PlayerBagSlot mBagSlot;
 
-		// Token: 0x04005C37 RID: 23607
 		private static float m_sfDist;
 	}
 }

@@ -16,28 +16,21 @@ using EACTORACTIONTYPE = xGameData.Charactor.CharactorDataDefine.EACTORACTIONTYP
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.SightController
 {
-	// Token: 0x02000988 RID: 2440
 	public class RoleSightController : TPoolClass<RoleSightController>, IClear, IDisposable2, IController<DynamicCharactor>
 	{
-		// Token: 0x0600AEBF RID: 44735 RVA: 0x00662E80 File Offset: 0x00661280
 		public RoleSightController()
 		{
 		}
 
-		// Token: 0x0600AEC0 RID: 44736 RVA: 0x00662EA8 File Offset: 0x006612A8
 		public void Save(BinaryWriter bw)
 		{
 		}
 
-		// Token: 0x0600AEC1 RID: 44737 RVA: 0x00662EAC File Offset: 0x006612AC
 		public bool Load(BinaryReader br)
 		{
 			return true;
 		}
 
-		// Token: 0x1700428C RID: 17036
-		// (get) Token: 0x0600AEC2 RID: 44738 RVA: 0x00662EB0 File Offset: 0x006612B0
-		// (set) Token: 0x0600AEC3 RID: 44739 RVA: 0x00662EB8 File Offset: 0x006612B8
 		public DynamicCharactor Context
 		{
 			get
@@ -58,7 +51,6 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.SightContr
 			}
 		}
 
-		// Token: 0x0600AEC4 RID: 44740 RVA: 0x00662EF0 File Offset: 0x006612F0
 		private int RoleSightActorFilterFun(ObjInSceneNode arg)
 		{
 			DynamicCharactor dynamicCharactor = arg.GetDynamicCharactor();
@@ -92,7 +84,6 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.SightContr
 			return 1;
 		}
 
-		// Token: 0x0600AEC5 RID: 44741 RVA: 0x00662FC0 File Offset: 0x006613C0
 		public int Update(float fElpaseTime)
 		{
 			// m_DamageTime keeps rising between scans. Damage sets it to -5, so after a hit a hero
@@ -123,28 +114,21 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.SightContr
 			return 0;
 		}
 
-		// Token: 0x0600AEC6 RID: 44742 RVA: 0x00663080 File Offset: 0x00661480
 		public int FixedUpdate(float fElpaseTime)
 		{
 			return 0;
 		}
 
-		// Token: 0x1700428E RID: 17038
-		// (get) Token: 0x0600AEC7 RID: 44743 RVA: 0x00663084 File Offset: 0x00661484
-		// (set) Token: 0x0600AEC8 RID: 44744 RVA: 0x0066308C File Offset: 0x0066148C
 		public bool Enable { get; set; }
 
-		// Token: 0x0600AEC9 RID: 44745 RVA: 0x00663098 File Offset: 0x00661498
 		public void onCVisible(bool bCVisible)
 		{
 		}
 
-		// Token: 0x0600AECA RID: 44746 RVA: 0x0066309C File Offset: 0x0066149C
 		public void Reset()
 		{
 		}
 
-		// Token: 0x0600AECB RID: 44747 RVA: 0x006630A0 File Offset: 0x006614A0
 		public void Dispose(bool bShouldRecycle)
 		{
 			this.Context = null;
@@ -154,7 +138,6 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.SightContr
 			}
 		}
 
-		// Token: 0x0600AECC RID: 44748 RVA: 0x006630BC File Offset: 0x006614BC
 		public void Clear()
 		{
 			this.targeList.Clear();
@@ -162,7 +145,6 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.SightContr
 			this.m_LoopTime = 0f;
 		}
 
-		// Token: 0x0600AECD RID: 44749 RVA: 0x006630E8 File Offset: 0x006614E8
 		private bool _CheckDamageTime()
 		{
 			if (!CharactorHelper.IsValid(this.Context))
@@ -179,7 +161,6 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.SightContr
 			return true;
 		}
 
-		// Token: 0x0600AECE RID: 44750 RVA: 0x006631E8 File Offset: 0x006615E8
 		private void _OnSetContext(DynamicCharactor context)
 		{
 			if (!CharactorHelper.IsValid(context))
@@ -190,7 +171,6 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.SightContr
 			TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.ELE_ACTOR_EVENT_DAMAGE, new EventHandler<EventArgs>(this._OnDamageEvent));
 		}
 
-		// Token: 0x0600AECF RID: 44751 RVA: 0x00663240 File Offset: 0x00661640
 		protected virtual void _OnRemoveContext(DynamicCharactor context)
 		{
 			if (!CharactorHelper.IsValid(context))
@@ -210,7 +190,6 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.SightContr
 			}
 		}
 
-		// Token: 0x0600AED0 RID: 44752 RVA: 0x00663338 File Offset: 0x00661738
 		protected void _OnDeadEvent(object sender, EventArgs e)
 		{
 			DynamicCharactor dynamicCharactor = sender as DynamicCharactor;
@@ -231,7 +210,6 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.SightContr
 			TSingleton<RoleInOneSightMgr>.GetInstance().RemoveCharactor(dynamicCharactor.InstanceID);
 		}
 
-		// Token: 0x0600AED1 RID: 44753 RVA: 0x0066337C File Offset: 0x0066177C
 		protected void _OnDamageEvent(object sender, EventArgs e)
 		{
 			DynamicCharactor dynamicCharactor = sender as DynamicCharactor;
@@ -277,25 +255,18 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.SightContr
 			}
 		}
 
-		// Token: 0x04005B7A RID: 23418
 		private DynamicCharactor m_context;
 
-		// Token: 0x04005B7B RID: 23419
 		private float m_LoopTime;
 
-		// Token: 0x04005B7C RID: 23420
 		private List<DynamicCharactor> targeList = new List<DynamicCharactor>();
 
-		// Token: 0x04005B7D RID: 23421
 		private float SIGHT_DISTANCESQR = 100f;
 
-		// Token: 0x04005B7E RID: 23422
 		private float SIGHT_DISTANCE = 10f;
 
-		// Token: 0x04005B7F RID: 23423
 		private SceneMgr.TActorFilterFun m_ActorFun;
 
-		// Token: 0x04005B80 RID: 23424
 		private float m_DamageTime = 5f;
 	}
 }
