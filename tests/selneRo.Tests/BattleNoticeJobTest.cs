@@ -7,7 +7,7 @@ using Xunit;
 namespace selneRo.Tests
 {
     /// <summary>
-    /// Job 32, battle notices: the combat server's kill notice (50/75: killer, its team, the dead, its team, the
+    /// Battle notices: the combat server's kill notice (50/75: killer, its team, the dead, its team, the
     /// kind) and boss/surrender notice (50/34) queue the client's notices.
     /// </summary>
     public class BattleNoticeJobTest : System.IDisposable

@@ -12,7 +12,7 @@ using Xunit;
 namespace selneRo.Tests
 {
     /// <summary>
-    /// Job 28, the battle shop: the player's hero (the main hero of team 1) in a PVP battle on map 1 with its
+    /// The battle shop: the player's hero (the main hero of team 1) in a PVP battle on map 1 with its
     /// bags; the combat server's answers go through NetManager, the shop's requests are caught off the combat socket.
     /// </summary>
     public class BattleShopJobTest : IDisposable

@@ -17,7 +17,7 @@ using Xunit;
 namespace selneRo.Tests
 {
     /// <summary>
-    /// Issue 17, the battle views: the minimap's alarm pings (BattleMapWarn on the minimap view, 50/114 both ways) and
+    /// The battle views: the minimap's alarm pings (BattleMapWarn on the minimap view, 50/114 both ways) and
     /// the combat server's kill notice shown on the notice panel (50/75), the score board's partners.
     /// </summary>
     public class BattleViewsJobTest

@@ -8,7 +8,7 @@ using Xunit;
 namespace selneRo.Tests
 {
     /// <summary>
-    /// Job 31, the surrender vote: the combat server opens it (50/22), the give-up button proposes (50/23), the
+    /// The surrender vote: the combat server opens it (50/22), the give-up button proposes (50/23), the
     /// vote panel's buttons vote (50/24), and each vote comes back to the team (50/28).
     /// </summary>
     public class CapitulateJobTest : System.IDisposable

@@ -9,7 +9,7 @@ using Xunit;
 namespace selneRo.Tests
 {
     /// <summary>
-    /// Job 29, the death free-equipment pick: the combat server's offer (50/125: seconds, candidates, the offered
+    /// The death free-equipment pick: the combat server's offer (50/125: seconds, candidates, the offered
     /// item, the change price), the change (50/126) and the pick (50/127) as the death panel's buttons ask them.
     /// </summary>
     public class FreeEquipJobTest : System.IDisposable

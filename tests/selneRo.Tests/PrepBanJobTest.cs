@@ -8,7 +8,7 @@ using Xunit;
 
 namespace selneRo.Tests
 {
-    // Jobs 24 (pre-battle preparation, recommended builds) and 26 (hero ban): no first-commit screen asks for
+    // Pre-battle preparation (recommended builds) and the hero ban: no first-commit screen asks for
     // them, so they run through the server's answers as the receive loop hands them on.
     public class PrepBanJobTest
     {
