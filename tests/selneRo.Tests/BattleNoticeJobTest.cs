@@ -29,7 +29,7 @@ namespace selneRo.Tests
         [Fact]
         public void FirstBloodNoticeNamesKillerAndDead()
         {
-            BattleNoticeContent notice = Kill(0);
+            BattleNoticeContent notice = Kill((int)BattleNoticePVP.ServerNoticeType.First_Blood);
             Assert.Equal((int)BattleNoticeDefine.NoticeID.FirstBlood, notice.noticeID);
             Assert.Equal(new[] { 7, 2, 1 }, new[] { notice.attackID, notice.attackTeamID, notice.defendID });
         }
@@ -38,10 +38,10 @@ namespace selneRo.Tests
         public void NoticeKindsRunsShutDownSurrenderAndUnknown()
         {
             // a killing run names only the killer; a shut-down names the dead too
-            BattleNoticeContent run = Kill(6);
+            BattleNoticeContent run = Kill((int)BattleNoticePVP.ServerNoticeType.Killing_Spree);
             Assert.Equal((int)BattleNoticeDefine.NoticeID.Kill_Spree, run.noticeID);
             Assert.Equal(0, run.defendID);
-            BattleNoticeContent shutDown = Kill(14);
+            BattleNoticeContent shutDown = Kill((int)BattleNoticePVP.ServerNoticeType.ShutDown);
             Assert.Equal((int)BattleNoticeDefine.NoticeID.EndKill, shutDown.noticeID);
             Assert.Equal(1, shutDown.defendID);
 
@@ -49,8 +49,8 @@ namespace selneRo.Tests
             Assert.Null(Kill(100));
 
             // the surrender notice (50/34 kind 9) drops what waits and is told alone
-            Kill(1);
-            HallPackets.DeliverCombat(34, s => { s.WriteShort(1); s.WriteByte(9); });
+            Kill((int)BattleNoticePVP.ServerNoticeType.Nomal_Kill);
+            HallPackets.DeliverCombat(34, s => { s.WriteShort(1); s.WriteByte((byte)BattleNoticePVP.BossNoticeType.CapitulateNotice); });
             Assert.Equal((int)BattleNoticeDefine.NoticeID.CapitulateNotice, TSingleton<BattleNoticeMgr>.GetInstance().GetNotice().noticeID);
             Assert.Null(TSingleton<BattleNoticeMgr>.GetInstance().GetNotice());
         }

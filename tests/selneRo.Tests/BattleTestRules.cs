@@ -21,6 +21,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using UnityEngine;
+using xGameData.Charactor;
 using xGameData.Config;
 using selneRo.Projec.Assets.Scripts.GameLogic.GameStrategy;
 using xGameData.SkillEffect;
@@ -311,10 +312,10 @@ namespace selneRo.Tests
             DamageInfo info = TEventArgs<DamageInfo>.AutoCreate();
             info.iAttackID = BattleTestSides.HERO;
             info.iAttackTeamID = 1;
-            info.eAttackerType = 0;
+            info.eAttackerType = (int)CharactorDataDefine.EACTORROLETYPE.ACTORROLE_HERO;
             info.iDefencerID = BattleTestSides.TOWER;
             info.iDefencerTeamID = 2;
-            info.eDefencerType = 3;
+            info.eDefencerType = (int)CharactorDataDefine.EACTORROLETYPE.ACTORROLE_TOWER;
             info.eSourceType = EDamageSourceType.EDST_SKILL;
             info.iSourceID = effect;
             info.iSourceSkillID = 21111;
@@ -483,7 +484,7 @@ namespace selneRo.Tests
 
                 b.Hero.SkillPoint.Value = 1;
                 Assert.False(UseHeroSkillHelper.RequestLevelSkill(21111, b.Hero));
-                b.SetValue(b.Hero, 2004, 3);
+                b.SetValue(b.Hero, LEVEL, 3);
                 Assert.True(UseHeroSkillHelper.RequestLevelSkill(21111, b.Hero));
                 Assert.Equal(2, skill.level.Value);
                 // the two levels gained gave a point each (the level table's SkillPoint 1), the level-up took one

@@ -60,7 +60,7 @@ namespace selneRo.Tests
             try
             {
                 EngineLoop.RunFrame(0.02f);
-                HallPackets.DeliverCombat(75, s => { s.WriteInt(7); s.WriteInt(2); s.WriteInt(1); s.WriteInt(1); s.WriteByte(0); });
+                HallPackets.DeliverCombat(75, s => { s.WriteInt(7); s.WriteInt(2); s.WriteInt(1); s.WriteInt(1); s.WriteByte((byte)BattleNoticePVP.ServerNoticeType.First_Blood); });
                 EngineLoop.RunFrame(0.02f);
                 Assert.True(view.transform.Find("SituationNotice").gameObject.activeSelf);
                 Assert.Equal("First Blood!", view.transform.Find("SituationNotice/Notice_ch").GetComponent<UILabel>().text);

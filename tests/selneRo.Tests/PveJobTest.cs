@@ -18,6 +18,7 @@ using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.UIScript;
 using UnityEngine;
 using Object = UnityEngine.Object;
+using xGameData.Charactor;
 using xGameUtility;
 using Xunit;
 
@@ -184,7 +185,7 @@ namespace selneRo.Tests
                 level.m_BattleStarted.Value = true;
                 home.DynamicData.ModifyCurrentValue(2101, v => 50);
                 DamageInfo hit = TEventArgs<DamageInfo>.AutoCreate();
-                hit.iAttackID = 921; hit.iAttackTeamID = 1; hit.eAttackerType = 0;
+                hit.iAttackID = 921; hit.iAttackTeamID = 1; hit.eAttackerType = (int)CharactorDataDefine.EACTORROLETYPE.ACTORROLE_HERO;
                 hit.iDefencerID = 922; hit.iDefencerTeamID = 2; hit.eDefencerType = (int)home.staticData.RoleType;
                 hit.eSourceType = EDamageSourceType.EDST_SKILL; hit.iSourceID = 211111; hit.iSourceSkillID = 21111;
 
