@@ -343,6 +343,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveContro
             }
 
             m_moveLastTime -= fElpaseTime;
+            m_animplaytime -= fElpaseTime;
             // Every 3 seconds, for an unsynced character, the current speed is encoded again and
             // compared with the value cached in _OnMasterMoveSpeedChanged. A mismatch moves the
             // character far off the map and reports CHECK_STYLE.ON_SPEED to the server.
