@@ -11,6 +11,7 @@ using selneRo.Project.Assets.Scripts.DataManager.SkillEffect;
 using selneRo.Project.Assets.Scripts.GameLogic.Buff;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.AbnormalAction;
+using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveController;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
@@ -19,6 +20,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect;
 using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using UnityEngine;
 using xGameData.Charactor;
@@ -304,6 +306,37 @@ namespace selneRo.Tests
                 HealParam heal = new HealParam { raiser = null, healTarget = b.Hero, healType = HealParam.HealType.HP, healMethod = HealParam.HealMethod.FIX_VALUE, healValue = 100, healMaxValue = int.MaxValue, sourcetype = b.Hero.staticData.RoleType };
                 TSingleton<CombatStrategy>.GetInstance().RequestHeal(heal);
                 Assert.Equal(1100, b.Value(b.Hero, HP));
+            }
+        }
+
+        // A summoned unit's range ring (SummonerMoveController, as HeroCreator gives a summoned hero) lies under its
+        // summoner, the player's hero: the unit 9.5 from it, past 90% of the range of 10, turns the ring red.
+        [Fact]
+        public void SummonRingTurnsRedNearTheEdgeOfItsRange()
+        {
+            using (BattleTestSides b = new BattleTestSides(CombatMapMode.PVE))
+            {
+                LevelInfoManager level = TSingleton<LevelInfoManager>.GetInstance();
+                int team = level.PlayerTeamID;
+                level.PlayerTeamID = 1;
+                level.SetTeamActiveHeroID(1, BattleTestSides.HERO);
+                DynamicCharactor summon = BattleTestSides.Spawn(211, 903, 1, Vector3.zero);
+                SummonerMoveController move = SummonerMoveControllerPool.AutoCreate("run", 1f, BattleTestSides.HERO);
+                try
+                {
+                    summon.transform.position = new Vector3(0, 0, 9f + b.Hero.colliderRaidus + summon.colliderRaidus);
+                    summon.transform.forward = Vector3.forward;
+                    move.Context = summon;
+                    move.Update(0.1f);
+                    Assert.Equal(Color.red, b.Hero.findUserTransform("Dummy_foot_1").GetComponentInChildren<MeshRenderer>().material.GetColor("_TintColor"));
+                }
+                finally
+                {
+                    move.Dispose(false);
+                    BattleTestSides.Remove(summon);
+                    level.SetTeamActiveHeroID(1, 0);
+                    level.PlayerTeamID = team;
+                }
             }
         }
 

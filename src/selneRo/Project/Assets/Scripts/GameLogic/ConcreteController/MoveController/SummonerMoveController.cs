@@ -273,11 +273,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveContro
             // The base update moves the unit first, then the range check can cancel the velocity
             // for this frame.
             base.Update(fElpaseTime);
-            if(CheckDistance())
-            {
-                SetColor(true);
-            }
-            else
+            // CheckDistance has already tinted the ring.
+            if(!CheckDistance())
             {
                 // Stopping the velocity is all that holds the unit inside the range. This assumes
                 // m_context is set, since CheckDistance returns false when it is null.
