@@ -25,8 +25,8 @@ public class CharactorObj : UnityEngine.MonoBehaviour
     }
 
     /// <summary>
-    /// The changed flag is reset when the same model is set again. A repeated SetFullMdl before a
-    /// switch therefore cancels a pending reload.
+    /// Setting the same model again keeps the changed flag, so a pending reload still happens at
+    /// the next switch to the full model.
     /// </summary>
     public void SetFullMdl(string strMdl)
     {
@@ -35,8 +35,6 @@ public class CharactorObj : UnityEngine.MonoBehaviour
             m_strFullMdl = strMdl;
             m_bFullMdlChanged = true;
         }
-        else
-            m_bFullMdlChanged = false;
     }
 
     //显示主将的时候一定显示模型，所以每次调用这个函数需要传可能存在的问题就是当主角的模型切换的时候，需要清掉patch的临时资源

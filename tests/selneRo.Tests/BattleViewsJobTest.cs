@@ -115,6 +115,31 @@ namespace selneRo.Tests
             }
         }
 
+        // a character's shown model (CharactorObj): a new full model set twice before the next switch is still loaded
+        [Fact]
+        public void NewFullModelSetTwiceIsStillLoaded()
+        {
+            GameObject holder = new GameObject("CharObj");
+            CharactorObj shown = holder.AddComponent<CharactorObj>();
+            try
+            {
+                shown.SetFullMdl("Hero_211");
+                shown.SwitchToModel(true);
+                GameObject first = shown.m_CharObj;
+                Assert.NotNull(first);
+                shown.SetFullMdl("Hero_212");
+                shown.SetFullMdl("Hero_212");
+                shown.SwitchToModel(true);
+                Assert.NotSame(first, shown.m_CharObj);
+                Assert.StartsWith("Hero_212", shown.m_CharObj.name);
+            }
+            finally
+            {
+                shown.Init();
+                Object.DestroyImmediate(holder);
+            }
+        }
+
         // a player of the combat's team list with the hero he fights with
         private static void Fighter(CombatTeamInfo roster, int charId, string name, DynamicCharactor hero)
         {
