@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using PlayerUIManager;
+using selneRo.GameLogic.Helper;
 using selneRo.GameLogic.Others.GemSystem;
 using selneRo.GameLogic.Others.InscriptionSystem;
 using selneRo.Project.Assets.Scripts.RemoteScript;
@@ -124,6 +126,17 @@ namespace selneRo.Tests
                 gems.CancelTempConsumeInscription();
                 UIManager.Instance.RemovePanel(GemMainPanel.PolishPrefab);
             }
+        }
+
+        // The polish discounts' time window takes the latest end and the earliest start of the discounts (TimeHelper);
+        // a time left unset (no ticks) gives way to the one that is set.
+        [Fact]
+        public void DiscountWindowTakesTheSetTimeOverAnUnsetOne()
+        {
+            DateTime set = new DateTime(2024, 5, 1), unset = new DateTime();
+            Assert.Equal(set, TimeHelper.MaxDateTime(set, unset));
+            Assert.Equal(set, TimeHelper.MaxDateTime(unset, set));
+            Assert.Equal(set, TimeHelper.MinDateTime(set, unset));
         }
 
         // A page has three slots for each of the red, blue and green gems, in that order, and one for purple.

@@ -36,12 +36,11 @@ namespace selneRo.GameLogic.Helper
             }
             else if (timeA.Ticks > 0)
             {
-                // Only timeA is set, yet timeB (the unset one) is returned; MinDateTime does the
-                // same.
-                return timeB;
+                // Only timeA is set, so it is returned; MinDateTime does the same.
+                return timeA;
             }
 
-            return timeA;
+            return timeB;
         }
 
         /// <summary>
@@ -62,10 +61,10 @@ namespace selneRo.GameLogic.Helper
             }
             else if (timeA.Ticks > 0)
             {
-                return timeB;
+                return timeA;
             }
 
-            return timeA;
+            return timeB;
         }
 
         /// <summary>
