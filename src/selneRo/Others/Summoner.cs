@@ -240,8 +240,8 @@ namespace selneRo.Others
 					hdata.mEquipDepot = new selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag.DepotBag();
 					for(int j=0; j<equip_num; j++)
 					{
-						int equip_instance_id = bc.ReadInt();
 						int equip_id = bc.ReadInt();
+						int equip_instance_id = bc.ReadInt();
 						int equip_count = bc.ReadInt();
 						int slotindex = bc.ReadInt();
 						int bagid = bc.ReadInt();
