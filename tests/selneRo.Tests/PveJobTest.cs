@@ -7,6 +7,7 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.GameLogic.GameStrategy;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.GameLogic.Others.SceneMgr;
+using selneRo.Project.Assets.Scripts.GameEngine.ReactBehaviour;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
@@ -248,6 +249,25 @@ namespace selneRo.Tests
             }
         }
 
+        // A computer hero's behaviour script (ReactAiXiBehaviour) on the hero's object takes its hero from the object's
+        // name: with a living enemy hero 10 away and none of that hero's team near it, it goes on fighting that hero.
+        [Fact]
+        public void HeroBehaviourFindsItsHeroByTheObjectName()
+        {
+            TSingleton<GameManager>.GetInstance().InitData();
+            DynamicCharactor hero = BattleTestSides.Spawn(211, 941, 2, Vector3.zero);
+            DynamicCharactor enemy = BattleTestSides.Spawn(212, 942, 1, new Vector3(10, 0, 0));
+            try
+            {
+                ReactAiXiBehaviour ai = hero.gameObject.AddComponent<ReactAiXiBehaviour>();
+                hero.ChangeCurrentEnemy(enemy);
+                Assert.True(ai.ShouldAttackHero());
+            }
+            finally
+            {
+                BattleTestSides.Remove(hero, enemy);
+            }
+        }
 
         // the win flag the client reports when the level's clock runs out with these scores
         static int TimeOut(TeamStatics player, int playerScore, TeamStatics computer, int computerScore)

@@ -41,6 +41,7 @@ namespace selneRo.Project.Assets.Scripts.GameEngine.ReactBehaviour
         }
         private void Awake()
         {
+            m_iActorID = CharactorHelper.GetInstatnceIDFromActorName(this.gameObject.name);
         }
 
         private void Start()
