@@ -457,6 +457,24 @@ namespace selneRo.Tests
             }
         }
 
+        // A thinking heal (ThinkingHealAction: the INST_EFFECT_THINKINGHEAL abnormal, 2 s, a heal of 323 every 500 ms)
+        // entered on the hero heals it once its first interval has passed: HP 1000 goes to 1323 after 0.6 s.
+        [Fact]
+        public void ThinkingHealHealsItsHolderEachInterval()
+        {
+            using (BattleTestSides b = new BattleTestSides(CombatMapMode.PVE))
+            {
+                b.SetValue(b.Hero, HP, 1000);
+                ThinkingHealAction heal = new ThinkingHealAction();
+                heal.SetContext(b.Hero);
+                Assert.True(heal.Enter(new AddAbnormalArgs { instEffect = SkillEffectDataDefine.EInstEffectType.INST_EFFECT_THINKINGHEAL, fMaxTime = 2f, Value1 = 500, skillparam = SkillParam.AutoCreate() }));
+                Assert.Equal(EBehaviourState.Running, heal.Update(0.6f));
+                Assert.Equal(1323, b.Value(b.Hero, HP));
+                heal.Exit();
+                heal.Dispose();
+            }
+        }
+
         static void AbnormalFrame(float elapsed)
         {
             AbnormalManager.GetInstance().FixedUpdate(elapsed);

@@ -49,12 +49,16 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
         {
             if (null != Context)
             {
+                TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.ELE_ACTOR_EVENT_ADD_ABNORMAL, _OnAddAbnormal);
+                TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.ELE_ACTOR_EVENT_REMOVE_ABNORMAL, _OnDelAbnormal);
             }
 
             base.SetContext(context);
 
             if (null != Context)
             {
+                TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.ELE_ACTOR_EVENT_ADD_ABNORMAL, _OnAddAbnormal);
+                TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.ELE_ACTOR_EVENT_REMOVE_ABNORMAL, _OnDelAbnormal);
                 m_tran = Context.transform;
             }
         }
@@ -86,6 +90,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
 
         public override void Dispose()
         {
+            TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.ELE_ACTOR_EVENT_ADD_ABNORMAL, _OnAddAbnormal);
+            TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.ELE_ACTOR_EVENT_REMOVE_ABNORMAL, _OnDelAbnormal);
             m_aCtor = null;
             m_tran = null;
             base.Dispose();
