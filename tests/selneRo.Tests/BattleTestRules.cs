@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using selneRo.GameLogic.CharactorEventTrigger.ConcreteConditionProcesser;
 using selneRo.GameLogic.GameStrategy;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 using selneRo.Project.Assets.Scripts.DataManager;
@@ -27,6 +28,7 @@ using xGameData.Charactor;
 using xGameData.Config;
 using selneRo.Projec.Assets.Scripts.GameLogic.GameStrategy;
 using xGameData.SkillEffect;
+using xGameData.TriggerEvent;
 using xGameUtility;
 using Xunit;
 
@@ -715,6 +717,20 @@ namespace selneRo.Tests
                 {
                     BattleTestSides.Remove(enemy);
                 }
+            }
+        }
+
+        // A tag-count condition on the change of the count (TagStackOverlayDelta): the hero's tag going from 2 to 3
+        // stacks meets "grew by one" (equal to 1).
+        [Fact]
+        public void TagCountConditionReadsTheChangeOfTheCount()
+        {
+            using (BattleTestSides b = new BattleTestSides(CombatMapMode.PVE))
+            {
+                TagCountChangeArgs change = new TagCountChangeArgs { LastTagCount = 2, CurrentTagCount = 3 };
+                TriggerConditionData grewByOne = new TriggerConditionData { SourceType = TriggerConditionSourceType.TagStackOverlayDelta,
+                    CompareType = TriggerDefine.TriggerConditionCompareType.Equal, TargetType = TriggerDefine.TriggerConditionTargetType.TriggerValue, TargetValue = 1 };
+                Assert.True(new CharactorTriggerTagConditionProcesser().Process(b.Hero, grewByOne, b.Hero, change));
             }
         }
     }

@@ -56,9 +56,9 @@ namespace selneRo.GameLogic.CharactorEventTrigger.ConcreteConditionProcesser
             }
             else if (conditionData.SourceType == TriggerConditionSourceType.TagStackOverlayDelta)
             {
-                // Returns the current tag count carried by the event, not the difference between
-                // the old and new counts.
-                return args_.CurrentTagCount;
+                // The change in the tag count: the new count less the old one, so a growth by one
+                // gives 1.
+                return args_.CurrentTagCount - args_.LastTagCount;
             }
             else if (conditionData.SourceType == TriggerConditionSourceType.RaiserBuffStackCount)
             {
