@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using React;
+using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameEngine.ReactBehaviour;
 using UnityEngine;
 using xGameUtility;
@@ -67,6 +68,24 @@ namespace selneRo.Tests
             IEnumerator<NodeResult> third = root.GetNodeTask();
             Assert.True(third.MoveNext());
             Assert.Equal(NodeResult.Continue, third.Current);
+        }
+
+        // the hero's share of its HP (2101 of its limit 2105) against its enemy's (CheckAttributePercentWithEnemy, self over
+        // enemy): the hero at half HP is below the full tower's share, so "less than 1 times" holds
+        [Fact]
+        public void AttributePercentComparesSelfShareToEnemyShare()
+        {
+            using (BattleTestSides b = new BattleTestSides(CombatMapMode.PVE))
+            {
+                b.SetValue(b.Hero, 2101, b.Value(b.Hero, 2105) / 2);
+                b.Hero.ChangeCurrentEnemy(b.Tower);
+                Root root = _Tree("{\"__type\":\"React.Root\",\"Child\":{\"__type\":\"selneRo.Project.Assets.Scripts.GameEngine.Generic.React.Condition.CheckAttributePercentWithEnemy\","
+                    + "\"method\":\"Less\",\"ComparePercent\":1}}");
+                root.Init(b.Hero.gameObject.AddComponent<Reactor>());
+                IEnumerator<NodeResult> task = root.GetNodeTask();
+                Assert.True(task.MoveNext());
+                Assert.Equal(NodeResult.Success, task.Current);
+            }
         }
     }
 }

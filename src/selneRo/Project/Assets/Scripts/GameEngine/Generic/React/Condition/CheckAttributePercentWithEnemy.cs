@@ -76,10 +76,10 @@ namespace selneRo.Project.Assets.Scripts.GameEngine.Generic.React.Condition
 					this.enabled=false;
 					yield return NodeResult.Failure;
 				}
-				// The result is (selfMax/selfValue) divided by (enemyMax/enemyValue). For example,
-				// self 50/100 HP against enemy 80/100 gives 2 / 1.25 = 1.6. A value of 0 makes a
-				// divisor zero and gives an infinite or NaN result.
-				CurPercent=(float)slimitvalue/(float)spvalue/((float)tlimitvalue/(float)tpvalue);
+				// The result is (selfValue/selfMax) divided by (enemyValue/enemyMax). For example,
+				// self 50/100 HP against enemy 80/100 gives 0.5 / 0.8 = 0.625. A maximum or an enemy
+				// value of 0 makes a divisor zero and gives an infinite or NaN result.
+				CurPercent=(float)spvalue/(float)slimitvalue/((float)tpvalue/(float)tlimitvalue);
 			
 			
 			
