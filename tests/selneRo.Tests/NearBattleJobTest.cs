@@ -1,5 +1,8 @@
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
+using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController;
+using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController;
+using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.CharactorStates;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using xGameUtility;
 using Xunit;
@@ -40,6 +43,33 @@ namespace selneRo.Tests
             {
                 host.Dispose();
                 modes.comBatModel = model;
+            }
+        }
+
+        // A LAN fighter's skill check (NearEventFSMController) asks the skill's own state: the idle hero may use 21111
+        // until skills are switched off (3008), when the skill state refuses it.
+        [Fact]
+        public void FighterSkillCheckAsksTheSkillState()
+        {
+            using (BattleTestSides b = new BattleTestSides(CombatMapMode.PVP))
+            {
+                int index = b.Hero.GetSkillModelBySkillID(21111).index;
+                NearEventFSMController fsm = NearEventFSMControllerPool.AutoCreate(false);
+                fsm.Context = b.Hero;
+                fsm.AddState(GAMESTATE_NEARACTORFSM.START, CharactorIdleStatePool.AutoCreate(string.Empty));
+                fsm.AddState(GAMESTATE_NEARACTORFSM.SKILL_START + index, HeroSkillStatePool.AutoCreate(index));
+                try
+                {
+                    fsm.Enable = true;
+                    Assert.True(fsm.CheckCanUseSkill(21111));
+                    b.Hero.SetState(3008, false);
+                    Assert.False(fsm.CheckCanUseSkill(21111));
+                }
+                finally
+                {
+                    fsm.Context = null;
+                    fsm.Dispose(true);
+                }
             }
         }
 

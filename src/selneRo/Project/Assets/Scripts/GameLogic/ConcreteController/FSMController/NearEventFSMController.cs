@@ -124,7 +124,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
                 return false;
 
             //是否可以执行下一个技能
-            return CurState.TryChange();
+            var statetar = Getstate(ret);
+            return statetar != null && statetar.TryChange();
         }
 
         /// <summary>
