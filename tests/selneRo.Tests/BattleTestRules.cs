@@ -10,6 +10,7 @@ using selneRo.Project.Assets.Scripts.DataManager.Actor;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager.SkillEffect;
 using selneRo.Project.Assets.Scripts.GameLogic.Buff;
+using selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.AbnormalAction;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveController;
@@ -547,6 +548,17 @@ namespace selneRo.Tests
                 Assert.Equal(mp - 50, b.Value(b.Hero, MP));
                 Assert.Equal(7.5f, skill.cdTime, 2);
             }
+        }
+
+        // A buff pool (CachePool, one per effect in BuffCachePool) hands out copies of its first buff once it runs empty:
+        // the copy of an animation swap buff (BuffBaseAction50Test) is an animation swap buff.
+        [Fact]
+        public void EmptyBuffPoolCopiesItsBuffOfTheSameKind()
+        {
+            CachePool<DynamicActorBuff> pool = new CachePool<DynamicActorBuff>();
+            pool.Push(new BuffBaseAction50Test());
+            pool.Pop();
+            Assert.IsType<BuffBaseAction50Test>(pool.Pop());
         }
 
         // A floor shield (EBEF_JUMP_FLOOR, BuffBaseAction33: the least HP it leaves) is on the hero while the buff

@@ -88,8 +88,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
         }
         public override DynamicActorBuff Clone()
         {
-            // Clones return a BuffBaseAction50, not this type.
-            return new BuffBaseAction50();
+            return new BuffBaseAction50Test();
         }
 
         #endregion
