@@ -745,5 +745,20 @@ namespace selneRo.Tests
                 Assert.True(new CharactorTriggerTagConditionProcesser().Process(b.Hero, grewByOne, b.Hero, change));
             }
         }
+
+        [Fact]
+        public void DeathConditionReadsTheOriginIdAndTypeUnderTheirOwnNames()
+        {
+            using (BattleTestSides b = new BattleTestSides(CombatMapMode.PVE))
+            {
+                DeadEventArgs death = new DeadEventArgs { eSourceType = EDamageSourceType.EDST_SKILL, iSourceID = 21110 };
+                TriggerConditionData bySkill = new TriggerConditionData { SourceType = TriggerConditionSourceType.DamageOriginID,
+                    CompareType = TriggerDefine.TriggerConditionCompareType.Equal, TargetType = TriggerDefine.TriggerConditionTargetType.TriggerValue, TargetValue = 21110 };
+                Assert.True(new CharactorDeadConditionProcesser().Process(b.Hero, bySkill, b.Hero, death));
+                bySkill.SourceType = TriggerConditionSourceType.DamageOriginType;
+                bySkill.TargetValue = (int)EDamageSourceType.EDST_SKILL;
+                Assert.True(new CharactorDeadConditionProcesser().Process(b.Hero, bySkill, b.Hero, death));
+            }
+        }
     }
 }

@@ -46,14 +46,11 @@ namespace selneRo.GameLogic.CharactorEventTrigger.ConcreteConditionProcesser
             }            
             else if (conditionData.SourceType == TriggerConditionSourceType.DamageOriginID)
             {
-                // Note the crossover: DamageOriginID returns the source type and DamageOriginType
-                // returns the source id. Conditions configured against these names rely on this
-                // mapping.
-                return (int)damageArg.eSourceType;
+                return damageArg.iSourceID;
             }
             else if (conditionData.SourceType == TriggerConditionSourceType.DamageOriginType)
             {
-                return damageArg.iSourceID;
+                return (int)damageArg.eSourceType;
             }
             else if (conditionData.SourceType == TriggerConditionSourceType.DamageRealValue)
             {

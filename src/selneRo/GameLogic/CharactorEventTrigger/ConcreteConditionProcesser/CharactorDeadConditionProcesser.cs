@@ -54,13 +54,11 @@ namespace selneRo.GameLogic.CharactorEventTrigger.ConcreteConditionProcesser
 
             else if (conditionData.SourceType == TriggerConditionSourceType.DamageOriginID)
             {
-                // The same crossover as in the damage processer: the origin id returns the source
-                // type and the origin type returns the source id.
-                return (int)dd.eSourceType;
+                return dd.iSourceID;
             }
             else if (conditionData.SourceType == TriggerConditionSourceType.DamageOriginType)
             {
-                return dd.iSourceID;
+                return (int)dd.eSourceType;
             }            
 
             else if (conditionData.SourceType == TriggerConditionSourceType.Attacker_SelfDefineValue)
