@@ -1,3 +1,4 @@
+using selneRo.DataManager.Others;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using xGameUtility;
@@ -32,6 +33,24 @@ namespace selneRo.Tests
                 HallPackets.Deliver(1, 131, s => { s.WriteInt(0); s.WriteByte(2); }));
 
             Assert.Equal(2, Assert.Single(results));
+        }
+
+        // a language with no copy of the per-language tables (WeChatShare, ActivityConfig, Flag) skips them
+        // and still loads the other tables
+        [Fact]
+        public void LanguageWithoutItsTablesLoadsTheOthers()
+        {
+            LanguageManager language = TSingleton<LanguageManager>.GetInstance();
+            int before = language.GetCurLanguageId();
+            try
+            {
+                language.setCurLanguageType(7);
+                Assert.NotNull(new XmlDataManager().GetXmlData(XmlFileName.CountryKey, 2));
+            }
+            finally
+            {
+                language.setCurLanguageType(before);
+            }
         }
     }
 }

@@ -212,11 +212,11 @@ namespace selneRo.DataManager.Others
             }
 
             XmlReader xml = null;
-            xml = XmlReader.Create(fs);
 
 			try
 			{
-				// Load errors are logged and skip this table without throwing.
+				// Load errors, a missing file among them, are logged and skip this table without throwing.
+				xml = XmlReader.Create(fs);
 				doc.Load(xml);
 				xml.Close();
 			}
