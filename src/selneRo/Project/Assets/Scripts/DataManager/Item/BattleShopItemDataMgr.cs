@@ -97,9 +97,12 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Item
                     list.Add(item);
                 }
             }
-            // Loading extra data also sets m_bInit, so after Dispose it can stop GetList from
-            // reloading the base list.
-            this.m_bInit = true;
+            // Only the base list sets m_bInit, so after Dispose extra data does not stop GetList
+            // from reloading the base list.
+            if (!bEx)
+            {
+                this.m_bInit = true;
+            }
             return true;
         }
 
@@ -111,7 +114,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Item
         {
             if (!this.m_bInit)
             {
-                this.ReInit();
+                this.Init();
             }
             if (bEx && (this.m_listDatasEx.Count > 0))
             {
