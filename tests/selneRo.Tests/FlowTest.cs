@@ -4,6 +4,7 @@ using System.Reflection;
 using PlayerUIManager;
 using selneRo.DataManager;
 using selneRo.GameLogic.UILogic;
+using selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataRev;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameStates;
@@ -243,6 +244,32 @@ namespace selneRo.Tests
             {
                 user.IsMatchingGame = false;
                 TSingleton<RemoteManager>.GetInstance().WaitReconnectCombat = false;
+            }
+        }
+
+        // A speed login (an account the server made) keeps the account name for the next login, and
+        // not its password.
+        [Fact]
+        public void SpeedLoginKeepsTheNameAndNotThePassword()
+        {
+            string name = PlayerPrefs.GetString(GlobalDefine.GAME_USER_NAME_STRING, string.Empty);
+            BaseStructSend send = new BaseStructSend(1, 0);
+            send.WriteFixedString("speedy", 32);
+            send.WriteFixedString("secret", 64);
+            byte[] bytes = (byte[])send.packge(null, 0).Clone();
+            List<BaseStructRev> got = new List<BaseStructRev>();
+            RemoteManager.SplitPackage(bytes, 0, bytes.Length, null, got);
+            try
+            {
+                SpeedLoginRev login = new SpeedLoginRev();
+                Assert.True(login.Read(got[0]));
+                login.Invoke();
+                Assert.Equal("speedy", PlayerPrefs.GetString(GlobalDefine.GAME_USER_NAME_STRING, string.Empty));
+                Assert.Equal(string.Empty, PlayerPrefs.GetString(GlobalDefine.GAME_USER_PSD_STRING, string.Empty));
+            }
+            finally
+            {
+                PlayerPrefs.SetString(GlobalDefine.GAME_USER_NAME_STRING, name);
             }
         }
     }

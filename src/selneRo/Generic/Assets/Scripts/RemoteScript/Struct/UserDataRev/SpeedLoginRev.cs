@@ -38,7 +38,6 @@ namespace selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataRev
         public void Invoke()
         {
             PlayerPrefs.SetString(GlobalDefine.GAME_USER_NAME_STRING, userName);
-            PlayerPrefs.SetString(GlobalDefine.GAME_USER_PSD_STRING, userPassWord);
         }
 
 
