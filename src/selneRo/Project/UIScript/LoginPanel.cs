@@ -108,7 +108,6 @@ public class LoginPanel : NGUIBasePanel
         login.strVersion = Device.getVersion();
 
         UnityEngine.PlayerPrefs.SetString("UserName", _inputAccount.value);
-        PlayerPrefs.SetString("UserPassword", _inputPwd.value);
         TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.UILogicEvt_ReqLogin, login);
     }
 

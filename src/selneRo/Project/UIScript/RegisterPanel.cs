@@ -109,7 +109,6 @@ namespace selneRo.Project.UIScript
             else
             {
                 PlayerPrefs.SetString("UserName", _inputMail.value);
-                PlayerPrefs.SetString("UserPassword", _inputPwd.value);
                 PlayerUIManager.UIManager.Instance.GetPanel<LoginRegMgr_LY>(UIDefine.LoginRegMgr_LYPrb).LoginInLY(_inputMail.value, _inputPwd.value);
             }               
         }
