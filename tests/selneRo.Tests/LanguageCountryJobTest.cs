@@ -1,4 +1,5 @@
 using selneRo.DataManager.Others;
+using selneRo.DataManager.UIString;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using xGameUtility;
@@ -42,6 +43,8 @@ namespace selneRo.Tests
         {
             LanguageManager language = TSingleton<LanguageManager>.GetInstance();
             int before = language.GetCurLanguageId();
+            // the UI strings are read once, in the language of their first use: read them in the player's own
+            TSingleton<UIStringDataManager>.GetInstance();
             try
             {
                 language.setCurLanguageType(7);

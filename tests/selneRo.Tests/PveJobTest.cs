@@ -46,6 +46,8 @@ namespace selneRo.Tests
         // asks for are put back.
         static void WithLevelOpen(Action test)
         {
+            // the UI manager changes the states from its first use on, as the hall scene's start makes it
+            Assert.NotNull(UIManager.Instance);
             GameObject sdk = new GameObject("ThirdPtfMgr");
             sdk.AddComponent<ThirdPtfMgr>();
             try
