@@ -746,6 +746,8 @@ namespace selneRo.Tests
             }
         }
 
+        // A death condition on what felled the hero (CharactorDeadConditionProcesser): the origin id is the skill's id,
+        // the origin type its kind (EDST_SKILL).
         [Fact]
         public void DeathConditionReadsTheOriginIdAndTypeUnderTheirOwnNames()
         {
