@@ -162,6 +162,11 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff
                                 return false;
                             }
                         }
+                        else
+                        {
+                            // The effect is no longer in the table: its saved data is read past.
+                            br.ReadSingle();
+                        }
                     }
                     else
                     {
