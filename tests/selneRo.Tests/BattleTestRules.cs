@@ -676,6 +676,41 @@ namespace selneRo.Tests
             }
         }
 
+        // A reflect buff (EBEF_ANGER, BuffBaseAction15) of a flat 0 on normal attacks, with 10% of the holder's MP
+        // limit added (add type 4), sends 60 of the hero's 600 back as magic damage when the tower hits the hero: 60
+        // against magic resist 40 takes 42 off the tower.
+        [Fact]
+        public void ReflectAddsItsShareOfTheMpLimit()
+        {
+            SkillEffectData reflect = new SkillEffectData { ID = 990609, BuffType = SkillEffectDataDefine.EBuffEffectType.EBEF_ANGER, ConsistTime = 5f, MaxCounter = 1 };
+            reflect.Params[1] = 1;
+            reflect.Params[2] = 1;
+            reflect.Params[5] = 4;
+            reflect.Params[6] = 10;
+            reflect.Params[7] = 100;
+            reflect.Params[8] = 255;
+            using (BattleTestSides b = new BattleTestSides(CombatMapMode.PVE))
+            using (TestEffects effects = new TestEffects(reflect))
+            {
+                const int MP_LIMIT = 2205;
+                CharactorBuffActionMgr buffs = TSingleton<CharactorBuffActionMgr>.GetInstance();
+                Assert.True(buffs.AddBuff(reflect.ID, b.Hero.staticData.RoleType, 1, new BaseBuffParam(effects[reflect.ID], 0, BattleTestSides.HERO, BattleTestSides.HERO)));
+                Assert.Equal(600, b.Value(b.Hero, MP_LIMIT));
+                int hp = b.Value(b.Tower, HP);
+                DamageInfo hit = TEventArgs<DamageInfo>.AutoCreate();
+                hit.iAttackID = BattleTestSides.TOWER;
+                hit.iAttackTeamID = 2;
+                hit.eAttackerType = (int)CharactorDataDefine.EACTORROLETYPE.ACTORROLE_TOWER;
+                hit.iDefencerID = BattleTestSides.HERO;
+                hit.iDefencerTeamID = 1;
+                hit.eDefencerType = (int)CharactorDataDefine.EACTORROLETYPE.ACTORROLE_HERO;
+                hit.eSourceType = EDamageSourceType.EDST_ATTACK;
+                TSingleton<CombatStrategy>.GetInstance().RequestDamage(hit);
+                Assert.Equal(hp - 42, b.Value(b.Tower, HP));
+                Assert.True(buffs.RemoveBuff(BattleTestSides.HERO, reflect.ID, BattleTestSides.HERO));
+            }
+        }
+
         // A character's saved buffs loaded where the first buff's effect is no longer in the effect table: its record,
         // elapsed time included, is read past, so the buff after it is still read right and restored: +10 armor on
         // the tower.

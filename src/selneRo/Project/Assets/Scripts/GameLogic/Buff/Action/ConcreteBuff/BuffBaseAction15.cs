@@ -191,7 +191,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
             else if (m_ReboundAddType == 4)
             {
                 int maxmp = 0;
-                if (Context.DynamicData.GetValue((int)CharactorAttribute.CA_DamageHurtPercent, out maxmp))
+                if (Context.DynamicData.GetValue((int)CharactorAttribute.CA_MPMax, out maxmp))
                 {
                     m_damage += (int)(maxmp * (m_ReboundAddPercent / 100.00));
                 }

@@ -8,6 +8,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
     public enum CharactorAttribute
     {
         CA_HPMax = (int)CharactorDataDefine.EACTORDATA.ACTORDATA2105,
+        CA_MPMax = (int)CharactorDataDefine.EACTORDATA.ACTORDATA2205,
         CA_PHYSIC_ATK = (int)CharactorDataDefine.EACTORDATA.ACTORDATA2401,
         CA_MagicAtk = (int)CharactorDataDefine.EACTORDATA.ACTORDATA2411,
         CA_CritAttackHurtPercent = (int)CharactorDataDefine.EACTORDATA.ACTORDATA2511,
