@@ -27,6 +27,8 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using UnityEngine;
 using xGameData.Charactor;
 using xGameData.Config;
+using xGameData.FX;
+using xGameEngine.FX;
 using selneRo.Projec.Assets.Scripts.GameLogic.GameStrategy;
 using xGameData.SkillEffect;
 using xGameData.TriggerEvent;
@@ -673,6 +675,45 @@ namespace selneRo.Tests
                 b.Tower.Update(2.6f, 0.1f);
                 Assert.Equal(armor + 30, b.Value(b.Tower, ARMOR));
                 b.Hero.Alive.Value = true;
+            }
+        }
+
+        // A companion buff (EBEF_MOVEENDBUFF, BuffBaseAction52: the effect it plays) plays its looping effect while it
+        // runs; the effect ends when the buff is taken off.
+        [Fact]
+        public void CompanionEffectEndsWithItsBuff()
+        {
+            SkillEffectData companion = new SkillEffectData { ID = 990608, BuffType = SkillEffectDataDefine.EBuffEffectType.EBEF_MOVEENDBUFF, ConsistTime = 5f, MaxCounter = 1 };
+            companion.Params[0] = 990608;
+            Dictionary<int, FXData> fxTable = (Dictionary<int, FXData>)typeof(FxDataManager)
+                .GetField("m_dicData", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(TSingleton<FxDataManager>.GetInstance());
+            fxTable[990608] = new FXData { ID = 990608, ResPath = "Effect/companion", PlayTime = -1f, Scale = 100 };
+            FXActor played = null;
+            FXController fx = TSingleton<FXController>.GetInstance();
+            bool enable = fx.Enable;
+            FXData.FXBadd quality = fx.FXBaddish;
+            fx.Enable = true;
+            fx.FXBaddish = FXData.FXBadd.GOOD;
+            using (BattleTestSides b = new BattleTestSides(CombatMapMode.PVE))
+            using (TestEffects effects = new TestEffects(companion))
+            {
+                try
+                {
+                    CharactorBuffActionMgr buffs = TSingleton<CharactorBuffActionMgr>.GetInstance();
+                    Assert.True(buffs.AddBuff(companion.ID, b.Hero.staticData.RoleType, 1, new BaseBuffParam(effects[companion.ID], 0, BattleTestSides.HERO, BattleTestSides.HERO)));
+                    played = new List<FXActor>(fx.GetActiveFX()).FindLast(actor => actor.ID == 990608);
+                    Assert.Equal(FXActor.EFXState.Playing, played.State);
+                    Assert.True(buffs.RemoveBuff(BattleTestSides.HERO, companion.ID, BattleTestSides.HERO));
+                    Assert.Equal(FXActor.EFXState.FadeOut, played.State);
+                    Assert.DoesNotContain(played, fx.GetActiveFX());
+                }
+                finally
+                {
+                    fx.RemoveLoopEffect(played);
+                    fx.Enable = enable;
+                    fx.FXBaddish = quality;
+                    fxTable.Remove(990608);
+                }
             }
         }
 

@@ -118,6 +118,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
 
         public override void Stop()
         {
+            FXController.GetInstance().RemoveLoopEffect(m_Fx);
+            m_Fx = null;
             _Reset();
             base.Stop();
         }
