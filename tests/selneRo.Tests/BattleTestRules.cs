@@ -24,6 +24,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
+using selneRo.RemoteScript.DataMgr;
 using UnityEngine;
 using xGameData.Charactor;
 using xGameData.Config;
@@ -675,6 +676,51 @@ namespace selneRo.Tests
                 b.Tower.Update(2.6f, 0.1f);
                 Assert.Equal(armor + 30, b.Value(b.Tower, ARMOR));
                 b.Hero.Alive.Value = true;
+            }
+        }
+
+        // A body swap (EBEF_BACK_FLY, BuffBaseAction29) in a PVP battle swaps its holder for the body the server's
+        // model change names, and the holder is asked to stand once. A swap taken off after its holder's object is
+        // gone (as when the level is unloaded) hears no more events: given again from the pool to the tower, one model
+        // change swaps the tower once.
+        [Fact]
+        public void BodySwapStoppedOnAGoneHolderHearsNoMoreModelChanges()
+        {
+            SkillEffectData swap = new SkillEffectData { ID = 990604, BuffType = SkillEffectDataDefine.EBuffEffectType.EBEF_BACK_FLY, MaxCounter = 1 };
+            using (BattleTestSides b = new BattleTestSides(CombatMapMode.PVP))
+            using (TestEffects effects = new TestEffects(swap))
+            {
+                DynamicCharactor holder = BattleTestSides.Spawn(211, 903, 2, new Vector3(0, 0, 3f));
+                DynamicCharactor body = BattleTestSides.Spawn(211, 904, 2, new Vector3(0, 0, 6f));
+                int stands = 0;
+                EventHandler<EventArgs> stand = (s, e) =>
+                {
+                    if (s == b.Tower) stands++;
+                };
+                TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.ELE_ACTOR_EVENT_REQ_CHANGE_ACTION, stand);
+                int active = TSingleton<RemoteDataMgr>.GetInstance().ActiveHeroInstanceId;
+                try
+                {
+                    CharactorBuffActionMgr buffs = TSingleton<CharactorBuffActionMgr>.GetInstance();
+                    Assert.True(buffs.AddBuff(swap.ID, holder.staticData.RoleType, 2, new BaseBuffParam(effects[swap.ID], 0, 903, 903)));
+                    UnityEngine.Object.DestroyImmediate(holder.gameObject);
+                    Assert.True(buffs.RemoveBuff(903, swap.ID, 903));
+
+                    Assert.True(buffs.AddBuff(swap.ID, b.Tower.staticData.RoleType, 2, new BaseBuffParam(effects[swap.ID], 0, BattleTestSides.TOWER, BattleTestSides.TOWER)));
+                    PvpChangeModelArgs change = TEventArgs<PvpChangeModelArgs>.AutoCreate();
+                    change.roleid = 211;
+                    change.intanceid = 904;
+                    change.masterid = BattleTestSides.TOWER;
+                    TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.ELE_CHANGEMODEL_SYC, null, change);
+                    Assert.Equal(1, stands);
+                    Assert.True(buffs.RemoveBuff(BattleTestSides.TOWER, swap.ID, BattleTestSides.TOWER));
+                }
+                finally
+                {
+                    TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.ELE_ACTOR_EVENT_REQ_CHANGE_ACTION, stand);
+                    TSingleton<RemoteDataMgr>.GetInstance().ActiveHeroInstanceId = active;
+                    BattleTestSides.Remove(holder, body);
+                }
             }
         }
 

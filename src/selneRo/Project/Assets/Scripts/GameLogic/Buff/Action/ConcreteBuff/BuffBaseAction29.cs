@@ -106,7 +106,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
             _Reset();
             m_bparam = new bool[10];
 
-            // These listeners are removed in Stop only while Context is still valid.
+            // These listeners are removed in Stop, whether or not Context is still valid.
             TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.ELE_ACTOR_DEAD, _OnActorDead);
             TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.ELE_CHANGEMODEL_SYC, _OnChangeModel);
 
@@ -166,6 +166,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
         /// </summary>
         public override void Stop()
         {
+            TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.ELE_ACTOR_DEAD, _OnActorDead);
+            TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.ELE_CHANGEMODEL_SYC, _OnChangeModel);
             if (CharactorHelper.IsValid(Context))
             {
 
@@ -183,9 +185,6 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
                     TSingleton<RemoteDataMgr>.GetInstance().ActiveHeroInstanceId = Context.InstanceID;   
                 }
 
-
-                TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.ELE_ACTOR_DEAD, _OnActorDead);
-                TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.ELE_CHANGEMODEL_SYC, _OnChangeModel);
 
                 ChangeCharactorHelper.SetActiveActor(true, Context, m_ChangeActor, m_bparam);
 
