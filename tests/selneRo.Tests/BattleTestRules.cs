@@ -827,6 +827,46 @@ namespace selneRo.Tests
             }
         }
 
+        // A kill-stack buff (EBEF_PLAY_CMERA, BuffBaseAction1002: up to 5 stacks, one a hero kill, +10 attack damage a
+        // stack) taken off and given again from the pool: one kill then adds one stack's 10 (170 + 10), and nothing is
+        // left on the hero when the buff goes.
+        [Fact]
+        public void KillStackBuffGivenAgainAddsOneStacksWorth()
+        {
+            SkillEffectData stacks = new SkillEffectData { ID = 990610, BuffType = SkillEffectDataDefine.EBuffEffectType.EBEF_PLAY_CMERA, MaxCounter = 1 };
+            stacks.Params[1] = 5;
+            stacks.Params[2] = 1;
+            stacks.Params[3] = AD;
+            stacks.Params[4] = 10;
+            stacks.Params[5] = ARMOR;
+            stacks.Params[7] = 100;
+            stacks.Params[8] = -1;
+            using (BattleTestSides b = new BattleTestSides(CombatMapMode.PVE))
+            using (TestEffects effects = new TestEffects(stacks))
+            {
+                DynamicCharactor enemy = BattleTestSides.Spawn(211, 903, 2, new Vector3(1.5f, 0, 1.5f));
+                try
+                {
+                    CharactorBuffActionMgr buffs = TSingleton<CharactorBuffActionMgr>.GetInstance();
+                    Assert.True(buffs.AddBuff(stacks.ID, b.Hero.staticData.RoleType, 1, new BaseBuffParam(effects[stacks.ID], 0, BattleTestSides.HERO, BattleTestSides.HERO)));
+                    Assert.True(buffs.RemoveBuff(BattleTestSides.HERO, stacks.ID, BattleTestSides.HERO));
+                    Assert.True(buffs.AddBuff(stacks.ID, b.Hero.staticData.RoleType, 1, new BaseBuffParam(effects[stacks.ID], 0, BattleTestSides.HERO, BattleTestSides.HERO)));
+
+                    DeadEventArgs kill = TEventArgs<DeadEventArgs>.AutoCreate();
+                    kill.iDeadActorID = 903;
+                    kill.iAttackActorID = BattleTestSides.HERO;
+                    TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.ELE_ACTOR_DEAD, enemy, kill);
+                    Assert.Equal(180, b.Value(b.Hero, AD));
+                    Assert.True(buffs.RemoveBuff(BattleTestSides.HERO, stacks.ID, BattleTestSides.HERO));
+                    Assert.Equal(170, b.Value(b.Hero, AD));
+                }
+                finally
+                {
+                    BattleTestSides.Remove(enemy);
+                }
+            }
+        }
+
         // A rotate hit (RotateDamageEffectCmd, parameter 6 = 3) and a teleport attack (TeleAttackEffectCmd, base type 3)
         // of real damage: the skill's own 50 (fixed 50, no attribute share) is the hit's damage; the total stage (AD
         // and AP only, both 0 here) does not replace it.

@@ -65,6 +65,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff {
 	        TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.ELE_ACTOR_DEAD, _OnDeadEvent);
 			_Reset();
 			UpdateFloor();
+			if (Context != null) {
+				Context.DynamicData.RemoveDataDecorate(m_AttributeID1, m_attributedecorator1);
+				Context.DynamicData.RemoveDataDecorate(m_AttributeID2, m_attributedecorator2);
+			}
 			base.Stop();
 		}
 		  
@@ -129,12 +133,13 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff {
         }
         private int _addAAttribute1(int iBase, int icur, int iCaculate)
         {
-            int value = 0;
             if (Context == null)
             {
                 return 0;
             }
-            if (!Context.DynamicData.GetValue(m_AttributeID1, out value))
+            // Only whether the attribute exists is asked: reading its value here would run this
+            // decorator again.
+            if (Context.DynamicData.GetData(m_AttributeID1) == null)
             {
                 return 0;
             }
@@ -144,12 +149,13 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff {
         }
         private int _addAAttribute2(int iBase, int icur, int iCaculate)
         {
-            int value = 0;
             if (Context == null)
             {
                 return 0;
             }
-            if (!Context.DynamicData.GetValue(m_AttributeID2, out value))
+            // Only whether the attribute exists is asked: reading its value here would run this
+            // decorator again.
+            if (Context.DynamicData.GetData(m_AttributeID2) == null)
             {
                 return 0;
             }
