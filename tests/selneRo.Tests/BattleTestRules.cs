@@ -867,6 +867,32 @@ namespace selneRo.Tests
             }
         }
 
+        // A rage buff (EBEF_DEATH_GUARD, BuffAction21801: up to 3 stacks, 5 s, a bonus of 10 and 2 more every two
+        // levels) set on a level 1 hero: its first skill use sets the critical rate to the level's bonus, 10.
+        [Fact]
+        public void RageBuffGivesItsBonusBeforeAnyLevelUp()
+        {
+            SkillEffectData rage = new SkillEffectData { ID = 990611, BuffType = SkillEffectDataDefine.EBuffEffectType.EBEF_DEATH_GUARD, MaxCounter = 1 };
+            rage.Params[0] = 3;
+            rage.Params[1] = 5000;
+            rage.Params[2] = 10;
+            rage.Params[3] = 2;
+            using (BattleTestSides b = new BattleTestSides(CombatMapMode.PVE))
+            using (TestEffects effects = new TestEffects(rage))
+            {
+                const int CRIT_RATE = 2501;
+                CharactorBuffActionMgr buffs = TSingleton<CharactorBuffActionMgr>.GetInstance();
+                Assert.True(buffs.AddBuff(rage.ID, b.Hero.staticData.RoleType, 1, new BaseBuffParam(effects[rage.ID], 0, BattleTestSides.HERO, BattleTestSides.HERO)));
+                Assert.Equal(1, b.Value(b.Hero, LEVEL));
+                UseSkillSuccessArgs used = TEventArgs<UseSkillSuccessArgs>.AutoCreate();
+                used.SkillID = b.Hero.GetSkillModelByIndex(0).ID;
+                used.SkillIndex = 0;
+                TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.ELE_ACTOR_EVENT_USE_SKILL_SUCCESS, b.Hero, used);
+                Assert.Equal(10, b.Value(b.Hero, CRIT_RATE));
+                Assert.True(buffs.RemoveBuff(BattleTestSides.HERO, rage.ID, BattleTestSides.HERO));
+            }
+        }
+
         // A rotate hit (RotateDamageEffectCmd, parameter 6 = 3) and a teleport attack (TeleAttackEffectCmd, base type 3)
         // of real damage: the skill's own 50 (fixed 50, no attribute share) is the hit's damage; the total stage (AD
         // and AP only, both 0 here) does not replace it.

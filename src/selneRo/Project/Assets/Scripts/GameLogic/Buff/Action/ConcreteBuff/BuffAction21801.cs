@@ -91,9 +91,12 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff
             m_Cdtime = Data.GetParam((int)ActionParamIndex.EBPI_RESERVED2) / 1000f;
 
             TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.ELE_ACTOR_EVENT_USE_SKILL_SUCCESS, _OnUseSkillSucess);
-            // m_AddDamagePercent is only set by the level-change callback, so it keeps its field
-            // default until the level changes.
+            // m_AddDamagePercent is set from the holder's level now and again by the level-change
+            // callback.
             Context.DynamicData.AddDataChangeListener((int)EActorDynamicDataIndex.ESDI_LEVEL, _OnLevelChanged);
+            int level = 0;
+            Context.DynamicData.GetValue((int)EActorDynamicDataIndex.ESDI_LEVEL, out level);
+            _OnLevelChanged(level, level);
 
             TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.ELE_ACTOR_EVENT_ATK, _OnAttackEvent);
             return true;
