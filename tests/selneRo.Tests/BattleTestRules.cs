@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Xml;
 using selneRo.GameLogic.CharactorEventTrigger.ConcreteConditionProcesser;
 using selneRo.GameLogic.GameStrategy;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
@@ -25,6 +26,8 @@ using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.RemoteScript.DataMgr;
+using selneRo.Project.Assets.Scripts.Prop.GameProp.AttributeModifier;
+using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using UnityEngine;
 using xGameData.Charactor;
 using xGameData.Config;
@@ -33,6 +36,7 @@ using xGameEngine.FX;
 using selneRo.Projec.Assets.Scripts.GameLogic.GameStrategy;
 using xGameData.SkillEffect;
 using xGameData.TriggerEvent;
+using xGameEngine.DataComponet;
 using xGameUtility;
 using Xunit;
 
@@ -418,6 +422,49 @@ namespace selneRo.Tests
             }
         }
 
+        // An inscription whose modifier is a skill effect (EffectType 2: here a hit abnormal on the wearer) aims the
+        // effect at its wearer when it is put on: the effect's target point is where the hero stands, (3, 0, 2).
+        [Fact]
+        public void InscriptionEffectAimsAtItsWearer()
+        {
+            SkillEffectData mark = new SkillEffectData { ID = 990717, InstantType = SkillEffectDataDefine.EInstEffectType.eAbnormalSkillTime, TeamTargetMask = 1, TeamTargetCount = 1, MaxCounter = 1, InvokeVisibleMask = 255 };
+            mark.Params[0] = 500;
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml("<RECORD ID=\"990717\" EffectType=\"2\" EffectTypeValue=\"0\" ModifyType=\"1\" ModifyTypeValue=\"990717\" />");
+            AttributeModifierData modifier = new AttributeModifierData();
+            Assert.True(modifier.LoadFromXMLNode(doc.DocumentElement));
+            List<AttributeModifierData> modifiers = (List<AttributeModifierData>)typeof(AttributeModifierDataMgr)
+                .GetField("m_listProps", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(TSingleton<AttributeModifierDataMgr>.GetInstance());
+            InscriptionProp inscription = new InscriptionProp();
+            ((List<int>)typeof(BattleProp).GetField("m_listAttriubteModifier", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(inscription)).Add(modifier.ID);
+            using (BattleTestSides b = new BattleTestSides(CombatMapMode.PVE))
+            using (new TestEffects(mark))
+            {
+                List<Vector3> aimed = new List<Vector3>();
+                EventHandler<EventArgs> added = (s, e) =>
+                {
+                    AddAbnormalArgs a = e as AddAbnormalArgs;
+                    if (s == b.Hero && a != null && a.skillparam != null) aimed.Add(a.skillparam.Targetloc);
+                };
+                modifiers.Add(modifier);
+                TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.ELE_ACTOR_EVENT_ADD_ABNORMAL, added);
+                try
+                {
+                    b.Hero.transform.position = new Vector3(3f, 0, 2f);
+                    Assert.True(inscription.Equip(b.Hero, null));
+                    Assert.Equal(new[] { new Vector3(3f, 0, 2f) }, aimed);
+                }
+                finally
+                {
+                    TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.ELE_ACTOR_EVENT_ADD_ABNORMAL, added);
+                    modifiers.Remove(modifier);
+                    inscription.UnEquip();
+                    AbnormalFrame(0f);
+                    AbnormalManager.GetInstance().RemoveCharactor(BattleTestSides.HERO);
+                }
+            }
+        }
+
         // A buff that stacks (EBBT_ADDOVERLAY) adds a layer each time the same creator adds it again, up to its
         // MaxOverly (2): three adds of +30 attack damage give +60; the layers go with the buff when it runs out.
         [Fact]
@@ -478,6 +525,9 @@ namespace selneRo.Tests
                 Assert.Equal(1323, b.Value(b.Hero, HP));
                 heal.Exit();
                 heal.Dispose();
+            }
+        }
+
             }
         }
 

@@ -88,7 +88,7 @@ namespace selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp {
                         skillParam.raiser = actor;
                         skillParam.listTarget.Add(actor);
                         skillParam.Targetloc = skillParam.raiser.transform.position;
-                        skillParam.Targetloc = skillParam.loc;
+                        skillParam.loc = skillParam.Targetloc;
 
                         if (xGameUtility.TSingleton<selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.SkillEffectInvoker>.GetInstance().InvokeEffect(
                                 modifierData.ModifyTypeValue, skillParam))
