@@ -15,6 +15,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.AbnormalAction;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveController;
+using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.SightController;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
@@ -348,6 +349,31 @@ namespace selneRo.Tests
                     level.PlayerTeamID = team;
                 }
             }
+        }
+
+        // A role's sight (RoleSightController, as a building or soldier gets it) hears the battle's damage only while
+        // it has its role: once the tower's controller gives the tower up, it is no longer among the damage listeners.
+        [Fact]
+        public void SightControllerStopsHearingDamageWhenItsRoleGoes()
+        {
+            using (BattleTestSides b = new BattleTestSides(CombatMapMode.PVE))
+            {
+                RoleSightController sight = new RoleSightController();
+                sight.Context = b.Tower;
+                Assert.Equal(1, DamageListeners(sight));
+                sight.Context = null;
+                Assert.Equal(0, DamageListeners(sight));
+            }
+        }
+
+        static int DamageListeners(object listener)
+        {
+            object dispatcher = typeof(LevelEventManager).GetField("m_eventDispatcher", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(TSingleton<LevelEventManager>.GetInstance());
+            Dictionary<object, EventHandler<EventArgs>> listeners = (Dictionary<object, EventHandler<EventArgs>>)dispatcher.GetType()
+                .GetField("m_dicListeners", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dispatcher);
+            EventHandler<EventArgs> damage;
+            if (!listeners.TryGetValue((int)LevelEventDefine.ELE_ACTOR_EVENT_DAMAGE, out damage) || damage == null) return 0;
+            return Array.FindAll(damage.GetInvocationList(), d => d.Target == listener).Length;
         }
 
         static DamageInfo Hit(BattleTestSides b, int effect)

@@ -178,16 +178,12 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.SightContr
 				return;
 			}
 			// Uses m_context, which the setter still holds at this point. The damage listener is
-			// removed only for roles matching the _CheckDamageTime test, but _OnSetContext adds it
-			// for every valid context.
+			// removed for every valid context, as _OnSetContext adds it for every one.
 			TSingleton<RoleInOneSightMgr>.GetInstance().RemoveCharactor(this.m_context.InstanceID);
 			TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.ELE_ACTOR_DEAD, new EventHandler<EventArgs>(this._OnDeadEvent));
 			// A new delegate is built here for removal. It matches the one added earlier because
 			// both use the same method on the same instance.
-			if (context.staticData.RoleType == EACTORROLETYPE.HERO || (context.staticData.RoleType == EACTORROLETYPE.BUILDING && context.staticData.SubRoleType != EACTORACTIONTYPE.IDLE))
-			{
-				TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.ELE_ACTOR_EVENT_DAMAGE, new EventHandler<EventArgs>(this._OnDamageEvent));
-			}
+			TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.ELE_ACTOR_EVENT_DAMAGE, new EventHandler<EventArgs>(this._OnDamageEvent));
 		}
 
 		protected void _OnDeadEvent(object sender, EventArgs e)
