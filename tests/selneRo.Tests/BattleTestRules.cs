@@ -554,6 +554,32 @@ namespace selneRo.Tests
             }
         }
 
+        // A hit abnormal (AbnormalSkillInsEffectCmd: the abnormal-skill action for its time, 500 ms) put on the hero
+        // lasts its time and then goes, as the level's abnormal frames run it: still on after 0.3 s, gone after 0.6 s.
+        [Fact]
+        public void HitAbnormalEndsAfterItsTime()
+        {
+            SkillEffectData hit = new SkillEffectData { ID = 990718, InstantType = SkillEffectDataDefine.EInstEffectType.eAbnormalSkillTime, TeamTargetMask = 1, TeamTargetCount = 1, MaxCounter = 1, InvokeVisibleMask = 255 };
+            hit.Params[0] = 500;
+            using (BattleTestSides b = new BattleTestSides(CombatMapMode.PVE))
+            using (new TestEffects(hit))
+            {
+                try
+                {
+                    SkillParam param = SkillParam.AutoCreate();
+                    param.raiser = b.Hero;
+                    param.listTarget.Add(b.Hero);
+                    Assert.True(TSingleton<SkillEffectInvoker>.GetInstance().InvokeEffect(hit.ID, param));
+                    AbnormalFrame(0.3f);
+                    Assert.True(AbnormalManager.GetInstance().HaveAbnormal(BattleTestSides.HERO));
+                    AbnormalFrame(0.3f);
+                    Assert.False(AbnormalManager.GetInstance().HaveAbnormal(BattleTestSides.HERO));
+                }
+                finally
+                {
+                    AbnormalFrame(0f);
+                    AbnormalManager.GetInstance().RemoveCharactor(BattleTestSides.HERO);
+                }
             }
         }
 

@@ -28,13 +28,16 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
 
         public override void SetContext(DynamicCharactor context)
         {
-            // This check has an empty body.
             if (Context != null)
             {
+                LevelEventManager.GetInstance().RemoveEventListener(LevelEventDefine.ELE_ACTOR_EVENT_ADD_ABNORMAL, _OnAddAbnormal);
+                LevelEventManager.GetInstance().RemoveEventListener(LevelEventDefine.ELE_ACTOR_EVENT_REMOVE_ABNORMAL, _OnDelAbnormal);
             }
             base.SetContext(context);
             if (Context != null)
             { 
+                LevelEventManager.GetInstance().AddEventListener(LevelEventDefine.ELE_ACTOR_EVENT_ADD_ABNORMAL, _OnAddAbnormal);
+                LevelEventManager.GetInstance().AddEventListener(LevelEventDefine.ELE_ACTOR_EVENT_REMOVE_ABNORMAL, _OnDelAbnormal);
                 // The transform is cached only when the base class accepted the context, that is
                 // when the actor is alive.
                 m_tran = Context.transform;
@@ -66,6 +69,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
 
         public override void Dispose()
         {
+            LevelEventManager.GetInstance().RemoveEventListener(LevelEventDefine.ELE_ACTOR_EVENT_ADD_ABNORMAL, _OnAddAbnormal);
+            LevelEventManager.GetInstance().RemoveEventListener(LevelEventDefine.ELE_ACTOR_EVENT_REMOVE_ABNORMAL, _OnDelAbnormal);
             m_aCtor = null;
             m_tran = null;
             base.Dispose();
