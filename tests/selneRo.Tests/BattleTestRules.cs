@@ -1051,6 +1051,25 @@ namespace selneRo.Tests
             }
         }
 
+        // An attribute damage (AttributeDamageCmd: the defender's own armor, real damage) at a rate of 150: the
+        // tower's armor 40 makes a hit of 60, the rate taken once.
+        [Fact]
+        public void AttributeDamageTakesItsRateOnce()
+        {
+            SkillEffectData share = new SkillEffectData { ID = 990719, IsCanCritical = false };
+            share.Params[(int)EffectParamType.PARAM_PROPERTY] = ARMOR;
+            share.Params[(int)EffectParamType.PARAM_VALUE_TYPE] = (int)EAppendValueType.SELF_ATTRIBUTE;
+            share.Params[(int)EffectParamType.PARAM_RATE] = 150;
+            share.Params[(int)EffectParamType.PARAM_DAMAGE_TYPE] = (int)EDamageType.REAL_DAMAGE;
+            using (BattleTestSides b = new BattleTestSides(CombatMapMode.PVE))
+            using (new TestEffects(share))
+            {
+                DamageInfo hit = Hit(b, share.ID);
+                Assert.True(AttributeDamageCmd.Process(hit));
+                Assert.Equal(60, hit.iDamage);
+            }
+        }
+
         // A tag-count condition on the change of the count (TagStackOverlayDelta): the hero's tag going from 2 to 3
         // stacks meets "grew by one" (equal to 1).
         [Fact]

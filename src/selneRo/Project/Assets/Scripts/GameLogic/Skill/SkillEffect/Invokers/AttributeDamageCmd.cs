@@ -246,13 +246,6 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Skill.SkillEffect.Invokers
             {
                 info.iDamage = finalDamage;
             }
-            // The same PARAM_RATE is applied a second time to the processed damage. A rate of 0 or
-            // below skips this scaling instead of zeroing the damage.
-            float DamageFinalRate = (float)(data.GetParam(EffectParamType.PARAM_RATE)) / 100;
-            if (DamageFinalRate > float.Epsilon)
-            {
-                info.iDamage = (int)(info.iDamage * DamageFinalRate);
-            }
 
             info.eSourceType = EDamageSourceType.EDST_SKILL;
 
