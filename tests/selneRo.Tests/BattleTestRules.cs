@@ -3,9 +3,11 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Xml;
+using selneRo.AIObject.AICharactorController.ConcreteController.MoveController.MoveState;
 using selneRo.GameLogic.CharactorEventTrigger.ConcreteConditionProcesser;
 using selneRo.GameLogic.GameStrategy;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
+using selneRo.Project.Assets.Scripts.AIObject;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Actor;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
@@ -31,6 +33,7 @@ using selneRo.Project.Assets.Scripts.Prop.GameProp.AttributeModifier;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using UnityEngine;
 using xGameData.Charactor;
+using xGameData.Charactor.ConcreteCharactor.AICharactor;
 using xGameData.Config;
 using xGameData.FX;
 using xGameEngine.FX;
@@ -348,6 +351,31 @@ namespace selneRo.Tests
                     level.SetTeamActiveHeroID(1, 0);
                     level.PlayerTeamID = team;
                 }
+            }
+        }
+
+        // An object dropped from the sky (FromSkyMoveState: 10 above its spawn, falling at its speed 2 and by gravity)
+        // moves once a frame: after a frame of 0.1 s (a physics step, then the frame) it is 0.298 lower, at 9.702.
+        [Fact]
+        public void SkyDropMovesOnceAFrame()
+        {
+            GameObject go = new GameObject("sky_drop");
+            AICharactor drop = new AICharactor(new AICharactorData(990720) { Speed = 2f, FlyingDistance = 100f }, go);
+            FromSkyMoveState fall = new FromSkyMoveState();
+            try
+            {
+                fall.Init(Vector3.down);
+                fall.SetContext(drop);
+                Assert.True(fall.OnEnter());
+                Assert.Equal(10f, go.transform.position.y, 3);
+                fall.FixedUpdate(0.1f);
+                fall.Update(0.1f);
+                Assert.Equal(9.702f, go.transform.position.y, 3);
+            }
+            finally
+            {
+                fall.Dispose(false);
+                UnityEngine.Object.DestroyImmediate(go);
             }
         }
 

@@ -93,8 +93,6 @@ namespace selneRo.AIObject.AICharactorController.ConcreteController.MoveControll
                 Context.SetVelocity(Vector3.zero);
                 return;
             }
-            //update the charactor position
-            Context.Move(m_speed * fElapseTime);
         }
 
         public override int Update(float fElapseTime)
@@ -112,8 +110,7 @@ namespace selneRo.AIObject.AICharactorController.ConcreteController.MoveControll
             {
                 // Gravity lowers the vertical speed by 9.8 * dt each step, so the object falls.
                 m_speed.y = m_speed.y - 9.8f * fElapseTime;
-                // The position is moved here as well as by Context.Move in FixedUpdate, so both
-                // step the object.
+                // The position is moved here only, once a frame; FixedUpdate does not step it.
                 Vector3 PosNow = Context.transform.position + m_speed * fElapseTime;
                 // Clamps height to zero so the fall stops at ground level and never goes below it.
                 PosNow.y = Mathf.Max(0f,PosNow.y);
