@@ -341,9 +341,8 @@ namespace selneRo.Project.UIScript
             // skill's text shown below.
             _DefaultSkillIconColor();
 
-            // skillList[0] throws if the hero has no active skills, although showSkillIcons
-            // tolerates an empty list.
-            xGameData.Skill.SkillModel skill = selneRo.Project.Assets.Scripts.DataManager.SkillDataManager.GetInstance().GetSkillModel(skillList[0]);
+            // A hero with no active skills has no first skill to describe.
+            xGameData.Skill.SkillModel skill = skillList.Count > 0 ? selneRo.Project.Assets.Scripts.DataManager.SkillDataManager.GetInstance().GetSkillModel(skillList[0]) : null;
 
             if (skill != null)
             {
@@ -466,6 +465,10 @@ namespace selneRo.Project.UIScript
 
             if (charactor == null)
                 return; 
+
+            // A slot past the hero's active skills has no skill to show.
+            if (iIndex != 4 && iIndex > skillList.Count)
+                return;
 
             //第四个图标为被动技能
             if (iIndex == 4)
