@@ -700,8 +700,6 @@ namespace selneRo.Project.UIScript
             if (charId != TSingleton<UserData>.GetInstance().charId)
             {
                 PvpHeroSelData.HeroSelInfo heroInfo = TSingleton<PvpHeroSelData>.GetInstance().GetHeroSelRoleInfo(charId);
-                //获取对应的TileTexture贴图
-                Texture2D heroTexture = null;
 
                 if (heroInfo != null)
                 {
@@ -713,11 +711,13 @@ namespace selneRo.Project.UIScript
 
                     if (firstSelectCharID != charId)
                     {
-                        if (heroTexture != null)
+                        UITexture partnerIcon = _objPartnerHeroIcon.GetComponent<UITexture>();
+                        //获取对应的TileTexture贴图
+                        HeroPictureManager.Instance.GetHeroHeadTexture2(heroInfo.newRoleId, (heroTexture) =>
                         {
-                             _objPartnerHeroIcon.GetComponent<UITexture>().mainTexture = heroTexture;
-                            _objPartnerHeroIcon.GetComponent<UITexture>().color = Color.gray;
-                        }
+                            partnerIcon.mainTexture = heroTexture;
+                        });
+                        partnerIcon.color = Color.gray;
                         
                         if (!_objPartnerHeroIcon.active)
                            _objPartnerHeroIcon.SetActive(true);
@@ -725,9 +725,12 @@ namespace selneRo.Project.UIScript
                     }
                     else
                     {
-                        if (heroTexture != null && _spHeroIcon_1 != null)
+                        if (_spHeroIcon_1 != null)
                         {
-                            _spHeroIcon_1.mainTexture = heroTexture;
+                            HeroPictureManager.Instance.GetHeroHeadTexture2(heroInfo.newRoleId, (heroTexture) =>
+                            {
+                                _spHeroIcon_1.mainTexture = heroTexture;
+                            });
                             _spHeroIcon_1.color = Color.gray;
                             GameObject spIcon_1 = _spHeroIcon_1.gameObject;
                             if (!spIcon_1.activeSelf)
