@@ -1,4 +1,5 @@
 using selneRo.GameLogic.Others;
+using selneRo.GameLogic.Others.PackageSystem;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using UnityEngine;
 using xGameUtility;
@@ -71,6 +72,31 @@ namespace selneRo.Tests
             PackageAwardSystem award = TSingleton<PackageAwardSystem>.GetInstance();
             Assert.Equal("SELNERO-GIFT-2024", award.ActivationGiftTitle);
             Assert.Single(award.ActivationGiftList);
+        }
+
+        // The activity screens' callback for an activity's change stays registered when a new tag list (main 136)
+        // makes the activities rebuild.
+        [Fact]
+        public void ActivityListenersOutliveATagRefresh()
+        {
+            UserTagSystem tags = TSingleton<UserTagSystem>.GetInstance();
+            OperatorActivityMgr activities = new OperatorActivityMgr();
+            activities.AddListener();
+            activities.InitData();
+            int changed = 0;
+            activities.AddActivityInfoChangedListener(id => changed = id);
+            try
+            {
+                HallPackets.Deliver(1, 136, s => { s.WriteShort(1); s.WriteShort((short)UserTag.New); });
+                activities.OnNotifyActivityInfoChanged(7);
+                Assert.Equal(7, changed);
+            }
+            finally
+            {
+                activities.Dispose();
+                tags.Dispose();
+                TSingleton<UserTagSystem>.Destory();
+            }
         }
     }
 }

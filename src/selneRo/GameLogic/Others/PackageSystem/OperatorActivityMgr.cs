@@ -358,8 +358,12 @@ namespace selneRo.GameLogic.Others.PackageSystem
         private void OnOffsetTimeZoneChanged(System.Object param)
         {
             // A time-zone change moves every show window, so all date filtering is rebuilt from
-            // the config.
+            // the config; the UI's callbacks are kept.
+            UnityAction listChanged = mActivityListChangedCallback;
+            UnityAction<int> infoChanged = mActivityInfoChangedCallback;
             Dispose();
+            mActivityListChangedCallback = listChanged;
+            mActivityInfoChangedCallback = infoChanged;
             InitData();
             AddListener();
         }
@@ -367,8 +371,12 @@ namespace selneRo.GameLogic.Others.PackageSystem
         private void OnFreshTagList()
         {
             // Player tags decide NewPlayerHonor and BackPlayer eligibility, so the lists are
-            // rebuilt when tags change.
+            // rebuilt when tags change; the UI's callbacks are kept.
+            UnityAction listChanged = mActivityListChangedCallback;
+            UnityAction<int> infoChanged = mActivityInfoChangedCallback;
             Dispose();
+            mActivityListChangedCallback = listChanged;
+            mActivityInfoChangedCallback = infoChanged;
             InitData();
             AddListener();
         }
@@ -947,7 +955,8 @@ namespace selneRo.GameLogic.Others.PackageSystem
             mValidActivityDic.Clear();
             mCanGetAwardActivityList.Clear();
 
-            // Subscribers are dropped here, so UI must register again after ReInit or a refresh.
+            // Subscribers are dropped here, so UI must register again after ReInit; the time-zone
+            // and tag refresh handlers keep them.
             mActivityListChangedCallback = null;
             mActivityInfoChangedCallback = null;
 
