@@ -1,6 +1,10 @@
 using System.Collections.Generic;
+using selneRo.GameLogic.Others.GemSystem;
 using selneRo.GameLogic.Others.TalentSystem;
+using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.DataManager.Char;
 using selneRo.Project.Assets.Scripts.RemoteScript;
+using UnityEngine;
 using xGameUtility;
 using Xunit;
 
@@ -72,6 +76,39 @@ namespace selneRo.Tests
             HallPackets.Deliver(1, 64, s => { s.WriteShort(1); s.WriteInt(60211); s.WriteInt(0); });
             Assert.Equal(new[] { 21102, 21104 }, hero.ActivedTalentList);
             Assert.Equal(0, hero.TalentStoneTotalCount);
+        }
+
+        // The offline profile (the UserData file the client saves when the store's list comes) keeps each
+        // hero's lit talents: read back, the heroes have the talents they had.
+        [Fact]
+        public void OfflineProfileKeepsTheLitTalents()
+        {
+            UserData user = TSingleton<UserData>.GetInstance();
+            List<CharHeroData> heroes = new List<CharHeroData>(user.heroDic);
+            List<GemPageInfo> pageList = TSingleton<GemSystem>.GetInstance().pageMgr.pageList;
+            List<GemPageInfo> pages = new List<GemPageInfo>(pageList);
+            string crc = PlayerPrefs.GetString(GlobalDefine.OFFLINE_USERDATA_CRC, string.Empty);
+            try
+            {
+                CharHeroData hero = new CharHeroData(211, 211);
+                hero.ActivedTalentList.Add(21101);
+                hero.ActivedTalentList.Add(21103);
+                user.heroDic.Clear();
+                user.heroDic.Add(hero);
+
+                user.WriteUserLocalData();
+                user.ReadUserLocalData();
+                Assert.NotSame(hero, user.GetHeroByHeroID(211));
+                Assert.Equal(new[] { 21101, 21103 }, user.GetHeroByHeroID(211).ActivedTalentList);
+            }
+            finally
+            {
+                user.heroDic.Clear();
+                user.heroDic.AddRange(heroes);
+                pageList.Clear();
+                pageList.AddRange(pages);
+                PlayerPrefs.SetString(GlobalDefine.OFFLINE_USERDATA_CRC, crc);
+            }
         }
     }
 }

@@ -1626,6 +1626,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager
                         for (int j = 1; j < heroids.Length; j++)
                         {
                             int talentID = Convert.ToInt32(heroids[j]);                            
+                            GetHeroByHeroID(heroid).ActivedTalentList.Add(talentID);
                         }                     
                     }
                 }
