@@ -53,5 +53,24 @@ namespace selneRo.Tests
                 Object.DestroyImmediate(reward.gameObject);
             }
         }
+
+        // A battle's reward taken with stamina (the reward screen's Button_Return when the stamina covers the
+        // cost) takes the battle's cost off the player's stamina: 100 less 20 leaves 80.
+        [Fact]
+        public void BattleRewardTakesItsCostOffTheStamina()
+        {
+            UserData user = TSingleton<UserData>.GetInstance();
+            int power = user.charGodPower;
+            try
+            {
+                user.OnServerNotifyUserPower(100);
+                TSingleton<PowerSystem>.GetInstance().BattleConsumePower(20);
+                Assert.Equal(80, user.charGodPower);
+            }
+            finally
+            {
+                user.OnServerNotifyUserPower(power);
+            }
+        }
     }
 }

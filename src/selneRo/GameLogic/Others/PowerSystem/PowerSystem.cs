@@ -62,7 +62,7 @@ namespace selneRo.GameLogic.Others.PowerSystem
 
         public void BattleConsumePower(int costPower)
         {
-            int remainingPower = 0;
+            int remainingPower = TSingleton<UserData>.GetInstance().charGodPower - costPower;
             if (remainingPower >= 0)
             {
                 TSingleton<UserData>.GetInstance().OnServerNotifyUserPower(remainingPower);
