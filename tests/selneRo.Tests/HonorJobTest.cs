@@ -44,5 +44,26 @@ namespace selneRo.Tests
                 honor.RemoveStrongestHonorListChangedCallback(onList);
             }
         }
+
+        // The honor screen's god-kings page asks for its list (31/50) and is shown the server's page of it.
+        [Fact]
+        public void GodKingsPageReachesTheHonorScreen()
+        {
+            PlayerHonorSystem honor = TSingleton<PlayerHonorSystem>.GetInstance();
+            List<PlayerHonorInfo> shown = new List<PlayerHonorInfo>();
+            UnityAction<IList<PlayerHonorInfo>> onList = list => { shown.Clear(); shown.AddRange(list); };
+            honor.AddGodKingRankListChangedCallback(onList);
+            try
+            {
+                honor.RequestGodKingsList(true);
+                HallPackets.Deliver(31, 50, s => { s.WriteShort(2); Player(s, 10002, 340, 4, 6, "Buddy"); Player(s, 10001, 120, 3, 5, "Tester"); });
+                Assert.Equal(2, shown.Count);
+                Assert.Equal("Buddy", shown[0].PlayerName);
+            }
+            finally
+            {
+                honor.RemoveGodKingRankListChangedCallback(onList);
+            }
+        }
     }
 }

@@ -69,6 +69,9 @@ namespace selneRo.RemoteScript.Struct.Honor.Receive
 
         public void Invoke()
         {
+            // The god-king and the ladder-king lists both ask with this code, so each is given the
+            // answer and pages it by its own count.
+            TSingleton<PlayerHonorSystem>.GetInstance().OnServerNotifyGodKingRankList(m_listInfos);
             TSingleton<PlayerHonorSystem>.GetInstance().OnServerNotifyLadderKingList(m_listInfos);
 
             // Cleared after handing off, so the receiver must finish with or copy the list during
