@@ -38,10 +38,10 @@ public IList<PlayerHonorInfo> ladderKingList{get{return mLadderKingList.AsReadOn
 /// </summary>
 public PlayerHonorSystem(){m_luaState = TSingleton<xGameUtility.UniluaManager.UniluaManager>.GetInstance().GetStateFromPackage(LUA_FILE_PATH);if (m_luaState == null){DevDebug.LogError(String.Format("加载脚本{0}失败，未找到脚本", LUA_FILE_PATH));}}
 /// <summary>
-/// Only entries in the honor friend list are disposed. The other lists are just cleared, and the
-/// own-info changed callback is kept.
+/// Only entries in the honor friend list are disposed. The other lists are just cleared, with their
+/// page counts, and the own-info changed callback is kept.
 /// </summary>
-public void Dispose(){for (int i = 0; i < mFriendHonorInfoList.Count; ++i){mFriendHonorInfoList[i].Dispose();}mFriendHonorInfoList.Clear();m_listChangedCallback = null;m_listStrongest.Clear();m_StrongestChangedCallback = null;mGodKingRankList.Clear();mGodKingRankListChangedCallback = null;mGodInfoList.Clear();mLadderList.Clear();mLadderKingList.Clear();mLadderKingListChangedCallback = null;}
+public void Dispose(){for (int i = 0; i < mFriendHonorInfoList.Count; ++i){mFriendHonorInfoList[i].Dispose();}mFriendHonorInfoList.Clear();m_listChangedCallback = null;m_listStrongest.Clear();iStrongestCount = 0;m_StrongestChangedCallback = null;mGodKingRankList.Clear();mGodKingRankCount = 0;mGodKingRankListChangedCallback = null;mGodInfoList.Clear();mLadderList.Clear();mLadderKingList.Clear();mLadderKingCount = 0;mLadderKingListChangedCallback = null;}
 /// <summary>
 /// Requests are dropped when the rank range is empty or reversed, for example start 10 and end 10.
 /// They are also dropped when the level is outside 0 to MaxLevel, both ends included.

@@ -65,5 +65,20 @@ namespace selneRo.Tests
                 honor.RemoveGodKingRankListChangedCallback(onList);
             }
         }
+
+        // After the honor lists are let go (as at a log-out), the strongest list is asked for again from the
+        // first rank.
+        [Fact]
+        public void StrongestListStartsAgainAfterALogOut()
+        {
+            PlayerHonorSystem honor = TSingleton<PlayerHonorSystem>.GetInstance();
+            honor.RequestStrongestHonorLevelPlayer(true);
+            HallPackets.Deliver(31, 3, s => { s.WriteShort(2); Player(s, 10002, 340, 4, 6, "Buddy"); Player(s, 10001, 120, 3, 5, "Tester"); });
+            honor.Dispose();
+
+            List<BaseStructRev> sent = HallWire.Sent(() => honor.RequestStrongestHonorLevelPlayer());
+            Assert.Equal((31, 3), (sent[0].mCommand, sent[0].mSubCommand));
+            Assert.Equal(new[] { 1, 20 }, new[] { sent[0].ReadInt(), sent[0].ReadInt() });
+        }
     }
 }
