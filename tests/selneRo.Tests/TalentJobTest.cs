@@ -79,9 +79,9 @@ namespace selneRo.Tests
         }
 
         // The offline profile (the UserData file the client saves when the store's list comes) keeps each
-        // hero's lit talents: read back, the heroes have the talents they had.
+        // hero's lit talents and the gem pages: read back, the heroes have the talents they had and the pages are there.
         [Fact]
-        public void OfflineProfileKeepsTheLitTalents()
+        public void OfflineProfileKeepsTheLitTalentsAndGemPages()
         {
             UserData user = TSingleton<UserData>.GetInstance();
             List<CharHeroData> heroes = new List<CharHeroData>(user.heroDic);
@@ -95,11 +95,20 @@ namespace selneRo.Tests
                 hero.ActivedTalentList.Add(21103);
                 user.heroDic.Clear();
                 user.heroDic.Add(hero);
+                GemPageInfo page = new GemPageInfo(1);
+                page.ModifyName("Page 1");
+                for (int i = 0; i < page.slotArray.Length; i++)
+                {
+                    page.slotArray[i] = new GemPageSlotInfo(1, i);
+                }
+                pageList.Clear();
+                pageList.Add(page);
 
                 user.WriteUserLocalData();
                 user.ReadUserLocalData();
                 Assert.NotSame(hero, user.GetHeroByHeroID(211));
                 Assert.Equal(new[] { 21101, 21103 }, user.GetHeroByHeroID(211).ActivedTalentList);
+                Assert.Equal("Page 1", Assert.Single(pageList).name);
             }
             finally
             {

@@ -1653,6 +1653,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager
                             // Slot ids start at the third field, after the page id and the name,
                             // hence j - 2. A page with more saved slots than slotArray holds would
                             // overflow the array; the resulting exception is not caught here.
+                            pageInfo.slotArray[j - 2] = new GemPageSlotInfo(pageID, j - 2);
                             pageInfo.slotArray[j - 2].equipInstanceID = instanceid;
                         }
                         TSingleton<GemSystem>.GetInstance().pageMgr.pageList.Add(pageInfo);
