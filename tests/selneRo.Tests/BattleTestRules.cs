@@ -768,14 +768,41 @@ namespace selneRo.Tests
 
                 MemoryStream stream = new MemoryStream();
                 b.Hero.BuffMgr.Save(new BinaryWriter(stream));
-                stream.Position = 0;
+                LoadsTheArmorBuff(b, stream);
+            }
+        }
 
-                int armor = b.Value(b.Tower, ARMOR);
-                BuffActionMgr loaded = new BuffActionMgr(b.Tower);
-                Assert.True(loaded.Load(new BinaryReader(stream)));
-                Assert.Equal(stream.Length, stream.Position);
-                Assert.Equal(armor + 10, b.Value(b.Tower, ARMOR));
-                loaded.Dispose();
+        // The saved buffs in stream, loaded on the tower, are read to the end and give it the +10 armor buff.
+        private static void LoadsTheArmorBuff(BattleTestSides b, MemoryStream stream)
+        {
+            stream.Position = 0;
+            int armor = b.Value(b.Tower, ARMOR);
+            BuffActionMgr loaded = new BuffActionMgr(b.Tower);
+            Assert.True(loaded.Load(new BinaryReader(stream)));
+            Assert.Equal(stream.Length, stream.Position);
+            Assert.Equal(armor + 10, b.Value(b.Tower, ARMOR));
+            loaded.Dispose();
+        }
+
+        // A character's saved buffs loaded where the first buff's effect is no longer in the effect table: its record,
+        // elapsed time included, is read past, so the buff after it is still read right and restored: +10 armor on
+        // the tower.
+        [Fact]
+        public void SavedBuffsLoadBackPastABuffNoLongerInTheTable()
+        {
+            using (BattleTestSides b = new BattleTestSides(CombatMapMode.PVE))
+            using (TestEffects effects = new TestEffects(StatBuff(990606, ARMOR, 1, 10)))
+            {
+                CharactorBuffActionMgr buffs = TSingleton<CharactorBuffActionMgr>.GetInstance();
+                MemoryStream stream = new MemoryStream();
+                using (TestEffects gone = new TestEffects(StatBuff(990607, AD, 1, 30)))
+                {
+                    Assert.True(buffs.AddBuff(990607, b.Hero.staticData.RoleType, 1, new BaseBuffParam(gone[990607], 0, BattleTestSides.HERO, BattleTestSides.HERO)));
+                    Assert.True(buffs.AddBuff(990606, b.Hero.staticData.RoleType, 1, new BaseBuffParam(effects[990606], 0, BattleTestSides.HERO, BattleTestSides.HERO)));
+                    b.Hero.Update(0.5f, 0.5f);
+                    b.Hero.BuffMgr.Save(new BinaryWriter(stream));
+                }
+                LoadsTheArmorBuff(b, stream);
             }
         }
 
@@ -925,35 +952,6 @@ namespace selneRo.Tests
                 TSingleton<CombatStrategy>.GetInstance().RequestDamage(hit);
                 Assert.Equal(hp - 42, b.Value(b.Tower, HP));
                 Assert.True(buffs.RemoveBuff(BattleTestSides.HERO, reflect.ID, BattleTestSides.HERO));
-            }
-        }
-
-        // A character's saved buffs loaded where the first buff's effect is no longer in the effect table: its record,
-        // elapsed time included, is read past, so the buff after it is still read right and restored: +10 armor on
-        // the tower.
-        [Fact]
-        public void SavedBuffsLoadBackPastABuffNoLongerInTheTable()
-        {
-            using (BattleTestSides b = new BattleTestSides(CombatMapMode.PVE))
-            using (TestEffects effects = new TestEffects(StatBuff(990606, ARMOR, 1, 10)))
-            {
-                CharactorBuffActionMgr buffs = TSingleton<CharactorBuffActionMgr>.GetInstance();
-                MemoryStream stream = new MemoryStream();
-                using (TestEffects gone = new TestEffects(StatBuff(990607, AD, 1, 30)))
-                {
-                    Assert.True(buffs.AddBuff(990607, b.Hero.staticData.RoleType, 1, new BaseBuffParam(gone[990607], 0, BattleTestSides.HERO, BattleTestSides.HERO)));
-                    Assert.True(buffs.AddBuff(990606, b.Hero.staticData.RoleType, 1, new BaseBuffParam(effects[990606], 0, BattleTestSides.HERO, BattleTestSides.HERO)));
-                    b.Hero.Update(0.5f, 0.5f);
-                    b.Hero.BuffMgr.Save(new BinaryWriter(stream));
-                }
-                stream.Position = 0;
-
-                int armor = b.Value(b.Tower, ARMOR);
-                BuffActionMgr loaded = new BuffActionMgr(b.Tower);
-                Assert.True(loaded.Load(new BinaryReader(stream)));
-                Assert.Equal(stream.Length, stream.Position);
-                Assert.Equal(armor + 10, b.Value(b.Tower, ARMOR));
-                loaded.Dispose();
             }
         }
 
