@@ -306,7 +306,7 @@ namespace selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp
             base.Dispose();
         }
 
-        public DynamicCharactor Context
+        public virtual DynamicCharactor Context
         {
             get { return actor; }
         }

@@ -117,6 +117,14 @@ namespace selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp
             base.Dispose();
         }
 
+        /// <summary>
+        /// The wearer that this class's own Equip stores.
+        /// </summary>
+        public override DynamicCharactor Context
+        {
+            get { return actor; }
+        }
+
 
         /// <summary>
         /// 更新额外属性随机加成
