@@ -119,5 +119,47 @@ namespace selneRo.Tests
                 PlayerPrefs.SetString(GlobalDefine.OFFLINE_USERDATA_CRC, crc);
             }
         }
+
+        // A gem page name with '_' and '/' and a character name with '_' are read back whole, the page's slots too.
+        [Fact]
+        public void OfflineProfileKeepsAPageNameWithSeparators()
+        {
+            UserData user = TSingleton<UserData>.GetInstance();
+            List<CharHeroData> heroes = new List<CharHeroData>(user.heroDic);
+            List<GemPageInfo> pageList = TSingleton<GemSystem>.GetInstance().pageMgr.pageList;
+            List<GemPageInfo> pages = new List<GemPageInfo>(pageList);
+            string charName = user.charName;
+            string crc = PlayerPrefs.GetString(GlobalDefine.OFFLINE_USERDATA_CRC, string.Empty);
+            try
+            {
+                user.charName = "Ash_Blade";
+                user.heroDic.Clear();
+                GemPageInfo page = new GemPageInfo(1);
+                page.ModifyName("Mid_lane/AP");
+                for (int i = 0; i < page.slotArray.Length; i++)
+                {
+                    page.slotArray[i] = new GemPageSlotInfo(1, i);
+                    page.slotArray[i].equipInstanceID = 700 + i;
+                }
+                pageList.Clear();
+                pageList.Add(page);
+
+                user.WriteUserLocalData();
+                user.ReadUserLocalData();
+                Assert.Equal("Ash_Blade", user.charName);
+                GemPageInfo read = Assert.Single(pageList);
+                Assert.Equal("Mid_lane/AP", read.name);
+                Assert.Equal(page.slotInstanceIDArray, read.slotInstanceIDArray);
+            }
+            finally
+            {
+                user.charName = charName;
+                user.heroDic.Clear();
+                user.heroDic.AddRange(heroes);
+                pageList.Clear();
+                pageList.AddRange(pages);
+                PlayerPrefs.SetString(GlobalDefine.OFFLINE_USERDATA_CRC, crc);
+            }
+        }
     }
 }

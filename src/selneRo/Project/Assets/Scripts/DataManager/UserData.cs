@@ -1257,7 +1257,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager
 	    public void WriteUserLocalData()
 	    {
             // The fields are joined with '_' and the name goes last. ReadUserLocalData splits on
-            // '_' and reads them back by position.
+            // '_' into at most five fields, so a name containing '_' reads back whole.
             string accountStr = accountId + "_" + charId + "_" + serverId + "_" + charHead + "_" + charName;
 
             string heroStr = string.Empty;
@@ -1344,9 +1344,10 @@ namespace selneRo.Project.Assets.Scripts.DataManager
             for (int i=0;i < TSingleton<GemSystem>.GetInstance().pageMgr.pageList.Count;i ++)
             {
                 
-                // Each page is written as "pageID_name", then "_" plus each slot instance id. A
-                // name containing '_' or '/' would shift the fields when read back.
-                inscriptionsStr += TSingleton<GemSystem>.GetInstance().pageMgr.pageList[i].pageID + "_" + TSingleton<GemSystem>.GetInstance().pageMgr.pageList[i].name;
+                // Each page is written as "pageID_name", then "_" plus each slot instance id. The
+                // name's '%', '_' and '/' are escaped so they cannot shift the fields when read back;
+                // a page with no name is written with an empty one.
+                inscriptionsStr += TSingleton<GemSystem>.GetInstance().pageMgr.pageList[i].pageID + "_" + (TSingleton<GemSystem>.GetInstance().pageMgr.pageList[i].name ?? string.Empty).Replace("%", "%25").Replace("_", "%5F").Replace("/", "%2F");
                 for (int j = 0; j < TSingleton<GemSystem>.GetInstance().pageMgr.pageList[i].slotInstanceIDArray.Length; j++)
                 {
                     inscriptionsStr += "_" + TSingleton<GemSystem>.GetInstance().pageMgr.pageList[i].slotInstanceIDArray[j];
@@ -1551,8 +1552,9 @@ namespace selneRo.Project.Assets.Scripts.DataManager
             {
                 string userInfoStr = arr[0];
                 DevDebug.Log("ReadUserLocalData..." + userInfoStr);
-                // The fields are account_char_server_head_name, as joined in WriteUserLocalData.
-                string[] user = userInfoStr.Split('_');
+                // The fields are account_char_server_head_name, as joined in WriteUserLocalData;
+                // the name is the rest after the fourth '_'.
+                string[] user = userInfoStr.Split(new char[] { '_' }, 5);
                 _account_id = Convert.ToInt32(user[0]);
                 _charId = Convert.ToInt32(user[1]);
                 _serverId = Convert.ToInt32(user[2]);
@@ -1645,7 +1647,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager
                         string[] idStrs = inscriptionsArr[i].Split('_');
                         int pageID = Convert.ToInt32(idStrs[0]);
                         GemPageInfo pageInfo = new GemPageInfo(pageID);
-                        string name = idStrs[1];
+                        string name = Uri.UnescapeDataString(idStrs[1]);
                         pageInfo.ModifyName(name);
                         for (int j = 2; j < idStrs.Length; j++)
                         {
