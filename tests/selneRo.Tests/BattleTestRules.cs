@@ -16,6 +16,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.Buff;
 using selneRo.Project.Assets.Scripts.GameLogic.Buff.Action.ConcreteBuff;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.AbnormalAction;
+using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController.CharactorStates;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.MoveController;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.SightController;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag;
@@ -1124,6 +1125,33 @@ namespace selneRo.Tests
                 bySkill.SourceType = TriggerConditionSourceType.DamageOriginType;
                 bySkill.TargetValue = (int)EDamageSourceType.EDST_SKILL;
                 Assert.True(new CharactorDeadConditionProcesser().Process(b.Hero, bySkill, b.Hero, death));
+            }
+        }
+
+        // A tower's attack state (BuildAttackState) on the AP tower (15000: attack damage 80, here ability power 100)
+        // shooting the hero each second: past the eighth counted hit its ability power keeps its own ramp (100 + 7 *
+        // 20), not the attack damage one.
+        [Fact]
+        public void TowerApRampKeepsItsOwnValuePastTheEighthHit()
+        {
+            using (BattleTestSides b = new BattleTestSides(CombatMapMode.PVE))
+            {
+                const int AP = 2411;
+                b.Tower.DynamicData.ModifyBaseValue(AP, 100);
+                b.Tower.ChangeCurrentEnemy(b.Hero);
+                BuildAttackState attack = TPoolClass<BuildAttackState>.AutoCreate();
+                attack.SetContext(b.Tower);
+                try
+                {
+                    Assert.True(attack.OnEnter());
+                    for (int i = 0; i < 10; i++) attack.Update(1f);
+                    Assert.Equal(240, b.Value(b.Tower, AP));
+                }
+                finally
+                {
+                    attack.OnExit();
+                    attack.Dispose(true);
+                }
             }
         }
     }

@@ -44,10 +44,14 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
         /// </summary>
         private int m_LastEnmy=0;
         /// <summary>
-        /// Attack value returned by the decorators; it starts at 1 and is recomputed only while the
+        /// Attack value returned by the AD decorator; it starts at 1 and is recomputed only while the
         /// ramp is active.
         /// </summary>
         private int m_Attack = 1;
+        /// <summary>
+        /// The same for the AP decorator, kept apart so each ramp holds its own last value.
+        /// </summary>
+        private int m_Attack_ap = 1;
         private bool m_Start = false;
         /// <summary>
         /// Hits counted since the ramp started; the ramp only grows while this is below 8.
@@ -71,6 +75,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
             decorator_ad = null;
             decorator_ap = null;
             m_Attack = 1;
+            m_Attack_ap = 1;
             m_LastEnmy = 0;
             m_Start = false;
             m_Attack_Num = 0;
@@ -145,6 +150,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
                 m_AttackUpdateTime = 3.0f;
                 m_Attack_Num = 0;
                 m_Attack = 1;
+                m_Attack_ap = 1;
             }
 
             // When attacking is no longer allowed, a change back to state 0 is requested instead
@@ -223,10 +229,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
             }
             if (m_Start && m_Attack_Num < 8)
             {
-                m_Attack = (Int32)(ap * 0.2f * m_Attack_Num);
+                m_Attack_ap = (Int32)(ap * 0.2f * m_Attack_Num);
             }
 
-            return m_Attack;
+            return m_Attack_ap;
         }
         private float Powerxy(int x, float y)
         {
@@ -281,6 +287,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMControl
             if (m_LastEnmy != target.InstanceID)
             {
                 m_Attack = 1;
+                m_Attack_ap = 1;
                 m_Attack_Num = 0;
                 m_Start = false;
             }
