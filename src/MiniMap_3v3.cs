@@ -114,6 +114,7 @@ public class MiniMap_3v3 : BaseBattleMap
         UILogicManager.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.EVENT_CHANGE_COMMON_PROPERTY, _OnNotifyPlayerStatus);
         UILogicManager.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.EVENT_JOYSTICK_MOVING, _OnNotifyJoyStickMove);
         LevelEventManager.GetInstance().AddEventListener("ELE_JOYSTICK_MOVE_END", _OnNotifyJoystickMoveEnd);
+        LevelEventManager.GetInstance().AddEventListener("ELE_AIOBJECT_SHOWINMAP", _SetAIShowList);
     }
 
     protected override void OnBattleStart(object sender, System.EventArgs e)
@@ -177,6 +178,7 @@ public class MiniMap_3v3 : BaseBattleMap
         // These removals must mirror the registrations in _InitListener, or the managers keep
         // calling into a destroyed object.
         LevelEventManager.GetInstance().RemoveEventListener("ELE_JOYSTICK_MOVE_END", _OnNotifyJoystickMoveEnd);
+        LevelEventManager.GetInstance().RemoveEventListener("ELE_AIOBJECT_SHOWINMAP", _SetAIShowList);
         UILogicManager.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.EVENT_CHANGE_COMMON_PROPERTY, _OnNotifyPlayerStatus);
         UILogicManager.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.EVENT_JOYSTICK_MOVING, _OnNotifyJoyStickMove);
         if (myActor != null)

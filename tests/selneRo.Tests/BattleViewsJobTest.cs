@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using selneRo.Project.Assets.Scripts.AIObject;
 using selneRo.GameLogic.GameStrategy;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Char;
@@ -11,6 +12,7 @@ using selneRo.GameLogic.Others.BattleNoticeSystem;
 using selneRo.GameLogic.UILogic;
 using selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev;
 using UnityEngine;
+using xGameData.Charactor.ConcreteCharactor.AICharactor;
 using xGameUtility;
 using Xunit;
 
@@ -50,6 +52,43 @@ namespace selneRo.Tests
                 TSingleton<SeverMessageDelegate>.GetInstance().Dispose();
                 TSingleton<SeverMessageDelegate>.Destory();
                 Object.DestroyImmediate(view);
+            }
+        }
+
+        // a wild monster that reports itself for the map as it is put in the scene (AICharactor.OnAddToSecne: shown on the
+        // map, owned by the player's team) gets its icon under the map's Map/Role at the map's next refresh
+        [Fact]
+        public void MinimapListsAReportedMonster()
+        {
+            TSingleton<GameManager>.GetInstance().InitData();
+            LevelInfoManager level = TSingleton<LevelInfoManager>.GetInstance();
+            int team = level.PlayerTeamID;
+            level.PlayerTeamID = 1;
+            // a battle whose minimap shows the wild monsters (the view's prefab has them off); the template is dropped after
+            GameObject template = (GameObject)Resources.Load("UIPrefab/BattleView0613/MiniMap");
+            foreach (XDataMiniMap_3v3 data in template.GetComponentsInChildren<XDataMiniMap_3v3>(true)) data.IsShowAIObj = true;
+            GameObject view = (GameObject)Object.Instantiate(template);
+            DynamicCharactor owner = BattleTestSides.Spawn(211, 931, 1, Vector3.zero);
+            GameObject body = new GameObject("monster");
+            try
+            {
+                EngineLoop.RunFrame(0.02f);
+                Transform map = view.transform.Find("MiniMap").gameObject.activeSelf ? view.transform.Find("MiniMap") : view.transform.Find("MiniMap_3v3");
+                Transform roles = map.Find("Map/Role");
+                AICharactor monster = new AICharactor(new AICharactorData(990721) { IsOnShowMiniMap = true }, body);
+                monster.SetContext(owner);
+                Assert.True(monster.OnAddToSecne(null));
+                EngineLoop.RunFrame(0.2f);
+                Assert.Equal(1, roles.childCount);
+                Assert.True(roles.GetChild(0).gameObject.activeSelf);
+            }
+            finally
+            {
+                Object.DestroyImmediate(view);
+                Object.DestroyImmediate(body);
+                BattleTestSides.Remove(owner);
+                Resources.UnloadAsset(template);
+                level.PlayerTeamID = team;
             }
         }
 
