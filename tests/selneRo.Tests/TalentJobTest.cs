@@ -79,50 +79,10 @@ namespace selneRo.Tests
         }
 
         // The offline profile (the UserData file the client saves when the store's list comes) keeps each
-        // hero's lit talents and the gem pages: read back, the heroes have the talents they had and the pages are there.
+        // hero's lit talents and the gem pages: read back, the heroes have the talents they had and the pages are there,
+        // a page name with '_' and '/' and a character name with '_' whole, and the page's slots too.
         [Fact]
         public void OfflineProfileKeepsTheLitTalentsAndGemPages()
-        {
-            UserData user = TSingleton<UserData>.GetInstance();
-            List<CharHeroData> heroes = new List<CharHeroData>(user.heroDic);
-            List<GemPageInfo> pageList = TSingleton<GemSystem>.GetInstance().pageMgr.pageList;
-            List<GemPageInfo> pages = new List<GemPageInfo>(pageList);
-            string crc = PlayerPrefs.GetString(GlobalDefine.OFFLINE_USERDATA_CRC, string.Empty);
-            try
-            {
-                CharHeroData hero = new CharHeroData(211, 211);
-                hero.ActivedTalentList.Add(21101);
-                hero.ActivedTalentList.Add(21103);
-                user.heroDic.Clear();
-                user.heroDic.Add(hero);
-                GemPageInfo page = new GemPageInfo(1);
-                page.ModifyName("Page 1");
-                for (int i = 0; i < page.slotArray.Length; i++)
-                {
-                    page.slotArray[i] = new GemPageSlotInfo(1, i);
-                }
-                pageList.Clear();
-                pageList.Add(page);
-
-                user.WriteUserLocalData();
-                user.ReadUserLocalData();
-                Assert.NotSame(hero, user.GetHeroByHeroID(211));
-                Assert.Equal(new[] { 21101, 21103 }, user.GetHeroByHeroID(211).ActivedTalentList);
-                Assert.Equal("Page 1", Assert.Single(pageList).name);
-            }
-            finally
-            {
-                user.heroDic.Clear();
-                user.heroDic.AddRange(heroes);
-                pageList.Clear();
-                pageList.AddRange(pages);
-                PlayerPrefs.SetString(GlobalDefine.OFFLINE_USERDATA_CRC, crc);
-            }
-        }
-
-        // A gem page name with '_' and '/' and a character name with '_' are read back whole, the page's slots too.
-        [Fact]
-        public void OfflineProfileKeepsAPageNameWithSeparators()
         {
             UserData user = TSingleton<UserData>.GetInstance();
             List<CharHeroData> heroes = new List<CharHeroData>(user.heroDic);
@@ -133,7 +93,11 @@ namespace selneRo.Tests
             try
             {
                 user.charName = "Ash_Blade";
+                CharHeroData hero = new CharHeroData(211, 211);
+                hero.ActivedTalentList.Add(21101);
+                hero.ActivedTalentList.Add(21103);
                 user.heroDic.Clear();
+                user.heroDic.Add(hero);
                 GemPageInfo page = new GemPageInfo(1);
                 page.ModifyName("Mid_lane/AP");
                 for (int i = 0; i < page.slotArray.Length; i++)
@@ -146,6 +110,8 @@ namespace selneRo.Tests
 
                 user.WriteUserLocalData();
                 user.ReadUserLocalData();
+                Assert.NotSame(hero, user.GetHeroByHeroID(211));
+                Assert.Equal(new[] { 21101, 21103 }, user.GetHeroByHeroID(211).ActivedTalentList);
                 Assert.Equal("Ash_Blade", user.charName);
                 GemPageInfo read = Assert.Single(pageList);
                 Assert.Equal("Mid_lane/AP", read.name);
@@ -161,5 +127,6 @@ namespace selneRo.Tests
                 PlayerPrefs.SetString(GlobalDefine.OFFLINE_USERDATA_CRC, crc);
             }
         }
+
     }
 }
